@@ -1,0 +1,64 @@
+using CaldeRia.Infrastructure.Contracts.Miner;
+using System;
+using System.Collections.Generic;
+
+namespace CaldeRia.Components.Intelligence.RuleTrigger
+{
+    /// <summary>
+    /// Fires only through notification events; the periodic check never returns any miner.
+    /// </summary>
+    [Serializable]
+    public class OnNotificationOperationTrigger:RuleTriggerBase
+    {
+  public OnNotificationOperationTrigger()
+        {
+      TriggerAcknowledge = true;
+      TriggerClear = true;
+        }
+
+        public Boolean TriggerAcknowledge { get; set; }
+
+        public Boolean TriggerClear { get; set; }
+
+        public override string GetDescription()
+        {
+            return Lang.Pop_up_notification_is_Acknowledged_or_Cleared;
+        }
+
+        public override object Clone()
+        {
+            return new OnNotificationOperationTrigger
+            {
+                TriggerAcknowledge=this.TriggerAcknowledge,
+                TriggerClear=this.TriggerClear
+            };
+        }
+
+        public override List<MinerBase> Check(List<MinerBase> minerList)
+        {
+            List<MinerBase> triggerList = new List<MinerBase>();
+
+            return triggerList;
+        }
+
+        public override void RuleTriggered(List<MinerBase> triggeredMinerList)
+        {
+            
+        }
+
+        /// <summary>
+        /// Returns the whole given list when the event type is one of the enabled ones, otherwise
+        /// an empty list.
+        /// </summary>
+        public override List<MinerBase> CheckEventTriggers(List<MinerBase> minerList, EventTriggerType eventTriggerType)
+        {
+            if ((TriggerAcknowledge && eventTriggerType == EventTriggerType.NotificationAcknowledge) ||
+                (TriggerClear && eventTriggerType == EventTriggerType.NotificationClear))
+            {
+                return minerList;
+            }
+
+            return new List<MinerBase>();
+        }
+    }
+}

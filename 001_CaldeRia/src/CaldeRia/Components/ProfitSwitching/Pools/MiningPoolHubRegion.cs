@@ -1,0 +1,15 @@
+using System;
+using CaldeRia.Components.Intelligence.Properties;
+using CaldeRia.Infrastructure.Contracts.Miner.Advanced;
+using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Contracts.Settings.Miner;
+
+namespace CaldeRia.Components.ProfitSwitching.Pools {
+	/// <summary>
+	/// Europe is the zero value and so the default region.
+	/// </summary>
+	[Serializable]
+	public enum MiningPoolHubRegion {
+		Europe, US_East, Asia
+	}
+}

@@ -1,0 +1,14 @@
+using System.Windows.Forms;
+using Platform.Infrastructure.Utils;
+using CaldeRia.Infrastructure.GUI;
+
+namespace CaldeRia.Entities {
+	/// <summary>
+	/// Info is the zero value and so the default type.
+	/// </summary>
+	public enum NotificationType {
+		Info,
+		Warning,
+	}
+
+}

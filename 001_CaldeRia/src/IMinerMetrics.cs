@@ -1,0 +1,9 @@
+using CaldeRia.Components.BtcExchangeServices;
+
+/// <summary>
+/// Each metric gives both a numeric value and a display text.
+/// </summary>
+internal interface IMinerMetrics {
+	double GetNumericValue();
+	string GetTextValue();
+}

@@ -1,0 +1,11 @@
+using CaldeRia.Components.Intelligence;
+
+/// <summary>
+/// Page for editing user rules; behaviour comes from EditablePage.
+/// </summary>
+internal class UserRuleList2 : EditablePage<UserRule>
+{
+    public UserRuleList2()
+    {
+    }
+}

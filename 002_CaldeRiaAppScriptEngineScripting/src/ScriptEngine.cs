@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text;
+using CSScriptLibrary;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
+
+namespace CaldeRia.App.ScriptEngine.Scripting
+{
+    public class ScriptEngine<T> where T : class
+    {
+        #region Fields
+
+        private StringBuilder preUsingList;
+
+        private string[] safeAssemblyList;
+
+        private string safeScriptClassName;
+
+        private ScriptCache data = new ScriptCache();
+
+        private List<string> usingList;
+
+        private List<string> assemblyList;
+
+        private List<string> globalAssemblyList;
+
+        private readonly bool waitIfFailed;
+
+        private bool isLoaded;
+
+        #endregion
+
+        #region Constructors and Destructors
+
+        public ScriptEngine(
+            List<string> usingList,
+            List<string> assemblyList,
+            List<string> globalAssemblyList,
+            string scriptClassName,
+            bool waitIfFailed = true)
+        {
+            this.usingList = usingList;
+            this.assemblyList = assemblyList;
+            this.globalAssemblyList = globalAssemblyList;
+            this.safeScriptClassName = scriptClassName;
+            this.waitIfFailed = waitIfFailed;
+        }
+
+        #endregion
+
+        #region Static Fields
+
+        private static object safeAssemblyReferenceLock = new object();
+
+        #endregion
+
+        #region Methods
+
+        private void CheckAssemblyListLoaded()
+        {
+            if (!this.isLoaded)
+            {
+                lock (safeAssemblyReferenceLock)
+                {
+                    if (!this.isLoaded)
+                    {
+                        this.isLoaded = true;
+                        this.preUsingList = new StringBuilder();
+                        foreach (string currentUsingpreUsingList in this.usingList)
+                        {
+                            this.preUsingList.AppendLine("using " + currentUsingpreUsingList + ";");
+                        }
+
+                        var safeAssemblies = new List<string>();
+                        foreach (string assemblyPath in this.assemblyList)
+                        {
+                            safeAssemblies.Add(this.GetAssemblyPath(assemblyPath));
+                        }
+
+                        if (this.globalAssemblyList != null)
+                        {
+                            safeAssemblies.AddRange(this.globalAssemblyList);
+                        }
+
+                        this.safeAssemblyList = safeAssemblies.ToArray();
+                    }
+                }
+            }
+        }
+
+        public T Load(string scriptCode)
+        {
+            this.CheckAssemblyListLoaded();
+            CSScript.ShareHostRefAssemblies = true;
+
+            string c = this.preUsingList + scriptCode;
+
+            return CSScript.LoadCode(c, this.safeAssemblyList).CreateInstance(this.safeScriptClassName) as T;
+        }
+
+        public void Run(string scriptCode, Action<T> action, bool logException = false)
+        {
+            try
+            {
+                if (this.data.GetLastLoaded() == DateTime.MinValue || (DateTime.UtcNow - this.data.GetLastLoaded()).TotalSeconds > 10)
+                {
+                    lock (safeAssemblyReferenceLock)
+                    {
+                        if (scriptCode != this.data.GetScriptCode())
+                        {
+                            this.data.SetInstance(this.Load(scriptCode));
+                            this.data.SetScriptCode(scriptCode);
+                        }
+                    }
+
+                    action.Invoke(this.data.GetInstance());
+                }
+            }
+            catch (Exception ex)
+            {
+                if (logException)
+                {
+                    Logger.LogException(ex, true, "Compile");
+                }
+
+                if (this.waitIfFailed)
+                {
+                    this.data.SetLastLoaded(DateTime.UtcNow);
+                }
+            }
+        }
+
+        private string GetAssemblyPath(string filename)
+        {
+            return Path.Combine(
+                IOHelper.GetApplicationPathWithoutFilename(),
+                filename);
+        }
+
+        #endregion
+
+        private sealed class ScriptCache
+        {
+            private string scriptCode;
+
+            private T instance;
+
+            private DateTime lastLoaded;
+
+            public string GetScriptCode()
+            {
+                return this.scriptCode;
+            }
+
+            public void SetScriptCode(string value)
+            {
+                this.scriptCode = value;
+            }
+
+            public T GetInstance()
+            {
+                return this.instance;
+            }
+
+            public void SetInstance(T value)
+            {
+                this.instance = value;
+            }
+
+            public DateTime GetLastLoaded()
+            {
+                return this.lastLoaded;
+            }
+
+            public void SetLastLoaded(DateTime value)
+            {
+                this.lastLoaded = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace CaldeRia.App.ScriptEngine.Scripting
+{
+    public enum ScriptResultType
+    {
+        ParseError,
+
+        RunError,
+
+        UserResultError,
+
+        Success
+    }
+}

@@ -1,0 +1,9 @@
+namespace CaldeRia.App.Shared.Intelligence.Properties
+{
+    public enum CoinPropertyType
+    {
+        Difficulty,
+        ExchangeRate,
+        NetworkHashrate
+    }
+}

@@ -1,0 +1,8 @@
+namespace CaldeRia.App.Shared.Intelligence.Properties
+{
+    public enum DeviceComparePropertyType
+    {
+        Value,
+        AsicIdealHashrate
+    }
+}

@@ -1,0 +1,59 @@
+using CaldeRia.App.Shared.ClientServer.Interfaces;
+using CaldeRia.Infrastructure.Contracts.Commands.Batch;
+using CaldeRia.Localization;
+using Platform.Infrastructure;
+using System;
+
+namespace CaldeRia.App.Shared.Rules.RuleAction.Asic
+{
+    /// <summary>
+    /// Turns off LED flashing on the triggered ASICs. The action has no settings.
+    /// </summary>
+    [Serializable]
+    public class AmfLedFlashOffAction : RuleActionBase
+    {
+        public AmfLedFlashOffAction()
+        {
+        }
+
+        public AmfLedFlashOffAction(AmfLedFlashOffAction copy)
+            : base(copy)
+        {
+        }
+
+        /// <returns>A new cloned object.</returns>
+        public override object Clone()
+        {
+            return new AmfLedFlashOffAction(this);
+        }
+
+        /// <returns>Textual representation of the action.</returns>
+        public override string GetDescription()
+        {
+            return Loc.GetString(LStrings.AsicLedFlashOff);
+        }
+
+        /// <param name="inputList">A list of the triggered miners.</param>
+        /// <param name="rule">The parent rule that initiated the action.</param>
+        /// <returns>True if the action execution was normal.</returns>
+        public override bool Execute(TriggeredMinerList inputList, RuleBase rule, Infrastructure.Contracts.Audit.AuditUser auditUser)
+        {
+            // Value false switches the LedFlash property off.
+            var command = new BatchAmfPropertyCommand
+            {
+                PropertyType = AntminerWebPropertyType.LedFlash,
+                Value = false
+            };
+            ObjectContainer.Get<IBatchCS>().RunCommand(inputList.ToMinerList(), command, auditUser, null);
+
+            // Returns false after the command has been sent.
+            return (false);
+        }
+
+        /// <returns>True if the current settings can be modified in the GUI.</returns>
+        public override bool CanEdit()
+        {
+            return false;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace CaldeRia.Infrastructure.Contracts.Devices
+{
+    /// <summary>
+    /// Binary serialization stores the numeric value, so keep the existing order.
+    /// </summary>
+    [System.Serializable]
+    public enum DeviceConfigurationMode
+    {
+        Single,
+        MultipleAutoDetect,
+        MultipleSpecify,
+    }
+}

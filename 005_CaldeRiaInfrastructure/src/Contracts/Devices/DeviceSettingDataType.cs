@@ -1,0 +1,25 @@
+namespace CaldeRia.Infrastructure.Contracts.Devices
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Runtime.Serialization;
+    using ProtoBuf;
+
+    /// <summary>
+    /// Data contracts store members by name, so renaming a member breaks saved data.
+    /// </summary>
+    [DataContract]
+    public enum DeviceSettingDataType
+    {
+        [EnumMember]
+        String,
+        [EnumMember]
+        Number,
+        [EnumMember]
+        Percent,
+        [EnumMember]
+        Bool,
+        [EnumMember]
+        List
+    }
+}

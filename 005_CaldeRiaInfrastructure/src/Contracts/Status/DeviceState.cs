@@ -1,0 +1,13 @@
+namespace CaldeRia.Infrastructure.Contracts.Status
+{
+    /// <summary>
+    /// Disabled is zero, so an uninitialised state reads as Disabled.
+    /// </summary>
+    public enum DeviceState
+    {
+        Disabled,
+        Enabled,
+        Dead,
+        Sick,
+    }
+}

@@ -1,0 +1,16 @@
+using ProtoBuf;
+
+namespace CaldeRia.Infrastructure.Contracts.Status
+{
+    /// <summary>
+    /// Positional protobuf values: Disabled is zero and the default.
+    /// </summary>
+    [ProtoContract(ImplicitFields = ImplicitFields.AllPublic)]
+    public enum PoolState
+    {
+        Disabled,
+        Enabled,
+        MarkedDelete,
+        Dead,
+    }
+}

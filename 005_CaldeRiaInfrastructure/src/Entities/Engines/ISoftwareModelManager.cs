@@ -1,0 +1,7 @@
+namespace CaldeRia.Infrastructure.Entities.Engines
+{
+    public interface ISoftwareModelManager
+    {
+        SoftwareModel Software { get; }
+    }
+}

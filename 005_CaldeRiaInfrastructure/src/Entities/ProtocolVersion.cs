@@ -1,0 +1,23 @@
+using System;
+using ProtoBuf;
+
+namespace CaldeRia.Infrastructure.Entities
+{
+    [Serializable]
+    [ProtoContract]
+    public enum ProtocolVersion
+    {
+        [ProtoEnum]
+        Version1,
+
+        [ProtoEnum]
+        Version2,
+
+        /// <summary>
+        /// Version3 is pinned to 3, so there is no value 2 gap-filler; Version1 is 0 and Version2
+        /// is 1.
+        /// </summary>
+        [ProtoEnum]
+        Version3 = 3,
+    }
+}

@@ -1,0 +1,7 @@
+namespace CaldeRia.Infrastructure.Intelligence
+{
+    public interface IDescription
+    {
+        string Description { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace CaldeRia.Infrastructure.Cloud.MessageModels
+{
+    /// <summary>
+    /// None is the zero value and the default for an unset field. Appending is safe, but reordering
+    /// renumbers every member.
+    /// </summary>
+    public enum MessageType
+    {
+        None,
+        Mail,
+        Sms,
+        Webhook,
+        Telegram
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using CaldeRia.Infrastructure.Components.PoolBalances;
+using CaldeRia.Infrastructure.Intelligence;
+
+namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
+{
+    public class ZergPoolBalanceAdapter : PoolBalanceAdapterBase
+    {
+        public ZergPoolBalanceAdapter() : base(OnlineServiceType.ZergPool) {}
+
+        public override List<BalanceUserStats> GetBalance(BalanceUser poolBalanceUser, string defaultCoinShortName, PoolBalance poolBalance)
+        {
+            // Uses the shared pool-statistics routine with null as the last argument.
+            return BalanceAdapterHelper.GetYiimpStats("www.zergpool.com", poolBalanceUser, defaultCoinShortName, null);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CaldeRia.Infrastructure.Shared.Mining
+{
+	public interface ISharedMinerGroup
+	{
+		int ID { get; set; }
+	}
+}

@@ -1,0 +1,62 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace bbttu
+{
+    /// <summary>
+    /// keyId stays null when the parsed data lacks the element read in imspx. KeyIdentifier then
+    /// returns null.
+    /// </summary>
+    internal class AuthorityKeyIdentifier : dghzq
+    {
+        jalbw keyId;
+
+        public AuthorityKeyIdentifier(byte[] ski)
+        {
+            keyId = new jalbw(ski);
+        }
+
+        public byte[] KeyIdentifier
+        {
+            get
+            {
+                return keyId?.jzzcc;
+            }
+        }
+
+        internal AuthorityKeyIdentifier()
+        {
+        }
+
+        [SuppressMessage("Maintainability", "RECS0154:Parameter is never used", Justification = "ASN.1 parser specifics")]
+        void dghzq.uwbbg(txldd tag, bool constructed, int index)
+        {
+            iefjo.livxh(txldd.jjqjw, tag, constructed);
+        }
+
+        dghzq dghzq.imspx(txldd tag, bool constructed, int index)
+        {
+            // Only the element reported at index 65536 is read. Every other element gets null.
+            if (index == 65536)
+            {
+                keyId = new jalbw();
+                return new uxmeo(keyId, 0, txldd.xwouo);
+            }
+            return null;
+        }
+
+        void dghzq.jadec(byte[] data, int offset, int count)
+        {
+        }
+
+        void dghzq.puphh()
+        {
+        }
+
+        void dghzq.pujiw(jurwy writer)
+        {
+            // The write uses the same uxmeo wrapper, 0 and xwouo tag as the parse in imspx, so
+            // written data parses back the same way.
+            writer.jenbj(new dghzq[] { new uxmeo(keyId, 0, txldd.xwouo) });
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using System.Security.Cryptography;
+
+namespace bbttu
+{
+    internal class Rc2Parameters : dghzq
+    {
+        private readonly tuogj version;
+        private readonly jalbw iv;
+
+        public Rc2Parameters()
+        {
+            this.version = new tuogj();
+            this.iv = new jalbw();
+        }
+
+        public int EffectiveKeyBits
+        {
+            get
+            {
+                // Only the three version values below are accepted. For example, a stored 58 gives
+                // 128 effective bits and 160 gives 40. Any other value throws instead of guessing
+                // a key length.
+                switch (version.gyktw())
+                {
+                    case 120:
+                        return 64;
+                    case 58:
+                        return 128;
+                    case 160:
+                        return 40;
+                    default:
+                        throw new CryptographicException("Invalid RC2 key length encountered.");
+                }
+            }
+        }
+
+        public byte[] IV
+        {
+            get
+            {
+                return iv.jzzcc;
+            }
+        }
+
+        void dghzq.uwbbg(txldd tag, bool constructed, int index)
+        {
+            iefjo.livxh(txldd.jjqjw, tag, constructed);
+        }
+
+        dghzq dghzq.imspx(txldd tag, bool constructed, int index)
+        {
+            // Element 0 is the version and element 1 is the IV. Any further element gets null.
+            switch (index)
+            {
+                case 0:
+                    return version;
+                case 1:
+                    return iv;
+                default:
+                    return null;
+            }
+        }
+
+        void dghzq.jadec(byte[] data, int offset, int count)
+        {
+        }
+
+        void dghzq.puphh()
+        {
+        }
+
+        void dghzq.pujiw(jurwy writer)
+        {
+            // The write order, version then IV, must match the parse order in imspx.
+            writer.nwsnd();
+            writer.jenbj(new dghzq[] { version, iv });
+            writer.rmfjf();
+        }
+    }
+}

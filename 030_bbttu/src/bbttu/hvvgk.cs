@@ -1,0 +1,135 @@
+using System.Collections.Generic;
+using System.Net;
+using bbttu;
+using Rebex;
+using Rebex.Security.Certificates;
+using Rebex.Security.Cryptography;
+
+namespace bbttu
+{
+	/// <summary>
+	/// This is a list of alternative names. Each item records its kind, and the getters filter by
+	/// that kind.
+	/// </summary>
+	internal class hvvgk : CryptographicCollection<iqjzv>, dghzq
+	{
+		internal hvvgk() : base(txldd.jjqjw)
+		{
+		}
+
+		dghzq dghzq.imspx(txldd type, bool constructed, int tag)
+		{
+			iqjzv item = new iqjzv();
+			this.oueph.Add(item);
+			return item;
+		}
+
+		public void sqdhn(ObjectIdentifier type, dghzq value)
+		{
+			base.Add(new iqjzv(type, value));
+		}
+
+		public void qcjct(string name, jkigh kind)
+		{
+			base.Add(new iqjzv(name, kind));
+		}
+
+		public void ppsfk(IPAddress address)
+		{
+			base.Add(new iqjzv(address));
+		}
+
+		/// <summary>
+		/// It returns the text of every entry of the given kind in list order, or an empty array.
+		/// The kind must be one stored as text, or the cast fails.
+		/// </summary>
+		public string[] dqtva(jkigh kind)
+		{
+			List<string> list = new List<string>();
+			IEnumerator<iqjzv> enumerator = this.GetEnumerator();
+			try
+			{
+				while (enumerator.MoveNext())
+				{
+					iqjzv current = enumerator.Current;
+					if (current.saxhx == kind)
+					{
+						list.Add(((kzbzb)current.zrurx).qdgzt);
+					}
+				}
+			}
+			finally
+			{
+				if (enumerator != null)
+				{
+					enumerator.Dispose();
+				}
+			}
+			return list.ToArray();
+		}
+
+		/// <summary>
+		/// It collects directory names in list order, with an empty array when there are none.
+		/// </summary>
+		public DistinguishedName[] owlrt()
+		{
+			List<DistinguishedName> list = new List<DistinguishedName>();
+			IEnumerator<iqjzv> enumerator = this.GetEnumerator();
+			try
+			{
+				while (enumerator.MoveNext())
+				{
+					iqjzv current = enumerator.Current;
+					if (current.saxhx == jkigh.ieeuo)
+					{
+						list.Add(((dtqkm)current.zrurx).oisil);
+					}
+				}
+			}
+			finally
+			{
+				if (enumerator != null)
+				{
+					enumerator.Dispose();
+				}
+			}
+			return list.ToArray();
+		}
+
+		/// <summary>
+		/// Only 4-byte (IPv4) and 16-byte (IPv6) values become addresses. Entries of any other
+		/// length are skipped.
+		/// </summary>
+		public IPAddress[] frhuh()
+		{
+			List<IPAddress> list = new List<IPAddress>();
+			IEnumerator<iqjzv> enumerator = this.GetEnumerator();
+			try
+			{
+				while (enumerator.MoveNext())
+				{
+					iqjzv current = enumerator.Current;
+					if (current.saxhx == jkigh.kzaeq)
+					{
+						byte[] addressBytes = ((jalbw)current.zrurx).jzzcc;
+						switch (addressBytes.Length)
+						{
+						case 4:
+						case 16:
+							list.Add(new IPAddress(addressBytes));
+							break;
+						}
+					}
+				}
+			}
+			finally
+			{
+				if (enumerator != null)
+				{
+					enumerator.Dispose();
+				}
+			}
+			return list.ToArray();
+		}
+	}
+}

@@ -1,0 +1,63 @@
+using System;
+
+namespace bbttu
+{
+	/// <summary>
+	/// CCP Boolean element.
+	/// </summary>
+	internal class hwros : lqvcm
+	{
+		/// <summary>
+		/// Has no content until data is added, so ffbjz returns false.
+		/// </summary>
+		public hwros()
+		{
+		}
+
+		/// <summary>
+		/// Creates new CCP boolean element from specified value.
+		/// </summary>
+		public hwros(bool value)
+			: base(txldd.zmswd, ToBytes(value))
+		{
+		}
+
+		/// <summary>
+		///  Converts value true or false to byte[] containing 0xff or 0x00.
+		/// </summary>
+		/// <param name="value">Value to convert.</param>
+		/// <returns>Single-byte array.</returns>
+		private static byte[] ToBytes(bool value)
+		{
+			// True is stored as 0xff and false as 0x00.
+			return new byte[] { value ? (byte)0xff : (byte)0x00 };
+		}
+
+		public override void uwbbg(txldd type, bool hasPadding, int length)
+		{
+			iefjo.livxh(txldd.zmswd, type, hasPadding);
+			base.uwbbg(type, hasPadding, length);
+		}
+
+		/// <summary>
+		/// Gets Value of the element.
+		/// </summary>
+		public bool ffbjz()
+		{
+			byte[] data = this.jzzcc;
+			if (data == null || data.Length != 1)
+				return false;
+
+			// Only exactly 0xff reads as true. Any other byte, such as 0x01, reads as false.
+			// Missing or multi-byte data also reads as false.
+			return data[0] == 0xff;
+		}
+
+		public static hwros roqbe(byte[] data)
+		{
+			hwros element = new hwros();
+			iefjo.xkdkz(element, data, 0, data.Length);
+			return element;
+		}
+	}
+}

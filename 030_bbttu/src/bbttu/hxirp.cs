@@ -1,0 +1,28 @@
+namespace bbttu
+{
+	/// <summary>
+	/// CCP Null element.
+	/// </summary>
+	internal class hxirp : lqvcm
+	{
+		/// <summary>
+		/// The content is a zero-length array, so the encoded length is always 0.
+		/// </summary>
+		public hxirp()
+			: base(txldd.ptcpf, new byte[0])
+		{
+		}
+
+		public override void uwbbg(txldd type, bool hasPadding, int length)
+		{
+			iefjo.livxh(txldd.ptcpf, type, hasPadding);
+
+			base.uwbbg(type, hasPadding, length);
+		}
+
+		public override string ToString()
+		{
+			return "NULL";
+		}
+	}
+}

@@ -1,0 +1,43 @@
+namespace bbttu
+{
+	using Microsoft.Win32;
+	using Rebex;
+	using Rebex.IO;
+	using Rebex.IO.FileSystem;
+	using Rebex.Net;
+	using System.Diagnostics.CodeAnalysis;
+	using System.IO;
+	using System.IO.Compression;
+	using System.Runtime.Serialization.Formatters.Binary;
+	using System.Text;
+	using System.Windows.Forms;
+
+	/// <summary>
+	/// Memory stream that carries a text encoding chosen by the caller; the stream itself never
+	/// uses it.
+	/// </summary>
+	internal class pwfzn : MemoryStream
+	{
+		// Fields
+		private Encoding encoding;
+
+		// Methods
+		public pwfzn(Encoding encoding)
+		{
+			this.encoding = encoding;
+		}
+
+		// Properties
+		public Encoding jtije
+		{
+			get
+			{
+				return this.encoding;
+			}
+			set
+			{
+				this.encoding = value;
+			}
+		}
+	}
+}

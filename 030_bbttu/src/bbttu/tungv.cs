@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Concurrent;
+using System.Text;
+
+namespace bbttu
+{
+	/// <summary>
+	/// Describes the CNG key BLOB identifiers and the key converter for an asymmetric key of a given size.
+	/// </summary>
+	/// <exclude/>
+	internal class tungv
+	{
+		/// <summary>
+		/// Instances are shared by every caller with the same cache key; all setters are private,
+		/// so a cached entry is not changed after construction.
+		/// </summary>
+		private static readonly ConcurrentDictionary<string, tungv> cache = new ConcurrentDictionary<string, tungv>();
+
+		private static irbty<tungv> factories;
+
+		private string importPrivateBlobId;
+
+		private string importPublicBlobId;
+
+		static tungv()
+		{
+			// Each entry yields a creator only when its name test passes and null otherwise, so a
+			// name is handled by the RSA, DSA or DH path according to those tests.
+			factories = dujqb.nvbeg<tungv>(new Func<string, Func<string, tungv>>[]
+			{
+				name => xzbes.qvwwe(name) ? new Func<string, tungv>(CreateRsaFromName) : null,
+				name => xzbes.cqqsh(name) ? new Func<string, tungv>(CreateDsaFromName) : null,
+				name => xzbes.fkexz(name) ? new Func<string, tungv>(CreateDhFromName) : null
+			});
+		}
+
+		private tungv(satbl keySize, string bCryptPrivateBlobId, string bCryptPublicBlobId, tmnfg keyConverter)
+		{
+			if (keySize == null)
+			{
+				throw new ArgumentNullException("keySize");
+			}
+			ameds = keySize;
+			// Null blob ids are stored as empty strings, but the cache key skips null parts, so a
+			// null id and an empty id map to the same cache entry.
+			llnnw = bCryptPublicBlobId ?? string.Empty;
+			xncie = bCryptPrivateBlobId ?? string.Empty;
+			urzjz = keyConverter;
+		}
+		
+		public satbl ameds
+		{
+			get;
+			private set;
+		}
+		
+		public string llnnw
+		{
+			get;
+			private set;
+		}
+		
+		public string xncie
+		{
+			get;
+			private set;
+		}
+		
+		public string xfjep
+		{
+			// Import ids fall back to the export ids, and only the RSA path sets distinct import
+			// ids.
+			get { return importPrivateBlobId ?? xncie; }
+			private set { importPrivateBlobId = value; }
+		}
+		
+		public string bdblq
+		{
+			get { return importPublicBlobId ?? llnnw; }
+			private set { importPublicBlobId = value; }
+		}
+
+		public tmnfg urzjz
+		{
+			get;
+			private set;
+		}
+		
+		public bool yqiee => urzjz != null;
+
+		public override string ToString()
+		{
+			return lvfcm.rrtbw("KeySize: {0}, ExportBCryptPublicKeyBlobId: {1}, ExportBCryptPrivateKeyBlobId: {2}, ImportBCryptPrivateKeyBlobId: {3}, ImportBCryptPublicKeyBlobId: {4}", new object[] { ameds, llnnw, xncie, xfjep, bdblq });
+		}
+		
+		public static tungv xqldy(rsngu curve, satbl keySize)
+		{
+			// The curve's pldrm is appended to the cache key, so two curves of the same size get
+			// separate entries.
+			return GetOrCreate("ECCPRIVATEBLOB", "ECCPUBLICBLOB", keySize, new koarw(curve, keySize), curve.pldrm);
+		}
+		
+		public static tungv zidei(rsngu curve, satbl keySize)
+		{
+			return GetOrCreate("DHPRIVATEBLOB", "DHPUBLICBLOB", keySize, srnem.ibhtq, curve.pldrm);
+		}
+		
+		public static tungv zmmwf(satbl keySize)
+		{
+			// RSA exports the full private blob but imports the plain private blob. The public id
+			// is the same for both directions.
+			return GetOrCreateWithImportIds(
+				"RSAFULLPRIVATEBLOB",
+				"RSAPUBLICBLOB",
+				"RSAPRIVATEBLOB",
+				"RSAPUBLICBLOB",
+				keySize,
+				srnem.cndln
+			);
+		}
+
+		public static tungv wwdgf(satbl keySize)
+		{
+			return GetOrCreate(
+				"DSAPRIVATEBLOB",
+				"DSAPUBLICBLOB",
+				keySize,
+				keySize <= satbl.uddwi ? srnem.ltbky : (tmnfg)srnem.tffnn
+			);
+		}
+		
+		public static tungv wltny(satbl keySize, string privateBlobId, string publicBlobId)
+		{
+			return umeox(keySize, privateBlobId, publicBlobId, null);
+		}
+		
+		public static tungv umeox(satbl keySize, string privateBlobId, string publicBlobId, tmnfg keyConverter)
+		{
+			return GetOrCreate(privateBlobId, publicBlobId, keySize, keyConverter);
+		}
+		
+		public static tungv gfydh(string name)
+		{
+			return factories.zzjhs(name)(name);
+		}
+
+		private static tungv CreateRsaFromName(string name)
+		{
+			if (satbl.afylh(name) is satbl keySize)
+			{
+				return zmmwf(keySize);
+			}
+			return null;
+		}
+
+		private static tungv CreateDhFromName(string name)
+		{
+			if (satbl.afylh(name) is satbl keySize)
+			{
+				return CreateDh(keySize);
+			}
+			return null;
+		}
+
+		private static tungv CreateDh(satbl keySize)
+		{
+			return GetOrCreate("DHPRIVATEBLOB", "DHPUBLICBLOB", keySize, srnem.ibhtq);
+		}
+		
+		private static tungv CreateDsaFromName(string name)
+		{
+			if (satbl.afylh(name) is satbl keySize)
+			{
+				return wwdgf(keySize);
+			}
+			return null;
+		}
+		
+		/// <summary>
+		/// The converter is not part of the cache key, so a later call with the same ids and size
+		/// returns the first cached converter.
+		/// </summary>
+		private static tungv GetOrCreate(string privateBlobId, string publicBlobId, satbl keySize, tmnfg keyConverter, string suffix = null)
+		{
+			string c = BuildKey(
+				privateBlobId,
+				publicBlobId,
+				keySize.euomz,
+				suffix
+			);
+			// Two threads may both build an instance here; GetOrAdd keeps only the first one
+			// stored, so all callers share a single instance.
+			if (cache.TryGetValue(c, out tungv value) == false)
+			{
+				value = new tungv(keySize, privateBlobId, publicBlobId, keyConverter);
+				value = cache.GetOrAdd(c, value);
+			}
+			return value;
+		}
+		
+		private static tungv GetOrCreateWithImportIds(string exportPrivateBlobId, string exportPublicBlobId, string importPrivateBlobId, string importPublicBlobId, satbl keySize, tmnfg keyConverter)
+		{
+			// The import ids are passed public before private, unlike the export ids; this order
+			// only affects the key text.
+			string text = BuildKey(
+				exportPrivateBlobId,
+				exportPublicBlobId,
+				importPublicBlobId,
+				importPrivateBlobId,
+				keySize.euomz
+			);
+			if (cache.TryGetValue(text, out tungv value) == false)
+			{
+				value = new tungv(keySize, exportPrivateBlobId, exportPublicBlobId, keyConverter)
+				{
+					xfjep = importPrivateBlobId,
+					bdblq = importPublicBlobId
+				};
+				value = cache.GetOrAdd(text, value);
+			}
+			return value;
+		}
+		
+		/// <summary>
+		/// Parts are joined without a separator and null parts are skipped, so different part lists
+		/// can produce the same key text.
+		/// </summary>
+		private static string BuildKey(params object[] parts)
+		{
+			StringBuilder stringBuilder = new StringBuilder();
+			for (int i = 0; i < parts.Length; i++)
+			{
+				object obj = parts[i];
+				if (obj != null)
+				{
+					wgnub.utttu(stringBuilder, obj);
+				}
+			}
+			return stringBuilder.ToString();
+		}
+	}
+}

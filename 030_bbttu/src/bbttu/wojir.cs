@@ -1,0 +1,168 @@
+using Rebex.Security.Cryptography.Pkcs;
+namespace bbttu
+{
+    /// <summary>
+    /// RSA private key with nine fixed fields: version, modulus, public exponent, private exponent,
+    /// two primes, two CRT exponents and coefficient. Other prime infos are optional.
+    /// </summary>
+    internal class wojir: dghzq
+    {
+        private readonly tuogj version;
+        private readonly tuogj modulus;
+        private readonly tuogj publicExponent;
+        private readonly tuogj privateExponent;
+        private readonly tuogj prime1;
+        private readonly tuogj prime2;
+        private readonly tuogj exponent1;
+        private readonly tuogj exponent2;
+        private readonly tuogj coefficient;
+        private vkcao otherPrimeInfos;
+        private bool coefficientRead;
+        public wojir()
+        {
+            version = new tuogj();
+            modulus = new tuogj();
+            publicExponent = new tuogj();
+            privateExponent = new tuogj();
+            prime1 = new tuogj();
+            prime2 = new tuogj();
+            exponent1 = new tuogj();
+            exponent2 = new tuogj();
+            coefficient = new tuogj();
+        }
+        public wojir(System.Security.Cryptography.RSAParameters rp)
+        {
+            version = new tuogj(0);
+            modulus = new tuogj(rp.Modulus, false);
+            publicExponent = new tuogj(rp.Exponent, false);
+            privateExponent = new tuogj(rp.D, false);
+            prime1 = new tuogj(rp.P, false);
+            prime2 = new tuogj(rp.Q, false);
+            // If either CRT exponent is missing, both are recomputed from D and the primes, and a
+            // supplied one is ignored. Example: p=11, q=13, d=103 gives 103 mod 10 = 3 and 103 mod
+            // 12 = 7.
+            if (rp.DP == null || rp.DQ == null)
+            {
+                hfcvk pMinusOne = hfcvk.mncns(rp.P) - (hfcvk)1;
+                hfcvk qMinusOne = hfcvk.mncns(rp.Q) - (hfcvk)1;
+                hfcvk d = hfcvk.mncns(rp.D);
+                hfcvk dp = d.uiotj(pMinusOne);
+                hfcvk dq = d.uiotj(qMinusOne);
+                exponent1 = new tuogj(dp.udopq(false), false);
+                exponent2 = new tuogj(dq.udopq(false), false);
+            }
+            else
+            {
+                exponent1 = new tuogj(rp.DP, false);
+                exponent2 = new tuogj(rp.DQ, false);
+            }
+            coefficient = new tuogj(rp.InverseQ, false);
+        }
+        internal wojir(System.IO.BinaryReader publicKey, System.IO.BinaryReader privateKey)
+        {
+            byte[] algorithmName = PrivateKeyInfo.tgwdi(publicKey);
+            // Public data must start with the exact name "ssh-rsa". In this data the exponent
+            // comes before the modulus.
+            if (algorithmName.Length != 7 || Rebex.EncodingTools.ASCII.GetString(algorithmName, 0, algorithmName.Length) != "ssh-rsa")
+            {
+                throw new System.Security.Cryptography.CryptographicException("Invalid RSA private key.");
+            }
+            byte[] exponent = PrivateKeyInfo.tgwdi(publicKey);
+            byte[] mod = PrivateKeyInfo.tgwdi(publicKey);
+            // Private data holds d, p, q and the inverse of q, in that order, with no CRT
+            // exponents, so these are always computed below.
+            byte[] d = PrivateKeyInfo.tgwdi(privateKey);
+            byte[] p = PrivateKeyInfo.tgwdi(privateKey);
+            byte[] q = PrivateKeyInfo.tgwdi(privateKey);
+            byte[] inverseQ = PrivateKeyInfo.tgwdi(privateKey);
+            version = new tuogj(0);
+            modulus = new tuogj(mod, false);
+            publicExponent = new tuogj(exponent, false);
+            privateExponent = new tuogj(d, false);
+            prime1 = new tuogj(p, false);
+            prime2 = new tuogj(q, false);
+            coefficient = new tuogj(inverseQ, false);
+            hfcvk pMinusOne = hfcvk.mncns(p) - (hfcvk)1;
+            hfcvk qMinusOne = hfcvk.mncns(q) - (hfcvk)1;
+            hfcvk dValue = hfcvk.mncns(d);
+            hfcvk dp = dValue.uiotj(pMinusOne);
+            hfcvk dq = dValue.uiotj(qMinusOne);
+            exponent1 = new tuogj(dp.udopq(false), false);
+            exponent2 = new tuogj(dq.udopq(false), false);
+        }
+        public System.Security.Cryptography.RSAParameters arlpr()
+        {
+            System.Security.Cryptography.RSAParameters a = default(System.Security.Cryptography.RSAParameters);
+            a.Modulus = tuogj.tnnrn(modulus.jzzcc);
+            // RSAParameters import requires D to be the modulus byte length and the prime-sized
+            // values to be half of it. A 256-byte modulus gives a 256-byte D and 128-byte P, Q,
+            // DP, DQ and InverseQ.
+            int b = a.Modulus.Length;
+            a.Exponent = tuogj.tnnrn(publicExponent.jzzcc);
+            a.D = tuogj.spnor(privateExponent.jzzcc, b, b + 1);
+            b /= 2;
+            a.P = tuogj.spnor(prime1.jzzcc, b, b + 1);
+            a.Q = tuogj.spnor(prime2.jzzcc, b, b + 1);
+            a.DP = tuogj.spnor(exponent1.jzzcc, b, b + 1);
+            a.DQ = tuogj.spnor(exponent2.jzzcc, b, b + 1);
+            a.InverseQ = tuogj.spnor(coefficient.jzzcc, b, b + 1);
+            return a;
+        }
+        void dghzq.uwbbg(txldd tag, bool constructed, int index)
+        {
+            iefjo.livxh(txldd.jjqjw, tag, constructed);
+        }
+        dghzq dghzq.imspx(txldd tag, bool constructed, int index)
+        {
+            switch (index)
+            {
+                case 0:
+                    return version;
+                case 1:
+                    return modulus;
+                case 2:
+                    return publicExponent;
+                case 3:
+                    return privateExponent;
+                case 4:
+                    return prime1;
+                case 5:
+                    return prime2;
+                case 6:
+                    return exponent1;
+                case 7:
+                    return exponent2;
+                case 8:
+                    // Reaching the coefficient means all earlier fields were offered, so this flag
+                    // is what puphh checks.
+                    coefficientRead = true;
+                    return coefficient;
+                case 9:
+                    // Created only when present, so pujiw writes it only for keys that had it.
+                    otherPrimeInfos = new vkcao();
+                    return otherPrimeInfos;
+                default:
+                    return null;
+            }
+        }
+        void dghzq.jadec(byte[] buffer, int offset, int count)
+        {
+        }
+        void dghzq.puphh()
+        {
+            if (coefficientRead == false)
+            {
+                throw new System.Security.Cryptography.CryptographicException("Invalid RsaPrivateKey.");
+            }
+        }
+        public void pujiw(jurwy writer)
+        {
+            if (otherPrimeInfos == null)
+            {
+                writer.jenbj(new dghzq[] { version, modulus, publicExponent, privateExponent, prime1, prime2, exponent1, exponent2, coefficient });
+                return;
+            }
+            writer.jenbj(new dghzq[] { version, modulus, publicExponent, privateExponent, prime1, prime2, exponent1, exponent2, coefficient, otherPrimeInfos });
+        }
+    }
+}
