@@ -11,6 +11,7 @@ using System.Xml;
 
 namespace CaldeRia.Infrastructure.Contracts.Devices
 {
+    using System = global::System;
 	/// <summary>
 	/// Protobuf carries only members 1 to 5; SettingValues reaches data-contract output only as the
 	/// XML string in ContractSettingValues.

@@ -1,6 +1,6 @@
 namespace CaldeRia.Infrastructure.Contracts.Devices
 {
-    using System;
+    using global::System;
 
     /// <summary>
     /// Saved as its number; None is 0 and is the default.

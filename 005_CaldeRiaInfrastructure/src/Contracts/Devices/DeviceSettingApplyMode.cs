@@ -1,6 +1,6 @@
 namespace CaldeRia.Infrastructure.Contracts.Devices
 {
-    using System.Runtime.Serialization;
+    using global::System.Runtime.Serialization;
     using ProtoBuf;
 
     /// <summary>

@@ -1,8 +1,8 @@
 namespace CaldeRia.Infrastructure.Contracts.Devices
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Runtime.Serialization;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Runtime.Serialization;
     using ProtoBuf;
 
     /// <summary>

@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 
 namespace CaldeRia.Infrastructure.Contracts.Devices
 {
+    using System = global::System;
     /// <summary>
     /// Values of one setting keyed by device ID; the key AllDeviceId holds a value meant for every
     /// device.

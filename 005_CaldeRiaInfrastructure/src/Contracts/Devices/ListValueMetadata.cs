@@ -2,6 +2,7 @@ using GARVARO.Infrastructure;
 
 namespace CaldeRia.Infrastructure.Contracts.Devices
 {
+    using System = global::System;
     /// <summary>
     /// Metadata for a setting picked from a fixed list of label and value string pairs.
     /// </summary>

@@ -13,6 +13,7 @@ using System.Runtime.Serialization;
 
 namespace CaldeRia.Infrastructure.Contracts.Settings
 {
+    using System = global::System;
     /// <summary>
     /// The complete settings set. Lists are initialized inline so a new or partially deserialized
     /// instance starts with empty lists rather than null.

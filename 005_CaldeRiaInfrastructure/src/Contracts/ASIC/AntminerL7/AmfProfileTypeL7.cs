@@ -2,8 +2,8 @@ namespace CaldeRia.Infrastructure.Contracts.ASIC.AntminerL7
 {
     #region Usings
 
-    using System;
-    using System.Runtime.Serialization;
+    using global::System;
+    using global::System.Runtime.Serialization;
 
     using CaldeRia.Infrastructure.Contracts.ASIC;
 

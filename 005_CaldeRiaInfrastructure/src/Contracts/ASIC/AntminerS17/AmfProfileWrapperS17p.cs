@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 
 namespace CaldeRia.Infrastructure.Contracts.ASIC.AntminerS17
 {
+    using System = global::System;
     /// <summary>
     /// Preset profile table for the S17p model; each entry pairs the first numeric argument with a
     /// power figure and wraps the profile type it selects.

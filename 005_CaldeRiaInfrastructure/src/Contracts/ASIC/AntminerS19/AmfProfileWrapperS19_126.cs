@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 
 namespace CaldeRia.Infrastructure.Contracts.ASIC.AntminerS19
 {
+    using System = global::System;
     /// <summary>
     /// Preset profile table for the S19 variant whose class name ends in 126. Its chip count is 126
     /// per chain.

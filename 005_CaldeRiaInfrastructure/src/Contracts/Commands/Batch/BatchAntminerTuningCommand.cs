@@ -4,6 +4,7 @@ using CaldeRia.Infrastructure.Contracts.Settings;
 
 namespace CaldeRia.Infrastructure.Contracts.Commands.Batch
 {
+    using System = global::System;
     /// <summary>
     /// Both the data contract serializer and protobuf-net handle this type. Protobuf identifies
     /// members by the numbers in ProtoMember, not by name or order, so an existing number must
