@@ -15,9 +15,9 @@ namespace GARVARO.Infrastructure
         /// This overload leaves the window size at zero, so AddSample never evicts and
         /// HasEnoughSamples is true from the start.
         /// </summary>
-        public MinAvgMax(bool isChipTemp)
+        public MinAvgMax(bool withSamples)
         {
-            IsChipTemp = isChipTemp;
+            IsChipTemp = withSamples;
         }
 
         public MinAvgMax(int maxSamples)
