@@ -25,7 +25,6 @@ namespace GARVARO.Infrastructure
                 _fileName = Path.Combine(folder, name + ".log");
                 _isConsole = isConsole;
             }
-            Write(LogLevel.Standard, "Log started: " + name);
         }
 
         public static void SetLogLevel(LogLevel logLevel)
@@ -62,7 +61,6 @@ namespace GARVARO.Infrastructure
 
         public static void Close()
         {
-            Write(LogLevel.Standard, "Log closed");
             lock (_lock)
             {
                 _fileName = null;
@@ -119,7 +117,7 @@ namespace GARVARO.Infrastructure
                 if (_fileName == null) return;
                 try
                 {
-                    File.AppendAllText(_fileName, line + Environment.NewLine, Encoding.UTF8);
+                    File.AppendAllText(_fileName, line + Environment.NewLine, new UTF8Encoding(false));
                 }
                 catch (IOException)
                 {

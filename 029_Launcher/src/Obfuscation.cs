@@ -67,6 +67,8 @@ internal static class StringLoader
                     // steps changes which branches run.
                     _state = 1610370;
                     Stream curStm = executingAssembly.GetManifestResourceStream("\u2006\u2005\u2007\u200A\u2004\u2004\u2000\u2001\u2001\u2000\u2008\u200A");
+                    // The encoded resource is not in the build: the id stands for its string.
+                    if (curStm == null) return id.ToString();
                     int frame = 1;
                     StackTrace trace = new StackTrace(frame, false);
                     _state ^= 6470 | frame;

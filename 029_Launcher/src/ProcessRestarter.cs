@@ -199,7 +199,7 @@ internal sealed class ProcessRestarter
             // GetProcessById throws when no process has this id, so the caught exception is read
             // as not running.
             Process application = Process.GetProcessById(m_processId);
-            if (application == null)
+            if (application == null || application.HasExited)
                 return false;
             else
                 return true;

@@ -63,7 +63,14 @@ namespace GARVARO.Infrastructure.Utils
             if (process == null) return true;
             using (process)
             {
-                return process.WaitForExit(seconds * 1000);
+                // Polled: Mono does not wait on a process it did not start.
+                DateTime deadline = DateTime.UtcNow.AddSeconds(seconds);
+                while (!process.HasExited)
+                {
+                    if (DateTime.UtcNow >= deadline) return false;
+                    System.Threading.Thread.Sleep(250);
+                }
+                return true;
             }
         }
 
