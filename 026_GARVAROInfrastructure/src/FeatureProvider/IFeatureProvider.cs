@@ -1,0 +1,7 @@
+namespace GARVARO.Infrastructure.FeatureProvider
+{
+    public interface IFeatureProvider<T>
+    {
+        T GetEnabledFeatures();
+    }
+}
