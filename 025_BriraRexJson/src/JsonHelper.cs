@@ -50,6 +50,21 @@ namespace BriraRex.Json
 			return num;
 		}
 
+		public static int GetInt(object obj)
+		{
+			return SafeGetInt(obj);
+		}
+
+		public static double GetDouble(object obj)
+		{
+			return SafeGetDouble(obj);
+		}
+
+		public static double ToDouble(object obj)
+		{
+			return SafeGetDouble(obj);
+		}
+
 		/// <summary>
 		/// A value counts as usable only if its string form is non-empty and not the literal
 		/// "null"; anything that is not a JValue, such as an object or array, is rejected.

@@ -31,6 +31,9 @@ namespace CaldeRia.Infrastructure.Shared.Security
 		AddNewMiner = 15,
 		UIConfig = 16,
 		BalanceDetails = 17,
-		ManageBackup = 18
+		ManageBackup = 18,
+
+		AccountVisibility = FinancialDetails,
+		Monitoring_Account = BalanceDetails
 	}
 }
