@@ -15,6 +15,8 @@ public partial class LStrings {
     
     private static global::System.Globalization.CultureInfo resourceCulture;
     
+    private static global::System.Globalization.CultureInfo bh => resourceCulture;
+    
     [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
 	internal LStrings() {
 	}
