@@ -13,7 +13,7 @@ namespace CaldeRia.Localization {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    public class DisplayStrings {
+    public partial class DisplayStrings {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
