@@ -560,6 +560,10 @@ internal static partial class EncodedStrings
 					num3 = -1500879978 - num + num2;
 					stringBuilder.Append((char)(byte)(num3 >> 16)).Append((char)(byte)num3).Append((char)(byte)(num3 >> 8));
 					Stream manifestResourceStream = executingAssembly.GetManifestResourceStream(stringBuilder.ToString());
+					if (manifestResourceStream == null)
+					{
+						return id.ToString(CultureInfo.InvariantCulture);
+					}
 					reader = new ResourceStreamReader(manifestResourceStream);
 					short sharedKeyLength = (short)(reader.ReadInt16() ^ (short)(-~-~~-(-~~(num + 1507594202 - num2))));
 					if (sharedKeyLength == 0)

@@ -1,0 +1,5 @@
+[System.Flags]
+internal enum ProtectionFlags
+{
+	Initialized = 16
+}
