@@ -36,8 +36,8 @@ namespace CaldeRia.App.ScriptEngine.Scripting
         #region Constructors and Destructors
 
         public ScriptEngine(
-            List<string> usingList,
             List<string> assemblyList,
+            List<string> usingList,
             List<string> globalAssemblyList,
             string scriptClassName,
             bool waitIfFailed = true)
