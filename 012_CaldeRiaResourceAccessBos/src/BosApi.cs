@@ -192,10 +192,7 @@ namespace CaldeRia.ResourceAccess.Bos
                 var result = await client.DecrementPowerTargetAsync(initPower, GetAuthHeader(authToken))
                     .ConfigureAwait(false);
 
-                // This compares the resulting target with the decrement amount, so it is true only
-                // when the new target happens to equal the step size, e.g. a 100 W step reports
-                // true only if the miner ends at 100 W.
-                return result.PowerTarget.Watt == (ulong) powerTargetDiff;
+                return result.PowerTarget != null;
             }
         }
 
@@ -213,9 +210,7 @@ namespace CaldeRia.ResourceAccess.Bos
                 var result = await client.IncrementPowerTargetAsync(initPower, GetAuthHeader(authToken))
                     .ConfigureAwait(false);
 
-                // Compares the resulting target with the increment amount, so true only when the
-                // new target equals the step size.
-                return result.PowerTarget.Watt == (ulong) powerTargetDiff;
+                return result.PowerTarget != null;
             }
         }
 
