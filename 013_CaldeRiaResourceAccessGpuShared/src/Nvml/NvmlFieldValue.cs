@@ -34,7 +34,7 @@ public struct NvmlFieldValue
     /// <summary>
     /// Return code for retrieving this value.
     /// </summary>
-    public NvmlReturn nvmlReturn;
+    public NvmlStatus nvmlReturn;
 
     /// <summary>
     /// Value for this field. This is only valid if nvmlReturn == NVML_SUCCESS

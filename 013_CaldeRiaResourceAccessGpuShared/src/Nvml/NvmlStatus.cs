@@ -113,4 +113,9 @@ public enum NvmlStatus
     /// An unknown error occurred
     /// </summary>
     Unknown = 999,
+
+    /// <summary>
+    /// The operation was successful (the native name)
+    /// </summary>
+    NVML_SUCCESS = Success,
 }
