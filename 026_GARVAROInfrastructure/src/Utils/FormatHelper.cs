@@ -9,9 +9,7 @@ namespace GARVARO.Infrastructure.Utils
 
 		public static string FormatValueDec(double value, int decimals)
 		{
-			// "0." followed by the count, so 3 gives the format "0.3", which is not "three
-			// decimals".
-			return value.ToString("0." + decimals.ToString());
+			return value.ToString("0." + new string('0', decimals));
 		}
 
 		public static string FormatValueDec2(double value)
@@ -28,7 +26,7 @@ namespace GARVARO.Infrastructure.Utils
 
 		public static string FormatValueUsingPrefix(double value, int decimals)
 		{
-			string decFormat = "0." + decimals.ToString();
+			string decFormat = "0." + new string('0', decimals);
 			double value2;
 			string valueString;
 			// Thresholds are strict and decimal-based: exactly 1000 stays "B", 1001 becomes about
@@ -151,8 +149,7 @@ namespace GARVARO.Infrastructure.Utils
 				decs = 2;
 			}
 
-			// The format text is built as "0." plus a digit, the same scheme as FormatValueDec.
-			string result = string.Format("{0:0." + decs.ToString() + "} " + dimension, f);
+			string result = string.Format("{0:0." + new string('0', decs) + "} " + dimension, f);
 			
 			return result;
 		}

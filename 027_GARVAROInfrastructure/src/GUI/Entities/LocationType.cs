@@ -9,6 +9,7 @@ namespace GARVARO.Infrastructure.GUI.Entities
         TopRight,
         BottomLeft,
         BottomRight,
-        Custom
+        Custom,
+        ScreenBottomRight = BottomRight
     }
 }
