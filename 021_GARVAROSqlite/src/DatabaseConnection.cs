@@ -39,7 +39,7 @@ namespace GARVARO.Sqlite
                 if (!File.Exists(_path))
                     SQLiteConnection.CreateFile(_path);
 
-                _connection = new SQLiteConnection("Data Source=" + _path + ";password=" + _password);
+                _connection = new SQLiteConnection("Data Source=" + _path + (string.IsNullOrEmpty(_password) ? string.Empty : ";password=" + _password));
                 _connection.Open();
             }
             catch (Exception ex)

@@ -33,7 +33,7 @@ namespace GARVARO.Sqlite.Commands
         /// Builds one parameter per pair, in list order; an empty list yields no parameters, and
         /// duplicate keys are passed through as duplicate parameters.
         /// </summary>
-        internal List<SQLiteParameter> CreateSqliteParameters()
+        internal List<SQLiteParameter> GetParameters()
         {
             List<SQLiteParameter> paramList = new List<SQLiteParameter>();
 
