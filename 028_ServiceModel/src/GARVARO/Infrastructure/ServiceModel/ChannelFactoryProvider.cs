@@ -179,7 +179,7 @@ namespace GARVARO.Infrastructure.ServiceModel
                         factoryCollection.Remove(_currentType);
                     }
 
-                    RemoveChannelFromCaches(_currentType as IClientChannel);
+                    RemoveChannelFromCaches((connectionCollection.TryGetValue(_currentType, out object channel) ? channel : null) as IClientChannel);
                 }
             }
         }
@@ -191,9 +191,11 @@ namespace GARVARO.Infrastructure.ServiceModel
                 _currentObject.Faulted -= ChannelFactoryProvider_Faulted;
                 _currentObject.Closed -= ChannelFactoryProvider_Closed;
 
-                if (connectionCollection.ContainsKey(_currentObject.GetType()))
+                // Found by the channel itself: a proxy's own type is the contract only on .NET Framework.
+                foreach (Type key in new List<Type>(connectionCollection.Keys))
                 {
-                    connectionCollection.Remove(_currentObject.GetType());
+                    if (connectionCollection[key] == _currentObject)
+                        connectionCollection.Remove(key);
                 }
 
                 CloseChannel(_currentObject);
