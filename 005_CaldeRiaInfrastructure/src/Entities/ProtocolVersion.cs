@@ -19,5 +19,9 @@ namespace CaldeRia.Infrastructure.Entities
         /// </summary>
         [ProtoEnum]
         Version3 = 3,
+
+        V2 = Version2,
+
+        V3 = Version3,
     }
 }

@@ -48,6 +48,8 @@ namespace CaldeRia.Infrastructure.Intelligence
         HiveOnPool = 1L << 32,
         MagicPool = 1L << 33,
 
+        Unknown = None,
+
 
         /// <summary>
         /// All is a chosen subset, not every bit: for example Betarigs, TradeMyBit, Custom and

@@ -26,5 +26,8 @@ namespace CaldeRia.Infrastructure.Components.Currency
         [EnumMember]
         [ProtoEnum]
         UserDefined = 0x3,
+        Coin = PreDefined,
+        Algo = Generic,
+        CoinUser = UserDefined,
     }
 }

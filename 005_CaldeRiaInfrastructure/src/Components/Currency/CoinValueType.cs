@@ -22,5 +22,8 @@ namespace CaldeRia.Infrastructure.Components.Currency
         [EnumMember]
         [ProtoEnum]
         ProfitFactor = 0x2,
+        Stats = Properties,
+        Value = ProfitValue,
+        Multiplier = ProfitFactor,
     }
 }

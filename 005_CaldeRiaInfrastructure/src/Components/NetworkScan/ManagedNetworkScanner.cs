@@ -20,7 +20,7 @@ namespace CaldeRia.Infrastructure.Components.NetworkScan
 
         public ManagedNetworkScanner(string engineType)
         {
-            _protoType = engineType == Constants.CrowdModePublicPoolEngineEx
+            _protoType = engineType == Entities.Constants.CrowdModePublicPoolEngineEx
                              ? ProtocolVersion.V3
                              : ProtocolVersion.V2;
         }

@@ -62,5 +62,12 @@ namespace CaldeRia.Infrastructure.Contracts.Commands
         ProfitSwitch = 22,
         [EnumMember]
         AsicTuning = 23,
+        AntminerDiagnostics = Diagnostics,
+        AntminerCustomWeb = CustomWebCommand,
+        AntminerChipTuning = AsicTuning,
+        AntminerRestore = AntminerTuning,
+        CustomConfig = CustomConfigCommand,
+        AmcPool = ClassicPoolCommand,
+        AmcMiner = ClassicMinerCommand,
     }
 }

@@ -56,6 +56,12 @@ namespace CaldeRia.Infrastructure.Contracts.Commands
         /// This is the OR of every bit from 0x1 to 0x1000, thirteen bits giving 0x1fff. Widen it
         /// whenever a new bit is added.
         /// </summary>
-        All = 0x1fff
+        All = 0x1fff,
+        [EnumMember]
+        [ProtoBuf.ProtoEnum]
+        CutboardPower = 0x2000,
+        [EnumMember]
+        [ProtoBuf.ProtoEnum]
+        ResetCutboardPower = 0x4000
     }
 }

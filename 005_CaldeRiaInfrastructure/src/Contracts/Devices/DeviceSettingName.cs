@@ -89,6 +89,8 @@ namespace CaldeRia.Infrastructure.Contracts.Devices
         [EnumMember]
         ClayGpuVoltage,
         [EnumMember]
-        ClayGpuMemVoltage
+        ClayGpuMemVoltage,
+        [EnumMember]
+        Gpu
     }
 }

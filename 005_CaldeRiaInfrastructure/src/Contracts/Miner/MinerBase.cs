@@ -616,8 +616,8 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
         // Hashing needs an API connection and a 5-second hashrate above zero; any missing status
         // part gives false.
         return this.ControlState != null && this.ControlState.ApiState == MinerApiState.Connected &&
-          ( this.StatusUpdate != null ? ( this.StatusUpdate.MinerStatus != null ? ( this.StatusUpdate.MinerStatus.KHash5s > 0 ? new bool? ( true ) : null ) : null ) : null ) ??
-            false;
+          ( ( this.StatusUpdate != null ? ( this.StatusUpdate.MinerStatus != null ? ( this.StatusUpdate.MinerStatus.KHash5s > 0 ? new bool? ( true ) : null ) : null ) : null ) ??
+            false );
       }
     }
 
@@ -1299,9 +1299,9 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
       effectiveMinerWorkerName = ReplaceVariables( effectiveMinerWorkerName );
 
       // Apply enable worker name for each miner option to replace/remove old worker name in original worker name
-      if( this.IsEffectiveUseWorkerSuffix() && poolWorkerBase.Contains( Constants.API_WORKER_NAME ) )
+      if( this.IsEffectiveUseWorkerSuffix() && poolWorkerBase.Contains( Entities.Constants.API_WORKER_NAME ) )
       {
-        return poolWorkerBase.Replace( Constants.API_WORKER_NAME, effectiveMinerWorkerName );
+        return poolWorkerBase.Replace( Entities.Constants.API_WORKER_NAME, effectiveMinerWorkerName );
       }
       else
       {
@@ -1380,7 +1380,7 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
       {
       	result = DeviceCommandType.All;
       }
-      else if( this.EngineType == Constants.EngineType.HandleShareDll.ToString() )
+      else if( this.EngineType == Entities.Constants.EngineType.HandleShareDll.ToString() )
       {
       	result = DeviceCommandType.CutboardPower | DeviceCommandType.ResetCutboardPower;
       }
@@ -1419,12 +1419,12 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
       // known one. The NO_DATA value counts as empty.
       string result = this.PrimaryAssumeCoin != null ? this.PrimaryAssumeCoin.Algorithm : null;
 
-      if( String.IsNullOrEmpty( result ) || result == Constants.NO_DATA )
+      if( String.IsNullOrEmpty( result ) || result == Entities.Constants.NO_DATA )
       {
         result = this.GetAlgorithm();
       }
 
-      if( String.IsNullOrEmpty( result ) || result == Constants.NO_DATA )
+      if( String.IsNullOrEmpty( result ) || result == Entities.Constants.NO_DATA )
       {
         if( !String.IsNullOrEmpty( this.LastKnownAlgorithm ) )
         {
@@ -1461,7 +1461,7 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
     public static bool IsDualConf( MinerBase miner )
     {
       // Dual mining is configured only when DualAlgorithm is set and is not the NO_DATA value.
-      return !String.IsNullOrEmpty( miner.DualAlgorithm ) && miner.DualAlgorithm != Constants.NO_DATA;
+      return !String.IsNullOrEmpty( miner.DualAlgorithm ) && miner.DualAlgorithm != Entities.Constants.NO_DATA;
     }
 
     public bool IsClassic

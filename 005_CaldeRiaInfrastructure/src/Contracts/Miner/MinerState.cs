@@ -25,6 +25,8 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
         [EnumMember]
         Removed = 6,
         [EnumMember]
-        Paused = 7
+        Paused = 7,
+        [EnumMember]
+        Undefined = 8
     }
 }

@@ -236,9 +236,7 @@ namespace CaldeRia.Infrastructure.Entities.Engines
                 definition = this.LoadSoftwareFromFile(filePath);
                 if (definition != null)
                 {
-                    // CurrentSoftwareVersion still holds the previous value here, so the logged
-                    // version is the old one.
-                    Logger.LogMessage(string.Format(OldStrings.MinerEngineManager_LoadEngineInfo_Loaded_Definition_File_V___0__, this.CurrentSoftwareVersion, filePath));
+                    Logger.LogMessage(string.Format(OldStrings.MinerEngineManager_LoadEngineInfo_Loaded_Definition_File_V___0__, definition.Version, filePath));
                     return definition;
                 }
             }

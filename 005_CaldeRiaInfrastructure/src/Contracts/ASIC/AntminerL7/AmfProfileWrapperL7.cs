@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using ProtoBuf;
-using CaldeRia.Infrastructure.Localization;
 using CaldeRia.Infrastructure.Contracts.Settings;
 
 namespace CaldeRia.Infrastructure.Contracts.ASIC.AntminerL7

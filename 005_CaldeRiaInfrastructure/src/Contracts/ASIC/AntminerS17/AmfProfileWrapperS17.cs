@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using ProtoBuf;
-using CaldeRia.Infrastructure.Localization;
 
 namespace CaldeRia.Infrastructure.Contracts.ASIC.AntminerS17
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using CaldeRia.Infrastructure.Localization;
 using ProtoBuf;
 
 namespace CaldeRia.Infrastructure.Contracts.ASIC.AntminerS19
