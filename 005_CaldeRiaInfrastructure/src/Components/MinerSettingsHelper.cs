@@ -35,7 +35,7 @@ namespace CaldeRia.Infrastructure.Components
                      val.Equals("no", StringComparison.OrdinalIgnoreCase)))
                 {
                     handled = true;
-                    bool.TryParse(val, out bval);
+                    bval = val.Equals("yes", StringComparison.OrdinalIgnoreCase);
                 }
 
                 // Flag values are written only when bval is true.

@@ -138,9 +138,9 @@ namespace CaldeRia.Infrastructure.Components
         /// </summary>
         private string ReplaceHostname(string input, MinerBase miner)
         {
-            if (miner != null && input.Contains(")%"))
+            if (miner != null && input.Contains("%My"))
             {
-                if (input.Contains("%MyHostnameD1"))
+                if (input.Contains("%MyHostnameD"))
                 {
                     // Needs exactly four dot-separated parts, as in an IPv4 address. D3 is the
                     // first part and D0 the last.

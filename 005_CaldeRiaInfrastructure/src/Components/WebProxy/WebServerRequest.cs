@@ -14,7 +14,7 @@ namespace CaldeRia.Infrastructure.Components.WebProxy
         /// closes the connection. If the connect wait elapses first, it returns an empty array and
         /// nothing is sent.
         /// </summary>
-        public static byte[] SendWebRequest(string hostname, int port, byte[] requestData, int timeoutSeconds = 10 * 1000)
+        public static byte[] SendWebRequest(string hostname, int port, byte[] requestData, int timeoutSeconds = 10)
         {
             var result = new byte[0];
 

@@ -30,6 +30,7 @@ namespace CaldeRia.Infrastructure.Contracts.Commands {
     [KnownType(typeof (BatchClassicMinerCommand))]
     [KnownType(typeof (BatchClassicPoolCommand))]
     [KnownType(typeof (BatchProfitSwitchCommand))]
+    [KnownType(typeof (BatchWhatsminerConfigureCommand))]
     [ProtoContract]
     [ProtoInclude(701, typeof(BatchApiAccessCommand))]
     [ProtoInclude(702, typeof(BatchDefaultPoolsCommand))]
@@ -53,11 +54,13 @@ namespace CaldeRia.Infrastructure.Contracts.Commands {
     [ProtoInclude(720, typeof(BatchClassicMinerCommand))]
     [ProtoInclude(721, typeof(BatchClassicPoolCommand))]
     [ProtoInclude(722, typeof(BatchProfitSwitchCommand))]
+    [ProtoInclude(723, typeof(BatchWhatsminerConfigureCommand))]
     public abstract class BatchMinerCommand : CommandBase {
         // ProtoMember numbers 1 to 6 are the wire tags for the shared fields. They must stay apart
         // from the ProtoInclude tags 701 to 722, and none may be renumbered once data exists.
         [DataMember]
         [ProtoMember(1)]
+        [Newtonsoft.Json.JsonProperty("commandType")]
         public BatchMinerCommandType BatchMinerCommandType { get; set; }
 
         [DataMember]
