@@ -20,11 +20,11 @@ namespace CaldeRia.Localization.Hosts
     }
 }
 
-// Namespaces named in using lines; nothing in them is used.
+// A namespace named in using lines; nothing in it is used. A namespace reaches other
+// assemblies only through a type, so it holds an empty one.
 namespace CaldeRia.Localization.Dictionary
 {
-}
-
-namespace CaldeRia.Localization.Translators
-{
+    internal static class NamespaceMarker
+    {
+    }
 }
