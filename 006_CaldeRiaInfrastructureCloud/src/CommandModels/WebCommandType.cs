@@ -14,7 +14,17 @@ namespace CaldeRia.Infrastructure.Cloud.CommandModels
         MinerConfig,
         MinerTag,
         Rule,
-        MinerGroup
+        MinerGroup,
+        Templates,
+        Rules,
+        Other,
+        ToMiner = Miner,
+        Pools = MinerPool,
+        Pool = MinerPool,
+        Custom = Notification,
+        Notifications = Notification,
+        Miners = MinerConfig,
+        CustomTrigger = Rule
     }
 
     /// <summary>
@@ -67,6 +77,32 @@ namespace CaldeRia.Infrastructure.Cloud.CommandModels
         Asic,
         MinerDefaultPools,
         MinerGroupUpdate,
-        MinerGroupRemove
+        MinerGroupRemove,
+        MinerEnabled,
+        MinerDisabled,
+        RuleExecute,
+        AsicModeSetLow,
+        AsicModeSetNormal,
+        AsicTempLowSet,
+        AsicTempLowDisable,
+        NotificationAck = NotificationsAcknowledge,
+        NotificationAckAll = NotificationsAcknowledgeAll,
+        NotificationClear = NotificationsClear,
+        NotificationClearAll = NotificationsClearAll,
+        PoolAffectMiner = MinerAddPool,
+        PoolSwitchAffectMiner = MinerChangePool,
+        PoolSaveDefault = MinerSaveDefaultPools,
+        DefaultAffectMiner = MinerSetDefaultPools,
+        DefaultPoolSettings = MinerDefaultPools,
+        DefaultPoolSave = MinerDefaultPools,
+        TemplateApply = MinerApplyTemplate,
+        MinerMoveGroup = MinerMove,
+        PoolAssignmentRuleRemove = PoolRemove,
+        PoolAssignmentRuleDisable = PoolDisable,
+        PoolAssignmentRuleEnable = PoolEnable,
+        PoolAssignmentRulePrioritize = PoolPrioritize,
+        CustomTriggerRuleEnable = RuleEnable,
+        CustomTriggerRuleDisable = RuleDisable,
+        AsicWorkModeChange = Asic
     }
 }

@@ -6,6 +6,8 @@ namespace CaldeRia.Infrastructure.Cloud.Remote
     public enum RemoteType
     {
         RemoteASIC = 0,
-        RemoteAgent
+        RemoteAgent,
+        External = RemoteASIC,
+        Internal = RemoteAgent
     }
 }

@@ -1,8 +1,3 @@
-using CaldeRia.Core;
-using CaldeRia.Core.Data;
-using CaldeRia.Core.Extensions;
-using CaldeRia.Core.Localization;
-using CaldeRia.Core.Localization.TranslationModels;
 using Newtonsoft.Json;
 
 namespace CaldeRia.Infrastructure.Cloud.WebModels
