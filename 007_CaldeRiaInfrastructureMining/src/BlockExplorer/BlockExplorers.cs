@@ -80,7 +80,6 @@ namespace CaldeRia.Infrastructure.Mining.BlockExplorer
             new Dictionary<string, BlockExplorer>()
         {
             { "WUSD", new BlockExplorer("https://blockq.chainvibes.com" +
-                      "/api/address/[ADDRESS]/balance" +
                       "/api/address/[ADDRESS]/balance",
              ExplorerBalanceUnit.Satoshi) },
             { "X", new BlockExplorer("https://xbalances.chainvibes.com/" +
@@ -206,7 +205,7 @@ namespace CaldeRia.Infrastructure.Mining.BlockExplorer
             {
                 return new DoubleValueApi(explorerUrl);
             }
-            else if (explorerUrl.Contains("/balance?address="))
+            else if (explorerUrl.Contains("/balance?address=") && !explorerUrl.Contains("/api/balance?address="))
             {
                 return new WeiBalanceApi(explorerUrl);
             }

@@ -509,11 +509,11 @@ namespace CaldeRia.Infrastructure.Mining.Currency
         public double CalculateCoinsPerDay(CoinStats stats, double hashRate)
         {
             // Pool stats with a network hashrate use the share-of-network formula even when the
-            // calculation method is not Difficulty.
+            // calculation method is not NetHash.
             bool isPool = (stats.SourceProviderType == CoinStatProvider.Pools) ;
 
             double gain;
-            if ((stats.CalcMethod == CoinCalcMethod.Difficulty) ||
+            if ((stats.CalcMethod == CoinCalcMethod.NetHash) ||
                 // Pools use network hashrate
                 (isPool && (stats.NetworkHashRate > 0)))
             {

@@ -11,7 +11,7 @@ namespace CaldeRia.Infrastructure.Mining.Currency
     {
         /// <summary>
         /// The two booleans go to the Currency constructor in this order; UseDecimals reads one of
-        /// them, so JPY and IDR are the only entries whose value differs in the second flag.
+        /// them, so JPY, IDR and VND are the only entries whose value differs in the second flag.
         /// Several entries share a description string with another currency.
         /// </summary>
         private static Dictionary<CurrencyType, Currency> _dictCurrencyInfo = new Dictionary<CurrencyType, Currency>()
@@ -43,6 +43,7 @@ namespace CaldeRia.Infrastructure.Mining.Currency
             { CurrencyType.THB, new Currency(Strings.THB, Strings.THB_Description, true, true)},
             { CurrencyType.TRY, new Currency(Strings.TRY, Strings.TRY_Description, true, true)},
             { CurrencyType.USD, new Currency(Strings.USD, Strings.AUD_Description, true, true)},
+            { CurrencyType.VND, new Currency(Strings.VND, Strings.VND_Description, false, false)},
             { CurrencyType.ZAR, new Currency(Strings.ZAR, Strings.ZAR_Description, true, true)},
         };
 

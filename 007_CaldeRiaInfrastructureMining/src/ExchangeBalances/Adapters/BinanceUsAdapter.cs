@@ -34,7 +34,7 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
 
         public override List<BalanceEntry> GetBalance(string apiKey, string apiSecret)
         {
-            return GetBalance(apiKey, apiSecret, "https://api.binance.com");
+            return GetBalance(apiKey, apiSecret, "https://api.binance.us");
         }
 
         private List<BalanceEntry> GetBalance(string apiKey, string apiSecret, string apiUrl)
@@ -71,8 +71,8 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
             {
                 var balance = new BalanceEntry
                 {
-                    CoinShortName = (string)item.free,
-                    Balance = (double)item.locked
+                    CoinShortName = (string)item.asset,
+                    Balance = (double)item.free
                 };
 
                 ret.Add(balance);

@@ -13,7 +13,7 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
         {
             // The public statistics endpoint needs no key, so this adapter sets no key requirement
             // in its constructor.
-            return BalanceAdapterHelper.GetYiimpStats("https://api.bsod.pw/api/currencies",poolBalanceUser,defaultCoinShortName,null);
+            return BalanceAdapterHelper.GetYiimpStats("https://api.bsod.pw/api/wallet?address={0}",poolBalanceUser,defaultCoinShortName,null);
         }
     }
 }

@@ -10,12 +10,12 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
         //https://www.emcd.io
         private Dictionary<string, string> _currenciesDictionary = new Dictionary<string, string>
         {
-            { "0", "BTC" },
-            { "1", "ETH" },
-            { "2", "BCH" },
-            { "3", "ETC" },
-            { "4", "ZEC" },
-            { "5", "LTC" },
+            { "BTC", "0" },
+            { "ETH", "1" },
+            { "BCH", "2" },
+            { "ETC", "3" },
+            { "ZEC", "4" },
+            { "LTC", "5" },
             { nameof(PrimaryCurrencies.USD), "USD" }
         };
 
@@ -34,8 +34,7 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
                 {
                     BalanceUserStats balanceUserStat = new BalanceUserStats(defaultCoinShortName, poolBalanceUser.Label, defaultCoinShortName);
                     // The lookup key is the upper-cased coin name, so "usd" matches the USD entry.
-                    // Numeric keys match only the strings "0" to "5". A coin without an entry gets
-                    // no stats row at all.
+                    // A coin without an entry gets no stats row at all.
                     if (this._currenciesDictionary.TryGetValue(defaultCoinShortName.ToUpper(), out string coinTemplate))
                     {
                         // The access token goes into the query string unencoded, so a token with

@@ -17,11 +17,8 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
             {
                 var stats = new BalanceUserStats(poolBalanceUser, defaultCoinShortName);
                 Thread.Sleep(1000);
-                // The format string has no placeholder, so the user value passed to string.Format
-                // is not part of the request URL; the second argument to GetJson names the API
-                // action.
-                var json = BalanceAdapterHelper.GetJson(string.Format(@"http://www.iceming.cloud/api.php?page=api&action=public",
-                    poolBalanceUser.User), @"getuserstatus");
+                var json = BalanceAdapterHelper.GetJson(string.Format(@"http://www.iceming.cloud/api.php?page=api&action=getuserstatus&address={0}",
+                    poolBalanceUser.User), null);
                 if (json != null)
                 {
                     // Each field is copied only when present, so missing fields keep the defaults

@@ -11,6 +11,16 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
 {
     public class LuxorBalanceAdapter : PoolBalanceAdapterBase
     {
+        private const string BtcCoinName = "BTC";
+        private const string BchCoinName = "BCH";
+        private const string BcaCoinName = "BCA";
+        private const string BsvCoinName = "BSV";
+        private const string BsvCoinName2 = "BCHSV";
+        private const string BtgCoinName = "BTG";
+        private const string DcrCoinName = "DCR";
+        private const string EthCoinName = "ETH";
+        private const string EtcCoinName = "ETC";
+
         /// <summary>
         /// Divisor per coin turns base-unit amounts from the pool into whole coins, e.g. 250000000
         /// / 10^8 = 2.5. Sorted by key, so coins are queried in name order.
@@ -24,8 +34,8 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
             { BsvCoinName2, Math.Pow(10, 8) },
             { BtgCoinName, Math.Pow(10, 8) },
             { DcrCoinName, Math.Pow(10, 8) },
-            { EthCoinName, Math.Pow(10, 24) },
-            { EtcCoinName, Math.Pow(10, 24) },
+            { EthCoinName, Math.Pow(10, 18) },
+            { EtcCoinName, Math.Pow(10, 18) },
         };
 
         public LuxorBalanceAdapter()

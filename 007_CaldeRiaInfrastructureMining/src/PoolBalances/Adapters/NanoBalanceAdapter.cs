@@ -5,7 +5,7 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
 {
     public class NanoBalanceAdapter : PoolBalanceAdapterBase
     {
-        private string baseUrl = "https://api.nanopool.org/v1/{0}/balance";
+        private string baseUrl = "https://api.nanopool.org/v1/{1}/balance/{0}";
 
         public NanoBalanceAdapter() : base(typeof(NanoBalanceAdapter).FullName)
         {

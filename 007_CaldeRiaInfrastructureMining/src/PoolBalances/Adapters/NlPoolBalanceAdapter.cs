@@ -12,7 +12,7 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
         public override List<BalanceUserStats> GetBalance(BalanceUser poolBalanceUser, string defaultCoinShortName, PoolBalance poolBalance)
         {
             // Parsing is shared with other Yiimp-style pools; only the endpoint differs.
-            return BalanceAdapterHelper.GetYiimpStats("https://www.nlpool.nl/api/walletEx",poolBalanceUser, defaultCoinShortName);
+            return BalanceAdapterHelper.GetYiimpStats("https://www.nlpool.nl/api/walletEx?address={0}",poolBalanceUser, defaultCoinShortName);
         }
     }
 }

@@ -5,7 +5,7 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
 {
     public class PickaxeBalanceAdapter : PoolBalanceAdapterBase
     {
-        private string url = "https://api.pickaxe.pro/v1/wallet/balance-info";
+        private string url = "https://api.pickaxe.pro/v1/wallet/balance-info?address={0}";
     
         /// <summary>
         /// This adapter is named by a plain string, so its provider type keeps its default value.

@@ -11,7 +11,7 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
         public override List<BalanceUserStats> GetBalance(BalanceUser poolBalanceUser, string defaultCoinShortName, PoolBalance poolBalance)
         {
             // Uses the shared pool-statistics routine with null as the last argument.
-            return BalanceAdapterHelper.GetYiimpStats("www.zergpool.com", poolBalanceUser, defaultCoinShortName, null);
+            return BalanceAdapterHelper.GetYiimpStats("https://www.zergpool.com/api/wallet?address={0}", poolBalanceUser, defaultCoinShortName, null);
         }
     }
 }

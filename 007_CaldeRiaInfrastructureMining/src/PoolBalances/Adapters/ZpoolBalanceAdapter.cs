@@ -14,7 +14,7 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
             // Uses the shared pool-statistics routine with an empty string as the last argument,
             // unlike the null passed for ZergPool.
             return BalanceAdapterHelper
-                .GetYiimpStats("www.zpool.ca", poolBalanceUser, defaultCoinShortName, "");
+                .GetYiimpStats("https://www.zpool.ca/api/wallet?address={0}", poolBalanceUser, defaultCoinShortName, "");
         }
     }
 }
