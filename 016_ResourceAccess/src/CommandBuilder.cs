@@ -109,22 +109,22 @@ internal sealed class CommandBuilder
 
     public static string MemoryPath(int index, int nHwmonLevel)
     {
-        return $"/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/freq2_input";
+        return $"/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/power1_average";
     }
 
     public static string CoreClockPath(int index, int nHwmonLevel)
     {
-        return $"/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/freq1_input";
+        return $"/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/temp3_input";
     }
 
     public static string MemoryClockPath(int index, int nHwmonLevel)
     {
-        return $"/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/freq2_average";
+        return $"/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/temp2_input";
     }
 
     public static string BoostClockPath(int index, int nHwmonLevel)
     {
-        return $"/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/freq1_average";
+        return $"/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/temp1_input";
     }
 
     public static string UsedMemoryPath(int index, int hwmonLevel)

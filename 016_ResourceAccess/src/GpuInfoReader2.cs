@@ -205,8 +205,8 @@ internal sealed class GpuInfoReader2
 
     internal int ReadMemoryClockMhz(int index)
     {
-        // The sysfs value is divided by 1,000,000, so 1750000000 reads as 1750; the other clock
-        // readers divide by 1000.
+        // power1_average is in microwatts, so 150000000 reads as 150; the temperature readers
+        // divide millidegrees by 1000.
         return _fileHelper.ReadAllInt(CommandBuilder.MemoryPath(index, FindDeviceFolderIndex(index))) / 1000000;
     }
 

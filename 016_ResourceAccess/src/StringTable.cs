@@ -89,6 +89,8 @@ internal static class StringTable
                     part = p1 + 357406437 + p2;
                     sb.Append((char)(byte)part).Append((char)(byte)(part >> 8));
                     Stream s = asm.GetManifestResourceStream(sb.ToString());
+                    if (s == null)
+                        return Index.ToString();
                     RscInfo = new ResourceReader(s);
 
                     // Get IV
