@@ -10,7 +10,7 @@ using GARVARO.Infrastructure.Utils;
 namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
 {
     /// <summary>
-    /// Wraps nvidia-smi and NVML for listing NVIDIA GPUs and reading or setting their clocks, fans
+    /// Wraps nvidia-smi, nvidia-settings and NVML for listing NVIDIA GPUs and reading or setting their clocks, fans
     /// and power limits; the process helper is injectable.
     /// </summary>
     public class NvClocking
@@ -49,7 +49,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
             var vendorAssignedId = 0;
             try
             {
-                output = processHelper.GetProcessOutput("nvidia-smi", "--query-gpu=name,pci.device_id,pci.bus,pstate,power.limit,power.min_limit,power.max_limit --format=csv,noheader",
+                output = processHelper.GetProcessOutput("nvidia-smi", "--query-gpu=name,pci.device_id,index,pstate,power.min_limit,power.max_limit,power.default_limit --format=csv,noheader",
                     null, false);
                 if (!string.IsNullOrEmpty(output))
                 {
@@ -64,12 +64,9 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
                         var parts = lines[li].Split(',');
                         if (parts.Length >= 7)
                         {
-                            // The vendor device id passed here comes from the third CSV field.
+                            // The vendor device id passed here is the GPU index, the third CSV field.
                             var nvGpu = new NvSimpleGpu(this, "NVIDIA " + parts[0].Trim(), globalIdx, Convert.ToInt32(parts[2].Trim()));
                             GARVARO.Infrastructure.Logger.LogMessage($"Found GPU#{nvGpu.GlobalDeviceId}/{nvGpu.VendorDeviceId}: {nvGpu.Name}");
-                            // By field order in the query, these three values are power.limit,
-                            // min_limit and max_limit, though the names read min, max, def; the
-                            // ranges below are built with that mapping.
                             var pwrUsageMin = StringHelper.GetDoubleInput(parts[4].Trim());
                             var pwrUsageMax = StringHelper.GetDoubleInput(parts[5].Trim());
                             var pwrUsageDef = StringHelper.GetDoubleInput(parts[6].Trim());
@@ -90,7 +87,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
                             // partial settings. The single timer is shared by all GPUs.
                             if (!succ && timer.ElapsedMilliseconds < 90000L)
                             {
-                                GARVARO.Infrastructure.Logger.LogWarning("Retrying to query nvidia-smi because wrong returned formatting.");
+                                GARVARO.Infrastructure.Logger.LogWarning("Retrying to query nvidia-settings because wrong returned formatting.");
                                 Thread.Sleep(5000);
                                 continue;
                             }
@@ -168,12 +165,12 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
         public bool GetSettings(int gpuId, NvClockingSettings clockingSettings)
         {
             var cmdArgs = NvidiaCommands.FormatPersistenceArg(gpuId);
-            GARVARO.Infrastructure.Logger.LogInfo($"Query GPU#{gpuId} settings using: nvidia-smi {cmdArgs}");
+            GARVARO.Infrastructure.Logger.LogInfo($"Query GPU#{gpuId} settings using: nvidia-settings {cmdArgs}");
             var glines = string.Empty;
             var res = false;
             try
             {
-                glines = processHelper.GetProcessOutput("nvidia-smi", cmdArgs,
+                glines = processHelper.GetProcessOutput("nvidia-settings", cmdArgs,
                     Singleton<ProcessEnvironment>.Instance.GetEnvironmentVariables(), true);
 
                 // Strips a "dummy" marker from the output before parsing.
@@ -185,7 +182,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
             }
             catch (Win32Exception ex)
             {
-                GARVARO.Infrastructure.Logger.LogException(ex, false, string.Format("The GPU #{0} returned an exception while querying {1}.", gpuId, "nvidia-smi"));
+                GARVARO.Infrastructure.Logger.LogException(ex, false, string.Format("The GPU #{0} returned an exception while querying {1}.", gpuId, "nvidia-settings"));
             }
             catch (Exception ex)
             {
@@ -195,7 +192,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
             if (clockingSettings.CoreRange == null || clockingSettings.MemoryRange == null || clockingSettings.PerfModes <= 0)
             {
                 GARVARO.Infrastructure.Logger.LogError(
-                    $"The GPU #{gpuId} returned unexpected or empty response using nvidia-smi\\{cmdArgs}{Environment.NewLine}" +
+                    $"The GPU #{gpuId} returned unexpected or empty response using nvidia-settings\\{cmdArgs}{Environment.NewLine}" +
                     $"{glines}", false);
                 return glines.IndexOf("Not Supported", StringComparison.InvariantCultureIgnoreCase) < 0;
             }
@@ -251,11 +248,11 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
         {
             var cmdArgs = NvidiaCommands.FormatPowerLimitArg(gpuId);
             GARVARO.Infrastructure.Logger.LogInfo(
-                $"querying GPU#{gpuId} settings using: nvidia-smi {cmdArgs}");
+                $"querying GPU#{gpuId} settings using: nvidia-settings {cmdArgs}");
             var glines = string.Empty;
             try
             {
-                glines = processHelper.GetProcessOutput("nvidia-smi", cmdArgs,
+                glines = processHelper.GetProcessOutput("nvidia-settings", cmdArgs,
                     Singleton<ProcessEnvironment>.Instance.GetEnvironmentVariables(), false);
 
                 var parts = glines.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
@@ -276,7 +273,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
             }
             catch (Win32Exception ex)
             {
-                GARVARO.Infrastructure.Logger.LogException(ex, false, string.Format("The GPU #{0} returned an exception while querying {1} {2}.", gpuId, "nvidia-smi", cmdArgs));
+                GARVARO.Infrastructure.Logger.LogException(ex, false, string.Format("The GPU #{0} returned an exception while querying {1} {2}.", gpuId, "nvidia-settings", cmdArgs));
             }
             catch (Exception ex)
             {
@@ -285,7 +282,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
 
             if (timedBlocker.TryPass())
             {
-                GARVARO.Infrastructure.Logger.LogError($"The GPU #{gpuId} returned unexpected or empty response using nvidia-smi\\{cmdArgs}{Environment.NewLine}{glines}", false);
+                GARVARO.Infrastructure.Logger.LogError($"The GPU #{gpuId} returned unexpected or empty response using nvidia-settings\\{cmdArgs}{Environment.NewLine}{glines}", false);
             }
             return false;
         }
@@ -298,7 +295,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
             int fanCount = 1, bool forcePerformanceState = false)
         {
             GARVARO.Infrastructure.Logger.LogMessage($"Set GPU#{gpuId} coreOffset={coreClock} memOffset={memoryClock} fanLevel={fanSpeed} forcePerformanceState={forcePerformanceState}");
-            return RunProcess("nvidia-smi",
+            return RunProcess("nvidia-settings",
                 NvidiaCommands.BuildNvidiaArgs(gpuId, fanId, perfLvl, coreClock, memoryClock, fanSpeed, fanCount,
                     forcePerformanceState
                         ? NvPerfMode.Max
@@ -314,7 +311,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
         {
             GARVARO.Infrastructure.Logger.LogMessage(
                 $"Resetting GPU#{gpuId} coreOffset={coreClock} memOffset={memoryClock}.");
-            return RunProcess("nvidia-smi",
+            return RunProcess("nvidia-settings",
                 NvidiaCommands.BuildNvidiaArgs(gpuId, fanId, perfLvl, coreClock, memoryClock, FanControlSpeedAutoValue, 0, NvPerfMode.Auto), Singleton<ProcessEnvironment>.Instance.GetEnvironmentVariables());
         }
 

@@ -7,6 +7,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
     {
         Untouched,
         Force,
-        Auto
+        Auto,
+        Max = Force
     }
 }
