@@ -7,7 +7,7 @@ namespace Rebex.TerminalEmulation
 	/// <summary>
 	/// Provides access to the block protocol file sender.
 	/// </summary>
-	public class FileSender : IDisposable, IFileTransferEndpoint, IFileSendingHandler
+	public class FileSender : IDisposable, IFileTransfer, IFileSendingHandler
 	{
 		/// <summary>
 		/// Sending and Finishing are entered only from Idle; leaving Sending returns to Idle, while
@@ -54,15 +54,13 @@ namespace Rebex.TerminalEmulation
 		/// Constructing a sender marks both the channel and the display as busy with a transfer,
 		/// and CloseCore clears both flags.
 		/// </summary>
-		internal FileSender(FileTransfers owner, IDataSender sender, IDataReceiver receiver, IDisposable locker)
+		internal FileSender(FileTransfers owner, FileTransferSender sender, FileTransferReceiver receiver, IDisposable locker)
 		{
 			transfers = owner;
 			transferLock = locker;
 			// The block size setting chooses between one-kilobyte blocks and the engine's default
 			// block size.
-			engine = new BlockSenderEngine(owner.Channel.Settings, sender, receiver, this, LogMessage, owner.BlockSize == FileTransferBlockSize.OneKilobyte, false);
-			owner.Channel.TransferActive = true;
-			owner.Display.TransferActive = true;
+			engine = new BlockSenderEngine(owner.SenderSettings.ProtocolSettings, sender, receiver, this, LogMessage, owner.BlockSize == FileTransferBlockSize.OneKilobyte, false);
 		}
 
 		private void LogMessage(LogLevel level, string message)
@@ -88,7 +86,7 @@ namespace Rebex.TerminalEmulation
 					throw new InvalidOperationException("The sender finished the transfer already.");
 				default:
 					state = newState;
-					return new FileTransfers.ActionDisposable(LeaveState);
+					return new FileTransfers.DisposeAction(LeaveState);
 				}
 			}
 		}
@@ -134,12 +132,12 @@ namespace Rebex.TerminalEmulation
 					info.SetFile(currentStream, currentFileName, currentLength, currentLastWriteTime);
 				}
 			}
-			transfers.Log(LogLevel.Debug, "OnFileSending('{0}', '{1}', {2}B, {3}B)", TransferStateNames.GetName(info.State), info.FileName, info.FileLength, info.BytesTransferred);
+			transfers.Log(LogLevel.Debug, "OnFileSending('{0}', '{1}', {2}B, {3}B)", TransferNames.GetStateName(info.State), info.FileName, info.FileLength, info.BytesTransferred);
 			// While a file is being sent, the FileRequested state is not reported as progress,
 			// because the data transfer has not started. During Finish it is reported.
 			if (transfers.HasProgressHandlers && (info.State == TransferState.FileRequested || info.State == TransferState.DataSent || info.State == TransferState.DataConfirmed || info.State == TransferState.BlockRetried) && (finishRequested || info.State != TransferState.FileRequested))
 			{
-				transfers.OnProgressChanged(this, new FileTransferProgressChangedEventArgs(info.State, info.FileName, info.BytesTransferred, info.Progress, info.FileLength));
+				transfers.OnTransferProgressChanged(this, new FileTransferProgressChangedEventArgs(info.State, info.FileName, info.BytesTransferred, info.Progress, info.FileLength));
 			}
 		}
 
@@ -163,7 +161,7 @@ namespace Rebex.TerminalEmulation
 			}
 			using (EnterState(SenderState.Sending))
 			{
-				using (Stream stream = FileHelper.OpenFile(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+				using (Stream stream = FileHelper.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read))
 				{
 					SendCore(stream, Path.GetFileName(path), stream.Length, File.GetLastWriteTimeUtc(path));
 				}
@@ -235,7 +233,7 @@ namespace Rebex.TerminalEmulation
 				// The state is reset first, so that FileCompleted left over from an earlier file
 				// does not end this loop before any processing happens.
 				transferState = TransferState.Waiting;
-				transfers.NotifyActivity();
+				transfers.ResetTimer();
 				while (!IsFinished && transferState != TransferState.FileCompleted)
 				{
 					ProcessOnce();
@@ -267,7 +265,7 @@ namespace Rebex.TerminalEmulation
 				// The flag must be set before processing, so that the engine's next file request
 				// ends the batch instead of sending the previous file again.
 				finishRequested = true;
-				transfers.NotifyActivity();
+				transfers.ResetTimer();
 				while (!IsFinished)
 				{
 					ProcessOnce();
@@ -300,11 +298,11 @@ namespace Rebex.TerminalEmulation
 			}
 			else if (num == 0)
 			{
-				transfers.NotifyIdle();
+				transfers.CheckTimeout();
 			}
 			else
 			{
-				transfers.NotifyActivity();
+				transfers.ResetTimer();
 			}
 		}
 
@@ -335,8 +333,6 @@ namespace Rebex.TerminalEmulation
 				{
 					transfers.Log(LogLevel.Error, "Error while closing sender: {0}", arg);
 				}
-				transfers.Channel.TransferActive = false;
-				transfers.Display.TransferActive = false;
 				transfers.Log(LogLevel.Debug, "Sender closed.");
 				disposable.Dispose();
 			}

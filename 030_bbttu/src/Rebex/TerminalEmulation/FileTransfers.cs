@@ -85,7 +85,7 @@ namespace Rebex.TerminalEmulation
                 // the setter the value is either -1 or at least 1000. For example, 250 is stored
                 // as 1000.
                 if (value < -1)
-                    throw ExceptionFactory.ArgumentOutOfRange(nameof(value), value, "Timeout is out of range of valid values.");
+                    throw ArgumentErrors.OutOfRange(nameof(value), value, "Timeout is out of range of valid values.");
                 else if (value > 0 && value < 1000)
                     value = 1000;
                 else if (value < 1)
@@ -175,7 +175,7 @@ namespace Rebex.TerminalEmulation
                     break;
 
                 default:
-                    throw ExceptionFactory.ArgumentOutOfRange(
+                    throw ArgumentErrors.OutOfRange(
                         nameof(protocol), protocol, "Argument is out of range of valid values.");
             }
 
@@ -286,11 +286,11 @@ namespace Rebex.TerminalEmulation
 
         internal void Log(LogLevel level, string message, params object[] args)
         {
-            var lw = terminal.LogWriterProvider?.LogWriter;
+            var lw = terminal.Dispatcher?.LogWriter;
             // Arguments are only formatted when a log writer exists and its level lets this
             // message through.
             if (lw != null && lw.Level <= level)
-                terminal.LogText(level, "FileTransfer", message,
+                terminal.DispatchLog(level, "FileTransfer", message,
                     args);
         }
 

@@ -207,8 +207,8 @@ namespace Rebex.TerminalEmulation
 				return;
 			}
 			// Linked events are cleared first, depth first; a null link ends the recursion.
-			this.ifclz (scriptEvent.bjaev);
-			this.ifclz (scriptEvent.mzgfp);
+			this.ifclz (scriptEvent.First);
+			this.ifclz (scriptEvent.Second);
 			// The default position and null Match do not affect the lookup, because equality
 			// ignores both.
 			ScriptMatchInfo scriptMatchInfo = new ScriptMatchInfo(scriptEvent, default (Point), null);

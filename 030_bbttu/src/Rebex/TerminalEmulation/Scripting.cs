@@ -469,7 +469,7 @@ namespace Rebex.TerminalEmulation
 							}
 							// Timeout or Closed can satisfy the event if the caller asked for it.
 							// Otherwise the same condition becomes an exception.
-							ScriptEventTypes scriptEventTypes = ((!flag) ? ScriptEventTypes.Timeout : ScriptEventTypes.Closed);
+							ScriptEventType scriptEventTypes = ((!flag) ? ScriptEventType.Timeout : ScriptEventType.Closed);
 							LogMessageIfNeeded(LogLevel.Verbose, "WaitFor: ScriptEvent.{0} successfully evaluated.", (!flag) ? "Timeout" : "Closed");
 							if (timeoutMonitor.Check(scriptEventTypes))
 							{
@@ -961,7 +961,7 @@ namespace Rebex.TerminalEmulation
 			{
 				// The command and wait share one processing scope, so the echoed line is consumed
 				// before any other reader can start.
-				DoSend(command + terminalOptions.GetCommandTerminator());
+				DoSend(command + terminalOptions.GetDefaultEolSequence());
 				DoWaitFor(ScriptEvent.Line);
 			}
 		}
@@ -980,7 +980,7 @@ namespace Rebex.TerminalEmulation
 		{
 			using (SynchronizeProcessingScope(checkTerminalChannelConnection: false))
 			{
-				return ReadUntil(ScriptEvent.AnyChar)[0];
+				return ReadUntil(ScriptEvent.RetrieveText)[0];
 			}
 		}
 
@@ -1078,7 +1078,7 @@ namespace Rebex.TerminalEmulation
 
 		/// <summary>
 		/// The trimming follows the event tree. A bare Prompt event is replaced by its left child
-		/// before the switch. Only the Regex and Line leaves change text: the last prompt match
+		/// before the switch. Only the Prompt and Line leaves change text: the last prompt match
 		/// that ends exactly at the end of the data is cut off, and trailing CR/LF are removed for
 		/// lines.
 		/// </summary>
@@ -1087,22 +1087,21 @@ namespace Rebex.TerminalEmulation
 			bool num = scriptEvent.Equals(ScriptEvent.Prompt);
 			if (num)
 			{
-				scriptEvent = scriptEvent.LeftScriptEvent;
+				scriptEvent = scriptEvent.First;
 			}
-			switch (scriptEvent.ScriptEventType)
+			switch (scriptEvent.Type)
 			{
-			case ScriptEventTypes.And:
-			case ScriptEventTypes.Or:
-				result = FilterReceivedDataForExpectedResult(result, scriptEvent.LeftScriptEvent);
-				result = FilterReceivedDataForExpectedResult(result, scriptEvent.RightScriptEvent);
+			case ScriptEventType.And:
+			case ScriptEventType.Or:
+				result = FilterReceivedDataForExpectedResult(result, scriptEvent.First);
+				result = FilterReceivedDataForExpectedResult(result, scriptEvent.Second);
 				break;
-			case ScriptEventTypes.Text:
-				result = FilterReceivedDataForExpectedResult(result, scriptEvent.LeftScriptEvent);
+			case ScriptEventType.Not:
+				result = FilterReceivedDataForExpectedResult(result, scriptEvent.First);
 				break;
-			case ScriptEventTypes.Regex:
+			case ScriptEventType.Prompt:
 			{
-				// The prompt pattern is used here, not the event's own regex. With no prompt set,
-				// this throws a NullReferenceException.
+				// The prompt leaf is cut off using the prompt pattern.
 				MatchCollection matchCollection = promptPattern.Matches(result);
 				for (int num2 = matchCollection.Count - 1; num2 >= 0; num2--)
 				{
@@ -1115,7 +1114,7 @@ namespace Rebex.TerminalEmulation
 				}
 				break;
 			}
-			case ScriptEventTypes.Line:
+			case ScriptEventType.Line:
 				result = result.TrimEnd('\r', '\n');
 				break;
 			}
@@ -1223,9 +1222,8 @@ namespace Rebex.TerminalEmulation
 					{
 						throw new TerminalException(TerminalExceptionStatus.OperationFailure, "Unable to detect prompt.");
 					}
-					// The detected text is stored escaped, and the Prompt setter escapes plain
-					// strings again.
-					Prompt = ScriptStringHelper.EscapeRegexSpecialCharacters(text);
+					// The detected text is stored escaped, as a regular expression.
+					Prompt = "regex:" + ScriptStringHelper.EscapeRegexSpecialCharacters(text);
 					LogMessageIfNeeded(LogLevel.Verbose, "DetectPrompt: Prompt resolved to '{0}'.", Prompt);
 				}
 				finally
@@ -1257,7 +1255,7 @@ namespace Rebex.TerminalEmulation
 					{
 						stringBuilder.Append(", ");
 					}
-					stringBuilder.Append(matchedEvent.MatchedScriptEvent.FormatForLogging(promptText, Timeout));
+					stringBuilder.Append(matchedEvent.MatchedScriptEvent.Debug(promptText, Timeout));
 				}
 			}
 			else
@@ -1272,7 +1270,7 @@ namespace Rebex.TerminalEmulation
 			if (IsLogWriterSet(LogLevel.Debug))
 			{
 				// Gated on Debug but logged at the info level of 20.
-				parentTerminal.DispatchLog((LogLevel)InfoLogLevel, "Scripting", "{0}({1}) [Timeout={2}]", functionName, (scriptEvent == null) ? string.Empty : scriptEvent.FormatForLogging(promptText, Timeout), Timeout);
+				parentTerminal.DispatchLog((LogLevel)InfoLogLevel, "Scripting", "{0}({1}) [Timeout={2}]", functionName, (scriptEvent == null) ? string.Empty : scriptEvent.Debug(promptText, Timeout), Timeout);
 			}
 		}
 
@@ -1445,6 +1443,28 @@ namespace Rebex.TerminalEmulation
 			{
 				DataReceived(this, new DataReceivedEventArgs(args.ToString(), promptBuffer.ToString()));
 			}
+		}
+
+		/// <summary>
+		/// Stops telling DataReceived subscribers about data until the lock taken by AcquireLock
+		/// is released (a file transfer reads the data instead).
+		/// </summary>
+		internal void IgnoreEvents()
+		{
+			terminalChannel.IgnoreData(true);
+		}
+
+		/// <summary>
+		/// Takes the processing scope for a file transfer; releasing it lets events through again.
+		/// </summary>
+		internal IDisposable AcquireLock(bool checkTerminalChannelConnection)
+		{
+			IDisposable scope = SynchronizeProcessingScope(checkTerminalChannelConnection);
+			return new FileTransfers.DisposeAction(delegate
+			{
+				terminalChannel.IgnoreData(false);
+				scope.Dispose();
+			});
 		}
 
 		private void StoreData(StringBuilder sb)

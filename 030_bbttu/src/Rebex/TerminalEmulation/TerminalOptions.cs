@@ -187,7 +187,7 @@ namespace Rebex.TerminalEmulation
 			{
 				// Rows is checked together with a fixed column count of 80. A null value is
 				// checked as 50 rows, so clearing the property never throws.
-				VirtualTerminal.ThrowArgumentExceptionWhenOutOfRange(80, value ?? 50);
+				VirtualTerminal.AssertValidScreenSize(80, value ?? 50);
 				rows = value;
 			}
 		}
@@ -208,7 +208,7 @@ namespace Rebex.TerminalEmulation
 			{
 				// Columns is checked together with a fixed row count of 50. A null value is
 				// checked as 80 columns.
-				VirtualTerminal.ThrowArgumentExceptionWhenOutOfRange(value ?? 80, 50);
+				VirtualTerminal.AssertValidScreenSize(value ?? 80, 50);
 				columns = value;
 			}
 		}
@@ -350,11 +350,11 @@ namespace Rebex.TerminalEmulation
 			}
 			int i = (int)color;
 			if (i < 0 || i >= colorIndices.Length) {
-				throw ExceptionFactory.CreateArgumentOutOfRange("color", color, "Argument is out of range of valid values.");
+				throw ArgumentErrors.OutOfRange("color", color, "Argument is out of range of valid values.");
 			}
 			// Palette indices are limited to 0-255.
 			if (paletteIndex < 0 || paletteIndex >= 256) {
-				throw ExceptionFactory.CreateArgumentOutOfRange("paletteIndex", paletteIndex, "Argument is out of range of valid values.");
+				throw ArgumentErrors.OutOfRange("paletteIndex", paletteIndex, "Argument is out of range of valid values.");
 			}
 			colorIndices[i] = paletteIndex;
 			colorRevision++;
@@ -372,7 +372,7 @@ namespace Rebex.TerminalEmulation
 			}
 			int i = (int)color;
 			if (i < 0 || i >= colorIndices.Length) {
-				throw ExceptionFactory.CreateArgumentOutOfRange("color", color, "Argument is out of range of valid values.");
+				throw ArgumentErrors.OutOfRange("color", color, "Argument is out of range of valid values.");
 			}
 			return colorIndices[i];
 		}

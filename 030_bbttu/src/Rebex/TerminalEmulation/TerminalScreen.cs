@@ -19,7 +19,7 @@ namespace Rebex.TerminalEmulation
             dataProcessor.cwahg = options;
         }
 
-        internal TerminalScreen(fjbhr console, qzvqh bufferingConsole)
+        internal TerminalScreen(xnvhd console, qzvqh bufferingConsole)
         {
             screenBuffer = console;
             bufferedConsole = bufferingConsole;
@@ -82,10 +82,10 @@ namespace Rebex.TerminalEmulation
             int rows = screenBuffer.ivuvq;
 
             if (column < 0 || column >= columns)
-                throw vcgfs.gestj("column", column, "Argument is out of range of valid values.");
+                throw ArgumentErrors.OutOfRange("column", column, "Argument is out of range of valid values.");
 
             if (row < 0 || row >= rows)
-                throw vcgfs.gestj("row", row, "Argument is out of range of valid values.");
+                throw ArgumentErrors.OutOfRange("row", row, "Argument is out of range of valid values.");
 
             return columns;
         }
@@ -99,18 +99,18 @@ namespace Rebex.TerminalEmulation
             int columns = CheckPosition(column, row);
 
             if (width < 0)
-                throw vcgfs.gestj("width", width, "Argument is out of range of valid values.");
+                throw ArgumentErrors.OutOfRange("width", width, "Argument is out of range of valid values.");
 
             if (height < 0)
-                throw vcgfs.gestj("height", height, "Argument is out of range of valid values.");
+                throw ArgumentErrors.OutOfRange("height", height, "Argument is out of range of valid values.");
 
             // Column plus width may equal the column count: column 70 with width 10 on 80 columns
             // ends exactly at the border.
             if (column + width > columns)
-                throw vcgfs.gestj("width", width, "Sum of the column and width refers beyond the screen border.");
+                throw ArgumentErrors.OutOfRange("width", width, "Sum of the column and width refers beyond the screen border.");
 
             if (row + height > screenBuffer.ivuvq)
-                throw vcgfs.gestj("height", height, "Sum of the row and height refers beyond the screen border.");
+                throw ArgumentErrors.OutOfRange("height", height, "Sum of the row and height refers beyond the screen border.");
 
             return columns;
         }
@@ -125,29 +125,29 @@ namespace Rebex.TerminalEmulation
             int rows = screenBuffer.ivuvq;
 
             if (column < 0 || column >= columns)
-                throw vcgfs.gestj("column", column, "Argument is out of range of valid values.");
+                throw ArgumentErrors.OutOfRange("column", column, "Argument is out of range of valid values.");
 
             // A negative row is allowed here; its lower limit is checked further down against the
             // history size.
             if (row >= rows)
-                throw vcgfs.gestj("row", row, "Argument is out of range of valid values.");
+                throw ArgumentErrors.OutOfRange("row", row, "Argument is out of range of valid values.");
 
             if (width < 0)
-                throw vcgfs.gestj("width", width, "Argument is out of range of valid values.");
+                throw ArgumentErrors.OutOfRange("width", width, "Argument is out of range of valid values.");
 
             if (height < 0)
-                throw vcgfs.gestj("height", height, "Argument is out of range of valid values.");
+                throw ArgumentErrors.OutOfRange("height", height, "Argument is out of range of valid values.");
 
             if (row < -screenBuffer.tkluc)
-                throw vcgfs.gestj("row", row, "Argument is out of range of valid values.");
+                throw ArgumentErrors.OutOfRange("row", row, "Argument is out of range of valid values.");
 
             if (column + width > columns)
-                throw vcgfs.gestj("width", width, "Sum of the column and width refers beyond the screen border.");
+                throw ArgumentErrors.OutOfRange("width", width, "Sum of the column and width refers beyond the screen border.");
 
             // The region may start in history and run into the visible screen, but it must not go
             // past the bottom screen row.
             if (row + height > screenBuffer.ivuvq)
-                throw vcgfs.gestj("height", height, "Sum of the row and height refers beyond the screen border.");
+                throw ArgumentErrors.OutOfRange("height", height, "Sum of the row and height refers beyond the screen border.");
 
             return columns;
         }
@@ -262,7 +262,7 @@ namespace Rebex.TerminalEmulation
             // check.
             var result = new TerminalScreenRegion(width, height);
             for (int h = 0; h < height; h++)
-                Array.Copy(screenBuffer.tliwl, (row + h) * columns + column, result.ctobu, h * width, width);
+                Array.Copy(screenBuffer.tliwl, (row + h) * columns + column, result.Cells, h * width, width);
 
             return result;
         }

@@ -58,11 +58,11 @@ namespace Rebex.TerminalEmulation
 		{
 			if (column < 0 || column >= this.width)
 			{
-				throw bbttu.vcgfs.gestj("column", column, "Argument is out of range of valid values.");
+				throw ArgumentErrors.OutOfRange("column", column, "Argument is out of range of valid values.");
 			}
 			if (row < 0 || row >= this.height)
 			{
-				throw bbttu.vcgfs.gestj("row", row, "Argument is out of range of valid values.");
+				throw ArgumentErrors.OutOfRange("row", row, "Argument is out of range of valid values.");
 			}
 		}
 

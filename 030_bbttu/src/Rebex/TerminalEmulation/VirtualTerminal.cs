@@ -54,8 +54,8 @@ namespace Rebex.TerminalEmulation
 		{
 			// The subscription goes straight to the scripting object, so handlers are raised
 			// wherever Scripting receives data.
-			add { this.scripting.DataReceivedCore += value; }
-			remove { this.scripting.DataReceivedCore -= value; }
+			add { this.scripting.DataReceived += value; }
+			remove { this.scripting.DataReceived -= value; }
 		}
 
 		/// <summary>
@@ -126,6 +126,36 @@ namespace Rebex.TerminalEmulation
 			throw error;
 		}
 
+		/// <summary>
+		/// Called by Scripting when the channel has ended: the socket is closed and Disconnected
+		/// is raised once.
+		/// </summary>
+		void TerminalCore.CloseInternal()
+		{
+			lock (this.syncObj)
+			{
+				if (!this.socket.IsOpen)
+					return;
+				this.socket.Close(false);
+			}
+			((ITerminalHost)this).NotifyDisconnected();
+		}
+
+		ILogWriterProvider TerminalCore.Dispatcher
+		{
+			get { return this.logWriterProvider; }
+		}
+
+		void TerminalCore.DispatchLog(LogLevel level, string area, string format, params object[] args)
+		{
+			((ITerminalHost)this).Log(level, area, format, args);
+		}
+
+		void TerminalCore.LogMessage(Exception error)
+		{
+			((ITerminalHost)this).Log(LogLevel.Error, "Terminal", "{0}", error);
+		}
+
 		#endregion
 
 		#region constructors
@@ -183,7 +213,7 @@ namespace Rebex.TerminalEmulation
 			this.scripting = new Scripting(this.socket, this, this.emulator);
 			this.transfers = new FileTransfers(this, this.socket, this.socket, this.socket, this.socket);
 			this.buffer = new StringBuilder();
-			this.screen = new TerminalScreen(this.emulator, this.Scripting.KeyboardEncoder.Settings);
+			this.screen = new TerminalScreen(this.emulator, this.emulator);
 			this.Options = new TerminalOptions();
 		}
 
@@ -330,10 +360,10 @@ namespace Rebex.TerminalEmulation
 
 				// Every component receives the same cloned options object, so they all see one
 				// consistent set.
-				this.scripting.ApplyOptions(this.options);
+				this.scripting.SetOptions(this.options);
 				this.socket.ApplyOptions(this.options);
 				this.emulator.ApplyOptions(this.options);
-				this.screen.ApplyOptions(this.options);
+				this.screen.ntbyd(this.options);
 			}
 		}
 
@@ -343,7 +373,7 @@ namespace Rebex.TerminalEmulation
 		public TextWriter Recorder
 		{
 			get { return this.recorder; }
-			set { this.recorder = value; this.scripting.SetRecorder(value); }
+			set { this.recorder = value; this.scripting.SetTextWriter(value); }
 		}
 
 		/// <summary>
@@ -575,7 +605,7 @@ namespace Rebex.TerminalEmulation
 				// This can become zero or negative once the deadline has passed. The poll then
 				// gets no time or a negative value, and a zero or negative result ends the loop.
 				var timeRemaining = endTime - Environment.TickCount;
-				int waitResult = this.scripting.PollForDataAvailable(timeRemaining);
+				int waitResult = this.scripting.WaitForData(timeRemaining);
 				// A negative poll result and a zero poll result both end the wait with no match. A
 				// caller can tell a disconnect apart only through the Disconnected event or the
 				// socket state.
@@ -584,7 +614,7 @@ namespace Rebex.TerminalEmulation
 				if (waitResult == 0)
 					return Match.Empty;
 				//get data in buffer...and copy it to queue
-				this.scripting.ReadToQueue(0, buffer);
+				this.scripting.ProcessNextDataPouch(0, buffer);
 
 				match = TryMatch(look4, pattern, true);
 				if (match.Success)
@@ -691,12 +721,12 @@ namespace Rebex.TerminalEmulation
 			if (!this.socket.IsOpen)
 				return TerminalState.Disconnected;
 
-			int waitResult = this.scripting.PollForDataAvailable(maximumWaitTime);
+			int waitResult = this.scripting.WaitForData(maximumWaitTime);
 
 			if (waitResult > 0)
 			{
 				//get data in buffer
-				this.scripting.ReadToQueue(0, buffer);
+				this.scripting.ProcessNextDataPouch(0, buffer);
 
 				if (this.buffer.Length > 0)
 				{
