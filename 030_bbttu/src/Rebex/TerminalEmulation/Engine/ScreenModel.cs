@@ -19,6 +19,9 @@ namespace Rebex.TerminalEmulation
 		void ScrollDown(int top, int bottom);
 		/// <summary>Pushes pending changes to whatever shows the screen.</summary>
 		void Flush();
+
+		/// <summary>Raised after the screen size changed.</summary>
+		event EventHandler SizeChanged;
 	}
 
 	/// <summary>
@@ -45,6 +48,7 @@ namespace Rebex.TerminalEmulation
 			this.console = console;
 			scrollTop = 0;
 			scrollBottom = -1;
+			console.SizeChanged += (sender, e) => Resized();
 		}
 
 		/// <summary>The last row of the scrolling region; the bottom row unless a region was set that still fits.</summary>
@@ -298,7 +302,7 @@ namespace Rebex.TerminalEmulation
 			return blank;
 		}
 
-		public void Resized()
+		private void Resized()
 		{
 			scrollTop = 0;
 			scrollBottom = -1;

@@ -147,7 +147,14 @@ namespace Rebex.TerminalEmulation
 				cursorRow = Math.Min(cursorRow, rows - 1);
 				dirty = true;
 			}
+			EventHandler sizeChanged = SizeChanged;
+			if (sizeChanged != null)
+			{
+				sizeChanged(this, EventArgs.Empty);
+			}
 		}
+
+		public event EventHandler SizeChanged;
 
 		public int Columns => columns;
 
