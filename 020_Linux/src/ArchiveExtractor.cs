@@ -19,8 +19,8 @@ internal sealed class ArchiveExtractor
 			if (!Directory.Exists(outputDir))
 				Directory.CreateDirectory(outputDir);
 
-			// Zip, tar and gz paths go to the streaming reader; every other extension is opened as
-			// a random-access archive.
+			// Zip, tar and compressed tar paths go to the streaming reader; every other extension is
+			// opened as a random-access archive.
 			if (IsTarSupported(archivePath))
 				return DecompressTar(archivePath, outputDir, password);
 			else
@@ -110,6 +110,9 @@ internal sealed class ArchiveExtractor
 	{
 		return path.EndsWith(".zip", StringComparison.OrdinalIgnoreCase) 
 			|| path.EndsWith(".tar", StringComparison.OrdinalIgnoreCase)
-			|| path.EndsWith(".gz",  StringComparison.OrdinalIgnoreCase);
+			|| path.EndsWith(".gz",  StringComparison.OrdinalIgnoreCase)
+			|| path.EndsWith(".tgz", StringComparison.OrdinalIgnoreCase)
+			|| path.EndsWith(".xz", StringComparison.OrdinalIgnoreCase)
+			|| path.EndsWith(".bz2", StringComparison.OrdinalIgnoreCase);
 	}
 }
