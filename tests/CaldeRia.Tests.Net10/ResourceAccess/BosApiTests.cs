@@ -1,0 +1,82 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Braiins.Bos.V1;
+using CaldeRia.ResourceAccess.Bos;
+using Xunit;
+
+namespace CaldeRia.Tests.Net10.ResourceAccess
+{
+    // BosApi always dials port 50051; one stand-in miner listens there on the loopback address.
+    public sealed class BosServerFixture : IDisposable
+    {
+        public BosServer Server { get; } = new BosServer("127.0.0.1", 50051, "root", "secret");
+
+        public BosServerFixture()
+        {
+            Server.Start();
+        }
+
+        public void Dispose()
+        {
+            Server.Dispose();
+        }
+    }
+
+    public class BosApiTests : IClassFixture<BosServerFixture>
+    {
+        private const string Ip = "127.0.0.1";
+        private readonly BosServer server;
+
+        public BosApiTests(BosServerFixture fixture)
+        {
+            server = fixture.Server;
+        }
+
+        private async Task<BosApi> Login()
+        {
+            var token = await new BosApi(Ip, null).GetToken("root", "secret");
+            Assert.False(string.IsNullOrEmpty(token));
+            return new BosApi(Ip, token);
+        }
+
+        [Fact]
+        public async Task StepsPowerTargetAndReadsDetails()
+        {
+            var api = await Login();
+            await api.SetSleepMode(false);
+            var before = server.PowerTarget;
+
+            Assert.True(await api.IncrementPowerTarget(200));
+            Assert.True(await api.DecrementPowerTarget(500));
+            Assert.Equal(before - 300, server.PowerTarget);
+
+            var details = await api.GetDetails();
+            Assert.Equal(server.MacAddress, details.MacAddress);
+            Assert.False(details.IsPaused);
+            Assert.Equal((int) before - 300, details.EstimatedPowerUsage);
+        }
+
+        [Fact]
+        public async Task DecrementBelowMinimumPausesMining()
+        {
+            var api = await Login();
+            await api.SetSleepMode(false);
+
+            Assert.True(await api.DecrementPowerTargetOrPause((int) server.PowerTarget));
+            Assert.True((await api.GetDetails()).IsPaused);
+        }
+
+        [Fact]
+        public async Task SetupPoolsReplacesFactoryGroup()
+        {
+            var api = await Login();
+
+            Assert.True(await api.SetupPools("stratum+tcp://127.0.0.1:3333", "w1", "x", "", "", "", "stratum+tcp://127.0.0.1:3334", "w3", "y"));
+
+            var group = Assert.Single(server.PoolGroups);
+            Assert.Equal("Stratum", group.Name);
+            Assert.Equal(new[] {"w1", "w3"}, group.Pools.Select(p => p.User).ToArray());
+        }
+    }
+}
