@@ -36,17 +36,15 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux
         string consoleOutput = ProcessHelper.GetConsoleOutput("lscpu", null, null);
         if (!string.IsNullOrEmpty(consoleOutput))
         {
-          // The end marker is "\r\n", so any output that uses only "\n" gives empty fields here
-          // and the parses below leave their defaults.
-          cpuStatus.Name = this.GetText(consoleOutput, "Model name:", "\r\n");
+          cpuStatus.Name = this.GetText(consoleOutput, "Model name:", "\n");
           int result1;
-          if (int.TryParse(this.GetText(consoleOutput, "Core(s) per socket:", "\r\n"), out result1))
+          if (int.TryParse(this.GetText(consoleOutput, "Core(s) per socket:", "\n"), out result1))
             cpuStatus.CoreCount = result1;
           int result2;
-          if (int.TryParse(this.GetText(consoleOutput, "Thread(s) per core:", "\r\n"), out result2))
+          if (int.TryParse(this.GetText(consoleOutput, "Thread(s) per core:", "\n"), out result2))
             cpuStatus.ThreadPerCore = result2;
           double num;
-          if (StringHelper.GetDoubleInput(this.GetText(consoleOutput, "CPU MHz:", "\r\n"), out num))
+          if (StringHelper.GetDoubleInput(this.GetText(consoleOutput, "CPU MHz:", "\n"), out num))
             cpuStatus.CoreClockList.Add(new SensorValues(Math.Round(num)));
         }
         string str = ProcessHelper.GetConsoleOutput("cat", "/sys/class/thermal/thermal_zone*/temp", null);

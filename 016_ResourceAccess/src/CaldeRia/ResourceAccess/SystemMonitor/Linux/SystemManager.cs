@@ -201,8 +201,8 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux
             var nvInfo = new DriverInfo();
             try
             {
-                var output = ProcessHelper.GetConsoleOutput("nvidia-smi", "--query", null, false);
-                // The whole trimmed output of the query is stored as the driver version text.
+                var output = ProcessHelper.GetConsoleOutput("nvidia-smi", "--query-gpu=driver_version --format=csv,noheader -i 0", null, false);
+                // The first GPU's driver version is stored as the driver version text.
                 nvInfo.SetDriverVersion(output.Trim());
             }
             catch
