@@ -265,7 +265,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux
       string ? str3 = null;
       try
       {
-        str3 = ProcessHelper.GetConsoleOutput("nvidia-smi", "--query-gpu=name,pci.bus,index,temperature.gpu,utilization.gpu,fan.speed,power.draw,clocks.sm,clocks.mem,pci.sub_device_id,memory.total --format=csv,noheader");
+        str3 = ProcessHelper.GetConsoleOutput("nvidia-smi", "--query-gpu=name,pci.bus,index,temperature.gpu,utilization.gpu,fan.speed,power.draw,clocks.sm,clocks.mem,pci.sub_device_id,memory.total --format=csv,noheader,nounits");
         if (!string.IsNullOrEmpty(str3))
         {
           string[] lines = str3.Split(new char[2]{ '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
