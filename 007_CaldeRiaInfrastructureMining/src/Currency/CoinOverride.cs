@@ -1,6 +1,5 @@
 using System;
 using CaldeRia.Infrastructure.Components;
-using CaldeRia.Infrastructure.Components.Json;
 
 namespace CaldeRia.Infrastructure.Mining.Currency
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CaldeRia.Infrastructure.Components;
 using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Components.Exchange;
-using CaldeRia.Infrastructure.Components.Json;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Mining.CoinStatServices;
 using CaldeRia.Infrastructure.Mining.CoinStatServices.Exchanges;

@@ -1,5 +1,4 @@
 using CaldeRia.Infrastructure.Components.ConnectionAbstraction;
-using CaldeRia.Infrastructure.Database.Contracts;
 using GARVARO.Infrastructure.Crypto;
 using GARVARO.Infrastructure.Utils;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Security.Cryptography;
-using CaldeRia.Infrastructure.Helpers;
 
 namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
 {

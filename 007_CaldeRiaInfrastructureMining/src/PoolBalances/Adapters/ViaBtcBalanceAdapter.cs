@@ -1,6 +1,5 @@
 using CaldeRia.Infrastructure.Components.PoolBalances;
 using CaldeRia.Infrastructure.Intelligence;
-using CaldeRia.Infrastructure.Mining.Coins.Helpers;
 using Newtonsoft.Json.Linq;
 using GARVARO.Infrastructure.Web;
 using System.Collections.Generic;
