@@ -1,3 +1,4 @@
+using CaldeRia.Infrastructure.Contracts.Clocking;
 using CaldeRia.Infrastructure.Contracts.Status.System;
 using CaldeRia.ResourceAccess.Gpu.Shared;
 
@@ -15,7 +16,7 @@ namespace CaldeRia.ResourceAccess
         SystemStatus GetStatus(double amdPowerFactor, double nvidiaPowerFactor, bool includeCpuMonitoring);
         IGpuComputer GetGpuSystem();
         void ReInitialize();
-        IClockingManager GetClockingManager();
+        IClockingManager GetClockingManager(ClockingManagerType clockingManagerType);
         string GetGpuReport();
     }
 }
