@@ -2,7 +2,7 @@ using System;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure;
 using CaldeRia.Infrastructure.Mining.SystemOverview;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 /// <summary>
 /// Copies the BTC price and cloud coin statistics from the downloaded system overview into the coin

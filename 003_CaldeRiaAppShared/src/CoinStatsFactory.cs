@@ -6,7 +6,7 @@ using CaldeRia.App.Shared.Settings;
 using CaldeRia.App.Shared.Settings.Mining;
 using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Mining.Currency;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 /// <summary>
 /// Builds a CoinStats entry, resolving class and algorithm from the coin store, overrides and

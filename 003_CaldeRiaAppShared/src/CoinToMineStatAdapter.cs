@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using CaldeRia.App.Shared.Coins.CoinStatServices.Adapters;
 using CaldeRia.App.Shared.Settings;
 using Newtonsoft.Json.Linq;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using CaldeRia.Infrastructure.Components.Currency;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure.Utils;
 using CaldeRia.Infrastructure.Mining.CoinStatServices.Exchanges;
 using CaldeRia.Infrastructure.Mining.SystemDetails;
 using CaldeRia.Infrastructure.Mining.SystemOverview;
-using Platform.Infrastructure.Web;
+using GARVARO.Infrastructure.Web;
 using BriraRex.Json;
 
 /// <summary>

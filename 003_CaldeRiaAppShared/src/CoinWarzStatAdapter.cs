@@ -6,8 +6,8 @@ using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Mining.CoinStatServices;
 using BriraRex.Json;
 using Newtonsoft.Json.Linq;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Web;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Web;
 
 /// <summary>
 /// CoinWarz coin statistics adapter, with results cached for 15 seconds and downloads further

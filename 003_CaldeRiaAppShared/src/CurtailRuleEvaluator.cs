@@ -4,7 +4,7 @@ using CaldeRia.App.Shared.CurtailRules;
 using CaldeRia.App.Shared.Intelligence.Scripting.Providers;
 using CaldeRia.ScriptInterface;
 using Newtonsoft.Json.Linq;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 /// <summary>
 /// Decides from the external curtailment API whether a rule's curtailment is active right now.

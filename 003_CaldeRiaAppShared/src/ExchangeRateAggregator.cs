@@ -8,7 +8,7 @@ using CaldeRia.Infrastructure.Components.Exchange;
 using CaldeRia.Infrastructure.Enums.Graphs;
 using CaldeRia.Infrastructure.Mining.CoinStatServices;
 using CaldeRia.Infrastructure.Mining.CoinStatServices.Exchanges;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 /// <summary>
 /// Picks the exchange rate for one coin from several exchange sources, applying the volume and

@@ -19,13 +19,13 @@ internal sealed class ExchangeRateUpdater
     }
     private void RefreshRates()
     {
-        CaldeRia.App.Shared.Settings.ConfigData config = Platform.Infrastructure.ObjectContainer.Get<CaldeRia.App.Shared.Settings.ConfigData>();
+        CaldeRia.App.Shared.Settings.ConfigData config = GARVARO.Infrastructure.ObjectContainer.Get<CaldeRia.App.Shared.Settings.ConfigData>();
         try
         {
             // Works on a copy so the live settings are replaced in one assignment and are
             // untouched if an exception occurs midway.
             CaldeRia.Infrastructure.Mining.Currency.FiatExchangeRates rates = CaldeRia.Infrastructure.Mining.Currency.FiatExchangeRates.Clone(config.CoinSettings.ExchangeRates);
-            CaldeRia.Infrastructure.Mining.SystemOverview.CurrencyRateOverview currencyRate = Platform.Infrastructure.ObjectContainer.Get<CaldeRia.Infrastructure.Mining.SystemOverview.ISystemOverviewManager>().DownloadedOverview?.CurrencyRate;
+            CaldeRia.Infrastructure.Mining.SystemOverview.CurrencyRateOverview currencyRate = GARVARO.Infrastructure.ObjectContainer.Get<CaldeRia.Infrastructure.Mining.SystemOverview.ISystemOverviewManager>().DownloadedOverview?.CurrencyRate;
             if (currencyRate?.List != null)
             {
                 foreach (CaldeRia.Infrastructure.Mining.Currency.CurrencyType currency in System.Enum.GetValues(typeof(CaldeRia.Infrastructure.Mining.Currency.CurrencyType)))
@@ -64,7 +64,7 @@ internal sealed class ExchangeRateUpdater
         }
         catch (Exception ex)
         {
-            Platform.Infrastructure.Logger.LogException(ex, false, StringLookup.cfb(-1010753695), false, true);
+            GARVARO.Infrastructure.Logger.LogException(ex, false, StringLookup.cfb(-1010753695), false, true);
         }
     }
 }

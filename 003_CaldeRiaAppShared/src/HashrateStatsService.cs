@@ -1,5 +1,5 @@
 using Newtonsoft.Json.Linq;
-using Platform.Infrastructure.Web;
+using GARVARO.Infrastructure.Web;
 
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ using CaldeRia.Infrastructure.Intelligence;
 using CaldeRia.Infrastructure.Mining.OnlineServices;
 using CaldeRia.Infrastructure.Mining.Pools;
 using CaldeRia.Infrastructure.Shared;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 #pragma warning disable CS1591
 

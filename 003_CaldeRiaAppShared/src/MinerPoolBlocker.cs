@@ -11,7 +11,7 @@ using CaldeRia.App.Shared.ProfitSwitching.Profile;
 using CaldeRia.App.Shared.Services;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Contracts.Miner;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 /// <summary>
 /// Keep track of pools we don't want to mine on.

@@ -4,8 +4,8 @@ using CaldeRia.Infrastructure.Components.ConnectionAbstraction;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Mining.OnlineServices;
 using Newtonsoft.Json.Linq;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Web;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Web;
 
 internal sealed class OnlineServiceStatsProvider : OnlineServiceBase
 {

@@ -7,8 +7,8 @@ using CaldeRia.Infrastructure.Intelligence;
 using CaldeRia.Infrastructure.Mining;
 using CaldeRia.Infrastructure.Mining.OnlineServices;
 using CaldeRia.Infrastructure.Mining.Pools;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Web;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Web;
 
 /// <summary>
 /// Entries are built only for algorithms the coin store recognises; anything else in the service

@@ -9,8 +9,8 @@ using CaldeRia.Infrastructure.Intelligence;
 using CaldeRia.Infrastructure.Mining;
 using CaldeRia.Infrastructure.Mining.OnlineServices;
 using CaldeRia.Infrastructure.Mining.Pools;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Web;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Web;
 
 /// <summary>
 /// Profitability comes from the shared fetcher, while this class adapts pool settings for its

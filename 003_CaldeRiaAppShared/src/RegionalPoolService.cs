@@ -5,7 +5,7 @@ using CaldeRia.Infrastructure.Intelligence;
 using CaldeRia.Infrastructure.Mining.OnlineServices;
 using CaldeRia.Infrastructure.Mining.Pools;
 using CaldeRia.Infrastructure.Shared;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 #pragma warning disable CS1591
 

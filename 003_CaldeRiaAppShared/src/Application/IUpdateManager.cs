@@ -1,5 +1,5 @@
 using System;
-using Platform.Infrastructure.ReleaseManagement;
+using GARVARO.Infrastructure.ReleaseManagement;
 
 namespace CaldeRia.App.Shared.Application
 {

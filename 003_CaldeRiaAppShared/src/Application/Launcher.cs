@@ -1,5 +1,5 @@
 using CaldeRia.Branding;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure.Utils;
 
 namespace CaldeRia.App.Shared.Application
 {

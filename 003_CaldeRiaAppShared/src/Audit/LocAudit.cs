@@ -1,6 +1,6 @@
 using CaldeRia.Infrastructure.Contracts.Audit;
 using CaldeRia.Localization;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure.Utils;
 
 namespace CaldeRia.App.Shared.Audit
 {

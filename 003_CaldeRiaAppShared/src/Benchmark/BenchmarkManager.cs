@@ -14,7 +14,7 @@ using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Engines.Common.Engine;
 using CaldeRia.Infrastructure.Engines.SoftwareDefs;
 using CaldeRia.Infrastructure.Mining.Currency;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Threading;

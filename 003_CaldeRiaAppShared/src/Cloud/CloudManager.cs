@@ -14,11 +14,11 @@ using CaldeRia.Infrastructure.Contracts.SubscriptionModels;
 using CaldeRia.Localization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Converter;
-using Platform.Infrastructure.Crypto;
-using Platform.Infrastructure.GUI;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Converter;
+using GARVARO.Infrastructure.Crypto;
+using GARVARO.Infrastructure.GUI;
+using GARVARO.Infrastructure.Utils;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -31,7 +31,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using Newtonsoft.Json.Linq;
-using Platform.Infrastructure.Contracts;
+using GARVARO.Infrastructure.Contracts;
 using K4os.Compression.LZ4;
 
 namespace CaldeRia.App.Shared.Cloud

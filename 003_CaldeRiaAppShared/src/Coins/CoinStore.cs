@@ -7,7 +7,7 @@ using CaldeRia.Infrastructure.Mining.SystemOverview;
 using CaldeRia.Localization;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Settings;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -5,8 +5,8 @@ using System.Threading;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Components;
 using CaldeRia.Infrastructure.Entities;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Collection;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Collection;
 using System.Collections.Concurrent;
 
 namespace CaldeRia.App.Shared.CollectionManagers

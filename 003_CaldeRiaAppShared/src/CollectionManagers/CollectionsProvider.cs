@@ -4,7 +4,7 @@ using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Contracts.Pool;
 using CaldeRia.Infrastructure.Contracts.Hosts;
 using CaldeRia.App.Shared.Settings;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 using System.Collections.Generic;
 

@@ -5,7 +5,7 @@ using System;
 
 using System.Collections.Generic;
 using System.Linq;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure.Utils;
 
 namespace CaldeRia.App.Shared.CollectionManagers
 {

@@ -1,6 +1,6 @@
 using CaldeRia.Infrastructure.Entities;
 using CaldeRia.Infrastructure.Contracts.Hosts;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System.Collections.Generic;
 
 namespace CaldeRia.App.Shared.CollectionManagers

@@ -6,7 +6,7 @@ using CaldeRia.Infrastructure.Entities;
 using CaldeRia.Infrastructure.Mining.Currency;
 using CaldeRia.Infrastructure.Mining.DeviceBenchmarks;
 using CaldeRia.Localization;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;

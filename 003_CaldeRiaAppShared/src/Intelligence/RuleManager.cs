@@ -6,7 +6,7 @@ using CaldeRia.App.Shared.Intelligence.Rules;
 using CaldeRia.App.Shared.CurtailRules;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Contracts.Miner;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

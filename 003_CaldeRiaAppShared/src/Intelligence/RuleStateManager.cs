@@ -1,7 +1,7 @@
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Rules;
 using CaldeRia.App.Shared.Settings;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;

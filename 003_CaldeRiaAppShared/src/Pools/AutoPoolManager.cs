@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using CaldeRia.Infrastructure.Contracts.Pool;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Status;

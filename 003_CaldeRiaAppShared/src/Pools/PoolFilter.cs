@@ -3,7 +3,7 @@ using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Contracts.Pool;
 using System.Collections.Generic;
 using System.Linq;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Pools
 {

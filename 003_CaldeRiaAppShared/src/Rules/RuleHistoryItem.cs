@@ -1,8 +1,8 @@
 using System;
 using CaldeRia.Infrastructure.TypeSerializing;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Serialization;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Serialization;
+using GARVARO.Infrastructure.Utils;
 
 namespace CaldeRia.App.Shared.Rules
 {

@@ -11,9 +11,9 @@ using CaldeRia.Infrastructure.Contracts.Audit;
 using System.Xml.Serialization;
 using CaldeRia.App.Shared.Rules.Predefined;
 using CaldeRia.Infrastructure.Components;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using CaldeRia.App.Shared.Intelligence.Rules;
-using Platform.Infrastructure.Crypto;
+using GARVARO.Infrastructure.Crypto;
 using System.Text;
 using System.Threading.Tasks;
 

@@ -54,12 +54,12 @@ namespace CaldeRia.App.Shared.Services
                 }
                 else
                 {
-                    Platform.Infrastructure.Logger.LogWarning("Missing callback for request ID: " + batchResult.RequestId);
+                    GARVARO.Infrastructure.Logger.LogWarning("Missing callback for request ID: " + batchResult.RequestId);
                 }
             }
             catch (Exception ex)
             {
-                Platform.Infrastructure.Logger.LogException(ex, true);
+                GARVARO.Infrastructure.Logger.LogException(ex, true);
             }
         }
 

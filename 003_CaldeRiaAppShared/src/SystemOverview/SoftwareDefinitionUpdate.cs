@@ -1,5 +1,5 @@
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using CaldeRia.App.Shared.Settings;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -2,7 +2,7 @@ using System;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.App.Shared.Settings.Ui;
 using System.Collections.Generic;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Application.Config
 {

@@ -1,6 +1,6 @@
 using System;
 using CaldeRia.App.Shared.Settings;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Application.Config
 {

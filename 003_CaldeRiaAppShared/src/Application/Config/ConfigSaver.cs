@@ -30,7 +30,7 @@ using CaldeRia.Infrastructure.Mining.Currency;
 using CaldeRia.Infrastructure.Mining.ExchangeBalances;
 using CaldeRia.Infrastructure.Mining.Pools;
 using CaldeRia.ScriptInterface;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System.Collections.Generic;
 using ProfitGroup = CaldeRia.App.Shared.ProfitSwitching.Profile.ProfitGroup;
 using CaldeRia.App.Shared.ClientServer.Client;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using CaldeRia.App.Shared.Rules;
 using CaldeRia.App.Shared.Rules.RuleAction;
 using CaldeRia.App.Shared.Rules.RuleTrigger;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Application.Export
 {

@@ -9,7 +9,7 @@ using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Status;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Application.License
 {

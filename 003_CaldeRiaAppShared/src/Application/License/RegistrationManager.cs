@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
-using Platform.Infrastructure;
-using Platform.Infrastructure.AppHost;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.AppHost;
 using CaldeRia.App.Shared.CollectionManagers;
 
 namespace CaldeRia.App.Shared.Application.License

@@ -1,7 +1,7 @@
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.ClientServer.Interfaces;
 using BriraRex.IntelliCom.Messaging;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Threading.Tasks;
 

@@ -17,8 +17,8 @@ using CaldeRia.Infrastructure.Entities;
 using CaldeRia.Infrastructure.RegEx;
 using CaldeRia.ResourceAccess.Data.Audit;
 using BriraRex.IntelliCom.Messaging;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using System;
 using System.Threading.Tasks;
 

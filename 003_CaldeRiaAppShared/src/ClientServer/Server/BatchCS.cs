@@ -8,7 +8,7 @@ using CaldeRia.Infrastructure.Contracts.Miner;
 using System.Collections.Generic;
 using CaldeRia.Infrastructure.Contracts.Hosts;
 using CaldeRia.ResourceAccess.Data.Audit;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using CaldeRia.App.Shared.Audit;
 using CaldeRia.App.Shared.CollectionManagers;

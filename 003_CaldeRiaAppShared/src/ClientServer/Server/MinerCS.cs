@@ -16,9 +16,9 @@ using CaldeRia.Infrastructure.Contracts.Commands.Batch;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.ResourceAccess.Data.Audit;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
-using ThreadManager = Platform.Infrastructure.ThreadManager;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
+using ThreadManager = GARVARO.Infrastructure.ThreadManager;
 
 namespace CaldeRia.App.Shared.ClientServer.Server
 {

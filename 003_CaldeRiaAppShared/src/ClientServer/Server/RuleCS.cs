@@ -14,7 +14,7 @@ using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Contracts.Audit;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.ResourceAccess.Data.Audit;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.ClientServer.Server
 {

@@ -1,4 +1,4 @@
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -52,7 +52,7 @@ namespace CaldeRia.App.Shared.Cloud.CloudConnect
 			ObjectContainer.Get<IMultiChannelProvider>().MinerProxyConnected += CloudMinerManager_MinerProxyConnected;
 			ObjectContainer.Get<IServiceAdapterEvents>().CloudMinersUpdateEvent += CloudMinerManager_CloudMinersUpdateEvent;
 
-			Platform.Infrastructure.Logger.LogMessage("CloudMinerManager created");
+			GARVARO.Infrastructure.Logger.LogMessage("CloudMinerManager created");
 			// A background thread, so it never keeps the process alive at exit.
 			Thread worker = new Thread(ProccessDeleteQueue);
 			worker.Name = "CloudMinerManager delete queue";

@@ -18,7 +18,7 @@ using CaldeRia.Infrastructure.Cloud.CommandModels;
 using CaldeRia.Infrastructure.Cloud.WebModels;
 using CaldeRia.Infrastructure.Cloud.WebModels.Pools;
 using CaldeRia.Infrastructure.Entities;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;

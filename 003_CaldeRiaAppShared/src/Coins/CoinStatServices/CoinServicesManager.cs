@@ -11,8 +11,8 @@ using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Mining;
 using CaldeRia.Infrastructure.Mining.Currency;
 using CaldeRia.Infrastructure.Mining.SystemOverview;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using System.Linq;
 
 namespace CaldeRia.App.Shared.Coins.CoinStatServices

@@ -5,8 +5,8 @@ using CaldeRia.App.Shared.ProfitSwitching;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Mining.Currency;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using System.Linq;
 
 namespace CaldeRia.App.Shared.Coins.CoinStatServices

@@ -7,8 +7,8 @@ using CaldeRia.App.ScriptEngine.Scripting;
 using BriraRex.Json;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using CaldeRia.App.Shared.Coins.CoinStatServices;
 using System;
 using System.Collections.Generic;
@@ -17,7 +17,7 @@ using System.Net;
 using System.Net.Cache;
 using System.Text;
 using System.Timers;
-using static Platform.Infrastructure.Utils.StringHelper;
+using static GARVARO.Infrastructure.Utils.StringHelper;
 
 namespace CaldeRia.App.Shared.Coins.DynamicSource
 {

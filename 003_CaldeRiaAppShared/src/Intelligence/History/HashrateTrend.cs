@@ -10,7 +10,7 @@ using CaldeRia.App.Shared.Rules.RuleTrigger;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Entities.Data;
 using CaldeRia.ResourceAccess.Data.Statistics;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Intelligence.History
 {

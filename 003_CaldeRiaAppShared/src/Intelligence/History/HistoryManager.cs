@@ -20,8 +20,8 @@ using CaldeRia.Infrastructure.Contracts.Pool;
 using CaldeRia.Infrastructure.Contracts.Status;
 using CaldeRia.Infrastructure.Contracts.Utils;
 using CaldeRia.ResourceAccess.Data.Statistics;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 
 namespace CaldeRia.App.Shared.Intelligence.History
 {
@@ -114,7 +114,7 @@ namespace CaldeRia.App.Shared.Intelligence.History
                     {
                         // Exceptions are logged and swallowed so that one bad tick does not end
                         // the collection thread.
-                        Platform.Infrastructure.Logger.LogException(ex, true);
+                        GARVARO.Infrastructure.Logger.LogException(ex, true);
                     }
                 }
                 ObjectContainer.Get<IShutdownToken>().SleepSecondsObserveShutdown(1);
@@ -122,14 +122,14 @@ namespace CaldeRia.App.Shared.Intelligence.History
 
             try
             {
-                Platform.Infrastructure.Logger.LogMessage("Preparing Shutdown (Sqlite) wait..");
+                GARVARO.Infrastructure.Logger.LogMessage("Preparing Shutdown (Sqlite) wait..");
                 // This runs only after the loop ends on shutdown, once writes have stopped.
                 m_statisticsStore.PrepareShutdown();
-                Platform.Infrastructure.Logger.LogMessage("Preparing Shutdown (Sqlite) done..");
+                GARVARO.Infrastructure.Logger.LogMessage("Preparing Shutdown (Sqlite) done..");
             }
             catch (Exception ex)
             {
-                Platform.Infrastructure.Logger.LogException(ex, true, "ThreadLogic exception (shutdown)");
+                GARVARO.Infrastructure.Logger.LogException(ex, true, "ThreadLogic exception (shutdown)");
             }
         }
 

@@ -8,7 +8,7 @@ using CaldeRia.App.Shared.Mining;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.ResourceAccess.Data.Statistics;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Intelligence.History
 {

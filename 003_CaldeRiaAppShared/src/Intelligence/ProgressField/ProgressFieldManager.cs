@@ -10,8 +10,8 @@ using CaldeRia.Infrastructure.Contracts.Status.System;
 using CaldeRia.Infrastructure.Mining.Currency;
 using CaldeRia.Localization;
 using CaldeRia.ScriptInterface.ProgressField;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 
 namespace CaldeRia.App.Shared.Intelligence.ProgressField
 {

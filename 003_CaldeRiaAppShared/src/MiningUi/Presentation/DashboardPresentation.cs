@@ -13,8 +13,8 @@ using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Mining.Currency;
 using CaldeRia.Infrastructure.Cloud.WebModels;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 
 namespace CaldeRia.App.Shared.MiningUi.Presentation
 {

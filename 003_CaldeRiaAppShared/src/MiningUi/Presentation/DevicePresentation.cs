@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure.Utils;
 
 namespace CaldeRia.App.Shared.MiningUi.Presentation
 {
@@ -25,7 +25,7 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
         /// display settings.
         /// </summary>
         static global::CaldeRia.App.Shared.Settings.ConfigData Config =
-            Platform.Infrastructure.ObjectContainer.Get<global::CaldeRia.App.Shared.Settings.ConfigData>();
+            GARVARO.Infrastructure.ObjectContainer.Get<global::CaldeRia.App.Shared.Settings.ConfigData>();
 
         private global::CaldeRia.Infrastructure.Contracts.Status.StatsStatus m_StatsStatus;
         private global::CaldeRia.Infrastructure.Contracts.Status.DeviceStatus m_DeviceStatus;
@@ -272,7 +272,7 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
             global::CaldeRia.Infrastructure.Contracts.Devices.DeviceType type = this.GetDeviceType();
 
             global::CaldeRia.Infrastructure.Cloud.WebModels.DeviceInfoModel model = new global::CaldeRia.Infrastructure.Cloud.WebModels.DeviceInfoModel();
-            model.DeviceType = Platform.Infrastructure.PerformanceEnum<global::CaldeRia.Infrastructure.Contracts.Devices.DeviceType>.GetString((int)type);
+            model.DeviceType = GARVARO.Infrastructure.PerformanceEnum<global::CaldeRia.Infrastructure.Contracts.Devices.DeviceType>.GetString((int)type);
 
             // ASICs report voltage and frequency directly and have no GPU clocks, so they take the
             // separate branch below.

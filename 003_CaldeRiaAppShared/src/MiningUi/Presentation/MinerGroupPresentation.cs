@@ -10,8 +10,8 @@ using CaldeRia.Infrastructure.Components;
 using CaldeRia.Infrastructure.Mining.Currency;
 using CaldeRia.Localization;
 using CaldeRia.ResourceAccess.Data.Statistics;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using System;
 
 namespace CaldeRia.App.Shared.MiningUi.Presentation

@@ -14,8 +14,8 @@ using CaldeRia.Infrastructure.Mining.CoinStatServices.Exchanges;
 using CaldeRia.Infrastructure.Mining.Currency;
 using CaldeRia.Infrastructure.Shared.Security;
 using CaldeRia.Localization;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,8 +24,8 @@ using CaldeRia.App.Shared.Account;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.Infrastructure.Hardware.Processors;
 using BriraRex.IntelliCom;
-using Platform.Infrastructure.Addons;
-using Platform.Infrastructure.GUI;
+using GARVARO.Infrastructure.Addons;
+using GARVARO.Infrastructure.GUI;
 using CaldeRia.Infrastructure.Contracts.Hosts;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.App.Shared.MiningUi.DisplayProfiles;
@@ -817,7 +817,7 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
 
             // The message text is the host's version string. It is returned only when the host's
             // version state is LatestKnown.
-            if (host != null && !host.IsLocal && host.VersionState == Platform.Infrastructure.ReleaseManagement.VersionState.LatestKnown)
+            if (host != null && !host.IsLocal && host.VersionState == GARVARO.Infrastructure.ReleaseManagement.VersionState.LatestKnown)
             {
                 message = host.Version;
             }

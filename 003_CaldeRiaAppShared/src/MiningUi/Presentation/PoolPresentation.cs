@@ -6,7 +6,7 @@ using CaldeRia.Infrastructure.Contracts.Pool;
 using CaldeRia.Infrastructure.Contracts.Status;
 using CaldeRia.Infrastructure.Cloud.WebModels.General;
 using CaldeRia.Localization;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure.Utils;
 
 namespace CaldeRia.App.Shared.MiningUi.Presentation
 {

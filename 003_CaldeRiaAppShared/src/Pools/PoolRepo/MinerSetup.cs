@@ -11,7 +11,7 @@ using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Pool;
 using CaldeRia.Infrastructure.Contracts.Status.System;
 using CaldeRia.Infrastructure.Entities.Engines;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;

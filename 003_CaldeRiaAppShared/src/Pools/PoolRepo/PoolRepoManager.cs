@@ -13,8 +13,8 @@ namespace CaldeRia.App.Shared.Pools.PoolRepo
     using CaldeRia.Infrastructure.Mining.Currency;
     using CaldeRia.Infrastructure.Mining.PoolRepo;
     using Newtonsoft.Json;
-    using Platform.Infrastructure;
-    using Platform.Infrastructure.Utils;
+    using GARVARO.Infrastructure;
+    using GARVARO.Infrastructure.Utils;
     using System;
     using System.Collections.Generic;
     using System.IO;

@@ -15,7 +15,7 @@ namespace CaldeRia.App.Shared.Pools.PoolRepo
     using CaldeRia.Infrastructure.Intelligence;
     using CaldeRia.Infrastructure.Mining.PoolRepo;
     using CaldeRia.Infrastructure.Mining.Pools;
-    using Platform.Infrastructure;
+    using GARVARO.Infrastructure;
     using System;
     using System.Collections.Generic;
     using System.Linq;

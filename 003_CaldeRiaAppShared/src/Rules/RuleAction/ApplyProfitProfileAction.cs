@@ -4,7 +4,7 @@ using CaldeRia.App.Shared.ProfitSwitching.Profile;
 using CaldeRia.Infrastructure.Contracts.Audit;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Localization;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 
 namespace CaldeRia.App.Shared.Rules.RuleAction

@@ -3,7 +3,7 @@ using CaldeRia.App.Shared.Templates;
 using CaldeRia.Infrastructure.Contracts.Audit;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Localization;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
 

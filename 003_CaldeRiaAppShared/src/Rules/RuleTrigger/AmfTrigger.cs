@@ -3,8 +3,8 @@ using CaldeRia.App.Shared.Application;
 using CaldeRia.Infrastructure.Contracts.ASIC;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Localization;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using AmfProfileTypes = CaldeRia.App.Shared.Asic.AmfProfileTypes;
 
 namespace CaldeRia.App.Shared.Rules.RuleTrigger

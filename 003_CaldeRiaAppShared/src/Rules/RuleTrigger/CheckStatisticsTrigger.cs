@@ -11,8 +11,8 @@ using CaldeRia.Infrastructure.Contracts.Pool;
 using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Mining.Currency;
 using CaldeRia.Localization;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 
 namespace CaldeRia.App.Shared.Rules.RuleTrigger
 {
@@ -23,7 +23,7 @@ namespace CaldeRia.App.Shared.Rules.RuleTrigger
         /// Limits how often the accepted-shares log is written; the log is dropped, not delayed,
         /// when the blocker refuses.
         /// </summary>
-        private readonly Platform.Infrastructure.TimedBlocker logBlocker = new Platform.Infrastructure.TimedBlocker(2);
+        private readonly GARVARO.Infrastructure.TimedBlocker logBlocker = new GARVARO.Infrastructure.TimedBlocker(2);
 
         /// <summary>
         /// Defaults compare the five-second hashrate against 75% of the profile hashrate.

@@ -6,7 +6,7 @@ using CaldeRia.App.Shared.Settings;
 using CaldeRia.App.Shared.Settings.Types;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Localization;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Rules.RuleTrigger
 {

@@ -5,7 +5,7 @@ using CaldeRia.App.Shared.Settings.Types;
 using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Contracts;
 using CaldeRia.Localization;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Rules.RuleTrigger
 {

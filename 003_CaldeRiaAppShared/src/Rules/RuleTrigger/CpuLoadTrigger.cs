@@ -4,7 +4,7 @@ using CaldeRia.App.Shared.Application;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Status.System;
 using CaldeRia.Localization;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Rules.RuleTrigger
 {

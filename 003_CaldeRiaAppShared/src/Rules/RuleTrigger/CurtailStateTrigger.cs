@@ -3,7 +3,7 @@ using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.CurtailRules;
 using CaldeRia.App.Shared.CurtailRules.Providers.Cpower;
 using CaldeRia.Localization;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Rules.RuleTrigger
 {

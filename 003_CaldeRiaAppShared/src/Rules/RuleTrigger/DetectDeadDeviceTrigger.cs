@@ -5,8 +5,8 @@ using System.Text;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.Infrastructure.Contracts.Status;
 using CaldeRia.Infrastructure.Components.Asic;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using CaldeRia.Localization;
 
 namespace CaldeRia.App.Shared.Rules.RuleTrigger
@@ -120,7 +120,7 @@ namespace CaldeRia.App.Shared.Rules.RuleTrigger
                                 || (status.State == DeviceState.Sick && TriggerSick)
                                 || (status.State == DeviceState.Disabled && TriggerDisabled))
                             {
-                                Platform.Infrastructure.Logger.LogInfo(miner.ToString() + " device " + status.State.ToString() + ", ID: " + status.ID.ToString() + ", " + status.Name, null);
+                                GARVARO.Infrastructure.Logger.LogInfo(miner.ToString() + " device " + status.State.ToString() + ", ID: " + status.ID.ToString() + ", " + status.Name, null);
                                 triggeredMiner.AddMessage(miner.GetEffectiveDeviceName(status));
                                 triggered = true;
                                 // One matching device is enough; the loop stops so only the first
@@ -145,7 +145,7 @@ namespace CaldeRia.App.Shared.Rules.RuleTrigger
 
                                 if (chainFailures >= this.ChipFailThreshold)
                                 {
-                                    Platform.Infrastructure.Logger.LogInfo(miner.ToString() + " chips failed " + statsStatus.ChainAcs1 + ", " + statsStatus.ChainAcs2 + ", " + statsStatus.ChainAcs3
+                                    GARVARO.Infrastructure.Logger.LogInfo(miner.ToString() + " chips failed " + statsStatus.ChainAcs1 + ", " + statsStatus.ChainAcs2 + ", " + statsStatus.ChainAcs3
                                             + ", " + statsStatus.ChainAcs4, null);
                                     triggered = true;
                                 }
@@ -161,7 +161,7 @@ namespace CaldeRia.App.Shared.Rules.RuleTrigger
                             
                             if (vnishChipRedCount >= ChipRedThreshold)
                             {
-                                Platform.Infrastructure.Logger.LogInfo($"{miner.ToString()} Vnish chip_red count {vnishChipRedCount}", null);
+                                GARVARO.Infrastructure.Logger.LogInfo($"{miner.ToString()} Vnish chip_red count {vnishChipRedCount}", null);
                                 triggered = true;
                             }
                         }

@@ -6,7 +6,7 @@ using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.Infrastructure.Engines;
 using CaldeRia.Infrastructure.Engines.SoftwareDefs;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using CaldeRia.Localization;
 
 namespace CaldeRia.App.Shared.Rules.RuleTrigger

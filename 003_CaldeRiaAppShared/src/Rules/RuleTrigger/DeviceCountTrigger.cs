@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.App.Shared.Settings.Types;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using CaldeRia.App.Shared.Intelligence.Properties;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.Localization;
@@ -107,7 +107,7 @@ namespace CaldeRia.App.Shared.Rules.RuleTrigger
 
                         if (triggered)
                         {
-                            Platform.Infrastructure.Logger.LogInfo("Trigger Device Count " + (CompareWithMinerExpected.ToString()) + ", TriggerIfSameAsExpected " + (TriggerIfSameAsExpected.ToString()) + ": " + expectedCount.ToString() + " <> " + actualCount.ToString(), null);
+                            GARVARO.Infrastructure.Logger.LogInfo("Trigger Device Count " + (CompareWithMinerExpected.ToString()) + ", TriggerIfSameAsExpected " + (TriggerIfSameAsExpected.ToString()) + ": " + expectedCount.ToString() + " <> " + actualCount.ToString(), null);
 
                             triggeredMinerList.Add(triggeredMiner);
                         }

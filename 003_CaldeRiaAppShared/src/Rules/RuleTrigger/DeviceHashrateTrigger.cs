@@ -7,7 +7,7 @@ using CaldeRia.App.Shared.Intelligence.Rules;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Intelligence.Properties;
 using CaldeRia.Localization;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Rules.RuleTrigger
 {
@@ -171,7 +171,7 @@ namespace CaldeRia.App.Shared.Rules.RuleTrigger
                         // decides from conditions met during this and earlier checks.
                         if (ruleDurationCondition.ShouldTrigger)
                         {
-                            Platform.Infrastructure.Logger.LogInfo("Hashrate Trigger (" + NumberFormatHelper.FormatHashRate(this.Value, this.Metric) + ") Devices:\r\n" + log.ToString().Trim(), null);
+                            GARVARO.Infrastructure.Logger.LogInfo("Hashrate Trigger (" + NumberFormatHelper.FormatHashRate(this.Value, this.Metric) + ") Devices:\r\n" + log.ToString().Trim(), null);
 
                             triggeredMinerList.Add(triggeredMiner);
                         }

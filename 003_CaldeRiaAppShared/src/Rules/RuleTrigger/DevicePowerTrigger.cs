@@ -1,4 +1,4 @@
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Text;
 using CaldeRia.Infrastructure.Contracts.Miner;

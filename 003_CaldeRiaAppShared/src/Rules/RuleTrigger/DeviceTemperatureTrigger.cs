@@ -6,8 +6,8 @@ using CaldeRia.App.Shared.Mining;
 using CaldeRia.App.Shared.Settings.Types;
 using CaldeRia.Infrastructure.Contracts.Devices;
 using CaldeRia.Infrastructure.Contracts.Miner;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using System;
 using CaldeRia.Localization;
 

@@ -8,7 +8,7 @@ using CaldeRia.Infrastructure.Contracts.Devices;
 using CaldeRia.App.Shared.Mining;
 using CaldeRia.Infrastructure.Contracts.Status.Mining;
 using CaldeRia.App.Shared.Utils;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using CaldeRia.Localization;
 
 namespace CaldeRia.App.Shared.Rules.RuleTrigger

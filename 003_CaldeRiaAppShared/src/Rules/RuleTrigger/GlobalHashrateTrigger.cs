@@ -6,7 +6,7 @@ using CaldeRia.App.Shared.ProfitSwitching.Profile;
 using CaldeRia.Infrastructure.Components;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Settings;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Text;
 using CaldeRia.Localization;

@@ -2,7 +2,7 @@ using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Mining;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Status;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Text;
 using CaldeRia.Localization;

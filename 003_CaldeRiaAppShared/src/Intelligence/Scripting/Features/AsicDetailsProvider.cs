@@ -1,8 +1,8 @@
 using CaldeRia.App.Shared.Mining;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.ScriptInterface;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,8 +2,8 @@ using CaldeRia.App.Shared.Integrations.Weather;
 using CaldeRia.App.Shared.Mining;
 using CaldeRia.Infrastructure.Contracts;
 using CaldeRia.ScriptInterface;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using System.Timers;
 
 namespace CaldeRia.App.Shared.Intelligence.Scripting.Features

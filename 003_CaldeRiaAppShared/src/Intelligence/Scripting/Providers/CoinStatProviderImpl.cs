@@ -1,6 +1,6 @@
 using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.ScriptInterface;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Intelligence.Scripting.Providers
 {

@@ -2,7 +2,7 @@ using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.ProfitSwitching.Profile;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.ScriptInterface;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Intelligence.Scripting.Providers
 {

@@ -1,7 +1,7 @@
 using CaldeRia.App.Shared.CommandProcessing;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.ScriptInterface;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Intelligence.Scripting.Providers
 {

@@ -1,7 +1,7 @@
 using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.Infrastructure.Contracts.Commands.Batch;
 using CaldeRia.Localization;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 
 namespace CaldeRia.App.Shared.Rules.RuleAction.Asic

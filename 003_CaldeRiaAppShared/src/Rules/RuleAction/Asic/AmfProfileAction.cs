@@ -3,7 +3,7 @@ using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.Infrastructure.Contracts.ASIC;
 using CaldeRia.Infrastructure.Contracts.Commands.Batch;
 using CaldeRia.Localization;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
 
