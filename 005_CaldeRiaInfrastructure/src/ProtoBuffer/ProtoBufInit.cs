@@ -1,3 +1,11 @@
+using System;
+using CaldeRia.Infrastructure.Components.PoolBalances;
+using CaldeRia.Infrastructure.Contracts.Clocking;
+using CaldeRia.Infrastructure.Contracts.Devices;
+using CaldeRia.Infrastructure.Contracts.Hosts;
+using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Contracts.Pool;
+using CaldeRia.Infrastructure.Contracts.Settings;
 using GARVARO.Infrastructure;
 using ProtoBuf;
 using ProtoBuf.Meta;
@@ -12,7 +20,7 @@ namespace CaldeRia.Infrastructure.ProtoBuffer
         /// </summary>
         public static RuntimeTypeModel GetTypeModel()
         {
-            RuntimeTypeModel model = TypeModel.Create();
+            RuntimeTypeModel model = RuntimeTypeModel.Create();
             // With implicit zero defaults off, zero and false values are always written and read
             // back rather than being treated as unset.
             model.UseImplicitZeroDefaults = false;
@@ -20,6 +28,14 @@ namespace CaldeRia.Infrastructure.ProtoBuffer
             // StringPair is not itself a protobuf contract; it is written through the surrogate as
             // field 1 Key and field 2 Value.
             model.Add(typeof(StringPair), false).SetSurrogate(typeof(StringPairSurrogate));
+
+            // The ID of the collection items is declared on their common base Configurable<T>,
+            // which is no contract of its own: it is written as field 1000 of each item type.
+            foreach (Type type in new[] { typeof(MinerBase), typeof(PoolBase), typeof(Host), typeof(ClockingProfile), typeof(ClockingGroup),
+                                          typeof(DeviceProfile), typeof(AlgorithmInfo), typeof(PoolBalance) })
+            {
+                model.Add(type, true).AddField(1000, "ID");
+            }
             return model;
         }
     }

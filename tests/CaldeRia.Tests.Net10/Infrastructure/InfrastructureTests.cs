@@ -90,6 +90,19 @@ namespace CaldeRia.Tests.Net10.Infrastructure
         }
 
         [Fact]
+        public void Miner_RoundTripsThroughWireModel_KeepsIdAndSettings()
+        {
+            var model = CaldeRia.Infrastructure.ProtoBuffer.ProtoBufInit.GetTypeModel();
+            var stream = new MemoryStream();
+            model.Serialize(stream, new ExternalMiner { ID = 5, Hostname = "10.0.0.9:4029" });
+            stream.Position = 0;
+
+            var miner = Assert.IsType<ExternalMiner>(model.Deserialize(stream, null, typeof(MinerBase)));
+            Assert.Equal(5, miner.ID);
+            Assert.Equal("10.0.0.9:4029", miner.Hostname);
+        }
+
+        [Fact]
         public void VariableReplacer_ReplacesMinerTokens()
         {
             var miner = new ExternalMiner { Hostname = "192.168.1.7", Description = "rig", ID = 12, MacAddress = "00:1A:2B:3C:4D:5E" };
