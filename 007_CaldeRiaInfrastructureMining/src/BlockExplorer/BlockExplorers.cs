@@ -218,7 +218,7 @@ namespace CaldeRia.Infrastructure.Mining.BlockExplorer
             // template URLs, not to URLs with an address already filled in.
             if (explorerUrl.Contains("/api/address/[ADDRESS]/balance"))
             {
-                return new DifferenceBalanceExplorer(explorerUrl);
+                return new DifferenceBalanceExplorer(explorerUrl.Replace("/api/address/[ADDRESS]/balance", "/"));
             }
             else if (explorerUrl.Contains("api/Accounts?Action=" +
                 "ListBalance&Address="))

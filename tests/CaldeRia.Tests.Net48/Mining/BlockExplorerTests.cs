@@ -1,0 +1,23 @@
+using CaldeRia.Infrastructure.Mining.BlockExplorer;
+using Xunit;
+
+namespace CaldeRia.Tests.Mining
+{
+    public class BlockExplorerTests
+    {
+        [Fact]
+        public void TestExplorer_ReadsBalanceOfBuiltInCoinFromItsExplorer()
+        {
+            using (var server = new WebStandInServer())
+            {
+                server.Serve("blockq.chainvibes.com/api/addr/totalReceived/addr1", "350000000");
+                server.Serve("blockq.chainvibes.com/api/addr/totalSent/addr1", "100000000");
+                BlockExplorer explorer = BlockExplorers.GetExplorerByCoinShortName("WUSD");
+
+                double balance = BlockExplorers.TestExplorer(explorer.QueryUrl, "addr1", explorer.BalanceUnit, null);
+
+                Assert.Equal(2.5, balance, 6);
+            }
+        }
+    }
+}
