@@ -10,11 +10,10 @@ sealed class DoubleValueApi : BlockExplorerApiBase
     }
 
     /// <summary>
-    /// The URL given to the constructor is not used; the request address is fixed and the wallet id
-    /// is appended.
+    /// The wallet id fills the [ADDRESS] slot of the URL given to the constructor.
     /// </summary>
     public override double GetBalance(string walletId)
     {
-        return GetDoubleValue("https://chainz.cryptoid.info/exp/api.dws?q=addressbalance/" + walletId);
+        return GetDoubleValue(walletId);
     }
 }

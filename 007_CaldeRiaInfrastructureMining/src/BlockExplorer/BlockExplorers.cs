@@ -220,7 +220,7 @@ namespace CaldeRia.Infrastructure.Mining.BlockExplorer
             {
                 return new DifferenceBalanceExplorer(explorerUrl.Replace("/api/address/[ADDRESS]/balance", "/"));
             }
-            else if (explorerUrl.Contains("api/Accounts?Action=" +
+            else if (explorerUrl.Contains("/Accounts?Action=" +
                 "ListBalance&Address="))
             {
                 return new ScrapingBalanceExplorer(explorerUrl, "Amount", null);
