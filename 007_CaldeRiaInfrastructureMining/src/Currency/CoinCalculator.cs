@@ -6,7 +6,6 @@ using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Intelligence;
 using CaldeRia.Infrastructure.Mining.OnlineServices;
-using CaldeRia.Infrastructure.Utils;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 
