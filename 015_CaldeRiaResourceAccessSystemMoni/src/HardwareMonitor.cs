@@ -157,7 +157,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor
                         GpuStatus current = new GpuStatus();
                         list.Add(current);
                         current.Name = hw.Name;
-                        current.IsNvidia = hw.HardwareType == HardwareType.GpuNvidia;
+                        current.GpuVendor = hw.HardwareType == HardwareType.GpuNvidia ? CaldeRia.Infrastructure.Contracts.GPU.GpuVendor.Nvidia : CaldeRia.Infrastructure.Contracts.GPU.GpuVendor.AMD;
 
                         foreach (ISensor sensor in hw.Sensors)
                         {
