@@ -1,9 +1,10 @@
-using CaldeRia.Components.ProfitSwitching;
-using CaldeRia.Components.ProfitSwitching.Pools;
+using CaldeRia.App.Shared.ProfitSwitching.Profile;
+using CaldeRia.App.Shared.ProfitSwitching.Pools;
+using CaldeRia.Infrastructure.Mining.OnlineServices;
 using System;
 using System.Collections.Generic;
 
-namespace CaldeRia.Entities.Settings
+namespace CaldeRia.App.Shared.Settings.Mining
 {
     /// <summary>
     /// Profit-switching options added on top of the base SwitchingProfile fields.
@@ -45,6 +46,17 @@ namespace CaldeRia.Entities.Settings
         /// </summary>
         public int IgnoreFailedPoolsTime = 300;
         public int RequiredAcceptTime = 8;
+
+        /// <summary>
+        /// Seconds between two profit decisions.
+        /// </summary>
+        public int SwitchingInterval = 180;
+        public bool IgnoreOnFailedRestarts;
+
+        /// <summary>
+        /// Pool provider chosen for each online service, at most one per service type.
+        /// </summary>
+        public List<PredefinedPoolProvider> PoolProviderList = new List<PredefinedPoolProvider>();
 
         #endregion Properties
 

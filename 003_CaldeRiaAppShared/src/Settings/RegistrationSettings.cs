@@ -1,13 +1,14 @@
-using CaldeRia.Components;
+using CaldeRia.Infrastructure.Cloud.License;
+using CaldeRia.Infrastructure.Components;
 using System;
 
-namespace CaldeRia.Entities.Settings
+namespace CaldeRia.App.Shared.Settings
 {
     /// <summary>
     /// Stores the software edition, email and registration code.
     /// </summary>
     [Serializable]
-    public class RegistrationSettings
+    public class RegistrationSettings : ConfigVersion
     {
         #region Constructors
 
@@ -26,7 +27,16 @@ namespace CaldeRia.Entities.Settings
         public SoftwareEdition Edition { get; set; }
         public string Email { get; set; }
         public string RegistrationCode { get; set; }
+        public string LicenseKey { get; set; }
 
         #endregion Properties
-    }
+    
+        /// <summary>
+        /// The e-mail address escaped for use inside a URL; empty when none is set.
+        /// </summary>
+        public string GetUrlSafeEmail()
+        {
+            return Uri.EscapeDataString(this.Email ?? string.Empty);
+        }
+}
 }

@@ -1,13 +1,15 @@
-using CaldeRia.Components.Cloud;
+using CaldeRia.App.Shared.Settings.Cloud;
+using CaldeRia.Infrastructure.Components;
 using System;
+using System.Xml.Serialization;
 
-namespace CaldeRia.Entities.Settings
+namespace CaldeRia.App.Shared.Settings.Web
 {
     /// <summary>
     /// Settings for the built-in web server, its API, and the cloud connection.
     /// </summary>
     [Serializable]
-    public sealed class InterfaceSettings
+    public sealed class InterfaceSettings : ConfigVersion
     {
         #region Component interface/Web server
 
@@ -40,6 +42,10 @@ namespace CaldeRia.Entities.Settings
         /// </summary>
         public string CloudEncryptedPassword = string.Empty;
         public DateTime CloudLastSendSuccessUtc = DateTime.MinValue;
+        /// <summary>
+        /// Seconds between two uploads of the state to the cloud; the cloud manager waits at least 10.
+        /// </summary>
+        public int CloudUpdateInterval = 30;
         public CloudAlertSettings CloudAlertSettings = new CloudAlertSettings();
 
         #endregion
@@ -49,12 +55,29 @@ namespace CaldeRia.Entities.Settings
         /// </summary>
         public string GetCloudEncryptedPassword()
         {
-            return Platform.Infrastructure.Crypto.SimpleAES.Decrypt(CloudEncryptedPassword);
+            return GARVARO.Infrastructure.Crypto.SimpleAES.Decrypt(CloudEncryptedPassword);
         }
 
         public void SetCloudEncryptedPassword(string password)
         {
-            this.CloudEncryptedPassword = Platform.Infrastructure.Crypto.SimpleAES.Encrypt(password);
+            this.CloudEncryptedPassword = GARVARO.Infrastructure.Crypto.SimpleAES.Encrypt(password);
+        }
+
+        /// <summary>
+        /// The cloud password in plain text; it is stored only encrypted, in CloudEncryptedPassword.
+        /// </summary>
+        [XmlIgnore]
+        public string CloudPlainPassword
+        {
+            get => GetCloudEncryptedPassword();
+            set => SetCloudEncryptedPassword(value);
+        }
+
+        public InterfaceSettings Clone()
+        {
+            InterfaceSettings clone = (InterfaceSettings)this.MemberwiseClone();
+            clone.CloudAlertSettings = this.CloudAlertSettings.Clone();
+            return clone;
         }
 
         /// <summary>

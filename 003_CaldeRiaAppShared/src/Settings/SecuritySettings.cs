@@ -1,14 +1,15 @@
-using CaldeRia.Entities.Account;
+using CaldeRia.App.Shared.Account;
+using CaldeRia.Infrastructure.Components;
 using System;
 using System.Collections.Generic;
 
-namespace CaldeRia.Entities.Settings
+namespace CaldeRia.App.Shared.Settings
 {
     /// <summary>
     /// Authentication switches plus the user account and group lists.
     /// </summary>
     [Serializable]
-    public class SecuritySettings
+    public class SecuritySettings : ConfigVersion
     {
         #region Constructors
 
@@ -36,5 +37,13 @@ namespace CaldeRia.Entities.Settings
         public List<UserGroup> UserGroupList { get; set; }
 
         #endregion Properties
-    }
+    
+        public SecuritySettings Clone()
+        {
+            SecuritySettings clone = (SecuritySettings)this.MemberwiseClone();
+            clone.UserAccountList = new List<UserAccount>(this.UserAccountList);
+            clone.UserGroupList = new List<UserGroup>(this.UserGroupList);
+            return clone;
+        }
+}
 }

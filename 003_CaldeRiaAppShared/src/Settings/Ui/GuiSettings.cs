@@ -1,11 +1,13 @@
 using System;
+using CaldeRia.Infrastructure.Components;
 using System.Drawing;
 using System.Windows.Forms;
+using CaldeRia.App.Shared.Settings.Types;
 
-namespace CaldeRia.Entities.Settings
+namespace CaldeRia.App.Shared.Settings.Ui
 {
     [Serializable]
-    public sealed class GuiSettings
+    public sealed class GuiSettings : ConfigVersion
     {
         /// <summary>
         /// Default toolbar size, also used as the initial ToolbarSize.
@@ -36,5 +38,14 @@ namespace CaldeRia.Entities.Settings
         public bool SetToolbarSize;
 
         public int TargetMinerGroupId;
-    }
+
+        public RepoImportType RepoImport;
+        public bool UseAutoColumnSize = true;
+    
+        public GuiSettings Clone()
+        {
+            GuiSettings clone = (GuiSettings)this.MemberwiseClone();
+            return clone;
+        }
+}
 }

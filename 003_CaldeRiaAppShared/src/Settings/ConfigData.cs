@@ -1,23 +1,36 @@
 using System;
 using System.Collections.Generic;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using CaldeRia.Infrastructure.Contracts.Settings;
-using CaldeRia.Entities.Mail;
 using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Components.Currency;
-using CaldeRia.Components.Intelligence;
-using CaldeRia.Components.Partner;
 using CaldeRia.Infrastructure.Contracts.Miner;
-using CaldeRia.Components.ProfitSwitching;
-using CaldeRia.Components.Wallets;
-using CaldeRia.Components.PoolBalances;
-using CaldeRia.Components.ProfitSwitching.Pools;
+using CaldeRia.Infrastructure.Components.PoolBalances;
+using CaldeRia.Infrastructure.Components.Rules;
 using CaldeRia.Infrastructure.Contracts.Pool;
-using CaldeRia.Components;
 using CaldeRia.Infrastructure.Contracts.Hosts;
-using CaldeRia.Infrastructure.Entities.Engines;
+using CaldeRia.Infrastructure.Contracts.MinerGroup;
+using CaldeRia.Infrastructure.Mining.ExchangeBalances;
+using CaldeRia.App.Shared.Account;
+using CaldeRia.App.Shared.Coins.Exchanges;
+using CaldeRia.App.Shared.CurtailRules;
+using CaldeRia.App.Shared.Integrations.Weather;
+using CaldeRia.App.Shared.MiningUi.DisplayProfiles;
+using CaldeRia.App.Shared.ProfitSwitching.Pools;
+using CaldeRia.App.Shared.Rules;
+using CaldeRia.App.Shared.Settings.Dashboard;
+using CaldeRia.App.Shared.Settings.History;
+using CaldeRia.App.Shared.Settings.InfoColumn;
+using CaldeRia.App.Shared.Settings.Miner;
+using CaldeRia.App.Shared.Settings.MinerFilters;
+using CaldeRia.App.Shared.Settings.Mining;
+using CaldeRia.App.Shared.Settings.Notifications;
+using CaldeRia.App.Shared.Settings.Ui;
+using CaldeRia.App.Shared.Settings.Web;
+using CaldeRia.App.Shared.WalletBalances;
+using CaldeRia.App.Shared.Notifications;
 
-namespace CaldeRia.Entities.Settings
+namespace CaldeRia.App.Shared.Settings
 {
     /// <summary>
     /// Root of the stored configuration. Every field is created with an empty or default value, so
@@ -35,7 +48,18 @@ namespace CaldeRia.Entities.Settings
         /// configuration.
         /// </summary>
         public List<ManagedMiner> ManagedTemplateList = new List<ManagedMiner>();
+        public List<ExternalMiner> ExternalTemplateList = new List<ExternalMiner>();
         public List<SinglePool> AutoPoolList = new List<SinglePool>();
+
+        /// <summary>
+        /// Next free identifier of each collection; the collection managers read and write them.
+        /// </summary>
+        public CollectionNextIdentifier CollectionNextIdentifier = new CollectionNextIdentifier();
+
+        /// <summary>
+        /// Miner limit of the edition, set by the licence check; 0 until it has run.
+        /// </summary>
+        public int MinerLimit;
 
         #region Server
 
@@ -58,14 +82,25 @@ namespace CaldeRia.Entities.Settings
         #region General
 
         public LogLevel LogLevel = LogLevel.Warning;
+        public string Language = string.Empty;
+        public bool AutoInstallSoftwareDefinitions = true;
 
         public GuiSettings GuiSettings = new GuiSettings();
         public NotificationSettings NotificationSettings = new NotificationSettings();
         public AppearanceSettings AppearanceSettings = new AppearanceSettings();
-        public List<Coin> PredefinedCoinList = new List<Coin>();
+        public List<PredefinedCoin> PredefinedCoinList = new List<PredefinedCoin>();
         public List<Coin> OnlineCoinList = new List<Coin>();
         public List<UserCoin> UserCoinList = new List<UserCoin>();
         public List<MinerGroup> MinerGroupList = new List<MinerGroup>();
+        public List<MinerTag> MinerTags = new List<MinerTag>();
+        public MinerTagSettings MinerTagSettings = new MinerTagSettings();
+        public MinerFilterSettings MinerFilterSettings = new MinerFilterSettings();
+        public DashboardSettings DashboardSettings = new DashboardSettings();
+        public InfoColumnSettings InfoColumnSettings = new InfoColumnSettings();
+        public WeatherSettings WeatherSettings = new WeatherSettings();
+        public List<DisplayProfile> DisplayProfileList = new List<DisplayProfile>();
+        public List<Exchange> ExchangeList = new List<Exchange>();
+        public List<ExchangeBalance> ExchangeBalanceList = new List<ExchangeBalance>();
         /// <summary>
         /// True until first-run handling sets it to false.
         /// </summary>
@@ -86,9 +121,9 @@ namespace CaldeRia.Entities.Settings
 
         public InterfaceSettings InterfaceSettings = new InterfaceSettings();
 
-        public ChartSettings ChartSettings = new ChartSettings();
-
         public PerformanceHistorySettings PerformanceHistorySettings = new PerformanceHistorySettings();
+
+        public ActivityLogSettings ActivityLogSettings = new ActivityLogSettings();
 
         #endregion
 
@@ -96,6 +131,19 @@ namespace CaldeRia.Entities.Settings
 
         public List<UserRule> PredefinedRuleList = new List<UserRule>();
         public List<UserRule> UserRuleList = new List<UserRule>();
+        public List<RuleGroup> RuleGroupList = new List<RuleGroup>();
+        public List<CurtailRule> CurtailRuleList = new List<CurtailRule>();
+
+        /// <summary>
+        /// Rule variables of global scope; per-miner variables are held by each miner.
+        /// </summary>
+        public MinerRuleData GlobalRuleData = new MinerRuleData();
+
+        /// <summary>
+        /// Seconds after the start before the first rule check.
+        /// </summary>
+        public int IgnoreRulesOnStartup = 60;
+        public bool PauseAllRules;
 
         public List<Wallet> WalletList = new List<Wallet>();
 
@@ -105,7 +153,6 @@ namespace CaldeRia.Entities.Settings
         #region Customizations
 
         public CustomProgressField CustomProgressField = new CustomProgressField();
-        public CaptureSettings CaptureSettings = new CaptureSettings();
 
         public List<PoolService> PredefinedPoolServiceList = new List<PoolService>();
         public List<PoolService> UserPoolServiceList = new List<PoolService>();
@@ -115,7 +162,6 @@ namespace CaldeRia.Entities.Settings
         #region Registration
 
         public RegistrationSettings RegistrationSettings = new RegistrationSettings();
-        public PartnerSettings PartnerSettings = new PartnerSettings();
 
         #endregion
 
@@ -142,7 +188,7 @@ namespace CaldeRia.Entities.Settings
         /// one miner group. Lists that already hold entries are left as they are, so calling this
         /// repeatedly adds nothing.
         /// </summary>
-        internal void EnsureDefaultEntries()
+        public void EnsureDefaultEntries()
         {
             // An empty host list gets the local host, so a host is always available to choose.
             if (MinerSettings.HostList.Count == 0)
@@ -154,7 +200,7 @@ namespace CaldeRia.Entities.Settings
             // in.
             if(MinerGroupList.Count == 0)
             {
-                MinerGroupList.Add(new MinerGroup() { Name = StringLookup.cxm(-1533273648) });
+                MinerGroupList.Add(new MinerGroup() { Description = StringLookup.cxm(-1533273648) });
             }
         }
     }

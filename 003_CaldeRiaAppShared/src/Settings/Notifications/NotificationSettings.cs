@@ -1,18 +1,19 @@
-using Platform.Infrastructure.GUI.Entities;
+using GARVARO.Infrastructure.GUI.Entities;
 using System;
+using CaldeRia.Infrastructure.Components;
 using System.Drawing;
 
-namespace CaldeRia.Entities.Settings
+namespace CaldeRia.App.Shared.Settings.Notifications
 {
     /// <summary>
     /// Popup, mail, SMS, Telegram and webhook options for info and warning notifications.
     /// </summary>
     [Serializable]
-    public sealed class NotificationSettings
+    public sealed class NotificationSettings : ConfigVersion
     {
         #region Properties
 
-        public LocationType LocationType = LocationType.ScreenBottomRight;
+        public LocationType LocationType = LocationType.BottomRight;
         /// <summary>
         /// Empty location means no custom position is stored; LocationType sets the placement.
         /// </summary>
@@ -77,5 +78,11 @@ namespace CaldeRia.Entities.Settings
 
             return hasUrl;
         }
-    }
+    
+        public NotificationSettings Clone()
+        {
+            NotificationSettings clone = (NotificationSettings)this.MemberwiseClone();
+            return clone;
+        }
+}
 }

@@ -1,12 +1,13 @@
 using System;
+using CaldeRia.Infrastructure.Components;
 
-namespace CaldeRia.Entities.Settings
+namespace CaldeRia.App.Shared.Settings
 {
 	/// <summary>
 	/// User-defined text lines for the progress field, each switched on by its own flag.
 	/// </summary>
 	[Serializable]
-	public class CustomProgressField
+	public class CustomProgressField : ConfigVersion
 	{
 		public CustomProgressField()
 		{
@@ -28,5 +29,11 @@ namespace CaldeRia.Entities.Settings
         public string SmallLine1 { get; set; }
 
         #endregion
-    }
+    
+        public CustomProgressField Clone()
+        {
+            CustomProgressField clone = (CustomProgressField)this.MemberwiseClone();
+            return clone;
+        }
+}
 }

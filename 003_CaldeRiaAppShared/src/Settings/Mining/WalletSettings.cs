@@ -1,12 +1,13 @@
 using System;
+using CaldeRia.Infrastructure.Components;
 
-namespace CaldeRia.Entities.Settings
+namespace CaldeRia.App.Shared.Settings.Mining
 {
     /// <summary>
     /// Options for how wallets are gathered.
     /// </summary>
     [Serializable]
-    public class WalletSettings
+    public class WalletSettings : ConfigVersion
     {
         public WalletSettings()
         {
@@ -16,5 +17,11 @@ namespace CaldeRia.Entities.Settings
         /// Defaults to including wallets that come from profit switching.
         /// </summary>
         public bool IncludeProfitSwitchingWallets = true;
-    }
+    
+        public WalletSettings Clone()
+        {
+            WalletSettings clone = (WalletSettings)this.MemberwiseClone();
+            return clone;
+        }
+}
 }

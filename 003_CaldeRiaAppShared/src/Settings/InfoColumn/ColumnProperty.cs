@@ -1,0 +1,15 @@
+using System;
+
+namespace CaldeRia.App.Shared.Settings.InfoColumn
+{
+    /// <summary>
+    /// One stored info column: which value it shows and the label put before it.
+    /// </summary>
+    [Serializable]
+    public class ColumnProperty
+    {
+        public MiningInfoType PropertyType { get; set; }
+
+        public string Label { get; set; }
+    }
+}
