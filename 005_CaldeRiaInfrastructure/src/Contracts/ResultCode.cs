@@ -56,6 +56,10 @@ namespace CaldeRia.Infrastructure.Contracts
 
         [EnumMember]
         [ProtoEnum]
-        NotFound
+        NotFound,
+        OK = Success,
+        GeneralError = GeneralFailure,
+        Unauthorized = AuthFailure,
+        NetworkError = ConnectionFailure
     }
 }

@@ -84,5 +84,38 @@ namespace CaldeRia.Infrastructure.Contracts.Clocking
         [EnumMember]
         [ProtoBuf.ProtoEnum]
         CoreClockLock = 22,
+        [EnumMember]
+        [ProtoBuf.ProtoEnum]
+        CoreClockMin = 23,
+        [EnumMember]
+        [ProtoBuf.ProtoEnum]
+        MemoryClockMin = 24,
+        [EnumMember]
+        [ProtoBuf.ProtoEnum]
+        MaxVoltage = 25,
+        [EnumMember]
+        [ProtoBuf.ProtoEnum]
+        TargetFanPercent = 26,
+        [EnumMember]
+        [ProtoBuf.ProtoEnum]
+        MinimumFanPercent = 27,
+        Core = CoreClock,
+        AmdCoreClock = CoreClock,
+        Mem = MemoryClock,
+        RamClock = MemoryClock,
+        AmdMemClock = MemoryClock,
+        CoreClockOffset = CoreClockBoost,
+        MemoryClockOffset = MemoryClockBoost,
+        Voltage = CoreVoltage,
+        VoltageOffset = CoreVoltageBoost,
+        MemVoltage = MemoryVoltage,
+        Power = PowerLimit,
+        PowerLimitPercentage = PowerLimit,
+        Fan = FanSpeed,
+        FanMode = FanSpeedAuto,
+        TargetTemp = FanTargetTemp,
+        MaximumFanPercent = FanTargetMax,
+        RestoreSettings = Reset,
+        ResetToFactory = Reset,
     }
 }

@@ -23,6 +23,11 @@ namespace CaldeRia.Infrastructure.Contracts.Clocking
         [ProtoBuf.ProtoEnum]
         PciBusId = 3,
         [ProtoBuf.ProtoEnum]
-        Subvendor = 4
+        Subvendor = 4,
+        NvidiaIndex = Id,
+        AnyTokenFound = Name,
+        GpuModel = NameExact,
+        BusID = PciBusId,
+        SubVendorName = Subvendor
     }
 }
