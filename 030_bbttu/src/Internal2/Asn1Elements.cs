@@ -1,0 +1,486 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using Rebex.Security.Cryptography;
+
+namespace bbttu
+{
+	/// <summary>
+	/// ASN.1 INTEGER element.
+	/// </summary>
+	internal class tuogj : lqvcm
+	{
+		public tuogj()
+		{
+		}
+
+		public tuogj(int value)
+			: base(txldd.sfufm, FromInt(value))
+		{
+		}
+
+		public tuogj(byte[] value)
+			: this(value, true)
+		{
+		}
+
+		/// <summary>
+		/// Creates an INTEGER from big-endian bytes; unsigned bytes get a leading zero where the top bit is set.
+		/// </summary>
+		public tuogj(byte[] value, bool signed)
+			: base(txldd.sfufm, signed ? (byte[])value.Clone() : FromUnsigned(value))
+		{
+		}
+
+		private static byte[] FromInt(int value)
+		{
+			byte[] data = new byte[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
+			int start = 0;
+			while (start < 3 && ((data[start] == 0 && (data[start + 1] & 0x80) == 0) || (data[start] == 0xFF && (data[start + 1] & 0x80) != 0)))
+				start++;
+			byte[] result = new byte[4 - start];
+			Array.Copy(data, start, result, 0, result.Length);
+			return result;
+		}
+
+		private static byte[] FromUnsigned(byte[] value)
+		{
+			byte[] data = tnnrn(value);
+			if (data.Length == 0)
+				return new byte[1];
+			if ((data[0] & 0x80) == 0)
+				return data;
+			byte[] result = new byte[data.Length + 1];
+			Array.Copy(data, 0, result, 1, data.Length);
+			return result;
+		}
+
+		public override void uwbbg(txldd type, bool constructed, int index)
+		{
+			iefjo.livxh(txldd.sfufm, type, constructed);
+			base.uwbbg(type, constructed, index);
+		}
+
+		/// <summary>
+		/// Returns the value as an int.
+		/// </summary>
+		public int gyktw()
+		{
+			byte[] data = this.jzzcc;
+			if (data == null || data.Length == 0)
+				return 0;
+			if (data.Length > 4)
+				throw new CryptographicException("Integer value is too big.");
+			int value = (sbyte)data[0];
+			for (int i = 1; i < data.Length; i++)
+				value = (value << 8) | data[i];
+			return value;
+		}
+
+		/// <summary>
+		/// Returns the value as an unsigned big-endian number without leading zeros.
+		/// </summary>
+		public static byte[] tnnrn(byte[] data)
+		{
+			int start = 0;
+			while (start < data.Length - 1 && data[start] == 0)
+				start++;
+			if (start == 0)
+				return (byte[])data.Clone();
+			byte[] result = new byte[data.Length - start];
+			Array.Copy(data, start, result, 0, result.Length);
+			return result;
+		}
+
+		/// <summary>
+		/// Returns the unsigned value left-padded to the given length; a longer value is returned as it is
+		/// when it fits into maxLength.
+		/// </summary>
+		public static byte[] spnor(byte[] data, int length, int maxLength)
+		{
+			byte[] value = tnnrn(data);
+			if (value.Length >= length)
+			{
+				if (value.Length > maxLength)
+					throw new CryptographicException("Integer value is too long.");
+				return value;
+			}
+			byte[] result = new byte[length];
+			Array.Copy(value, 0, result, length - value.Length, value.Length);
+			return result;
+		}
+
+		/// <summary>
+		/// Compares two byte arrays.
+		/// </summary>
+		public static bool xbtil(byte[] a, byte[] b)
+		{
+			if (a == b)
+				return true;
+			if (a == null || b == null || a.Length != b.Length)
+				return false;
+			for (int i = 0; i < a.Length; i++)
+			{
+				if (a[i] != b[i])
+					return false;
+			}
+			return true;
+		}
+	}
+
+	/// <summary>
+	/// ASN.1 OBJECT IDENTIFIER element.
+	/// </summary>
+	internal class tttwj : lqvcm
+	{
+		private string oid;
+
+		public tttwj()
+		{
+		}
+
+		public tttwj(string oid)
+			: base(txldd.qrigz, wcdbv(oid))
+		{
+			this.oid = oid;
+		}
+
+		public tttwj(ObjectIdentifier oid)
+			: this(oid.Value)
+		{
+		}
+
+		public override void uwbbg(txldd type, bool constructed, int index)
+		{
+			iefjo.livxh(txldd.qrigz, type, constructed);
+			base.uwbbg(type, constructed, index);
+		}
+
+		public override void puphh()
+		{
+			base.puphh();
+			this.oid = Decode(this.jzzcc);
+		}
+
+		/// <summary>
+		/// Gets the identifier in dotted form.
+		/// </summary>
+		public string Value
+		{
+			get { return this.oid; }
+		}
+
+		/// <summary>
+		/// Gets the identifier.
+		/// </summary>
+		public ObjectIdentifier xegrf
+		{
+			get { return new ObjectIdentifier(this.oid); }
+		}
+
+		public override string ToString()
+		{
+			return this.oid;
+		}
+
+		/// <summary>
+		/// Encodes the dotted identifier to the content bytes of an OBJECT IDENTIFIER.
+		/// </summary>
+		public static byte[] wcdbv(string oid)
+		{
+			if (oid == null)
+				throw new ArgumentNullException("oid");
+			string[] parts = oid.Split('.');
+			if (parts.Length < 2)
+				throw new CryptographicException("Invalid object identifier.");
+			ulong[] values = new ulong[parts.Length];
+			for (int i = 0; i < parts.Length; i++)
+			{
+				if (!ulong.TryParse(parts[i], NumberStyles.None, CultureInfo.InvariantCulture, out values[i]))
+					throw new CryptographicException("Invalid object identifier.");
+			}
+			if (values[0] > 2 || (values[0] < 2 && values[1] > 39))
+				throw new CryptographicException("Invalid object identifier.");
+
+			MemoryStream ms = new MemoryStream();
+			WriteArc(ms, values[0] * 40 + values[1]);
+			for (int i = 2; i < values.Length; i++)
+				WriteArc(ms, values[i]);
+			return ms.ToArray();
+		}
+
+		private static void WriteArc(MemoryStream ms, ulong value)
+		{
+			int count = 1;
+			for (ulong v = value >> 7; v != 0; v >>= 7)
+				count++;
+			for (int i = count - 1; i >= 0; i--)
+			{
+				byte b = (byte)((value >> (7 * i)) & 0x7F);
+				if (i > 0)
+					b |= 0x80;
+				ms.WriteByte(b);
+			}
+		}
+
+		private static string Decode(byte[] data)
+		{
+			StringBuilder sb = new StringBuilder();
+			ulong value = 0;
+			bool first = true;
+			foreach (byte b in data)
+			{
+				value = (value << 7) | (uint)(b & 0x7F);
+				if ((b & 0x80) != 0)
+					continue;
+				if (first)
+				{
+					ulong top = value < 80 ? value / 40 : 2;
+					sb.Append(top).Append('.').Append(value - top * 40);
+					first = false;
+				}
+				else
+				{
+					sb.Append('.').Append(value);
+				}
+				value = 0;
+			}
+			return sb.ToString();
+		}
+
+		/// <summary>
+		/// Decodes an OBJECT IDENTIFIER from its content bytes.
+		/// </summary>
+		public static tttwj pkcww(byte[] content)
+		{
+			if (content == null)
+				throw new ArgumentNullException("content");
+			tttwj element = new tttwj();
+			element.uwbbg(txldd.qrigz, false, 0);
+			element.jadec(content, 0, content.Length);
+			element.puphh();
+			return element;
+		}
+	}
+
+	/// <summary>
+	/// ASN.1 BIT STRING element.
+	/// </summary>
+	internal class npzam : lqvcm
+	{
+		public npzam()
+		{
+		}
+
+		/// <summary>
+		/// Creates a BIT STRING from the bytes and the number of unused bits in the last byte.
+		/// </summary>
+		public npzam(byte[] value, int unusedBits)
+			: base(txldd.nucjc, Encode(value, unusedBits))
+		{
+		}
+
+		private static byte[] Encode(byte[] value, int unusedBits)
+		{
+			if (value == null)
+				throw new ArgumentNullException("value");
+			byte[] data = new byte[value.Length + 1];
+			data[0] = (byte)unusedBits;
+			value.CopyTo(data, 1);
+			return data;
+		}
+
+		public override void uwbbg(txldd type, bool constructed, int index)
+		{
+			iefjo.livxh(txldd.nucjc, type, constructed);
+			base.uwbbg(type, constructed, index);
+		}
+
+		/// <summary>
+		/// Gets the number of unused bits in the last byte.
+		/// </summary>
+		public int UnusedBits
+		{
+			get { byte[] data = this.jzzcc; return (data == null || data.Length == 0) ? 0 : data[0]; }
+		}
+
+		/// <summary>
+		/// Gets the bits (without the unused-bit count).
+		/// </summary>
+		public byte[] Value
+		{
+			get
+			{
+				byte[] data = this.jzzcc;
+				if (data == null || data.Length == 0)
+					return new byte[0];
+				byte[] value = new byte[data.Length - 1];
+				Array.Copy(data, 1, value, 0, value.Length);
+				return value;
+			}
+		}
+	}
+
+	/// <summary>
+	/// ASN.1 time element (UTCTime or GeneralizedTime).
+	/// </summary>
+	internal class cxizg : lqvcm
+	{
+		private DateTime value;
+
+		public cxizg()
+		{
+		}
+
+		/// <summary>
+		/// Creates a time element; years 1950-2049 are written as UTCTime, others as GeneralizedTime.
+		/// </summary>
+		public cxizg(DateTime value)
+			: this(value, (value.ToUniversalTime().Year >= 1950 && value.ToUniversalTime().Year < 2050) ? txldd.xzzbx : txldd.thyhs)
+		{
+		}
+
+		public cxizg(DateTime value, txldd type)
+			: base(type, Encode(value, type))
+		{
+			this.value = value.ToUniversalTime();
+		}
+
+		private static byte[] Encode(DateTime value, txldd type)
+		{
+			string format = type == txldd.xzzbx ? "yyMMddHHmmss'Z'" : "yyyyMMddHHmmss'Z'";
+			return Encoding.ASCII.GetBytes(value.ToUniversalTime().ToString(format, CultureInfo.InvariantCulture));
+		}
+
+		public override void uwbbg(txldd type, bool constructed, int index)
+		{
+			if (type != txldd.xzzbx)
+				iefjo.livxh(txldd.thyhs, type, constructed);
+			base.uwbbg(type, constructed, index);
+		}
+
+		public override void puphh()
+		{
+			base.puphh();
+			string text = Encoding.ASCII.GetString(this.jzzcc);
+			string[] formats = this.oaoje == txldd.xzzbx
+				? new string[] { "yyMMddHHmmss'Z'", "yyMMddHHmm'Z'" }
+				: new string[] { "yyyyMMddHHmmss'Z'", "yyyyMMddHHmmss.FFFFFFF'Z'", "yyyyMMddHHmm'Z'" };
+			DateTime parsed;
+			if (!DateTime.TryParseExact(text, formats, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out parsed))
+				throw new CryptographicException("Invalid time value.");
+			// UTCTime years 50-99 are 1950-1999.
+			if (this.oaoje == txldd.xzzbx && parsed.Year >= 2050)
+				parsed = parsed.AddYears(-100);
+			this.value = parsed;
+		}
+
+		/// <summary>
+		/// Returns the time (UTC).
+		/// </summary>
+		public DateTime uiaze()
+		{
+			return this.value;
+		}
+
+		/// <summary>
+		/// Gets the time (UTC).
+		/// </summary>
+		public DateTime Value
+		{
+			get { return this.value; }
+		}
+	}
+
+	/// <summary>
+	/// Any ASN.1 element, kept as its encoded bytes.
+	/// </summary>
+	internal class vkcao : dghzq
+	{
+		private byte[] encoded;
+		private int id;
+		private bool constructed;
+		private MemoryStream content;
+		private List<vkcao> children;
+
+		public vkcao()
+		{
+		}
+
+		/// <summary>
+		/// Creates the element from its complete encoding.
+		/// </summary>
+		public vkcao(byte[] encoded)
+		{
+			if (encoded == null)
+				throw new ArgumentNullException("encoded");
+			this.encoded = encoded;
+		}
+
+		/// <summary>
+		/// Gets the complete encoding of the element.
+		/// </summary>
+		public byte[] gvcgy
+		{
+			get
+			{
+				if (this.encoded == null && this.content != null)
+					this.encoded = jurwy.nhvob(this);
+				return this.encoded;
+			}
+		}
+
+		public void uwbbg(txldd type, bool constructed, int index)
+		{
+			this.encoded = null;
+			this.constructed = constructed;
+			int tag = type == txldd.sdwwn ? index & 0xFFFF : (int)type;
+			int cls = type == txldd.sdwwn ? index >> 16 : 0;
+			this.id = (cls << 6) | (constructed ? 0x20 : 0) | tag;
+			this.content = new MemoryStream();
+			this.children = constructed ? new List<vkcao>() : null;
+		}
+
+		public dghzq imspx(txldd type, bool constructed, int index)
+		{
+			vkcao child = new vkcao();
+			this.children.Add(child);
+			return child;
+		}
+
+		public void jadec(byte[] buffer, int offset, int count)
+		{
+			this.content.Write(buffer, offset, count);
+		}
+
+		public void puphh()
+		{
+		}
+
+		public void pujiw(jurwy writer)
+		{
+			if (this.encoded != null)
+			{
+				writer.ofzph(this.encoded);
+				return;
+			}
+			if (this.content == null)
+				return;
+			if (this.constructed)
+			{
+				MemoryStream ms = new MemoryStream();
+				jurwy inner = new jurwy(ms);
+				foreach (vkcao child in this.children)
+					child.pujiw(inner);
+				writer.WriteRaw(this.id, ms.ToArray());
+			}
+			else
+			{
+				writer.WriteRaw(this.id, this.content.ToArray());
+			}
+		}
+	}
+}
