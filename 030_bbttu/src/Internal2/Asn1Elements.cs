@@ -456,7 +456,7 @@ namespace bbttu
 			this.content.Write(buffer, offset, count);
 		}
 
-		public void puphh()
+		public virtual void puphh()
 		{
 		}
 

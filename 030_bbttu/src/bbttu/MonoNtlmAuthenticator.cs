@@ -114,7 +114,7 @@ namespace bbttu {
 					type3
 				);
 			}
-			return new maber(
+			return new ReflectionNtlmAuthenticator(
 				p0,
 				p1,
 				p2,

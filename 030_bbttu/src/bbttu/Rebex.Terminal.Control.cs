@@ -1,4 +1,3 @@
-using jagse;
 using kugem;
 using System;
 

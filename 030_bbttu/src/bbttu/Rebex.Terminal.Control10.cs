@@ -1,4 +1,3 @@
-using jagse;
 using System;
 
 namespace bbttu

@@ -1,4 +1,3 @@
-using jagse;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 

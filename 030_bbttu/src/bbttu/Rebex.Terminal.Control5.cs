@@ -1,4 +1,3 @@
-using jagse;
 using System.Security.Cryptography;
 
 namespace bbttu

@@ -1,4 +1,3 @@
-using jagse;
 
 namespace bbttu
 {

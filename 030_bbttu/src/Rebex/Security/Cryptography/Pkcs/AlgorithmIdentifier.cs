@@ -1,0 +1,145 @@
+using System;
+using System.Security.Cryptography;
+using bbttu;
+
+namespace Rebex.Security.Cryptography.Pkcs
+{
+	/// <summary>
+	/// Represents an algorithm identifier: the algorithm's object identifier and its encoded parameters.
+	/// </summary>
+	public class AlgorithmIdentifier : dghzq
+	{
+		private tttwj oid;
+		private vkcao parameters;
+
+		/// <summary>
+		/// Leaves both parts empty; the decoder fills them.
+		/// </summary>
+		internal AlgorithmIdentifier()
+		{
+		}
+
+		/// <summary>
+		/// Creates an algorithm identifier with no parameters.
+		/// </summary>
+		public AlgorithmIdentifier(ObjectIdentifier oid)
+			: this(oid, null)
+		{
+		}
+
+		/// <summary>
+		/// Creates an algorithm identifier with the given encoded parameters.
+		/// </summary>
+		public AlgorithmIdentifier(ObjectIdentifier oid, byte[] parameters)
+		{
+			if (oid == null)
+				throw new ArgumentNullException("oid");
+			this.oid = new tttwj(oid.Value);
+			if (parameters != null)
+				this.parameters = new vkcao(parameters);
+		}
+
+		/// <summary>
+		/// Gets the algorithm's object identifier.
+		/// </summary>
+		public ObjectIdentifier Oid
+		{
+			get { return this.oid == null ? null : this.oid.xegrf; }
+		}
+
+		/// <summary>
+		/// Gets the encoded parameters (null when there are none).
+		/// </summary>
+		public byte[] Parameters
+		{
+			get { return this.parameters == null ? null : this.parameters.gvcgy; }
+		}
+
+		/// <summary>
+		/// Creates an algorithm identifier whose parameters are an object identifier.
+		/// </summary>
+		internal static AlgorithmIdentifier sxxjd(ObjectIdentifier oid, ObjectIdentifier parameter)
+		{
+			return new AlgorithmIdentifier(oid, jurwy.nhvob(new tttwj(parameter.Value)));
+		}
+
+		/// <summary>
+		/// Returns the hash algorithm of a signature algorithm (or of a hash algorithm);
+		/// throws for an unknown one when required, else returns 0.
+		/// </summary>
+		internal HashingAlgorithmId auppd(bool required)
+		{
+			switch (this.Oid == null ? null : this.Oid.Value)
+			{
+				case "1.2.840.113549.2.5":
+				case "1.2.840.113549.1.1.4":
+					return HashingAlgorithmId.MD5;
+				case "1.2.840.113549.2.4":
+				case "1.2.840.113549.1.1.3":
+					return HashingAlgorithmId.MD4;
+				case "1.3.14.3.2.26":
+				case "1.2.840.113549.1.1.5":
+				case "1.3.14.3.2.29":
+				case "1.2.840.10040.4.3":
+				case "1.2.840.10045.4.1":
+					return HashingAlgorithmId.SHA1;
+				case "2.16.840.1.101.3.4.2.4":
+				case "1.2.840.113549.1.1.14":
+				case "2.16.840.1.101.3.4.3.1":
+				case "1.2.840.10045.4.3.1":
+					return HashingAlgorithmId.SHA224;
+				case "2.16.840.1.101.3.4.2.1":
+				case "1.2.840.113549.1.1.11":
+				case "2.16.840.1.101.3.4.3.2":
+				case "1.2.840.10045.4.3.2":
+					return HashingAlgorithmId.SHA256;
+				case "2.16.840.1.101.3.4.2.2":
+				case "1.2.840.113549.1.1.12":
+				case "1.2.840.10045.4.3.3":
+					return HashingAlgorithmId.SHA384;
+				case "2.16.840.1.101.3.4.2.3":
+				case "1.2.840.113549.1.1.13":
+				case "1.2.840.10045.4.3.4":
+					return HashingAlgorithmId.SHA512;
+			}
+			if (required)
+				throw new CryptographicException(string.Format("Unsupported signature algorithm '{0}'.", this.Oid));
+			return 0;
+		}
+
+		void dghzq.uwbbg(txldd type, bool constructed, int index)
+		{
+			iefjo.livxh(txldd.jjqjw, type, constructed);
+		}
+
+		dghzq dghzq.imspx(txldd type, bool constructed, int index)
+		{
+			switch (index)
+			{
+				case 0:
+					this.oid = new tttwj();
+					return this.oid;
+				case 1:
+					this.parameters = new vkcao();
+					return this.parameters;
+				default:
+					return null;
+			}
+		}
+
+		void dghzq.jadec(byte[] buffer, int offset, int count)
+		{
+		}
+
+		void dghzq.puphh()
+		{
+			if (this.oid == null)
+				throw new CryptographicException("Algorithm identifier not found.");
+		}
+
+		void dghzq.pujiw(jurwy writer)
+		{
+			writer.jenbj(this.oid, this.parameters);
+		}
+	}
+}
