@@ -7,8 +7,8 @@ namespace CaldeRia.RemoteAgent.Linux.Components
 {
     /// <summary>
     /// Runs the agent's main thread, then holds the process until the gate is signalled: by the
-    /// agent itself, or, when run as a daemon, by SIGTERM or SIGINT. Completed is raised once the
-    /// gate opens.
+    /// agent itself, by SIGTERM, or, when run as a daemon, by SIGINT (in a console, Ctrl+C is the
+    /// agent's own). Completed is raised once the gate opens.
     /// </summary>
     public class DaemonLauncher
     {
@@ -36,11 +36,10 @@ namespace CaldeRia.RemoteAgent.Linux.Components
 
         public void RunAndWait(string[] args)
         {
-            PosixSignalRegistration sigterm = null;
+            PosixSignalRegistration sigterm = PosixSignalRegistration.Create(PosixSignal.SIGTERM, OnSignal);
             PosixSignalRegistration sigint = null;
             if (isDaemon)
             {
-                sigterm = PosixSignalRegistration.Create(PosixSignal.SIGTERM, OnSignal);
                 sigint = PosixSignalRegistration.Create(PosixSignal.SIGINT, OnSignal);
             }
 
@@ -48,7 +47,7 @@ namespace CaldeRia.RemoteAgent.Linux.Components
             mainThread.Start();
             gate.Wait();
 
-            sigterm?.Dispose();
+            sigterm.Dispose();
             sigint?.Dispose();
             Logger.LogMessage(label + " stopping");
             completed?.Invoke(this, EventArgs.Empty);

@@ -9,8 +9,8 @@ namespace CaldeRia.Service.Core.Components.IPC
 {
     /// <summary>
     /// Publishes an info object for local tools: it is written as XML to a file named after its
-    /// type in the given folder, every few seconds until the service is closed; the file is
-    /// removed on close.
+    /// type in the given folder, every few seconds until the service is closed, which removes
+    /// the file.
     /// </summary>
     public class IPCInfoService<T> where T : class
     {
@@ -60,13 +60,13 @@ namespace CaldeRia.Service.Core.Components.IPC
                     {
                     }
                 }
-                IOHelper.SafeRemoveFile(InfoFile);
             });
         }
 
         public void CloseService()
         {
             closing?.Cancel();
+            IOHelper.SafeRemoveFile(InfoFile);
         }
     }
 }

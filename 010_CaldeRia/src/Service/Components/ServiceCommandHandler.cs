@@ -1,0 +1,78 @@
+using System;
+using BriraRex.IntelliCom.Channel;
+using BriraRex.IntelliCom.Messaging;
+using CaldeRia.Infrastructure.Contracts.Settings;
+using CaldeRia.Infrastructure.Contracts.System;
+using CaldeRia.Service.Core.Components;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
+using static CaldeRia.Infrastructure.Constants.IntelliComMinerConstants;
+
+namespace CaldeRia.Service.Components
+{
+    /// <summary>
+    /// Answers a manager's commands, on the local server's channels and on the cloud channel
+    /// alike. A channel is served once ConnectService has given the service password; the cloud
+    /// channel is authorized by its token when it connects.
+    /// </summary>
+    public class ServiceCommandHandler
+    {
+        private static readonly object Authenticated = new object();
+
+        public static void SetAuthenticated(IChannel channel)
+        {
+            channel.Context = Authenticated;
+        }
+
+        /// <summary>
+        /// Returns the reply, or null for a command this service does not know.
+        /// </summary>
+        public Message HandleCommand(IChannel channel, Message message)
+        {
+            var header = message.Header;
+            switch (header.Name)
+            {
+                case Message.PingCommand:
+                    return Message.CreateReply(header, StatusCode.Ok);
+                case MinerCommands.ConnectService:
+                    return Message.CreateReply(header, (object)ConnectService(channel, message.GetContent<Authentication>()));
+            }
+
+            if (channel.Context != Authenticated)
+            {
+                Logger.LogWarning("Command " + header.Name + " refused on channel " + channel.Id + ": not connected with the service password");
+                return Message.CreateReply(header, new CommunicationResult(StatusCode.Unauthorized, "ConnectService first"));
+            }
+
+            switch (header.Name)
+            {
+                case ServiceCommands.GetSystemStatus:
+                    return Message.CreateReply(header, (object)CoreContext.Instance.GetSystemStatus(null));
+                case ServiceCommands.GetServiceLog:
+                    return Message.CreateReply(header, (object)new ServiceLogCollector().GetLog());
+                case MinerCommands.UpdateSettings:
+                    CoreContext.Instance.UpdateSettings(message.GetContent<MinerSettings>());
+                    return Message.CreateReply(header, StatusCode.Ok);
+            }
+            return null;
+        }
+
+        private ServiceStatus ConnectService(IChannel channel, Authentication authentication)
+        {
+            string password = authentication?.Password ?? string.Empty;
+            if (password != (AMSConfig.ServicePassword ?? string.Empty))
+            {
+                Logger.LogWarning("ConnectService from " + channel.RemoteEndPoint + ": wrong password");
+                channel.Context = null;
+                return new ServiceStatus(ServiceState.AuthFailed);
+            }
+
+            SetAuthenticated(channel);
+            Logger.LogMessage("ConnectService from " + channel.RemoteEndPoint + ": connected");
+            return new ServiceStatus(CoreContext.Instance.HasReceivedSettingsFromClient ? ServiceState.Running : ServiceState.WaitingSettings)
+            {
+                Version = AssemblyHelper.GetVersionString()
+            };
+        }
+    }
+}
