@@ -109,12 +109,12 @@ using CaldeRia.ScriptInterface;
                 result.ResultType = ScriptResultType.RunError;
 
                 //let's clone
-                var clonedList = this.minerList.Select(x => x.Clone() as MinerBase).ToList();
+                var clonedList = this.minerList.Select(x => ((dynamic)x).Clone() as MinerBase).ToList();
                 List<IMinerBase> resultList = script.Check(clonedList.Cast<IMinerBase>().ToList());
                 if (resultList != null)
                 {
                     // here need to get only the source miners from the original list
-                    result.MinerList = resultList.Cast<MinerBase>().Where(x => this.minerList.Contains(x)).ToList();
+                    result.MinerList = this.minerList.Where(x => resultList.Exists(r => r != null && r.ID == x.ID)).ToList();
                 }
 
                 result.ResultType = ScriptResultType.Success;
