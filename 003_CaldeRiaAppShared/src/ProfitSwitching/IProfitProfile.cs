@@ -33,7 +33,8 @@ namespace CaldeRia.App.Shared.ProfitSwitching
         Amd = 1,
         Nvidia = 2, 
         IntelCPU = 3,
-        AmdCPU = 4
+        AmdCPU = 4,
+        Undefined = None
     }
 
     /// <summary>

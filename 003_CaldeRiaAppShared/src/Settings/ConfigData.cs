@@ -11,11 +11,12 @@ using CaldeRia.Infrastructure.Contracts.Pool;
 using CaldeRia.Infrastructure.Contracts.Hosts;
 using CaldeRia.Infrastructure.Contracts.MinerGroup;
 using CaldeRia.Infrastructure.Mining.ExchangeBalances;
+using CaldeRia.Infrastructure.Mining.Pools;
+using CaldeRia.Infrastructure.Mining.OnlineServices;
 using CaldeRia.App.Shared.Account;
 using CaldeRia.App.Shared.Coins.Exchanges;
 using CaldeRia.App.Shared.CurtailRules;
 using CaldeRia.App.Shared.Integrations.Weather;
-using CaldeRia.App.Shared.MiningUi.DisplayProfiles;
 using CaldeRia.App.Shared.ProfitSwitching.Pools;
 using CaldeRia.App.Shared.Rules;
 using CaldeRia.App.Shared.Settings.Dashboard;
@@ -84,6 +85,11 @@ namespace CaldeRia.App.Shared.Settings
         public LogLevel LogLevel = LogLevel.Warning;
         public string Language = string.Empty;
         public bool AutoInstallSoftwareDefinitions = true;
+
+        /// <summary>
+        /// Version of the single root options that GenericSettings carries.
+        /// </summary>
+        public int GenericSettingsVersion;
 
         public GuiSettings GuiSettings = new GuiSettings();
         public NotificationSettings NotificationSettings = new NotificationSettings();

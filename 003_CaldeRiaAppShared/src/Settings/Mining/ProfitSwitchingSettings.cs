@@ -1,6 +1,6 @@
 using CaldeRia.App.Shared.ProfitSwitching.Profile;
 using CaldeRia.App.Shared.ProfitSwitching.Pools;
-using CaldeRia.Infrastructure.Mining.OnlineServices;
+using CaldeRia.Infrastructure.Mining.Pools;
 using System;
 using System.Collections.Generic;
 
