@@ -8,6 +8,7 @@ using CaldeRia.Infrastructure.Components.ApiSocket;
 using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.Commands.Batch;
 using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Entities.Engines;
 using CaldeRia.Infrastructure.JsonConverters;
 using GARVARO.Infrastructure;
 using Newtonsoft.Json;
@@ -100,6 +101,20 @@ namespace CaldeRia.Tests.Net10.Infrastructure
             var miner = Assert.IsType<ExternalMiner>(model.Deserialize(stream, null, typeof(MinerBase)));
             Assert.Equal(5, miner.ID);
             Assert.Equal("10.0.0.9:4029", miner.Hostname);
+        }
+
+        [Fact]
+        public void SoftwareDefinition_WithNoFileLoadsTheEmbeddedOne()
+        {
+            string configPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(configPath);
+
+            SoftwareModel model = Singleton<SoftwareModelLoader>.Instance.Init(configPath);
+
+            Assert.NotNull(model);
+            Assert.Equal(model.Version, Singleton<SoftwareModelLoader>.Instance.CurrentSoftwareVersion);
+            EngineInfo cgminer = Singleton<EngineInfoFactory>.Instance.GetDefaultEngineInfoForPlatform("Cgminer", false);
+            Assert.True(cgminer.SupportedAlgorithmList.HasItem("SHA256"));
         }
 
         [Fact]
