@@ -60,6 +60,29 @@ namespace CaldeRia.Infrastructure.Contracts
         OK = Success,
         GeneralError = GeneralFailure,
         Unauthorized = AuthFailure,
-        NetworkError = ConnectionFailure
+        NetworkError = ConnectionFailure,
+        Error = GeneralFailure,
+        // Stages of an SSH connection and its commands.
+        [EnumMember]
+        [ProtoEnum]
+        Connecting = 11,
+        [EnumMember]
+        [ProtoEnum]
+        TryingToLogin = 12,
+        [EnumMember]
+        [ProtoEnum]
+        Login = 13,
+        [EnumMember]
+        [ProtoEnum]
+        SshSession = 14,
+        [EnumMember]
+        [ProtoEnum]
+        LoginSuccess = 15,
+        [EnumMember]
+        [ProtoEnum]
+        SendingCommands = 16,
+        [EnumMember]
+        [ProtoEnum]
+        Done = 17
     }
 }
