@@ -23,5 +23,9 @@ namespace CaldeRia.Infrastructure.Entities
         V2 = Version2,
 
         V3 = Version3,
+        Base_ProxyOnly = 4,
+        NetTcp = Version1,
+        Binary = Version2,
+        WebSocket = Version3
     }
 }

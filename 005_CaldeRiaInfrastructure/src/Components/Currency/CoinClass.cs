@@ -29,5 +29,11 @@ namespace CaldeRia.Infrastructure.Components.Currency
         Coin = PreDefined,
         Algo = Generic,
         CoinUser = UserDefined,
+        /// <summary>
+        /// Not a coin of the list: a named special entry (e.g. an unspecified coin).
+        /// </summary>
+        [EnumMember]
+        [ProtoEnum]
+        Special = 0x4,
     }
 }

@@ -127,6 +127,27 @@ namespace CaldeRia.Infrastructure.Contracts.Commands
         ChangeExternalTemplate = 1L << 49,
         PauseMining = 1L << 50,
         ResumeMining = 1L << 51,
-        DefaultPools = 1L << 52
+        DefaultPools = 1L << 52,
+        ReenableProfitSwitch = 1L << 53,
+        StartCommand = Start,
+        StopCommand = Stop,
+        RestartCommand = Restart,
+        RebootCommand = Reboot,
+        UpgradeCommand = Upgrade,
+        UpgradeAsicCommand = UpgradeAsic,
+        EnableConnection = EnableExternal,
+        DisableConnection = DisableExternal,
+        StartConnection = EnableHost,
+        StopConnection = DisableHost,
+        DisableCaldeRiaLicenseCommand = DisableConnection,
+        TryReEnableBadminerLicenseCommand = EnableConnection,
+        StartMiner = Start,
+        StopMiner = Stop,
+        RebootComputer = Reboot,
+        ShutdownComputer = Shutdown,
+        EmulateKeyPress = SendKeys,
+        AdvancedMinerDll = Help,
+        ToggleDebugOutput = DiagnosticsGpu,
+        RestartPC = Diagnostics
     }
 }

@@ -13,6 +13,10 @@ namespace CaldeRia.Infrastructure.Contracts.Devices
         CPU,
         AMD,
         NVIDIA,        
-        INTEL
+        INTEL,
+        Gpu = GPU,
+        Fpga = PGA,
+        Asic = ASIC,
+        Cpu = CPU
     }
 }

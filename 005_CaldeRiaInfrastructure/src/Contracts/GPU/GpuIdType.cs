@@ -12,5 +12,7 @@ namespace CaldeRia.Infrastructure.Contracts.GPU
         VendorId = 0,
         VendorIdSortedByPciBusId = 1,
         OpenClGlobalId = 2,
+        OpenCl = OpenClGlobalId,
+        PciBusId = VendorIdSortedByPciBusId
     }
 }

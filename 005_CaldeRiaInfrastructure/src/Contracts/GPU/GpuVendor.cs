@@ -12,6 +12,7 @@ namespace CaldeRia.Infrastructure.Contracts.GPU
         None = 0x0,
         AMD = 0x1,
         Nvidia = 0x2,
-        Intel = 0x4
+        Intel = 0x4,
+        Amd = AMD
     }
 }

@@ -9,6 +9,7 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
         [ProtoBuf.ProtoEnum]
         Disconnected = 0,
         [ProtoBuf.ProtoEnum]
-        Connected = 1
+        Connected = 1,
+        Stopped = Disconnected
     }
 }

@@ -18,5 +18,10 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
         [EnumMember]
         [ProtoBuf.ProtoEnum]
         PingUp = 2,
+        Down = PingDown,
+        Up = PingUp,
+        Responsive = PingUp,
+        NonResponsive = PingDown,
+        NotPingable = None
     }
 }

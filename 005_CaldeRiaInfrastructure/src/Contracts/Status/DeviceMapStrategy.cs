@@ -42,5 +42,8 @@ namespace CaldeRia.Infrastructure.Contracts.Status
         [EnumMember]
         [ProtoEnum]
         AnyPciBusOrder,
+        OpenClOrder = AmdOpenClOrder,
+        AmdOrder = AmdStandard,
+        PciBusOrder = AnyPciBusOrder
     }
 }

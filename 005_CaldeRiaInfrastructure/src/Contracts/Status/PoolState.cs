@@ -12,5 +12,11 @@ namespace CaldeRia.Infrastructure.Contracts.Status
         Enabled,
         MarkedDelete,
         Dead,
+        LESEnabled,
+        Active = Enabled,
+        LESDisabled = Disabled,
+        Failed = Dead,
+        ReportedAsWorking = Enabled,
+        ReportedAsNotWorking = Disabled
     }
 }

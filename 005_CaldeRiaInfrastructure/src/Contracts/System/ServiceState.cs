@@ -33,5 +33,13 @@ namespace CaldeRia.Infrastructure.Contracts.System
         [EnumMember]
         [ProtoEnum]
         Error,
+        [EnumMember]
+        [ProtoEnum]
+        ServicePaused,
+        [EnumMember]
+        [ProtoEnum]
+        ServiceUnavailable,
+        AuthenticationFailure = AuthFailed,
+        Valid = Running
     }
 }

@@ -21,5 +21,6 @@ namespace CaldeRia.Infrastructure.Contracts.System
 
         [EnumMember]
         InfoNotification,
+        Error = ErrorDialog
     }
 }
