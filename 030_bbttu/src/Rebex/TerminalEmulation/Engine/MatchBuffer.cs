@@ -11,6 +11,7 @@ namespace Rebex.TerminalEmulation
 	internal sealed class MatchBuffer
 	{
 		private readonly StringBuilder text = new StringBuilder();
+		private int lineStart;
 
 		internal ScreenModel Screen { get; set; }
 
@@ -23,14 +24,33 @@ namespace Rebex.TerminalEmulation
 			return text.ToString();
 		}
 
+		/// <summary>True once a line feed was written.</summary>
+		public bool HasLineFeed { get; private set; }
+
+		/// <summary>The text written after the last line feed.</summary>
+		public string CurrentLine => text.ToString(lineStart, text.Length - lineStart);
+
+		/// <summary>The text from a position to the end.</summary>
+		public string Substring(int start)
+		{
+			return text.ToString(start, text.Length - start);
+		}
+
 		public void Reset()
 		{
 			text.Length = 0;
+			lineStart = 0;
+			HasLineFeed = false;
 		}
 
 		public void OnCharWritten(char ch, int column, int row)
 		{
 			text.Append(ch);
+			if (ch == '\n')
+			{
+				lineStart = text.Length;
+				HasLineFeed = true;
+			}
 			LastPosition = new Point(column, row);
 		}
 

@@ -15,6 +15,10 @@ namespace Rebex.TerminalEmulation
 		private readonly Regex promptPattern;
 		private ScriptMatch scriptMatch;
 
+		// For each Text event: how much of the buffer was searched, or -1 once found. The buffer
+		// only grows during a wait, so each character is searched once.
+		private readonly System.Collections.Generic.Dictionary<ScriptEvent, int> searched = new System.Collections.Generic.Dictionary<ScriptEvent, int>();
+
 		public TimeoutMonitor(ScriptEvent scriptEvent, Regex promptPattern, MatchBuffer buffer)
 			: base(buffer)
 		{
@@ -124,7 +128,7 @@ namespace Rebex.TerminalEmulation
 				case ScriptEventType.Duration:
 					return Environment.TickCount - LastDataReceived >= e.Miliseconds && Matched(e, match, Point.Empty, null);
 				case ScriptEventType.Line:
-					if (Recorder.ToString().IndexOf('\n') < 0)
+					if (!Recorder.HasLineFeed)
 					{
 						return false;
 					}
@@ -134,7 +138,7 @@ namespace Rebex.TerminalEmulation
 				case ScriptEventType.AnyText:
 					return Recorder.Length > 0 && Matched(e, match, Recorder.LastPosition, null);
 				case ScriptEventType.Text:
-					return Recorder.ToString().IndexOf(e.Text, StringComparison.Ordinal) >= 0 && Matched(e, match, Recorder.LastPosition, null);
+					return ContainsText(e) && Matched(e, match, Recorder.LastPosition, null);
 				case ScriptEventType.Regex:
 				{
 					Match m = e.Regex.Match(Recorder.ToString());
@@ -142,12 +146,13 @@ namespace Rebex.TerminalEmulation
 				}
 				case ScriptEventType.Prompt:
 				{
-					// The prompt must end the received text: output that merely contains it does not count.
+					// The prompt must end the received text: output that merely contains it does not
+					// count. A prompt is on one line, so only the current line is searched.
 					if (promptPattern == null)
 					{
 						return false;
 					}
-					Match m = MatchAtEnd(promptPattern, Recorder.ToString());
+					Match m = MatchAtEnd(promptPattern, Recorder.CurrentLine);
 					if (m == null)
 					{
 						return false;
@@ -184,6 +189,28 @@ namespace Rebex.TerminalEmulation
 				default:
 					return false;
 			}
+		}
+
+		private bool ContainsText(ScriptEvent e)
+		{
+			int from;
+			if (!searched.TryGetValue(e, out from))
+			{
+				from = 0;
+			}
+			if (from < 0)
+			{
+				return true;
+			}
+			// A match may start in the part already searched, up to Text.Length - 1 characters back.
+			int start = Math.Max(0, from - e.Text.Length + 1);
+			if (start < Recorder.Length && Recorder.Substring(start).IndexOf(e.Text, StringComparison.Ordinal) >= 0)
+			{
+				searched[e] = -1;
+				return true;
+			}
+			searched[e] = Recorder.Length;
+			return false;
 		}
 
 		private static bool Matched(ScriptEvent e, ScriptMatch match, Point position, Match regexMatch)
