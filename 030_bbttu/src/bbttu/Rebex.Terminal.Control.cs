@@ -1,4 +1,3 @@
-using kugem;
 using System;
 
 namespace bbttu

@@ -1,4 +1,3 @@
-using kugem;
 using System;
 using System.Collections.Generic;
 

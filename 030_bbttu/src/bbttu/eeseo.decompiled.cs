@@ -11,14 +11,14 @@ namespace bbttu;
 /// Path value whose equality and hash ignore case and use only NormalizedPath. An exactly empty
 /// string gives the Empty state, null throws, and any other input must pass validation.
 /// </summary>
-internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<string>, IEnumerable
+internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerable
 {
-	private sealed class PathComparer : IEqualityComparer<FileSystemPath>
+	private sealed class PathComparer : IEqualityComparer<eeseo>
 	{
-		public bool Equals(FileSystemPath firstPath, FileSystemPath secondPath)
+		public bool Equals(eeseo firstPath, eeseo secondPath)
 		{
-			FileSystemPath obj = firstPath;
-			FileSystemPath obj2 = secondPath;
+			eeseo obj = firstPath;
+			eeseo obj2 = secondPath;
 			object obj3 = obj;
 			object obj4 = obj2;
 			// The same reference, including two nulls, is equal. Otherwise both must be non-null
@@ -42,7 +42,7 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 			return true;
 		}
 
-		public int GetHashCode(FileSystemPath obj)
+		public int GetHashCode(eeseo obj)
 		{
 			if (obj.NormalizedPath != null)
 			{
@@ -78,9 +78,9 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 
 	private readonly NodePath nodePath;
 
-	private static readonly IEqualityComparer<FileSystemPath> comparer = new PathComparer();
+	private static readonly IEqualityComparer<eeseo> comparer = new PathComparer();
 
-	public static FileSystemPath Empty = new FileSystemPath(string.Empty);
+	public static eeseo Empty = new eeseo(string.Empty);
 
 	public string Name
 	{
@@ -126,13 +126,13 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 		}
 	}
 
-	public FileSystemPath DriveRoot
+	public eeseo DriveRoot
 	{
 		get
 		{
 			if (!IsEmpty)
 			{
-				return (FileSystemPath)(Drive + ":").epfpg();
+				return (eeseo)(Drive + ":").epfpg();
 			}
 			return Empty;
 		}
@@ -142,13 +142,13 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 
 	public IEnumerable<string> Parts => partsProvider();
 
-	public FileSystemPath Parent
+	public eeseo Parent
 	{
 		get
 		{
 			if (!IsEmpty)
 			{
-				return (!NormalizedPath.dqppb()) ? ((FileSystemPath)NormalizedPath.jhpdt()) : Empty;
+				return (!NormalizedPath.dqppb()) ? ((eeseo)NormalizedPath.jhpdt()) : Empty;
 			}
 			return Empty;
 		}
@@ -166,7 +166,7 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 		}
 	}
 
-	public static IEqualityComparer<FileSystemPath> Comparer => comparer;
+	public static IEqualityComparer<eeseo> Comparer => comparer;
 
 	public bool IsEmpty { get; private set; }
 
@@ -192,7 +192,7 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 
 	public string this[int index] => Parts.ElementAt(index);
 
-	public FileSystemPath(string stringPath)
+	public eeseo(string stringPath)
 	{
 		if (stringPath == null)
 		{
@@ -240,7 +240,7 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 		return Parts.GetEnumerator();
 	}
 
-	public bool Equals(FileSystemPath other)
+	public bool Equals(eeseo other)
 	{
 		return (other != null && other.NormalizedPath.Equals(NormalizedPath, StringComparison.OrdinalIgnoreCase)) ? true : false;
 	}
@@ -254,7 +254,7 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 		return 0;
 	}
 
-	public FileSystemPath GetSubPath(int subPathIndex)
+	public eeseo GetSubPath(int subPathIndex)
 	{
 		if (IsEmpty && subPathIndex == 0)
 		{
@@ -271,7 +271,7 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 			return this;
 		}
 		// Example: with parts a, b and c, index 1 rebuilds a path from the first two parts.
-		return (FileSystemPath)xqudm.ypisn(Enumerable.Take(Parts, subPathIndex + 1).ToArray());
+		return (eeseo)xqudm.ypisn(Enumerable.Take(Parts, subPathIndex + 1).ToArray());
 	}
 
 	public override bool Equals(object obj)
@@ -280,7 +280,7 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 		{
 			if ((object)this != obj)
 			{
-				return obj.GetType() == GetType() && Equals((FileSystemPath)obj);
+				return obj.GetType() == GetType() && Equals((eeseo)obj);
 			}
 			return true;
 		}
@@ -294,7 +294,7 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 		return StringComparer.OrdinalIgnoreCase.GetHashCode(NormalizedPath);
 	}
 
-	public FileSystemPath Combine(string pathPart)
+	public eeseo Combine(string pathPart)
 	{
 		// An Empty path returns itself unchanged, and pathPart is not checked.
 		if (!IsEmpty)
@@ -303,12 +303,12 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 			{
 				throw new ArgumentException("pathPart");
 			}
-			return (FileSystemPath)xqudm.ypisn(new string[2] { NormalizedPath, pathPart });
+			return (eeseo)xqudm.ypisn(new string[2] { NormalizedPath, pathPart });
 		}
 		return this;
 	}
 
-	public FileSystemPath AddExtension(string extension)
+	public eeseo AddExtension(string extension)
 	{
 		if (!IsEmpty)
 		{
@@ -339,17 +339,17 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 		return this;
 	}
 
-	public FileSystemPath ChangeExtension(string extension)
+	public eeseo ChangeExtension(string extension)
 	{
 		// An Empty path comes back unchanged, and a root still throws in AddExtension.
 		return RemoveExtension().AddExtension(extension);
 	}
 
-	public FileSystemPath RemoveExtension()
+	public eeseo RemoveExtension()
 	{
 		if (HasExtension && !NormalizedPath.dqppb())
 		{
-			return (FileSystemPath)xqudm.ypisn(new string[1] { NormalizedPath.jhpdt().epfpg() + NormalizedPath.qhubq() });
+			return (eeseo)xqudm.ypisn(new string[1] { NormalizedPath.jhpdt().epfpg() + NormalizedPath.qhubq() });
 		}
 		return this;
 	}
@@ -364,7 +364,7 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 		return "/" + originalPath.audmx();
 	}
 
-	public bool StartsWith(FileSystemPath otherPath)
+	public bool StartsWith(eeseo otherPath)
 	{
 		if (otherPath == null)
 		{
@@ -382,13 +382,13 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 		return false;
 	}
 
-	public static bool operator ==(FileSystemPath left, FileSystemPath right)
+	public static bool operator ==(eeseo left, eeseo right)
 	{
 		// object.Equals handles nulls and then calls the overridden Equals.
 		return object.Equals(left, right);
 	}
 
-	public static bool operator !=(FileSystemPath left, FileSystemPath right)
+	public static bool operator !=(eeseo left, eeseo right)
 	{
 		return !object.Equals(left, right);
 	}
@@ -398,30 +398,30 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 		return OriginalPath;
 	}
 
-	public static explicit operator string(FileSystemPath path)
+	public static explicit operator string(eeseo path)
 	{
 		return path.OriginalPath;
 	}
 
-	public static implicit operator FileSystemPath(string path)
+	public static implicit operator eeseo(string path)
 	{
 		// This throws for null or invalid strings, just like the constructor.
-		return new FileSystemPath(path);
+		return new eeseo(path);
 	}
 
-	public static FileSystemPath FromParts(params string[] parts)
+	public static eeseo FromParts(params string[] parts)
 	{
-		return (FileSystemPath)xqudm.ypisn(parts);
+		return (eeseo)xqudm.ypisn(parts);
 	}
 
-	public static FileSystemPath CreateFrom(FileSystemPath basePath, params string[] parts)
+	public static eeseo CreateFrom(eeseo basePath, params string[] parts)
 	{
-		return (FileSystemPath)xqudm.ypisn(oehsz.cnbgc(parts, basePath.OriginalPath).ToArray());
+		return (eeseo)xqudm.ypisn(oehsz.cnbgc(parts, basePath.OriginalPath).ToArray());
 	}
 
-	public static FileSystemPath CreateFromString(string basePath, params string[] parts)
+	public static eeseo CreateFromString(string basePath, params string[] parts)
 	{
-		return (FileSystemPath)xqudm.derjn(oehsz.cnbgc(parts, basePath).ToArray());
+		return (eeseo)xqudm.derjn(oehsz.cnbgc(parts, basePath).ToArray());
 	}
 
 	public NodePath ToNodePath()
@@ -429,7 +429,7 @@ internal sealed class FileSystemPath : IEquatable<FileSystemPath>, IEnumerable<s
 		return nodePath;
 	}
 
-	public static bool IsNullOrEmpty(FileSystemPath path)
+	public static bool IsNullOrEmpty(eeseo path)
 	{
 		if (!(path == null))
 		{
