@@ -3,8 +3,8 @@ internal static class ProductInfo
 	/// <summary>
 	/// Builds the product descriptor for this control build and target framework range.
 	/// </summary>
-	public static bbttu.noziq Create()
+	public static bbttu.ComponentDescriptor Create()
 	{
-		return new bbttu.noziq(bbttu.wtsdr.hmauk, "Terminal.Control", 8044, "R6.1", ".NET 4.6-4.8", bbttu.jgiuu.xhkfm);
+		return new bbttu.ComponentDescriptor(bbttu.wtsdr.hmauk, "Terminal.Control", 8044, "R6.1", ".NET 4.6-4.8", bbttu.jgiuu.xhkfm);
 	}
 }
