@@ -1,0 +1,187 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using bbttu;
+using Rebex.Security.Certificates;
+
+namespace Rebex.Security.Cryptography.Pkcs
+{
+	/// <summary>
+	/// Represents a private key (PKCS #8 PrivateKeyInfo: version, algorithm identifier and key).
+	/// </summary>
+	public class PrivateKeyInfo : dghzq
+	{
+		/// <summary>
+		/// Shape of encoded key data.
+		/// </summary>
+		internal enum nawft
+		{
+			oupzv = 0, // not a private key (for example a public key)
+			ytdhe = 1, // traditional RSA or DSA key (a sequence of integers)
+			tnrnd = 2, // PKCS #8 private key
+			tprqd = 3, // encrypted PKCS #8 private key
+		}
+
+		private tuogj version;
+		private AlgorithmIdentifier algorithm;
+		private jalbw key;
+
+		/// <summary>
+		/// Leaves the key empty; the decoder fills it.
+		/// </summary>
+		internal PrivateKeyInfo()
+		{
+		}
+
+		/// <summary>
+		/// Creates an RSA private key.
+		/// </summary>
+		public PrivateKeyInfo(RSAParameters parameters)
+		{
+			if (parameters.Modulus == null || parameters.Exponent == null || parameters.D == null || parameters.P == null || parameters.Q == null)
+				throw new CryptographicException("Invalid RSA parameters.");
+			this.version = new tuogj(0);
+			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(PublicKeyInfo.RsaOid), new hxirp().okcwh());
+			this.key = new jalbw(jurwy.nhvob(new wojir(parameters)), false);
+		}
+
+		/// <summary>
+		/// Creates a DSA private key.
+		/// </summary>
+		public PrivateKeyInfo(DSAParameters parameters)
+		{
+			if (parameters.P == null || parameters.Q == null || parameters.G == null || parameters.X == null)
+				throw new CryptographicException("Invalid DSA parameters.");
+			this.version = new tuogj(0);
+			byte[] dssParms = jurwy.nhvob(new mmnlh(new tuogj(parameters.P, false), new tuogj(parameters.Q, false), new tuogj(parameters.G, false)));
+			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(PublicKeyInfo.DsaOid), dssParms);
+			this.key = new jalbw(jurwy.nhvob(new tuogj(parameters.X, false)), false);
+		}
+
+		/// <summary>
+		/// Gets the key algorithm.
+		/// </summary>
+		public KeyAlgorithm KeyAlgorithm
+		{
+			get
+			{
+				switch (this.algorithm == null || this.algorithm.Oid == null ? null : this.algorithm.Oid.Value)
+				{
+					case PublicKeyInfo.RsaOid: return KeyAlgorithm.RSA;
+					case PublicKeyInfo.DsaOid: return KeyAlgorithm.DSA;
+					case PublicKeyInfo.EcOid: return KeyAlgorithm.ECDsa;
+					case PublicKeyInfo.Ed25519Oid: return KeyAlgorithm.ED25519;
+					default: return KeyAlgorithm.Unsupported;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Returns the DER encoding of the PKCS #8 PrivateKeyInfo.
+		/// </summary>
+		public byte[] Encode()
+		{
+			return jurwy.nhvob(this);
+		}
+
+		/// <summary>
+		/// Returns the RSA parameters of the key.
+		/// </summary>
+		public RSAParameters GetRSAParameters()
+		{
+			if (KeyAlgorithm != KeyAlgorithm.RSA)
+				throw new CryptographicException("Not an RSA key.");
+			wojir rsa = new wojir();
+			iefjo.wwyqv(rsa, this.key.jzzcc);
+			return rsa.arlpr();
+		}
+
+		/// <summary>
+		/// Returns the DSA parameters of the key (y computed from x).
+		/// </summary>
+		public DSAParameters GetDSAParameters()
+		{
+			if (KeyAlgorithm != KeyAlgorithm.DSA)
+				throw new CryptographicException("Not a DSA key.");
+			DSAParameters parameters = mmnlh.uyqiw(this.algorithm.Parameters);
+			tuogj x = new tuogj();
+			iefjo.wwyqv(x, this.key.jzzcc);
+			parameters.X = tuogj.tnnrn(x.jzzcc);
+			hfcvk y = hfcvk.mncns(parameters.G).hrgyb(hfcvk.mncns(parameters.X), hfcvk.mncns(parameters.P));
+			parameters.Y = tuogj.spnor(y.udopq(false), parameters.P.Length, parameters.P.Length);
+			return parameters;
+		}
+
+		/// <summary>
+		/// Returns the public key of the key pair.
+		/// </summary>
+		public PublicKeyInfo GetPublicKey()
+		{
+			switch (KeyAlgorithm)
+			{
+				case KeyAlgorithm.RSA:
+					return new PublicKeyInfo(GetRSAParameters());
+				case KeyAlgorithm.DSA:
+					return new PublicKeyInfo(GetDSAParameters());
+				default:
+					throw new CryptographicException("Unsupported key algorithm.");
+			}
+		}
+
+		/// <summary>
+		/// Reads an SSH string (a big-endian 32-bit length and the bytes).
+		/// </summary>
+		internal static byte[] tgwdi(BinaryReader reader)
+		{
+			byte[] length = reader.ReadBytes(4);
+			if (length.Length != 4)
+				throw new CryptographicException("Invalid key data.");
+			int count = (length[0] << 24) | (length[1] << 16) | (length[2] << 8) | length[3];
+			if (count < 0)
+				throw new CryptographicException("Invalid key data.");
+			byte[] data = reader.ReadBytes(count);
+			if (data.Length != count)
+				throw new CryptographicException("Invalid key data.");
+			return data;
+		}
+
+		void dghzq.uwbbg(txldd type, bool constructed, int index)
+		{
+			iefjo.livxh(txldd.jjqjw, type, constructed);
+		}
+
+		dghzq dghzq.imspx(txldd type, bool constructed, int index)
+		{
+			switch (index)
+			{
+				case 0:
+					this.version = new tuogj();
+					return this.version;
+				case 1:
+					this.algorithm = new AlgorithmIdentifier();
+					return this.algorithm;
+				case 2:
+					this.key = new jalbw();
+					return this.key;
+				default:
+					// Attributes are not kept.
+					return null;
+			}
+		}
+
+		void dghzq.jadec(byte[] buffer, int offset, int count)
+		{
+		}
+
+		void dghzq.puphh()
+		{
+			if (this.version == null || this.algorithm == null || this.key == null)
+				throw new CryptographicException("Invalid private key info.");
+		}
+
+		void dghzq.pujiw(jurwy writer)
+		{
+			writer.jenbj(this.version, this.algorithm, this.key);
+		}
+	}
+}

@@ -1,0 +1,167 @@
+using System;
+using System.Security.Cryptography;
+using bbttu;
+using Rebex.Security.Certificates;
+
+namespace Rebex.Security.Cryptography.Pkcs
+{
+	/// <summary>
+	/// Represents a public key (X.509 SubjectPublicKeyInfo: algorithm identifier and key bits).
+	/// </summary>
+	public class PublicKeyInfo : dghzq
+	{
+		internal const string RsaOid = "1.2.840.113549.1.1.1";
+		internal const string DsaOid = "1.2.840.10040.4.1";
+		internal const string EcOid = "1.2.840.10045.2.1";
+		internal const string Ed25519Oid = "1.3.101.112";
+
+		private AlgorithmIdentifier algorithm;
+		private npzam key;
+
+		/// <summary>
+		/// Leaves the key empty; the decoder fills it.
+		/// </summary>
+		internal PublicKeyInfo()
+		{
+		}
+
+		/// <summary>
+		/// Creates an RSA public key.
+		/// </summary>
+		public PublicKeyInfo(RSAParameters parameters)
+		{
+			if (parameters.Modulus == null || parameters.Exponent == null)
+				throw new CryptographicException("Invalid RSA parameters.");
+			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(RsaOid), new hxirp().okcwh());
+			this.key = new npzam(jurwy.nhvob(new dwycp(parameters)), 0);
+		}
+
+		/// <summary>
+		/// Creates a DSA public key.
+		/// </summary>
+		public PublicKeyInfo(DSAParameters parameters)
+		{
+			if (parameters.P == null || parameters.Q == null || parameters.G == null || parameters.Y == null)
+				throw new CryptographicException("Invalid DSA parameters.");
+			byte[] dssParms = jurwy.nhvob(new mmnlh(new tuogj(parameters.P, false), new tuogj(parameters.Q, false), new tuogj(parameters.G, false)));
+			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(DsaOid), dssParms);
+			this.key = new npzam(jurwy.nhvob(new tuogj(parameters.Y, false)), 0);
+		}
+
+		/// <summary>
+		/// Creates a public key from its algorithm identifier and key bits.
+		/// </summary>
+		public PublicKeyInfo(AlgorithmIdentifier algorithm, byte[] key)
+		{
+			if (algorithm == null)
+				throw new ArgumentNullException("algorithm");
+			if (key == null)
+				throw new ArgumentNullException("key");
+			this.algorithm = algorithm;
+			this.key = new npzam(key, 0);
+		}
+
+		/// <summary>
+		/// Gets the key algorithm identifier.
+		/// </summary>
+		public AlgorithmIdentifier Algorithm
+		{
+			get { return this.algorithm; }
+		}
+
+		/// <summary>
+		/// Gets the key algorithm.
+		/// </summary>
+		public KeyAlgorithm KeyAlgorithm
+		{
+			get
+			{
+				switch (this.algorithm == null || this.algorithm.Oid == null ? null : this.algorithm.Oid.Value)
+				{
+					case RsaOid: return KeyAlgorithm.RSA;
+					case DsaOid: return KeyAlgorithm.DSA;
+					case EcOid: return KeyAlgorithm.ECDsa;
+					case Ed25519Oid: return KeyAlgorithm.ED25519;
+					default: return KeyAlgorithm.Unsupported;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Returns the key bits (for RSA the DER RSAPublicKey, for DSA the DER INTEGER y, for EC the point).
+		/// </summary>
+		public byte[] ToBytes()
+		{
+			return this.key == null ? null : this.key.Value;
+		}
+
+		/// <summary>
+		/// Returns the DER encoding of the SubjectPublicKeyInfo.
+		/// </summary>
+		public byte[] Encode()
+		{
+			return jurwy.nhvob(this);
+		}
+
+		/// <summary>
+		/// Returns the RSA parameters of the key.
+		/// </summary>
+		public RSAParameters GetRSAParameters()
+		{
+			if (KeyAlgorithm != KeyAlgorithm.RSA)
+				throw new CryptographicException("Not an RSA key.");
+			dwycp rsa = new dwycp();
+			iefjo.wwyqv(rsa, ToBytes());
+			return rsa.crczv();
+		}
+
+		/// <summary>
+		/// Returns the DSA parameters of the key.
+		/// </summary>
+		public DSAParameters GetDSAParameters()
+		{
+			if (KeyAlgorithm != KeyAlgorithm.DSA)
+				throw new CryptographicException("Not a DSA key.");
+			DSAParameters parameters = mmnlh.uyqiw(this.algorithm.Parameters);
+			tuogj y = new tuogj();
+			iefjo.wwyqv(y, ToBytes());
+			parameters.Y = tuogj.tnnrn(y.jzzcc);
+			return parameters;
+		}
+
+		void dghzq.uwbbg(txldd type, bool constructed, int index)
+		{
+			iefjo.livxh(txldd.jjqjw, type, constructed);
+		}
+
+		dghzq dghzq.imspx(txldd type, bool constructed, int index)
+		{
+			switch (index)
+			{
+				case 0:
+					this.algorithm = new AlgorithmIdentifier();
+					return this.algorithm;
+				case 1:
+					this.key = new npzam();
+					return this.key;
+				default:
+					return null;
+			}
+		}
+
+		void dghzq.jadec(byte[] buffer, int offset, int count)
+		{
+		}
+
+		void dghzq.puphh()
+		{
+			if (this.algorithm == null || this.key == null)
+				throw new CryptographicException("Invalid public key info.");
+		}
+
+		void dghzq.pujiw(jurwy writer)
+		{
+			writer.jenbj(this.algorithm, this.key);
+		}
+	}
+}
