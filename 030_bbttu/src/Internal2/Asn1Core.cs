@@ -309,6 +309,14 @@ namespace bbttu
 		}
 
 		/// <summary>
+		/// Writes a SEQUENCE of the nodes in the list (null nodes are left out).
+		/// </summary>
+		public void jiegb(System.Collections.Generic.IEnumerable<dghzq> nodes)
+		{
+			WriteConstructed(0x30, new System.Collections.Generic.List<dghzq>(nodes).ToArray());
+		}
+
+		/// <summary>
 		/// Writes a constructed element of the given type (SEQUENCE or SET) holding the nodes in order.
 		/// </summary>
 		public void mdejv(txldd type, System.Collections.IEnumerable nodes)
