@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace bbttu
+{
+	/// <summary>
+	/// Buffer of SSH wire data (big-endian lengths, strings and multiple-precision integers), written
+	/// into a growing buffer or read from (and written into) a given array.
+	/// </summary>
+	internal class bugib
+	{
+		private readonly MemoryStream stream;
+		private readonly bool fixedSize;
+
+		public bugib()
+		{
+			this.stream = new MemoryStream();
+		}
+
+		public bugib(byte[] buffer)
+		{
+			if (buffer == null)
+				throw new ArgumentNullException("buffer");
+			this.stream = new MemoryStream(buffer, 0, buffer.Length, true, true);
+			this.fixedSize = true;
+		}
+
+		/// <summary>
+		/// Returns the data written.
+		/// </summary>
+		public byte[] dcilt()
+		{
+			if (this.fixedSize && this.stream.Position == this.stream.Length)
+				return this.stream.GetBuffer();
+			byte[] data = new byte[this.fixedSize ? this.stream.Position : this.stream.Length];
+			Array.Copy(this.stream.GetBuffer(), data, data.Length);
+			return data;
+		}
+
+		private void WriteLength(int length)
+		{
+			this.stream.WriteByte((byte)(length >> 24));
+			this.stream.WriteByte((byte)(length >> 16));
+			this.stream.WriteByte((byte)(length >> 8));
+			this.stream.WriteByte((byte)length);
+		}
+
+		/// <summary>
+		/// Writes a string (length and bytes).
+		/// </summary>
+		public void vvbhl(byte[] data)
+		{
+			if (data == null)
+				data = new byte[0];
+			WriteLength(data.Length);
+			this.stream.Write(data, 0, data.Length);
+		}
+
+		/// <summary>
+		/// Writes a text string.
+		/// </summary>
+		public void gtxmv(string text)
+		{
+			vvbhl(Encoding.UTF8.GetBytes(text));
+		}
+
+		/// <summary>
+		/// Writes an unsigned big-endian number as an mpint.
+		/// </summary>
+		public void kplal(byte[] value)
+		{
+			int start = 0;
+			while (value != null && start < value.Length && value[start] == 0)
+				start++;
+			int length = value == null ? 0 : value.Length - start;
+			bool pad = length > 0 && (value[start] & 0x80) != 0;
+			WriteLength(length + (pad ? 1 : 0));
+			if (pad)
+				this.stream.WriteByte(0);
+			if (length > 0)
+				this.stream.Write(value, start, length);
+		}
+
+		/// <summary>
+		/// Reads a string (length and bytes).
+		/// </summary>
+		public byte[] gkeqt()
+		{
+			byte[] header = new byte[4];
+			if (this.stream.Read(header, 0, 4) != 4)
+				throw new CryptographicException("Unexpected end of SSH data.");
+			int length = (header[0] << 24) | (header[1] << 16) | (header[2] << 8) | header[3];
+			if (length < 0 || length > this.stream.Length - this.stream.Position)
+				throw new CryptographicException("Invalid SSH data length.");
+			byte[] data = new byte[length];
+			this.stream.Read(data, 0, length);
+			return data;
+		}
+
+		/// <summary>
+		/// Reads a text string.
+		/// </summary>
+		public string rvgwa()
+		{
+			return Encoding.UTF8.GetString(gkeqt());
+		}
+
+		/// <summary>
+		/// Reads an mpint as an unsigned big-endian number.
+		/// </summary>
+		public byte[] ozsiq()
+		{
+			byte[] data = gkeqt();
+			if (data.Length > 0 && (data[0] & 0x80) != 0)
+				throw new CryptographicException("Negative SSH integer.");
+			return data.Length == 0 ? new byte[1] : tuogj.tnnrn(data);
+		}
+	}
+}
