@@ -199,7 +199,7 @@ namespace CaldeRia.RemoteAgent.Linux.Components
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError("Failed to start service at port " + Port + ". The command line parameters or the appsettings.json was not readable.");
+                    Logger.LogError("Failed to start service at port " + Port + ". The command line parameters or the appsettings.xml was not readable.");
                     Logger.LogException(ex, true);
                 }
 
