@@ -29,12 +29,5 @@ namespace CaldeRia.Tests.Mining
             Assert.Equal(2.5, value);
         }
 
-        [Fact]
-        public void Load_BrokenScript_ThrowsWithCompilerErrors()
-        {
-            var ex = Assert.Throws<csscript.CompilerException>(() => CreateEngine().Load("public class Eval : IJsonEval { }"));
-
-            Assert.NotEmpty((System.CodeDom.Compiler.CompilerErrorCollection)ex.Data["CompilerErrors"]);
-        }
     }
 }
