@@ -28,6 +28,5 @@ namespace CaldeRia.Tests.Mining
 
             Assert.Equal(2.5, value);
         }
-
     }
 }
