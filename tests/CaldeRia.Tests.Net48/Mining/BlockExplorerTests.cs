@@ -3,21 +3,26 @@ using Xunit;
 
 namespace CaldeRia.Tests.Mining
 {
+    [Collection(WebStandInCollection.Name)]
     public class BlockExplorerTests
     {
+        private readonly WebStandInServer server;
+
+        public BlockExplorerTests(WebStandInServer server)
+        {
+            this.server = server;
+        }
+
         [Fact]
         public void TestExplorer_ReadsBalanceOfBuiltInCoinFromItsExplorer()
         {
-            using (var server = new WebStandInServer())
-            {
-                server.Serve("blockq.chainvibes.com/api/addr/totalReceived/addr1", "350000000");
-                server.Serve("blockq.chainvibes.com/api/addr/totalSent/addr1", "100000000");
-                BlockExplorer explorer = BlockExplorers.GetExplorerByCoinShortName("WUSD");
+            this.server.Serve("blockq.chainvibes.com/api/addr/totalReceived/addr1", "350000000");
+            this.server.Serve("blockq.chainvibes.com/api/addr/totalSent/addr1", "100000000");
+            BlockExplorer explorer = BlockExplorers.GetExplorerByCoinShortName("WUSD");
 
-                double balance = BlockExplorers.TestExplorer(explorer.QueryUrl, "addr1", explorer.BalanceUnit, null);
+            double balance = BlockExplorers.TestExplorer(explorer.QueryUrl, "addr1", explorer.BalanceUnit, null);
 
-                Assert.Equal(2.5, balance, 6);
-            }
+            Assert.Equal(2.5, balance, 6);
         }
     }
 }

@@ -5,13 +5,15 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using GARVARO.Infrastructure.Utils;
+using Xunit;
 
 namespace CaldeRia.Tests.Mining
 {
     /// <summary>
-    /// Runs stubs/WebStandIn over a temporary folder and points the web helper's redirect at it.
+    /// Runs stubs/WebStandIn over a temporary folder and points the web helper's redirect at it;
+    /// one for all tests of the collection, which run one at a time.
     /// </summary>
-    internal sealed class WebStandInServer : IDisposable
+    public sealed class WebStandInServer : IDisposable
     {
         private readonly Process process;
 
@@ -23,7 +25,7 @@ namespace CaldeRia.Tests.Mining
             while (!File.Exists(Path.Combine(root, "CaldeRia.sln"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
             string project = Path.Combine(root, "stubs", "WebStandIn");
             string dll = Path.Combine(project, "bin", "Debug", "net10.0", "WebStandIn.dll");
-            if (!File.Exists(dll)) Process.Start("dotnet", "build \"" + project + "\" -v q").WaitForExit();
+            if (!File.Exists(dll)) Process.Start(new ProcessStartInfo("dotnet", "build \"" + project + "\" -v q") { UseShellExecute = false }).WaitForExit();
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -51,5 +53,11 @@ namespace CaldeRia.Tests.Mining
             if (!this.process.HasExited) this.process.Kill();
             Directory.Delete(this.Folder, true);
         }
+    }
+
+    [CollectionDefinition(Name)]
+    public class WebStandInCollection : ICollectionFixture<WebStandInServer>
+    {
+        public const string Name = "WebStandIn";
     }
 }
