@@ -44,16 +44,16 @@ namespace CaldeRia.App.Shared.CollectionManagers
 
         protected static readonly ConfigData configData = ObjectContainer.Get<ConfigData>();
 
-        protected CollectionManager(int minimumHighestId = 1)
+        protected CollectionManager(int nextIdentifier = 1)
         {
-            highestID = minimumHighestId;
+            highestID = nextIdentifier;
         }
         protected abstract void UpdateOriginalList(List<T> originalList, int currentHighestId);
 	    
-        protected CollectionManager(List<T> originalList, int minimumHighestId = 1)
+        protected CollectionManager(List<T> items, int nextIdentifier = 1)
         {
-            highestID = minimumHighestId;
-            InitCollection(originalList);
+            highestID = nextIdentifier;
+            InitCollection(items);
         }
 
         public virtual T FastGetByString(string str)
@@ -66,9 +66,9 @@ namespace CaldeRia.App.Shared.CollectionManagers
             highestID = 1;
         }
 
-        public void InitCollection(List<T> originalList)
+        public void InitCollection(List<T> items)
         {
-            originalList?.ForEach(d =>
+            items?.ForEach(d =>
             {
                 d.SetCollectionsProvider(DefaultProvider);
                 d.OnLoaded();
@@ -78,7 +78,7 @@ namespace CaldeRia.App.Shared.CollectionManagers
             {
 
                 _mainCol.Clear();
-                originalList?.ForEach(d =>
+                items?.ForEach(d =>
                 {
                     _mainCol.TryAdd(d.ID, d);
                     if (d.ID > highestID)

@@ -1,7 +1,5 @@
 using System;
-using CaldeRia.Infrastructure.TypeSerializing;
 using GARVARO.Infrastructure;
-using GARVARO.Infrastructure.Serialization;
 using GARVARO.Infrastructure.Utils;
 
 namespace CaldeRia.App.Shared.Rules

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CaldeRia.Infrastructure.Contracts.Miner;
-using CaldeRia.Infrastructure.Contracts.Rules;
 
 namespace CaldeRia.App.Shared.Rules
 {

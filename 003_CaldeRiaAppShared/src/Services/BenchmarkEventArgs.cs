@@ -1,7 +1,6 @@
 using System;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Settings;
-using CaldeRia.Service.Contracts.Entities.Miner;
 
 namespace CaldeRia.App.Shared.Services
 {

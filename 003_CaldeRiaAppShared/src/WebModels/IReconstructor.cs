@@ -1,4 +1,3 @@
-using CaldeRia.Infrastructure.Repository;
 
 namespace CaldeRia.App.Shared.WebModels
 {

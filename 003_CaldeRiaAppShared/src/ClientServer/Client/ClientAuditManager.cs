@@ -4,7 +4,6 @@ using CaldeRia.App.Shared.Audit;
 using CaldeRia.Infrastructure.Contracts.Audit;
 using CaldeRia.Infrastructure.Contracts.Hosts;
 using CaldeRia.Infrastructure.Contracts.Miner;
-using CaldeRia.Infrastructure.Contracts.Security;
 using CaldeRia.ResourceAccess.Data.Audit;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CaldeRia.App.Shared.Coins.Values;
 using CaldeRia.App.Shared.Intelligence.Filter;
 using CaldeRia.Localization;
 

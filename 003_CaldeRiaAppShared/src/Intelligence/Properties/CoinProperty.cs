@@ -1,4 +1,3 @@
-using CaldeRia.App.Shared.Coins.Values;
 using CaldeRia.App.Shared.Intelligence.Filter;
 using CaldeRia.App.Shared.Intelligence.MinerFilters.Properties;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using CaldeRia.App.Shared.Intelligence.Filter;
 using CaldeRia.App.Shared.Settings.Types;
-using CaldeRia.Infrastructure.Definitions;
 using CaldeRia.Localization;
 
 namespace CaldeRia.App.Shared.Intelligence.Properties

@@ -20,5 +20,6 @@ namespace CaldeRia.App.Shared.Intelligence.Properties
         MinAgo16,
         MinAgo18,
         MinAgo20,
+        FiveSecsAgo,
     }
 }

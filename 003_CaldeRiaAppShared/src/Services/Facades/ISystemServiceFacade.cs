@@ -2,7 +2,6 @@ using CaldeRia.Infrastructure.Contracts.Clocking;
 using CaldeRia.Infrastructure.Contracts.Hosts;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.Infrastructure.Dtos;
-using CaldeRia.Infrastructure.Entities.Cloud.User;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using SystemStatus = CaldeRia.Infrastructure.Contracts.Status.System.SystemStatus;

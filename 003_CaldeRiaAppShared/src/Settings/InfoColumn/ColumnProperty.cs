@@ -8,6 +8,15 @@ namespace CaldeRia.App.Shared.Settings.InfoColumn
     [Serializable]
     public class ColumnProperty
     {
+        public ColumnProperty()
+        {
+        }
+
+        public ColumnProperty(MiningInfoType propertyType)
+        {
+            PropertyType = propertyType;
+        }
+
         public MiningInfoType PropertyType { get; set; }
 
         public string Label { get; set; }

@@ -4,7 +4,6 @@ using System.Text;
 using CaldeRia.App.Shared.Intelligence.Filter;
 using CaldeRia.App.Shared.Intelligence.Properties;
 using CaldeRia.App.Shared.Settings.MinerFilters;
-using CaldeRia.Infrastructure.Definitions;
 using CaldeRia.Localization;
 
 namespace CaldeRia.App.Shared.Intelligence.MinerFilters.Properties
