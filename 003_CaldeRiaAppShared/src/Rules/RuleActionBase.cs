@@ -14,10 +14,16 @@ namespace CaldeRia.App.Shared.Rules
     [XmlInclude(typeof(ApplyExternalTemplateAction))]
     [XmlInclude(typeof(ApplyProfitProfileAction))]
     [XmlInclude(typeof(ApplyTemplateAction))]
+    [XmlInclude(typeof(MinerCommandAction))]
+    [XmlInclude(typeof(NotificationAction))]
+    [XmlInclude(typeof(ScriptAction))]
+    [XmlInclude(typeof(SetVariableAction))]
+    [XmlInclude(typeof(WaitAction))]
     [XmlInclude(typeof(AmfLedFlashOffAction))]
     [XmlInclude(typeof(AmfLedFlashOnAction))]
     [XmlInclude(typeof(AmfProfileAction))]
     [XmlInclude(typeof(AmfSleepModeOffAction))]
+    [XmlInclude(typeof(AmfSleepModeOnAction))]
     public abstract class RuleActionBase : ICloneable
     {
         protected RuleActionBase()

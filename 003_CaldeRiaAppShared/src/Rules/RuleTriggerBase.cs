@@ -29,6 +29,9 @@ namespace CaldeRia.App.Shared.Rules
     [XmlInclude(typeof(FoundBlockTrigger))]
     [XmlInclude(typeof(GlobalHashrateTrigger))]
     [XmlInclude(typeof(GlobalOfflineTrigger))]
+    [XmlInclude(typeof(HashrateTrendTrigger))]
+    [XmlInclude(typeof(ScriptTrigger))]
+    [XmlInclude(typeof(TimeTrigger))]
     public abstract class RuleTriggerBase : ICloneable
     {
         protected RuleTriggerBase()
