@@ -1,5 +1,5 @@
-using Platform.Infrastructure;
-using Platform.Infrastructure.Network;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Network;
 
 using System;
 using System.Collections.Concurrent;

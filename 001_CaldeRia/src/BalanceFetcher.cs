@@ -2,7 +2,7 @@ using CaldeRia.Components;
 using CaldeRia.Components.PoolBalances;
 using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Intelligence;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
 

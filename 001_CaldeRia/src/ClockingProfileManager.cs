@@ -1,7 +1,7 @@
 using CaldeRia.Components.CollectionManagers;
 using CaldeRia.Infrastructure.Contracts.Clocking;
 using CaldeRia.Entities.Settings;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 /// <summary>
 /// Manages the saved clocking profiles held in the persisted miner settings list.

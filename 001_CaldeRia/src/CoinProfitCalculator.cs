@@ -7,8 +7,8 @@ using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Intelligence;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 
 internal sealed class CoinProfitCalculator
 {

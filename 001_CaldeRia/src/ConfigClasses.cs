@@ -1,7 +1,7 @@
 using CaldeRia.Components.CollectionManagers;
 using CaldeRia.Entities.Settings;
 using CaldeRia.Infrastructure.Components.Currency;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 
 /// <summary>

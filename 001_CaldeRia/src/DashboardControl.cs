@@ -4,7 +4,7 @@ using CaldeRia.Entities.Presentation;
 using CaldeRia.Entities.Settings;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using DevComponents.DotNetBar;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

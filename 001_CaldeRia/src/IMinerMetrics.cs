@@ -1,4 +1,4 @@
-using CaldeRia.Components.BtcExchangeServices;
+using CaldeRia.Infrastructure.Mining.Currency;
 
 /// <summary>
 /// Each metric gives both a numeric value and a display text.

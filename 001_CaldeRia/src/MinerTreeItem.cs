@@ -12,8 +12,8 @@ using CaldeRia.Infrastructure.Contracts.Pool;
 using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.Infrastructure.Entities.Engines;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 
 /// <summary>
 /// Wraps one miner for display in the tree and builds each label, status and figure line from its
@@ -451,7 +451,7 @@ internal sealed class MinerTreeItem
         // empty string.
         if (this.mMiner.Type == MinerType.Managed && handle.Host != null && handle.Host.IsLocal == false)
         {
-            if (handle.Host.VersionState == Platform.Infrastructure.ReleaseManagement.VersionState.SoftwareStale)
+            if (handle.Host.VersionState == GARVARO.Infrastructure.ReleaseManagement.VersionState.SoftwareStale)
             {
                 data = "版本过低: 主机" + handle.Host.Version + ")";
             }
@@ -527,7 +527,7 @@ internal sealed class MinerTreeItem
         model.HashrateValue = Convert.ToInt64(this.mMiner.StatusUpdate.MinerStatus.KHash5s * 1000);
         model.Hashrate = HashrateFormatter.FillHashrateString(this.mMiner.StatusUpdate.MinerStatus.KHash5s * 1000);
         model.AvgHashrate = HashrateFormatter.FillHashrateString(this.mMiner.StatusUpdate.MinerStatus.KHashAvg * 1000);
-        model.WorkUtility = Platform.Infrastructure.Utils.FormatHelper.FormatValueDec2(this.mMiner.StatusUpdate.MinerStatus.WorkUtility);
+        model.WorkUtility = GARVARO.Infrastructure.Utils.FormatHelper.FormatValueDec2(this.mMiner.StatusUpdate.MinerStatus.WorkUtility);
         model.LogInterval = this.mMiner.GetStatLogInterval();
 
         var hashrateMarkup = MarkupHelper.MakeBold(model.Hashrate);

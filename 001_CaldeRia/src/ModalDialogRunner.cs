@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using Platform.Infrastructure.GUI.Dialogs;
+using GARVARO.Infrastructure.GUI.Dialogs;
 
 internal sealed class ModalDialogRunner
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using Newtonsoft.Json.Linq;
 using CaldeRia.Components.OnlineServices;
 using CaldeRia.Infrastructure.Intelligence;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using CaldeRia.Components.OnlineServices;
 using CaldeRia.Infrastructure.Intelligence;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 /// <summary>
 /// Registry whose GetEntries result is built by LoadEntries and kept in a lazy cache.
@@ -15,7 +15,7 @@ internal sealed class OnlineServiceRegistry : OnlineServiceBase
     /// Entries are kept for 15 seconds, so repeated GetEntries calls within that window reuse the
     /// cached list rather than calling LoadEntries again.
     /// </summary>
-    private readonly Platform.Infrastructure.LazyCache<List<CaldeRia.Components.OnlineServices.OnlineServiceEntry>>
+    private readonly GARVARO.Infrastructure.LazyCache<List<CaldeRia.Components.OnlineServices.OnlineServiceEntry>>
         entriesCache =
             new LazyCache<List<CaldeRia.Components.OnlineServices.OnlineServiceEntry>>(TimeSpan.FromSeconds(15),
                 null, false);

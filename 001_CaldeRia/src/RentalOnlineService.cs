@@ -6,8 +6,8 @@ using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Intelligence;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Web;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Web;
 
 internal sealed class RentalOnlineService : OnlineServiceBase
 {

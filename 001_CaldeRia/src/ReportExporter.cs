@@ -1,7 +1,7 @@
 using CaldeRia.Components.AppContext;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Status;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure.Utils;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -51,7 +51,7 @@ internal sealed class ReportExporter
         }
         catch (Exception ex)
         {
-            Platform.Infrastructure.Logger.LogException(ex);
+            GARVARO.Infrastructure.Logger.LogException(ex);
         }
     }
 }

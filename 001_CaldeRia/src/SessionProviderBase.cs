@@ -5,5 +5,5 @@ using CaldeRia.Infrastructure.Contracts.System;
 /// </summary>
 public interface SessionProviderBase {
 	bool IsValidSession();
-	CaldeRia.Entities.Account.UserGroup GetSessionUserGroup();
+	CaldeRia.App.Shared.Account.UserGroup GetSessionUserGroup();
 }

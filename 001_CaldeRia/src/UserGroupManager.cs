@@ -1,7 +1,7 @@
 using CaldeRia.Components.CollectionManagers;
 using CaldeRia.Entities.Account;
 using CaldeRia.Entities.Settings;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 internal sealed class UserGroupManager : CollectionManager<UserGroup>
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using CaldeRia.Infrastructure.Components;
 using CaldeRia.Infrastructure.Contracts.Control;
 using CaldeRia.Infrastructure.Contracts.Miner;

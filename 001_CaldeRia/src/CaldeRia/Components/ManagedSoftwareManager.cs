@@ -1,7 +1,7 @@
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Engines;
-using Platform.Infrastructure;
-using Platform.Infrastructure.GUI;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.GUI;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

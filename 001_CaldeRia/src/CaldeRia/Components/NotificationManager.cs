@@ -4,7 +4,7 @@ using CaldeRia.Entities.Account;
 using CaldeRia.Infrastructure;
 using CaldeRia.Infrastructure.Cloud.MessageModels;
 using CaldeRia.Infrastructure.Contracts.Miner;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,7 @@ using CaldeRia.Components;
 using CaldeRia.Entities.Settings;
 using CaldeRia.Infrastructure.Contracts;
 using CaldeRia.Infrastructure.Contracts.Miner;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

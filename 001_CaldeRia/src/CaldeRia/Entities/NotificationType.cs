@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure.Utils;
 using CaldeRia.Infrastructure.GUI;
 
 namespace CaldeRia.Entities {

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure.Utils;
 using System.ComponentModel;
 using CaldeRia.Infrastructure.GUI;
 

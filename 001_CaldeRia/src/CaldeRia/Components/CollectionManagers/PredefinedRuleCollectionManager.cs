@@ -1,7 +1,7 @@
 using CaldeRia.Components.Intelligence;
 using CaldeRia.Components.Intelligence.Predefined;
 using CaldeRia.Entities.Settings;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.Components.CollectionManagers
 {

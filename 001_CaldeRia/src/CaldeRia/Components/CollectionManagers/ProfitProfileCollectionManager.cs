@@ -6,7 +6,7 @@ using CaldeRia.Entities.Settings;
 using CaldeRia.Infrastructure.Contracts.Devices;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Settings;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.Components.CollectionManagers
 {

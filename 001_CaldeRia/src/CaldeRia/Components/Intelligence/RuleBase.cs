@@ -2,7 +2,7 @@ using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using CaldeRia.Infrastructure.Contracts.Miner;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using CaldeRia.Infrastructure.Contracts;
 
 namespace CaldeRia.Components.Intelligence

@@ -2,7 +2,7 @@ using CaldeRia.Entities.Settings;
 using CaldeRia.Infrastructure.Contracts;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Components.Intelligence.Providers;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using CaldeRia.Utils;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using CaldeRia.Components.InterfaceProviders;
 using CaldeRia.Entities.Settings;
 using Nancy;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.Components.InterfaceProviders
 {

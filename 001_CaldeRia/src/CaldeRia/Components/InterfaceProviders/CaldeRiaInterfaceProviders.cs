@@ -47,7 +47,7 @@ namespace CaldeRia.Components.InterfaceProviders
 
         protected override void RequestStartup(Nancy.TinyIoc.TinyIoCContainer container, Nancy.Bootstrapper.IPipelines pipelines, Nancy.NancyContext context)
         {
-            if (Platform.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.InterfaceSettings.EnableCors == true)
+            if (GARVARO.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.InterfaceSettings.EnableCors == true)
             {
                 // disable cross domain check
                 pipelines.AfterRequest.AddItemToEndOfPipeline((ctx) =>
@@ -95,7 +95,7 @@ namespace CaldeRia.Components.InterfaceProviders
         private byte[] GetFavIcon()
         {
             System.Drawing.Icon icon = LocalizedResources.LoadIcon02();
-            return Platform.Infrastructure.GUI.ImageHelper.IconToByteArray(icon);
+            return GARVARO.Infrastructure.GUI.ImageHelper.IconToByteArray(icon);
         }
     }
 
@@ -109,7 +109,7 @@ namespace CaldeRia.Components.InterfaceProviders
         }
         public bool IsValidSession()
         {
-            if (Platform.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.InterfaceSettings.WebAuthentication == false)
+            if (GARVARO.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.InterfaceSettings.WebAuthentication == false)
                 return true;
 
             if (Context != null && Context.CurrentUser is WebUserIdentity && ((Context.CurrentUser as WebUserIdentity).UserGroupId >= 0))
@@ -120,7 +120,7 @@ namespace CaldeRia.Components.InterfaceProviders
         }
         int GetSessionUserGroupId()
         {
-            if (Platform.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.InterfaceSettings.WebAuthentication == false)
+            if (GARVARO.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.InterfaceSettings.WebAuthentication == false)
                 return 0;
 
             if (Context != null && Context.CurrentUser is WebUserIdentity)
@@ -157,10 +157,10 @@ namespace CaldeRia.Components.InterfaceProviders
         {
             WebUserIdentity webUser = null;
             int userId = GetUserId(identifier);
-            Entities.Account.UserAccount user = Platform.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.SecuritySettings.UserAccountList.Find(s => s.ID == userId);
+            Entities.Account.UserAccount user = GARVARO.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.SecuritySettings.UserAccountList.Find(s => s.ID == userId);
             if (user != null)
             {
-                Entities.Account.UserGroup group = Platform.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.SecuritySettings.UserGroupList.Find(s=>user.UserGroupID==s.ID);
+                Entities.Account.UserGroup group = GARVARO.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.SecuritySettings.UserGroupList.Find(s=>user.UserGroupID==s.ID);
 
                 if (group != null)
                 {

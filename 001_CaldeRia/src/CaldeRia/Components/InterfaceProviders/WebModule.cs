@@ -8,7 +8,7 @@ using Nancy.Extensions;
 using Nancy.Security;
 using Nancy.Authentication.Forms;
 using Newtonsoft.Json;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.Components.InterfaceProviders
 {

@@ -7,8 +7,8 @@ namespace CaldeRia.Components.OnlineServices
     using CaldeRia.Infrastructure.Contracts.Pool;
     using CaldeRia.Infrastructure.Intelligence;
     using CaldeRia.Infrastructure.Intelligence.MultiPools;
-    using Platform.Infrastructure;
-    using Platform.Infrastructure.Utils;
+    using GARVARO.Infrastructure;
+    using GARVARO.Infrastructure.Utils;
 
     /// <summary>
     /// Maps a configured pool address to the online profitability service that serves it, and

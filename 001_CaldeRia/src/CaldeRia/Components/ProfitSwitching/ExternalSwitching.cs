@@ -10,7 +10,7 @@ using CaldeRia.Infrastructure.Log;
 using CaldeRia.ResourceAccess.Data.Contracts;
 using CaldeRia.ResourceAccess.Data.Log;
 using CaldeRia.Service.Services.Linked;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure.Utils;
 
 namespace CaldeRia.Entities.Settings {
 	/// <summary>

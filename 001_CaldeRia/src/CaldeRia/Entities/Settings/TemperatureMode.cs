@@ -1,4 +1,4 @@
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure.Utils;
 using System;
 using System.ComponentModel;
 using CaldeRia.Components.Miner.Misc;

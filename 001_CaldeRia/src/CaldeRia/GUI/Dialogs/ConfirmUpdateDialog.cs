@@ -4,10 +4,10 @@ using CaldeRia.Components;
 
 using DevComponents.DotNetBar;
 
-using Platform.Infrastructure;
-using Platform.Infrastructure.GUI;
-using Platform.Infrastructure.ReleaseManagement;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.GUI;
+using GARVARO.Infrastructure.ReleaseManagement;
+using GARVARO.Infrastructure.Utils;
 
 using System;
 using System.Windows.Forms;

@@ -2,8 +2,8 @@ using CaldeRia.Infrastructure.Contracts.Miner;
 using System;
 using CaldeRia.Components.Intelligence.Properties;
 using CaldeRia.ResourceAccess.SecureShell;
-using Platform.Infrastructure.Crypto;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure.Crypto;
+using GARVARO.Infrastructure;
 using System.Collections.Generic;
 using System.Threading;
 

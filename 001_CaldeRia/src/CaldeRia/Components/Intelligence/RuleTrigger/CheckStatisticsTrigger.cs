@@ -1,7 +1,7 @@
 using CaldeRia.Components.Intelligence.Providers;
 using CaldeRia.Infrastructure.Contracts.Miner;
-using Platform.Infrastructure;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using CaldeRia.Components.Intelligence.Properties;
 using System;
 using System.Collections.Generic;

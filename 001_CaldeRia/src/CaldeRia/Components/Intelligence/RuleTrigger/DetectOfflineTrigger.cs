@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CaldeRia.Infrastructure.Contracts.Miner;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using CaldeRia.Infrastructure.Contracts.System;
 
 namespace CaldeRia.Components.Intelligence.RuleTrigger

@@ -1,6 +1,6 @@
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Status;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;

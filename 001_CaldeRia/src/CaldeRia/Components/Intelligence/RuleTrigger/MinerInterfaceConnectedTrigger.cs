@@ -1,5 +1,5 @@
 using CaldeRia.Infrastructure.Contracts.Miner;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using System;
 using System.Diagnostics.Contracts;
-using Platform.Infrastructure.Utils;
+using GARVARO.Infrastructure.Utils;
 using CaldeRia.Entities.Miner;
 using CaldeRia.Components.Miner.Misc;
 using CaldeRia.Infrastructure.Entities.Miner;
@@ -12,7 +12,7 @@ using CG = CaldeRia.Components.Globalization;
 using CTO = CaldeRia.Components.Intelligence.TreeObjects;
 using SD = CaldeRia.Entities.Miner.Definitions;
 using CaldeRia.Infrastructure.Contracts.Settings;
-using Platform.Infrastructure;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia.Components.Intelligence.RuleTrigger {
 	/// <summary>

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using FileIOPath = System.IO.Path;
-using PathUtils = Platform.Infrastructure.Utils.PathUtils;
+using PathUtils = GARVARO.Infrastructure.Utils.PathUtils;
 using CaldeRia.Infrastructure.Contracts.Miner;
 
 namespace CaldeRia.Components.Intelligence.Scripting {

@@ -1,8 +1,6 @@
 using System;
 using CaldeRia.Components.Intelligence.Properties;
-using CaldeRia.Infrastructure.Contracts.Miner.Advanced;
 using CaldeRia.Infrastructure.Contracts.Miner;
-using CaldeRia.Infrastructure.Contracts.Settings.Miner;
 
 namespace CaldeRia.Components.ProfitSwitching.Pools {
 	/// <summary>
