@@ -25,6 +25,11 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
         /// </summary>
         public string Color { get; set; }
 
+        /// <summary>
+        /// Position of the tag in the tag list.
+        /// </summary>
+        public int OrderId { get; set; }
+
         public override MinerTag Clone()
         {
             return new MinerTag(this);
@@ -35,6 +40,7 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
             base.CopyFromClone(clone);
             this.Description = clone.Description;
             this.Color = clone.Color;
+            this.OrderId = clone.OrderId;
         }
 
         public override string GetDescription()

@@ -1,4 +1,6 @@
 using System;
+using System.Xml.Serialization;
+using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Contracts;
 
 namespace CaldeRia.App.Shared.WalletBalances
@@ -18,6 +20,22 @@ namespace CaldeRia.App.Shared.WalletBalances
             this.CopyFromClone(copy);
         }
 
+        /// <summary>
+        /// The coin the wallet holds.
+        /// </summary>
+        public CoinRef Coin { get; set; }
+
+        /// <summary>
+        /// The balance last read for the wallet; kept in memory only.
+        /// </summary>
+        [XmlIgnore]
+        public WalletStats WalletStats { get; set; } = new WalletStats();
+
+        public bool IsBitcoin()
+        {
+            return string.Equals(Coin?.ShortName, "BTC", StringComparison.OrdinalIgnoreCase);
+        }
+
         public override Wallet Clone()
         {
             return new Wallet(this);
@@ -26,6 +44,16 @@ namespace CaldeRia.App.Shared.WalletBalances
         public override void CopyFromClone(Wallet clone)
         {
             base.CopyFromClone(clone);
+            this.Coin = clone.Coin?.Clone();
+            this.WalletStats = clone.WalletStats;
         }
+    }
+
+    /// <summary>
+    /// The balance of a wallet, in its own coin.
+    /// </summary>
+    public class WalletStats
+    {
+        public double Balance { get; set; }
     }
 }

@@ -28,9 +28,9 @@ namespace CaldeRia.App.Shared.Application.Config
             DirectoryName = config.DirectoryName;
             // Each profile lives under the user directory in its own folder, named by
             // GetValidDirectoryName rather than the raw DirectoryName.
-            FullFilename = Path.Combine(ObjectContainer.Get<IStorageManager>().GetStoragePath(), Constants.UserDirectory, config.GetValidDirectoryName(), Constants.AMClientConfigFilename);
+            FullFilename = Path.Combine(ObjectContainer.Get<IStorageManager>().GetStoragePath(), Constants.ConfigClientSubDirectory, config.GetValidDirectoryName(), Constants.ConfigClientFilename);
             Data = config.ConfigClient;
-            Data.UpdateConfigData(ConfigData.Data);
+            Data.UpdateConfigData(PersistentConfig<ConfigData>.Data);
         }
         public static bool Save()
         {
@@ -53,9 +53,9 @@ namespace CaldeRia.App.Shared.Application.Config
             var result = new List<ConfigClientPath>();
             var dh = new DirectoryHelper();
   
-            foreach (var dirInfo in dh.GetDirectories(Path.Combine(ObjectContainer.Get<IStorageManager>().GetStoragePath(), Constants.UserDirectory)))
+            foreach (var dirInfo in dh.GetDirectories(Path.Combine(ObjectContainer.Get<IStorageManager>().GetStoragePath(), Constants.ConfigClientSubDirectory)))
             {
-                var config = LoadConfig(Path.Combine(dirInfo.FullName, Constants.AMClientConfigFilename)).Config;
+                var config = LoadConfig(Path.Combine(dirInfo.FullName, Constants.ConfigClientFilename)).Config;
                 // Folders whose file yields no config or no server name are skipped, not listed.
                 if (!String.IsNullOrEmpty(config?.ServerName))
                     result.Add(new ConfigClientPath(dirInfo.Name, config));
