@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using CaldeRia.App.Shared.Intelligence.Rules;
 using CaldeRia.App.Shared.Mining;
-using CaldeRia.App.Shared.Rules.Predefined;
 using CaldeRia.Infrastructure.Contracts;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using GARVARO.Infrastructure;
@@ -17,16 +16,6 @@ namespace CaldeRia.App.Shared.Rules
     /// </summary>
     [Serializable]
     [XmlInclude(typeof(UserRule))]
-    [XmlInclude(typeof(AcceptProgressRule))]
-    [XmlInclude(typeof(AsicPauseRule))]
-    [XmlInclude(typeof(AsicResumeRule))]
-    [XmlInclude(typeof(AwesomeProfitSwitchingRule))]
-    [XmlInclude(typeof(DeadDeviceDetectionRule))]
-    [XmlInclude(typeof(DeviceTemperatureDetectionRule))]
-    [XmlInclude(typeof(MultiEngineProfitSwitchingRule))]
-    [XmlInclude(typeof(NotHashingRule))]
-    [XmlInclude(typeof(OfflineDetectionRule))]
-    [XmlInclude(typeof(OverheatProtectionRule))]
     public abstract class RuleBase : Configurable<RuleBase>, Infrastructure.Intelligence.IDescription
     {
         public string Description { get; set; }

@@ -1,17 +1,13 @@
-using CaldeRia.Infrastructure.Components;
-using CaldeRia.Infrastructure.Mining.Currency;
-using CaldeRia.Infrastructure.Mining.CoinStatServices.Exchanges;
+using CaldeRia.Components.BtcExchangeServices;
+using CaldeRia.Components.CoinStatServices;
+using CaldeRia.Components.Currency;
 using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Settings;
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using CaldeRia.Infrastructure.Components.Exchange;
-using CaldeRia.Infrastructure.Mining.CoinStatServices;
-using CaldeRia.Infrastructure.Mining.SystemOverview;
 
-namespace CaldeRia.App.Shared.Settings.Mining
+namespace CaldeRia.Entities.Settings
 {
     /// <summary>
     /// Serializable settings for coin profit figures, exchange rates and per-algorithm calculation
@@ -19,7 +15,7 @@ namespace CaldeRia.App.Shared.Settings.Mining
     /// older saved data maps to.
     /// </summary>
     [Serializable]
-    public class CoinSettings : ConfigVersion
+    public class CoinSettings
     {
         /// <summary>
         /// These two constants are not referenced in this class; the per-algorithm defaults below
@@ -40,19 +36,6 @@ namespace CaldeRia.App.Shared.Settings.Mining
         public bool UseAvgActualStats;
 
         public CoinStatProvider CoinStatProvider;
-
-        /// <summary>
-        /// Coin statistics providers in the order they are asked; empty until the first start fills it.
-        /// </summary>
-        public List<CoinStatProvider> CoinStatProviderList = new List<CoinStatProvider>();
-
-        /// <summary>
-        /// Coin prices received from the cloud overview, added on top of the providers' statistics.
-        /// </summary>
-        public List<CloudCoinStats> CloudCoinStats = new List<CloudCoinStats>();
-        public List<CoinOverride> CoinMappingOverride = new List<CoinOverride>();
-        public bool AddNewCoinsHidden;
-        public bool KeepRemovedCoins;
         public BtcExchangeProvider BtcExchangeProvider;
 
         public string SelectedAlgorithm = StringLookup.cxm(-1533202400);
@@ -77,29 +60,29 @@ namespace CaldeRia.App.Shared.Settings.Mining
         /// value of 300 or 400. Changing a default here only affects configurations that do not
         /// already carry a stored value.
         /// </summary>
-        public CoinAlgorithmCalc ScryptCalc = new CoinAlgorithmCalc(true, MetricPrefix.None, 400);
-        public CoinAlgorithmCalc ScryptAN = new CoinAlgorithmCalc(true, MetricPrefix.None, 400);
-        public CoinAlgorithmCalc ScryptJaneCalc = new CoinAlgorithmCalc(true, MetricPrefix.None, 400);
+        public CoinAlgorithmCalc ScryptCalc = new CoinAlgorithmCalc(true, MetricPrefix.One, 400);
+        public CoinAlgorithmCalc ScryptAN = new CoinAlgorithmCalc(true, MetricPrefix.One, 400);
+        public CoinAlgorithmCalc ScryptJaneCalc = new CoinAlgorithmCalc(true, MetricPrefix.One, 400);
         public CoinAlgorithmCalc Sha256Calc = new CoinAlgorithmCalc(true, MetricPrefix.Mega, 400);
         public CoinAlgorithmCalc Sha3Calc = new CoinAlgorithmCalc(true, MetricPrefix.Mega, 400);
-        public CoinAlgorithmCalc X11Calc = new CoinAlgorithmCalc(true, MetricPrefix.None, 300);
-        public CoinAlgorithmCalc X13Calc = new CoinAlgorithmCalc(true, MetricPrefix.None, 300);
-        public CoinAlgorithmCalc X14Calc = new CoinAlgorithmCalc(true, MetricPrefix.None, 300);
-        public CoinAlgorithmCalc X15Calc = new CoinAlgorithmCalc(true, MetricPrefix.None, 300);
-        public CoinAlgorithmCalc GroestlCalc = new CoinAlgorithmCalc(true, MetricPrefix.None, 300);
-        public CoinAlgorithmCalc Nist5Calc = new CoinAlgorithmCalc(true, MetricPrefix.None, 300);
-        public CoinAlgorithmCalc NeoScryptCalc = new CoinAlgorithmCalc(true, MetricPrefix.None, 400);
-        public CoinAlgorithmCalc Lyra2ReCalc = new CoinAlgorithmCalc(true, MetricPrefix.None, 400);
-        public CoinAlgorithmCalc QubitCalc = new CoinAlgorithmCalc(true, MetricPrefix.None, 400);
-        public CoinAlgorithmCalc WhirlpoolXCalc = new CoinAlgorithmCalc(true, MetricPrefix.None, 400);
-        public CoinAlgorithmCalc QuarkCalc = new CoinAlgorithmCalc(true, MetricPrefix.None, 400);
-        public CoinAlgorithmCalc Lyra2REv2Calc = new CoinAlgorithmCalc(true, MetricPrefix.None, 400);
-        public CoinAlgorithmCalc EthereumCalc = new CoinAlgorithmCalc(true, MetricPrefix.None, 300);
+        public CoinAlgorithmCalc X11Calc = new CoinAlgorithmCalc(true, MetricPrefix.One, 300);
+        public CoinAlgorithmCalc X13Calc = new CoinAlgorithmCalc(true, MetricPrefix.One, 300);
+        public CoinAlgorithmCalc X14Calc = new CoinAlgorithmCalc(true, MetricPrefix.One, 300);
+        public CoinAlgorithmCalc X15Calc = new CoinAlgorithmCalc(true, MetricPrefix.One, 300);
+        public CoinAlgorithmCalc GroestlCalc = new CoinAlgorithmCalc(true, MetricPrefix.One, 300);
+        public CoinAlgorithmCalc Nist5Calc = new CoinAlgorithmCalc(true, MetricPrefix.One, 300);
+        public CoinAlgorithmCalc NeoScryptCalc = new CoinAlgorithmCalc(true, MetricPrefix.One, 400);
+        public CoinAlgorithmCalc Lyra2ReCalc = new CoinAlgorithmCalc(true, MetricPrefix.One, 400);
+        public CoinAlgorithmCalc QubitCalc = new CoinAlgorithmCalc(true, MetricPrefix.One, 400);
+        public CoinAlgorithmCalc WhirlpoolXCalc = new CoinAlgorithmCalc(true, MetricPrefix.One, 400);
+        public CoinAlgorithmCalc QuarkCalc = new CoinAlgorithmCalc(true, MetricPrefix.One, 400);
+        public CoinAlgorithmCalc Lyra2REv2Calc = new CoinAlgorithmCalc(true, MetricPrefix.One, 400);
+        public CoinAlgorithmCalc EthereumCalc = new CoinAlgorithmCalc(true, MetricPrefix.One, 300);
         public CoinAlgorithmCalc DecredCalc = new CoinAlgorithmCalc(true, MetricPrefix.Mega, 300);
         public CoinAlgorithmCalc Blake2bCalc = new CoinAlgorithmCalc(true, MetricPrefix.Mega, 300);
         public CoinAlgorithmCalc LbryCalc = new CoinAlgorithmCalc(true, MetricPrefix.Mega, 300);
         public CoinAlgorithmCalc EquihashCalc = new CoinAlgorithmCalc(true, MetricPrefix.Kilo, 300);
-        public CoinAlgorithmCalc CryptoNightCalc = new CoinAlgorithmCalc(true, MetricPrefix.None, 300);
+        public CoinAlgorithmCalc CryptoNightCalc = new CoinAlgorithmCalc(true, MetricPrefix.One, 300);
         public CoinAlgorithmCalc PascalCalc = new CoinAlgorithmCalc(true, MetricPrefix.Mega, 300);
         public CoinAlgorithmCalc X11GostCalc = new CoinAlgorithmCalc(true, MetricPrefix.Mega, 300);
         public CoinAlgorithmCalc SkeinCalc = new CoinAlgorithmCalc(true, MetricPrefix.Mega, 300);
@@ -140,23 +123,6 @@ namespace CaldeRia.App.Shared.Settings.Mining
         public CoinRef StatusCoin8;
         public CoinRef StatusCoin9;
 
-        public CoinRef StatusCoin10;
-        public CoinRef StatusCoin11;
-        public CoinRef StatusCoin12;
-        public CoinRef StatusCoin13;
-        public CoinRef StatusCoin14;
-        public CoinRef StatusCoin15;
-        public CoinRef StatusCoin16;
-        public CoinRef StatusCoin17;
-        public CoinRef StatusCoin18;
-        public CoinRef StatusCoin19;
-        public CoinRef StatusCoin20;
-
-        /// <summary>
-        /// When set, the status bar shows only the coins chosen in the slots above.
-        /// </summary>
-        public bool LimitCoinsStatusBar;
-
         #endregion
 
         #region Currency Calculations
@@ -169,11 +135,6 @@ namespace CaldeRia.App.Shared.Settings.Mining
         public string CoinWarzApiKey = string.Empty;
         public string WhatMineApiKey = string.Empty;
         public string WhatToMineUserDefinedUrls = string.Empty;
-        public string CoinToMineApiKey = string.Empty;
-        public CoinExchangeRateMode CoinToMineExchangeRate;
-        public ExchangeFilterMode ExchangeFilterMode;
-        public double ExchangeMinVolume;
-        public ExchangeFilter GlobalExchangeFilter = new ExchangeFilter();
 
         /// <summary>
         /// Refresh period for coin statistics, by default 15.
@@ -197,15 +158,5 @@ namespace CaldeRia.App.Shared.Settings.Mining
             }
         }
 
-    
-        public CoinSettings Clone()
-        {
-            CoinSettings clone = (CoinSettings)this.MemberwiseClone();
-            clone.CoinStatsList = new List<CoinStats>(this.CoinStatsList);
-            clone.CoinStatProviderList = new List<CoinStatProvider>(this.CoinStatProviderList);
-            clone.CloudCoinStats = new List<CloudCoinStats>(this.CloudCoinStats);
-            clone.CoinMappingOverride = this.CoinMappingOverride.Select(d => (CoinOverride)d.Clone()).ToList();
-            return clone;
-        }
-}
+    }
 }
