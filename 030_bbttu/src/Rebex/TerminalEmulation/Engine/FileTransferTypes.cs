@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using bbttu;
 
 namespace Rebex.TerminalEmulation
 {
@@ -9,29 +10,25 @@ namespace Rebex.TerminalEmulation
 	}
 
 	/// <summary>Raw bytes out, for a file transfer protocol.</summary>
-	internal interface FileTransferSender
+	internal interface FileTransferSender : ilvhu
 	{
-		void SendData(byte[] buffer, int offset, int count);
 	}
 
 	/// <summary>Raw bytes in, for a file transfer protocol.</summary>
-	internal interface FileTransferReceiver
+	internal interface FileTransferReceiver : kbroj
 	{
 		/// <summary>Bytes received but not read yet.</summary>
 		int BytesAvailable { get; }
-
-		/// <summary>Reads what arrives within the timeout: the count read, 0 when nothing came, -1 when closed.</summary>
-		int ReadBytes(byte[] buffer, int offset, int count, int timeout);
 	}
 
-	/// <summary>Timing and retries of a block transfer protocol.</summary>
+	/// <summary>How a transfer protocol runs over the channel.</summary>
 	internal sealed class TransferProtocolSettings
 	{
-		/// <summary>How many times a block (or the start) is tried before the transfer is cancelled.</summary>
-		public int RetryLimit { get; set; } = 10;
+		/// <summary>The kind of channel (Telnet inserts bytes of its own).</summary>
+		public wpmgc ChannelType { get; set; } = wpmgc.eormh;
 
-		/// <summary>How long to wait for an answer before trying again, in milliseconds.</summary>
-		public int BlockTimeout { get; set; } = 10000;
+		/// <summary>Requests are repeated when the other side does not answer in time.</summary>
+		public bool TimeoutDriven { get; set; } = true;
 	}
 
 	internal interface TerminalSenderSettings

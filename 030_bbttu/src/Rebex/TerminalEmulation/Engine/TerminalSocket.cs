@@ -13,6 +13,8 @@ namespace Rebex.TerminalEmulation
 	{
 		private readonly object syncRoot = new object();
 		private readonly Queue<char> received = new Queue<char>();
+		// bytes a file transfer read but gave back: read again first, by the transfer or the terminal
+		private readonly Queue<byte> putBack = new Queue<byte>();
 		private ShellChannel shell;
 		private TerminalOptions options;
 		private Encoding encoding = Encoding.UTF8;
@@ -38,6 +40,7 @@ namespace Rebex.TerminalEmulation
 				remoteClosed = false;
 				exitReported = false;
 				received.Clear();
+				putBack.Clear();
 				decoder = encoding.GetDecoder();
 			}
 		}
@@ -171,6 +174,10 @@ namespace Rebex.TerminalEmulation
 		{
 			lock (syncRoot)
 			{
+				if (putBack.Count > 0)
+				{
+					DecodePutBack();
+				}
 				if (received.Count > 0)
 				{
 					return 1;
@@ -225,6 +232,18 @@ namespace Rebex.TerminalEmulation
 			}
 		}
 
+		private void DecodePutBack()
+		{
+			byte[] data = putBack.ToArray();
+			putBack.Clear();
+			char[] chars = new char[decoder.GetCharCount(data, 0, data.Length)];
+			int decoded = decoder.GetChars(data, 0, data.Length, chars, 0);
+			for (int i = 0; i < decoded; i++)
+			{
+				received.Enqueue(chars[i]);
+			}
+		}
+
 		public override bool HasExitStatus()
 		{
 			if (remoteClosed && !exitReported && shell != null)
@@ -269,34 +288,95 @@ namespace Rebex.TerminalEmulation
 				ShellChannel channel = shell;
 				lock (syncRoot)
 				{
-					return received.Count + (channel == null ? 0 : channel.Available);
+					return received.Count + putBack.Count + (channel == null ? 0 : channel.Available);
 				}
 			}
 		}
 
-		/// <summary>Reads raw bytes, not decoded, for a file transfer.</summary>
-		public int ReadBytes(byte[] buffer, int offset, int count, int timeout)
+		int bbttu.kbroj.bqakk(int microSeconds)
 		{
+			lock (syncRoot)
+			{
+				if (putBack.Count > 0)
+				{
+					return putBack.Count;
+				}
+			}
 			ShellChannel channel = shell;
 			if (channel == null || remoteClosed)
 			{
 				return -1;
 			}
-			if (channel.Available == 0)
+			if (channel.Available > 0)
 			{
-				PollResult result = channel.Poll((int)Math.Min(int.MaxValue, Math.Max(0, timeout) * 1000L));
-				if (result == PollResult.Closed && channel.Available == 0)
+				return channel.Available;
+			}
+			PollResult result = channel.Poll(microSeconds);
+			if (result == PollResult.Closed && channel.Available == 0)
+			{
+				remoteClosed = true;
+				return -1;
+			}
+			return channel.Available;
+		}
+
+		/// <summary>Reads raw bytes, not decoded, for a file transfer.</summary>
+		int bbttu.kbroj.znlxp(byte[] buffer, int offset, int count)
+		{
+			lock (syncRoot)
+			{
+				if (putBack.Count > 0)
 				{
-					remoteClosed = true;
-					return -1;
-				}
-				if (result == PollResult.NoData)
-				{
-					return 0;
+					int n = 0;
+					while (n < count && putBack.Count > 0)
+					{
+						buffer[offset + n++] = putBack.Dequeue();
+					}
+					return n;
 				}
 			}
-			return channel.Receive(buffer, offset, Math.Min(count, Math.Max(1, channel.Available)));
+			ShellChannel channel = shell;
+			if (channel == null || channel.Available == 0)
+			{
+				return 0;
+			}
+			return channel.Receive(buffer, offset, Math.Min(count, channel.Available));
 		}
+
+		void bbttu.kbroj.qhqbv(byte[] buffer, int offset, int count)
+		{
+			lock (syncRoot)
+			{
+				for (int i = offset; i < offset + count; i++)
+				{
+					putBack.Enqueue(buffer[i]);
+				}
+			}
+		}
+
+		void bbttu.ilvhu.ligje(string text)
+		{
+			SendText(text);
+		}
+
+		void bbttu.ilvhu.gihtl(byte[] buffer, int offset, int count)
+		{
+			SendData(buffer, offset, count);
+		}
+
+		void bbttu.ilvhu.cwcza(int count)
+		{
+			SendBreak(count);
+		}
+
+		void bbttu.ilvhu.cyiph()
+		{
+			SendKeepAlive();
+		}
+
+		bool bbttu.ilvhu.qfhid => IsBoundToChannel;
+
+		bool bbttu.ilvhu.riuel => Connected;
 
 		public override void Reset()
 		{
