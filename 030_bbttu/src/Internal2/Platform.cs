@@ -1,0 +1,78 @@
+using System;
+using System.Globalization;
+using System.IO;
+
+namespace bbttu
+{
+	/// <summary>
+	/// Platform facts.
+	/// </summary>
+	internal static class cpvbk
+	{
+		/// <summary>
+		/// Gets a value indicating whether the platform is a restricted one (no console colours and no
+		/// calling-assembly lookup); .NET Framework and Mono are not.
+		/// </summary>
+		public static bool psouw
+		{
+			get { return false; }
+		}
+
+		/// <summary>
+		/// Gets a value indicating whether file names are case-sensitive (not on Windows).
+		/// </summary>
+		public static bool crkxo
+		{
+			get { return Path.DirectorySeparatorChar == '/'; }
+		}
+
+		/// <summary>
+		/// The smallest of the values.
+		/// </summary>
+		public static T iovwt<T>(T[] values) where T : IComparable<T>
+		{
+			T min = values[0];
+			for (int i = 1; i < values.Length; i++)
+			{
+				if (values[i].CompareTo(min) < 0)
+				{
+					min = values[i];
+				}
+			}
+			return min;
+		}
+	}
+
+	/// <summary>
+	/// File helpers.
+	/// </summary>
+	internal static class crzdl
+	{
+		/// <summary>
+		/// Opens a file stream.
+		/// </summary>
+		public static Stream wflhr(string path, FileMode mode, FileAccess access, FileShare share)
+		{
+			return new FileStream(path, mode, access, share);
+		}
+
+		/// <summary>
+		/// Returns the full path.
+		/// </summary>
+		public static string ylscm(string path)
+		{
+			return Path.GetFullPath(path);
+		}
+	}
+
+	/// <summary>
+	/// Invariant string formatting.
+	/// </summary>
+	internal static class lvfcm
+	{
+		public static string rrtbw(string format, params object[] args)
+		{
+			return string.Format(CultureInfo.InvariantCulture, format, args);
+		}
+	}
+}
