@@ -163,6 +163,99 @@ namespace CaldeRia.Infrastructure.Contracts.Audit
         SignIn,
         [EnumMember]
         [ProtoEnum]
-        SignOut
+        SignOut,
+        [EnumMember]
+        [ProtoEnum]
+        Append,
+        [EnumMember]
+        [ProtoEnum]
+        Approve,
+        [EnumMember]
+        [ProtoEnum]
+        ChangeGroup,
+        [EnumMember]
+        [ProtoEnum]
+        Delete,
+        [EnumMember]
+        [ProtoEnum]
+        Downgrade,
+        [EnumMember]
+        [ProtoEnum]
+        Export,
+        [EnumMember]
+        [ProtoEnum]
+        Import,
+        [EnumMember]
+        [ProtoEnum]
+        Join,
+        [EnumMember]
+        [ProtoEnum]
+        Leave,
+        [EnumMember]
+        [ProtoEnum]
+        MinerChanged,
+        [EnumMember]
+        [ProtoEnum]
+        NewTag,
+        [EnumMember]
+        [ProtoEnum]
+        Reject,
+        [EnumMember]
+        [ProtoEnum]
+        Release,
+        [EnumMember]
+        [ProtoEnum]
+        Rename,
+        [EnumMember]
+        [ProtoEnum]
+        Renew,
+        [EnumMember]
+        [ProtoEnum]
+        Report,
+        [EnumMember]
+        [ProtoEnum]
+        RequestJoin,
+        [EnumMember]
+        [ProtoEnum]
+        RequestLeave,
+        [EnumMember]
+        [ProtoEnum]
+        Reset,
+        [EnumMember]
+        [ProtoEnum]
+        Revive,
+        [EnumMember]
+        [ProtoEnum]
+        Set,
+        [EnumMember]
+        [ProtoEnum]
+        Subscribe,
+        [EnumMember]
+        [ProtoEnum]
+        SwitchAlgorithm,
+        [EnumMember]
+        [ProtoEnum]
+        TagAdded,
+        [EnumMember]
+        [ProtoEnum]
+        TagDeleted,
+        [EnumMember]
+        [ProtoEnum]
+        TagsChanged,
+        [EnumMember]
+        [ProtoEnum]
+        Unsubscribe,
+        [EnumMember]
+        [ProtoEnum]
+        Update,
+        [EnumMember]
+        [ProtoEnum]
+        UpgradeInternal,
+        Added = Add,
+        Enable = Enabled,
+        Disable = Disabled,
+        Login = SignIn,
+        Logout = SignOut,
+        ExecutedManual = ManualAction
     }
 }

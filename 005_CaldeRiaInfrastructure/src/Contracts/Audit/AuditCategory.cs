@@ -49,6 +49,28 @@ namespace CaldeRia.Infrastructure.Contracts.Audit
 
         [EnumMember]
         [ProtoEnum]
-        Balance = 7
+        Balance = 7,
+        [EnumMember]
+        [ProtoEnum]
+        Settings,
+        [EnumMember]
+        [ProtoEnum]
+        License,
+        [EnumMember]
+        [ProtoEnum]
+        Tower,
+        [EnumMember]
+        [ProtoEnum]
+        Assistant,
+        [EnumMember]
+        [ProtoEnum]
+        AutoTuner,
+        [EnumMember]
+        [ProtoEnum]
+        Machine,
+        [EnumMember]
+        [ProtoEnum]
+        CloudInfo,
+        Pools = Pool
     }
 }

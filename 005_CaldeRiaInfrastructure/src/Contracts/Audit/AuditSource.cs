@@ -40,6 +40,22 @@ namespace CaldeRia.Infrastructure.Contracts.Audit
 
         [EnumMember]
         [ProtoEnum]
-        CloudServices
+        CloudServices,
+        [EnumMember]
+        [ProtoEnum]
+        Value,
+        [EnumMember]
+        [ProtoEnum]
+        SetVersion,
+        [EnumMember]
+        [ProtoEnum]
+        StartRun,
+        [EnumMember]
+        [ProtoEnum]
+        EndRun,
+        [EnumMember]
+        [ProtoEnum]
+        Service,
+        Cloud = CloudServices
     }
 }

@@ -14,6 +14,13 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
         Managed = 0,
         [EnumMember]
         [ProtoBuf.ProtoEnum]
-        External = 1
+        External = 1,
+        ManagedMiner = Managed,
+        Local = Managed,
+        Executable = Managed,
+        Profit = Managed,
+        CryptoCurrency = Managed,
+        Asic = External,
+        Cgminer = External
     }
 }
