@@ -35,5 +35,7 @@ namespace CaldeRia.Infrastructure.Components.Currency
         [EnumMember]
         [ProtoEnum]
         Special = 0x4,
+        Unknown = None,
+        MineableCoin60sec = PreDefined
     }
 }

@@ -25,5 +25,7 @@ namespace CaldeRia.Infrastructure.Components.Currency
         Stats = Properties,
         Value = ProfitValue,
         Multiplier = ProfitFactor,
+        BtcPerDayPerMhsPool = ProfitValue,
+        CoinsPerDayPerMhsPool = ProfitFactor
     }
 }
