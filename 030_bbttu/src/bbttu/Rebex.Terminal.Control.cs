@@ -1,5 +1,3 @@
-using jagse;
-using kugem;
 using System;
 
 namespace bbttu
