@@ -189,12 +189,12 @@ internal sealed class BalanceFetcher : PoolBalanceProviderBase
 
                 BalanceUserStats stats = new BalanceUserStats(serverName, user.Label, true, group);
 
-                // The lookup key is the lower-cased server name, and the dictionary compares keys
-                // case-sensitively, so only lower-case entries can match. The original server name
+                // The server name is looked up as given, else lower-cased. The original server name
                 // is still used for the stats entry and the payout query.
-                if (serverCoinNames.ContainsKey(serverName.ToLower()))
+                string serverKey = serverCoinNames.ContainsKey(serverName) ? serverName : serverName.ToLower();
+                if (serverCoinNames.ContainsKey(serverKey))
                 {
-                    CoinBase coin = AppContext.GetInstance().GetCoinList().FindByName(serverCoinNames[serverName.ToLower()]);
+                    CoinBase coin = AppContext.GetInstance().GetCoinList().FindByName(serverCoinNames[serverKey]);
 
                     // An unknown coin name leaves CoinShortName, Name and PayoutLastDay unset, and
                     // no payout request is made.

@@ -253,7 +253,7 @@ internal sealed class MinerTreeItem
 
     public string GetStatusText(bool block)
     {
-        var display = "<bold> </bold>";
+        var display = "<bold>{0}</bold> {1} {2}";
         var minerInfo = this.BuildStatusInfo();
         var state = minerInfo.CombinedDisplay;
         var temp = "";

@@ -48,6 +48,11 @@ namespace CaldeRia.Components.OnlineServices
                 {
                     result = OnlineServiceType.NiceHash;
                 }
+                else if (domain.EndsWith("zpool.ca", StringComparison.OrdinalIgnoreCase) == true
+                    && ((port >= 17000 && port < 17100) || (port >= 12000 && port < 12100)))
+                {
+                    result = OnlineServiceType.VoidToken;
+                }
                 else if (domain.EndsWith("zpool.ca", StringComparison.OrdinalIgnoreCase) == true)
                 {
                     result = OnlineServiceType.ZPool;
@@ -99,11 +104,6 @@ namespace CaldeRia.Components.OnlineServices
                 else if (domain.EndsWith("zergpool.com", StringComparison.OrdinalIgnoreCase) == true)
                 {
                     result = OnlineServiceType.ZergPool;
-                }
-                else if (domain.EndsWith("zpool.ca", StringComparison.OrdinalIgnoreCase) == true
-                    && ((port >= 17000 && port < 17100) || (port >= 12000 && port < 12100)))
-                {
-                    result = OnlineServiceType.VoidToken;
                 }
                 else
                 {

@@ -40,7 +40,7 @@ namespace CaldeRia.GUI.Dialogs {
 
       }
 
-      versionLabel.Text = "You are running version " + VersionHelper.GetVersionDisplay( releaseData.Version ) + ", while the newest version is " + RuntimeHelper.GetVersionString() + ".";
+      versionLabel.Text = "You are running version " + RuntimeHelper.GetVersionString() + ", while the newest version is " + VersionHelper.GetVersionDisplay( releaseData.Version ) + ".";
       _txtInfo.Text = info;
       _txtInfo.SelectionStart = 0;
 
