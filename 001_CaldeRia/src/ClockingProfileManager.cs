@@ -2,6 +2,7 @@ using CaldeRia.Components.CollectionManagers;
 using CaldeRia.Infrastructure.Contracts.Clocking;
 using CaldeRia.Entities.Settings;
 using GARVARO.Infrastructure;
+using CaldeRia.App.Shared.Settings;
 
 /// <summary>
 /// Manages the saved clocking profiles held in the persisted miner settings list.

@@ -9,6 +9,8 @@ using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Intelligence;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
+using CaldeRia.App.Shared.Settings;
+using CaldeRia.Infrastructure.Mining.Currency;
 
 internal sealed class CoinProfitCalculator
 {

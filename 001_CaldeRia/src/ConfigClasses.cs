@@ -3,6 +3,7 @@ using CaldeRia.Entities.Settings;
 using CaldeRia.Infrastructure.Components.Currency;
 using GARVARO.Infrastructure;
 using System;
+using CaldeRia.App.Shared.Settings;
 
 /// <summary>
 /// Collection of the user's own coins, backed by the persisted UserCoinList.

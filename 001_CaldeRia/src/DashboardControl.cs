@@ -1,5 +1,5 @@
 using CaldeRia.Components;
-using CaldeRia.Components.Currency;
+using CaldeRia.App.Shared.Settings;
 using CaldeRia.Entities.Presentation;
 using CaldeRia.Entities.Settings;
 using CaldeRia.Infrastructure.Contracts.Miner;
@@ -11,6 +11,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
+using CaldeRia.App.Shared.MiningUi.Presentation;
 
 internal sealed class DashboardControl : UserControl
 {

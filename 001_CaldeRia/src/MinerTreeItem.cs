@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CaldeRia.Components;
-using CaldeRia.Components.Currency;
+using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.ProfitSwitching;
 using CaldeRia.Entities.Presentation;
 using CaldeRia.Entities.Settings;
@@ -14,6 +14,9 @@ using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.Infrastructure.Entities.Engines;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
+using CaldeRia.App.Shared.Settings.Types;
+using CaldeRia.App.Shared.MiningUi.Presentation;
+using CaldeRia.Infrastructure.Mining.Currency;
 
 /// <summary>
 /// Wraps one miner for display in the tree and builds each label, status and figure line from its

@@ -5,6 +5,7 @@ using Newtonsoft.Json.Linq;
 using CaldeRia.Components.OnlineServices;
 using CaldeRia.Infrastructure.Intelligence;
 using ACBM = CaldeRia.Components.AppContext;
+using CaldeRia.Infrastructure.Mining.OnlineServices;
 
 /// <summary>
 /// Fetches profitability figures for CcMiner algorithms, keeping only algorithms found in the local

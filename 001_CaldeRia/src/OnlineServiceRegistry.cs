@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using CaldeRia.Components.OnlineServices;
 using CaldeRia.Infrastructure.Intelligence;
 using GARVARO.Infrastructure;
+using CaldeRia.Infrastructure.Mining.OnlineServices;
+using CaldeRia.Infrastructure.Contracts.System;
 
 /// <summary>
 /// Registry whose GetEntries result is built by LoadEntries and kept in a lazy cache.
@@ -15,9 +17,9 @@ internal sealed class OnlineServiceRegistry : OnlineServiceBase
     /// Entries are kept for 15 seconds, so repeated GetEntries calls within that window reuse the
     /// cached list rather than calling LoadEntries again.
     /// </summary>
-    private readonly GARVARO.Infrastructure.LazyCache<List<CaldeRia.Components.OnlineServices.OnlineServiceEntry>>
+    private readonly GARVARO.Infrastructure.LazyCache<List<OnlineServiceEntry>>
         entriesCache =
-            new LazyCache<List<CaldeRia.Components.OnlineServices.OnlineServiceEntry>>(TimeSpan.FromSeconds(15),
+            new LazyCache<List<OnlineServiceEntry>>(TimeSpan.FromSeconds(15),
                 null, false);
 
     #endregion
@@ -36,9 +38,9 @@ internal sealed class OnlineServiceRegistry : OnlineServiceBase
     /// Always returns a new empty list, never null, so callers can enumerate the result without a
     /// null check.
     /// </summary>
-    private List<CaldeRia.Components.OnlineServices.OnlineServiceEntry> LoadEntries()
+    private List<OnlineServiceEntry> LoadEntries()
     {
-        List<CaldeRia.Components.OnlineServices.OnlineServiceEntry> list = new List<OnlineServiceEntry>();
+        List<OnlineServiceEntry> list = new List<OnlineServiceEntry>();
         return list;
     }
 }

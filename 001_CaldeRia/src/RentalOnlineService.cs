@@ -8,6 +8,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Web;
+using CaldeRia.Infrastructure.Mining.OnlineServices;
 
 internal sealed class RentalOnlineService : OnlineServiceBase
 {

@@ -1,7 +1,8 @@
 using CaldeRia.Components.CollectionManagers;
-using CaldeRia.Entities.Account;
+using CaldeRia.App.Shared.Settings;
 using CaldeRia.Entities.Settings;
 using GARVARO.Infrastructure;
+using CaldeRia.App.Shared.Account;
 
 internal sealed class UserGroupManager : CollectionManager<UserGroup>
 {

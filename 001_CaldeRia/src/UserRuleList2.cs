@@ -1,4 +1,5 @@
-using CaldeRia.Components.Intelligence;
+using CaldeRia.App.Shared.Rules;
+using GARVARO.Infrastructure.GUI.Dialogs;
 
 /// <summary>
 /// Page for editing user rules; behaviour comes from EditablePage.

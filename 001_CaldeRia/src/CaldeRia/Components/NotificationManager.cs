@@ -1,6 +1,6 @@
 using CaldeRia.Components.Intelligence;
 using CaldeRia.Entities;
-using CaldeRia.Entities.Account;
+using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure;
 using CaldeRia.Infrastructure.Cloud.MessageModels;
 using CaldeRia.Infrastructure.Contracts.Miner;
@@ -12,6 +12,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using CaldeRia.Entities.Settings;
+using CaldeRia.App.Shared.Account;
+using CaldeRia.App.Shared.Notifications;
+using CaldeRia.App.Shared.Intelligence.Rules;
 
 namespace CaldeRia.Components
 {

@@ -2,6 +2,8 @@ using CaldeRia.Components.InterfaceProviders;
 using CaldeRia.Entities.Settings;
 using Nancy;
 using GARVARO.Infrastructure;
+using CaldeRia.App.Shared.Settings;
+using CaldeRia.App.Shared.Account;
 
 namespace CaldeRia.Components.InterfaceProviders
 {
@@ -55,7 +57,7 @@ namespace CaldeRia.Components.InterfaceProviders
             return groupId;
         }
 
-        public Entities.Account.UserGroup GetSessionUserGroup()
+        public UserGroup GetSessionUserGroup()
         {
             int groupId = GetUserGroupId();
 

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Nancy;
+using CaldeRia.App.Shared.Settings;
+using CaldeRia.App.Shared.Account;
 
 namespace CaldeRia.Components.InterfaceProviders
 {
@@ -47,7 +49,7 @@ namespace CaldeRia.Components.InterfaceProviders
 
         protected override void RequestStartup(Nancy.TinyIoc.TinyIoCContainer container, Nancy.Bootstrapper.IPipelines pipelines, Nancy.NancyContext context)
         {
-            if (GARVARO.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.InterfaceSettings.EnableCors == true)
+            if (GARVARO.Infrastructure.PersistentConfig<ConfigData>.Data.InterfaceSettings.EnableCors == true)
             {
                 // disable cross domain check
                 pipelines.AfterRequest.AddItemToEndOfPipeline((ctx) =>
@@ -109,7 +111,7 @@ namespace CaldeRia.Components.InterfaceProviders
         }
         public bool IsValidSession()
         {
-            if (GARVARO.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.InterfaceSettings.WebAuthentication == false)
+            if (GARVARO.Infrastructure.PersistentConfig<ConfigData>.Data.InterfaceSettings.WebAuthentication == false)
                 return true;
 
             if (Context != null && Context.CurrentUser is WebUserIdentity && ((Context.CurrentUser as WebUserIdentity).UserGroupId >= 0))
@@ -120,7 +122,7 @@ namespace CaldeRia.Components.InterfaceProviders
         }
         int GetSessionUserGroupId()
         {
-            if (GARVARO.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.InterfaceSettings.WebAuthentication == false)
+            if (GARVARO.Infrastructure.PersistentConfig<ConfigData>.Data.InterfaceSettings.WebAuthentication == false)
                 return 0;
 
             if (Context != null && Context.CurrentUser is WebUserIdentity)
@@ -129,7 +131,7 @@ namespace CaldeRia.Components.InterfaceProviders
             return -1;
         }
 
-        public Entities.Account.UserGroup GetSessionUserGroup()
+        public UserGroup GetSessionUserGroup()
         {
             int groupId = GetSessionUserGroupId();
             return AppContext.Provider().SecurityManager().GetUserGroup(groupId);
@@ -157,10 +159,10 @@ namespace CaldeRia.Components.InterfaceProviders
         {
             WebUserIdentity webUser = null;
             int userId = GetUserId(identifier);
-            Entities.Account.UserAccount user = GARVARO.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.SecuritySettings.UserAccountList.Find(s => s.ID == userId);
+            UserAccount user = GARVARO.Infrastructure.PersistentConfig<ConfigData>.Data.SecuritySettings.UserAccountList.Find(s => s.ID == userId);
             if (user != null)
             {
-                Entities.Account.UserGroup group = GARVARO.Infrastructure.PersistentConfig<Entities.Settings.ConfigData>.Data.SecuritySettings.UserGroupList.Find(s=>user.UserGroupID==s.ID);
+                UserGroup group = GARVARO.Infrastructure.PersistentConfig<ConfigData>.Data.SecuritySettings.UserGroupList.Find(s=>user.UserGroupID==s.ID);
 
                 if (group != null)
                 {
@@ -176,7 +178,7 @@ namespace CaldeRia.Components.InterfaceProviders
         }
 
 
-        public static Guid GetIdentifier(Entities.Account.UserAccount user)
+        public static Guid GetIdentifier(UserAccount user)
         {
             if (user == null)
                 return Guid.Empty;

@@ -1,6 +1,6 @@
 using System;
 using System.Net;
-using CaldeRia.Components.Security;
+using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.WebModels;
 using CaldeRia.Entities.Settings;
 using Nancy;
@@ -9,6 +9,7 @@ using Nancy.Security;
 using Nancy.Authentication.Forms;
 using Newtonsoft.Json;
 using GARVARO.Infrastructure;
+using CaldeRia.App.Shared.Application.Security;
 
 namespace CaldeRia.Components.InterfaceProviders
 {

@@ -1,3 +1,4 @@
+using CaldeRia.App.Shared.Settings;
 namespace CaldeRia.Components.OnlineServices
 {
     using System;
@@ -134,7 +135,7 @@ namespace CaldeRia.Components.OnlineServices
         {
             var result = false;
 
-            var words = PersistentConfig<CaldeRia.Entities.Settings.ConfigData>.Data.OnlineServiceSettings.NiceHashDomainMatching.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            var words = PersistentConfig<ConfigData>.Data.OnlineServiceSettings.NiceHashDomainMatching.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var word in words)
             {
                 if (domain.EndsWith(word, StringComparison.OrdinalIgnoreCase) == true)
@@ -181,9 +182,9 @@ namespace CaldeRia.Components.OnlineServices
                             // For any currency other than BTC, the BTC figure is multiplied by the
                             // stored BTC-USD rate. For example, 0.0002 BTC at a rate of 40000
                             // gives 8.
-                            if (PersistentConfig<CaldeRia.Entities.Settings.ConfigData>.Data.CoinSettings.CurrencyType != CaldeRia.Entities.Settings.CurrencyType.BTC)
+                            if (PersistentConfig<ConfigData>.Data.CoinSettings.CurrencyType != CaldeRia.Infrastructure.Mining.Currency.CurrencyType.BTC)
                             {
-                                result *= PersistentConfig<CaldeRia.Entities.Settings.ConfigData>.Data.CoinSettings.LastBtcUsdValue;
+                                result *= PersistentConfig<ConfigData>.Data.CoinSettings.LastBtcUsdValue;
                             }
 
                             return result;

@@ -13,6 +13,7 @@ using CaldeRia.Service.Services.Linked;
 using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
+using CaldeRia.App.Shared.Settings;
 
 namespace CaldeRia.Components.ProfitSwitching
 {

@@ -1,4 +1,5 @@
 using GARVARO.Infrastructure.Utils;
+using CaldeRia.Infrastructure.Cloud.WebModels;
 
 namespace CaldeRia.Entities.WebModels
 {

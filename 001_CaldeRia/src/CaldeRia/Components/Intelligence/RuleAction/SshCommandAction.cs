@@ -6,6 +6,7 @@ using GARVARO.Infrastructure.Crypto;
 using GARVARO.Infrastructure;
 using System.Collections.Generic;
 using System.Threading;
+using CaldeRia.App.Shared.Rules;
 
 namespace CaldeRia.Components.Intelligence.RuleAction
 {

@@ -4,6 +4,7 @@ using CaldeRia.Components.Intelligence.Properties;
 using CaldeRia.Infrastructure;
 using CaldeRia.Infrastructure.Cloud.MessageModels;
 using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.App.Shared.Rules;
 
 namespace CaldeRia.Components.Intelligence.RuleAction
 {

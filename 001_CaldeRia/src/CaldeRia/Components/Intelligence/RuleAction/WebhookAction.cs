@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Cloud.MessageModels;
 using System.Text;
+using CaldeRia.App.Shared.Rules;
 
 namespace CaldeRia.Components.Intelligence.RuleAction
 {

@@ -3,6 +3,7 @@ using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using CaldeRia.App.Shared.Rules;
 
 namespace CaldeRia.Components.Intelligence.RuleTrigger
 {

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using CaldeRia.App.Shared.Rules;
 
 namespace CaldeRia.Components.Intelligence.RuleTrigger
 {

@@ -1,6 +1,8 @@
 using CaldeRia.Infrastructure.Contracts.Miner;
 using System;
 using System.Collections.Generic;
+using CaldeRia.App.Shared.Intelligence.Rules;
+using CaldeRia.App.Shared.Rules;
 
 namespace CaldeRia.Components.Intelligence.RuleTrigger
 {
