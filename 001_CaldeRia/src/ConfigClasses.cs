@@ -2,6 +2,7 @@ using CaldeRia.Components.CollectionManagers;
 using CaldeRia.Entities.Settings;
 using CaldeRia.Infrastructure.Components.Currency;
 using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Web;
 using System;
 using CaldeRia.App.Shared.Settings;
 
@@ -37,9 +38,9 @@ internal sealed class UrlBalanceSource : UrlDataSourceBase
     /// </summary>
     public override double ReadBalance(string address)
     {
-        HttpFetcher fetcher = new HttpFetcher(BuildUrl(address));
+        WebDownloader fetcher = new WebDownloader(BuildUrl(address));
 
-        string json = fetcher.Download(true);
+        string json = fetcher.GetString(true);
         double balance = -1;
 
         if (!string.IsNullOrEmpty(json))

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Web;
 using Newtonsoft.Json.Linq;
 using CaldeRia.Components.OnlineServices;
 using CaldeRia.Infrastructure.Intelligence;
@@ -29,8 +30,8 @@ internal sealed class OnlineProfitabilityService : OnlineServiceBase {
         List<OnlineServiceEntry> result = new List<OnlineServiceEntry>();
         try {
             Dictionary<String, String> algorithmMap = ACBM.jya().kav().lic(OnlineServiceType.CcMiner);
-            HttpFetcher fetcher = new HttpFetcher(url);
-            String json = fetcher.btj(true);
+            WebDownloader fetcher = new WebDownloader(url);
+            String json = fetcher.GetString(true);
             if (!String.IsNullOrEmpty(json)) {
                 dynamic root = JObject.Parse(json);
                 foreach (dynamic item in root[StringLookup.cxm(-1533229698)]) {
