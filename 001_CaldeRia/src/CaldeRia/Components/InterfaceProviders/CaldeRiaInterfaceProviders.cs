@@ -37,7 +37,7 @@ namespace CaldeRia.Components.InterfaceProviders
                 var formsAuthConfiguration = new Nancy.Authentication.Forms.FormsAuthenticationConfiguration()
                 {
                     CryptographyConfiguration = cryptCfg,
-                    RedirectUrl = "~/login",
+                    RedirectUrl = "~/",
                     UserMapper = container.Resolve<Nancy.Authentication.Forms.IUserMapper>(),
                 };
 

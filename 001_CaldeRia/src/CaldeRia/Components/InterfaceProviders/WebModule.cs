@@ -1,5 +1,4 @@
 using System;
-using System.Net;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.WebModels;
 using CaldeRia.Entities.Settings;
@@ -19,7 +18,7 @@ namespace CaldeRia.Components.InterfaceProviders
         {
             StaticConfiguration.DisableErrorTraces = false;
 
-            Get["/"] = parameters => Response.AsFile("Resources\\Html\\WebInterface.html", "application/xhtml+xml");
+            Get["/"] = parameters => Response.AsFile("Resources/Html/WebInterface.html", "application/xhtml+xml");
 
             Post["/"] = parameters =>
             {
@@ -55,7 +54,7 @@ namespace CaldeRia.Components.InterfaceProviders
                     return this.LoginAndRedirect(identifier, null, "/monitor");
                 }
 
-                return Context.GetRedirect("~/login?status=" + result.ToString().ToLower());
+                return Context.GetRedirect("~/?status=" + result.ToString().ToLower());
             };
 
             Get["/logout"] = _ => this.LogoutAndRedirect("/");
@@ -170,7 +169,7 @@ namespace CaldeRia.Components.InterfaceProviders
                 this.RequiresAuthentication();
             }
 
-            return Response.AsFile("Resources\\Html\\WebInterface.html", "application/xhtml+xml");
+            return Response.AsFile("Resources/Html/WebInterface.html", "application/xhtml+xml");
         }
 
         private RequestProcessor GetWebProcessor()
