@@ -218,9 +218,9 @@ namespace CaldeRia.Infrastructure.Mining.BlockExplorer
             // template URLs, not to URLs with an address already filled in.
             if (explorerUrl.Contains("/api/address/[ADDRESS]/balance"))
             {
-                return new DifferenceBalanceExplorer(explorerUrl);
+                return new DifferenceBalanceExplorer(explorerUrl.Replace("/api/address/[ADDRESS]/balance", "/"));
             }
-            else if (explorerUrl.Contains("api/Accounts?Action=" +
+            else if (explorerUrl.Contains("/Accounts?Action=" +
                 "ListBalance&Address="))
             {
                 return new ScrapingBalanceExplorer(explorerUrl, "Amount", null);
