@@ -129,6 +129,22 @@ namespace Rebex.Security.Cryptography.Pkcs
 			return parameters;
 		}
 
+		/// <summary>
+		/// Checks a decoded key: the key bits of an RSA or DSA key must parse.
+		/// </summary>
+		internal void htxhp()
+		{
+			switch (KeyAlgorithm)
+			{
+				case KeyAlgorithm.RSA:
+					GetRSAParameters();
+					break;
+				case KeyAlgorithm.DSA:
+					GetDSAParameters();
+					break;
+			}
+		}
+
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
 		{
 			iefjo.livxh(txldd.jjqjw, type, constructed);
