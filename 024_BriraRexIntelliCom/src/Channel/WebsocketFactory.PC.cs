@@ -36,14 +36,18 @@ namespace BriraRex.IntelliCom.Channel
 
         public async Task<ITransport> Connect()
         {
+            var client = new ClientWebSocket();
             try
             {
-                var client = new ClientWebSocket();
                 // A zero interval turns off the client's automatic keep-alive pings.
                 client.Options.KeepAliveInterval = TimeSpan.FromSeconds(0);
                 client.Options.SetBuffer(WebSocketConstants.MaxReceiveBuffer, WebSocketConstants.MaxReceiveBuffer);
                 client.Options.SetRequestHeader("Authorization", "Bearer " + token);
                 client.Options.SetRequestHeader("TenantId", cloudId);
+#if NET
+                // On .NET the refused handshake carries no WebException; its status is kept here.
+                client.Options.CollectHttpResponseDetails = true;
+#endif
                 // No cancellation token, so the connect attempt runs until it succeeds or the
                 // socket fails.
                 await client.ConnectAsync(new Uri(Endpoint), CancellationToken.None).ConfigureAwait(false);
@@ -73,7 +77,14 @@ namespace BriraRex.IntelliCom.Channel
                             throw new CommunicationException(new CommunicationResult(StatusCode.Unauthorized, message));
                         }
                     }
-                } else
+                }
+#if NET
+                else if (client.HttpStatusCode == HttpStatusCode.Unauthorized)
+                {
+                    throw new CommunicationException(new CommunicationResult(StatusCode.Unauthorized, message));
+                }
+#endif
+                else
                 {
                     // Error 997 with no inner exception is treated as a connection timeout and
                     // reported as Unauthorized.
