@@ -1,0 +1,60 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using BriraRex.IntelliCom.Channel;
+using BriraRex.IntelliCom.Messaging;
+using CaldeRia.Infrastructure.Contracts.Status.System;
+using CaldeRia.Infrastructure.Contracts.System;
+using CaldeRia.Service.Components;
+using CaldeRia.Service.Core.Components;
+using CaldeRia.Service.Platform.Linux;
+using GARVARO.Infrastructure;
+using Xunit;
+using static CaldeRia.Infrastructure.Constants.IntelliComMinerConstants;
+
+namespace CaldeRia.Tests.Agent
+{
+    public class ServiceConnectTests
+    {
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        [Fact]
+        public async Task ManagerIsServedOnlyAfterConnectingWithTheServicePassword()
+        {
+            AMSConfig.ServicePassword = "secret";
+            CoreContext.Instance.PrepareServiceMode(new ShutdownToken(), new LinuxPlatform());
+            int port = FreePort();
+            var server = new ServiceChannelHandler();
+            server.Start(IPAddress.Loopback, port);
+            try
+            {
+                var serializer = new MessageSerializer();
+                var client = new ChannelHandler(ChannelHelper.GetNextChannelId(), "agent", serializer, new ChannelTimeouts());
+                _ = client.TransportConnected(await new TcpFactory(IPAddress.Loopback, port).Connect());
+
+                var refused = await client.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = "wrong" }));
+                Assert.Equal(ServiceState.AuthFailed, refused.State);
+                var denied = await client.CommandAsync(Message.CreateCommand(ServiceCommands.GetSystemStatus));
+                Assert.Equal(StatusCode.Unauthorized, denied.Header.Result.StatusCode);
+
+                var accepted = await client.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = "secret" }));
+                Assert.Equal(ServiceState.WaitingSettings, accepted.State);
+                var status = await client.CommandReplyAsync<SystemStatus>(Message.CreateCommand(ServiceCommands.GetSystemStatus));
+                Assert.True(status.IsLinux);
+                Assert.Equal(System.Environment.MachineName, status.MachineName);
+                client.Close();
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+    }
+}
