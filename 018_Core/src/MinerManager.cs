@@ -432,7 +432,7 @@ internal sealed class MinerManager
                             exited = manager.IsExternalMiningExited();
                         }
                         // This block is the restart path for a process that is no longer running.
-                        if (!exited)
+                        if (exited)
                         {
                             manager.EnsureMinerShouldBeRunning();
 
