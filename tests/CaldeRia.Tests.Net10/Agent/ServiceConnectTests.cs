@@ -3,8 +3,11 @@ using System.Net.Sockets;
 using System.Threading.Tasks;
 using BriraRex.IntelliCom.Channel;
 using BriraRex.IntelliCom.Messaging;
+using BriraRex.IntelliCom.Serialize;
+using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.Status.System;
 using CaldeRia.Infrastructure.Contracts.System;
+using CaldeRia.Infrastructure.ProtoBuffer;
 using CaldeRia.Service.Components;
 using CaldeRia.Service.Core.Components;
 using CaldeRia.Service.Platform.Linux;
@@ -29,6 +32,7 @@ namespace CaldeRia.Tests.Agent
         public async Task ManagerIsServedOnlyAfterConnectingWithTheServicePassword()
         {
             AMSConfig.ServicePassword = "secret";
+            ProtoBufferSerializer.SetRuntimeTypeModel(ProtoBufInit.GetTypeModel());
             CoreContext.Instance.PrepareServiceMode(new ShutdownToken(), new LinuxPlatform());
             int port = FreePort();
             var server = new ServiceChannelHandler();
@@ -49,6 +53,11 @@ namespace CaldeRia.Tests.Agent
                 var status = await client.CommandReplyAsync<SystemStatus>(Message.CreateCommand(ServiceCommands.GetSystemStatus));
                 Assert.True(status.IsLinux);
                 Assert.Equal(System.Environment.MachineName, status.MachineName);
+
+                var pushed = await client.CommandAsync(Message.CreateCommand(MinerCommands.UpdateSettings, new MinerSettings()));
+                Assert.True(pushed.Header.IsStatusOk());
+                var running = await client.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = "secret" }));
+                Assert.Equal(ServiceState.Running, running.State);
                 client.Close();
             }
             finally
