@@ -199,8 +199,8 @@ namespace CaldeRia.Infrastructure.Mining.BlockExplorer
         public static BlockExplorerApiBase
             GetExplorer(string explorerUrl, StringPairList headerList)
         {
-            // These three checks come before the rest, so URLs with these query forms never reach
-            // the later path-based checks.
+            // These three checks come before the rest, so URLs with these query forms (but for
+            // /api/balance?address=) never reach the later path-based checks.
             if (explorerUrl.Contains("api/accounts/balance?account="))
             {
                 return new DoubleValueApi(explorerUrl);
