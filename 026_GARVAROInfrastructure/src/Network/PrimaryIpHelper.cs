@@ -1,0 +1,42 @@
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+
+namespace GARVARO.Infrastructure.Network
+{
+    /// <summary>
+    /// The IPv4 address of the primary adapter: the busiest one that is up and not the loopback, as
+    /// MacAddressHelper picks it.
+    /// </summary>
+    public static class PrimaryIpHelper
+    {
+        public class PrimaryIp
+        {
+            public string Ip { get; set; }
+        }
+
+        public static PrimaryIp GetPrimaryIp()
+        {
+            PrimaryIp result = new PrimaryIp();
+            long maxBytes = -1;
+            foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
+            {
+                if (nic.OperationalStatus != OperationalStatus.Up || nic.NetworkInterfaceType == NetworkInterfaceType.Loopback)
+                    continue;
+                foreach (UnicastIPAddressInformation address in nic.GetIPProperties().UnicastAddresses)
+                {
+                    if (address.Address.AddressFamily != AddressFamily.InterNetwork)
+                        continue;
+                    IPInterfaceStatistics statistics = nic.GetIPStatistics();
+                    long bytes = statistics.BytesSent + statistics.BytesReceived;
+                    if (bytes > maxBytes)
+                    {
+                        maxBytes = bytes;
+                        result.Ip = address.Address.ToString();
+                    }
+                    break;
+                }
+            }
+            return result;
+        }
+    }
+}
