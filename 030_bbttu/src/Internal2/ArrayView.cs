@@ -42,17 +42,17 @@ namespace bbttu
 			get { return new jaimz<T>(new T[0]); }
 		}
 
-		internal T[] Array
+		internal T[] lnuqj
 		{
 			get { return this.array ?? new T[0]; }
 		}
 
-		internal int Offset
+		internal int mlcbp
 		{
 			get { return this.offset; }
 		}
 
-		internal int Count
+		internal int ozxfu
 		{
 			get { return this.count; }
 		}
@@ -64,7 +64,7 @@ namespace bbttu
 		{
 			if (offset < 0 || count < 0 || offset + count > this.count)
 				throw new ArgumentOutOfRangeException("offset");
-			return new jaimz<T>(this.Array, this.offset + offset, count);
+			return new jaimz<T>(this.lnuqj, this.offset + offset, count);
 		}
 
 		public static explicit operator jaimz<T>(T[] array)

@@ -66,17 +66,17 @@ namespace bbttu
 		{
 			if (outputLength < 1 || outputLength > 64)
 				throw new ArgumentOutOfRangeException("outputLength");
-			if (key.Count > 64)
+			if (key.ozxfu > 64)
 				throw new ArgumentOutOfRangeException("key");
 
 			afkgb state = new afkgb();
 			state.h = (ulong[])IV.Clone();
-			state.h[0] ^= 0x01010000UL ^ ((ulong)key.Count << 8) ^ (ulong)outputLength;
+			state.h[0] ^= 0x01010000UL ^ ((ulong)key.ozxfu << 8) ^ (ulong)outputLength;
 			state.block = new byte[BlockSize];
 			state.outputLength = outputLength;
-			if (key.Count > 0)
+			if (key.ozxfu > 0)
 			{
-				Array.Copy(key.Array, key.Offset, state.block, 0, key.Count);
+				Array.Copy(key.lnuqj, key.mlcbp, state.block, 0, key.ozxfu);
 				state.blockLength = BlockSize;
 			}
 			return state;
@@ -87,9 +87,9 @@ namespace bbttu
 		/// </summary>
 		public static void lsjug(ref afkgb state, jaimz<byte> data)
 		{
-			byte[] array = data.Array;
-			int offset = data.Offset;
-			int count = data.Count;
+			byte[] array = data.lnuqj;
+			int offset = data.mlcbp;
+			int count = data.ozxfu;
 			while (count > 0)
 			{
 				// The last block is kept until the end, as it is compressed with the final flag.
@@ -112,13 +112,13 @@ namespace bbttu
 		/// </summary>
 		public static void ijadv(ref afkgb state, jaimz<byte> output)
 		{
-			if (output.Count != state.outputLength)
+			if (output.ozxfu != state.outputLength)
 				throw new ArgumentException("Output length does not match the hash length.", "output");
 			state.counter += (ulong)state.blockLength;
 			Array.Clear(state.block, state.blockLength, BlockSize - state.blockLength);
 			Compress(ref state, true);
 			for (int i = 0; i < state.outputLength; i++)
-				output.Array[output.Offset + i] = (byte)(state.h[i >> 3] >> (8 * (i & 7)));
+				output.lnuqj[output.mlcbp + i] = (byte)(state.h[i >> 3] >> (8 * (i & 7)));
 		}
 
 		/// <summary>
@@ -126,7 +126,7 @@ namespace bbttu
 		/// </summary>
 		public static void gntyr(jaimz<byte> input, jaimz<byte> key, jaimz<byte> output)
 		{
-			afkgb state = oxwed(key, output.Count);
+			afkgb state = oxwed(key, output.ozxfu);
 			lsjug(ref state, input);
 			ijadv(ref state, output);
 			state.rkvow();
