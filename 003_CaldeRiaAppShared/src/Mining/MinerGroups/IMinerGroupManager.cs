@@ -3,7 +3,6 @@ using CaldeRia.Infrastructure.Contracts.MinerGroup;
 using CaldeRia.Infrastructure.Contracts.Pool;
 using System;
 using System.Collections.Generic;
-using CaldeRia.Infrastructure.Contracts.Role;
 
 
 namespace CaldeRia.App.Shared.Mining.MinerGroups
