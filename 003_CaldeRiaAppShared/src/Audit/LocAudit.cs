@@ -36,7 +36,7 @@ namespace CaldeRia.App.Shared.Audit
         static readonly string reviveString = Loc.GetString("AE_Revive");
         static readonly string changeGroupString = Loc.GetString("AE_ChangeGroup");
         static readonly string switchAlgorithmString = Loc.GetString("AE_SwitchAlgorithm");
-        static readonly string removeString = Loc.GetString("CA_System");
+        static readonly string removeString = Loc.GetString("AE_Remove");
         static readonly string setString = Loc.GetString("AE_Set");
         static readonly string appendString = Loc.GetString("AE_Append");
         static readonly string deleteString = Loc.GetString("AE_Delete");
