@@ -9,7 +9,10 @@ namespace CaldeRia.App.Shared.Settings.Ui
     [Serializable]
     public sealed class StatusCoinSettings
     {
-        public bool LimitCoinsStatusBar;
+        /// <summary>
+        /// Most coins the status bar shows.
+        /// </summary>
+        public int LimitCoinsStatusBar = 15;
 
         public CoinRef StatusCoin1;
         public CoinRef StatusCoin2;
