@@ -6,10 +6,12 @@ using CaldeRia.ScriptInterface;
 using Newtonsoft.Json.Linq;
 using GARVARO.Infrastructure;
 
+namespace CaldeRia.App.Shared.CurtailRules.Providers.Cpower;
+
 /// <summary>
 /// Decides from the external curtailment API whether a rule's curtailment is active right now.
 /// </summary>
-internal sealed class CurtailRuleEvaluator
+internal sealed class CpowerManager
 {
     private WebDownloadProvider downloadProvider;
 
@@ -17,22 +19,22 @@ internal sealed class CurtailRuleEvaluator
     /// Windows are cached for 30 seconds; the cache holds one list whichever rule's key was used to
     /// fetch it.
     /// </summary>
-    private LazyCache<List<CurtailRuleEvaluator.CurtailWindow>> windowCache;
+    private LazyCache<List<CpowerManager.CurtailWindow>> windowCache;
 
-    public CurtailRuleEvaluator()
+    public CpowerManager()
     {
         downloadProvider = new WebDownloadProvider();
-        windowCache = new LazyCache<List<CurtailRuleEvaluator.CurtailWindow>>(TimeSpan.FromSeconds(30), null, false);
+        windowCache = new LazyCache<List<CpowerManager.CurtailWindow>>(TimeSpan.FromSeconds(30), null, false);
     }
 
-    public CurtailState GetCurtailState(CurtailRule rule)
+    public CurtailState GetState(CurtailRule rule)
     {
         // Returns None when the rule has no API key, Inactive when no matching window applies, and
         // Active otherwise.
         CurtailState result = CurtailState.None;
         if (!string.IsNullOrEmpty(rule.ApiKey)) {
             result = CurtailState.Inactive;
-            foreach (CurtailRuleEvaluator.CurtailWindow current in windowCache.Get(() => DownloadWindows(rule), false)) {
+            foreach (CpowerManager.CurtailWindow current in windowCache.Get(() => DownloadWindows(rule), false)) {
                 // A window counts only while now is inside it, its amount is positive, and its
                 // provider parameter matches the rule ignoring case.
                 if (current.IsWithinWindow() && current.GetAmount() > 0 && string.Equals(current.GetProviderParameter(), rule.ProviderParameter, StringComparison.OrdinalIgnoreCase)) {
@@ -47,7 +49,7 @@ internal sealed class CurtailRuleEvaluator
     /// <summary>
     /// Any network or parse error yields an empty list, so the rule then evaluates as Inactive.
     /// </summary>
-    private List<CurtailRuleEvaluator.CurtailWindow> DownloadWindows(CurtailRule rule)
+    private List<CpowerManager.CurtailWindow> DownloadWindows(CurtailRule rule)
     {
         List<CurtailWindow> windows = new List<CurtailWindow>();
         try {
