@@ -40,6 +40,7 @@ using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.Application.SettingsProvider;
 using CaldeRia.App.Shared.Mining;
 using CaldeRia.App.Shared.Mining.Calculators;
+using CaldeRia.Branding.Theme;
 
 namespace CaldeRia.App.Shared.MiningUi.Presentation
 {
