@@ -13,6 +13,7 @@ namespace CaldeRia.App.Shared.Benchmark
         Hour1 = 4,
         Hour2 = 5,
         Hour5 = 6,
-        Hour10 = 7
+        Hour10 = 7,
+        Immediate = Fast
     }
 }

@@ -467,7 +467,7 @@ namespace CaldeRia.App.Shared.Cloud
             catch (Exception ex)
             {
                 Logger.LogException(ex, false, "Cloud: Upload Failed - ");
-                return HttpStatusCode.FailedDependency;
+                return (HttpStatusCode)424;
             }
         }
 

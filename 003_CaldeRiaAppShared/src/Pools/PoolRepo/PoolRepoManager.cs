@@ -73,7 +73,7 @@ namespace CaldeRia.App.Shared.Pools.PoolRepo
                     {
                         // Beta preview builds read a different catalogue address from regular
                         // builds.
-                        repoJson = WebHelper.SafeDownloadString(Singleton<CustomFeatures>.Instance.IsBetaPreview ? Constants.CaldeRiaPoolCollection : Constants.CaldeRiaPoolCollectionNotBeta, true);
+                        repoJson = WebHelper.SafeDownloadString(Singleton<CustomFeatures>.Instance.IsBetaPreview ? AppConstants.Cloud.PoolRepoDevUrl : AppConstants.Cloud.PoolRepoUrl, true);
                     }
 
                     if (!string.IsNullOrEmpty(repoJson))
