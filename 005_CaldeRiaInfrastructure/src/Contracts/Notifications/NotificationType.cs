@@ -18,5 +18,9 @@ namespace CaldeRia.Infrastructure.Contracts.Notifications
         [EnumMember]
         [ProtoEnum]
         Warning,
+        [EnumMember]
+        [ProtoEnum]
+        NoShares,
+        Information = Info,
     }
 }
