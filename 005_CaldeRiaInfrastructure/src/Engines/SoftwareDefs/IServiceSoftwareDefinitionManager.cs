@@ -1,4 +1,5 @@
 using CaldeRia.Infrastructure.Contracts.Software;
+using CaldeRia.Infrastructure.Engines.Common.Engine;
 using CaldeRia.Infrastructure.Entities.Engines;
 
 namespace CaldeRia.Infrastructure.Engines.SoftwareDefs
@@ -8,6 +9,11 @@ namespace CaldeRia.Infrastructure.Engines.SoftwareDefs
     /// </summary>
     public interface IServiceSoftwareDefinitionManager
     {
+        /// <summary>
+        /// A new engine for the type, or null when the type is not supported.
+        /// </summary>
+        EngineBase CreateEngineForFull(string engineType, bool apiOnly);
+
         EngineInfo GetEffectiveEngineInfo(string engineType, out ManagedCompatibilityMode mode, bool forceNative, bool? useCompatibility);
 
         /// <summary>

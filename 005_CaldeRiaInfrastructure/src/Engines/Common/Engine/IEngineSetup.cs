@@ -11,6 +11,8 @@ namespace CaldeRia.Infrastructure.Engines.Common.Engine
     {
         EngineInfo EffectiveEngineInfo { get; }
 
+        EngineBase Engine { get; }
+
         ManagedCompatibilityMode CompatibilityMode { get; }
 
         string GetInstallDirectory(int instance);
