@@ -26,7 +26,7 @@ namespace CaldeRia.Infrastructure.Components.ConnectionAbstraction.Web
 
         protected override WebRequest GetWebRequest(Uri address)
         {
-            WebRequest request = base.GetWebRequest(address);
+            WebRequest request = base.GetWebRequest(new Uri(GARVARO.Infrastructure.Utils.WebHelper.GetEffectiveUrl(address.ToString())));
 
             if (_timeoutMs > 0)
                 request.Timeout = _timeoutMs;
