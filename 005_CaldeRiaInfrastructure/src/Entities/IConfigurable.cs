@@ -15,5 +15,6 @@ namespace CaldeRia.Infrastructure.Entities
 
         bool CanEdit();
         bool CanRemove();
+        string GetDescription();
     }
 }

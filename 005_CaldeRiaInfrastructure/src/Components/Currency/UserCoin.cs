@@ -60,6 +60,11 @@ namespace CaldeRia.Infrastructure.Components.Currency
             return new UserCoin(this);
         }
 
+        public string GetDescription()
+        {
+            return ToString();
+        }
+
         /// <summary>
         /// Only ID is copied here; every other member comes from the base class.
         /// </summary>

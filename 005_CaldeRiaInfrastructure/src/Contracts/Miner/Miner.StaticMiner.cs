@@ -73,6 +73,12 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
         [ProtoMember(1)]
         public int HostId { get; set; }
 
+        /// <summary>
+        /// The device a managed miner runs on is its host.
+        /// </summary>
+        [XmlIgnore]
+        public int DeviceId => HostId;
+
         [DataMember]
         [ProtoMember(2)]
         public PoolType PoolType { get; set; }

@@ -27,6 +27,16 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
         [EnumMember]
         Paused = 7,
         [EnumMember]
-        Undefined = 8
+        Undefined = 8,
+        [EnumMember]
+        Standby = 9,
+        [EnumMember]
+        Failed = 10,
+        [EnumMember]
+        PendingActivation = 11,
+        Inactive = Stopped,
+        Connecting = Starting,
+        Mining = Executing,
+        Disabled = Paused
     }
 }

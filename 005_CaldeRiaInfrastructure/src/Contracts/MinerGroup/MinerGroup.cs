@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Runtime.Serialization;
 using CaldeRia.Infrastructure.Intelligence;
 using CaldeRia.Infrastructure.Shared.Mining;
@@ -12,7 +14,7 @@ namespace CaldeRia.Infrastructure.Contracts.MinerGroup
     [Serializable]
     [DataContract]
     [ProtoContract]
-    public class MinerGroup : Configurable<MinerGroup>, IDescription, ISharedMinerGroup
+    public class MinerGroup : Configurable<MinerGroup>, IDescription, ISharedMinerGroupTree
     {
         public MinerGroup()
         {
@@ -27,6 +29,40 @@ namespace CaldeRia.Infrastructure.Contracts.MinerGroup
         [ProtoMember(1)]
         public string Description { get; set; }
 
+        /// <summary>
+        /// The group's name is its description.
+        /// </summary>
+        public string Name
+        {
+            get => Description;
+            set => Description = value;
+        }
+
+        [DataMember]
+        [ProtoMember(2)]
+        public string Notes { get; set; }
+
+        /// <summary>
+        /// Negative means top level; the default -1 is not written by protobuf.
+        /// </summary>
+        [DataMember]
+        [ProtoMember(3)]
+        [DefaultValue(-1)]
+        public int ParentGroupId { get; set; } = -1;
+
+        [DataMember]
+        [ProtoMember(4)]
+        public bool IsVirtual { get; set; }
+
+        [DataMember]
+        [ProtoMember(5)]
+        public List<int> IncludedMiners { get; set; } = new List<int>();
+
+        public bool IsSubGroup()
+        {
+            return ParentGroupId >= 0;
+        }
+
         public override MinerGroup Clone()
         {
             return new MinerGroup(this);
@@ -36,6 +72,10 @@ namespace CaldeRia.Infrastructure.Contracts.MinerGroup
         {
             base.CopyFromClone(clone);
             Description = clone.Description;
+            Notes = clone.Notes;
+            ParentGroupId = clone.ParentGroupId;
+            IsVirtual = clone.IsVirtual;
+            IncludedMiners = new List<int>(clone.IncludedMiners);
         }
 
         public override string GetDescription()
