@@ -288,7 +288,9 @@ namespace CaldeRia.Infrastructure.Contracts.ASIC
         /// <summary>
         /// Append new settings below this line only.
         /// </summary>
-        [EnumMember] V3_HotelFeePercent
+        [EnumMember] V3_HotelFeePercent,
+
+        [EnumMember] ProfileId
     }
 
     /// <summary>
@@ -432,7 +434,11 @@ namespace CaldeRia.Infrastructure.Contracts.ASIC
 
         [EnumMember] LowPower,
 
-        [EnumMember] Turbo
+        [EnumMember] Turbo,
+
+        Low = LowPower,
+
+        High = Turbo
     }
 
     /// <summary>

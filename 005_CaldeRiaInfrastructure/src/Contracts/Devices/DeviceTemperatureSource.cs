@@ -12,5 +12,6 @@ namespace CaldeRia.Infrastructure.Contracts.Devices
         Chip = 1,
         Memory = 2,
         Hotspot = 3,
+        Device = Standard,
     }
 }

@@ -10,5 +10,7 @@ namespace CaldeRia.Infrastructure.Contracts.Devices
     {
         Device = 0,
         DevoceIdeal = 1,
+        Actual = Device,
+        Ideal = DevoceIdeal,
     }
 }

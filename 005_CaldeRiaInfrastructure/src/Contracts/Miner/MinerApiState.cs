@@ -10,6 +10,7 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
         Disconnected = 0,
         [ProtoBuf.ProtoEnum]
         Connected = 1,
-        Stopped = Disconnected
+        Stopped = Disconnected,
+        ApiAuthorized = Connected
     }
 }

@@ -10,5 +10,8 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
     {
         Single = 0,
         Group = 1,
+        Profile = Single,
+        ProfitProfile = Single,
+        Predefined = Single,
     }
 }

@@ -17,5 +17,9 @@ namespace CaldeRia.Infrastructure.Contracts.Pool
 
         [ProtoEnum]
         StaticTest,
+
+        Custom = Single,
+
+        SinglePool = Single,
     }
 }

@@ -46,5 +46,7 @@ namespace CaldeRia.Infrastructure.Contracts.Settings
         /// </summary>
         [EnumMember]
         Custom,
+
+        AsicAmf = AmfS9,
     }
 }

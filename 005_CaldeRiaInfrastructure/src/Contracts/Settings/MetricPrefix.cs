@@ -16,5 +16,7 @@ namespace CaldeRia.Infrastructure.Contracts.Settings
         Milli,
         Micro,
         Nano,
+        Default,
+        One = None,
     }
 }

@@ -9,5 +9,7 @@ namespace CaldeRia.Infrastructure.Contracts.Status
         Enabled,
         Dead,
         Sick,
+        Hashing = Enabled,
+        IdleNegative = Dead,
     }
 }

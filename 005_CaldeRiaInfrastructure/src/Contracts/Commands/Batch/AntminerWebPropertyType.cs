@@ -15,6 +15,10 @@ namespace CaldeRia.Infrastructure.Contracts.Commands.Batch
         [EnumMember]
         SleepMode,
         [EnumMember]
-        ClearLog
+        ClearLog,
+        [EnumMember]
+        Power,
+        [EnumMember]
+        Temperature
     }
 }

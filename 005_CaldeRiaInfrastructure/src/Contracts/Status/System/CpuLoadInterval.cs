@@ -11,5 +11,7 @@ namespace CaldeRia.Infrastructure.Contracts.Status.System
         Interval5Min = 5,
 
         Interval15Min = 15,
+
+        Interval5Sec = Interval5Min,
     }
 }
