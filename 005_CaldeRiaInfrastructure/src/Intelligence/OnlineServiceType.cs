@@ -47,6 +47,13 @@ namespace CaldeRia.Infrastructure.Intelligence
         Ethermine = 1L << 31,
         HiveOnPool = 1L << 32,
         MagicPool = 1L << 33,
+        BothMiner = 1L << 34,
+        MinerStats = 1L << 35,
+        MiningBlackRock = 1L << 36,
+        PoolStats = 1L << 37,
+        Profitability = 1L << 38,
+        WhatToMine = 1L << 39,
+        YiiMp = 1L << 40,
 
         Unknown = None,
 

@@ -36,6 +36,7 @@ namespace CaldeRia.Infrastructure.Components.Currency
         [ProtoEnum]
         Special = 0x4,
         Unknown = None,
-        MineableCoin60sec = PreDefined
+        MineableCoin60sec = PreDefined,
+        Stratum = Generic
     }
 }

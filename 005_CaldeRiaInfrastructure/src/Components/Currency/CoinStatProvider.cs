@@ -32,5 +32,18 @@ namespace CaldeRia.Infrastructure.Components.Currency
 
         [ProtoEnum]
         CoinToMine = 0x7,
+
+        [ProtoEnum]
+        CoinStatsApi = 0x8,
+
+        [ProtoEnum]
+        MinePoolStats = 0x9,
+
+        [ProtoEnum]
+        NicehashApi = 0xA,
+
+        WhatToMineApi = WhatToMine,
+
+        c2m = CoinToMine,
     }
 }

@@ -13,6 +13,7 @@ namespace CaldeRia.Infrastructure.Contracts.GPU
         AMD = 0x1,
         Nvidia = 0x2,
         Intel = 0x4,
-        Amd = AMD
+        Amd = AMD,
+        General = None
     }
 }

@@ -21,6 +21,7 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
         Profit = Managed,
         CryptoCurrency = Managed,
         Asic = External,
-        Cgminer = External
+        Cgminer = External,
+        Cpu = Managed
     }
 }

@@ -29,5 +29,6 @@ namespace CaldeRia.Infrastructure.Entities.Data
         MacAddress = 1 << 12,
         DeviceCount = 1 << 13,
         ExtraTemp = 1 << 14,
+        Hashrate = HashRate,
     }
 }

@@ -15,6 +15,8 @@ namespace CaldeRia.Infrastructure.Contracts.Commands.Batch
         [EnumMember]
         Web,
         [EnumMember]
-        Auto
+        Auto,
+        [EnumMember]
+        RestoreCache
     }
 }
