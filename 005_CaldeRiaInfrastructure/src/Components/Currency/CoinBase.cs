@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
+using CaldeRia.Infrastructure.Components.Exchange;
 using CaldeRia.Infrastructure.Entities;
 using ProtoBuf;
 
@@ -116,6 +117,18 @@ namespace CaldeRia.Infrastructure.Components.Currency
         [ProtoMember(20)]
         public double ValueUsd { get; set; }
 
+        /// <summary>
+        /// The coin's own exchange filter; it replaces the global one only while
+        /// OverrideExchangeFilter is set.
+        /// </summary>
+        [DataMember]
+        [ProtoMember(21)]
+        public ExchangeFilter ExchangeFilter { get; set; }
+
+        [DataMember]
+        [ProtoMember(22)]
+        public bool OverrideExchangeFilter { get; set; }
+
         [XmlIgnore]
         public bool IsAdded { get; set; }
 
@@ -168,6 +181,8 @@ namespace CaldeRia.Infrastructure.Components.Currency
             ValueInBtc = clone.ValueInBtc;
             ValueBtc = clone.ValueBtc;
             ValueUsd = clone.ValueUsd;
+            ExchangeFilter = clone.ExchangeFilter?.Clone();
+            OverrideExchangeFilter = clone.OverrideExchangeFilter;
         }
 
         /// <summary>

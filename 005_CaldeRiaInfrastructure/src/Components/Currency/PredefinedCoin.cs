@@ -25,5 +25,9 @@ namespace CaldeRia.Infrastructure.Components.Currency
 
         public CoinRef Coin { get; set; }
         public bool Visible { get; set; }
+
+        public string ShortName => Coin?.ShortName;
+
+        public string Algorithm => Coin?.Algorithm;
     }
 }
