@@ -37,6 +37,9 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
         Inactive = Stopped,
         Connecting = Starting,
         Mining = Executing,
-        Disabled = Paused
+        Disabled = Paused,
+        Started = Executing,
+        Enabled = Executing,
+        Error = Failed
     }
 }
