@@ -74,6 +74,18 @@ namespace CaldeRia.Infrastructure.Intelligence
                 | Luxor
                 | F2Pool
                 | HiveOnPool
-                | MagicPool
+                | MagicPool,
+        NONE = None,
+        ETHERMINE = Ethermine,
+        Pool = F2Pool,
+        PoolBalanceNicehashNew = NicehashNew,
+        PoolBalanceNl = NlPool,
+        PoolBalanceProHashing = ProHashing,
+        BalanceMiningPoolHub = MiningPoolHub,
+        ViaBtc = 1L << 41,
+        YiimpShortUrls = 1L << 42,
+        YiimpLongUrls = 1L << 43,
+        YiimpExport = 1L << 44,
+        YiimpWebService = 1L << 45
     }
 }

@@ -45,5 +45,8 @@ namespace CaldeRia.Infrastructure.Components.Currency
         WhatToMineApi = WhatToMine,
 
         c2m = CoinToMine,
+
+        [ProtoEnum]
+        Pools = 0xB,
     }
 }
