@@ -6,9 +6,6 @@ using CaldeRia.Infrastructure.Contracts.System;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 using CaldeRia.App.Shared.Mining;
-using CaldeRia.Infrastructure.Contracts.Configuration;
-using CaldeRia.App.Shared.Settings.Configuration;
-using CaldeRia.Infrastructure.Contracts.Toggles;
 using CaldeRia.Localization;
 
 namespace CaldeRia.App.Shared.Rules.RuleTrigger

@@ -6,7 +6,6 @@ using System.Linq;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.Infrastructure.Contracts.Devices;
 using CaldeRia.App.Shared.Mining;
-using CaldeRia.Infrastructure.Contracts.Status.Mining;
 using CaldeRia.App.Shared.Utils;
 using GARVARO.Infrastructure;
 using CaldeRia.Localization;
