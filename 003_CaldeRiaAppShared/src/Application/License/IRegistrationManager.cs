@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Cloud.License;
 
 namespace CaldeRia.App.Shared.Application.License
