@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CaldeRia.App.Shared.Resources;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.App.Shared.Settings.Mining;
 using CaldeRia.Infrastructure.Components.Currency;
