@@ -102,7 +102,7 @@ namespace CaldeRia.Components.Intelligence.RuleAction
                 try
                 {
                     SimpleSsh sshClient = new SimpleSsh();
-                    sshClient.ExecuteSingleCommand(new Infrastructure.Entities.ServerLogin(hostname, Username, PlainPassword), commands);
+                    sshClient.ExecuteSingleCommand(CustomHostname ? null : miner, new Infrastructure.Entities.ServerLogin(hostname, Username, PlainPassword), commands, false);
                 }
                 catch (Exception e)
                 {
