@@ -108,7 +108,7 @@ internal sealed class MinerEngineSetup : IEngineSetup
 				}
 				catch (Exception copyException)
 				{
-					Logger.LogException(copyException, isError: true, "Error copying redist. file");
+					Logger.LogException(copyException, silentMessage: false, "Error copying redist. file");
 				}
 			}
 			else if (WebHelper.SafeDownloadFile(url, targetPath, true))
@@ -130,7 +130,7 @@ internal sealed class MinerEngineSetup : IEngineSetup
 		}
 		catch (Exception exception)
 		{
-			Logger.LogException(exception, isError: false, "ErrorDownloading" + url);
+			Logger.LogException(exception, silentMessage: true, "ErrorDownloading" + url);
 		}
 		return success;
 	}
@@ -284,7 +284,7 @@ internal sealed class MinerEngineSetup : IEngineSetup
 				}
 				catch (EndOfStreamException ex)
 				{
-					Logger.LogException(ex, isError: false, "Extractionfaileddeleting" + GetZipFilePath());
+					Logger.LogException(ex, silentMessage: true, "Extractionfaileddeleting" + GetZipFilePath());
 					IOHelper.SafeRemoveFile(GetZipFilePath());
 					return result;
 				}
@@ -295,7 +295,7 @@ internal sealed class MinerEngineSetup : IEngineSetup
 						flag = (ex2 as Win32Exception).NativeErrorCode == 225;
 					else if (ex2.HResult == -2147024671)
 						flag = true;
-					Logger.LogException(ex2, isError: true, (flag ? "windows defender may have deleted the miner executable" : string.Empty));
+					Logger.LogException(ex2, silentMessage: false, (flag ? "windows defender may have deleted the miner executable" : string.Empty));
 					if (rethrowOnBlocked && flag)
 						throw;
 					return result;
@@ -316,7 +316,7 @@ internal sealed class MinerEngineSetup : IEngineSetup
 		}
 		catch (Exception ex)
 		{
-			Logger.LogException(ex, isError: true);
+			Logger.LogException(ex, silentMessage: false);
 		}
 	}
 
@@ -338,7 +338,7 @@ internal sealed class MinerEngineSetup : IEngineSetup
 			{
 				Logger.LogError($"Error creating file: {Engine.EngineSettings.EnginePath}/{fileName}. Auto Download: {Engine.EngineSettings.AutoDownload}");
 			}
-			Logger.LogException(exception, isError: true, "Create config file exception");
+			Logger.LogException(exception, silentMessage: false, "Create config file exception");
 		}
 		return true;
 	}

@@ -20,7 +20,7 @@ using GARVARO.Infrastructure.Utils;
 /// Owns one MinerHandle per miner ID and a background monitor that restarts profit miners whose
 /// process has exited while their control state is still Started.
 /// </summary>
-internal sealed class MinerManager
+internal sealed partial class MinerManager
 {
     //external controlled
     IShutdownToken shutdownToken;

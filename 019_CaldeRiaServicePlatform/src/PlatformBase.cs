@@ -216,6 +216,14 @@ namespace CaldeRia.Service.Platform
         public abstract ISystemManager SystemManager { get; }
 
         /// <summary>
+        /// The platform's GPU clocking; null where the platform has none.
+        /// </summary>
+        public virtual IClockingManager ClockingManager
+        {
+            get { return null; }
+        }
+
+        /// <summary>
         /// The default opens nothing and returns false, so false can mean either a failure or no
         /// firewall support on this platform.
         /// </summary>

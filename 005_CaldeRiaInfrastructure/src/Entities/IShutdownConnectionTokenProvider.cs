@@ -1,3 +1,4 @@
+using System;
 using GARVARO.Infrastructure;
 
 namespace CaldeRia.Infrastructure.Entities
@@ -7,7 +8,14 @@ namespace CaldeRia.Infrastructure.Entities
     /// </summary>
     public interface IShutdownConnectionTokenProvider
     {
-        IShutdownToken Create(int connectionId);
-        IShutdownToken Create();
+        IShutdownConnectionToken Create(int connectionId);
+        IShutdownConnectionToken Create();
+    }
+
+    /// <summary>
+    /// A shutdown token its user disposes when done watching it.
+    /// </summary>
+    public interface IShutdownConnectionToken : IShutdownToken, IDisposable
+    {
     }
 }

@@ -55,5 +55,12 @@ namespace CaldeRia.Infrastructure.Contracts.Commands
         [DataMember] [ProtoMember(20)] public bool UseGpuMapping { get; set; }
         [DataMember] [ProtoMember(21)] public List<int> GpuOrderList { get; set; }
         [DataMember] [ProtoMember(22)] public BatchCommands BatchCommands { get; set; }
+        [DataMember] [ProtoMember(23)] public int Samples { get; set; }
+
+        /// <summary> The run's time limit in seconds (MaxTime). </summary>
+        public int Timeout => MaxTime;
+
+        /// <summary> The GPUs benchmarked (GpuList). </summary>
+        public List<int> DeviceSelectedList => GpuList;
     }
 }

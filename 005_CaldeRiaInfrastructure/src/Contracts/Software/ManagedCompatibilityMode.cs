@@ -12,5 +12,6 @@ namespace CaldeRia.Infrastructure.Contracts.Software
         Full,
         Api,
         CommandLine,
+        Native = None,
     }
 }

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using BriraRex.IntelliCom.Channel;
 using BriraRex.IntelliCom.Exceptions;
 using BriraRex.IntelliCom.Messaging;
+using CaldeRia.Service.Core.Components;
 using GARVARO.Infrastructure;
 
 namespace CaldeRia.Service.Components
@@ -25,6 +26,18 @@ namespace CaldeRia.Service.Components
         public MinerServiceClient(string url, string token, string cloudId)
         {
             factory = new WebsocketFactory(url, token, cloudId);
+            CoreContext.Instance.MinerServiceCallback.EventRaised += SendEvent;
+        }
+
+        /// <summary>
+        /// Sends an event of the miners to the cloud while connected.
+        /// </summary>
+        private void SendEvent(string name, object content)
+        {
+            if (IsConnected)
+            {
+                channel.TrySendMessageAsync(Message.CreateEvent(name, content));
+            }
         }
 
         public bool IsConnected
@@ -103,6 +116,7 @@ namespace CaldeRia.Service.Components
 
         public void Close()
         {
+            CoreContext.Instance.MinerServiceCallback.EventRaised -= SendEvent;
             closing.Cancel();
             channel?.Close();
         }

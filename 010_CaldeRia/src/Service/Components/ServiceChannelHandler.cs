@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using BriraRex.IntelliCom;
 using BriraRex.IntelliCom.Channel;
 using BriraRex.IntelliCom.Messaging;
+using CaldeRia.Service.Core.Components;
 
 namespace CaldeRia.Service.Components
 {
@@ -20,6 +21,24 @@ namespace CaldeRia.Service.Components
         {
             ChannelConnected += (sender, channel) => lastChangeUtc = DateTime.UtcNow;
             ChannelDisconnected += (sender, channel) => lastChangeUtc = DateTime.UtcNow;
+            CoreContext.Instance.MinerServiceCallback.EventRaised += SendEvent;
+        }
+
+        /// <summary>
+        /// Sends an event of the miners to every manager connected with the service password.
+        /// </summary>
+        private void SendEvent(string name, object content)
+        {
+            foreach (var channel in GetChannels().Where(ServiceCommandHandler.IsAuthenticated))
+            {
+                channel.TrySendMessageAsync(Message.CreateEvent(name, content));
+            }
+        }
+
+        public override void Stop()
+        {
+            CoreContext.Instance.MinerServiceCallback.EventRaised -= SendEvent;
+            base.Stop();
         }
 
         /// <summary>

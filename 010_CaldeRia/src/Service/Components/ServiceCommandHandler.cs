@@ -1,6 +1,7 @@
 using System;
 using BriraRex.IntelliCom.Channel;
 using BriraRex.IntelliCom.Messaging;
+using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.Service.Core.Components;
@@ -22,6 +23,11 @@ namespace CaldeRia.Service.Components
         public static void SetAuthenticated(IChannel channel)
         {
             channel.Context = Authenticated;
+        }
+
+        public static bool IsAuthenticated(IChannel channel)
+        {
+            return channel.Context == Authenticated;
         }
 
         /// <summary>
@@ -52,6 +58,9 @@ namespace CaldeRia.Service.Components
                     return Message.CreateReply(header, (object)new ServiceLogCollector().GetLog());
                 case MinerCommands.UpdateSettings:
                     CoreContext.Instance.UpdateSettings(message.GetContent<MinerSettings>());
+                    return Message.CreateReply(header, StatusCode.Ok);
+                case MinerCommands.AddMinerCommand:
+                    CoreContext.Instance.MinerController.AddCommand(message.GetContent<MinerCommand>());
                     return Message.CreateReply(header, StatusCode.Ok);
             }
             return null;

@@ -1,10 +1,16 @@
 using System;
 using System.IO;
 using CaldeRia.Branding;
+using CaldeRia.Infrastructure.Components.ApiSocket;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.Status.System;
+using CaldeRia.Infrastructure.Entities;
+using CaldeRia.Infrastructure.Entities.Engines;
+using CaldeRia.Infrastructure.Engines.Common;
+using CaldeRia.Infrastructure.Engines.SoftwareDefs;
 using CaldeRia.ResourceAccess;
+using CaldeRia.Service.Core.Settings;
 using CaldeRia.Service.Platform;
 using GARVARO.Infrastructure;
 
@@ -12,13 +18,22 @@ namespace CaldeRia.Service.Core.Components
 {
     /// <summary>
     /// The service core: holds the platform, the settings the manager sent and the miners in
-    /// them, and answers the status queries of the service.
+    /// them, starts the miner managers and answers the status queries of the service.
     /// </summary>
     public class CoreContext
     {
+        /// <summary>
+        /// Seconds after the start during which autostarts wait for the manager's settings.
+        /// </summary>
+        private const int RecentlyStartedSeconds = 120;
+
         private IShutdownToken shutdownToken;
         private PlatformBase platform;
         private SystemStatus lastSystemStatus;
+        private DateTime startedUtc = DateTime.UtcNow;
+        private MinerManager minerManager;
+        private MinerStatusMonitor statusMonitor;
+        private readonly MacAddressManager macAddressManager = new MacAddressManager();
 
         public CoreContext()
         {
@@ -43,9 +58,19 @@ namespace CaldeRia.Service.Core.Components
         public MinerController MinerController { get; private set; }
 
         /// <summary>
+        /// Sends the events of the miners to the manager; set by the service's transport.
+        /// </summary>
+        public MinerServiceCallback MinerServiceCallback { get; } = new MinerServiceCallback();
+
+        public ClockingController ClockingController { get; private set; }
+
+        /// <summary>
         /// The settings the manager sent; empty until it has sent them.
         /// </summary>
-        public MinerSettings MinerSettings { get; private set; } = new MinerSettings();
+        public MinerSettings MinerSettings
+        {
+            get { return PersistentConfig<ServiceData>.Data.MinerSettings; }
+        }
 
         public bool HasReceivedSettingsFromClient { get; private set; }
 
@@ -67,9 +92,63 @@ namespace CaldeRia.Service.Core.Components
             return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), GetBrandedServiceName());
         }
 
+        /// <summary>
+        /// The folder miner software is downloaded to and installed in.
+        /// </summary>
+        public static string GetRootDataFolder()
+        {
+            return Path.Combine(GetLocalDataPath(), "miners");
+        }
+
         public PlatformBase GetPlatform()
         {
             return platform;
+        }
+
+        /// <summary>
+        /// The platform extracts the downloaded miner software.
+        /// </summary>
+        public PlatformBase GetArchiveManager()
+        {
+            return platform;
+        }
+
+        /// <summary>
+        /// The platform knows where a miner writes its console and what it printed.
+        /// </summary>
+        public PlatformBase GetManagedServiceAddon()
+        {
+            return platform;
+        }
+
+        public PlatformBase GetEngineManager()
+        {
+            return platform;
+        }
+
+        public IShutdownToken GetShutdownManager()
+        {
+            return shutdownToken;
+        }
+
+        internal MinerManager GetMinerManager()
+        {
+            return minerManager;
+        }
+
+        internal MinerStatusMonitor GetStatusMonitor()
+        {
+            return statusMonitor;
+        }
+
+        internal MacAddressManager GetMacAddressManager()
+        {
+            return macAddressManager;
+        }
+
+        public IServiceSoftwareDefinitionManager GetSoftwareDefinitionManager()
+        {
+            return ObjectContainer.Get<IServiceSoftwareDefinitionManager>();
         }
 
         public ISystemManager SystemManager
@@ -77,27 +156,104 @@ namespace CaldeRia.Service.Core.Components
             get { return platform?.SystemManager; }
         }
 
+        /// <summary>
+        /// Prepares the core and starts its managers: the miner manager with its watchdog, the
+        /// status monitor and the clocking controller.
+        /// </summary>
         public void PrepareServiceMode(IShutdownToken shutdownToken, PlatformBase platform)
         {
             Logger.LogMessage("Core starting on " + platform.PlatformName);
             this.shutdownToken = shutdownToken;
             this.platform = platform;
+            startedUtc = DateTime.UtcNow;
+
+            PersistentConfig<ServiceData>.FullFilename = Path.Combine(GetLocalDataPath(), "ServiceData.xml");
+            PersistentConfig<ServiceData>.InitConfig();
+            Singleton<SoftwareModelLoader>.Instance.Init(GetLocalDataPath());
+
+            ObjectContainer.AddSingleton<IServiceSoftwareDefinitionManager>(new ServiceSoftwareDefinitionManager(), false);
+            ObjectContainer.AddSingleton<IEngineContext>(new EngineContextAdapter(), false);
+            ObjectContainer.AddSingleton<ISoftwareDefinitionProvider>(new SoftwareDefinitionProvider(), false);
+            ObjectContainer.AddSingleton<IShutdownConnectionTokenProvider>(new ShutdownConnectionTokenProvider(shutdownToken), false);
+            ObjectContainer.AddSingleton<IApiSocketSettingsProvider>(new ApiSocketSettingsProvider(), false);
+            ObjectContainer.AddSingleton<IRemoteAgentIntegration>(new RemoteAgentIntegration(), false);
+
+            ClockingController = new ClockingController(platform.ClockingManager);
+            minerManager = new MinerManager();
+            statusMonitor = new MinerStatusMonitor();
+            MinerController.Start(minerManager, shutdownToken);
+            minerManager.Start2(shutdownToken);
+            statusMonitor.Start3();
+            Logger.LogMessage("Core started: miner manager, status monitor and clocking controller");
         }
 
         /// <summary>
-        /// Takes the settings a manager sent.
+        /// True in the first minutes after the start.
+        /// </summary>
+        public bool RecentlyStarted()
+        {
+            return DateTime.UtcNow - startedUtc < TimeSpan.FromSeconds(RecentlyStartedSeconds);
+        }
+
+        /// <summary>
+        /// True when settings stored at an earlier run hold miners.
+        /// </summary>
+        public bool IsSettingsAlreadyAvailable()
+        {
+            return MinerSettings.ManagedMinerList.Count > 0 || MinerSettings.ExternalMinerList.Count > 0;
+        }
+
+        /// <summary>
+        /// The service always runs without a desktop session of its own.
+        /// </summary>
+        public bool IsInteractiveMode()
+        {
+            return IsConsole;
+        }
+
+        /// <summary>
+        /// The API address of a miner: the agent runs its managed miners on this machine.
+        /// </summary>
+        public string GetHostnameForApi(MinerBase miner)
+        {
+            var managedMiner = miner as ManagedMiner;
+            if (managedMiner != null)
+            {
+                return "127.0.0.1:" + managedMiner.GetPortForInstance();
+            }
+            return miner.GetHostnameForApi();
+        }
+
+        /// <summary>
+        /// Takes the settings a manager sent and keeps them for the next start.
         /// </summary>
         public void UpdateSettings(MinerSettings settings)
         {
-            MinerSettings = settings ?? new MinerSettings();
+            PersistentConfig<ServiceData>.Data.MinerSettings = settings ?? new MinerSettings();
             HasReceivedSettingsFromClient = true;
             Logger.LogMessage("Settings received: " + MinerSettings.ManagedMinerList.Count + " managed miners, " + MinerSettings.ExternalMinerList.Count + " external miners");
+            PersistentConfig<ServiceData>.SaveConfig(false);
             platform?.OnSettingsUpdated();
         }
 
         public void TriggerRequestShutdown()
         {
             RequestShutdown?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void TriggerSystemMessage(CaldeRia.Infrastructure.Contracts.System.SystemMessageLevel level, string message, int minerId, string engineType, string algorithm, int poolId)
+        {
+            Logger.LogMessage("System message " + level + " for miner " + minerId + ": " + message);
+            MinerServiceCallback.SystemMessage(level, message, minerId, engineType, algorithm, poolId);
+        }
+
+        /// <summary>
+        /// Upgrades the service through the platform.
+        /// </summary>
+        public void Upgrade(bool force)
+        {
+            Logger.LogMessage("Upgrade requested" + (force ? " (forced)" : string.Empty));
+            platform?.UpgradeRemote(null, null);
         }
 
         /// <summary>
@@ -118,6 +274,8 @@ namespace CaldeRia.Service.Core.Components
         public void Shutdown()
         {
             Logger.LogMessage("Core shutdown");
+            minerManager?.StopAll();
+            PersistentConfig<ServiceData>.SaveConfig(false);
             platform?.OnShutdown();
         }
     }

@@ -19,9 +19,9 @@ namespace CaldeRia.Service.Core.Components
             try
             {
                 string logData = "";
-                // Reads only the tail of logFull.txt, bounded by 120000, so large logs stay small
-                // enough to send.
-                logData = Logger.GetLogLastLines(Logger.GetPath() + "//logFull.txt", 120000);
+                // Reads only the tail of the service's log, bounded by 120000, so large logs stay
+                // small enough to send.
+                logData = Logger.GetLogLastLines(Logger.GetPath() + "//" + CoreContext.GetBrandedServiceName() + ".log", 120000);
                 serviceLog.LogData = CompressHelper.Zip(logData);
             }
             catch (Exception ex)

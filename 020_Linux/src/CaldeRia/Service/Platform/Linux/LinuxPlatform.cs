@@ -40,6 +40,11 @@ namespace CaldeRia.Service.Platform.Linux
             }
         }
 
+        public override IClockingManager ClockingManager
+        {
+            get { return CaldeRia.ResourceAccess.SystemMonitor.Linux.LinuxClockingManager.Instance; }
+        }
+
         /// <summary>
         /// The system log folder when running as root, else null.
         /// </summary>
