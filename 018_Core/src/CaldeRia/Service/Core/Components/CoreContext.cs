@@ -179,6 +179,10 @@ namespace CaldeRia.Service.Core.Components
             ObjectContainer.AddSingleton<IRemoteAgentIntegration>(new RemoteAgentIntegration(), false);
 
             ClockingController = new ClockingController(platform.ClockingManager);
+            if (minerManager != null)
+            {
+                return;
+            }
             minerManager = new MinerManager();
             statusMonitor = new MinerStatusMonitor();
             MinerController.Start(minerManager, shutdownToken);

@@ -7,7 +7,7 @@ namespace CaldeRia.Service.Core.Miner.Setup
     /// </summary>
     public class AwesomeInstance
     {
-        public string Type { get; set; }
+        public string Type { get; set; } = string.Empty;
 
         public string EngineVersion { get; set; }
 
