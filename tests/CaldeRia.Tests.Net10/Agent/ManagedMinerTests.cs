@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Formats.Tar;
 using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
@@ -15,17 +18,20 @@ using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.Status;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.Infrastructure.Dtos;
+using CaldeRia.Infrastructure.Entities.Engines;
 using CaldeRia.Infrastructure.ProtoBuffer;
 using CaldeRia.Service.Components;
 using CaldeRia.Service.Core.Components;
 using CaldeRia.Service.Core.Settings;
 using CaldeRia.Service.Platform.Linux;
 using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using Xunit;
 using static CaldeRia.Infrastructure.Constants.IntelliComMinerConstants;
 
 namespace CaldeRia.Tests.Agent
 {
+    [Collection("Agent core")]
     public class ManagedMinerTests
     {
         private static int FreePort()
@@ -37,18 +43,26 @@ namespace CaldeRia.Tests.Agent
             return port;
         }
 
-        private static string FakeMinerDll()
+        private static string Stub(string name)
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "CaldeRia.sln")))
             {
                 dir = dir.Parent;
             }
-            return Path.Combine(dir.FullName, "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll");
+            return Path.Combine(dir.FullName, "stubs", name, "bin", "Debug", "net10.0");
         }
 
-        [Fact]
-        public async Task ManagerStartsAMinerOnTheAgentAndGetsItsPolledStatus()
+        private static string FakeMinerDll()
+        {
+            return Path.Combine(Stub("FakeMiner"), "FakeMiner.dll");
+        }
+
+        /// <summary>
+        /// Connects a manager to a new agent server and collects the status and control state
+        /// events of the miners.
+        /// </summary>
+        private static async Task<(ServiceChannelHandler, ChannelHandler)> ConnectManager(BlockingCollection<StatusUpdate> statuses, BlockingCollection<ControlStateChangedDto> states)
         {
             AMSConfig.ServicePassword = "secret";
             ProtoBufferSerializer.SetRuntimeTypeModel(ProtoBufInit.GetTypeModel());
@@ -56,57 +70,141 @@ namespace CaldeRia.Tests.Agent
             int port = FreePort();
             var server = new ServiceChannelHandler();
             server.Start(IPAddress.Loopback, port);
-
-            // The miner's API port follows its instance: the instance kept for it is chosen so
-            // the port is a free one.
-            int apiPort = FreePort();
-            var miner = new ManagedMiner
-            {
-                ID = 7001,
-                CommandLineParams = FakeMinerDll() + " --port " + apiPort + " --ghs 14000 --pool stratum+tcp://127.0.0.1:3333,rig",
-                EngineSettings = new MinerEngineSettings { Type = "Cgminer", Algorithm = "sha256", AutoDownload = false, EnginePath = Environment.ProcessPath }
-            };
-            var settings = new MinerSettings();
-            settings.ManagedMinerList.Add(miner);
-            settings.GlobalMinerSettings.StatusQueryInterval = 1;
-
-            var statuses = new BlockingCollection<StatusUpdate>();
-            var states = new BlockingCollection<MinerState>();
             var client = new ChannelHandler(ChannelHelper.GetNextChannelId(), "agent", new MessageSerializer(), new ChannelTimeouts());
             client.OnEvent += (sender, args) =>
             {
                 if (args.Message.Header.Name == MinerCallbackEvents.UpdatedStatus)
                     statuses.Add(args.Message.GetContent<StatusUpdate>());
                 else if (args.Message.Header.Name == MinerCallbackEvents.ControlStateChanged)
-                    states.Add(args.Message.GetContent<ControlStateChangedDto>().MinerControlState.State);
+                    states.Add(args.Message.GetContent<ControlStateChangedDto>());
             };
+            _ = client.TransportConnected(await new TcpFactory(IPAddress.Loopback, port).Connect());
+            await client.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = "secret" }));
+            return (server, client);
+        }
+
+        private static StatusUpdate WaitForHashrate(BlockingCollection<StatusUpdate> statuses, int minerId)
+        {
+            StatusUpdate status;
+            do
+            {
+                Assert.True(statuses.TryTake(out status, TimeSpan.FromSeconds(20)), "no status with a hashrate");
+            }
+            while (status.MinerId != minerId || status.MinerStatus == null || status.MinerStatus.KHash5s == 0);
+            return status;
+        }
+
+        private static void WaitForState(BlockingCollection<ControlStateChangedDto> states, int minerId, MinerState expected)
+        {
+            ControlStateChangedDto state;
+            do
+            {
+                Assert.True(states.TryTake(out state, TimeSpan.FromSeconds(30)), "miner " + minerId + " never reached " + expected);
+            }
+            while (state.MinerId != minerId || state.MinerControlState.State != expected);
+        }
+
+        [Fact]
+        public async Task MinerSoftwareIsDownloadedInstalledAndStartedAndAMissingDownloadIsAnError()
+        {
+            // The software archive: a start script (not executable, as archives keep no mode)
+            // beside the fake miner, served by the web stand-in as an outside download.
+            string work = Path.Combine(Path.GetTempPath(), "agent-install-" + Guid.NewGuid().ToString("N"));
+            string content = Path.Combine(work, "content");
+            string served = Path.Combine(work, "web", "downloads.example", "miners");
+            Directory.CreateDirectory(content);
+            Directory.CreateDirectory(served);
+            foreach (string file in Directory.GetFiles(Stub("FakeMiner")))
+                File.Copy(file, Path.Combine(content, Path.GetFileName(file)));
+            File.WriteAllText(Path.Combine(content, "cgminer"), "#!/bin/sh\nexec " + Environment.ProcessPath + " \"$(dirname \"$0\")/FakeMiner.dll\" \"$@\"\n");
+            File.SetUnixFileMode(Path.Combine(content, "cgminer"), UnixFileMode.UserRead | UnixFileMode.UserWrite);
+            using (var gz = new GZipStream(File.Create(Path.Combine(served, "fakeminer.tar.gz")), CompressionLevel.Optimal))
+            using (var tar = new TarWriter(gz, TarEntryFormat.Ustar))
+                foreach (string file in Directory.GetFiles(content))
+                    tar.WriteEntry(file, Path.GetFileName(file));
+            string zip = Path.Combine(CoreContext.GetRootDataFolder(), "fakeminer.tar.gz");
+            if (File.Exists(zip))
+                File.Delete(zip);
+            if (Directory.Exists(zip.Replace(".gz", "_")))
+                Directory.Delete(zip.Replace(".gz", "_"), true);
+
+            int webPort = FreePort();
+            var web = Process.Start(new ProcessStartInfo(Environment.ProcessPath, Path.Combine(Stub("WebStandIn"), "WebStandIn.dll") + " " + Path.Combine(work, "web") + " " + webPort) { RedirectStandardOutput = true });
+            WebHelper.RedirectBaseUrl = "http://127.0.0.1:" + webPort + "/";
+            var statuses = new BlockingCollection<StatusUpdate>();
+            var states = new BlockingCollection<ControlStateChangedDto>();
+            var (server, client) = await ConnectManager(statuses, states);
             try
             {
-                _ = client.TransportConnected(await new TcpFactory(IPAddress.Loopback, port).Connect());
-                await client.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = "secret" }));
+                web.StandardOutput.ReadLine();
+                int apiPort = FreePort();
+                var installed = new ManagedMiner { ID = 7002, CommandLineParams = "--port " + apiPort, EngineSettings = new MinerEngineSettings { Type = "Cgminer", Algorithm = "sha256" } };
+                // The software definitions hold no download for this engine.
+                var notDownloadable = new ManagedMiner { ID = 7003, EngineSettings = new MinerEngineSettings { Type = "Bfgminer", Algorithm = "sha256" } };
+                var settings = new MinerSettings();
+                settings.ManagedMinerList.Add(installed);
+                settings.ManagedMinerList.Add(notDownloadable);
+                settings.GlobalMinerSettings.StatusQueryInterval = 1;
+                settings.SoftwareDefinition.EngineList.Add(new EngineInfo { EngineType = "Cgminer", Name = "CGMiner", Executable = "cgminer", DownloadUrl = "https://downloads.example/miners/fakeminer.tar.gz" });
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.UpdateSettings, settings));
+                PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetOrAdd(installed.ID).ProcessStatus.InstanceId = apiPort - MinerBase.DefaultApiPortNumber + 1;
+                foreach (var miner in settings.ManagedMinerList)
+                {
+                    await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Start, miner)));
+                    await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Restart, miner)));
+                }
+
+                WaitForState(states, notDownloadable.ID, MinerState.Error);
+                Assert.Equal(14000000000.0, WaitForHashrate(statuses, installed.ID).MinerStatus.KHash5s);
+                Assert.True(File.Exists(Path.Combine(zip.Replace(".gz", "_"), "awesome_instance.xml")));
+
+                while (states.TryTake(out _)) { }
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Stop, installed)));
+                WaitForState(states, installed.ID, MinerState.Stopped);
+                client.Close();
+            }
+            finally
+            {
+                server.Stop();
+                WebHelper.RedirectBaseUrl = null;
+                web.Kill();
+                Directory.Delete(work, true);
+            }
+        }
+
+        [Fact]
+        public async Task ManagerStartsAMinerOnTheAgentAndGetsItsPolledStatus()
+        {
+            var statuses = new BlockingCollection<StatusUpdate>();
+            var states = new BlockingCollection<ControlStateChangedDto>();
+            var (server, client) = await ConnectManager(statuses, states);
+            try
+            {
+                // The miner's API port follows its instance: the instance kept for it is chosen
+                // so the port is a free one.
+                int apiPort = FreePort();
+                var miner = new ManagedMiner
+                {
+                    ID = 7001,
+                    CommandLineParams = FakeMinerDll() + " --port " + apiPort + " --ghs 14000 --pool stratum+tcp://127.0.0.1:3333,rig",
+                    EngineSettings = new MinerEngineSettings { Type = "Cgminer", Algorithm = "sha256", AutoDownload = false, EnginePath = Environment.ProcessPath }
+                };
+                var settings = new MinerSettings();
+                settings.ManagedMinerList.Add(miner);
+                settings.GlobalMinerSettings.StatusQueryInterval = 1;
                 await client.CommandAsync(Message.CreateCommand(MinerCommands.UpdateSettings, settings));
                 PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetOrAdd(miner.ID).ProcessStatus.InstanceId = apiPort - MinerBase.DefaultApiPortNumber + 1;
 
                 await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Start, miner)));
                 await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Restart, miner)));
 
-                StatusUpdate status;
-                do
-                {
-                    Assert.True(statuses.TryTake(out status, TimeSpan.FromSeconds(20)), "no status with a hashrate");
-                }
-                while (status.MinerStatus == null || status.MinerStatus.KHash5s == 0);
-                Assert.Equal(miner.ID, status.MinerId);
+                StatusUpdate status = WaitForHashrate(statuses, miner.ID);
                 Assert.Equal(14000000000.0, status.MinerStatus.KHash5s);
                 Assert.Equal(DeviceType.Asic, status.DeviceStatusList[0].Type);
 
+                while (states.TryTake(out _)) { }
                 await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Stop, miner)));
-                MinerState state;
-                do
-                {
-                    Assert.True(states.TryTake(out state, TimeSpan.FromSeconds(30)), "the miner did not stop");
-                }
-                while (state != MinerState.Stopped);
+                WaitForState(states, miner.ID, MinerState.Stopped);
                 Assert.Equal(0, PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetByMinerId(miner.ID).PID);
                 client.Close();
             }

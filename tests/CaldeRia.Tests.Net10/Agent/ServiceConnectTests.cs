@@ -17,6 +17,7 @@ using static CaldeRia.Infrastructure.Constants.IntelliComMinerConstants;
 
 namespace CaldeRia.Tests.Agent
 {
+    [Collection("Agent core")]
     public class ServiceConnectTests
     {
         private static int FreePort()

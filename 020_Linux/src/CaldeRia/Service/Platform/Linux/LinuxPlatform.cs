@@ -91,6 +91,18 @@ namespace CaldeRia.Service.Platform.Linux
             return new PlatformProcesses(process);
         }
 
+        /// <summary>
+        /// Archives do not keep the executable bit: a miner file that its owner cannot run is
+        /// made executable.
+        /// </summary>
+        public override void OnBeforeStartMiner(string minerFileName)
+        {
+            if (File.Exists(minerFileName) && (File.GetUnixFileMode(minerFileName) & UnixFileMode.UserExecute) == 0)
+            {
+                Chmod.TrySet(minerFileName, Chmod.S_IRWXU | Chmod.S_IRGRP | Chmod.S_IXGRP | Chmod.S_IROTH | Chmod.S_IXOTH);
+            }
+        }
+
         public override bool DiagnosticsRedirect(ManagedMiner miner, bool isStartModeHelp)
         {
             return isStartModeHelp;
