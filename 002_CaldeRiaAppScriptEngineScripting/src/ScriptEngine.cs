@@ -1,9 +1,13 @@
 using System;
+using System.CodeDom;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using CSScriptLibrary;
+using Microsoft.CSharp;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 
@@ -25,7 +29,7 @@ namespace CaldeRia.App.ScriptEngine.Scripting
 
         private List<string> assemblyList;
 
-        private List<string> globalAssemblyList;
+        private List<string> parameterNames;
 
         private readonly bool waitIfFailed;
 
@@ -38,16 +42,25 @@ namespace CaldeRia.App.ScriptEngine.Scripting
         public ScriptEngine(
             List<string> assemblyList,
             List<string> usingList,
-            List<string> globalAssemblyList,
+            List<string> parameterNames,
             string scriptClassName,
             bool waitIfFailed = true)
         {
             this.usingList = usingList;
             this.assemblyList = assemblyList;
-            this.globalAssemblyList = globalAssemblyList;
+            this.parameterNames = parameterNames;
             this.safeScriptClassName = scriptClassName;
             this.waitIfFailed = waitIfFailed;
+            // With parameter names the fourth argument is the script callers start from: a method
+            // body, run as the one method of T with those parameter names in a class of our own.
+            if (parameterNames != null)
+            {
+                this.DefaultScript = scriptClassName;
+                this.safeScriptClassName = "ScriptEngineClass";
+            }
         }
+
+        public string DefaultScript { get; }
 
         #endregion
 
@@ -71,18 +84,13 @@ namespace CaldeRia.App.ScriptEngine.Scripting
                         this.preUsingList = new StringBuilder();
                         foreach (string currentUsingpreUsingList in this.usingList)
                         {
-                            this.preUsingList.AppendLine("using " + currentUsingpreUsingList + ";");
+                            this.preUsingList.AppendLine("using " + currentUsingpreUsingList.TrimEnd(';') + ";");
                         }
 
                         var safeAssemblies = new List<string>();
                         foreach (string assemblyPath in this.assemblyList)
                         {
                             safeAssemblies.Add(this.GetAssemblyPath(assemblyPath));
-                        }
-
-                        if (this.globalAssemblyList != null)
-                        {
-                            safeAssemblies.AddRange(this.globalAssemblyList);
                         }
 
                         this.safeAssemblyList = safeAssemblies.ToArray();
@@ -96,7 +104,7 @@ namespace CaldeRia.App.ScriptEngine.Scripting
             this.CheckAssemblyListLoaded();
             CSScript.ShareHostRefAssemblies = true;
 
-            string c = this.preUsingList + scriptCode;
+            string c = this.preUsingList + (this.parameterNames == null ? scriptCode : this.WrapAsMethod(scriptCode));
 
             return CSScript.LoadCode(c, this.safeAssemblyList).CreateInstance(this.safeScriptClassName) as T;
         }
@@ -130,6 +138,22 @@ namespace CaldeRia.App.ScriptEngine.Scripting
                 {
                     this.data.SetLastLoaded(DateTime.UtcNow);
                 }
+            }
+        }
+
+        private string WrapAsMethod(string body)
+        {
+            MethodInfo method = typeof(T).GetMethods()[0];
+            IEnumerable<string> parameters = method.GetParameters().Select((p, i) => TypeName(p.ParameterType) + " " + this.parameterNames[i]);
+            return "public class " + this.safeScriptClassName + " : " + TypeName(typeof(T)) + " { public " + TypeName(method.ReturnType) + " " +
+                   method.Name + "(" + string.Join(", ", parameters) + ") { " + body + " } }";
+        }
+
+        private static string TypeName(Type type)
+        {
+            using (var provider = new CSharpCodeProvider())
+            {
+                return provider.GetTypeOutput(new CodeTypeReference(type));
             }
         }
 
