@@ -12,5 +12,7 @@ namespace CaldeRia.Infrastructure.Mining.CoinStatServices
         Default,
         HighestBid,
         LowestAsk,
+        PriceBid = HighestBid,
+        PriceAsk = LowestAsk,
     }
 }

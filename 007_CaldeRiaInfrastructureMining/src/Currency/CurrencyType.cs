@@ -35,6 +35,9 @@ namespace CaldeRia.Infrastructure.Mining.Currency
         VND,
         ZAR,
         BTC,
-        Custom
+        Custom,
+        USDC,
+        USDT,
+        PAX
     }
 }

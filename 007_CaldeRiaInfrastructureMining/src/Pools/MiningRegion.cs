@@ -23,5 +23,8 @@ namespace CaldeRia.Infrastructure.Mining.Pools
         EuropeWest,
         EuropeNorth,
         Germany,
+        All = None,
+        America = USA,
+        NorthAmerica = USA,
     }
 }

@@ -9,5 +9,6 @@ namespace CaldeRia.Infrastructure.Mining.CoinStatServices.Exchanges
         IndicateCoins,
         SetRevenueZero,
         FavorHighVolume,
+        Deviation,
     }
 }
