@@ -22,6 +22,18 @@ namespace CaldeRia.App.Shared.Account
 
         public int UserGroupID { get; set; }
 
+        /// <summary>
+        /// Disabled accounts cannot log in or use an API key.
+        /// </summary>
+        public bool Enabled { get; set; } = true;
+
+        public string ApiKey { get; set; }
+
+        /// <summary>
+        /// The cloud sub-account this user stands for.
+        /// </summary>
+        public string Email { get; set; }
+
         public string GetName()
         {
             return this.Username;
@@ -37,6 +49,9 @@ namespace CaldeRia.App.Shared.Account
             base.CopyFromClone(clone);
             this.Username = clone.Username;
             this.UserGroupID = clone.UserGroupID;
+            this.Enabled = clone.Enabled;
+            this.ApiKey = clone.ApiKey;
+            this.Email = clone.Email;
         }
 
         public override string GetDescription()

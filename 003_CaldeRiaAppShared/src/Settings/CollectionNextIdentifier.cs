@@ -24,5 +24,17 @@ namespace CaldeRia.App.Shared.Settings
         public int ProfitGroupId;
         public int ProfitProfileId;
         public int RuleGroupId;
+        public int ManagedMinerId;
+        public int ManagedTemplateId;
+        public int MinerGroupId;
+        public int MinerTagId;
+        public int PoolBalanceId;
+        public int PredefinedPoolServiceId;
+        public int SinglePoolId;
+        public int UserAccountId;
+        public int UserCoinId;
+        public int UserGroupId;
+        public int UserRuleId;
+        public int WalletId;
     }
 }
