@@ -108,9 +108,9 @@ namespace CaldeRia.App.Shared.Intelligence
                 foreach (var rule in ruleList)
                 {
                     //getting all check variable triggers
-                    var triggerList = rule.TriggerList.FindAll(d => d is RuleTrigger.CheckVariableTrigger).Cast<RuleTrigger.CheckVariableTrigger>().ToList();
+                    var triggerList = rule.TriggerList.FindAll(d => d is Shared.Rules.RuleTrigger.CheckVariableTrigger).Cast<Shared.Rules.RuleTrigger.CheckVariableTrigger>().ToList();
                     //getting all set variable actions
-                    var actionList = rule.ActionList.FindAll(d => d is RuleAction.SetVariableAction).Cast<RuleAction.SetVariableAction>().ToList();
+                    var actionList = rule.ActionList.FindAll(d => d is Shared.Rules.RuleAction.SetVariableAction).Cast<Shared.Rules.RuleAction.SetVariableAction>().ToList();
 
                     foreach (var trigger in triggerList)
                     {
