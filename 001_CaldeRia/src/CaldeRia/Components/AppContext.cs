@@ -1,0 +1,167 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using CaldeRia.App.Shared.Application;
+using CaldeRia.App.Shared.Application.Config;
+using CaldeRia.App.Shared.Settings;
+using GARVARO.Infrastructure;
+
+namespace CaldeRia.Components
+{
+    /// <summary>
+    /// The running desktop program: it loads the configuration, registers the services in the
+    /// ObjectContainer, starts the managers and answers for the program as a whole (start time,
+    /// saving, the UI thread, exit).
+    /// </summary>
+    public class AppContext : IApplContext
+    {
+        /// <summary> Seconds after the start in which the rules give miners time to connect. </summary>
+        private const int RecentlyStartedSeconds = 90;
+
+        private static AppContext current;
+
+        private readonly DateTime startedUtc = DateTime.UtcNow;
+        private readonly ShutdownToken shutdownToken = new ShutdownToken();
+        private bool exited;
+
+        public event EventHandler SettingsChanged;
+
+        public event EventHandler SettingsAfterChanged;
+
+        public static AppContext Current => current;
+
+        /// <summary> The main window; calls for the UI thread go through it once it exists. </summary>
+        public Form MainForm { get; set; }
+
+        public IShutdownToken ShutdownToken => shutdownToken;
+
+        private AppContext()
+        {
+        }
+
+        /// <summary>
+        /// Loads ConfigData.xml from the storage folder (a missing or unreadable file gives the
+        /// default settings), adds the default entries and registers the services.
+        /// </summary>
+        public static AppContext Start(IStorageManager storage)
+        {
+            var context = new AppContext();
+            current = context;
+            ObjectContainer.AddSingleton(storage);
+            context.InitLogger(null);
+            Logger.LogInfo("Starting " + Application.ProductName + " " + Application.ProductVersion);
+
+            PersistentConfig<ConfigData>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigFilename);
+            PersistentConfig<ConfigData>.InitConfig();
+            PersistentConfig<ConfigData>.Data.EnsureDefaultEntries();
+            Logger.SetLogLevel(PersistentConfig<ConfigData>.Data.LogLevel);
+            PersistentConfig<ConfigGlobal>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigGlobalFilename);
+            PersistentConfig<ConfigGlobal>.InitConfig();
+
+            ObjectContainer.AddSingleton(PersistentConfig<ConfigData>.Data);
+            ObjectContainer.AddSingleton<IApplContext>(context);
+            ObjectContainer.AddSingleton<IShutdownToken>(context.shutdownToken);
+
+            PersistentConfig<ConfigData>.Changed += (s, e) => context.SaveConfig();
+            return context;
+        }
+
+        /// <summary> Sets going the managers that run on their own. </summary>
+        public void StartManagers()
+        {
+        }
+
+        public bool InitLogger(string subFolder)
+        {
+            string folder = ObjectContainer.Get<IStorageManager>().GetLocalDataPath();
+            if (!string.IsNullOrEmpty(subFolder))
+                folder = Path.Combine(folder, subFolder);
+            Logger.Init(folder, "CaldeRia");
+            return true;
+        }
+
+        public bool RecentlyStarted()
+        {
+            return SecondsSinceStart() < RecentlyStartedSeconds;
+        }
+
+        public int SecondsSinceStart()
+        {
+            return (int)(DateTime.UtcNow - startedUtc).TotalSeconds;
+        }
+
+        public void SaveForceUiThread()
+        {
+            if (MainForm != null && MainForm.InvokeRequired)
+                MainForm.Invoke((Action)SaveConfig);
+            else
+                SaveConfig();
+        }
+
+        public void TriggerChangeHint()
+        {
+            PersistentConfig<ConfigData>.TriggerChangeHint();
+        }
+
+        /// <summary> Writes ConfigData.xml and tells the listeners the settings changed. </summary>
+        public void SaveConfig()
+        {
+            PersistentConfig<ConfigData>.SaveConfig(false);
+            SettingsChanged?.Invoke(this, EventArgs.Empty);
+            SettingsAfterChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void SaveClientConfig()
+        {
+            AMClient.Save();
+        }
+
+        public bool IsStatisticsPerformanceMode()
+        {
+            return GetMinerCount() >= Constants.Performance.HighStatisticsPerformanceModeThreshold;
+        }
+
+        public bool IsHighPerformanceMode()
+        {
+            return GetMinerCount() >= Constants.Performance.HighPerformanceModeThreshold;
+        }
+
+        private static int GetMinerCount()
+        {
+            var settings = PersistentConfig<ConfigData>.Data.MinerSettings;
+            return settings.ExternalMinerList.Count + settings.ManagedMinerList.Count;
+        }
+
+        public void SafeBeginInvoke(Action method)
+        {
+            if (MainForm != null && MainForm.IsHandleCreated)
+                MainForm.BeginInvoke(method);
+            else
+                method();
+        }
+
+        /// <summary> Closes the main window, stops the threads that watch the shutdown and saves the settings. </summary>
+        public void Exit(bool isWindowsShutdown = false)
+        {
+            if (exited)
+                return;
+            exited = true;
+            Logger.LogInfo("Exit" + (isWindowsShutdown ? " on system shutdown" : string.Empty));
+            if (MainForm != null && !MainForm.IsDisposed && MainForm.Visible)
+                MainForm.Close();
+            shutdownToken.SetShutDown();
+            SaveConfig();
+            PersistentConfig<ConfigGlobal>.SaveConfig(false);
+        }
+
+        public bool IsClient()
+        {
+            return PersistentConfig<ConfigGlobal>.Data.ApplicationMode == ApplicationMode.Client;
+        }
+
+        public bool IsServer()
+        {
+            return PersistentConfig<ConfigGlobal>.Data.ApplicationMode == ApplicationMode.Server;
+        }
+    }
+}

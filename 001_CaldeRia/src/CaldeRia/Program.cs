@@ -1,0 +1,29 @@
+using System;
+using System.Windows.Forms;
+using CaldeRia.Components;
+using CaldeRia.GUI;
+
+namespace CaldeRia
+{
+    internal static class Program
+    {
+        [STAThread]
+        private static void Main(string[] args)
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+
+            var context = Components.AppContext.Start(StorageManager.CreateDefault());
+            using (var trayForm = new TrayForm())
+            using (var mainForm = new MainForm())
+            {
+                context.MainForm = mainForm;
+                context.StartManagers();
+                trayForm.IconLeftMouseClicked += (s, e) => mainForm.RestoreFromTray();
+                trayForm.ShowTrayIcon(mainForm.Icon);
+                Application.Run(mainForm);
+            }
+            context.Exit();
+        }
+    }
+}
