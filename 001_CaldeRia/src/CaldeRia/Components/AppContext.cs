@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
+using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Settings;
 using GARVARO.Infrastructure;
 
@@ -63,7 +64,25 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IShutdownToken>(context.shutdownToken);
 
             PersistentConfig<ConfigData>.Changed += (s, e) => context.SaveConfig();
+            RegisterCollections();
             return context;
+        }
+
+        /// <summary> The collection managers over the lists of the configuration. </summary>
+        private static void RegisterCollections()
+        {
+            ObjectContainer.AddSingleton<IHostCM>(new HostCollectionManager());
+            var externalMiners = ObjectContainer.AddSingleton<IExternalMinerCM>(new ExternalMinerCollectionManager());
+            externalMiners.Init();
+            ObjectContainer.AddSingleton<IExternalTemplateCM>(new ExternalTemplateCollectionManager());
+            ObjectContainer.AddSingleton<IGroupPoolCM>(new GroupPoolCollectionManager());
+            ObjectContainer.AddSingleton<IClockingProfileCM>(new ClockingProfileCollectionManager());
+            ObjectContainer.AddSingleton<IClockingGroupCM>(new ClockingGroupCollectionManager());
+            ObjectContainer.AddSingleton<ICurtailRuleCM>(new CurtailRuleCollectionManager());
+            ObjectContainer.AddSingleton<IDisplayProfileCM>(new DisplayProfileCollectionManager());
+            ObjectContainer.AddSingleton<IProfitGroupCM>(new ProfitGroupCollectionManager());
+            ObjectContainer.AddSingleton<IRuleGroupCM>(new RuleGroupCollectionManager());
+            ObjectContainer.AddSingleton<IPredefinedRuleCM>(new PredefinedRuleCollectionManager());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
