@@ -11,39 +11,71 @@ namespace CaldeRia.Tests.Desktop
 {
     public class DesktopStartTests
     {
-        [Fact]
-        public void StartRegistersServicesAndExitWritesTheConfigBack()
+        private const string TwoMinersOneGroup =
+            "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList>" +
+            "<ExternalMiner><ID>1</ID><Description>Rig A</Description><Hostname>127.0.0.1</Hostname><GroupID>5</GroupID></ExternalMiner>" +
+            "<ExternalMiner><ID>2</ID><Description>Rig B</Description><Hostname>127.0.0.2</Hostname><GroupID>5</GroupID></ExternalMiner>" +
+            "</ExternalMinerList></MinerSettings><CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier>" +
+            "<MinerGroupList><MinerGroup><ID>5</ID><Description>Farm</Description></MinerGroup></MinerGroupList></ConfigData>";
+
+        private static void WithDataFolder(string configText, Action<string> test)
         {
             string dir = Path.Combine(Path.GetTempPath(), "desktop-start-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), configText);
             ObjectContainer.Reset();
             try
             {
-                var context = Components.AppContext.Start(new StorageManager(dir, dir));
-                context.StartManagers();
-
-                Assert.Same(context, ObjectContainer.Get<IApplContext>());
-                Assert.Same(PersistentConfig<ConfigData>.Data, ObjectContainer.Get<ConfigData>());
-                Assert.NotNull(ObjectContainer.Get<IShutdownToken>());
-                // The default entries: the local host and one miner group.
-                Assert.Single(ObjectContainer.Get<IHostCM>().GetAll());
-                Assert.Single(PersistentConfig<ConfigData>.Data.MinerGroupList);
-
-                var miners = ObjectContainer.Get<IExternalMinerCM>();
-                var miner = miners.CreateNewItem();
-                miner.Description = "Rig 1";
-                miners.CommitItem(miner);
-                context.Exit();
-
-                var saved = PersistentConfig<ConfigData>.LoadConfig(Path.Combine(dir, Constants.ConfigFilename)).Config;
-                Assert.True(ObjectContainer.Get<IShutdownToken>().IsShuttingDown);
-                Assert.Equal("Rig 1", Assert.Single(saved.MinerSettings.ExternalMinerList).Description);
-                Assert.Single(saved.MinerSettings.HostList);
+                test(dir);
             }
             finally
             {
                 ObjectContainer.Reset();
                 Directory.Delete(dir, true);
             }
+        }
+
+        [Fact]
+        public void StartLoadsTheConfigRegistersServicesAndExitWritesItBack()
+        {
+            WithDataFolder(TwoMinersOneGroup, dir =>
+            {
+                var context = Components.AppContext.Start(new StorageManager(dir, dir));
+                context.StartManagers();
+
+                Assert.Same(context, ObjectContainer.Get<IApplContext>());
+                Assert.Same(PersistentConfig<ConfigData>.Data, ObjectContainer.Get<ConfigData>());
+                var miners = ObjectContainer.Get<IExternalMinerCM>();
+                Assert.Equal(new[] { "Rig A", "Rig B" }, miners.GetAll().ConvertAll(m => m.Description));
+                Assert.Equal("Farm", Assert.Single(PersistentConfig<ConfigData>.Data.MinerGroupList).Description);
+                // The default entries add the local host the file lacks.
+                Assert.Single(ObjectContainer.Get<IHostCM>().GetAll());
+
+                var miner = miners.CreateNewItem();
+                miner.Description = "Rig C";
+                miners.CommitItem(miner);
+                context.Exit();
+
+                Assert.True(ObjectContainer.Get<IShutdownToken>().IsShuttingDown);
+                var saved = PersistentConfig<ConfigData>.LoadConfig(Path.Combine(dir, Constants.ConfigFilename)).Config;
+                Assert.Equal(new[] { "Rig A", "Rig B", "Rig C" }, saved.MinerSettings.ExternalMinerList.ConvertAll(m => m.Description));
+                Assert.Single(saved.MinerSettings.HostList);
+            });
+        }
+
+        [Fact]
+        public void DamagedConfigLoadsAsDefaultSettings()
+        {
+            // The start loads through InitConfig; the composition itself runs once a process, as
+            // the collection managers take the ConfigData they find first.
+            WithDataFolder(TwoMinersOneGroup.Substring(0, 300), dir =>
+            {
+                PersistentConfig<ConfigData>.FullFilename = Path.Combine(dir, Constants.ConfigFilename);
+                PersistentConfig<ConfigData>.InitConfig();
+
+                Assert.Empty(PersistentConfig<ConfigData>.Data.MinerSettings.ExternalMinerList);
+                Assert.Empty(PersistentConfig<ConfigData>.Data.MinerGroupList);
+            });
         }
     }
 }
