@@ -49,7 +49,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
             var vendorAssignedId = 0;
             try
             {
-                output = processHelper.GetProcessOutput("nvidia-smi", "--query-gpu=name,pci.device_id,index,pstate,power.min_limit,power.max_limit,power.default_limit --format=csv,noheader",
+                output = processHelper.GetProcessOutput("nvidia-smi", "--query-gpu=name,pci.device_id,index,pstate,power.min_limit,power.max_limit,power.default_limit --format=csv,noheader,nounits",
                     null, false);
                 if (!string.IsNullOrEmpty(output))
                 {
