@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using CaldeRia.Infrastructure.Contracts.Clocking;
 using CaldeRia.ResourceAccess;
 using CaldeRia.ResourceAccess.SystemMonitor.Linux;
@@ -12,8 +11,8 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
     public class LinuxClockingTests
     {
         // The nvidia-smi stand-in first on the search path, answering from a copy of its card file
-        // and writing each call's arguments to a log.
-        private static string UseGpuTools()
+        // and writing each call's arguments to a log; returns the folder holding both.
+        internal static string UseGpuTools()
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
             while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "gpu-tools")))
@@ -26,13 +25,13 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
             File.Copy(Path.Combine(tools, "nvidia-cards.json"), Path.Combine(work, "nvidia-cards.json"));
             Environment.SetEnvironmentVariable("NVIDIA_CARDS", Path.Combine(work, "nvidia-cards.json"));
             Environment.SetEnvironmentVariable("NVIDIA_SMI_LOG", Path.Combine(work, "calls.log"));
-            return Path.Combine(work, "calls.log");
+            return work;
         }
 
         [Fact]
         public void PowerLimitReachesNvidiaSmiOnlyForListedCardsWithAPercentage()
         {
-            var log = UseGpuTools();
+            var log = Path.Combine(UseGpuTools(), "calls.log");
             var manager = new SystemManager().GetClockingManager(ClockingManagerType.CaldeRia);
 
             var commands = new List<AbCommand>
@@ -46,7 +45,7 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
             // The cards were listed with their watt limits; only the first card gets a power-limit
             // call (card 1 asks for 0 %, card 4 does not exist). That call's argument form is a
             // hidden string of 016, so only the call itself is seen here.
-            Assert.Single(File.ReadAllLines(log).Where(c => !c.StartsWith("--query-gpu=")));
+            Assert.Single(File.ReadAllLines(log), c => !c.StartsWith("--query-gpu="));
         }
     }
 }
