@@ -10,6 +10,11 @@ namespace CaldeRia.Infrastructure.Cloud.MessageModels
         Mail,
         Sms,
         Webhook,
-        Telegram
+        Telegram,
+        TypeEmail = Mail,
+        TypeSms = Sms,
+        TypeWebhook = Webhook,
+        TypeTelegram = Telegram,
+        Generic = Webhook
     }
 }
