@@ -16,8 +16,8 @@ namespace CaldeRia.Tests.Mining
 {
     public class CoinCalculatorTests
     {
-        /// <summary> The coin stats, settings and (no) online services the calculator reads through ObjectContainer. </summary>
-        private sealed class Coins : ICoinStore, ICoinSettingsProvider, IOnlineServiceSource
+        /// <summary> The coin stats and settings the calculator reads through ObjectContainer. </summary>
+        private sealed class Coins : ICoinStore, ICoinSettingsProvider
         {
             public readonly Dictionary<string, CoinStats> Stats = new Dictionary<string, CoinStats>();
 
@@ -47,14 +47,26 @@ namespace CaldeRia.Tests.Mining
             public void UpdatePredefinedCoin(CoinBase coin) => throw new NotImplementedException();
             public string GetCoinImageName(CoinBase coin, bool returnNullIfNotFound = false) => throw new NotImplementedException();
 
-            public OnlineServiceType GetProvider(SinglePool pool) => OnlineServiceType.NONE;
-            public double GetRevenuePerDay(MinerBase miner, string algorithm, double hashRate) => throw new NotImplementedException();
-            public double GetSecondaryRevenuePerDay(MinerBase miner, string algorithm, double hashRate) => throw new NotImplementedException();
-            public void OpenWebSite(OnlineServiceType serviceType) => throw new NotImplementedException();
-            public IOnlineServiceAdapter GetAdapter(OnlineServiceType serviceType) => throw new NotImplementedException();
-            public List<OnlineServiceType> GetConfigurableServices() => throw new NotImplementedException();
-            public List<IOnlineServiceAdapter> GetServiceList() => throw new NotImplementedException();
-            public PredefinedPoolProvider GetPredefinedPoolProvider(OnlineServiceType serviceType, List<PredefinedPoolProvider> poolProviderList) => throw new NotImplementedException();
+        }
+
+        /// <summary> An online service paying 0.001 BTC a day per MH/s, or none (NoValue) when set to fail. </summary>
+        private sealed class ProfitService : IOnlineServiceAdapter
+        {
+            public OnlineServiceType Type;
+
+            public bool Fails;
+
+            public double GetMyRevenuePerDay(MinerBase miner, string algorithm, double hashRate) => this.Fails ? CoinCalculator.NoValue : hashRate / 1e6 * 0.001;
+            public OnlineServiceType GetProviderType() => this.Type;
+            public bool IsConfigurable() => false;
+            public List<OnlineServiceEntry> GetServiceStats() => throw new NotImplementedException();
+            public string GetWebSite() => throw new NotImplementedException();
+            public string GetApiWebSite() => throw new NotImplementedException();
+            public string GetApiInfo(string apiKey) => throw new NotImplementedException();
+            public List<MiningRegion> GetRegions() => throw new NotImplementedException();
+            public MiningRegion GetDefaultRegion() => throw new NotImplementedException();
+            public void UpdateGeneratePoolProperties(GeneratePoolProperties properties, MiningRegion miningRegion, PoolService poolService) => throw new NotImplementedException();
+            public string UpdateWorkerName(string worker) => throw new NotImplementedException();
         }
 
         private static readonly Coins coins = Register();
@@ -64,7 +76,11 @@ namespace CaldeRia.Tests.Mining
             var registered = new Coins();
             ObjectContainer.AddSingleton<ICoinStore>(registered, false);
             ObjectContainer.AddSingleton<ICoinSettingsProvider>(registered, false);
-            ObjectContainer.AddSingleton<IOnlineServiceSource>(registered, false);
+            ObjectContainer.AddSingleton<IOnlineServiceSource>(new OnlineServiceSource(new List<IOnlineServiceAdapter>
+            {
+                new ProfitService { Type = OnlineServiceType.NiceHash },
+                new ProfitService { Type = OnlineServiceType.Zpool, Fails = true }
+            }), false);
             ObjectContainer.AddSingleton(new CoinAdjustments(), false);
             return registered;
         }
@@ -83,6 +99,25 @@ namespace CaldeRia.Tests.Mining
 
             Assert.Equal(0.00864 * 0.05 + 0.0144, revenue, 10);
             Assert.Equal("$" + FormatHelper.SmartFormatValueDec(1000), calculator.FormatAsDisplayCurrency(0.025));
+        }
+
+        [Fact]
+        public void RevenuePerDayBtc_TakesThePoolServiceRevenueTimesItsFactor_AndFallsBackToStatsWhenTheServiceHasNone()
+        {
+            coins.Stats["EDC"] = new CoinStats { ShortName = "EDC", Algorithm = "Ethash", Difficulty = 2e15, Reward = 2, PriceRelativeBtc = 0.05, ValueInBtc = true };
+            coins.Stats["ZPC"] = new CoinStats { ShortName = "ZPC", Algorithm = "Ethash", Difficulty = 1e15, Reward = 1, PriceRelativeBtc = 0.1, ValueInBtc = true };
+            var miner = new ExternalMiner
+            {
+                ID = 2,
+                StatusUpdate = new StatusUpdate { MinerStatus = new MinerStatus { KHash5s = 100000, IsDualMining = true, SecondKHash5s = 100000 } },
+                PrimaryAssumePool = new SinglePool { OnlineServiceType = OnlineServiceType.NiceHash, ProfitFactor = 0.5 },
+                SecondaryAssumePool = new SinglePool { OnlineServiceType = OnlineServiceType.Zpool, ProfitFactor = 0.5 }
+            };
+
+            double revenue = new CoinCalculator().RevenuePerDayBtc(miner, new Coin(CoinClass.PreDefined, "EDC", "Ed", "Ethash"), new Coin(CoinClass.PreDefined, "ZPC", "Zp", "Ethash"));
+
+            // Online: 100 MH/s * 0.001 * 0.5; offline: 1e8 * 86400 / 1e15 = 0.00864 coins at 0.1 BTC, * 0.5.
+            Assert.Equal(0.05 + 0.000432, revenue, 10);
         }
 
         [Fact]
