@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Xml.Serialization;
 using GARVARO.Infrastructure.Utils;
 
 namespace GARVARO.Infrastructure
@@ -22,6 +23,17 @@ namespace GARVARO.Infrastructure
 
         public static event EventHandler Changed;
 
+        private static XmlSerializer serializer;
+
+        /// <summary>
+        /// Types stored in the file below T's members that T's own attributes do not name, such as
+        /// those of an assembly built on T's; set before the first load.
+        /// </summary>
+        public static void SetExtraTypes(params Type[] extraTypes)
+        {
+            serializer = new XmlSerializer(typeof(T), extraTypes);
+        }
+
         /// <summary> Loads Data from FullFilename, or starts from new settings when there is none. </summary>
         public static void InitConfig()
         {
@@ -35,7 +47,7 @@ namespace GARVARO.Infrastructure
             lock (_lock)
             {
                 if (!string.IsNullOrEmpty(path) && File.Exists(path))
-                    result.Config = XmlHelper.DeserializeFromFile<T>(path);
+                    result.Config = XmlHelper.DeserializeFromFile<T>(path, serializer);
             }
             return result;
         }
@@ -48,7 +60,7 @@ namespace GARVARO.Infrastructure
                 {
                     string dir = Path.GetDirectoryName(FullFilename);
                     if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
-                    XmlHelper.SerializeToFile(Data, FullFilename);
+                    XmlHelper.SerializeToFile(Data, FullFilename, serializer);
                 }
             }
             catch (Exception ex)

@@ -34,26 +34,27 @@ namespace GARVARO.Infrastructure.Utils
             }
         }
 
-        public static void SerializeToFile(object obj, string path)
+        /// <summary> serializer, when given, is used in place of one for the object's type. </summary>
+        public static void SerializeToFile(object obj, string path, XmlSerializer serializer = null)
         {
             string tempPath = path + ".tmp";
             using (var writer = new StreamWriter(tempPath, false, new UTF8Encoding(false)))
             {
-                new XmlSerializer(obj.GetType()).Serialize(writer, obj);
+                (serializer ?? new XmlSerializer(obj.GetType())).Serialize(writer, obj);
             }
             if (File.Exists(path)) File.Delete(path);
             File.Move(tempPath, path);
         }
 
         /// <summary> The object stored in the file, or default when it is missing or unreadable. </summary>
-        public static T DeserializeFromFile<T>(string path)
+        public static T DeserializeFromFile<T>(string path, XmlSerializer serializer = null)
         {
             try
             {
                 if (!File.Exists(path)) return default(T);
                 using (var reader = new StreamReader(path))
                 {
-                    return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+                    return (T)(serializer ?? new XmlSerializer(typeof(T))).Deserialize(reader);
                 }
             }
             catch (Exception ex)

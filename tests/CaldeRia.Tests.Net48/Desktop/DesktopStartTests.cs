@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.CollectionManagers;
+using CaldeRia.App.Shared.Rules;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components;
+using CaldeRia.Components.Intelligence.RuleAction;
+using CaldeRia.Components.Intelligence.RuleTrigger;
 using GARVARO.Infrastructure;
 using Xunit;
 
@@ -54,12 +58,21 @@ namespace CaldeRia.Tests.Desktop
                 var miner = miners.CreateNewItem();
                 miner.Description = "Rig C";
                 miners.CommitItem(miner);
+                // A rule holding this program's own trigger and action is stored with the rest.
+                PersistentConfig<ConfigData>.Data.UserRuleList.Add(new UserRule
+                {
+                    TriggerList = new List<RuleTriggerBase> { new IdleTrigger { InactivityTime = 60 } },
+                    ActionList = new List<RuleActionBase> { new WebhookAction { Url = "http://127.0.0.1:1/hook" } }
+                });
                 context.Exit();
 
                 Assert.True(ObjectContainer.Get<IShutdownToken>().IsShuttingDown);
                 var saved = PersistentConfig<ConfigData>.LoadConfig(Path.Combine(dir, Constants.ConfigFilename)).Config;
                 Assert.Equal(new[] { "Rig A", "Rig B", "Rig C" }, saved.MinerSettings.ExternalMinerList.ConvertAll(m => m.Description));
                 Assert.Single(saved.MinerSettings.HostList);
+                var rule = saved.UserRuleList[saved.UserRuleList.Count - 1];
+                Assert.Equal(60, Assert.IsType<IdleTrigger>(Assert.Single(rule.TriggerList)).InactivityTime);
+                Assert.Equal("http://127.0.0.1:1/hook", Assert.IsType<WebhookAction>(Assert.Single(rule.ActionList)).Url);
             });
         }
 

@@ -5,6 +5,8 @@ using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Settings;
+using CaldeRia.Components.Intelligence.RuleAction;
+using CaldeRia.Components.Intelligence.RuleTrigger;
 using GARVARO.Infrastructure;
 
 namespace CaldeRia.Components
@@ -31,6 +33,10 @@ namespace CaldeRia.Components
 
         public static AppContext Current => current;
 
+        public static AppContext Instance => current;
+
+        public CloudMessageService CaldeRiaCloudService { get; } = new CloudMessageService();
+
         /// <summary> The main window; calls for the UI thread go through it once it exists. </summary>
         public Form MainForm { get; set; }
 
@@ -53,6 +59,9 @@ namespace CaldeRia.Components
             Logger.LogInfo("Starting " + Application.ProductName + " " + Application.ProductVersion);
 
             PersistentConfig<ConfigData>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigFilename);
+            // The rule triggers and actions of this program stored in the rules of the config.
+            PersistentConfig<ConfigData>.SetExtraTypes(typeof(IdleTrigger), typeof(MinerInterfaceConnectedTrigger), typeof(OnNotificationOperationTrigger),
+                typeof(SshCommandAction), typeof(TelegramAction), typeof(WebhookAction));
             PersistentConfig<ConfigData>.InitConfig();
             PersistentConfig<ConfigData>.Data.EnsureDefaultEntries();
             Logger.SetLogLevel(PersistentConfig<ConfigData>.Data.LogLevel);

@@ -22,7 +22,6 @@ namespace CaldeRia.Components.Intelligence.RuleAction
         public SshCommandAction()
             : base()
         {
-            this.Type = ActionPropertyType.SshCommand;
         }
 
         /// <summary>
@@ -88,8 +87,9 @@ namespace CaldeRia.Components.Intelligence.RuleAction
         /// Always returns true. A failure on one miner is logged and the loop moves on to the next
         /// miner.
         /// </summary>
-        public override bool Execute(List<MinerBase> minerList, RuleBase rule)
+        public override bool Execute(TriggeredMinerList inputList, RuleBase rule, CaldeRia.Infrastructure.Contracts.Audit.AuditUser auditUser)
         {
+            List<MinerBase> minerList = inputList.ToMinerList();
             for (int i = 0; i < minerList.Count; i++)
             {
                 MinerBase miner = minerList[i];

@@ -13,7 +13,6 @@ namespace CaldeRia.Components.Intelligence.RuleAction
     {
         public TelegramAction()
         {
-            Type = ActionPropertyType.Telegram;
         }
 
         /// <summary>
@@ -34,8 +33,9 @@ namespace CaldeRia.Components.Intelligence.RuleAction
             return "List miners to Telegram.";
         }
 
-        public override bool Execute(List<MinerBase> minerList, RuleBase rule)
+        public override bool Execute(TriggeredMinerList inputList, RuleBase rule, CaldeRia.Infrastructure.Contracts.Audit.AuditUser auditUser)
         {
+            List<MinerBase> minerList = inputList.ToMinerList();
             string minerDescription = string.Empty;
             MinerBase miner = null;
 
@@ -59,7 +59,7 @@ namespace CaldeRia.Components.Intelligence.RuleAction
             string message = minerDescription + Message;
 
             // Blocks until the send task finishes. miner stays null when the list is empty.
-            AppContext.instance.cloudMessageManager.SendCloudMessageAsync(MessageType.Telegram, null, message, null, null, miner).Wait();
+            AppContext.Instance.CaldeRiaCloudService.SendMessageAsync(MessageType.Telegram, null, message, null, null, miner).Wait();
             return true;
         }
     }

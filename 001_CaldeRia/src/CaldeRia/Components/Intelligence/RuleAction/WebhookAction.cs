@@ -20,7 +20,6 @@ namespace CaldeRia.Components.Intelligence.RuleAction
         public WebhookAction()
             : base()
         {
-            this.Type = ActionPropertyType.Webhook;
             Method = DefaultMethod;
         }
 
@@ -54,8 +53,9 @@ namespace CaldeRia.Components.Intelligence.RuleAction
         /// An empty list still sends a request. The first miner is then null and the body holds
         /// only Body followed by ": ".
         /// </summary>
-        public override bool Execute(List<MinerBase> minerList, RuleBase rule)
+        public override bool Execute(TriggeredMinerList inputList, RuleBase rule, CaldeRia.Infrastructure.Contracts.Audit.AuditUser auditUser)
         {
+            List<MinerBase> minerList = inputList.ToMinerList();
             MinerBase firstMiner = null;
             if(minerList.Count > 0)
             {
@@ -73,7 +73,7 @@ namespace CaldeRia.Components.Intelligence.RuleAction
 
             // Waits for the send to finish, so the rule's later actions start only after the
             // request completes or fails.
-            AppContext.Default.GetMessageHandler().SendWebRequestMessage(MessageType.Generic, Url, body, null, Method, firstMiner).Wait();
+            AppContext.Instance.CaldeRiaCloudService.SendMessageAsync(MessageType.Webhook, Url, body, null, Method, firstMiner).Wait();
 
             return true;
         }

@@ -50,12 +50,13 @@ namespace CaldeRia.Components.Intelligence.RuleTrigger
             };
         }
 
-        public override List<MinerBase> Check(List<MinerBase> minerList)
+        public override TriggeredMinerList Check(TriggeredMinerList minerList)
         {
-            List<MinerBase> triggerList = new List<MinerBase>();
+            TriggeredMinerList triggerList = new TriggeredMinerList();
             
-            foreach (MinerBase miner in minerList)
+            foreach (TriggeredMiner triggeredMiner in minerList)
             {
+                MinerBase miner = triggeredMiner.Miner;
                 if (miner.Type == MinerType.Managed && miner.ValidateSystemUpdate())
                 {
                     ManagedMiner managedMiner = miner as ManagedMiner;
@@ -81,7 +82,7 @@ namespace CaldeRia.Components.Intelligence.RuleTrigger
                     // fires on idle to active.
                     if (TriggerOnIdle & idle && (!prevIdle || first) || !TriggerOnIdle && !idle && (prevIdle||first))
                     {
-                        triggerList.Add(miner);
+                        triggerList.Add(triggeredMiner);
                     }
                 }
             }
@@ -92,7 +93,7 @@ namespace CaldeRia.Components.Intelligence.RuleTrigger
 
 
 
-        public override void RuleTriggered(List<MinerBase> triggeredMinerList)
+        public override void RuleTriggered(TriggeredMinerList triggeredMinerList)
         {
             
         }

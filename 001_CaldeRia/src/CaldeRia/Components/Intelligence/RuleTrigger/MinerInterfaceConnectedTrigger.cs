@@ -33,14 +33,15 @@ namespace CaldeRia.Components.Intelligence.RuleTrigger
             return new MinerInterfaceConnectedTrigger();
         }
 
-        public override List<MinerBase> Check(List<MinerBase> minerList)
+        public override TriggeredMinerList Check(TriggeredMinerList minerList)
         {
-            List<MinerBase> triggerList = new List<MinerBase>();
+            TriggeredMinerList triggerList = new TriggeredMinerList();
 
             DateTime now = DateTime.UtcNow;
 
-            foreach (MinerBase miner in minerList)
+            foreach (TriggeredMiner triggeredMiner in minerList)
             {
+                MinerBase miner = triggeredMiner.Miner;
                 // A connection stays inside the 20 second window over several checks; the 30
                 // second gap below stops repeat firing for the same connection.
                 if ((now - miner.InterfaceConnectedTimeUtc).TotalSeconds <= 20d)
@@ -62,7 +63,7 @@ namespace CaldeRia.Components.Intelligence.RuleTrigger
 
                     if (trigger)
                     {
-                        triggerList.Add(miner);
+                        triggerList.Add(triggeredMiner);
                         // Stored time is the check time, not the connection time, so a reconnect
                         // 25 seconds after a trigger is not reported.
                         LastTriggerTime.AddOrUpdate(miner.ID, now, (a, b) => now);
@@ -73,7 +74,7 @@ namespace CaldeRia.Components.Intelligence.RuleTrigger
             return triggerList;
         }
 
-        public override void RuleTriggered(List<MinerBase> triggeredMinerList)
+        public override void RuleTriggered(TriggeredMinerList triggeredMinerList)
         {
            
         }

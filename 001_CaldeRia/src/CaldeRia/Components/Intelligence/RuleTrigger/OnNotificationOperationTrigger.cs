@@ -36,14 +36,14 @@ namespace CaldeRia.Components.Intelligence.RuleTrigger
             };
         }
 
-        public override List<MinerBase> Check(List<MinerBase> minerList)
+        public override TriggeredMinerList Check(TriggeredMinerList minerList)
         {
-            List<MinerBase> triggerList = new List<MinerBase>();
+            TriggeredMinerList triggerList = new TriggeredMinerList();
 
             return triggerList;
         }
 
-        public override void RuleTriggered(List<MinerBase> triggeredMinerList)
+        public override void RuleTriggered(TriggeredMinerList triggeredMinerList)
         {
             
         }
@@ -52,7 +52,7 @@ namespace CaldeRia.Components.Intelligence.RuleTrigger
         /// Returns the whole given list when the event type is one of the enabled ones, otherwise
         /// an empty list.
         /// </summary>
-        public override List<MinerBase> CheckEventTriggers(List<MinerBase> minerList, EventTriggerType eventTriggerType)
+        public override TriggeredMinerList CheckEventTriggers(TriggeredMinerList minerList, EventTriggerType eventTriggerType)
         {
             if ((TriggerAcknowledge && eventTriggerType == EventTriggerType.NotificationAcknowledge) ||
                 (TriggerClear && eventTriggerType == EventTriggerType.NotificationClear))
@@ -60,7 +60,7 @@ namespace CaldeRia.Components.Intelligence.RuleTrigger
                 return minerList;
             }
 
-            return new List<MinerBase>();
+            return new TriggeredMinerList();
         }
     }
 }
