@@ -49,6 +49,7 @@ namespace CaldeRia.Tests.Desktop
 
                 Assert.Same(context, ObjectContainer.Get<IApplContext>());
                 Assert.Same(PersistentConfig<ConfigData>.Data, ObjectContainer.Get<ConfigData>());
+                Assert.NotNull(ObjectContainer.Get<App.Shared.Intelligence.INotificationManager>());
                 var miners = ObjectContainer.Get<IExternalMinerCM>();
                 Assert.Equal(new[] { "Rig A", "Rig B" }, miners.GetAll().ConvertAll(m => m.Description));
                 Assert.Equal("Farm", Assert.Single(PersistentConfig<ConfigData>.Data.MinerGroupList).Description);

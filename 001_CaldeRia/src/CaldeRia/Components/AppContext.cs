@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.CollectionManagers;
+using CaldeRia.App.Shared.Intelligence;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.Intelligence.RuleAction;
 using CaldeRia.Components.Intelligence.RuleTrigger;
@@ -16,7 +17,7 @@ namespace CaldeRia.Components
     /// ObjectContainer, starts the managers and answers for the program as a whole (start time,
     /// saving, the UI thread, exit).
     /// </summary>
-    public class AppContext : IApplContext
+    public partial class AppContext : IApplContext
     {
         /// <summary> Seconds after the start in which the rules give miners time to connect. </summary>
         private const int RecentlyStartedSeconds = 90;
@@ -74,6 +75,7 @@ namespace CaldeRia.Components
 
             PersistentConfig<ConfigData>.Changed += (s, e) => context.SaveConfig();
             RegisterCollections();
+            ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
             return context;
         }
 
