@@ -1,10 +1,11 @@
-using CaldeRia.Components.CollectionManagers;
+using System.Collections.Generic;
+using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Settings;
-using CaldeRia.Entities.Settings;
+using CaldeRia.Infrastructure.Shared.Security;
 using GARVARO.Infrastructure;
 using CaldeRia.App.Shared.Account;
 
-internal sealed class UserGroupManager : CollectionManager<UserGroup>
+internal sealed class UserGroupManager : CollectionManager<UserGroup>, IUserGroupCM
 {
     public UserGroupManager()
         : base(PersistentConfig<ConfigData>.Data.SecuritySettings.UserGroupList, 1)
@@ -16,7 +17,7 @@ internal sealed class UserGroupManager : CollectionManager<UserGroup>
     private void AddAdminGroupIfNeeded()
     {
         // Checked by ID rather than name, so a renamed administrator group is not added again.
-        if (GetItemByID(0) == null) //admin group missing
+        if (GetById(0) == null) //admin group missing
         {
             UserGroup adminGroup = new UserGroup();
 
@@ -25,7 +26,13 @@ internal sealed class UserGroupManager : CollectionManager<UserGroup>
             adminGroup.Mode = PrivilegeMode.Admin;
             adminGroup.Set = PrivilegeSet.All;
 
-            AddAndSetID(adminGroup);
+            CommitItem(adminGroup);
         }
+    }
+
+    protected override void UpdateOriginalList(List<UserGroup> originalList, int currentHighestId)
+    {
+        configData.SecuritySettings.UserGroupList = originalList;
+        configData.CollectionNextIdentifier.UserGroupId = currentHighestId;
     }
 }

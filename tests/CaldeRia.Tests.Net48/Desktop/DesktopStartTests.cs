@@ -8,6 +8,7 @@ using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components;
 using CaldeRia.Components.Intelligence.RuleAction;
 using CaldeRia.Components.Intelligence.RuleTrigger;
+using CaldeRia.Infrastructure.Shared.Security;
 using GARVARO.Infrastructure;
 using Xunit;
 
@@ -71,6 +72,8 @@ namespace CaldeRia.Tests.Desktop
                 var saved = PersistentConfig<ConfigData>.LoadConfig(Path.Combine(dir, Constants.ConfigFilename)).Config;
                 Assert.Equal(new[] { "Rig A", "Rig B", "Rig C" }, saved.MinerSettings.ExternalMinerList.ConvertAll(m => m.Description));
                 Assert.Single(saved.MinerSettings.HostList);
+                // The user groups always hold the administrators' group, id 0.
+                Assert.Equal(PrivilegeMode.Admin, saved.SecuritySettings.UserGroupList.Find(g => g.ID == 0).Mode);
                 var rule = saved.UserRuleList[saved.UserRuleList.Count - 1];
                 Assert.Equal(60, Assert.IsType<IdleTrigger>(Assert.Single(rule.TriggerList)).InactivityTime);
                 Assert.Equal("http://127.0.0.1:1/hook", Assert.IsType<WebhookAction>(Assert.Single(rule.ActionList)).Url);

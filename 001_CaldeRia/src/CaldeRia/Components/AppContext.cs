@@ -94,6 +94,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IProfitGroupCM>(new ProfitGroupCollectionManager());
             ObjectContainer.AddSingleton<IRuleGroupCM>(new RuleGroupCollectionManager());
             ObjectContainer.AddSingleton<IPredefinedRuleCM>(new PredefinedRuleCollectionManager());
+            ObjectContainer.AddSingleton<IUserGroupCM>(new UserGroupManager());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
