@@ -2,6 +2,12 @@ using System.Text;
 
 internal sealed class CommandBuilder
 {
+    /// <summary>
+    /// Folder standing for the file system root in the /sys paths read here; empty on a rig, where
+    /// the real /sys is read. Set with the CALDERIA_SYSFS_ROOT environment variable.
+    /// </summary>
+    public static string SysRoot => System.Environment.GetEnvironmentVariable("CALDERIA_SYSFS_ROOT") ?? string.Empty;
+
     public static string GpuIdArgument(int gpuId)
     {
         return string.Format(StringTable.GetString(-1041905785), gpuId);
@@ -89,7 +95,7 @@ internal sealed class CommandBuilder
     /// </summary>
     public static string DirectoryPattern(string infoVendorAndId)
     {
-        return $"/sys/class/drm/{infoVendorAndId}/drm";
+        return $"{SysRoot}/sys/class/drm/{infoVendorAndId}/drm";
     }
 
     public static string SensorPathForDevice(int index)
@@ -99,7 +105,7 @@ internal sealed class CommandBuilder
 
     public static string DeviceFolderPattern(int index)
     {
-        return $"/sys/class/drm/card{index}/device/hwmon";
+        return $"{SysRoot}/sys/class/drm/card{index}/device/hwmon";
     }
 
     public static string DevicePairPath(int index, int hwmonLevel)
@@ -109,32 +115,32 @@ internal sealed class CommandBuilder
 
     public static string MemoryPath(int index, int nHwmonLevel)
     {
-        return $"/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/power1_average";
+        return $"{SysRoot}/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/power1_average";
     }
 
     public static string CoreClockPath(int index, int nHwmonLevel)
     {
-        return $"/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/temp3_input";
+        return $"{SysRoot}/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/temp3_input";
     }
 
     public static string MemoryClockPath(int index, int nHwmonLevel)
     {
-        return $"/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/temp2_input";
+        return $"{SysRoot}/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/temp2_input";
     }
 
     public static string BoostClockPath(int index, int nHwmonLevel)
     {
-        return $"/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/temp1_input";
+        return $"{SysRoot}/sys/class/drm/card{index}/device/hwmon/hwmon{nHwmonLevel}/temp1_input";
     }
 
     public static string UsedMemoryPath(int index, int hwmonLevel)
     {
-        return $"/sys/class/drm/card{index}/device/hwmon/hwmon{hwmonLevel}/pwm1";
+        return $"{SysRoot}/sys/class/drm/card{index}/device/hwmon/hwmon{hwmonLevel}/pwm1";
     }
 
     public static string TotalMemoryPath(int index, int hwmonLevel)
     {
-        return $"/sys/class/drm/card{index}/device/hwmon/hwmon{hwmonLevel}/pwm1_max";
+        return $"{SysRoot}/sys/class/drm/card{index}/device/hwmon/hwmon{hwmonLevel}/pwm1_max";
     }
 
     /// <summary>

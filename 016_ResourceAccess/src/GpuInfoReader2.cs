@@ -29,7 +29,7 @@ internal sealed class GpuInfoReader2
         // The shell pipeline keeps sensor lines and the line after each match (grep -A 1), drops
         // lines with a colon and the "--" group separators, then joins the first five fields of
         // each line without spaces.
-        var result =_processHelper.GetProcessOutput(ProcessHelper.CmdPath, "-c \"cat /sys/class/drm/card*/device/hwmon/hwmon*/{temp*_*,fan*_*,freq*_average,pp_dpm_sclk,pp_dpm_mclk,mem_busy_percent,gpu_busy_percent} | grep -v -E 'crit|emergency|max' | grep -E -A 1 '1:|2:|input|busy|average|<' 2>/dev/null | grep -v ':' | grep -v '\\-\\-' | awk '{print $1$2$3$4$5}'\"", null, false);
+        var result =_processHelper.GetProcessOutput(ProcessHelper.CmdPath, "-c \"cat " + CommandBuilder.SysRoot + "/sys/class/drm/card*/device/hwmon/hwmon*/{temp*_*,fan*_*,freq*_average,pp_dpm_sclk,pp_dpm_mclk,mem_busy_percent,gpu_busy_percent} | grep -v -E 'crit|emergency|max' | grep -E -A 1 '1:|2:|input|busy|average|<' 2>/dev/null | grep -v ':' | grep -v '\\-\\-' | awk '{print $1$2$3$4$5}'\"", null, false);
         return ParseGpuList(result, startIndex);
     }
 
@@ -336,7 +336,7 @@ internal sealed class GpuInfoReader2
     internal int GetDeviceValueById(int index)
     {
         var power = 0;
-        var output = _processHelper.GetProcessOutput(ProcessHelper.CmdPath, "-c \"cat /sys/class/drm/card*/device/hwmon/hwmon*/power1_average  2>/dev/null | grep -v -E 'max|min|emergency' | awk '{print $1,$2}'\"", null, false);
+        var output = _processHelper.GetProcessOutput(ProcessHelper.CmdPath, "-c \"cat " + CommandBuilder.SysRoot + "/sys/class/drm/card*/device/hwmon/hwmon*/power1_average  2>/dev/null | grep -v -E 'max|min|emergency' | awk '{print $1,$2}'\"", null, false);
         if (!string.IsNullOrEmpty(output))
         {
             foreach (var info in output.Split(new[] {'\n'}, StringSplitOptions.RemoveEmptyEntries))

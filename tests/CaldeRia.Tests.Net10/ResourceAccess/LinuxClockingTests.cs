@@ -14,10 +14,7 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
         // and writing each call's arguments to a log; returns the folder holding both.
         internal static string UseGpuTools()
         {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "gpu-tools")))
-                dir = dir.Parent;
-            var tools = Path.Combine(dir.FullName, "stubs", "gpu-tools");
+            var tools = GpuToolsFolder();
             var path = Environment.GetEnvironmentVariable("PATH");
             if (!path.StartsWith(tools))
                 Environment.SetEnvironmentVariable("PATH", tools + ":" + path);
@@ -26,6 +23,14 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
             Environment.SetEnvironmentVariable("NVIDIA_CARDS", Path.Combine(work, "nvidia-cards.json"));
             Environment.SetEnvironmentVariable("NVIDIA_SMI_LOG", Path.Combine(work, "calls.log"));
             return work;
+        }
+
+        internal static string GpuToolsFolder()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "gpu-tools")))
+                dir = dir.Parent;
+            return Path.Combine(dir.FullName, "stubs", "gpu-tools");
         }
 
         [Fact]

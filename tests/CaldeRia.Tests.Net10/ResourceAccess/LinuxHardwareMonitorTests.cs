@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using CaldeRia.Infrastructure.Contracts.GPU;
@@ -23,6 +24,25 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
             Assert.Equal(0, gpus[1].Power.Value);
             Assert.Equal(0, gpus[1].FanPercent.Value);
             Assert.Equal(67, gpus[1].Temperature.Value);
+        }
+
+        [Fact]
+        public void CpuIsReportedWithTheThermalZoneTemperatures()
+        {
+            // The /sys stand-in holds two thermal zones, at 52 and 45 degrees.
+            Environment.SetEnvironmentVariable("CALDERIA_SYSFS_ROOT", LinuxClockingTests.GpuToolsFolder());
+            try
+            {
+                var cpu = Assert.Single(new SystemManager().GetStatus(0, 0, true).CpuStatusList);
+
+                Assert.False(string.IsNullOrEmpty(cpu.Name));
+                Assert.True(cpu.CoreCount > 0);
+                Assert.Equal(new double[] {52, 45}, cpu.CoreTempList.Select(t => t.Value));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CALDERIA_SYSFS_ROOT", null);
+            }
         }
     }
 }

@@ -47,7 +47,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux
           if (StringHelper.GetDoubleInput(this.GetText(consoleOutput, "CPU MHz:", "\n"), out num))
             cpuStatus.CoreClockList.Add(new SensorValues(Math.Round(num)));
         }
-        string str = ProcessHelper.GetConsoleOutput("cat", "/sys/class/thermal/thermal_zone*/temp", null);
+        string str = ProcessHelper.GetConsoleOutput("cat", CommandBuilder.SysRoot + "/sys/class/thermal/thermal_zone*/temp", null);
         if (!string.IsNullOrEmpty(str))
         {
           char[] separator = new char[2]{ '\r', '\n' };
@@ -62,9 +62,9 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux
         {
           int result1 = 0;
           int result2 = 0;
-          string consoleOutput1 = ProcessHelper.GetConsoleOutput("cat", "/sys/class/hwmon/hwmon*/temp*_input", null);
+          string consoleOutput1 = ProcessHelper.GetConsoleOutput("cat", CommandBuilder.SysRoot + "/sys/class/hwmon/hwmon*/temp*_input", null);
           int.TryParse(consoleOutput1?.Trim(), out result1);
-          string consoleOutput2 = ProcessHelper.GetConsoleOutput("cat", "/sys/class/hwmon/hwmon*/temp*_max", null);
+          string consoleOutput2 = ProcessHelper.GetConsoleOutput("cat", CommandBuilder.SysRoot + "/sys/class/hwmon/hwmon*/temp*_max", null);
           int.TryParse(consoleOutput2?.Trim(), out result2);
           // Only the first value from the combined output can parse, so this takes the larger of
           // one input and one max reading, e.g. 52000 and 100000 give 100.
