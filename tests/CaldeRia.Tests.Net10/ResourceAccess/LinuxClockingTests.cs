@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using CaldeRia.Infrastructure.Contracts.Clocking;
 using CaldeRia.ResourceAccess;
-using CaldeRia.ResourceAccess.SystemMonitor.Linux;
+using CaldeRia.Service.Platform.Linux;
 using Xunit;
 
 namespace CaldeRia.Tests.Net10.ResourceAccess
@@ -37,7 +37,7 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
         public void PowerLimitReachesNvidiaSmiOnlyForListedCardsWithAPercentage()
         {
             var log = Path.Combine(UseGpuTools(), "calls.log");
-            var manager = new SystemManager().GetClockingManager(ClockingManagerType.CaldeRia);
+            var manager = new LinuxPlatform().SystemManager.GetClockingManager(ClockingManagerType.CaldeRia);
 
             var commands = new List<AbCommand>
             {
