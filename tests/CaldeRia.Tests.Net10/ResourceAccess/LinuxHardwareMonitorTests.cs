@@ -2,10 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using CaldeRia.Infrastructure.Contracts.GPU;
-using CaldeRia.Infrastructure.Contracts.Settings;
-using CaldeRia.ResourceAccess.SystemMonitor.Linux;
-using GARVARO.Infrastructure;
-using CaldeRia.Service.Core.Components;
 using CaldeRia.Service.Platform.Linux;
 using Xunit;
 
@@ -20,12 +16,8 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
             // The second card reports no fan speed and no power draw ("[N/A]").
             File.WriteAllText(cards, File.ReadAllText(cards).Replace("\"fan.speed\": 70,", "").Replace("\"power.draw\": 201.9,", ""));
 
-            // The agent's status, with NVIDIA power readings raised by 10 % in the settings.
-            CoreContext.Instance.PrepareServiceMode(new ShutdownToken(), new LinuxPlatform());
-            var settings = new MinerSettings();
-            settings.GlobalMinerSettings.NVidiaPowerUsageIncrease = 10;
-            CoreContext.Instance.UpdateSettings(settings);
-            var gpus = CoreContext.Instance.GetSystemStatus(null).GpuStatusList.Where(g => g.GpuVendor == GpuVendor.Nvidia).ToList();
+            // The agent platform's status, with NVIDIA power readings raised by 10 %.
+            var gpus = new LinuxPlatform().SystemManager.GetStatus(0, 1.1, true).GpuStatusList.Where(g => g.GpuVendor == GpuVendor.Nvidia).ToList();
 
             Assert.Equal(2, gpus.Count);
             Assert.Equal(134, gpus[0].Power.Value);
@@ -42,7 +34,7 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
             Environment.SetEnvironmentVariable("CALDERIA_SYSFS_ROOT", LinuxClockingTests.GpuToolsFolder());
             try
             {
-                var cpu = Assert.Single(new SystemManager().GetStatus(0, 0, true).CpuStatusList);
+                var cpu = Assert.Single(new LinuxPlatform().SystemManager.GetStatus(0, 0, true).CpuStatusList);
 
                 Assert.False(string.IsNullOrEmpty(cpu.Name));
                 Assert.True(cpu.CoreCount > 0);
