@@ -25,6 +25,8 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
             Assert.Equal(0, gpus[1].Power.Value);
             Assert.Equal(0, gpus[1].FanPercent.Value);
             Assert.Equal(67, gpus[1].Temperature.Value);
+            // The board maker is the low half of the PCI subsystem id (0x1462, 0x10DE).
+            Assert.Equal(new[] {"MSI", "Nvidia"}, gpus.Select(g => g.SubvendorName));
         }
 
         [Fact]
