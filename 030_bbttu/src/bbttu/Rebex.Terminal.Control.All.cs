@@ -66,7 +66,7 @@ namespace bbttu
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public static void ComputeHash(jaimz<byte> password, jaimz<byte> secret, jaimz<byte> salt,
-            jaimz<byte> associatedData, cfpnm argon2Configuration, jaimz<byte> outputHash)
+            jaimz<byte> associatedData, BclCrypto.Argon2Configuration argon2Configuration, jaimz<byte> outputHash)
         {
             if (argon2Configuration == null)
             {

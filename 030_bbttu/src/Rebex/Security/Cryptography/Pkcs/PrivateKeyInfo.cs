@@ -25,6 +25,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		private tuogj version;
 		private AlgorithmIdentifier algorithm;
 		private jalbw key;
+		private byte[] publicKey;
 
 		/// <summary>
 		/// Leaves the key empty; the decoder fills it.
@@ -56,6 +57,30 @@ namespace Rebex.Security.Cryptography.Pkcs
 			byte[] dssParms = jurwy.nhvob(new mmnlh(new tuogj(parameters.P, false), new tuogj(parameters.Q, false), new tuogj(parameters.G, false)));
 			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(PublicKeyInfo.DsaOid), dssParms);
 			this.key = new jalbw(jurwy.nhvob(new tuogj(parameters.X, false)), false);
+		}
+
+		/// <summary>
+		/// Creates a key of the given algorithm from its raw private key bytes (and, when known,
+		/// its public key).
+		/// </summary>
+		internal PrivateKeyInfo(AlgorithmIdentifier algorithm, byte[] privateKey, byte[] publicKey, AsymmetricKeyAlgorithmId? algorithmId)
+		{
+			if (algorithm == null)
+				throw new ArgumentNullException("algorithm");
+			if (privateKey == null)
+				throw new ArgumentNullException("privateKey");
+			this.version = new tuogj(0);
+			this.algorithm = algorithm;
+			this.key = new jalbw(privateKey, true);
+			this.publicKey = publicKey;
+		}
+
+		/// <summary>
+		/// The raw private key bytes (the content of the key octet string).
+		/// </summary>
+		internal byte[] zmgzl()
+		{
+			return this.key.jzzcc;
 		}
 
 		/// <summary>
@@ -123,6 +148,18 @@ namespace Rebex.Security.Cryptography.Pkcs
 					return new PublicKeyInfo(GetRSAParameters());
 				case KeyAlgorithm.DSA:
 					return new PublicKeyInfo(GetDSAParameters());
+				case KeyAlgorithm.ED25519:
+					// An Ed25519 private key of 64 bytes is the seed followed by the public key.
+					byte[] q = this.publicKey;
+					if (q == null)
+					{
+						byte[] d = this.key.jzzcc;
+						if (d.Length != 64)
+							throw new CryptographicException("Invalid Ed25519 key.");
+						q = new byte[32];
+						Buffer.BlockCopy(d, 32, q, 0, 32);
+					}
+					return new PublicKeyInfo(new AlgorithmIdentifier(new ObjectIdentifier(PublicKeyInfo.Ed25519Oid)), q);
 				default:
 					throw new CryptographicException("Unsupported key algorithm.");
 			}
