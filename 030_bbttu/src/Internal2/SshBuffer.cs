@@ -117,5 +117,62 @@ namespace bbttu
 				throw new CryptographicException("Negative SSH integer.");
 			return data.Length == 0 ? new byte[1] : tuogj.tnnrn(data);
 		}
+
+		/// <summary>
+		/// Writes one byte (key blobs).
+		/// </summary>
+		public void yxapd(byte value)
+		{
+			this.stream.WriteByte(value);
+		}
+
+		/// <summary>
+		/// Writes a little-endian 16-bit number (key blobs).
+		/// </summary>
+		public void xxwdo(short value)
+		{
+			this.stream.WriteByte((byte)value);
+			this.stream.WriteByte((byte)(value >> 8));
+		}
+
+		/// <summary>
+		/// Writes a little-endian 32-bit number (key blobs).
+		/// </summary>
+		public void jbhuf(int value)
+		{
+			this.stream.WriteByte((byte)value);
+			this.stream.WriteByte((byte)(value >> 8));
+			this.stream.WriteByte((byte)(value >> 16));
+			this.stream.WriteByte((byte)(value >> 24));
+		}
+
+		/// <summary>
+		/// Writes bytes as they are (key blobs).
+		/// </summary>
+		public void wspsm(byte[] data)
+		{
+			this.stream.Write(data, 0, data.Length);
+		}
+
+		/// <summary>
+		/// Reads a little-endian 32-bit number (key blobs).
+		/// </summary>
+		public int svehu()
+		{
+			byte[] data = zxsbj(4);
+			return data[0] | (data[1] << 8) | (data[2] << 16) | (data[3] << 24);
+		}
+
+		/// <summary>
+		/// Reads the given number of bytes (key blobs).
+		/// </summary>
+		public byte[] zxsbj(int count)
+		{
+			if (count < 0 || count > this.stream.Length - this.stream.Position)
+				throw new CryptographicException("Unexpected end of key blob.");
+			byte[] data = new byte[count];
+			this.stream.Read(data, 0, count);
+			return data;
+		}
 	}
 }

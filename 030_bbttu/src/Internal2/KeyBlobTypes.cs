@@ -1,0 +1,70 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+
+namespace bbttu
+{
+	/// <summary>
+	/// Byte-array helpers.
+	/// </summary>
+	internal static class sjeli
+	{
+		/// <summary>Returns a copy of count bytes at offset.</summary>
+		public static byte[] ymtmv(byte[] array, int offset, int count)
+		{
+			byte[] copy = new byte[count];
+			Buffer.BlockCopy(array, offset, copy, 0, count);
+			return copy;
+		}
+	}
+
+	/// <summary>
+	/// Checks of RSA parameters before they are written to a key blob.
+	/// </summary>
+	internal static class agjvk
+	{
+		/// <summary>Fails unless the public part (modulus and exponent) is present.</summary>
+		public static void ikhwx(ref RSAParameters parameters)
+		{
+			if (parameters.Modulus == null || parameters.Exponent == null)
+				throw new CryptographicException("Invalid RSA parameters.");
+		}
+	}
+
+	/// <summary>
+	/// Structures of the legacy CryptoAPI key blobs.
+	/// </summary>
+	internal static class mppda
+	{
+		/// <summary>PUBLICKEYBLOB header: BLOBHEADER followed by RSAPUBKEY.</summary>
+		[StructLayout(LayoutKind.Sequential, Pack = 1)]
+		internal struct jobxr
+		{
+			public byte bType;
+			public byte bVersion;
+			public short reserved;
+			public int aiKeyAlg;
+			public int magic;
+			public int bitlen;
+			public int pubexp;
+		}
+	}
+
+	/// <summary>
+	/// Structures of the CNG (BCrypt) key blobs.
+	/// </summary>
+	internal static class zegqj
+	{
+		/// <summary>BCRYPT_RSAKEY_BLOB header.</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct ixban
+		{
+			public int Magic;
+			public int BitLength;
+			public int cbPublicExp;
+			public int cbModulus;
+			public int cbPrime1;
+			public int cbPrime2;
+		}
+	}
+}
