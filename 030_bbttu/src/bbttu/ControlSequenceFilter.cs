@@ -437,7 +437,7 @@ namespace bbttu
 			}
 			else
 			{
-				if (this.options.ztjlt)
+				if (this.options.IsVt52Compatible)
 				{
 					switch (c)
 					{

@@ -7,11 +7,11 @@ namespace Rebex.TerminalEmulation.Interop
     public static class TerminalExtensions
     {
         /// <summary>
-        /// This does nothing when the terminal is not a zzobg instance.
+        /// This does nothing when the terminal is not a terminal hosting the emulator (ITerminalHost).
         /// </summary>
         public static void SetCustomScreen(this ITerminal terminal, IScreen screen)
         {
-            (terminal as zzobg)?.eplnw(screen);
+            (terminal as Rebex.TerminalEmulation.ITerminalHost)?.AttachScreen(screen);
         }
     }
 }
