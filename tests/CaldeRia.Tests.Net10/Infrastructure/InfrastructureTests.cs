@@ -109,7 +109,8 @@ namespace CaldeRia.Tests.Net10.Infrastructure
             string configPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(configPath);
 
-            SoftwareModel model = Singleton<SoftwareModelLoader>.Instance.Init(configPath);
+            // Init answers null once the agent's start has set the singleton's folder: a new loader then.
+            SoftwareModel model = Singleton<SoftwareModelLoader>.Instance.Init(configPath) ?? new SoftwareModelLoader().Init(configPath);
 
             Assert.NotNull(model);
             Assert.Equal(model.Version, Singleton<SoftwareModelLoader>.Instance.CurrentSoftwareVersion);

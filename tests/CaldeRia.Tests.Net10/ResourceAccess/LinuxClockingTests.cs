@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using CaldeRia.Infrastructure.Contracts.Clocking;
 using CaldeRia.ResourceAccess;
+using CaldeRia.ResourceAccess.SystemMonitor.Linux;
 using CaldeRia.Service.Platform.Linux;
 using Xunit;
 
@@ -37,7 +38,9 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
         public void PowerLimitReachesNvidiaSmiOnlyForListedCardsWithAPercentage()
         {
             var log = Path.Combine(UseGpuTools(), "calls.log");
-            var manager = new LinuxPlatform().SystemManager.GetClockingManager(ClockingManagerType.CaldeRia);
+            // A new manager, as the platform's singleton may have listed the cards before the stand-in was on the path.
+            Assert.IsType<LinuxClockingManager>(new LinuxPlatform().SystemManager.GetClockingManager(ClockingManagerType.CaldeRia));
+            var manager = new LinuxClockingManager();
 
             var commands = new List<AbCommand>
             {
