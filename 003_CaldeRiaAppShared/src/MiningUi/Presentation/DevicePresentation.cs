@@ -76,12 +76,12 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
                 else if (ds == global::CaldeRia.Infrastructure.Contracts.Status.DeviceState.Dead)
                 {
                     mi = new global::CaldeRia.App.Shared.MiningUi.Presentation.MarkupItem(global::CaldeRia.Localization.LocStr.DeadDevice, global::CaldeRia.Branding.Theme.Colors.Error, false);
-                    model.State = global::CaldeRia.Infrastructure.Cloud.WebModels.MinerStateModel.Dead;
+                    model.State = global::CaldeRia.Infrastructure.Cloud.WebModels.MinerStateModel.DeadDevice;
                 }
                 else if (ds == global::CaldeRia.Infrastructure.Contracts.Status.DeviceState.Sick)
                 {
                     mi = new global::CaldeRia.App.Shared.MiningUi.Presentation.MarkupItem(global::CaldeRia.Localization.LocStr.SickDevice, global::CaldeRia.Branding.Theme.Colors.Error, false);
-                    model.State = global::CaldeRia.Infrastructure.Cloud.WebModels.MinerStateModel.Sick;
+                    model.State = global::CaldeRia.Infrastructure.Cloud.WebModels.MinerStateModel.SickDevice;
                 }
             }
 

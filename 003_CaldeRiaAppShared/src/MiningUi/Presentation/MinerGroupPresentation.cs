@@ -7,9 +7,9 @@ using CaldeRia.App.Shared.Settings;
 using CaldeRia.App.Shared.Coins.Calculators;
 using CaldeRia.Infrastructure;
 using CaldeRia.Infrastructure.Components;
+using CaldeRia.Infrastructure.Entities.Settings;
 using CaldeRia.Infrastructure.Mining.Currency;
 using CaldeRia.Localization;
-using CaldeRia.ResourceAccess.Data.Statistics;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 using System;
@@ -398,7 +398,7 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
 			Coin = " " + LocStr.TotalPerDayCS + RevenueProfitPairDisplay.GetDisplay(RevenueProfitPair, coinCalculator, ";", RunningCount);
 			// Display24hAvg is a flag inside MinerGroupSummaryDisplay, so it is tested with a
 			// bitwise AND and other bits are ignored.
-			if ((configData.AppearanceSettings.MinerGroupSummaryDisplay & MinerGroupSummaryDisplay.Display24hAvg) == MinerGroupSummaryDisplay.Display24hAvg)
+			if ((configData.AppearanceSettings.MinerGroupSummaryDisplay & MinerGroupSummaryDisplay.Hour24AvgHashrate) == MinerGroupSummaryDisplay.Hour24AvgHashrate)
 			{
 				Coin = Coin + "; " + Get24hAvgHash();
 			}

@@ -2,7 +2,6 @@ using CaldeRia.Infrastructure.Cloud.WebModels;
 using CaldeRia.Infrastructure.Components;
 using CaldeRia.Infrastructure.Components.Asic;
 using CaldeRia.Infrastructure.Components.Currency;
-using CaldeRia.Infrastructure.Contracts.Engine;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Pool;
 using CaldeRia.Infrastructure.Contracts.Settings;
@@ -22,17 +21,12 @@ using System.Linq;
 using System.Text;
 using CaldeRia.App.Shared.Account;
 using CaldeRia.Infrastructure.Contracts.System;
-using CaldeRia.Infrastructure.Hardware.Processors;
 using BriraRex.IntelliCom;
-using GARVARO.Infrastructure.Addons;
 using GARVARO.Infrastructure.GUI;
 using CaldeRia.Infrastructure.Contracts.Hosts;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.App.Shared.MiningUi.DisplayProfiles;
 using CaldeRia.App.Shared.Settings.Types;
-using CaldeRia.Infrastructure.Cloud.WebSettings;
-using CaldeRia.Infrastructure.Components.Control;
-using CaldeRia.Infrastructure.Engines.Common.Supported;
 using CaldeRia.Infrastructure.Engines.SoftwareDefs;
 using CaldeRia.App.Shared.Intelligence.ProgressField;
 using CaldeRia.App.Shared.ProfitSwitching;
@@ -246,7 +240,7 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
                 }
                 else if (miner.StatusUpdate?.DeviceStatusList?.Count > 0)
                 {
-                    temperature = this.GetAllTemperatures(canUseChipTemperature);
+                    temperature = this.GetAllTemperatures(canUseChipTemperature, formatTemperature);
                 }
             }
 
@@ -567,7 +561,7 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
                     {
                         statusLine2.PlainText += " (" + LocStr.ApiAccessDenied;
 
-                        statusInfo.StateExtra = MinerStateExtraModel.ApiAccessError;
+                        statusInfo.StateExtra = MinerStateExtraModel.AccessDenied;
                     }
                     else if (miner.ControlState.PingState == PingState.Down)
                     {
@@ -591,7 +585,7 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
                 if (this.miner.StatusUpdate?.FirmwareStatus?.AntivirusScan != null && this.miner.StatusUpdate.FirmwareStatus.AntivirusScan.HasFound)
                 {
                     statusLine2.PlainText += " (" + Loc.GetString(StringValue.AntivirusDetected);
-                    statusInfo.StateExtra = MinerStateExtraModel.AntivirusThreat;
+                    statusInfo.StateExtra = MinerStateExtraModel.Virus;
                 }
             }
 
@@ -619,13 +613,13 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
         {
             if (serviceState == ServiceState.AuthenticationFailure)
             {
-                statusInfo.State = MinerStateModel.Authentication;
+                statusInfo.State = MinerStateModel.AuthenticationFailure;
                 return;
             }
 
             if (serviceState != ServiceState.Valid)
             {
-                statusInfo.State = MinerStateModel.Offline;
+                statusInfo.State = MinerStateModel.ServiceOffline;
                 return;
             }
 

@@ -4,7 +4,6 @@ using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Pool;
 using CaldeRia.Infrastructure.Contracts.Status;
-using CaldeRia.Infrastructure.Cloud.WebModels.General;
 using CaldeRia.Localization;
 using GARVARO.Infrastructure.Utils;
 
@@ -96,7 +95,7 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
                 // Failed pools map to Dead but keep the same colour as Active. Only the text and
                 // State tell the two apart.
                 status.Color = "green";
-                res.State = MinerStateModel.Dead;
+                res.State = MinerStateModel.DeadDevice;
             }
             res.CombinedDisplay = status.GetFormatted();
             // The null check stops a booster suffix from being added to an empty status for states
@@ -104,7 +103,7 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
             if (status.PlainText != null && this.poolStatus.AsicBoost)
             {
                 res.CombinedDisplay += " - " + Loc.GetString(nameof(LocStr.ASICBooster));
-                res.StateExtra = MinerStateExtraModel.ASICBoost;
+                res.StateExtra = MinerStateExtraModel.AsicBoost;
             }
             res.StatusDisplay = status.PlainText;
             return res;
