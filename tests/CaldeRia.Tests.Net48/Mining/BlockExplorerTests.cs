@@ -24,5 +24,16 @@ namespace CaldeRia.Tests.Mining
 
             Assert.Equal(2.5, balance, 6);
         }
+
+        [Fact]
+        public void TestExplorer_ListBalanceExplorerReadsTheAmount()
+        {
+            this.server.Serve("phoneq.outerorbit.info/AToA/Accounts", "{\"Address\":\"addr2\",\"Amount\":12.5,\"balance\":99}");
+            BlockExplorer explorer = BlockExplorers.GetExplorerByCoinShortName("PHONE");
+
+            double balance = BlockExplorers.TestExplorer(explorer.QueryUrl, "addr2", explorer.BalanceUnit, null);
+
+            Assert.Equal(12.5, balance);
+        }
     }
 }
