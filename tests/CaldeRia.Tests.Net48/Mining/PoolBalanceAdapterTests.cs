@@ -39,5 +39,18 @@ namespace CaldeRia.Tests.Mining
             Assert.Equal(0.25, stats[0].Pending);
             Assert.Equal(0.1, stats[0].PayoutLastDay);
         }
+
+        [Fact]
+        public void Luxor_WithoutKey_ReadsEachCoinInWholeCoins_AndLeavesOutCoinsWithNothing()
+        {
+            this.server.Serve("mining.luxor.tech/api/user/balances/preferences/ETH/miner3", "{\"balanceUnconfirmed\":2500000000000000000,\"paidTotal\":500000000000000000}");
+            this.server.Serve("mining.luxor.tech/api/user/balances/preferences/BTC/miner3", "{\"balanceUnconfirmed\":0,\"paidTotal\":0}");
+
+            var stats = new LuxorBalanceAdapter().GetBalance(new BalanceUser { User = "miner3" }, "ETH", null);
+
+            Assert.Equal("ETH", Assert.Single(stats).Name);
+            Assert.Equal(2.5, stats[0].Balance);
+            Assert.Equal(0.5, stats[0].PayoutLastDay);
+        }
     }
 }
