@@ -4,7 +4,10 @@ using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.CollectionManagers;
+using CaldeRia.App.Shared.Intelligence;
 using CaldeRia.App.Shared.Settings;
+using CaldeRia.Components.Intelligence.RuleAction;
+using CaldeRia.Components.Intelligence.RuleTrigger;
 using GARVARO.Infrastructure;
 
 namespace CaldeRia.Components
@@ -14,7 +17,7 @@ namespace CaldeRia.Components
     /// ObjectContainer, starts the managers and answers for the program as a whole (start time,
     /// saving, the UI thread, exit).
     /// </summary>
-    public class AppContext : IApplContext
+    public partial class AppContext : IApplContext
     {
         /// <summary> Seconds after the start in which the rules give miners time to connect. </summary>
         private const int RecentlyStartedSeconds = 90;
@@ -30,6 +33,10 @@ namespace CaldeRia.Components
         public event EventHandler SettingsAfterChanged;
 
         public static AppContext Current => current;
+
+        public static AppContext Instance => current;
+
+        public CloudMessageService CaldeRiaCloudService { get; } = new CloudMessageService();
 
         /// <summary> The main window; calls for the UI thread go through it once it exists. </summary>
         public Form MainForm { get; set; }
@@ -53,6 +60,9 @@ namespace CaldeRia.Components
             Logger.LogInfo("Starting " + Application.ProductName + " " + Application.ProductVersion);
 
             PersistentConfig<ConfigData>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigFilename);
+            // The rule triggers and actions of this program stored in the rules of the config.
+            PersistentConfig<ConfigData>.SetExtraTypes(typeof(IdleTrigger), typeof(MinerInterfaceConnectedTrigger), typeof(OnNotificationOperationTrigger),
+                typeof(SshCommandAction), typeof(TelegramAction), typeof(WebhookAction));
             PersistentConfig<ConfigData>.InitConfig();
             PersistentConfig<ConfigData>.Data.EnsureDefaultEntries();
             Logger.SetLogLevel(PersistentConfig<ConfigData>.Data.LogLevel);
@@ -65,6 +75,7 @@ namespace CaldeRia.Components
 
             PersistentConfig<ConfigData>.Changed += (s, e) => context.SaveConfig();
             RegisterCollections();
+            ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
             return context;
         }
 
@@ -83,6 +94,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IProfitGroupCM>(new ProfitGroupCollectionManager());
             ObjectContainer.AddSingleton<IRuleGroupCM>(new RuleGroupCollectionManager());
             ObjectContainer.AddSingleton<IPredefinedRuleCM>(new PredefinedRuleCollectionManager());
+            ObjectContainer.AddSingleton<IUserGroupCM>(new UserGroupManager());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
