@@ -7,9 +7,10 @@ namespace GARVARO.Infrastructure.GUI
 {
     public static class ImageHelper
     {
-        /// <summary> The icon as the bytes of an .ico file. </summary>
+        /// <summary> The icon as the bytes of an .ico file; null for no icon. </summary>
         public static byte[] IconToByteArray(Icon icon)
         {
+            if (icon == null) return null;
             using (var stream = new MemoryStream())
             {
                 icon.Save(stream);

@@ -42,6 +42,14 @@ namespace CaldeRia.Components
             {
                 return (MinerBase)ObjectContainer.Get<IExternalMinerCM>()?.GetById(minerId) ?? ObjectContainer.Get<IManagedMinerCM>()?.GetById(minerId);
             }
+
+            public List<MinerBase> GetMinerList()
+            {
+                var miners = new List<MinerBase>();
+                miners.AddRange(ObjectContainer.Get<IExternalMinerCM>()?.GetAll() ?? new List<ExternalMiner>());
+                miners.AddRange(ObjectContainer.Get<IManagedMinerCM>()?.GetAll() ?? new List<ManagedMiner>());
+                return miners;
+            }
         }
 
         public class MinerGroupLookup

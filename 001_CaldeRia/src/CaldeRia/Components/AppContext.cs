@@ -8,7 +8,9 @@ using CaldeRia.App.Shared.Intelligence;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.Intelligence.RuleAction;
 using CaldeRia.Components.Intelligence.RuleTrigger;
+using CaldeRia.Components.InterfaceProviders;
 using GARVARO.Infrastructure;
+using Nancy.Hosting.Self;
 
 namespace CaldeRia.Components
 {
@@ -27,6 +29,7 @@ namespace CaldeRia.Components
         private readonly DateTime startedUtc = DateTime.UtcNow;
         private readonly ShutdownToken shutdownToken = new ShutdownToken();
         private bool exited;
+        private NancyHost webHost;
 
         public event EventHandler SettingsChanged;
 
@@ -100,6 +103,26 @@ namespace CaldeRia.Components
         /// <summary> Sets going the managers that run on their own. </summary>
         public void StartManagers()
         {
+            if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
+                StartWebServer();
+        }
+
+        /// <summary> The web interface and its API on the port of the interface settings. </summary>
+        private void StartWebServer()
+        {
+            var settings = PersistentConfig<ConfigData>.Data.InterfaceSettings;
+            var uri = new Uri((settings.WebServerSsl ? "https" : "http") + "://localhost:" + settings.WebServerPort + "/");
+            try
+            {
+                webHost = new NancyHost(new WebModuleBootstrapper(), new HostConfiguration { UrlReservations = new UrlReservations { CreateAutomatically = false } }, uri);
+                webHost.Start();
+                Logger.LogInfo("Web server listening on port " + settings.WebServerPort);
+            }
+            catch (Exception ex)
+            {
+                webHost = null;
+                Logger.LogException(ex, true, "StartWebServer " + uri);
+            }
         }
 
         public bool InitLogger(string subFolder)
@@ -181,6 +204,7 @@ namespace CaldeRia.Components
             if (MainForm != null && !MainForm.IsDisposed && MainForm.Visible)
                 MainForm.Close();
             shutdownToken.SetShutDown();
+            webHost?.Stop();
             SaveConfig();
             PersistentConfig<ConfigGlobal>.SaveConfig(false);
         }

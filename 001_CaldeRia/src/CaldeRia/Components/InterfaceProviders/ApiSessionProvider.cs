@@ -4,6 +4,7 @@ using Nancy;
 using GARVARO.Infrastructure;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.App.Shared.Account;
+using CaldeRia.App.Shared.CollectionManagers;
 
 namespace CaldeRia.Components.InterfaceProviders
 {
@@ -62,7 +63,7 @@ namespace CaldeRia.Components.InterfaceProviders
             int groupId = GetUserGroupId();
 
             if (groupId != InvalidGroupId)
-                return AppContext.Current.ConfigManager.GetUserGroupById(groupId);
+                return ObjectContainer.Get<IUserGroupCM>().GetById(groupId);
 
             return null;
         }

@@ -4,6 +4,7 @@ using System.Text;
 using Nancy;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.App.Shared.Account;
+using CaldeRia.App.Shared.CollectionManagers;
 
 namespace CaldeRia.Components.InterfaceProviders
 {
@@ -115,7 +116,7 @@ namespace CaldeRia.Components.InterfaceProviders
                 return true;
 
             if (Context != null && Context.CurrentUser is WebUserIdentity && ((Context.CurrentUser as WebUserIdentity).UserGroupId >= 0))
-                if (AppContext.Provider().SecurityManager().GetUserGroup((Context.CurrentUser as WebUserIdentity).UserGroupId) != null)
+                if (GARVARO.Infrastructure.ObjectContainer.Get<IUserGroupCM>().GetById((Context.CurrentUser as WebUserIdentity).UserGroupId) != null)
                      return true;
 
             return false;
@@ -134,7 +135,7 @@ namespace CaldeRia.Components.InterfaceProviders
         public UserGroup GetSessionUserGroup()
         {
             int groupId = GetSessionUserGroupId();
-            return AppContext.Provider().SecurityManager().GetUserGroup(groupId);
+            return GARVARO.Infrastructure.ObjectContainer.Get<IUserGroupCM>().GetById(groupId);
         }
 
      
@@ -159,6 +160,11 @@ namespace CaldeRia.Components.InterfaceProviders
         {
             WebUserIdentity webUser = null;
             int userId = GetUserId(identifier);
+            // Id 0 is the interface's own user (password only, or no sign-in): the administrators' group.
+            if (userId == 0)
+            {
+                return new WebUserIdentity { UserName = GARVARO.Infrastructure.PersistentConfig<ConfigData>.Data.InterfaceSettings.WebUsername, UserId = 0, UserGroupId = 0 };
+            }
             UserAccount user = GARVARO.Infrastructure.PersistentConfig<ConfigData>.Data.SecuritySettings.UserAccountList.Find(s => s.ID == userId);
             if (user != null)
             {

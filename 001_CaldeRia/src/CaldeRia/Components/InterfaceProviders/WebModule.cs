@@ -40,7 +40,7 @@ namespace CaldeRia.Components.InterfaceProviders
                 }
                 else if (PersistentConfig<ConfigData>.Data.InterfaceSettings.GetAuthorizationType() == RpcAuthenticationType.PasswordOnly
                 && (username == PersistentConfig<ConfigData>.Data.InterfaceSettings.WebUsername
-                     && password == Crypto.SimpleAES.Decrypt(PersistentConfig<ConfigData>.Data.InterfaceSettings.WebPassword))
+                     && password == GARVARO.Infrastructure.Crypto.SimpleAES.Decrypt(PersistentConfig<ConfigData>.Data.InterfaceSettings.WebPassword))
                     || PersistentConfig<ConfigData>.Data.InterfaceSettings.GetAuthorizationType() ==  RpcAuthenticationType.None)
                 {
                     result = UserAuthResult.Success;
@@ -179,6 +179,13 @@ namespace CaldeRia.Components.InterfaceProviders
 
         private RequestProcessor GetApiProcessor()
         {
+            // The API routes are registered after the web ones of the same path and replace them,
+            // so a request without the API's key or user is the web page's own and keeps its session.
+            if (!Request.Query.k.HasValue && !Request.Query.u.HasValue)
+            {
+                return GetWebProcessor();
+            }
+
             return new RequestProcessor(Response, Request, new ApiSessionProvider(Request), false);
         }
     }

@@ -1,0 +1,364 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CaldeRia.App.Shared.Account;
+using CaldeRia.App.Shared.Intelligence;
+using CaldeRia.App.Shared.Notifications;
+using CaldeRia.App.Shared.Settings;
+using CaldeRia.Components.WebModels;
+using CaldeRia.Infrastructure.Cloud.WebModels;
+using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Contracts.Notifications;
+using CaldeRia.Infrastructure.Contracts.Pool;
+using CaldeRia.Infrastructure.Contracts.Status;
+using CaldeRia.Infrastructure.Shared.Mining;
+using CaldeRia.Infrastructure.Shared.Security;
+using GARVARO.Infrastructure;
+using Nancy;
+using Newtonsoft.Json;
+
+namespace CaldeRia.Components.InterfaceProviders
+{
+    /// <summary>
+    /// Answers the web interface's and the API's requests with the program's data as JSON, for
+    /// the user group of the session.
+    /// </summary>
+    public class RequestProcessor
+    {
+        private readonly IResponseFormatter response;
+        private readonly Request request;
+        private readonly SessionProviderBase session;
+        private readonly bool isWeb;
+
+        public RequestProcessor(IResponseFormatter response, Request request, SessionProviderBase session, bool isWeb)
+        {
+            this.response = response;
+            this.request = request;
+            this.session = session;
+            this.isWeb = isWeb;
+        }
+
+        private Response Json(object model)
+        {
+            var result = (Response)JsonConvert.SerializeObject(model);
+            result.ContentType = "application/json";
+            return result;
+        }
+
+        /// <summary> Runs the handler for a valid session; any other gets 401. </summary>
+        private object Process(Func<UserGroup, object> handler)
+        {
+            if (!session.IsValidSession())
+                return HttpStatusCode.Unauthorized;
+            try
+            {
+                return handler(session.GetSessionUserGroup());
+            }
+            catch (Exception ex)
+            {
+                Logger.LogException(ex, true, "Web request " + request.Path);
+                return HttpStatusCode.InternalServerError;
+            }
+        }
+
+        private static bool IsAdmin(UserGroup group)
+        {
+            return group == null || group.Mode == PrivilegeMode.Admin;
+        }
+
+        private static List<MinerBase> GetMiners(UserGroup group)
+        {
+            List<MinerBase> miners = AppContext.Instance.MinerService.GetMinerList();
+            if (IsAdmin(group))
+                return miners;
+            var filter = new SecurityFilter(id => new SharedMinerGroup { Miner = AppContext.Instance.MinerService.GetMiner(id) }, id => null);
+            return filter.FilterMiners(miners.Cast<ISharedMiner>().ToList(), new HashSet<int>(), group).Cast<MinerBase>().ToList();
+        }
+
+        private MinerBase GetRequestedMiner(dynamic parameters, UserGroup group)
+        {
+            int id = GetInt(parameters, "id");
+            return GetMiners(group).Find(m => m.ID == id);
+        }
+
+        private int GetInt(dynamic parameters, string name)
+        {
+            int value;
+            string text = parameters?[name].HasValue == true ? (string)parameters[name] : request.Query[name].HasValue ? (string)request.Query[name] : (string)request.Form[name];
+            return int.TryParse(text, out value) ? value : 0;
+        }
+
+        private static MinerModel ToModel(MinerBase miner)
+        {
+            return new MinerModel
+            {
+                ID = miner.ID,
+                Name = miner.GetDescription(),
+                Hostname = miner.GetHostname(),
+                GroupID = miner.GroupID,
+                Algorithm = miner.LastKnownAlgorithm,
+                MinerType = miner.Type.ToString(),
+                Enabled = miner.Enabled,
+                IsRunning = miner.IsRunningState,
+                Pool = miner.StatusUpdate?.PoolStatusList?.FirstOrDefault()?.Url
+            };
+        }
+
+        private static NotificationModel ToModel(Notification notification)
+        {
+            return new NotificationModel
+            {
+                ID = notification.ID,
+                MinerID = notification.MinerID,
+                MinerName = AppContext.Instance.MinerService.GetMiner(notification.MinerID)?.GetDescription(),
+                Title = notification.Title,
+                TimeUtc = notification.TimeUtc,
+                Time = notification.TimeUtc.ToLocalTime().ToString(),
+                Source = notification.Source,
+                Message = notification.Message,
+                IsAcknowledged = notification.IsAcknowledged,
+                IsWarning = notification.Type == NotificationType.Warning
+            };
+        }
+
+        public object GetUser()
+        {
+            return Process(group => Json(new UserModel
+            {
+                AuthenticationEnabled = PersistentConfig<ConfigData>.Data.InterfaceSettings.GetAuthorizationType() != RpcAuthenticationType.None,
+                IsBuiltInAdmin = IsAdmin(group),
+                HasOperations = IsAdmin(group) || SecurityFilter.HasAccessToFeature(SecureFeatureType.MinerOperation, group),
+                HasPoolConfiguration = IsAdmin(group) || SecurityFilter.HasAccessToFeature(SecureFeatureType.PoolOperation, group)
+            }));
+        }
+
+        public object GetNotifications()
+        {
+            return Process(group =>
+            {
+                var manager = ObjectContainer.Get<INotificationManager>();
+                List<Notification> list = manager.GetListSorted();
+                if (!IsAdmin(group))
+                    list = AppContext.Instance.UserGroupService.FilterByUserGroup(list, group);
+                var model = new NotificationsModel
+                {
+                    NotificationList = list.ConvertAll(ToModel),
+                    NotificationCount = list.Count,
+                    UnacknowledgedNotificationCount = list.Count(n => !n.IsAcknowledged),
+                    CanAction = true
+                };
+                return Json(model);
+            });
+        }
+
+        /// <summary> Acknowledges the session's notifications. </summary>
+        public object PostNotifications()
+        {
+            return Process(group =>
+            {
+                ObjectContainer.Get<INotificationManager>().AcknowledgeAll(group);
+                return HttpStatusCode.OK;
+            });
+        }
+
+        /// <summary> Acknowledges or clears one notification (id), or all of the session's (id 0). </summary>
+        public object SetNotifications(dynamic parameters)
+        {
+            return Process(group =>
+            {
+                var manager = ObjectContainer.Get<INotificationManager>();
+                int id = GetInt(parameters, "id");
+                bool clear = string.Equals((string)request.Form["action"] ?? (string)request.Query["action"], "clear", StringComparison.OrdinalIgnoreCase);
+                if (clear)
+                {
+                    if (id == 0) manager.ClearAll(group); else manager.Clear(id, group);
+                }
+                else
+                {
+                    if (id == 0) manager.AcknowledgeAll(group); else manager.Acknowledge(id, group);
+                }
+                return HttpStatusCode.OK;
+            });
+        }
+
+        public object GetSummary()
+        {
+            return Process(group =>
+            {
+                List<MinerBase> miners = GetMiners(group);
+                bool countDisabled = PersistentConfig<ConfigData>.Data.DashboardSettings.CountDisabledMiners;
+                return Json(new DashboardModel
+                {
+                    TotalCount = miners.Count(m => m.Enabled || countDisabled),
+                    RunningCount = miners.Count(m => m.IsRunningState)
+                });
+            });
+        }
+
+        public object GetMiners()
+        {
+            return Process(group => Json(GetMiners(group).ConvertAll(ToModel)));
+        }
+
+        public object GetMiner(dynamic parameters)
+        {
+            return Process(group =>
+            {
+                MinerBase miner = GetRequestedMiner(parameters, group);
+                return miner == null ? (object)HttpStatusCode.NotFound : Json(ToModel(miner));
+            });
+        }
+
+        /// <summary> Enables or disables a miner (form field enabled). </summary>
+        public object PostMiner(dynamic parameters)
+        {
+            return Process(group =>
+            {
+                MinerBase miner = GetRequestedMiner(parameters, group);
+                if (miner == null)
+                    return HttpStatusCode.NotFound;
+                bool enabled;
+                if (bool.TryParse((string)request.Form["enabled"], out enabled))
+                {
+                    miner.Enabled = enabled;
+                    AppContext.Instance.SaveConfig();
+                }
+                return Json(ToModel(miner));
+            });
+        }
+
+        public object GetMinerDetail(dynamic parameters)
+        {
+            return GetMiner(parameters);
+        }
+
+        /// <summary> The pools the miner reported in its last status. </summary>
+        public object GetMinerPools(dynamic parameters)
+        {
+            return Process(group =>
+            {
+                MinerBase miner = GetRequestedMiner(parameters, group);
+                if (miner == null)
+                    return HttpStatusCode.NotFound;
+                var pools = miner.StatusUpdate?.PoolStatusList ?? new List<PoolStatus>();
+                return Json(pools.Select(p => new PoolModel { ID = p.RuntimeId, Name = p.Url, Description = p.User }).ToList());
+            });
+        }
+
+        public object GetMinerPool(dynamic parameters)
+        {
+            return Process(group =>
+            {
+                MinerBase miner = GetRequestedMiner(parameters, group);
+                int poolIndex = GetInt(parameters, "pool");
+                var pool = miner?.StatusUpdate?.PoolStatusList?.Find(p => p.RuntimeId == poolIndex);
+                return pool == null ? (object)HttpStatusCode.NotFound : Json(new PoolModel { ID = pool.RuntimeId, Name = pool.Url, Description = pool.User });
+            });
+        }
+
+        /// <summary> Pool commands to a miner go through its service, which this program does not run yet. </summary>
+        public object PostMinerPool(dynamic parameters)
+        {
+            return Process(group => HttpStatusCode.NotImplemented);
+        }
+
+        private static List<SinglePool> SinglePools => PersistentConfig<ConfigData>.Data.MinerSettings.SinglePoolList;
+
+        private static PoolModel ToModel(SinglePool pool)
+        {
+            return new PoolModel { ID = pool.ID, Name = pool.Url, Description = pool.Description, CanRemove = pool.CanRemove() };
+        }
+
+        public object GetSinglePoolList()
+        {
+            return Process(group => Json(SinglePools.ConvertAll(ToModel)));
+        }
+
+        public object GetSinglePool(dynamic parameters)
+        {
+            return Process(group =>
+            {
+                int id = GetInt(parameters, "id");
+                SinglePool pool = SinglePools.Find(p => p.ID == id);
+                return pool == null ? (object)HttpStatusCode.NotFound : Json(ToModel(pool));
+            });
+        }
+
+        /// <summary> Adds the pool (id 0) or changes the one with its id. </summary>
+        public object PostSinglePool(dynamic parameters, SinglePoolModelProvider model)
+        {
+            return Process(group =>
+            {
+                if (model == null || string.IsNullOrEmpty(model.Url))
+                    return HttpStatusCode.BadRequest;
+                SinglePool pool = model.ID == 0 ? null : SinglePools.Find(p => p.ID == model.ID);
+                if (pool == null)
+                {
+                    if (model.ID != 0)
+                        return HttpStatusCode.NotFound;
+                    pool = new SinglePool { ID = PersistentConfig<ConfigData>.Data.CollectionNextIdentifier.SinglePoolId++ };
+                    SinglePools.Add(pool);
+                }
+                pool.Description = model.Description;
+                pool.Url = model.Url;
+                pool.WorkerName = model.WorkerName;
+                pool.PlainWorkerPassword = model.WorkerPassword;
+                if (!string.IsNullOrEmpty(model.Algorithm))
+                {
+                    pool.UseCustomAlgorithm = true;
+                    pool.CustomAlgorithm = model.Algorithm;
+                }
+                AppContext.Instance.SaveConfig();
+                return Json(ToModel(pool));
+            });
+        }
+
+        public object DeleteSinglePool(dynamic parameters)
+        {
+            return Process(group =>
+            {
+                int id = GetInt(parameters, "id");
+                if (SinglePools.RemoveAll(p => p.ID == id) == 0)
+                    return HttpStatusCode.NotFound;
+                AppContext.Instance.SaveConfig();
+                return HttpStatusCode.OK;
+            });
+        }
+
+        public object GetCoins()
+        {
+            return Process(group => Json(PersistentConfig<ConfigData>.Data.PredefinedCoinList.Select(c => new CoinInfoModel { DisplayName = c.ShortName, ShortName = c.ShortName, Algorithm = c.Algorithm }).ToList()));
+        }
+
+        /// <summary> Miner commands go through the miner's service, which this program does not run yet. </summary>
+        public object SetMinerStop(dynamic parameters)
+        {
+            return Process(group => HttpStatusCode.NotImplemented);
+        }
+
+        public object CancelMinerStop(dynamic parameters)
+        {
+            return Process(group => HttpStatusCode.NotImplemented);
+        }
+
+        public object SetMinerRestart(dynamic parameters)
+        {
+            return Process(group => HttpStatusCode.NotImplemented);
+        }
+
+        public object GetManagedTemplates()
+        {
+            return Process(group => Json(PersistentConfig<ConfigData>.Data.ManagedTemplateList.Select(t => new IdNameModel(t.ID.ToString(), t.GetDescription())).ToList()));
+        }
+
+        public object RedeployMiner(dynamic parameters)
+        {
+            return Process(group => HttpStatusCode.NotImplemented);
+        }
+
+        public object DeployMiner(dynamic parameters)
+        {
+            return Process(group => HttpStatusCode.NotImplemented);
+        }
+    }
+}
