@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Rules;
@@ -21,7 +23,8 @@ namespace CaldeRia.Tests.Desktop
             "<ExternalMiner><ID>1</ID><Description>Rig A</Description><Hostname>127.0.0.1</Hostname><GroupID>5</GroupID></ExternalMiner>" +
             "<ExternalMiner><ID>2</ID><Description>Rig B</Description><Hostname>127.0.0.2</Hostname><GroupID>5</GroupID></ExternalMiner>" +
             "</ExternalMinerList></MinerSettings><CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier>" +
-            "<MinerGroupList><MinerGroup><ID>5</ID><Description>Farm</Description></MinerGroup></MinerGroupList></ConfigData>";
+            "<MinerGroupList><MinerGroup><ID>5</ID><Description>Farm</Description></MinerGroup></MinerGroupList>" +
+            "<InterfaceSettings><WebServerPort>{0}</WebServerPort><WebServerEnabled>true</WebServerEnabled></InterfaceSettings></ConfigData>";
 
         private static void WithDataFolder(string configText, Action<string> test)
         {
@@ -43,7 +46,11 @@ namespace CaldeRia.Tests.Desktop
         [Fact]
         public void StartLoadsTheConfigRegistersServicesAndExitWritesItBack()
         {
-            WithDataFolder(TwoMinersOneGroup, dir =>
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            WithDataFolder(string.Format(TwoMinersOneGroup, port), dir =>
             {
                 var context = Components.AppContext.Start(new StorageManager(dir, dir));
                 context.StartManagers();
@@ -56,6 +63,12 @@ namespace CaldeRia.Tests.Desktop
                 Assert.Equal("Farm", Assert.Single(PersistentConfig<ConfigData>.Data.MinerGroupList).Description);
                 // The default entries add the local host the file lacks.
                 Assert.Single(ObjectContainer.Get<IHostCM>().GetAll());
+                // The web interface's summary, with no sign-in set, counts the two miners.
+                using (var web = new WebClient())
+                {
+                    string summary = web.DownloadString("http://127.0.0.1:" + port + "/api/get_summary");
+                    Assert.Contains("\"TotalCount\":2", summary);
+                }
 
                 var miner = miners.CreateNewItem();
                 miner.Description = "Rig C";
@@ -85,7 +98,7 @@ namespace CaldeRia.Tests.Desktop
         {
             // The start loads through InitConfig; the composition itself runs once a process, as
             // the collection managers take the ConfigData they find first.
-            WithDataFolder(TwoMinersOneGroup.Substring(0, 300), dir =>
+            WithDataFolder(string.Format(TwoMinersOneGroup, 0).Substring(0, 300), dir =>
             {
                 PersistentConfig<ConfigData>.FullFilename = Path.Combine(dir, Constants.ConfigFilename);
                 PersistentConfig<ConfigData>.InitConfig();
