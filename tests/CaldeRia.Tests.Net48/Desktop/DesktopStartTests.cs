@@ -58,6 +58,8 @@ namespace CaldeRia.Tests.Desktop
                 Assert.Same(context, ObjectContainer.Get<IApplContext>());
                 Assert.Same(PersistentConfig<ConfigData>.Data, ObjectContainer.Get<ConfigData>());
                 Assert.NotNull(ObjectContainer.Get<App.Shared.Intelligence.INotificationManager>());
+                Assert.NotNull(ObjectContainer.Get<IRuleManager>());
+                Assert.Equal(2, ObjectContainer.Get<App.Shared.Mining.IMinerCollection>().Count());
                 var miners = ObjectContainer.Get<IExternalMinerCM>();
                 Assert.Equal(new[] { "Rig A", "Rig B" }, miners.GetAll().ConvertAll(m => m.Description));
                 Assert.Equal("Farm", Assert.Single(PersistentConfig<ConfigData>.Data.MinerGroupList).Description);

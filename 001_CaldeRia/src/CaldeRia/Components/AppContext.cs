@@ -5,6 +5,8 @@ using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence;
+using CaldeRia.App.Shared.Mining;
+using CaldeRia.App.Shared.Rules;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.Intelligence.RuleAction;
 using CaldeRia.Components.Intelligence.RuleTrigger;
@@ -98,11 +100,25 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IRuleGroupCM>(new RuleGroupCollectionManager());
             ObjectContainer.AddSingleton<IPredefinedRuleCM>(new PredefinedRuleCollectionManager());
             ObjectContainer.AddSingleton<IUserGroupCM>(new UserGroupManager());
+            ObjectContainer.AddSingleton<IManagedMinerCM>(new ManagedMinerCollectionManager()).Init();
+            ObjectContainer.AddSingleton<IManagedTemplateCM>(new ManagedTemplateCollectionManager());
+            ObjectContainer.AddSingleton<IMinerGroupCM>(new MinerGroupCollectionManager());
+            ObjectContainer.AddSingleton<ISinglePoolCM>(new SinglePoolCollectionManager());
+            ObjectContainer.AddSingleton<ITagCM>(new TagCollectionManager());
+            ObjectContainer.AddSingleton<IUserAccountCM>(new UserAccountCollectionManager());
+            ObjectContainer.AddSingleton<IUserCoinCM>(new UserCoinCollectionManager());
+            ObjectContainer.AddSingleton<IUserRuleCM>(new UserRuleCollectionManager());
+            ObjectContainer.AddSingleton<IWalletCM>(new WalletCollectionManager());
+            ObjectContainer.AddSingleton<IPoolBalanceCM>(new PoolBalanceCollectionManager());
+            ObjectContainer.AddSingleton<IExchangeBalanceCM>(new ExchangeBalanceCollectionManager());
+            ObjectContainer.AddSingleton<IPredefinedPoolServiceCM>(new PredefinedPoolServiceCollectionManager());
+            ObjectContainer.AddSingleton<IMinerCollection>(new MinerCollection());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
         public void StartManagers()
         {
+            ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();
         }
