@@ -5,10 +5,14 @@ using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence;
+using CaldeRia.App.Shared.Mining;
+using CaldeRia.App.Shared.Rules;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.Intelligence.RuleAction;
 using CaldeRia.Components.Intelligence.RuleTrigger;
+using CaldeRia.Components.InterfaceProviders;
 using GARVARO.Infrastructure;
+using Nancy.Hosting.Self;
 
 namespace CaldeRia.Components
 {
@@ -27,6 +31,7 @@ namespace CaldeRia.Components
         private readonly DateTime startedUtc = DateTime.UtcNow;
         private readonly ShutdownToken shutdownToken = new ShutdownToken();
         private bool exited;
+        private NancyHost webHost;
 
         public event EventHandler SettingsChanged;
 
@@ -95,11 +100,45 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IRuleGroupCM>(new RuleGroupCollectionManager());
             ObjectContainer.AddSingleton<IPredefinedRuleCM>(new PredefinedRuleCollectionManager());
             ObjectContainer.AddSingleton<IUserGroupCM>(new UserGroupManager());
+            ObjectContainer.AddSingleton<IManagedMinerCM>(new ManagedMinerCollectionManager()).Init();
+            ObjectContainer.AddSingleton<IManagedTemplateCM>(new ManagedTemplateCollectionManager());
+            ObjectContainer.AddSingleton<IMinerGroupCM>(new MinerGroupCollectionManager());
+            ObjectContainer.AddSingleton<ISinglePoolCM>(new SinglePoolCollectionManager());
+            ObjectContainer.AddSingleton<ITagCM>(new TagCollectionManager());
+            ObjectContainer.AddSingleton<IUserAccountCM>(new UserAccountCollectionManager());
+            ObjectContainer.AddSingleton<IUserCoinCM>(new UserCoinCollectionManager());
+            ObjectContainer.AddSingleton<IUserRuleCM>(new UserRuleCollectionManager());
+            ObjectContainer.AddSingleton<IWalletCM>(new WalletCollectionManager());
+            ObjectContainer.AddSingleton<IPoolBalanceCM>(new PoolBalanceCollectionManager());
+            ObjectContainer.AddSingleton<IExchangeBalanceCM>(new ExchangeBalanceCollectionManager());
+            ObjectContainer.AddSingleton<IPredefinedPoolServiceCM>(new PredefinedPoolServiceCollectionManager());
+            ObjectContainer.AddSingleton<IMinerCollection>(new MinerCollection());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
         public void StartManagers()
         {
+            ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
+            if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
+                StartWebServer();
+        }
+
+        /// <summary> The web interface and its API on the port of the interface settings. </summary>
+        private void StartWebServer()
+        {
+            var settings = PersistentConfig<ConfigData>.Data.InterfaceSettings;
+            var uri = new Uri((settings.WebServerSsl ? "https" : "http") + "://localhost:" + settings.WebServerPort + "/");
+            try
+            {
+                webHost = new NancyHost(new WebModuleBootstrapper(), new HostConfiguration { UrlReservations = new UrlReservations { CreateAutomatically = false } }, uri);
+                webHost.Start();
+                Logger.LogInfo("Web server listening on port " + settings.WebServerPort);
+            }
+            catch (Exception ex)
+            {
+                webHost = null;
+                Logger.LogException(ex, true, "StartWebServer " + uri);
+            }
         }
 
         public bool InitLogger(string subFolder)
@@ -181,6 +220,7 @@ namespace CaldeRia.Components
             if (MainForm != null && !MainForm.IsDisposed && MainForm.Visible)
                 MainForm.Close();
             shutdownToken.SetShutDown();
+            webHost?.Stop();
             SaveConfig();
             PersistentConfig<ConfigGlobal>.SaveConfig(false);
         }
