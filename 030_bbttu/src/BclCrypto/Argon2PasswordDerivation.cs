@@ -120,8 +120,13 @@ namespace BclCrypto
             // negative length fails when the array is allocated.
             byte[] result = new byte[cb];
             // The result array is filled in place; its length is the requested output length.
-            mlriv.mndbm(message, key, salt, additionalData, configuration, result);
+            Argon2Core.ComputeHash(View(message), View(key), View(salt), View(additionalData), configuration, (jaimz<byte>)result);
             return result;
+        }
+
+        private static jaimz<byte> View(byte[] data)
+        {
+            return data == null ? jaimz<byte>.ytorw : (jaimz<byte>)data;
         }
 
         /// <summary>

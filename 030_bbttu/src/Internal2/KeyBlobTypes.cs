@@ -16,6 +16,15 @@ namespace bbttu
 			Buffer.BlockCopy(array, offset, copy, 0, count);
 			return copy;
 		}
+
+		/// <summary>Writes a 32-bit number as 4 little-endian bytes at offset.</summary>
+		public static void gjlvr(byte[] buffer, int offset, uint value)
+		{
+			buffer[offset] = (byte)value;
+			buffer[offset + 1] = (byte)(value >> 8);
+			buffer[offset + 2] = (byte)(value >> 16);
+			buffer[offset + 3] = (byte)(value >> 24);
+		}
 	}
 
 	/// <summary>

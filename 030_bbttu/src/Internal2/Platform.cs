@@ -41,6 +41,27 @@ namespace bbttu
 			}
 			return min;
 		}
+
+		/// <summary>
+		/// Checks a buffer, offset and count passed to a method.
+		/// </summary>
+		public static void arlrq<T>(T[] buffer, int offset, int count)
+		{
+			sssok(buffer, "buffer", offset, "offset", count, "count");
+		}
+
+		/// <summary>
+		/// Checks a buffer, offset and count passed to a method, naming the arguments.
+		/// </summary>
+		public static void sssok<T>(T[] buffer, string bufferName, int offset, string offsetName, int count, string countName)
+		{
+			if (buffer == null)
+				throw new ArgumentNullException(bufferName);
+			if (offset < 0 || offset > buffer.Length)
+				throw new ArgumentOutOfRangeException(offsetName);
+			if (count < 0 || count > buffer.Length - offset)
+				throw new ArgumentOutOfRangeException(countName);
+		}
 	}
 
 	/// <summary>

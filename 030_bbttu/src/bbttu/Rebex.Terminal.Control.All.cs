@@ -74,7 +74,7 @@ namespace bbttu
             }
 
             // Parallelism must lie in 1..2^24-1.
-            if (argon2Configuration.qpmie < 1 || argon2Configuration.qpmie > MaxDegreeOfParallelism)
+            if (argon2Configuration.DegreeOfParallelism < 1 || argon2Configuration.DegreeOfParallelism > MaxDegreeOfParallelism)
             {
                 throw new System.ArgumentOutOfRangeException("argon2Configuration", ParallelismOutOfRangeMessage);
             }
@@ -86,14 +86,14 @@ namespace bbttu
             }
 
             // At least one pass is required.
-            if (argon2Configuration.crzsp < 1)
+            if (argon2Configuration.Iterations < 1)
             {
                 throw new System.ArgumentOutOfRangeException("argon2Configuration", IterationsOutOfRangeMessage);
             }
 
             // calculate segment length
-            var lanes = argon2Configuration.qpmie;
-            var memorySize = argon2Configuration.nkjlo;
+            var lanes = argon2Configuration.DegreeOfParallelism;
+            var memorySize = argon2Configuration.MemorySizeInKB;
             var memoryBlocksCount = lanes << 3;
 
             // The minimum is 8 blocks per lane, which gives each of the four slices at least two
@@ -135,7 +135,7 @@ namespace bbttu
             var seedBuffer = qlpdc<System.Byte>.qegsd.zpvfs(PrehashSeedLength);
             var seed = qtshy.srmpd<System.Byte>(seedBuffer, 0, PrehashSeedLength);
 
-            var isDataIndependentAddressing = argon2Configuration.grwsu == nlaew.sixiu || argon2Configuration.grwsu == nlaew.lcwzt;
+            var isDataIndependentAddressing = argon2Configuration.Type == nlaew.sixiu || argon2Configuration.Type == nlaew.lcwzt;
             System.UInt64[] addressBuffer = null, inputBuffer = null, zeroBuffer = null;
             jaimz<System.UInt64> addressBlock = jaimz<System.UInt64>.ytorw;
             jaimz<System.UInt64> inputBlock = jaimz<System.UInt64>.ytorw;
@@ -163,7 +163,7 @@ namespace bbttu
                 // H0 <- H(p, tau, m, t, v, y, |P|, P, |S|, S, |K|, K, |X|, X)
 
                 // p: Degree of parallelism
-                LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) argon2Configuration.qpmie);
+                LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) argon2Configuration.DegreeOfParallelism);
                 acajh.lsjug(ref hashState, numberBytes);
 
                 // Tau: the number of bytes of the hash outputHash
@@ -171,11 +171,11 @@ namespace bbttu
                 acajh.lsjug(ref hashState, numberBytes);
 
                 // m: the amount of memory (in kilobytes) to use. 
-                LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) argon2Configuration.nkjlo);
+                LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) argon2Configuration.MemorySizeInKB);
                 acajh.lsjug(ref hashState, numberBytes);
 
                 // t: the number of passes to compute
-                LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) argon2Configuration.crzsp);
+                LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) argon2Configuration.Iterations);
                 acajh.lsjug(ref hashState, numberBytes);
 
                 // v: version number
@@ -183,7 +183,7 @@ namespace bbttu
                 acajh.lsjug(ref hashState, numberBytes);
 
                 // Argon2 type
-                LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) argon2Configuration.grwsu);
+                LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) argon2Configuration.Type);
                 acajh.lsjug(ref hashState, numberBytes);
 
                 // Password length (in bytes) 
@@ -272,7 +272,7 @@ namespace bbttu
                 }
 
                 // 4. Filling all rest blocks
-                for (int pass = 0; pass < argon2Configuration.crzsp; pass++)
+                for (int pass = 0; pass < argon2Configuration.Iterations; pass++)
                 {
                     for (var slice = 0; slice < SyncPoints; slice++)
                     {
@@ -281,8 +281,8 @@ namespace bbttu
                             // The first addressing type set in isDataIndependentAddressing always
                             // uses address blocks. The second uses them only in the first half of
                             // the first pass and reads the previous block's first word afterward.
-                            var useAddressBlock = argon2Configuration.grwsu == nlaew.sixiu
-                                || (argon2Configuration.grwsu == nlaew.lcwzt && pass == 0 && slice < 2);
+                            var useAddressBlock = argon2Configuration.Type == nlaew.sixiu
+                                || (argon2Configuration.Type == nlaew.lcwzt && pass == 0 && slice < 2);
 
                             if (useAddressBlock)
                             {
@@ -296,8 +296,8 @@ namespace bbttu
                                 inputBlock[1] = (System.UInt64) lane;
                                 inputBlock[2] = (System.UInt64) slice;
                                 inputBlock[3] = (System.UInt64) memoryCount;
-                                inputBlock[4] = (System.UInt64) argon2Configuration.crzsp;
-                                inputBlock[5] = (System.UInt64) argon2Configuration.grwsu;
+                                inputBlock[4] = (System.UInt64) argon2Configuration.Iterations;
+                                inputBlock[5] = (System.UInt64) argon2Configuration.Type;
                             }
 
                             var inputIndex = 0;

@@ -5,7 +5,7 @@ namespace bbttu
     /// <summary>
     /// Memory pooled arrays support.
     /// </summary>
-    internal static class PooledArrays
+    internal static class gmoof
     {
         /// <summary>
         /// The minimum array size = a power of 2.
@@ -28,7 +28,7 @@ namespace bbttu
         private static readonly qlpdc<ulong> uint64Pool;
         private static readonly qlpdc<uint> uint32Pool;
 
-        static PooledArrays()
+        static gmoof()
         {
             // The three pools are built once, the first time the class is used, and are shared by
             // every caller.
@@ -36,6 +36,18 @@ namespace bbttu
             uint32Pool = qlpdc<uint>.gsjok(1048576, 50);
             bytePool = qlpdc<byte>.gsjok(1048576, 50);
         }
+
+        /// <summary>Rents a UInt64 array for the given bytes (RentUInt64).</summary>
+        public static mxsyh xwqth(byte[] bytes, int byteOffset, int byteCount, bool copy)
+            => RentUInt64(bytes, byteOffset, byteCount, copy);
+
+        /// <summary>Rents a UInt32 array for the given bytes (RentUInt32).</summary>
+        public static efpks aydyf(byte[] bytes, int byteOffset, int byteCount, bool copy)
+            => RentUInt32(bytes, byteOffset, byteCount, copy);
+
+        /// <summary>Rents a byte array for the given words (RentBytes).</summary>
+        public static RentedByteArray hfzbb(jaimz<ulong> elements, bool copy)
+            => RentBytes(elements, copy);
 
         /// <summary>
         /// Rents a UInt64 array for the given bytes.
@@ -47,7 +59,7 @@ namespace bbttu
         /// Whether to copy the pattern into the rented array.
         /// </param>
         /// <returns>Rented array wraper.</returns>
-        public static RentedUInt64Array RentUInt64(byte[] bytes, int byteOffset, int byteCount, bool copy)
+        public static mxsyh RentUInt64(byte[] bytes, int byteOffset, int byteCount, bool copy)
         {
             // A null source or a zero count returns the default wrapper. Items and Pool are both
             // null, and IsPooled is false.
@@ -63,7 +75,7 @@ namespace bbttu
             var pu64 = new ydbzf
                 { aqcba = bytes };
 
-            return new RentedUInt64Array
+            return new mxsyh
                 { Items = pu64.msjpb };
         }
 
@@ -88,7 +100,7 @@ namespace bbttu
         public static RentedByteArray RentBytes(jaimz<ulong> elements, bool copy)
             => RentBytes(elements.lnuqj, elements.mlcbp, elements.tbbfx, copy);
 
-        public static RentedUInt32Array RentUInt32(
+        public static efpks RentUInt32(
             byte[] bytes, int byteOffset, int byteCount, bool copy)
         {
             if (bytes is null || byteCount == 0) return default;
@@ -103,11 +115,11 @@ namespace bbttu
             var pu32 = new ydbzf
                 { aqcba = bytes };
 
-            return new RentedUInt32Array
+            return new efpks
                 { Items = pu32.diezl };
         }
 
-        private static RentedUInt64Array CopyToUInt64(
+        private static mxsyh CopyToUInt64(
             byte[] bytes, int byteOffset, int byteCount, bool copy)
         {
             // The element count is the byte count divided by 8, so 64 bytes give 8 elements.
@@ -117,11 +129,11 @@ namespace bbttu
             if (copy)
                 Buffer.BlockCopy(bytes, byteOffset, uis, 0, byteCount);
 
-            return new RentedUInt64Array
+            return new mxsyh
                 { Items = uis, Pool = uint64Pool };
         }
 
-        private static RentedUInt32Array CopyToUInt32(
+        private static efpks CopyToUInt32(
             byte[] bytes, int byteOffset, int byteCount, bool copy)
         {
             // The element count is the byte count divided by 4, so 64 bytes give 16 elements.
@@ -131,7 +143,7 @@ namespace bbttu
             if (copy)
                 Buffer.BlockCopy(bytes, byteOffset, uis, 0, byteCount);
 
-            return new RentedUInt32Array
+            return new efpks
                 { Items = uis, Pool = uint32Pool };
         }
 
@@ -154,12 +166,16 @@ namespace bbttu
     /// Holds an array rented from Pool until Release hands it back. A default value has a null Pool
     /// and means nothing was rented.
     /// </summary>
-    internal struct RentedUInt64Array : IEquatable<RentedUInt64Array>
+    internal struct mxsyh : IEquatable<mxsyh>
     {
         public ulong[] Items;
         public qlpdc<ulong> Pool;
 
         public bool IsPooled => !(Pool is null);
+
+        public ulong[] rmmbz => Items;
+        public bool xjiqb => IsPooled;
+        public void krobj() => Release();
 
         public void Release()
         {
@@ -179,13 +195,13 @@ namespace bbttu
         /// Two wrappers are equal when they hold the same array and the same pool. Arrays compare
         /// by reference.
         /// </summary>
-        public bool Equals(RentedUInt64Array other)
+        public bool Equals(mxsyh other)
             => object.Equals(Items, other.Items)
             && object.Equals(Pool, other.Pool);
 
         public override bool Equals(object obj)
             => !ReferenceEquals(obj, null)
-            && obj is RentedUInt64Array other && Equals(other);
+            && obj is mxsyh other && Equals(other);
 
         /// <summary>
         /// 397 mixes the two hashes, and null parts count as 0. Default wrappers therefore hash
@@ -197,14 +213,18 @@ namespace bbttu
     }
 
     /// <summary>
-    /// Same rent and release contract as RentedUInt64Array, for uint arrays.
+    /// Same rent and release contract as mxsyh, for uint arrays.
     /// </summary>
-    internal struct RentedUInt32Array : IEquatable<RentedUInt32Array>
+    internal struct efpks : IEquatable<efpks>
     {
         public uint[] Items;
         public qlpdc<uint> Pool;
 
         public bool IsPooled => !(Pool is null);
+
+        public uint[] hgciv => Items;
+        public bool xpros => IsPooled;
+        public void kbzzs() => Release();
 
         public void Release()
         {
@@ -215,13 +235,13 @@ namespace bbttu
             Items = null;
         }
 
-        public bool Equals(RentedUInt32Array other)
+        public bool Equals(efpks other)
             => object.Equals(Items, other.Items)
                && object.Equals(Pool, other.Pool);
 
         public override bool Equals(object obj)
             => !ReferenceEquals(obj, null)
-               && obj is RentedUInt32Array other && Equals(other);
+               && obj is efpks other && Equals(other);
 
         public override int GetHashCode()
             => (Items?.GetHashCode() ?? 0) * 397
@@ -229,7 +249,7 @@ namespace bbttu
     }
 
     /// <summary>
-    /// Same rent and release contract as RentedUInt64Array, for byte arrays.
+    /// Same rent and release contract as mxsyh, for byte arrays.
     /// </summary>
     internal struct RentedByteArray : IEquatable<RentedByteArray>
     {
@@ -237,6 +257,10 @@ namespace bbttu
         public qlpdc<byte> Pool;
 
         public bool IsPooled => !(Pool is null);
+
+        public byte[] cusjn => Items;
+        public bool jcasj => IsPooled;
+        public void zghpn() => Release();
 
         public void Release()
         {
