@@ -224,6 +224,18 @@ namespace bbttu
 		{
 			return new jaimz<T>(array);
 		}
+
+		public static explicit operator jaimz<T>(ArraySegment<T> segment)
+		{
+			return new jaimz<T>(segment.Array, segment.Offset, segment.Count);
+		}
+
+		public static explicit operator ArraySegment<T>(jaimz<T> view)
+		{
+			if (!view.qaljj)
+				throw new ArgumentException("The view is not in one array.", "view");
+			return new ArraySegment<T>(view.lnuqj, view.mlcbp, view.ozxfu);
+		}
 	}
 
 	/// <summary>

@@ -22,20 +22,9 @@ namespace bbttu
 	}
 
 	/// <summary>
-	/// Receiving side of a channel.
-	/// </summary>
-	internal interface juuai : uabmv
-	{
-		/// <summary>
-		/// Receives data into the segment; returns the number of bytes received (0 at the end).
-		/// </summary>
-		Task<int> dahbr(ArraySegment<byte> buffer);
-	}
-
-	/// <summary>
 	/// Sending side of a channel.
 	/// </summary>
-	internal interface mjxjm : uabmv
+	internal interface juuai : uabmv
 	{
 		/// <summary>
 		/// Sends data from the segment; returns the number of bytes sent.
@@ -46,6 +35,17 @@ namespace bbttu
 		/// Shuts down the sending side.
 		/// </summary>
 		Task xwvmj();
+	}
+
+	/// <summary>
+	/// Receiving side of a channel.
+	/// </summary>
+	internal interface mjxjm : uabmv
+	{
+		/// <summary>
+		/// Receives data into the segment; returns the number of bytes received (0 at the end).
+		/// </summary>
+		Task<int> dahbr(ArraySegment<byte> buffer);
 	}
 
 	/// <summary>
