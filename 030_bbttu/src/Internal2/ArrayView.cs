@@ -99,6 +99,24 @@ namespace bbttu
 		}
 
 		/// <summary>
+		/// Whether the items must be copied to be seen as one array (the view has several parts).
+		/// </summary>
+		public bool gutqy
+		{
+			get { return this.parts != null; }
+		}
+
+		/// <summary>
+		/// Copies the items into a new array.
+		/// </summary>
+		public T[] miubr()
+		{
+			T[] result = new T[this.count];
+			prgdw(new jaimz<T>(result));
+			return result;
+		}
+
+		/// <summary>
 		/// The same view, to be written through.
 		/// </summary>
 		public jaimz<T> yhthe

@@ -155,52 +155,6 @@ namespace Rebex.TerminalEmulation
 		}
 	}
 
-	internal static class EncodingTools
-	{
-		/// <summary>UTF-8 without a byte order mark.</summary>
-		public static readonly Encoding Default = new UTF8Encoding(false);
-
-		public static Encoding GetEncoding(string name)
-		{
-			return Encoding.GetEncoding(name);
-		}
-
-		/// <summary>True for single-byte encodings whose first 128 codes are ASCII.</summary>
-		public static bool IsAsciiCompatible(Encoding encoding)
-		{
-			if (!encoding.IsSingleByte)
-			{
-				return false;
-			}
-			byte[] bytes = new byte[128];
-			for (int i = 0; i < bytes.Length; i++)
-			{
-				bytes[i] = (byte)i;
-			}
-			string text = encoding.GetString(bytes);
-			for (int i = 0; i < text.Length; i++)
-			{
-				if (text[i] != i)
-				{
-					return false;
-				}
-			}
-			return text.Length == 128;
-		}
-
-		/// <summary>Decodes the 256 byte values of a single-byte encoding into chars.</summary>
-		public static void GetChars(Encoding encoding, char[] chars)
-		{
-			byte[] bytes = new byte[chars.Length];
-			for (int i = 0; i < bytes.Length; i++)
-			{
-				bytes[i] = (byte)i;
-			}
-			char[] decoded = encoding.GetChars(bytes);
-			Array.Copy(decoded, chars, Math.Min(decoded.Length, chars.Length));
-		}
-	}
-
 	/// <summary>
 	/// The colours of the 256 palette indices: 16 ANSI colours, a 6x6x6 colour cube and 24 greys.
 	/// </summary>

@@ -1,0 +1,17 @@
+namespace bbttu
+{
+	/// <summary>
+	/// A buffer of wire data items are written to.
+	/// </summary>
+	internal interface qiemp
+	{
+	}
+
+	/// <summary>
+	/// An item that writes itself to a data buffer.
+	/// </summary>
+	internal interface zwhpy
+	{
+		void ziyln(qiemp buffer);
+	}
+}
