@@ -17,6 +17,12 @@ namespace bbttu
 			return copy;
 		}
 
+		/// <summary>Reads a big-endian 16-bit number at offset.</summary>
+		public static ushort zudgg(byte[] buffer, int offset)
+		{
+			return (ushort)((buffer[offset] << 8) | buffer[offset + 1]);
+		}
+
 		/// <summary>Writes a 32-bit number as 4 little-endian bytes at offset.</summary>
 		public static void gjlvr(byte[] buffer, int offset, uint value)
 		{

@@ -9,10 +9,10 @@ namespace bbttu
 	/// </summary>
 	internal class hmcjz
 	{
-		private xiwsq<byte> dataBuffer;
+		private CircularBuffer<byte> dataBuffer;
 		private readonly unnbc sourceChannel;
 
-		public hmcjz(xiwsq<byte> buffer, unnbc channel)
+		public hmcjz(CircularBuffer<byte> buffer, unnbc channel)
 		{
 			if (buffer == null)
 				throw new ArgumentNullException("buffer");
@@ -23,7 +23,7 @@ namespace bbttu
 			sourceChannel = channel;
 		}
 
-		public xiwsq<byte> gzslf
+		public CircularBuffer<byte> gzslf
 		{
 			get { return dataBuffer; }
 			private set
@@ -35,39 +35,39 @@ namespace bbttu
 		public async Task vfuwb(int length)
 		{
 			// A length above pzyrv could never be reached by waiting, so it throws at once.
-			if (length > gzslf.pzyrv)
+			if (length > gzslf.Capacity)
 				throw new ArgumentOutOfRangeException("length", "Length exceeded the underlying buffer size.");
 
-			while (gzslf.lldju < length)
+			while (gzslf.Count < length)
 			{
-				await gzslf.atmxx(new jspxh<byte>(sourceChannel.dahbr)).ConfigureAwait(false);
+				await gzslf.WriteAsync(new jspxh<byte>(sourceChannel.dahbr)).ConfigureAwait(false);
 			}
 		}
 
 		/// <summary>
-		/// assrk runs only after the check passes, so a mismatch throws zrxjq with gzslf untouched
-		/// by assrk.
+		/// Consume runs only after the check passes, so a mismatch throws zrxjq with gzslf untouched
+		/// by Consume.
 		/// </summary>
 		public byte nmohf(byte expected, string message = null)
 		{
-			var view = gzslf.mdrgq(1);
+			var view = gzslf.GetSlice(1);
 			var actual = view[0];
 			if (expected != actual)
 				throw new zrxjq(message ?? $"Unexpected byte in message. Expected 0x{expected:X2}, got 0x{actual:X2}.");
 
-			gzslf.assrk(1);
+			gzslf.Consume(1);
 			return expected;
 		}
 
 		public byte suujs(Predicate<byte> predicate, string message = null)
 		{
-			var view = gzslf.mdrgq(1);
+			var view = gzslf.GetSlice(1);
 			var value = view[0];
 
 			if (!predicate(value))
 				throw new zrxjq(message ?? "Encountered invalid token.");
 
-			gzslf.assrk(1);
+			gzslf.Consume(1);
 			return value;
 		}
 
@@ -81,7 +81,7 @@ namespace bbttu
 		public T veuuf<T>(int length, Func<jaimz<byte>, T> parser)
 		{
 			T result = default(T);
-			gzslf.stmzu(e =>
+			gzslf.Read(e =>
 			{
 				result = parser((jaimz<byte>)e);
 				return length;
@@ -97,13 +97,13 @@ namespace bbttu
 
 		public byte[] yycok(int length)
 		{
-			var segment = gzslf.ipfim(length);
+			var segment = gzslf.GetData(length);
 
-			// The bytes are copied out before assrk runs, so the caller gets its own array.
+			// The bytes are copied out before Consume runs, so the caller gets its own array.
 			var bytes = new byte[length];
 			Array.Copy(segment.Array, segment.Offset, bytes, 0, length);
 
-			gzslf.assrk(length);
+			gzslf.Consume(length);
 			return bytes;
 		}
 
@@ -113,9 +113,9 @@ namespace bbttu
 			// non-enum T makes GetUnderlyingType throw ArgumentException.
 			if (Enum.GetUnderlyingType(typeof(T)) == typeof(byte))
 			{
-				var buff = gzslf.mdrgq(1);
+				var buff = gzslf.GetSlice(1);
 				var x = (T)Enum.ToObject(typeof(T), buff[0]);
-				gzslf.assrk(1);
+				gzslf.Consume(1);
 				return x;
 			}
 			else
@@ -145,9 +145,9 @@ namespace bbttu
 
 		public ushort avpkk()
 		{
-			var segment = gzslf.ipfim(sizeof(ushort));
+			var segment = gzslf.GetData(sizeof(ushort));
 			var value = sjeli.zudgg(segment.Array, segment.Offset);
-			gzslf.assrk(sizeof(ushort));
+			gzslf.Consume(sizeof(ushort));
 			return value;
 		}
 
@@ -158,8 +158,8 @@ namespace bbttu
 
 		public byte qqeoh()
 		{
-			var value = gzslf.mdrgq(sizeof(byte))[0];
-			gzslf.assrk(sizeof(byte));
+			var value = gzslf.GetSlice(sizeof(byte))[0];
+			gzslf.Consume(sizeof(byte));
 			return value;
 		}
 	}
