@@ -433,6 +433,15 @@ namespace bbttu
 			}
 		}
 
+		/// <summary>
+		/// Returns a copy of the element.
+		/// </summary>
+		public vkcao auwiq()
+		{
+			byte[] data = gvcgy;
+			return data == null ? new vkcao() : new vkcao((byte[])data.Clone());
+		}
+
 		public void uwbbg(txldd type, bool constructed, int index)
 		{
 			this.encoded = null;

@@ -15,3 +15,14 @@ namespace bbttu
 		void ziyln(qiemp buffer);
 	}
 }
+
+namespace Rebex.Internal
+{
+	/// <summary>
+	/// An authenticated encryption (AEAD) transform; its encryptor and decryptor add how the
+	/// authentication tag is finished.
+	/// </summary>
+	internal interface IAeadTransform
+	{
+	}
+}
