@@ -16,6 +16,21 @@ namespace bbttu
 			Buffer.BlockCopy(array, offset, copy, 0, count);
 			return copy;
 		}
+
+		/// <summary>Reads a big-endian 16-bit number at offset.</summary>
+		public static ushort zudgg(byte[] buffer, int offset)
+		{
+			return (ushort)((buffer[offset] << 8) | buffer[offset + 1]);
+		}
+
+		/// <summary>Writes a 32-bit number as 4 little-endian bytes at offset.</summary>
+		public static void gjlvr(byte[] buffer, int offset, uint value)
+		{
+			buffer[offset] = (byte)value;
+			buffer[offset + 1] = (byte)(value >> 8);
+			buffer[offset + 2] = (byte)(value >> 16);
+			buffer[offset + 3] = (byte)(value >> 24);
+		}
 	}
 
 	/// <summary>

@@ -1,0 +1,28 @@
+namespace bbttu
+{
+	/// <summary>
+	/// A buffer of wire data items are written to.
+	/// </summary>
+	internal interface qiemp
+	{
+	}
+
+	/// <summary>
+	/// An item that writes itself to a data buffer.
+	/// </summary>
+	internal interface zwhpy
+	{
+		void ziyln(qiemp buffer);
+	}
+}
+
+namespace Rebex.Internal
+{
+	/// <summary>
+	/// An authenticated encryption (AEAD) transform; its encryptor and decryptor add how the
+	/// authentication tag is finished.
+	/// </summary>
+	internal interface IAeadTransform
+	{
+	}
+}
