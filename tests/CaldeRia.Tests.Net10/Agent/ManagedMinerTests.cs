@@ -202,6 +202,18 @@ namespace CaldeRia.Tests.Agent
                 Assert.Equal(14000000000.0, status.MinerStatus.KHash5s);
                 Assert.Equal(DeviceType.Asic, status.DeviceStatusList[0].Type);
 
+                // Killed, the miner ends with an error code and the watchdog starts it again.
+                int firstPid = PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetByMinerId(miner.ID).PID;
+                Process.GetProcessById(firstPid).Kill();
+                var restartDeadline = DateTime.UtcNow.AddSeconds(30);
+                while (PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetByMinerId(miner.ID).PID is int pid && (pid == firstPid || pid == 0))
+                {
+                    Assert.True(DateTime.UtcNow < restartDeadline, "the watchdog did not restart the miner");
+                    await Task.Delay(200);
+                }
+                while (statuses.TryTake(out _)) { }
+                WaitForHashrate(statuses, miner.ID);
+
                 while (states.TryTake(out _)) { }
                 await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Stop, miner)));
                 WaitForState(states, miner.ID, MinerState.Stopped);
