@@ -196,7 +196,7 @@ internal sealed class MinerHandle
             activeMiner.Executable = executable;
             activeMiner.IsTextConsole = true;
             activeMiner.ProcessStatus = status;
-            miner.InstanceId = status.InstanceId;
+            miner.InstanceId = baseMiner.InstanceId = status.InstanceId;
             miner.StartedUtc = status.StartedUtc;
             Log(miner + " started " + executable + " " + arguments + " as pid " + process.Id, LogLevel.Standard, true);
 

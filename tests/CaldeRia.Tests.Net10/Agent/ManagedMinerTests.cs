@@ -13,6 +13,7 @@ using BriraRex.IntelliCom.Messaging;
 using BriraRex.IntelliCom.Serialize;
 using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.Devices;
+using CaldeRia.Infrastructure.Contracts.Messages;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.Status;
@@ -62,7 +63,7 @@ namespace CaldeRia.Tests.Agent
         /// Connects a manager to a new agent server and collects the status and control state
         /// events of the miners.
         /// </summary>
-        private static async Task<(ServiceChannelHandler, ChannelHandler)> ConnectManager(BlockingCollection<StatusUpdate> statuses, BlockingCollection<ControlStateChangedDto> states)
+        private static async Task<(ServiceChannelHandler, ChannelHandler)> ConnectManager(BlockingCollection<StatusUpdate> statuses, BlockingCollection<ControlStateChangedDto> states, BlockingCollection<MessageBase> messages = null)
         {
             AMSConfig.ServicePassword = "secret";
             ProtoBufferSerializer.SetRuntimeTypeModel(ProtoBufInit.GetTypeModel());
@@ -77,6 +78,8 @@ namespace CaldeRia.Tests.Agent
                     statuses.Add(args.Message.GetContent<StatusUpdate>());
                 else if (args.Message.Header.Name == MinerCallbackEvents.ControlStateChanged)
                     states.Add(args.Message.GetContent<ControlStateChangedDto>());
+                else if (args.Message.Header.Name == MinerCallbackEvents.GeneralMessage)
+                    messages?.Add(args.Message.GetContent<GeneralMessageDto>().Message);
             };
             _ = client.TransportConnected(await new TcpFactory(IPAddress.Loopback, port).Connect());
             await client.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = "secret" }));
@@ -218,6 +221,59 @@ namespace CaldeRia.Tests.Agent
                 await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Stop, miner)));
                 WaitForState(states, miner.ID, MinerState.Stopped);
                 Assert.Equal(0, PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetByMinerId(miner.ID).PID);
+                client.Close();
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        private static T WaitForMessage<T>(BlockingCollection<MessageBase> messages, Func<T, bool> isIt) where T : MessageBase
+        {
+            MessageBase message;
+            do
+            {
+                Assert.True(messages.TryTake(out message, TimeSpan.FromSeconds(30)), "no " + typeof(T).Name);
+            }
+            while (!(message is T found && isIt(found)));
+            return (T)message;
+        }
+
+        [Fact]
+        public async Task DiagnosticsAndBenchmarkOfAMinerAreSentToTheManager()
+        {
+            var messages = new BlockingCollection<MessageBase>();
+            var (server, client) = await ConnectManager(new BlockingCollection<StatusUpdate>(), new BlockingCollection<ControlStateChangedDto>(), messages);
+            try
+            {
+                int apiPort = FreePort();
+                var miner = new ManagedMiner
+                {
+                    ID = 7004,
+                    CommandLineParams = FakeMinerDll() + " --port " + apiPort + " --ghs 500",
+                    EngineSettings = new MinerEngineSettings { Type = "Cgminer", Algorithm = "sha256", AutoDownload = false, EnginePath = Environment.ProcessPath }
+                };
+                var settings = new MinerSettings();
+                settings.ManagedMinerList.Add(miner);
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.UpdateSettings, settings));
+                PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetOrAdd(miner.ID).ProcessStatus.InstanceId = apiPort - MinerBase.DefaultApiPortNumber + 1;
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Start, miner)));
+
+                // Diagnostics: the machine's details, then what the miner printed in 2 s.
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.RestartPC, miner) { Parameter = "2" }));
+                var diagnostics = WaitForMessage<DiagnosticsMessage>(messages, m => m.MinerId == miner.ID);
+                Assert.Contains("Operating system: ", diagnostics.Output);
+                Assert.Contains("FakeMiner listening on 127.0.0.1:" + apiPort, diagnostics.Output);
+
+                // Benchmark: partial results every 5 samples, then the final one once 6 samples
+                // had a hashrate.
+                var benchmark = new BenchmarkCommand { MinerId = miner.ID, EngineSettings = miner.EngineSettings, CommandLineParams = miner.CommandLineParams, MaxTime = 30, Samples = 6 };
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, benchmark));
+                var partial = WaitForMessage<BenchmarkMessage>(messages, m => m.MinerId == miner.ID);
+                Assert.True(partial.IsPartialUpdate);
+                var final = WaitForMessage<BenchmarkMessage>(messages, m => m.MinerId == miner.ID && !m.IsPartialUpdate);
+                Assert.Equal(500000000000.0, final.Hashrate);
                 client.Close();
             }
             finally
