@@ -42,7 +42,10 @@ namespace CaldeRia.App.Shared.CollectionManagers
         private static readonly CollectionsProvider Provider = new CollectionsProvider(true);
         private static readonly CollectionsProvider DefaultProvider = new CollectionsProvider(false);
 
-        protected static readonly ConfigData configData = ObjectContainer.Get<ConfigData>();
+        /// <summary>
+        /// The configuration registered now, so a configuration loaded again is the one written to.
+        /// </summary>
+        protected static ConfigData configData => ObjectContainer.Get<ConfigData>();
 
         protected CollectionManager(int nextIdentifier = 1)
         {
