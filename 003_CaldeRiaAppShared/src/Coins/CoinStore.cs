@@ -210,7 +210,7 @@ namespace CaldeRia.App.Shared.Coins
 					}
 
 					// Remove coins no longer available
-					configData.PredefinedCoinList.RemoveAll (c => !rebuildDictionary.ContainsKey (c.ShortName));
+					configData.PredefinedCoinList.RemoveAll (c => !rebuildDictionary.ContainsKey (c.ShortName.ToUpper ()));
 					#endregion
 					#region Remove coins from the service request
 

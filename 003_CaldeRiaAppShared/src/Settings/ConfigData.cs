@@ -93,7 +93,7 @@ namespace CaldeRia.App.Shared.Settings
         public GuiSettings GuiSettings = new GuiSettings();
         public NotificationSettings NotificationSettings = new NotificationSettings();
         public AppearanceSettings AppearanceSettings = new AppearanceSettings();
-        public List<PredefinedCoin> PredefinedCoinList = new List<PredefinedCoin>();
+        public List<Coin> PredefinedCoinList = new List<Coin>();
         public List<Coin> OnlineCoinList = new List<Coin>();
         public List<UserCoin> UserCoinList = new List<UserCoin>();
         public List<MinerGroup> MinerGroupList = new List<MinerGroup>();

@@ -88,7 +88,7 @@ namespace CaldeRia.App.Shared.Application.Config
 
         public MinerFilterSettings MinerFilterSettings;
 
-        public ListWrapper<PredefinedCoin> PredefinedCoinList;
+        public ListWrapper<Coin> PredefinedCoinList;
 
         public CollectionUpdate<UserCoin> UserCoinList;
 

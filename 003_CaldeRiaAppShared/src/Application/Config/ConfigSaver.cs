@@ -362,7 +362,7 @@ namespace CaldeRia.App.Shared.Application.Config
         public void SetMinerFilter(MinerFilterSettings settings) => configData.MinerFilterSettings = settings;
         public void SetNotifications(NotificationSettings settings) => configData.NotificationSettings = settings;
         public void SetCoin(CoinSettings settings) => configData.CoinSettings = settings;
-        public void SetPredefinedCoinChanges(ListWrapper<PredefinedCoin> predefinedCoinChanges) => configData.PredefinedCoinList = predefinedCoinChanges;
+        public void SetPredefinedCoinChanges(ListWrapper<Coin> predefinedCoinChanges) => configData.PredefinedCoinList = predefinedCoinChanges;
         public void SetWallet(WalletSettings settings) => configData.WalletSettings = settings;
         public void SetOnlineService(OnlineServiceSettings settings) => configData.OnlineServiceSettings = settings;
         public void SetInterface(InterfaceSettings settings) => configData.InterfaceSettings = settings;

@@ -100,7 +100,7 @@ namespace CaldeRia.App.Shared.ClientServer.Interfaces
         void SetMinerFilter(MinerFilterSettings settings);
         void SetNotifications(NotificationSettings settings);
         void SetCoin(CoinSettings settings);
-        void SetPredefinedCoinChanges(ListWrapper<PredefinedCoin> predefinedCoinChanges);
+        void SetPredefinedCoinChanges(ListWrapper<Coin> predefinedCoinChanges);
         void SetWallet(WalletSettings settings);
         void SetOnlineService(OnlineServiceSettings settings);
         void SetInterface(InterfaceSettings settings);
