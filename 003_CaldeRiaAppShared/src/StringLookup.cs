@@ -16,4 +16,9 @@ public static class StringLookup
     {
         return id.ToString();
     }
+
+    public static string Get(int id)
+    {
+        return id.ToString();
+    }
 }
