@@ -1,0 +1,220 @@
+// Stand-in for the maker's cloud API that 006's CloudConnectSetup and RemoteHostHandler call, on 127.0.0.1: sign-in, remote host registration (agent and ASIC tokens), token checks, host list and removal, kept in memory.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+namespace CloudApi
+{
+    /// <summary>
+    /// Usage: CloudApi &lt;port&gt; &lt;email:password&gt; [email:password ...]. The program's base URL is
+    /// http://127.0.0.1:port (006 appends /api). Routes, as the callers build them:
+    ///   POST   /api/login                 Basic e-mail and password: an account token
+    ///   GET    /api/login                 Bearer token: 200 when the token is known, else 401
+    ///   POST   /api/login/remoteAgent     Basic e-mail and password, or Bearer account token (the security
+    ///   POST   /api/login/remoteAsic      token), host info as JSON: registers a host, answers its token and cloud id
+    ///   GET    /api/api/v1/remoteHost     Bearer account token: the account's hosts; Bearer host token: that host
+    ///   DELETE /api/api/v1/remoteHost     Bearer token, JSON array of cloud ids: removes them from its account
+    /// </summary>
+    public static class Program
+    {
+        private const int RemoteAsic = 0;
+        private const int RemoteAgent = 1;
+
+        private static readonly Dictionary<string, string> passwords = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<string, string> accountTokens = new Dictionary<string, string>();
+        private static readonly Dictionary<string, JsonObject> hosts = new Dictionary<string, JsonObject>();
+        private static readonly Dictionary<string, string> hostOwners = new Dictionary<string, string>();
+        private static readonly Dictionary<string, string> hostTokens = new Dictionary<string, string>();
+
+        public static int Main(string[] args)
+        {
+            if (args.Length < 2)
+            {
+                Console.Error.WriteLine("usage: CloudApi <port> <email:password> [email:password ...]");
+                return 2;
+            }
+            foreach (string account in args.Skip(1))
+            {
+                int colon = account.IndexOf(':');
+                passwords[account.Substring(0, colon)] = account.Substring(colon + 1);
+            }
+
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + int.Parse(args[0]) + "/");
+            listener.Start();
+            Console.WriteLine("Cloud API on http://127.0.0.1:" + args[0]);
+            while (listener.IsListening)
+            {
+                HttpListenerContext context = listener.GetContext();
+                int status;
+                JsonNode body = null;
+                try
+                {
+                    status = Answer(context.Request, out body);
+                }
+                catch (Exception e) when (e is JsonException || e is InvalidOperationException || e is FormatException)
+                {
+                    status = 400;
+                }
+                Console.WriteLine(context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " -> " + status);
+                try
+                {
+                    using (HttpListenerResponse response = context.Response)
+                    {
+                        response.StatusCode = status;
+                        if (body != null)
+                        {
+                            byte[] bytes = Encoding.UTF8.GetBytes(body.ToJsonString());
+                            response.ContentType = "application/json";
+                            response.ContentLength64 = bytes.Length;
+                            response.OutputStream.Write(bytes, 0, bytes.Length);
+                        }
+                    }
+                }
+                catch (ObjectDisposedException)
+                {
+                    // the listener has answered the request itself (a POST without a length)
+                }
+            }
+            return 0;
+        }
+
+        private static int Answer(HttpListenerRequest request, out JsonNode body)
+        {
+            body = null;
+            string path = request.Url.AbsolutePath.TrimEnd('/');
+            string method = request.HttpMethod;
+
+            if (path == "/api/login" && method == "POST")
+            {
+                string email = GetAccountFromPassword(request);
+                if (email == null) return 401;
+                string token = NewId();
+                accountTokens[token] = email;
+                body = Token(token, null);
+                return 200;
+            }
+            if (path == "/api/login" && method == "GET")
+            {
+                string bearer = GetBearer(request);
+                return bearer != null && (accountTokens.ContainsKey(bearer) || hostTokens.ContainsKey(bearer)) ? 200 : 401;
+            }
+            if ((path == "/api/login/remoteAgent" || path == "/api/login/remoteAsic") && method == "POST")
+            {
+                string email = GetAccountFromPassword(request);
+                string bearer = GetBearer(request);
+                if (email == null && bearer != null) accountTokens.TryGetValue(bearer, out email);
+                if (email == null) return 401;
+
+                JsonObject info = JsonNode.Parse(ReadBody(request)).AsObject();
+                string cloudId = NewId();
+                string token = NewId();
+                DateTime now = DateTime.UtcNow;
+                hosts[cloudId] = new JsonObject
+                {
+                    ["cloudId"] = cloudId,
+                    ["remoteType"] = path.EndsWith("remoteAgent") ? RemoteAgent : RemoteAsic,
+                    ["createDate"] = now,
+                    ["state"] = 0,
+                    ["stateDate"] = now,
+                    ["hostname"] = (string)info["hostname"],
+                    ["macaddr"] = (string)info["macaddr"],
+                    ["ipaddr"] = (string)info["ipaddr"],
+                    ["description"] = (string)info["description"]
+                };
+                hostOwners[cloudId] = email;
+                hostTokens[token] = cloudId;
+                body = Token(token, cloudId);
+                return 200;
+            }
+            if (path == "/api/api/v1/remoteHost")
+            {
+                string bearer = GetBearer(request) ?? string.Empty;
+                string email;
+                if (hostTokens.TryGetValue(bearer, out string ownCloudId))
+                    email = hostOwners[ownCloudId];
+                else if (!accountTokens.TryGetValue(bearer, out email))
+                    return 401;
+
+                if (method == "GET")
+                {
+                    if (ownCloudId != null)
+                    {
+                        body = hosts[ownCloudId].DeepClone();
+                        return 200;
+                    }
+                    var list = new JsonArray();
+                    foreach (var host in hosts.Where(h => hostOwners[h.Key] == email).OrderBy(h => (DateTime)h.Value["createDate"]))
+                        list.Add(host.Value.DeepClone());
+                    body = new JsonObject { ["remoteHosts"] = list };
+                    return 200;
+                }
+                if (method == "DELETE")
+                {
+                    List<string> cloudIds = JsonSerializer.Deserialize<List<string>>(ReadBody(request));
+                    if (cloudIds == null || cloudIds.Count == 0) return 400;
+                    if (cloudIds.Any(id => !hostOwners.TryGetValue(id, out string owner) || owner != email)) return 404;
+                    foreach (string id in cloudIds)
+                    {
+                        hosts.Remove(id);
+                        hostOwners.Remove(id);
+                        foreach (string token in hostTokens.Where(t => t.Value == id).Select(t => t.Key).ToList())
+                            hostTokens.Remove(token);
+                    }
+                    return 200;
+                }
+                return 405;
+            }
+            return 404;
+        }
+
+        private static JsonObject Token(string accessToken, string cloudId)
+        {
+            return new JsonObject
+            {
+                ["accessToken"] = accessToken,
+                ["tokenType"] = "Bearer",
+                ["expiresIn"] = DateTime.UtcNow.AddDays(365),
+                ["refreshToken"] = null,
+                ["cloudId"] = cloudId
+            };
+        }
+
+        /// <summary> The account of a Basic e-mail and password header, or null when it does not match. </summary>
+        private static string GetAccountFromPassword(HttpListenerRequest request)
+        {
+            string header = request.Headers["Authorization"];
+            if (header == null || !header.StartsWith("Basic ")) return null;
+            string pair = Encoding.GetEncoding("ISO-8859-1").GetString(Convert.FromBase64String(header.Substring(6)));
+            int colon = pair.IndexOf(':');
+            if (colon < 0) return null;
+            string email = pair.Substring(0, colon);
+            return passwords.TryGetValue(email, out string password) && password == pair.Substring(colon + 1) ? email.ToLowerInvariant() : null;
+        }
+
+        private static string GetBearer(HttpListenerRequest request)
+        {
+            string header = request.Headers["Authorization"];
+            return header != null && header.StartsWith("Bearer ") ? header.Substring(7) : null;
+        }
+
+        private static string ReadBody(HttpListenerRequest request)
+        {
+            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        private static string NewId()
+        {
+            return Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
+        }
+    }
+}
