@@ -1,6 +1,6 @@
 using CaldeRia.Components;
 using CaldeRia.App.Shared.Settings;
-using CaldeRia.Entities.Presentation;
+using CaldeRia.App.Shared.Settings.Dashboard;
 using CaldeRia.Entities.Settings;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using DevComponents.DotNetBar;
@@ -74,8 +74,6 @@ internal sealed class DashboardControl : UserControl
 	private PanelEx profitTileHeader;
 
 	private ChartView chartView;
-
-	private CoinProfitCalculator profitCalculator = new CoinProfitCalculator();
 
 	private static object syncRoot = new object();
 
@@ -200,67 +198,67 @@ internal sealed class DashboardControl : UserControl
 	/// </summary>
 	private void ApplyPresentation(DashboardPresentation presentation)
 	{
-		titleLabel.Text = StringLookup.cxm(-1533205666) + presentation.lnc();
-		string primaryValue = presentation.lnx();
-		string secondaryValue = presentation.lny();
-		string summaryText = StringLookup.cxm(-1533205708) + presentation.lnj() + StringLookup.cxm(-1533205728) + presentation.lnp() + StringLookup.cxm(-1533205714) + presentation.lnn() + StringLookup.cxm(-1533205729) + presentation.lne() + StringLookup.cxm(-1533205767) + primaryValue + StringLookup.cxm(-1533205833) + secondaryValue + StringLookup.cxm(-1533205900);
+		titleLabel.Text = StringLookup.cxm(-1533205666) + presentation.RunningCount;
+		string primaryValue = presentation.GetProfitPerDay();
+		string secondaryValue = presentation.GetProfitPerMonth();
+		string summaryText = StringLookup.cxm(-1533205708) + presentation.GpuCount + StringLookup.cxm(-1533205728) + presentation.PgaCount + StringLookup.cxm(-1533205714) + presentation.AsicCount + StringLookup.cxm(-1533205729) + presentation.TotalCount + StringLookup.cxm(-1533205767) + primaryValue + StringLookup.cxm(-1533205833) + secondaryValue + StringLookup.cxm(-1533205900);
 		summaryLabel.Text = summaryText;
 		string rowFormat = StringLookup.cxm(-1533205909);
 		string tileRowFormat = StringLookup.cxm(-1533207131);
 		string groupTileText = string.Empty;
 		string coinTileText = string.Empty;
 		groupStatsText = string.Empty;
-		foreach (DashboardGroupStats groupStats in presentation.lnt())
+		foreach (DashboardGroupStats groupStats in presentation.TopAlgs)
 		{
 			groupStatsText += string.Format(rowFormat, new object[]
 			{
 				string.Empty,
-				groupStats.lml(),
-				groupStats.llw(),
-				groupStats.lmi(),
-				groupStats.lmm(),
-				groupStats.lmn(),
-				groupStats.lmo(),
+				groupStats.CoinAlgorithm,
+				groupStats.RunningMiners,
+				groupStats.HashRate5s,
+				groupStats.HashRateAvg,
+				groupStats.RevenuePerDayBtc,
+				groupStats.Temperature,
 				StringLookup.cxm(-1533207310),
 				StringLookup.cxm(-1533207328)
 			});
 			groupTileText += string.Format(tileRowFormat, new object[]
 			{
 				string.Empty,
-				groupStats.lml(),
-				groupStats.llw(),
-				groupStats.lmi(),
-				groupStats.lmm(),
-				groupStats.lmn(),
-				groupStats.lmo(),
+				groupStats.CoinAlgorithm,
+				groupStats.RunningMiners,
+				groupStats.HashRate5s,
+				groupStats.HashRateAvg,
+				groupStats.RevenuePerDayBtc,
+				groupStats.Temperature,
 				StringLookup.cxm(-1533207310),
 				StringLookup.cxm(-1533207318)
 			});
 		}
 		coinStatsText = string.Empty;
-		foreach (DashboardGroupStats coinStats in presentation.lnr())
+		foreach (DashboardGroupStats coinStats in presentation.TopCoins)
 		{
 			coinStatsText += string.Format(rowFormat, new object[]
 			{
-				StringLookup.cxm(-1533207340) + CoinStore.kkk(coinStats.lme()) + StringLookup.cxm(-1533207353),
-				coinStats.lmk(),
-				coinStats.llw(),
-				coinStats.lmi(),
-				coinStats.lmm(),
-				coinStats.lmn(),
-				coinStats.lmo(),
+				StringLookup.cxm(-1533207340) + coinStats.Coin?.ShortName + StringLookup.cxm(-1533207353),
+				coinStats.Coin?.ShortName,
+				coinStats.RunningMiners,
+				coinStats.HashRate5s,
+				coinStats.HashRateAvg,
+				coinStats.RevenuePerDayBtc,
+				coinStats.Temperature,
 				StringLookup.cxm(-1533207408),
 				StringLookup.cxm(-1533207394)
 			});
 			coinTileText += string.Format(tileRowFormat, new object[]
 			{
-				StringLookup.cxm(-1533207416) + CoinStore.kkk(coinStats.lme()) + StringLookup.cxm(-1533207469),
-				coinStats.lmk(),
-				coinStats.llw(),
-				coinStats.lmi(),
-				coinStats.lmm(),
-				coinStats.lmn(),
-				coinStats.lmo(),
+				StringLookup.cxm(-1533207416) + coinStats.Coin?.ShortName + StringLookup.cxm(-1533207469),
+				coinStats.Coin?.ShortName,
+				coinStats.RunningMiners,
+				coinStats.HashRate5s,
+				coinStats.HashRateAvg,
+				coinStats.RevenuePerDayBtc,
+				coinStats.Temperature,
 				StringLookup.cxm(-1533207408),
 				StringLookup.cxm(-1533207515)
 			});
@@ -277,15 +275,15 @@ internal sealed class DashboardControl : UserControl
 		int tileFontSize = GetTileFontSize(presentation);
 		minerTile.Text = string.Format(LocalizedResources.LoadText04(), new object[]
 		{
-			presentation.lnc(),
-			presentation.lne(),
+			presentation.RunningCount,
+			presentation.TotalCount,
 			tileFontSize
 		});
 		statusTile.Text = string.Format(LocalizedResources.LoadText02(), new object[]
 		{
-			presentation.lnj(),
-			presentation.lnp(),
-			presentation.lnn(),
+			presentation.GpuCount,
+			presentation.PgaCount,
+			presentation.AsicCount,
 			tileFontSize
 		});
 		int profitFontSize = 28;
@@ -303,7 +301,7 @@ internal sealed class DashboardControl : UserControl
 		});
 		valueTile.Text = string.Format(LocalizedResources.LoadText03(), new object[]
 		{
-			presentation.lnw()
+			presentation.GetExchangeRate()
 		});
 		coinStatsTile.Text = coinTileText;
 		groupStatsTile.Text = groupTileText;
@@ -316,7 +314,7 @@ internal sealed class DashboardControl : UserControl
 	private int GetTileFontSize(DashboardPresentation presentation)
 	{
 		int maxValue = 9999;
-		if (presentation.lne() <= maxValue && presentation.lnj() <= maxValue && presentation.lnp() <= maxValue && presentation.lnn() <= maxValue)
+		if (presentation.TotalCount <= maxValue && presentation.GpuCount <= maxValue && presentation.PgaCount <= maxValue && presentation.AsicCount <= maxValue)
 		{
 			return 36;
 		}

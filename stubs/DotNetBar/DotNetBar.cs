@@ -141,6 +141,15 @@ namespace DevComponents.DotNetBar
             using (var brush = new SolidBrush(Style.BackColor1.Resolve(BackColor)))
                 e.Graphics.FillRectangle(brush, ClientRectangle);
             if (Style.BackgroundImage != null) e.Graphics.DrawImage(Style.BackgroundImage, 0, 0);
+            if (!string.IsNullOrEmpty(Text))
+            {
+                // The text below the docked header, markup tags left out.
+                int top = 0;
+                foreach (Control child in Controls) if (child.Dock == DockStyle.Top) top = Math.Max(top, child.Bottom);
+                string text = System.Net.WebUtility.HtmlDecode(Regex.Replace(Text, "<[^>]*>", string.Empty));
+                TextRenderer.DrawText(e.Graphics, text, Font, new Rectangle(0, top, Width, Height - top), Style.ForeColor.Resolve(ForeColor),
+                    TextFormatFlags.WordBreak | TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+            }
             if (Style.Border != eBorderType.None && Style.BorderWidth > 0)
             {
                 using (var pen = new Pen(Style.BorderColor.Resolve(SystemColors.ControlDark), Style.BorderWidth))

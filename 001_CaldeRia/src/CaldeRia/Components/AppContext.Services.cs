@@ -3,6 +3,8 @@ using System.Linq;
 using CaldeRia.App.Shared.Account;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence.Rules;
+using CaldeRia.App.Shared.Mining;
+using CaldeRia.App.Shared.StatusProcessing;
 using CaldeRia.App.Shared.Notifications;
 using CaldeRia.App.Shared.Rules;
 using CaldeRia.App.Shared.Settings;
@@ -26,6 +28,121 @@ namespace CaldeRia.Components
         public UserGroupFilter UserGroupService { get; } = new UserGroupFilter();
 
         public EventTrigger EventTriggerService { get; } = new EventTrigger();
+
+        private readonly SpeedHistory speedHistory = new SpeedHistory();
+
+        // The dashboard reaches the program through these.
+
+        internal static AppContext jya()
+        {
+            return current;
+        }
+
+        internal IShutdownToken jyd()
+        {
+            return shutdownToken;
+        }
+
+        /// <summary> Runs the method on the UI thread. </summary>
+        internal void kdu(System.Action method)
+        {
+            SafeBeginInvoke(method);
+        }
+
+        /// <summary> Miners added, changed or removed. </summary>
+        internal ChangeEvent jyr()
+        {
+            return new ChangeEvent(handler =>
+            {
+                ObjectContainer.Get<IExternalMinerCM>().Updated += handler;
+                ObjectContainer.Get<IManagedMinerCM>().Updated += handler;
+            });
+        }
+
+        /// <summary> Settings saved. </summary>
+        internal ChangeEvent jyt()
+        {
+            return new ChangeEvent(handler => SettingsChanged += handler);
+        }
+
+        internal MinerEvents kan()
+        {
+            return new MinerEvents();
+        }
+
+        internal MinerEvents kbf()
+        {
+            return new MinerEvents();
+        }
+
+        internal MinerFilter jyn()
+        {
+            return new MinerFilter();
+        }
+
+        internal SpeedHistory kbx()
+        {
+            return speedHistory;
+        }
+
+        internal class ChangeEvent
+        {
+            private readonly System.Action<System.EventHandler> subscribe;
+
+            public ChangeEvent(System.Action<System.EventHandler> subscribe)
+            {
+                this.subscribe = subscribe;
+            }
+
+            public void kfj(System.EventHandler handler)
+            {
+                subscribe(handler);
+            }
+        }
+
+        /// <summary> The miners, and their events by miner id. </summary>
+        internal class MinerEvents
+        {
+            /// <summary> A miner removed. </summary>
+            public void kiw(System.EventHandler<int> handler)
+            {
+                ObjectContainer.Get<IExternalMinerCM>().ItemRemoved += handler;
+                ObjectContainer.Get<IManagedMinerCM>().ItemRemoved += handler;
+            }
+
+            /// <summary> A miner's status updated, once a status feed runs. </summary>
+            public void kiy(System.EventHandler<int> handler)
+            {
+                var statusProcessing = ObjectContainer.Get<IMinerStatusProcessing>();
+                if (statusProcessing != null)
+                    statusProcessing.StatusUpdated += handler;
+            }
+
+            /// <summary> A miner's control state updated, once a status feed runs. </summary>
+            public void efj(System.EventHandler<int> handler)
+            {
+                var statusProcessing = ObjectContainer.Get<IMinerStatusProcessing>();
+                if (statusProcessing != null)
+                    statusProcessing.ControlStateUpdated += handler;
+            }
+
+            public List<MinerBase> kja()
+            {
+                return ObjectContainer.Get<IMinerCollection>().GetAllMiners();
+            }
+        }
+
+        /// <summary> The miners a user group may see. </summary>
+        internal class MinerFilter
+        {
+            public List<MinerBase> ioc(List<MinerBase> miners, UserGroup userGroup)
+            {
+                if (userGroup == null || userGroup.Mode == PrivilegeMode.Admin)
+                    return miners;
+                var filter = new SecurityFilter(id => new SharedMinerGroup { Miner = Instance.MinerService.GetMiner(id) }, id => null);
+                return filter.FilterMiners(miners.Cast<ISharedMiner>().ToList(), new HashSet<int>(), userGroup).Cast<MinerBase>().ToList();
+            }
+        }
 
         /// <summary> The user of this desktop; in client mode the server keeps the notifications. </summary>
         public class DesktopUser

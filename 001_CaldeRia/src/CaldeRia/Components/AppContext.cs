@@ -119,6 +119,7 @@ namespace CaldeRia.Components
         public void StartManagers()
         {
             ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
+            speedHistory.Start(shutdownToken);
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();
         }
