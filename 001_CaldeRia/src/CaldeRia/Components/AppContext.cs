@@ -74,6 +74,14 @@ namespace CaldeRia.Components
             PersistentConfig<ConfigGlobal>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigGlobalFilename);
             PersistentConfig<ConfigGlobal>.InitConfig();
 
+            if (context.IsClient())
+            {
+                // A client shows the GUI settings of the profile of the server it last used.
+                string server = PersistentConfig<ConfigGlobal>.Data.LastServer ?? string.Empty;
+                AMClient.Init(AMClient.GetAllConfig().Find(c => c.ConfigClient.ServerName == server)
+                    ?? new ConfigClientPath(server, new ConfigClient { ServerName = server }));
+            }
+
             ObjectContainer.AddSingleton(PersistentConfig<ConfigData>.Data);
             ObjectContainer.AddSingleton<IApplContext>(context);
             ObjectContainer.AddSingleton<IShutdownToken>(context.shutdownToken);
@@ -182,8 +190,10 @@ namespace CaldeRia.Components
             SettingsAfterChanged?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary> Writes the client profile with the GUI settings shown now. </summary>
         public void SaveClientConfig()
         {
+            AMClient.Data?.UpdateConfigClient(PersistentConfig<ConfigData>.Data);
             AMClient.Save();
         }
 
@@ -223,6 +233,8 @@ namespace CaldeRia.Components
             shutdownToken.SetShutDown();
             webHost?.Stop();
             SaveConfig();
+            if (IsClient())
+                SaveClientConfig();
             PersistentConfig<ConfigGlobal>.SaveConfig(false);
         }
 
