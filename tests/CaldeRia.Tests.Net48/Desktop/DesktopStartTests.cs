@@ -3,13 +3,18 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.CollectionManagers;
+using CaldeRia.App.Shared.Intelligence;
+using CaldeRia.App.Shared.Mining;
+using CaldeRia.App.Shared.Notifications;
 using CaldeRia.App.Shared.Rules;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components;
 using CaldeRia.Components.Intelligence.RuleAction;
 using CaldeRia.Components.Intelligence.RuleTrigger;
+using CaldeRia.Infrastructure.Contracts.Notifications;
 using CaldeRia.Infrastructure.Shared.Security;
 using GARVARO.Infrastructure;
 using Xunit;
@@ -25,6 +30,15 @@ namespace CaldeRia.Tests.Desktop
             "</ExternalMinerList></MinerSettings><CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier>" +
             "<MinerGroupList><MinerGroup><ID>5</ID><Description>Farm</Description></MinerGroup></MinerGroupList>" +
             "<InterfaceSettings><WebServerPort>{0}</WebServerPort><WebServerEnabled>true</WebServerEnabled></InterfaceSettings></ConfigData>";
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
 
         private static void WithDataFolder(string configText, Action<string> test)
         {
@@ -43,63 +57,83 @@ namespace CaldeRia.Tests.Desktop
             }
         }
 
+        // The program's composition runs once a process, as the collection managers take the
+        // ConfigData they find first; so the start is one test.
         [Fact]
-        public void StartLoadsTheConfigRegistersServicesAndExitWritesItBack()
+        public void StartLoadsTheConfigRunsItsPartsAndExitWritesItBack()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            WithDataFolder(string.Format(TwoMinersOneGroup, port), dir =>
+            int webPort = FreePort(), hookPort = FreePort();
+            WithDataFolder(string.Format(TwoMinersOneGroup, webPort), dir =>
             {
                 var context = Components.AppContext.Start(new StorageManager(dir, dir));
+                // The main window Main gives it (the test project does not reference WinForms).
+                typeof(Components.AppContext).GetProperty("MainForm").SetValue(context,
+                    Activator.CreateInstance(Type.GetType("System.Windows.Forms.Form, System.Windows.Forms, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089")));
                 context.StartManagers();
 
                 Assert.Same(context, ObjectContainer.Get<IApplContext>());
                 Assert.Same(PersistentConfig<ConfigData>.Data, ObjectContainer.Get<ConfigData>());
-                Assert.NotNull(ObjectContainer.Get<App.Shared.Intelligence.INotificationManager>());
                 Assert.NotNull(ObjectContainer.Get<IRuleManager>());
-                Assert.Equal(2, ObjectContainer.Get<App.Shared.Mining.IMinerCollection>().Count());
-                var miners = ObjectContainer.Get<IExternalMinerCM>();
-                Assert.Equal(new[] { "Rig A", "Rig B" }, miners.GetAll().ConvertAll(m => m.Description));
+                Assert.Equal(2, ObjectContainer.Get<IMinerCollection>().Count());
                 Assert.Equal("Farm", Assert.Single(PersistentConfig<ConfigData>.Data.MinerGroupList).Description);
                 // The default entries add the local host the file lacks.
                 Assert.Single(ObjectContainer.Get<IHostCM>().GetAll());
+
                 // The web interface's summary, with no sign-in set, counts the two miners.
                 using (var web = new WebClient())
+                    Assert.Contains("\"TotalCount\":2", web.DownloadString("http://127.0.0.1:" + webPort + "/api/get_summary"));
+
+                // An event rule of this program's own trigger and action: acknowledging a
+                // notification sends the webhook listing the rule's miners.
+                PersistentConfig<ConfigData>.Data.UserRuleList.Add(new UserRule
                 {
-                    string summary = web.DownloadString("http://127.0.0.1:" + port + "/api/get_summary");
-                    Assert.Contains("\"TotalCount\":2", summary);
+                    Enabled = true,
+                    ApplyAll = true,
+                    TriggerList = new List<RuleTriggerBase> { new OnNotificationOperationTrigger() },
+                    ActionList = new List<RuleActionBase> { new WebhookAction { Url = "http://127.0.0.1:" + hookPort + "/hook/", Body = "acknowledged" } }
+                });
+                using (var hook = new HttpListener())
+                {
+                    hook.Prefixes.Add("http://127.0.0.1:" + hookPort + "/hook/");
+                    hook.Start();
+                    // The action waits for the reply, so the hook answers on its own thread.
+                    Task<string> received = hook.GetContextAsync().ContinueWith(t =>
+                    {
+                        string text = new StreamReader(t.Result.Request.InputStream).ReadToEnd();
+                        t.Result.Response.Close();
+                        return text;
+                    });
+                    var notifications = ObjectContainer.Get<INotificationManager>();
+                    notifications.Add(new Notification(NotificationType.Warning, "Test", "Pool down", false));
+                    notifications.AcknowledgeAll();
+                    Assert.True(received.Wait(TimeSpan.FromSeconds(20)));
+                    Assert.StartsWith("acknowledged: Rig A", received.Result);
+                    Assert.Contains("Rig B", received.Result);
                 }
 
+                var miners = ObjectContainer.Get<IExternalMinerCM>();
                 var miner = miners.CreateNewItem();
                 miner.Description = "Rig C";
                 miners.CommitItem(miner);
-                // A rule holding this program's own trigger and action is stored with the rest.
-                PersistentConfig<ConfigData>.Data.UserRuleList.Add(new UserRule
-                {
-                    TriggerList = new List<RuleTriggerBase> { new IdleTrigger { InactivityTime = 60 } },
-                    ActionList = new List<RuleActionBase> { new WebhookAction { Url = "http://127.0.0.1:1/hook" } }
-                });
                 context.Exit();
 
                 Assert.True(ObjectContainer.Get<IShutdownToken>().IsShuttingDown);
                 var saved = PersistentConfig<ConfigData>.LoadConfig(Path.Combine(dir, Constants.ConfigFilename)).Config;
                 Assert.Equal(new[] { "Rig A", "Rig B", "Rig C" }, saved.MinerSettings.ExternalMinerList.ConvertAll(m => m.Description));
-                Assert.Single(saved.MinerSettings.HostList);
+                Assert.True(Assert.Single(saved.NotificationList).IsAcknowledged);
+                // The rule with this program's own trigger and action is stored with the rest.
+                var rule = saved.UserRuleList[saved.UserRuleList.Count - 1];
+                Assert.IsType<OnNotificationOperationTrigger>(Assert.Single(rule.TriggerList));
+                Assert.IsType<WebhookAction>(Assert.Single(rule.ActionList));
                 // The user groups always hold the administrators' group, id 0.
                 Assert.Equal(PrivilegeMode.Admin, saved.SecuritySettings.UserGroupList.Find(g => g.ID == 0).Mode);
-                var rule = saved.UserRuleList[saved.UserRuleList.Count - 1];
-                Assert.Equal(60, Assert.IsType<IdleTrigger>(Assert.Single(rule.TriggerList)).InactivityTime);
-                Assert.Equal("http://127.0.0.1:1/hook", Assert.IsType<WebhookAction>(Assert.Single(rule.ActionList)).Url);
             });
         }
 
         [Fact]
         public void DamagedConfigLoadsAsDefaultSettings()
         {
-            // The start loads through InitConfig; the composition itself runs once a process, as
-            // the collection managers take the ConfigData they find first.
+            // The start loads through InitConfig, which this checks without the composition.
             WithDataFolder(string.Format(TwoMinersOneGroup, 0).Substring(0, 300), dir =>
             {
                 PersistentConfig<ConfigData>.FullFilename = Path.Combine(dir, Constants.ConfigFilename);
