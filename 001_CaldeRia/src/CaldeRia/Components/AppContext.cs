@@ -10,8 +10,10 @@ using CaldeRia.App.Shared.Rules;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.Intelligence.RuleAction;
 using CaldeRia.Components.Intelligence.RuleTrigger;
+using CaldeRia.Branding;
 using CaldeRia.Components.InterfaceProviders;
 using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using Nancy.Hosting.Self;
 
 namespace CaldeRia.Components
@@ -62,6 +64,7 @@ namespace CaldeRia.Components
             current = context;
             ObjectContainer.AddSingleton(storage);
             context.InitLogger(null);
+            ProductHelper.Init(BrandingManager.Apply, BrandingManager.MsiSetup);
             Logger.LogInfo("Starting " + Application.ProductName + " " + Application.ProductVersion);
 
             PersistentConfig<ConfigData>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigFilename);

@@ -73,7 +73,7 @@ namespace CaldeRia.GUI.Dialogs {
 
       if ( file != null ) {
 
-        var filePath = System.IO.Path.Combine( AppContext.GetGlobalContext().GetSettings().GetLocalDataPath(), ProductHelper.GetTargetFileName() );
+        var filePath = System.IO.Path.Combine( ObjectContainer.Get<IStorageManager>().GetLocalDataPath(), ProductHelper.GetTargetFileName() );
 
         Logger.LogMessage( "Downloading update from " + file.URL + " to " + filePath );
 
