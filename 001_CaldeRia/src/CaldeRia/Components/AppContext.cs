@@ -6,6 +6,11 @@ using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence;
 using CaldeRia.App.Shared.Mining;
+using CaldeRia.App.Shared.Mining.MinerGroups;
+using CaldeRia.App.Shared.Services;
+using IAlgorithmCM = CaldeRia.Infrastructure.Entities.IAlgorithmCM;
+using CaldeRia.Infrastructure.Mining.Currency;
+using CaldeRia.Infrastructure.Mining.SystemOverview;
 using CaldeRia.App.Shared.Rules;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.Intelligence.RuleAction;
@@ -124,6 +129,11 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IExchangeBalanceCM>(new ExchangeBalanceCollectionManager());
             ObjectContainer.AddSingleton<IPredefinedPoolServiceCM>(new PredefinedPoolServiceCollectionManager());
             ObjectContainer.AddSingleton<IMinerCollection>(new MinerCollection());
+            ObjectContainer.AddSingleton<IAlgorithmCM>(new AlgorithmCollectionManager());
+            ObjectContainer.AddSingleton<IMinerGroupManager>(new MinerGroupManager());
+            ObjectContainer.AddSingleton<IBatchReporter>(new BatchReporter());
+            ObjectContainer.AddSingleton<ICoinCalculator>(new CoinCalculator());
+            ObjectContainer.AddSingleton<ISystemOverviewManager>(new SystemOverviewManager());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
