@@ -6,12 +6,19 @@ using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence;
 using CaldeRia.App.Shared.Mining;
+using CaldeRia.App.Shared.Mining.MinerGroups;
+using CaldeRia.App.Shared.Services;
+using IAlgorithmCM = CaldeRia.Infrastructure.Entities.IAlgorithmCM;
+using CaldeRia.Infrastructure.Mining.Currency;
+using CaldeRia.Infrastructure.Mining.SystemOverview;
 using CaldeRia.App.Shared.Rules;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.Intelligence.RuleAction;
 using CaldeRia.Components.Intelligence.RuleTrigger;
+using CaldeRia.Branding;
 using CaldeRia.Components.InterfaceProviders;
 using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using Nancy.Hosting.Self;
 
 namespace CaldeRia.Components
@@ -62,6 +69,7 @@ namespace CaldeRia.Components
             current = context;
             ObjectContainer.AddSingleton(storage);
             context.InitLogger(null);
+            ProductHelper.Init(BrandingManager.Apply, BrandingManager.MsiSetup);
             Logger.LogInfo("Starting " + Application.ProductName + " " + Application.ProductVersion);
 
             PersistentConfig<ConfigData>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigFilename);
@@ -73,6 +81,14 @@ namespace CaldeRia.Components
             Logger.SetLogLevel(PersistentConfig<ConfigData>.Data.LogLevel);
             PersistentConfig<ConfigGlobal>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigGlobalFilename);
             PersistentConfig<ConfigGlobal>.InitConfig();
+
+            if (context.IsClient())
+            {
+                // A client shows the GUI settings of the profile of the server it last used.
+                string server = PersistentConfig<ConfigGlobal>.Data.LastServer ?? string.Empty;
+                AMClient.Init(AMClient.GetAllConfig().Find(c => c.ConfigClient.ServerName == server)
+                    ?? new ConfigClientPath(server, new ConfigClient { ServerName = server }));
+            }
 
             ObjectContainer.AddSingleton(PersistentConfig<ConfigData>.Data);
             ObjectContainer.AddSingleton<IApplContext>(context);
@@ -113,12 +129,18 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IExchangeBalanceCM>(new ExchangeBalanceCollectionManager());
             ObjectContainer.AddSingleton<IPredefinedPoolServiceCM>(new PredefinedPoolServiceCollectionManager());
             ObjectContainer.AddSingleton<IMinerCollection>(new MinerCollection());
+            ObjectContainer.AddSingleton<IAlgorithmCM>(new AlgorithmCollectionManager());
+            ObjectContainer.AddSingleton<IMinerGroupManager>(new MinerGroupManager());
+            ObjectContainer.AddSingleton<IBatchReporter>(new BatchReporter());
+            ObjectContainer.AddSingleton<ICoinCalculator>(new CoinCalculator());
+            ObjectContainer.AddSingleton<ISystemOverviewManager>(new SystemOverviewManager());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
         public void StartManagers()
         {
             ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
+            speedHistory.Start(shutdownToken);
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();
         }
@@ -181,8 +203,10 @@ namespace CaldeRia.Components
             SettingsAfterChanged?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary> Writes the client profile with the GUI settings shown now. </summary>
         public void SaveClientConfig()
         {
+            AMClient.Data?.UpdateConfigClient(PersistentConfig<ConfigData>.Data);
             AMClient.Save();
         }
 
@@ -222,6 +246,8 @@ namespace CaldeRia.Components
             shutdownToken.SetShutDown();
             webHost?.Stop();
             SaveConfig();
+            if (IsClient())
+                SaveClientConfig();
             PersistentConfig<ConfigGlobal>.SaveConfig(false);
         }
 
