@@ -26,3 +26,27 @@ namespace Rebex.Internal
 	{
 	}
 }
+
+namespace Rebex.Internal
+{
+	/// <summary>
+	/// A part of a protocol engine.
+	/// </summary>
+	internal interface IProtocolComponent
+	{
+	}
+
+	/// <summary>
+	/// A channel of a protocol engine.
+	/// </summary>
+	internal abstract class ProtocolChannel
+	{
+	}
+
+	/// <summary>
+	/// A message of a protocol engine.
+	/// </summary>
+	internal abstract class ProtocolMessage
+	{
+	}
+}

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using bbttu;
 
 namespace Rebex.Internal {
 	internal interface IPropertyBag {
@@ -42,7 +43,7 @@ namespace Rebex.Internal {
 		byte ReadByte();
 		void Read(byte[] buffer, int offset, int count);
 		byte[] ReadBytes(int count);
-		BufferSegment<byte> ReadSegment(int count);
+		jaimz<byte> ReadSegment(int count);
 		byte[] ReadRemaining();
 		bool ReadBoolean();
 		long ReadInt64();
@@ -61,12 +62,12 @@ namespace Rebex.Internal {
 		string[] ReadNameList();
 		byte[] ReadMpint();
 		string ReadUtf8String();
-		BufferSegment<byte> ReadBlobSegment();
-		BufferSegment<byte> ReadMpintSegment();
+		jaimz<byte> ReadBlobSegment();
+		jaimz<byte> ReadMpintSegment();
 		/// <summary>
 		/// This overload reads from the segment passed in, not from the reader's own buffer.
 		/// </summary>
-		BufferSegment<byte> ReadBlobSegment(BufferSegment<byte> buffer);
+		jaimz<byte> ReadBlobSegment(jaimz<byte> buffer);
 	}
 
 	internal interface IMessageHandler {
