@@ -1,14 +1,12 @@
 using System;
 using System.Security;
-using bbttu;
-
-namespace BclCrypto
+namespace bbttu
 {
     /// <summary>
     /// An exception safety resource handler for BCrypt algorithm handle.
     /// </summary>
     [SecuritySafeCritical]
-    internal sealed class BCryptOpenAlgorithmScope : IDisposable
+    internal sealed class vrakk : IDisposable
     {
         /// <summary>
         /// The safe algorithm handle.
@@ -29,7 +27,7 @@ namespace BclCrypto
         /// Initializes a new instance of the <see cref="BCryptOpenAlgorithmScope"/> class.
         /// </summary>
         /// <param name="algorithmName">Name of the algorithm.</param>
-        public BCryptOpenAlgorithmScope(ooipp algorithmName)
+        public vrakk(ooipp algorithmName)
             : this(algorithmName, 0)
         {
         }
@@ -39,7 +37,7 @@ namespace BclCrypto
         /// </summary>
         /// <param name="algorithmName">Name of the algorithm.</param>
         /// <param name="flags">Optional flags (deprecated).</param>
-        public BCryptOpenAlgorithmScope(ooipp algorithmName, uint flags)
+        public vrakk(ooipp algorithmName, uint flags)
         {
             this.algorithmName = algorithmName;
             // A failing status throws here, before the curve is set and before the object exists,
@@ -73,7 +71,7 @@ namespace BclCrypto
         /// <returns>
         /// The result of the conversion.
         /// </returns>
-        public static implicit operator zegqj.xvqdo(BCryptOpenAlgorithmScope algorithm)
+        public static implicit operator zegqj.xvqdo(vrakk algorithm)
         {
             return algorithm.algorithmHandle;
         }

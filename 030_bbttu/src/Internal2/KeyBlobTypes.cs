@@ -64,22 +64,4 @@ namespace bbttu
 			public int pubexp;
 		}
 	}
-
-	/// <summary>
-	/// Structures of the CNG (BCrypt) key blobs.
-	/// </summary>
-	internal static class zegqj
-	{
-		/// <summary>BCRYPT_RSAKEY_BLOB header.</summary>
-		[StructLayout(LayoutKind.Sequential)]
-		internal struct ixban
-		{
-			public int Magic;
-			public int BitLength;
-			public int cbPublicExp;
-			public int cbModulus;
-			public int cbPrime1;
-			public int cbPrime2;
-		}
-	}
 }

@@ -43,6 +43,28 @@ namespace bbttu
 		}
 
 		/// <summary>
+		/// Gets a value indicating whether the system is Windows Vista or Server 2008 (NT 6.0).
+		/// </summary>
+		public static bool cycfy
+		{
+			get { return IsWindowsVersion(6, 0); }
+		}
+
+		/// <summary>
+		/// Gets a value indicating whether the system is Windows 7 or Server 2008 R2 (NT 6.1).
+		/// </summary>
+		public static bool rjwoa
+		{
+			get { return IsWindowsVersion(6, 1); }
+		}
+
+		private static bool IsWindowsVersion(int major, int minor)
+		{
+			OperatingSystem os = Environment.OSVersion;
+			return os.Platform == PlatformID.Win32NT && os.Version.Major == major && os.Version.Minor == minor;
+		}
+
+		/// <summary>
 		/// Checks a buffer, offset and count passed to a method.
 		/// </summary>
 		public static void arlrq<T>(T[] buffer, int offset, int count)

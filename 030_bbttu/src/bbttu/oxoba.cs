@@ -10,8 +10,8 @@ namespace bbttu {
             hashAlgorithm = hashingAlgorithm;
             saltLength = saltSize;
             infoProvider = new System.Func<zegqj.tfjsi>(this.CreateInfo);
-            infoProvider = otjxd.wwsbz<zegqj.tfjsi>(infoProvider);
-            pointerProvider = otjxd.wwsbz<IntPtr>(new System.Func<IntPtr>(this.CreatePointer));
+            infoProvider = Rebex.RebexPatcher.CacheFirstInvocation<zegqj.tfjsi>(infoProvider);
+            pointerProvider = Rebex.RebexPatcher.CacheFirstInvocation<IntPtr>(new System.Func<IntPtr>(this.CreatePointer));
             isDisposed = false;
         }
 

@@ -9,8 +9,8 @@ namespace bbttu {
         public qyqwh(SignatureHashAlgorithm hashingAlgorithm) {
             hashAlgorithm = hashingAlgorithm;
             infoProvider = new System.Func<zegqj.rtanh>(this.CreateInfo);
-            infoProvider = otjxd.wwsbz<zegqj.rtanh>(infoProvider);
-            pointerProvider = otjxd.wwsbz<IntPtr>(new System.Func<IntPtr>(this.CreatePointer));
+            infoProvider = Rebex.RebexPatcher.CacheFirstInvocation<zegqj.rtanh>(infoProvider);
+            pointerProvider = Rebex.RebexPatcher.CacheFirstInvocation<IntPtr>(new System.Func<IntPtr>(this.CreatePointer));
             isDisposed = false;
         }
 

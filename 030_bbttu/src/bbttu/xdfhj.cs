@@ -12,8 +12,8 @@ namespace bbttu {
             hashingAlgorithmId = hashingAlgorithm;
             labelBytes = (label ?? new byte[0]);
             infoProvider = new System.Func<zegqj.jbzlx>(this.CreateInfo);
-            infoProvider = otjxd.wwsbz<zegqj.jbzlx>(infoProvider);
-            pointerProvider = otjxd.wwsbz<IntPtr>(this.CreatePointer);
+            infoProvider = Rebex.RebexPatcher.CacheFirstInvocation<zegqj.jbzlx>(infoProvider);
+            pointerProvider = Rebex.RebexPatcher.CacheFirstInvocation<IntPtr>(this.CreatePointer);
             isDisposed = false;
         }
 

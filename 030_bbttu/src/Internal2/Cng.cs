@@ -1,0 +1,249 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Security.Cryptography;
+
+namespace bbttu
+{
+	/// <summary>
+	/// The Windows CNG (bcrypt.dll) calls, handles and structures the key and cipher code uses.
+	/// </summary>
+	[SecurityCritical]
+	internal static class zegqj
+	{
+		private const string Library = "bcrypt.dll";
+
+		/// <summary>Property name of the size of an algorithm's object buffer.</summary>
+		public const string rkbdl = "ObjectLength";
+
+		/// <summary>Property name of the key lengths an algorithm supports.</summary>
+		public const string hygiw = "KeyLengths";
+
+		/// <summary>
+		/// Throws when a CNG call failed (a status other than 0); the message carries the status in
+		/// hex.
+		/// </summary>
+		public static void fqxbx(uint status)
+		{
+			if (status != 0)
+				throw new CryptographicException(string.Format("The cryptographic operation failed (status 0x{0:X8}).", status));
+		}
+
+		/// <summary>Memory allocated with Marshal.AllocHGlobal, freed with the handle.</summary>
+		internal sealed class wejep : SafeHandle
+		{
+			public wejep(IntPtr handle)
+				: base(IntPtr.Zero, true)
+			{
+				SetHandle(handle);
+			}
+
+			public override bool IsInvalid
+			{
+				get { return handle == IntPtr.Zero; }
+			}
+
+			protected override bool ReleaseHandle()
+			{
+				Marshal.FreeHGlobal(handle);
+				return true;
+			}
+		}
+
+		/// <summary>An open algorithm provider (BCRYPT_ALG_HANDLE).</summary>
+		internal sealed class xvqdo : SafeHandle
+		{
+			public xvqdo()
+				: base(IntPtr.Zero, true)
+			{
+			}
+
+			public override bool IsInvalid
+			{
+				get { return handle == IntPtr.Zero; }
+			}
+
+			protected override bool ReleaseHandle()
+			{
+				return BCryptCloseAlgorithmProvider(handle, 0) == 0;
+			}
+		}
+
+		/// <summary>A hash object (BCRYPT_HASH_HANDLE).</summary>
+		internal sealed class oraas : SafeHandle
+		{
+			public oraas()
+				: base(IntPtr.Zero, true)
+			{
+			}
+
+			public override bool IsInvalid
+			{
+				get { return handle == IntPtr.Zero; }
+			}
+
+			protected override bool ReleaseHandle()
+			{
+				return BCryptDestroyHash(handle) == 0;
+			}
+		}
+
+		/// <summary>BCRYPT_KEY_LENGTHS_STRUCT.</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct ctpes
+		{
+			public int qsyqk; // minimum length in bits
+			public int znooq; // maximum length in bits
+			public int eigcu; // increment in bits
+		}
+
+		/// <summary>BCRYPT_AUTH_TAG_LENGTHS_STRUCT.</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct ehhzl
+		{
+			public int dwMinLength;
+			public int dwMaxLength;
+			public int dwIncrement;
+		}
+
+		/// <summary>BCRYPT_PSS_PADDING_INFO.</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct tfjsi
+		{
+			public IntPtr unoek; // hash algorithm name
+			public int dxtlm; // salt length
+		}
+
+		/// <summary>BCRYPT_PKCS1_PADDING_INFO.</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct rtanh
+		{
+			public IntPtr wmnhw; // hash algorithm name
+		}
+
+		/// <summary>BCRYPT_OAEP_PADDING_INFO.</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct jbzlx
+		{
+			public IntPtr evjfl; // hash algorithm name
+			public IntPtr bwvqp; // label
+			public int memat; // label length
+		}
+
+		/// <summary>BCRYPT_RSAKEY_BLOB header.</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct ixban
+		{
+			public int Magic;
+			public int BitLength;
+			public int cbPublicExp;
+			public int cbModulus;
+			public int cbPrime1;
+			public int cbPrime2;
+		}
+
+		/// <summary>HASHALGORITHM_ENUM of the DSA version 2 key blobs.</summary>
+		internal enum tihbu
+		{
+			esvqk = 0, // SHA-1
+			kseoc = 1, // SHA-256
+			qcbgh = 2, // SHA-512
+		}
+
+		[DllImport(Library, CharSet = CharSet.Unicode)]
+		public static extern uint BCryptOpenAlgorithmProvider(out xvqdo phAlgorithm, string pszAlgId, string pszImplementation, uint dwFlags);
+
+		[DllImport(Library)]
+		private static extern uint BCryptCloseAlgorithmProvider(IntPtr hAlgorithm, uint dwFlags);
+
+		[DllImport(Library, CharSet = CharSet.Unicode)]
+		public static extern uint BCryptSetProperty(SafeHandle hObject, string pszProperty, byte[] pbInput, int cbInput, uint dwFlags);
+
+		[DllImport(Library, CharSet = CharSet.Unicode)]
+		public static extern uint BCryptGetProperty(SafeHandle hObject, string pszProperty, byte[] pbOutput, int cbOutput, ref int pcbResult, uint dwFlags);
+
+		[DllImport(Library, CharSet = CharSet.Unicode)]
+		public static extern uint BCryptGetProperty(SafeHandle hObject, string pszProperty, IntPtr pbOutput, int cbOutput, ref int pcbResult, uint dwFlags);
+
+		[DllImport(Library)]
+		public static extern uint BCryptCreateHash(xvqdo hAlgorithm, out oraas phHash, wejep pbHashObject, int cbHashObject, byte[] pbSecret, int cbSecret, uint dwFlags);
+
+		[DllImport(Library)]
+		public static extern uint BCryptHashData(oraas hHash, byte[] pbInput, int cbInput, uint dwFlags);
+
+		[DllImport(Library)]
+		public static extern uint BCryptFinishHash(oraas hHash, byte[] pbOutput, int cbOutput, uint dwFlags);
+
+		[DllImport(Library)]
+		private static extern uint BCryptDestroyHash(IntPtr hHash);
+	}
+
+	/// <summary>
+	/// Native strings.
+	/// </summary>
+	internal static class jytsp
+	{
+		/// <summary>Copies the text to native memory as a zero-terminated UTF-16 string.</summary>
+		public static IntPtr sphcv(string text)
+		{
+			return Marshal.StringToHGlobalUni(text);
+		}
+	}
+
+	/// <summary>
+	/// Integer helpers.
+	/// </summary>
+	internal static class jdwat
+	{
+		/// <summary>Whether value lies between minimum and maximum (inclusive).</summary>
+		public static bool bxqfp(int value, int minimum, int maximum)
+		{
+			return value >= minimum && value <= maximum;
+		}
+	}
+
+	/// <summary>
+	/// A CNG algorithm name (and for elliptic curves, the curve it is opened with).
+	/// </summary>
+	internal sealed class ooipp
+	{
+		private readonly string algorithmId;
+		private readonly string curveName;
+
+		public ooipp(string algorithmId)
+			: this(algorithmId, null)
+		{
+		}
+
+		public ooipp(string algorithmId, string curveName)
+		{
+			if (algorithmId == null)
+				throw new ArgumentNullException("algorithmId");
+			this.algorithmId = algorithmId;
+			this.curveName = curveName;
+		}
+
+		/// <summary>The CNG algorithm identifier.</summary>
+		public string wknsn
+		{
+			get { return algorithmId; }
+		}
+
+		/// <summary>The curve name set on the provider, or null.</summary>
+		public string auiwi
+		{
+			get { return curveName; }
+		}
+
+		/// <summary>Whether the provider is opened for a named curve.</summary>
+		public bool ivceh()
+		{
+			return curveName != null;
+		}
+
+		public override string ToString()
+		{
+			return curveName == null ? algorithmId : algorithmId + "/" + curveName;
+		}
+	}
+}
