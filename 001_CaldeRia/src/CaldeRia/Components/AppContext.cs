@@ -1,0 +1,238 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using CaldeRia.App.Shared.Application;
+using CaldeRia.App.Shared.Application.Config;
+using CaldeRia.App.Shared.CollectionManagers;
+using CaldeRia.App.Shared.Intelligence;
+using CaldeRia.App.Shared.Mining;
+using CaldeRia.App.Shared.Rules;
+using CaldeRia.App.Shared.Settings;
+using CaldeRia.Components.Intelligence.RuleAction;
+using CaldeRia.Components.Intelligence.RuleTrigger;
+using CaldeRia.Components.InterfaceProviders;
+using GARVARO.Infrastructure;
+using Nancy.Hosting.Self;
+
+namespace CaldeRia.Components
+{
+    /// <summary>
+    /// The running desktop program: it loads the configuration, registers the services in the
+    /// ObjectContainer, starts the managers and answers for the program as a whole (start time,
+    /// saving, the UI thread, exit).
+    /// </summary>
+    public partial class AppContext : IApplContext
+    {
+        /// <summary> Seconds after the start in which the rules give miners time to connect. </summary>
+        private const int RecentlyStartedSeconds = 90;
+
+        private static AppContext current;
+
+        private readonly DateTime startedUtc = DateTime.UtcNow;
+        private readonly ShutdownToken shutdownToken = new ShutdownToken();
+        private bool exited;
+        private NancyHost webHost;
+
+        public event EventHandler SettingsChanged;
+
+        public event EventHandler SettingsAfterChanged;
+
+        public static AppContext Current => current;
+
+        public static AppContext Instance => current;
+
+        public CloudMessageService CaldeRiaCloudService { get; } = new CloudMessageService();
+
+        /// <summary> The main window; calls for the UI thread go through it once it exists. </summary>
+        public Form MainForm { get; set; }
+
+        public IShutdownToken ShutdownToken => shutdownToken;
+
+        private AppContext()
+        {
+        }
+
+        /// <summary>
+        /// Loads ConfigData.xml from the storage folder (a missing or unreadable file gives the
+        /// default settings), adds the default entries and registers the services.
+        /// </summary>
+        public static AppContext Start(IStorageManager storage)
+        {
+            var context = new AppContext();
+            current = context;
+            ObjectContainer.AddSingleton(storage);
+            context.InitLogger(null);
+            Logger.LogInfo("Starting " + Application.ProductName + " " + Application.ProductVersion);
+
+            PersistentConfig<ConfigData>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigFilename);
+            // The rule triggers and actions of this program stored in the rules of the config.
+            PersistentConfig<ConfigData>.SetExtraTypes(typeof(IdleTrigger), typeof(MinerInterfaceConnectedTrigger), typeof(OnNotificationOperationTrigger),
+                typeof(SshCommandAction), typeof(TelegramAction), typeof(WebhookAction));
+            PersistentConfig<ConfigData>.InitConfig();
+            PersistentConfig<ConfigData>.Data.EnsureDefaultEntries();
+            Logger.SetLogLevel(PersistentConfig<ConfigData>.Data.LogLevel);
+            PersistentConfig<ConfigGlobal>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigGlobalFilename);
+            PersistentConfig<ConfigGlobal>.InitConfig();
+
+            ObjectContainer.AddSingleton(PersistentConfig<ConfigData>.Data);
+            ObjectContainer.AddSingleton<IApplContext>(context);
+            ObjectContainer.AddSingleton<IShutdownToken>(context.shutdownToken);
+
+            PersistentConfig<ConfigData>.Changed += (s, e) => context.SaveConfig();
+            RegisterCollections();
+            ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
+            return context;
+        }
+
+        /// <summary> The collection managers over the lists of the configuration. </summary>
+        private static void RegisterCollections()
+        {
+            ObjectContainer.AddSingleton<IHostCM>(new HostCollectionManager());
+            var externalMiners = ObjectContainer.AddSingleton<IExternalMinerCM>(new ExternalMinerCollectionManager());
+            externalMiners.Init();
+            ObjectContainer.AddSingleton<IExternalTemplateCM>(new ExternalTemplateCollectionManager());
+            ObjectContainer.AddSingleton<IGroupPoolCM>(new GroupPoolCollectionManager());
+            ObjectContainer.AddSingleton<IClockingProfileCM>(new ClockingProfileCollectionManager());
+            ObjectContainer.AddSingleton<IClockingGroupCM>(new ClockingGroupCollectionManager());
+            ObjectContainer.AddSingleton<ICurtailRuleCM>(new CurtailRuleCollectionManager());
+            ObjectContainer.AddSingleton<IDisplayProfileCM>(new DisplayProfileCollectionManager());
+            ObjectContainer.AddSingleton<IProfitGroupCM>(new ProfitGroupCollectionManager());
+            ObjectContainer.AddSingleton<IRuleGroupCM>(new RuleGroupCollectionManager());
+            ObjectContainer.AddSingleton<IPredefinedRuleCM>(new PredefinedRuleCollectionManager());
+            ObjectContainer.AddSingleton<IUserGroupCM>(new UserGroupManager());
+            ObjectContainer.AddSingleton<IManagedMinerCM>(new ManagedMinerCollectionManager()).Init();
+            ObjectContainer.AddSingleton<IManagedTemplateCM>(new ManagedTemplateCollectionManager());
+            ObjectContainer.AddSingleton<IMinerGroupCM>(new MinerGroupCollectionManager());
+            ObjectContainer.AddSingleton<ISinglePoolCM>(new SinglePoolCollectionManager());
+            ObjectContainer.AddSingleton<ITagCM>(new TagCollectionManager());
+            ObjectContainer.AddSingleton<IUserAccountCM>(new UserAccountCollectionManager());
+            ObjectContainer.AddSingleton<IUserCoinCM>(new UserCoinCollectionManager());
+            ObjectContainer.AddSingleton<IUserRuleCM>(new UserRuleCollectionManager());
+            ObjectContainer.AddSingleton<IWalletCM>(new WalletCollectionManager());
+            ObjectContainer.AddSingleton<IPoolBalanceCM>(new PoolBalanceCollectionManager());
+            ObjectContainer.AddSingleton<IExchangeBalanceCM>(new ExchangeBalanceCollectionManager());
+            ObjectContainer.AddSingleton<IPredefinedPoolServiceCM>(new PredefinedPoolServiceCollectionManager());
+            ObjectContainer.AddSingleton<IMinerCollection>(new MinerCollection());
+        }
+
+        /// <summary> Sets going the managers that run on their own. </summary>
+        public void StartManagers()
+        {
+            ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
+            if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
+                StartWebServer();
+        }
+
+        /// <summary> The web interface and its API on the port of the interface settings. </summary>
+        private void StartWebServer()
+        {
+            var settings = PersistentConfig<ConfigData>.Data.InterfaceSettings;
+            var uri = new Uri((settings.WebServerSsl ? "https" : "http") + "://localhost:" + settings.WebServerPort + "/");
+            try
+            {
+                webHost = new NancyHost(new WebModuleBootstrapper(), new HostConfiguration { UrlReservations = new UrlReservations { CreateAutomatically = false } }, uri);
+                webHost.Start();
+                Logger.LogInfo("Web server listening on port " + settings.WebServerPort);
+            }
+            catch (Exception ex)
+            {
+                webHost = null;
+                Logger.LogException(ex, true, "StartWebServer " + uri);
+            }
+        }
+
+        public bool InitLogger(string subFolder)
+        {
+            string folder = ObjectContainer.Get<IStorageManager>().GetLocalDataPath();
+            if (!string.IsNullOrEmpty(subFolder))
+                folder = Path.Combine(folder, subFolder);
+            Logger.Init(folder, "CaldeRia");
+            return true;
+        }
+
+        public bool RecentlyStarted()
+        {
+            return SecondsSinceStart() < RecentlyStartedSeconds;
+        }
+
+        public int SecondsSinceStart()
+        {
+            return (int)(DateTime.UtcNow - startedUtc).TotalSeconds;
+        }
+
+        public void SaveForceUiThread()
+        {
+            if (MainForm != null && MainForm.InvokeRequired)
+                MainForm.Invoke((Action)SaveConfig);
+            else
+                SaveConfig();
+        }
+
+        public void TriggerChangeHint()
+        {
+            PersistentConfig<ConfigData>.TriggerChangeHint();
+        }
+
+        /// <summary> Writes ConfigData.xml and tells the listeners the settings changed. </summary>
+        public void SaveConfig()
+        {
+            PersistentConfig<ConfigData>.SaveConfig(false);
+            SettingsChanged?.Invoke(this, EventArgs.Empty);
+            SettingsAfterChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void SaveClientConfig()
+        {
+            AMClient.Save();
+        }
+
+        public bool IsStatisticsPerformanceMode()
+        {
+            return GetMinerCount() >= Constants.Performance.HighStatisticsPerformanceModeThreshold;
+        }
+
+        public bool IsHighPerformanceMode()
+        {
+            return GetMinerCount() >= Constants.Performance.HighPerformanceModeThreshold;
+        }
+
+        private static int GetMinerCount()
+        {
+            var settings = PersistentConfig<ConfigData>.Data.MinerSettings;
+            return settings.ExternalMinerList.Count + settings.ManagedMinerList.Count;
+        }
+
+        public void SafeBeginInvoke(Action method)
+        {
+            if (MainForm != null && MainForm.IsHandleCreated)
+                MainForm.BeginInvoke(method);
+            else
+                method();
+        }
+
+        /// <summary> Closes the main window, stops the threads that watch the shutdown and saves the settings. </summary>
+        public void Exit(bool isWindowsShutdown = false)
+        {
+            if (exited)
+                return;
+            exited = true;
+            Logger.LogInfo("Exit" + (isWindowsShutdown ? " on system shutdown" : string.Empty));
+            if (MainForm != null && !MainForm.IsDisposed && MainForm.Visible)
+                MainForm.Close();
+            shutdownToken.SetShutDown();
+            webHost?.Stop();
+            SaveConfig();
+            PersistentConfig<ConfigGlobal>.SaveConfig(false);
+        }
+
+        public bool IsClient()
+        {
+            return PersistentConfig<ConfigGlobal>.Data.ApplicationMode == ApplicationMode.Client;
+        }
+
+        public bool IsServer()
+        {
+            return PersistentConfig<ConfigGlobal>.Data.ApplicationMode == ApplicationMode.Server;
+        }
+    }
+}
