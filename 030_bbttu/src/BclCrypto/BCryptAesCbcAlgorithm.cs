@@ -1,5 +1,7 @@
 using System.Security.Cryptography;
 using bbttu;
+using ruszt = bbttu.BCryptSymmetricAlgorithm;
+using pgxrq = bbttu.BCryptSymmetricAlgorithmDescriptor;
 
 namespace BclCrypto
 {

@@ -1,5 +1,7 @@
 using System.Security.Cryptography;
 using bbttu;
+using ruszt = bbttu.BCryptSymmetricAlgorithm;
+using pgxrq = bbttu.BCryptSymmetricAlgorithmDescriptor;
 
 namespace BclCrypto
 {
@@ -18,10 +20,10 @@ namespace BclCrypto
         {
         }
 
-        internal override ICryptoTransform riylp(azwxy operation, byte[] key, byte[] iv)
+        internal override ICryptoTransform CreateTransform(azwxy operation, byte[] key, byte[] iv)
         {
             // ECB uses no IV, so any IV the caller passes is dropped here.
-            return base.riylp(operation, key, null);
+            return base.CreateTransform(operation, key, null);
         }
     }
 }

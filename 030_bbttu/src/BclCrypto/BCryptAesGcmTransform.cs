@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Security;
 using System.Security.Cryptography;
 using bbttu;
+using barhq = Rebex.Security.Cryptography.Implementation.BCryptTransformParams;
 
 namespace BclCrypto
 {

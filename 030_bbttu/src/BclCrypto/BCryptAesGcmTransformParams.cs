@@ -1,4 +1,5 @@
 using bbttu;
+using barhq = Rebex.Security.Cryptography.Implementation.BCryptTransformParams;
 
 namespace BclCrypto
 {

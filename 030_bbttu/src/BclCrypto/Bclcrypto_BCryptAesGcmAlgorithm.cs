@@ -2,6 +2,10 @@ using System;
 using System.Security;
 using System.Security.Cryptography;
 using bbttu;
+using Rebex;
+using ruszt = bbttu.BCryptSymmetricAlgorithm;
+using pgxrq = bbttu.BCryptSymmetricAlgorithmDescriptor;
+using barhq = Rebex.Security.Cryptography.Implementation.BCryptTransformParams;
 
 namespace BclCrypto
 {
@@ -23,7 +27,7 @@ namespace BclCrypto
         /// Initializes a new instance of the <see cref="BCryptAesGcmAlgorithm"/> class.
         /// </summary>
         public BCryptAesGcmAlgorithm()
-            : base(pgxrq.waeet(ooipp.nfcli, "ChainingModeGCM"))
+            : base(pgxrq.FindDescriptor(ooipp.nfcli, "ChainingModeGCM"))
         {
             // Sets the tag to null and the preferred tag size to 16, so a new instance always
             // starts from the same state whichever constructor is used.
@@ -140,10 +144,10 @@ namespace BclCrypto
         /// </summary>
         public override void ohuiy()
         {
-            wodmr = grios.dmgwp(12);
+            wodmr = grios.CreateRandomBytes(12);
         }
 
-        protected override bool fxrsc(byte[] nonce)
+        protected override bool IsValidIV(byte[] nonce)
         {
             // A null nonce also passes, so one can be set later.
             return nonce == null || nonce.Length == 12;
@@ -158,7 +162,7 @@ namespace BclCrypto
         /// <returns>
         /// ICryptoTransform.
         /// </returns>
-        internal override ICryptoTransform riylp(azwxy operation, byte[] key, byte[] iv)
+        internal override ICryptoTransform CreateTransform(azwxy operation, byte[] key, byte[] iv)
         {
             // A tag set by the caller takes precedence; otherwise a default is chosen per
             // operation.
@@ -183,7 +187,7 @@ namespace BclCrypto
 
             // For encryption a 16 byte buffer is created; the transform fills it with the computed
             // tag.
-            return grios.xdaea(16);
+            return grios.GenerateRandomBytes(16);
         }
 
         /// <summary>
@@ -225,7 +229,7 @@ namespace BclCrypto
 
             // Checks the key length before any native call, so a bad key size fails here rather
             // than inside BCrypt.
-            grios.txwkp(mkapi.epfxh(rgbKey.Length));
+            grios.ValidateKeySize(mkapi.epfxh(rgbKey.Length));
             // IV, tag and associated data are passed as null here; the nonce and associated data
             // are set on the returned transform before use.
             return CreateTransform(operation, rgbKey, null, parameters.qvmqp, null, null) as TGcmTransform;
@@ -234,7 +238,7 @@ namespace BclCrypto
         private ytagh CreateTransform(azwxy operation, byte[] key, byte[] iv, int tagSize, byte[] tag, byte[] authenticatedData)
         {
             // The 16 passed here is the AES block size in bytes.
-            BCryptAesGcmTransformParams transformParams = new BCryptAesGcmTransformParams(new barhq(grios.lhjsb,
+            BCryptAesGcmTransformParams transformParams = new BCryptAesGcmTransformParams(new barhq(grios.AlgorithmProvider,
                                                 operation,
                                                 key,
                                                 key.Length,
@@ -286,9 +290,9 @@ namespace BclCrypto
             // Each name predicate first requires a non-empty name, so the prefix checks never run
             // on null or empty.
             IsDefined = IsNotEmpty;
-            IsRsa = IsDefined.bgmbo(StartsWithRsa);
-            IsDsa = IsDefined.bgmbo(StartsWithDsa);
-            IsDh = IsDefined.bgmbo(StartsWithDh);
+            IsRsa = IsDefined.AndThen(StartsWithRsa);
+            IsDsa = IsDefined.AndThen(StartsWithDsa);
+            IsDh = IsDefined.AndThen(StartsWithDh);
         }
 
         private static bool StartsWithDsa(string name)

@@ -238,7 +238,7 @@ namespace bbttu
 			return new jaimz<T>(new[] { other, this });
 		}
 
-		public static explicit operator jaimz<T>(T[] array)
+		public static implicit operator jaimz<T>(T[] array)
 		{
 			return new jaimz<T>(array);
 		}

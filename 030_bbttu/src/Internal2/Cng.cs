@@ -150,6 +150,113 @@ namespace bbttu
 			qcbgh = 2, // SHA-512
 		}
 
+		/// <summary>A key (BCRYPT_KEY_HANDLE).</summary>
+		internal sealed class btzau : SafeHandle
+		{
+			public btzau()
+				: base(IntPtr.Zero, true)
+			{
+			}
+
+			public override bool IsInvalid
+			{
+				get { return handle == IntPtr.Zero; }
+			}
+
+			protected override bool ReleaseHandle()
+			{
+				return BCryptDestroyKey(handle) == 0;
+			}
+		}
+
+		/// <summary>BCRYPT_AUTHENTICATED_CIPHER_MODE_INFO.</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct xndee
+		{
+			/// <summary>The size of the structure, its first field.</summary>
+			public static readonly int bdggb = Marshal.SizeOf(typeof(xndee));
+
+			public int synhr; // cbSize
+			public int ciwsw; // dwInfoVersion
+			public IntPtr vjkjb; // nonce
+			public int zyuvn;
+			public IntPtr rhfvi; // authenticated data
+			public int dcjdo;
+			public IntPtr iygyb; // tag
+			public int xzfqt;
+			public IntPtr lqvho; // MAC context
+			public int tnkkn;
+			public int cbAAD;
+			public long cbData;
+			public int zzsen; // flags (1: chain calls)
+		}
+
+		/// <summary>An encryption or decryption call on a symmetric key.</summary>
+		internal interface zjvif
+		{
+			uint dzdmz(btzau key, IntPtr input, int inputLength, wejep paddingInfo, byte[] iv, int ivLength, IntPtr output, int outputLength, out int result, uint flags);
+		}
+
+		/// <summary>Encrypts (BCryptEncrypt).</summary>
+		internal struct biurr : zjvif
+		{
+			public uint dzdmz(btzau key, IntPtr input, int inputLength, wejep paddingInfo, byte[] iv, int ivLength, IntPtr output, int outputLength, out int result, uint flags)
+			{
+				return BCryptEncrypt(key, input, inputLength, paddingInfo, iv, ivLength, output, outputLength, out result, flags);
+			}
+		}
+
+		/// <summary>Decrypts (BCryptDecrypt).</summary>
+		internal struct hclwm : zjvif
+		{
+			public uint dzdmz(btzau key, IntPtr input, int inputLength, wejep paddingInfo, byte[] iv, int ivLength, IntPtr output, int outputLength, out int result, uint flags)
+			{
+				return BCryptDecrypt(key, input, inputLength, paddingInfo, iv, ivLength, output, outputLength, out result, flags);
+			}
+		}
+
+		/// <summary>An authenticated (GCM) encryption or decryption call.</summary>
+		internal interface ganqf
+		{
+			uint pfmwv(btzau key, IntPtr input, int inputLength, ref xndee authInfo, byte[] iv, int ivLength, IntPtr output, int outputLength, out int result, uint flags);
+		}
+
+		/// <summary>Decrypts with an authentication tag.</summary>
+		internal struct kviyv : ganqf
+		{
+			public uint pfmwv(btzau key, IntPtr input, int inputLength, ref xndee authInfo, byte[] iv, int ivLength, IntPtr output, int outputLength, out int result, uint flags)
+			{
+				return BCryptDecrypt(key, input, inputLength, ref authInfo, iv, ivLength, output, outputLength, out result, flags);
+			}
+		}
+
+		/// <summary>Encrypts with an authentication tag.</summary>
+		internal struct ngymm : ganqf
+		{
+			public uint pfmwv(btzau key, IntPtr input, int inputLength, ref xndee authInfo, byte[] iv, int ivLength, IntPtr output, int outputLength, out int result, uint flags)
+			{
+				return BCryptEncrypt(key, input, inputLength, ref authInfo, iv, ivLength, output, outputLength, out result, flags);
+			}
+		}
+
+		[DllImport(Library)]
+		public static extern uint BCryptGenerateSymmetricKey(SafeHandle hAlgorithm, out btzau phKey, IntPtr pbKeyObject, int cbKeyObject, byte[] pbSecret, int cbSecret, uint dwFlags);
+
+		[DllImport(Library)]
+		private static extern uint BCryptDestroyKey(IntPtr hKey);
+
+		[DllImport(Library)]
+		public static extern uint BCryptEncrypt(btzau hKey, IntPtr pbInput, int cbInput, wejep pPaddingInfo, byte[] pbIV, int cbIV, IntPtr pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
+
+		[DllImport(Library)]
+		public static extern uint BCryptDecrypt(btzau hKey, IntPtr pbInput, int cbInput, wejep pPaddingInfo, byte[] pbIV, int cbIV, IntPtr pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
+
+		[DllImport(Library)]
+		private static extern uint BCryptEncrypt(btzau hKey, IntPtr pbInput, int cbInput, ref xndee pPaddingInfo, byte[] pbIV, int cbIV, IntPtr pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
+
+		[DllImport(Library)]
+		private static extern uint BCryptDecrypt(btzau hKey, IntPtr pbInput, int cbInput, ref xndee pPaddingInfo, byte[] pbIV, int cbIV, IntPtr pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
+
 		[DllImport(Library, CharSet = CharSet.Unicode)]
 		public static extern uint BCryptOpenAlgorithmProvider(out xvqdo phAlgorithm, string pszAlgId, string pszImplementation, uint dwFlags);
 
@@ -210,6 +317,9 @@ namespace bbttu
 		private readonly string algorithmId;
 		private readonly string curveName;
 
+		/// <summary>AES.</summary>
+		public static readonly ooipp nfcli = new ooipp("AES");
+
 		public ooipp(string algorithmId)
 			: this(algorithmId, null)
 		{
@@ -227,6 +337,12 @@ namespace bbttu
 		public string wknsn
 		{
 			get { return algorithmId; }
+		}
+
+		/// <summary>The name the algorithm is looked up by.</summary>
+		public string shwrw
+		{
+			get { return ToString(); }
 		}
 
 		/// <summary>The curve name set on the provider, or null.</summary>

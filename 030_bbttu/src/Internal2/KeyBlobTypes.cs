@@ -17,6 +17,12 @@ namespace bbttu
 			return copy;
 		}
 
+		/// <summary>Returns a copy of the array.</summary>
+		public static byte[] jiggq(byte[] array)
+		{
+			return (byte[])array.Clone();
+		}
+
 		/// <summary>Reads a big-endian 16-bit number at offset.</summary>
 		public static ushort zudgg(byte[] buffer, int offset)
 		{

@@ -1,5 +1,6 @@
 using System.Security.Cryptography;
 using Rebex.Security.Cryptography;
+using barhq = Rebex.Security.Cryptography.Implementation.BCryptTransformParams;
 
 namespace bbttu
 {

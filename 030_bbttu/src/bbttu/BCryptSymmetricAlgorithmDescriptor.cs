@@ -38,15 +38,15 @@ namespace bbttu
             {
                 {
                     GetDescriptorKey(ooipp.nfcli, CipherMode.CBC.ToString()), 
-                    new BCryptSymmetricAlgorithmDescriptor(ooipp.nfcli, CipherMode.CBC, descriptor => new lgopd(descriptor))
+                    new BCryptSymmetricAlgorithmDescriptor(ooipp.nfcli, CipherMode.CBC, descriptor => new BclCrypto.BCryptAesCbcAlgorithm(descriptor))
                 },
                 {
                     GetDescriptorKey(ooipp.nfcli, CipherMode.ECB.ToString()), 
-                    new BCryptSymmetricAlgorithmDescriptor(ooipp.nfcli, CipherMode.ECB, descriptor => new bgzkb(descriptor))
+                    new BCryptSymmetricAlgorithmDescriptor(ooipp.nfcli, CipherMode.ECB, descriptor => new BclCrypto.BCryptAesEcbAlgorithm(descriptor))
                 },
                 {
                     GetDescriptorKey(ooipp.nfcli, "ChainingModeGCM"),
-                    new BCryptSymmetricAlgorithmDescriptor(ooipp.nfcli, "ChainingModeGCM", descriptor => new nyyuz(descriptor)) 
+                    new BCryptSymmetricAlgorithmDescriptor(ooipp.nfcli, "ChainingModeGCM", descriptor => new BclCrypto.BCryptAesGcmAlgorithm(descriptor)) 
                 }
             };
         }

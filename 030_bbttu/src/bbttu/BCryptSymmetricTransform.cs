@@ -2,6 +2,7 @@ using System.Runtime;
 using System.Runtime.CompilerServices;
 using System.Security;
 using System.Security.Cryptography;
+using barhq = Rebex.Security.Cryptography.Implementation.BCryptTransformParams;
 
 namespace bbttu
 {

@@ -1,4 +1,6 @@
 using System;
+using BCryptAlgorithmHandle = bbttu.vrakk;
+using BCryptCipherTransformMode = bbttu.azwxy;
 
 namespace Rebex.Security.Cryptography.Implementation
 {
