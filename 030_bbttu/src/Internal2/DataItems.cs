@@ -50,3 +50,13 @@ namespace Rebex.Internal
 	{
 	}
 }
+
+namespace bbttu
+{
+	/// <summary>
+	/// Extended properties of a file-system node.
+	/// </summary>
+	internal interface ohyrl
+	{
+	}
+}

@@ -43,6 +43,16 @@ namespace bbttu
 		}
 
 		/// <summary>
+		/// The character after a drive letter (':').
+		/// </summary>
+		public static readonly char jmhbd = Path.VolumeSeparatorChar;
+
+		/// <summary>
+		/// The wildcard characters of a file mask.
+		/// </summary>
+		public static readonly char[] brkef = { '*', '?' };
+
+		/// <summary>
 		/// Gets a value indicating whether the system is Windows Vista or Server 2008 (NT 6.0).
 		/// </summary>
 		public static bool cycfy
@@ -116,6 +126,14 @@ namespace bbttu
 		public static string rrtbw(string format, params object[] args)
 		{
 			return string.Format(CultureInfo.InvariantCulture, format, args);
+		}
+
+		/// <summary>
+		/// Index of the last separator in the path, or -1.
+		/// </summary>
+		public static int dtdya(string path, char[] separators)
+		{
+			return path.LastIndexOfAny(separators);
 		}
 	}
 }
