@@ -48,6 +48,23 @@ namespace bbttu
 		public static readonly char jmhbd = Path.VolumeSeparatorChar;
 
 		/// <summary>
+		/// Whether directory listings are read at once rather than entry by entry (never on the
+		/// .NET Framework and Mono, which enumerate lazily).
+		/// </summary>
+		public static bool xqlla
+		{
+			get { return false; }
+		}
+
+		/// <summary>
+		/// The characters file names may not hold on this system.
+		/// </summary>
+		public static char[] vqnxg()
+		{
+			return Path.GetInvalidFileNameChars();
+		}
+
+		/// <summary>
 		/// The wildcard characters of a file mask.
 		/// </summary>
 		public static readonly char[] brkef = { '*', '?' };
