@@ -252,6 +252,53 @@ namespace bbttu
 			return invalidCharacters;
 		}
 
+		/// <summary>The directory separator.</summary>
+		public char ozyxu
+		{
+			get { return directorySeparator; }
+		}
+
+		/// <summary>The alternate directory separator.</summary>
+		public char hvrdr
+		{
+			get { return alternateSeparator; }
+		}
+
+		/// <summary>The path with alternate separators turned into directory separators.</summary>
+		public string prvqh(string path)
+		{
+			return path.Replace(alternateSeparator, directorySeparator);
+		}
+
+		/// <summary>
+		/// The path resolved against basePath (when not rooted) with "." and ".." removed; ".."
+		/// never goes above the root. A relative result (no root to start from) stays relative.
+		/// </summary>
+		public string dlbww(string path, string basePath)
+		{
+			if (path == null)
+				throw new ArgumentNullException("path");
+			path = prvqh(path);
+			if ((path.Length == 0 || path[0] != directorySeparator) && !string.IsNullOrEmpty(basePath))
+				path = prvqh(basePath).TrimEnd(directorySeparator) + directorySeparator + path;
+			bool rooted = path.Length != 0 && path[0] == directorySeparator;
+			var parts = new System.Collections.Generic.List<string>();
+			foreach (string part in path.Split(directorySeparator))
+			{
+				if (part.Length == 0 || part == ".")
+					continue;
+				if (part == "..")
+				{
+					if (parts.Count > 0)
+						parts.RemoveAt(parts.Count - 1);
+					continue;
+				}
+				parts.Add(part);
+			}
+			string joined = string.Join(directorySeparator.ToString(), parts.ToArray());
+			return rooted ? directorySeparator + joined : joined;
+		}
+
 		/// <summary>Whether the file system is enabled.</summary>
 		public bool skvcn
 		{

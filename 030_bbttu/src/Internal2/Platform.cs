@@ -65,6 +65,14 @@ namespace bbttu
 		}
 
 		/// <summary>
+		/// The characters path names may not hold on this system.
+		/// </summary>
+		public static char[] xldvn()
+		{
+			return Path.GetInvalidFileNameChars();
+		}
+
+		/// <summary>
 		/// The wildcard characters of a file mask.
 		/// </summary>
 		public static readonly char[] brkef = { '*', '?' };
