@@ -142,6 +142,63 @@ namespace bbttu
 			public int cbPrime2;
 		}
 
+		/// <summary>A secret agreed with a peer (BCRYPT_SECRET_HANDLE).</summary>
+		internal sealed class xevvy : SafeHandle
+		{
+			public xevvy()
+				: base(IntPtr.Zero, true)
+			{
+			}
+
+			public override bool IsInvalid
+			{
+				get { return handle == IntPtr.Zero; }
+			}
+
+			protected override bool ReleaseHandle()
+			{
+				return BCryptDestroySecret(handle) == 0;
+			}
+		}
+
+		/// <summary>Kinds of key derivation parameters (KDF_* buffer types).</summary>
+		internal enum gesrw
+		{
+			HashAlgorithm = 0x0,
+			SecretPrepend = 0x1,
+			SecretAppend = 0x2,
+			HmacKey = 0x3,
+			TlsPrfLabel = 0x4,
+			TlsPrfSeed = 0x5,
+			TlsPrfProtocol = 0x7,
+			Label = 0xD,
+			qsekg = HashAlgorithm,
+			dmrlt = SecretPrepend,
+			ghydh = SecretAppend,
+			siuzr = HmacKey,
+			ezgdb = TlsPrfLabel,
+			vvklv = TlsPrfSeed,
+			zbgjm = TlsPrfProtocol,
+		}
+
+		/// <summary>BCryptBuffer.</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct BCryptBuffer
+		{
+			public int cbBuffer;
+			public gesrw BufferType;
+			public IntPtr pvBuffer;
+		}
+
+		/// <summary>BCryptBufferDesc.</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct lcqod
+		{
+			public int ulVersion;
+			public int cBuffers;
+			public IntPtr pBuffers;
+		}
+
 		/// <summary>HASHALGORITHM_ENUM of the DSA version 2 key blobs.</summary>
 		internal enum tihbu
 		{
@@ -244,6 +301,15 @@ namespace bbttu
 
 		[DllImport(Library)]
 		private static extern uint BCryptDestroyKey(IntPtr hKey);
+
+		[DllImport(Library)]
+		public static extern uint BCryptSecretAgreement(btzau hPrivKey, btzau hPubKey, out xevvy phAgreedSecret, uint dwFlags);
+
+		[DllImport(Library, CharSet = CharSet.Unicode)]
+		public static extern uint BCryptDeriveKey(xevvy hSharedSecret, string pwszKDF, ref lcqod pParameterList, byte[] pbDerivedKey, uint cbDerivedKey, out uint pcbResult, uint dwFlags);
+
+		[DllImport(Library)]
+		private static extern uint BCryptDestroySecret(IntPtr hSecret);
 
 		[DllImport(Library)]
 		public static extern uint BCryptEncrypt(btzau hKey, IntPtr pbInput, int cbInput, wejep pPaddingInfo, byte[] pbIV, int cbIV, IntPtr pbOutput, int cbOutput, out int pcbResult, uint dwFlags);

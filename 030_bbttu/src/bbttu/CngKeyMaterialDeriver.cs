@@ -1,5 +1,7 @@
 using System.Security.Cryptography;
 using Rebex.Security.Cryptography;
+using yssfw = Rebex.Security.Cryptography.Implementation.BCryptManagedBuffer;
+using gwssz = Rebex.Security.Cryptography.Implementation.BCryptManagedBufferDesc;
 
 namespace bbttu
 {
@@ -167,7 +169,7 @@ namespace bbttu
             byte[] result;
             try
             {
-                zegqj.lcqod parameterList = (attributes != null) ? attributes.wirvp() : gwssz.hfazl;
+                zegqj.lcqod parameterList = (attributes != null) ? attributes.ToNative() : gwssz.Empty;
                 // The first call passes a null buffer to learn the output size; the second fills a
                 // buffer of exactly that size and then reports the length written.
                 CheckStatus(zegqj.BCryptDeriveKey(secret, function, ref parameterList, null, 0u, out var pcbDerivedKey, 0u));

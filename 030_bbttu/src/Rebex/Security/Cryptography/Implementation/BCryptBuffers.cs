@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Text;
+using BCrypt = bbttu.zegqj;
 
 namespace Rebex.Security.Cryptography.Implementation
 {
@@ -18,12 +19,12 @@ namespace Rebex.Security.Cryptography.Implementation
 		private BCrypt.BCryptBuffer m_nativeBuffer;
 		private bool m_marshaled;
 		private bool m_disposed;
-		private BCrypt.SafeHGlobalHandle m_data;
+		private BCrypt.wejep m_data;
 		private int m_dataLength;
-		private readonly BCrypt.KdfBufferType m_bufferType;
+		private readonly BCrypt.gesrw m_bufferType;
 		private readonly object m_value;
 
-		public BCryptManagedBuffer(BCrypt.KdfBufferType bufferType, object value)
+		public BCryptManagedBuffer(BCrypt.gesrw bufferType, object value)
 		{
 			m_bufferType = bufferType;
 			m_value = value;
@@ -33,7 +34,7 @@ namespace Rebex.Security.Cryptography.Implementation
 			m_disposed = false;
 		}
 
-		public BCrypt.KdfBufferType BufferType
+		public BCrypt.gesrw BufferType
 		{
 			get
 			{
@@ -63,20 +64,20 @@ namespace Rebex.Security.Cryptography.Implementation
 			m_nativeBuffer.BufferType = BufferType;
 			switch (BufferType)
 			{
-				case BCrypt.KdfBufferType.HashAlgorithm:
-				case BCrypt.KdfBufferType.Label:
+				case BCrypt.gesrw.HashAlgorithm:
+				case BCrypt.gesrw.Label:
 					// Value must be non-null; its ToString result is used.
 					SetString(Value.ToString());
 					break;
-				case BCrypt.KdfBufferType.SecretPrepend:
-				case BCrypt.KdfBufferType.SecretAppend:
-				case BCrypt.KdfBufferType.HmacKey:
-				case BCrypt.KdfBufferType.TlsPrfLabel:
-				case BCrypt.KdfBufferType.TlsPrfSeed:
+				case BCrypt.gesrw.SecretPrepend:
+				case BCrypt.gesrw.SecretAppend:
+				case BCrypt.gesrw.HmacKey:
+				case BCrypt.gesrw.TlsPrfLabel:
+				case BCrypt.gesrw.TlsPrfSeed:
 					// Value must be a byte[]; any other type becomes null and fails in SetBytes.
 					SetBytes(Value as byte[]);
 					break;
-				case BCrypt.KdfBufferType.TlsPrfProtocol:
+				case BCrypt.gesrw.TlsPrfProtocol:
 					// Value must be a boxed int, or the cast throws.
 					SetInt32((int)Value);
 					break;
@@ -103,14 +104,14 @@ namespace Rebex.Security.Cryptography.Implementation
 
 		private void SetBytes(byte[] value)
 		{
-			m_data = new BCrypt.SafeHGlobalHandle(Marshal.AllocHGlobal(value.Length));
+			m_data = new BCrypt.wejep(Marshal.AllocHGlobal(value.Length));
 			Marshal.Copy(value, 0, m_data.DangerousGetHandle(), value.Length);
 			m_dataLength = value.Length;
 		}
 
 		private void SetString(string value)
 		{
-			m_data = new BCrypt.SafeHGlobalHandle(NativeString.AllocUnicode(value));
+			m_data = new BCrypt.wejep(bbttu.jytsp.sphcv(value));
 			// The length includes the two-byte UTF-16 terminator, e.g. "SHA256" gives 12 + 2 = 14.
 			m_dataLength = Encoding.Unicode.GetByteCount(value) + 2;
 		}
@@ -144,16 +145,16 @@ namespace Rebex.Security.Cryptography.Implementation
 	[SecuritySafeCritical]
 	internal sealed class BCryptManagedBufferDesc : IDisposable
 	{
-		private static BCrypt.BCryptBufferDesc s_empty;
+		private static BCrypt.lcqod s_empty;
 		private bool m_marshaled;
-		private BCrypt.BCryptBufferDesc m_nativeDesc;
+		private BCrypt.lcqod m_nativeDesc;
 		private readonly List<BCryptManagedBuffer> m_buffers;
-		private BCrypt.SafeHGlobalHandle m_nativeBuffers;
+		private BCrypt.wejep m_nativeBuffers;
 		private bool m_disposed;
 
 		static BCryptManagedBufferDesc()
 		{
-			BCrypt.BCryptBufferDesc empty = default(BCrypt.BCryptBufferDesc);
+			BCrypt.lcqod empty = default(BCrypt.lcqod);
 			empty.cBuffers = 0;
 			empty.pBuffers = IntPtr.Zero;
 			s_empty = empty;
@@ -173,12 +174,12 @@ namespace Rebex.Security.Cryptography.Implementation
 		{
 		}
 
-		public static BCrypt.BCryptBufferDesc Empty
+		public static BCrypt.lcqod Empty
 		{
 			get { return s_empty; }
 		}
 
-		public BCrypt.BCryptBufferDesc ToNative()
+		public BCrypt.lcqod ToNative()
 		{
 			if (m_disposed)
 				throw new ObjectDisposedException(typeof(BCryptManagedBuffer).FullName);
@@ -199,7 +200,7 @@ namespace Rebex.Security.Cryptography.Implementation
 			// Buffers are packed one after another in a single allocation, each one BCryptBuffer
 			// struct wide.
 			int bufferSize = Marshal.SizeOf<BCrypt.BCryptBuffer>();
-			m_nativeBuffers = new BCrypt.SafeHGlobalHandle(Marshal.AllocHGlobal(bufferSize * m_buffers.Count));
+			m_nativeBuffers = new BCrypt.wejep(Marshal.AllocHGlobal(bufferSize * m_buffers.Count));
 			IntPtr buffersPointer = m_nativeBuffers.DangerousGetHandle();
 			m_nativeDesc.pBuffers = buffersPointer;
 
