@@ -9,7 +9,7 @@ namespace bbttu
 	/// </summary>
 	/// <remarks>This is an internal helper class, designed to work with low-level NET I/O
 	/// methods and garbage-collected SafeHandles. Do not use it within user code.</remarks>
-	internal static class NativeMethods
+	internal partial class NativeMethods
 	{
 		#region Low-level file access constants and types
 

@@ -8,7 +8,7 @@ namespace bbttu
     /// Holds the Win32 and GDI+ declarations and constants used by the terminal screen control. It
     /// has only static members and a private constructor, so it is never instantiated.
     /// </summary>
-    internal class NativeMethods
+    internal partial class NativeMethods
     {
         /// <summary>
         /// Caches the platform check. A race can only compute the same value twice, which is
