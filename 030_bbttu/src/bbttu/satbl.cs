@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Security;
 using System.Security.Cryptography;
-using Rebex.Resources;
 
 namespace bbttu
 {

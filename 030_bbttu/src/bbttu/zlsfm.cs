@@ -2,7 +2,6 @@ using System;
 using System.Security.Cryptography;
 using System.Linq;
 using System.Runtime.InteropServices;
-using Rebex.Resources;
 using Rebex.Security.Cryptography;
 using Rebex.Security.Cryptography.Pkcs;
 
