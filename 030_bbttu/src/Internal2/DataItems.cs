@@ -26,3 +26,37 @@ namespace Rebex.Internal
 	{
 	}
 }
+
+namespace Rebex.Internal
+{
+	/// <summary>
+	/// A part of a protocol engine.
+	/// </summary>
+	internal interface IProtocolComponent
+	{
+	}
+
+	/// <summary>
+	/// A channel of a protocol engine.
+	/// </summary>
+	internal abstract class ProtocolChannel
+	{
+	}
+
+	/// <summary>
+	/// A message of a protocol engine.
+	/// </summary>
+	internal abstract class ProtocolMessage
+	{
+	}
+}
+
+namespace bbttu
+{
+	/// <summary>
+	/// Extended properties of a file-system node.
+	/// </summary>
+	internal interface ohyrl
+	{
+	}
+}
