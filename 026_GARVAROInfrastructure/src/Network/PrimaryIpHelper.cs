@@ -26,8 +26,16 @@ namespace GARVARO.Infrastructure.Network
                 {
                     if (address.Address.AddressFamily != AddressFamily.InterNetwork)
                         continue;
-                    IPInterfaceStatistics statistics = nic.GetIPStatistics();
-                    long bytes = statistics.BytesSent + statistics.BytesReceived;
+                    long bytes = 0;
+                    try
+                    {
+                        IPInterfaceStatistics statistics = nic.GetIPStatistics();
+                        bytes = statistics.BytesSent + statistics.BytesReceived;
+                    }
+                    catch (System.NotImplementedException)
+                    {
+                        // Mono has no interface statistics on Linux: the first adapter up is taken.
+                    }
                     if (bytes > maxBytes)
                     {
                         maxBytes = bytes;
