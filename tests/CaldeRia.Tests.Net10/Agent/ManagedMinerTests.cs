@@ -141,7 +141,16 @@ namespace CaldeRia.Tests.Agent
             {
                 web.StandardOutput.ReadLine();
                 int apiPort = FreePort();
-                var installed = new ManagedMiner { ID = 7002, CommandLineParams = "--port " + apiPort, EngineSettings = new MinerEngineSettings { Type = "Cgminer", Algorithm = "sha256" } };
+                var installed = new ManagedMiner
+                {
+                    ID = 7002,
+                    CommandLineParams = "--port " + apiPort,
+                    EngineSettings = new MinerEngineSettings { Type = "Cgminer", Algorithm = "sha256" },
+                    UseBatchCommands = true,
+                    BatchCommands = "echo before start > batch.txt",
+                    UseBatchCommandsAfterStop = true,
+                    BatchCommandsAfterStop = "echo after stop >> batch.txt"
+                };
                 // The software definitions hold no download for this engine.
                 var notDownloadable = new ManagedMiner { ID = 7003, EngineSettings = new MinerEngineSettings { Type = "Bfgminer", Algorithm = "sha256" } };
                 var settings = new MinerSettings();
@@ -164,6 +173,7 @@ namespace CaldeRia.Tests.Agent
                 while (states.TryTake(out _)) { }
                 await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Stop, installed)));
                 WaitForState(states, installed.ID, MinerState.Stopped);
+                Assert.Equal("before start\nafter stop\n", File.ReadAllText(Path.Combine(zip.Replace(".gz", "_"), "batch.txt")));
                 client.Close();
             }
             finally
@@ -204,6 +214,7 @@ namespace CaldeRia.Tests.Agent
                 StatusUpdate status = WaitForHashrate(statuses, miner.ID);
                 Assert.Equal(14000000000.0, status.MinerStatus.KHash5s);
                 Assert.Equal(DeviceType.Asic, status.DeviceStatusList[0].Type);
+                Assert.Contains("FakeMiner listening on 127.0.0.1:" + apiPort, CompressHelper.Unzip(status.ConsoleStatus.TextData));
 
                 // Killed, the miner ends with an error code and the watchdog starts it again.
                 int firstPid = PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetByMinerId(miner.ID).PID;
