@@ -17,6 +17,12 @@ namespace bbttu
 			return copy;
 		}
 
+		/// <summary>Returns a copy of the array.</summary>
+		public static byte[] jiggq(byte[] array)
+		{
+			return (byte[])array.Clone();
+		}
+
 		/// <summary>Reads a big-endian 16-bit number at offset.</summary>
 		public static ushort zudgg(byte[] buffer, int offset)
 		{
@@ -62,24 +68,6 @@ namespace bbttu
 			public int magic;
 			public int bitlen;
 			public int pubexp;
-		}
-	}
-
-	/// <summary>
-	/// Structures of the CNG (BCrypt) key blobs.
-	/// </summary>
-	internal static class zegqj
-	{
-		/// <summary>BCRYPT_RSAKEY_BLOB header.</summary>
-		[StructLayout(LayoutKind.Sequential)]
-		internal struct ixban
-		{
-			public int Magic;
-			public int BitLength;
-			public int cbPublicExp;
-			public int cbModulus;
-			public int cbPrime1;
-			public int cbPrime2;
 		}
 	}
 }

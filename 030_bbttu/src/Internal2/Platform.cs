@@ -43,6 +43,63 @@ namespace bbttu
 		}
 
 		/// <summary>
+		/// The character after a drive letter (':').
+		/// </summary>
+		public static readonly char jmhbd = Path.VolumeSeparatorChar;
+
+		/// <summary>
+		/// Whether directory listings are read at once rather than entry by entry (never on the
+		/// .NET Framework and Mono, which enumerate lazily).
+		/// </summary>
+		public static bool xqlla
+		{
+			get { return false; }
+		}
+
+		/// <summary>
+		/// The characters file names may not hold on this system.
+		/// </summary>
+		public static char[] vqnxg()
+		{
+			return Path.GetInvalidFileNameChars();
+		}
+
+		/// <summary>
+		/// The characters path names may not hold on this system.
+		/// </summary>
+		public static char[] xldvn()
+		{
+			return Path.GetInvalidFileNameChars();
+		}
+
+		/// <summary>
+		/// The wildcard characters of a file mask.
+		/// </summary>
+		public static readonly char[] brkef = { '*', '?' };
+
+		/// <summary>
+		/// Gets a value indicating whether the system is Windows Vista or Server 2008 (NT 6.0).
+		/// </summary>
+		public static bool cycfy
+		{
+			get { return IsWindowsVersion(6, 0); }
+		}
+
+		/// <summary>
+		/// Gets a value indicating whether the system is Windows 7 or Server 2008 R2 (NT 6.1).
+		/// </summary>
+		public static bool rjwoa
+		{
+			get { return IsWindowsVersion(6, 1); }
+		}
+
+		private static bool IsWindowsVersion(int major, int minor)
+		{
+			OperatingSystem os = Environment.OSVersion;
+			return os.Platform == PlatformID.Win32NT && os.Version.Major == major && os.Version.Minor == minor;
+		}
+
+		/// <summary>
 		/// Checks a buffer, offset and count passed to a method.
 		/// </summary>
 		public static void arlrq<T>(T[] buffer, int offset, int count)
@@ -94,6 +151,14 @@ namespace bbttu
 		public static string rrtbw(string format, params object[] args)
 		{
 			return string.Format(CultureInfo.InvariantCulture, format, args);
+		}
+
+		/// <summary>
+		/// Index of the last separator in the path, or -1.
+		/// </summary>
+		public static int dtdya(string path, char[] separators)
+		{
+			return path.LastIndexOfAny(separators);
 		}
 	}
 }
