@@ -11,7 +11,7 @@ using Newtonsoft.Json.Linq;
 namespace FakeMiner
 {
     /// <summary>
-    /// Usage: FakeMiner [--port 4028] [--ghs 14000] [--pool url,user]...
+    /// Usage: FakeMiner [--port 4028] [--ghs 14000] [--pool url,user]... (--help prints this and ends)
     /// Commands: version, summary, pools, devs, stats, config, switchpool|n, addpool|url,user,pass,
     /// enablepool|n, disablepool|n, removepool|n, quit; several joined with '+'. Either JSON
     /// {"command":"x","parameter":"y"} or plain text "x|y".
@@ -35,6 +35,11 @@ namespace FakeMiner
 
         public static int Main(string[] args)
         {
+            if (Array.IndexOf(args, "--help") >= 0)
+            {
+                Console.WriteLine("Usage: FakeMiner [--port 4028] [--ghs 14000] [--pool url,user]...");
+                return 0;
+            }
             int port = 4028;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {

@@ -136,7 +136,8 @@ namespace CaldeRia.Tests.Agent
             WebHelper.RedirectBaseUrl = "http://127.0.0.1:" + webPort + "/";
             var statuses = new BlockingCollection<StatusUpdate>();
             var states = new BlockingCollection<ControlStateChangedDto>();
-            var (server, client) = await ConnectManager(statuses, states);
+            var messages = new BlockingCollection<MessageBase>();
+            var (server, client) = await ConnectManager(statuses, states, messages);
             try
             {
                 web.StandardOutput.ReadLine();
@@ -174,6 +175,10 @@ namespace CaldeRia.Tests.Agent
                 await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Stop, installed)));
                 WaitForState(states, installed.ID, MinerState.Stopped);
                 Assert.Equal("before start\nafter stop\n", File.ReadAllText(Path.Combine(zip.Replace(".gz", "_"), "batch.txt")));
+
+                // The help run asks the installed software for its help text.
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.AdvancedMinerDll, installed)));
+                Assert.Contains("Usage: FakeMiner", WaitForMessage<MinerHelpMessage>(messages, m => m.MinerId == installed.ID).Output);
                 client.Close();
             }
             finally
