@@ -136,12 +136,22 @@ namespace CaldeRia.Tests.Agent
             WebHelper.RedirectBaseUrl = "http://127.0.0.1:" + webPort + "/";
             var statuses = new BlockingCollection<StatusUpdate>();
             var states = new BlockingCollection<ControlStateChangedDto>();
-            var (server, client) = await ConnectManager(statuses, states);
+            var messages = new BlockingCollection<MessageBase>();
+            var (server, client) = await ConnectManager(statuses, states, messages);
             try
             {
                 web.StandardOutput.ReadLine();
                 int apiPort = FreePort();
-                var installed = new ManagedMiner { ID = 7002, CommandLineParams = "--port " + apiPort, EngineSettings = new MinerEngineSettings { Type = "Cgminer", Algorithm = "sha256" } };
+                var installed = new ManagedMiner
+                {
+                    ID = 7002,
+                    CommandLineParams = "--port " + apiPort,
+                    EngineSettings = new MinerEngineSettings { Type = "Cgminer", Algorithm = "sha256" },
+                    UseBatchCommands = true,
+                    BatchCommands = "echo before start > batch.txt",
+                    UseBatchCommandsAfterStop = true,
+                    BatchCommandsAfterStop = "echo after stop >> batch.txt"
+                };
                 // The software definitions hold no download for this engine.
                 var notDownloadable = new ManagedMiner { ID = 7003, EngineSettings = new MinerEngineSettings { Type = "Bfgminer", Algorithm = "sha256" } };
                 var settings = new MinerSettings();
@@ -164,6 +174,11 @@ namespace CaldeRia.Tests.Agent
                 while (states.TryTake(out _)) { }
                 await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Stop, installed)));
                 WaitForState(states, installed.ID, MinerState.Stopped);
+                Assert.Equal("before start\nafter stop\n", File.ReadAllText(Path.Combine(zip.Replace(".gz", "_"), "batch.txt")));
+
+                // The help run asks the installed software for its help text.
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.AdvancedMinerDll, installed)));
+                Assert.Contains("Usage: FakeMiner", WaitForMessage<MinerHelpMessage>(messages, m => m.MinerId == installed.ID).Output);
                 client.Close();
             }
             finally
@@ -204,6 +219,7 @@ namespace CaldeRia.Tests.Agent
                 StatusUpdate status = WaitForHashrate(statuses, miner.ID);
                 Assert.Equal(14000000000.0, status.MinerStatus.KHash5s);
                 Assert.Equal(DeviceType.Asic, status.DeviceStatusList[0].Type);
+                Assert.Contains("FakeMiner listening on 127.0.0.1:" + apiPort, CompressHelper.Unzip(status.ConsoleStatus.TextData));
 
                 // Killed, the miner ends with an error code and the watchdog starts it again.
                 int firstPid = PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetByMinerId(miner.ID).PID;
@@ -279,6 +295,33 @@ namespace CaldeRia.Tests.Agent
             finally
             {
                 server.Stop();
+            }
+        }
+
+        [Fact]
+        public async Task ExternalMinerOnTheNetworkIsPolledByTheAgent()
+        {
+            int apiPort = FreePort();
+            var rig = Process.Start(new ProcessStartInfo(Environment.ProcessPath, FakeMinerDll() + " --port " + apiPort + " --ghs 90000 --pool stratum+tcp://127.0.0.1:3333,rig.1") { RedirectStandardOutput = true });
+            var statuses = new BlockingCollection<StatusUpdate>();
+            var (server, client) = await ConnectManager(statuses, new BlockingCollection<ControlStateChangedDto>());
+            try
+            {
+                rig.StandardOutput.ReadLine();
+                var settings = new MinerSettings();
+                settings.ExternalMinerList.Add(new ExternalMiner { ID = 7005, Hostname = "127.0.0.1:" + apiPort, EngineType = "Cgminer" });
+                settings.GlobalMinerSettings.StatusQueryInterval = 1;
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.UpdateSettings, settings));
+
+                StatusUpdate status = WaitForHashrate(statuses, 7005);
+                Assert.Equal(90000000000.0, status.MinerStatus.KHash5s);
+                Assert.Equal("stratum+tcp://127.0.0.1:3333", status.PoolStatusList[0].Url);
+                client.Close();
+            }
+            finally
+            {
+                server.Stop();
+                rig.Kill();
             }
         }
     }
