@@ -146,8 +146,7 @@ namespace CaldeRia.App.Shared.Intelligence.History
                 mergeData.ValueFactor = isCurrency
                     ? 1
                     : MinerGraph.GetMetricFactor(mergeData.HighestValue);
-                mergeData.Values = new List<double>(item.GetValues());
-                mergeData.Values.ForEach(value => { value /= mergeData.ValueFactor; });
+                mergeData.Values = item.GetValues().Select(value => value / mergeData.ValueFactor).ToList();
                 retList.Add(mergeData);
             }
 
@@ -172,8 +171,7 @@ namespace CaldeRia.App.Shared.Intelligence.History
                 mergeData.ValueFactor = isCurrency
                     ? 1
                     : MinerGraph.GetMetricFactor(mergeData.HighestValue);
-                mergeData.Values = new List<double>(existing.GetValues());
-                mergeData.Values.ForEach(value => { value /= mergeData.ValueFactor; });
+                mergeData.Values = existing.GetValues().Select(value => value / mergeData.ValueFactor).ToList();
             }
 
             return mergeData;

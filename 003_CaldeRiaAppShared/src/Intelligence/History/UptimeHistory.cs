@@ -70,16 +70,16 @@ namespace CaldeRia.App.Shared.Intelligence.History
 
         private bool ColumnRequiredForDays1()
         {
-            if (m_configData.InfoColumnSettings.ColumnType == InfoColumn.InfoColumnType.DisplayProperties)
-                return m_configData.InfoColumnSettings.ColumnList.Exists(d => d.PropertyType == InfoColumn.MiningInfoType.MiningUptimeDays1);
+            if (m_configData.InfoColumnSettings.ColumnType == Settings.InfoColumn.InfoColumnType.DisplayProperties)
+                return m_configData.InfoColumnSettings.ColumnList.Exists(d => d.PropertyType == Settings.InfoColumn.MiningInfoType.MiningUptimeDays1);
 
             return false;
         }
 
         private bool ColumnRequiredForDays30()
         {
-            if (m_configData.InfoColumnSettings.ColumnType == InfoColumn.InfoColumnType.DisplayProperties)
-                return m_configData.InfoColumnSettings.ColumnList.Exists(d => d.PropertyType == InfoColumn.MiningInfoType.MiningUptimeDays30);
+            if (m_configData.InfoColumnSettings.ColumnType == Settings.InfoColumn.InfoColumnType.DisplayProperties)
+                return m_configData.InfoColumnSettings.ColumnList.Exists(d => d.PropertyType == Settings.InfoColumn.MiningInfoType.MiningUptimeDays30);
 
             return false;
         }
