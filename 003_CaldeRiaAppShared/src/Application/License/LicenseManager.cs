@@ -206,8 +206,8 @@ namespace CaldeRia.App.Shared.Application.License
             if (forceDisable)
                 DisableMostMiners();
 
-            // The added counts are not used; the check reflects current counts only.
-            return CanAddMoreManagedMiners() && CanAddMoreExternalMiners();
+            // Exceeded when the enabled miners, with the ones about to be added, are over the limit.
+            return currentMinerCount.TotalEffectiveEnabled + addManagedCount + addExternalCount > GetMinerLimit();
         }
 
         private bool CheckAnyMinerIsAwesomeFirmware() => externalMinerCollection.GetAllCopy().Any(d => d.IsAwesomeFirmwareConfirmed());

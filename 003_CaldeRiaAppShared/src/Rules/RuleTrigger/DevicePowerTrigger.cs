@@ -112,7 +112,7 @@ namespace CaldeRia.App.Shared.Rules.RuleTrigger
 
                                 min = usage;
                             }
-                            else
+                            else if (miner.StatusUpdate.DeviceStatusList.Count > 0)
                             {
 
 
