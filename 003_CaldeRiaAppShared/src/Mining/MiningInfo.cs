@@ -32,5 +32,32 @@ namespace CaldeRia.App.Shared.Mining
             }
             return string.Join(", ", parts);
         }
+    
+        /// <summary>
+        /// The worker the miner reports for its main pool (wallet.worker), or, with
+        /// fromPoolDefinition or no report, the worker of the pool it is assumed to mine on.
+        /// </summary>
+        public static string GetMainPoolFullWorker(MinerBase miner, bool fromPoolDefinition)
+        {
+            if (miner == null)
+            {
+                return string.Empty;
+            }
+            if (!fromPoolDefinition && !string.IsNullOrEmpty(miner.LastKnownWorker))
+            {
+                return miner.LastKnownWorker;
+            }
+            return miner.PrimaryAssumePool?.WorkerName ?? string.Empty;
+        }
+
+        /// <summary>
+        /// The part of the full worker after its last '.', the name of the rig itself.
+        /// </summary>
+        public static string GetMainPoolMinerWorker(MinerBase miner, bool fromPoolDefinition)
+        {
+            string fullWorker = GetMainPoolFullWorker(miner, fromPoolDefinition);
+            int index = fullWorker.LastIndexOf('.');
+            return index >= 0 ? fullWorker.Substring(index + 1) : fullWorker;
+        }
     }
 }

@@ -11,7 +11,7 @@ using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Components;
 using CaldeRia.App.Shared.Audit;
 using CaldeRia.ResourceAccess.Data.Audit;
-using CaldeRia.ResourceAccess.Data.Management;
+using CaldeRia.App.Shared.Application;
 
 namespace CaldeRia.App.Shared.MiningUi
 {

@@ -123,15 +123,15 @@ namespace CaldeRia.App.Shared.Intelligence.Scripting.Features
                         {
                             // For "prefix:p;key:avghashrate:110.5freqmhz:..." the split on ':' and
                             // ',' gives "prefix", "p;key", "avghashrate", "110.5freqmhz", ... so
-                            // index 1 holds "p;key", not the hashrate.
+                            // the hashrate is at index 3, before "freqmhz".
                             var keyValueArray = notes.Substring(0, index).Split(new char[] { ':', ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                             double oldHashrateVal;
 
                             // If the stored value cannot be parsed, found stays false and the note
                             // is left unchanged.
-                            if (keyValueArray.Length > 2 &&
-                                StringHelper.GetDoubleInput(StringHelper.GetStringBefore(keyValueArray[1].Trim(), "Kh"), out oldHashrateVal) &&
+                            if (keyValueArray.Length > 3 &&
+                                StringHelper.GetDoubleInput(StringHelper.GetStringBefore(keyValueArray[3].Trim(), "freqmhz"), out oldHashrateVal) &&
                                 newHashrateVal > oldHashrateVal
                                )
                                 found = true;
