@@ -4,6 +4,7 @@ using System.IO;
 using CaldeRia.Infrastructure.Contracts.Clocking;
 using CaldeRia.ResourceAccess;
 using CaldeRia.ResourceAccess.SystemMonitor.Linux;
+using CaldeRia.Service.Platform.Linux;
 using Xunit;
 
 namespace CaldeRia.Tests.Net10.ResourceAccess
@@ -14,10 +15,7 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
         // and writing each call's arguments to a log; returns the folder holding both.
         internal static string UseGpuTools()
         {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "gpu-tools")))
-                dir = dir.Parent;
-            var tools = Path.Combine(dir.FullName, "stubs", "gpu-tools");
+            var tools = GpuToolsFolder();
             var path = Environment.GetEnvironmentVariable("PATH");
             if (!path.StartsWith(tools))
                 Environment.SetEnvironmentVariable("PATH", tools + ":" + path);
@@ -28,11 +26,21 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
             return work;
         }
 
+        internal static string GpuToolsFolder()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "gpu-tools")))
+                dir = dir.Parent;
+            return Path.Combine(dir.FullName, "stubs", "gpu-tools");
+        }
+
         [Fact]
         public void PowerLimitReachesNvidiaSmiOnlyForListedCardsWithAPercentage()
         {
             var log = Path.Combine(UseGpuTools(), "calls.log");
-            var manager = new SystemManager().GetClockingManager(ClockingManagerType.CaldeRia);
+            // A new manager, as the platform's singleton may have listed the cards before the stand-in was on the path.
+            Assert.IsType<LinuxClockingManager>(new LinuxPlatform().SystemManager.GetClockingManager(ClockingManagerType.CaldeRia));
+            var manager = new LinuxClockingManager();
 
             var commands = new List<AbCommand>
             {

@@ -4,8 +4,22 @@ using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.CollectionManagers;
+using CaldeRia.App.Shared.Intelligence;
+using CaldeRia.App.Shared.Mining;
+using CaldeRia.App.Shared.Mining.MinerGroups;
+using CaldeRia.App.Shared.Services;
+using IAlgorithmCM = CaldeRia.Infrastructure.Entities.IAlgorithmCM;
+using CaldeRia.Infrastructure.Mining.Currency;
+using CaldeRia.Infrastructure.Mining.SystemOverview;
+using CaldeRia.App.Shared.Rules;
 using CaldeRia.App.Shared.Settings;
+using CaldeRia.Components.Intelligence.RuleAction;
+using CaldeRia.Components.Intelligence.RuleTrigger;
+using CaldeRia.Branding;
+using CaldeRia.Components.InterfaceProviders;
 using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
+using Nancy.Hosting.Self;
 
 namespace CaldeRia.Components
 {
@@ -14,7 +28,7 @@ namespace CaldeRia.Components
     /// ObjectContainer, starts the managers and answers for the program as a whole (start time,
     /// saving, the UI thread, exit).
     /// </summary>
-    public class AppContext : IApplContext
+    public partial class AppContext : IApplContext
     {
         /// <summary> Seconds after the start in which the rules give miners time to connect. </summary>
         private const int RecentlyStartedSeconds = 90;
@@ -24,12 +38,17 @@ namespace CaldeRia.Components
         private readonly DateTime startedUtc = DateTime.UtcNow;
         private readonly ShutdownToken shutdownToken = new ShutdownToken();
         private bool exited;
+        private NancyHost webHost;
 
         public event EventHandler SettingsChanged;
 
         public event EventHandler SettingsAfterChanged;
 
         public static AppContext Current => current;
+
+        public static AppContext Instance => current;
+
+        public CloudMessageService CaldeRiaCloudService { get; } = new CloudMessageService();
 
         /// <summary> The main window; calls for the UI thread go through it once it exists. </summary>
         public Form MainForm { get; set; }
@@ -50,14 +69,26 @@ namespace CaldeRia.Components
             current = context;
             ObjectContainer.AddSingleton(storage);
             context.InitLogger(null);
+            ProductHelper.Init(BrandingManager.Apply, BrandingManager.MsiSetup);
             Logger.LogInfo("Starting " + Application.ProductName + " " + Application.ProductVersion);
 
             PersistentConfig<ConfigData>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigFilename);
+            // The rule triggers and actions of this program stored in the rules of the config.
+            PersistentConfig<ConfigData>.SetExtraTypes(typeof(IdleTrigger), typeof(MinerInterfaceConnectedTrigger), typeof(OnNotificationOperationTrigger),
+                typeof(SshCommandAction), typeof(TelegramAction), typeof(WebhookAction));
             PersistentConfig<ConfigData>.InitConfig();
             PersistentConfig<ConfigData>.Data.EnsureDefaultEntries();
             Logger.SetLogLevel(PersistentConfig<ConfigData>.Data.LogLevel);
             PersistentConfig<ConfigGlobal>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigGlobalFilename);
             PersistentConfig<ConfigGlobal>.InitConfig();
+
+            if (context.IsClient())
+            {
+                // A client shows the GUI settings of the profile of the server it last used.
+                string server = PersistentConfig<ConfigGlobal>.Data.LastServer ?? string.Empty;
+                AMClient.Init(AMClient.GetAllConfig().Find(c => c.ConfigClient.ServerName == server)
+                    ?? new ConfigClientPath(server, new ConfigClient { ServerName = server }));
+            }
 
             ObjectContainer.AddSingleton(PersistentConfig<ConfigData>.Data);
             ObjectContainer.AddSingleton<IApplContext>(context);
@@ -65,6 +96,7 @@ namespace CaldeRia.Components
 
             PersistentConfig<ConfigData>.Changed += (s, e) => context.SaveConfig();
             RegisterCollections();
+            ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
             return context;
         }
 
@@ -83,11 +115,52 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IProfitGroupCM>(new ProfitGroupCollectionManager());
             ObjectContainer.AddSingleton<IRuleGroupCM>(new RuleGroupCollectionManager());
             ObjectContainer.AddSingleton<IPredefinedRuleCM>(new PredefinedRuleCollectionManager());
+            ObjectContainer.AddSingleton<IUserGroupCM>(new UserGroupManager());
+            ObjectContainer.AddSingleton<IManagedMinerCM>(new ManagedMinerCollectionManager()).Init();
+            ObjectContainer.AddSingleton<IManagedTemplateCM>(new ManagedTemplateCollectionManager());
+            ObjectContainer.AddSingleton<IMinerGroupCM>(new MinerGroupCollectionManager());
+            ObjectContainer.AddSingleton<ISinglePoolCM>(new SinglePoolCollectionManager());
+            ObjectContainer.AddSingleton<ITagCM>(new TagCollectionManager());
+            ObjectContainer.AddSingleton<IUserAccountCM>(new UserAccountCollectionManager());
+            ObjectContainer.AddSingleton<IUserCoinCM>(new UserCoinCollectionManager());
+            ObjectContainer.AddSingleton<IUserRuleCM>(new UserRuleCollectionManager());
+            ObjectContainer.AddSingleton<IWalletCM>(new WalletCollectionManager());
+            ObjectContainer.AddSingleton<IPoolBalanceCM>(new PoolBalanceCollectionManager());
+            ObjectContainer.AddSingleton<IExchangeBalanceCM>(new ExchangeBalanceCollectionManager());
+            ObjectContainer.AddSingleton<IPredefinedPoolServiceCM>(new PredefinedPoolServiceCollectionManager());
+            ObjectContainer.AddSingleton<IMinerCollection>(new MinerCollection());
+            ObjectContainer.AddSingleton<IAlgorithmCM>(new AlgorithmCollectionManager());
+            ObjectContainer.AddSingleton<IMinerGroupManager>(new MinerGroupManager());
+            ObjectContainer.AddSingleton<IBatchReporter>(new BatchReporter());
+            ObjectContainer.AddSingleton<ICoinCalculator>(new CoinCalculator());
+            ObjectContainer.AddSingleton<ISystemOverviewManager>(new SystemOverviewManager());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
         public void StartManagers()
         {
+            ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
+            speedHistory.Start(shutdownToken);
+            if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
+                StartWebServer();
+        }
+
+        /// <summary> The web interface and its API on the port of the interface settings. </summary>
+        private void StartWebServer()
+        {
+            var settings = PersistentConfig<ConfigData>.Data.InterfaceSettings;
+            var uri = new Uri((settings.WebServerSsl ? "https" : "http") + "://localhost:" + settings.WebServerPort + "/");
+            try
+            {
+                webHost = new NancyHost(new WebModuleBootstrapper(), new HostConfiguration { UrlReservations = new UrlReservations { CreateAutomatically = false } }, uri);
+                webHost.Start();
+                Logger.LogInfo("Web server listening on port " + settings.WebServerPort);
+            }
+            catch (Exception ex)
+            {
+                webHost = null;
+                Logger.LogException(ex, true, "StartWebServer " + uri);
+            }
         }
 
         public bool InitLogger(string subFolder)
@@ -130,8 +203,10 @@ namespace CaldeRia.Components
             SettingsAfterChanged?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary> Writes the client profile with the GUI settings shown now. </summary>
         public void SaveClientConfig()
         {
+            AMClient.Data?.UpdateConfigClient(PersistentConfig<ConfigData>.Data);
             AMClient.Save();
         }
 
@@ -169,7 +244,10 @@ namespace CaldeRia.Components
             if (MainForm != null && !MainForm.IsDisposed && MainForm.Visible)
                 MainForm.Close();
             shutdownToken.SetShutDown();
+            webHost?.Stop();
             SaveConfig();
+            if (IsClient())
+                SaveClientConfig();
             PersistentConfig<ConfigGlobal>.SaveConfig(false);
         }
 

@@ -40,6 +40,11 @@ namespace CaldeRia.Service.Platform.Linux
             }
         }
 
+        public override IClockingManager ClockingManager
+        {
+            get { return CaldeRia.ResourceAccess.SystemMonitor.Linux.LinuxClockingManager.Instance; }
+        }
+
         /// <summary>
         /// The system log folder when running as root, else null.
         /// </summary>
@@ -84,6 +89,18 @@ namespace CaldeRia.Service.Platform.Linux
             process.Start();
             Logger.LogMessage("Started " + startInfo.FileName + " " + startInfo.Arguments + " as pid " + process.Id);
             return new PlatformProcesses(process);
+        }
+
+        /// <summary>
+        /// Archives do not keep the executable bit: a miner file that its owner cannot run is
+        /// made executable.
+        /// </summary>
+        public override void OnBeforeStartMiner(string minerFileName)
+        {
+            if (File.Exists(minerFileName) && (File.GetUnixFileMode(minerFileName) & UnixFileMode.UserExecute) == 0)
+            {
+                Chmod.TrySet(minerFileName, Chmod.S_IRWXU | Chmod.S_IRGRP | Chmod.S_IXGRP | Chmod.S_IROTH | Chmod.S_IXOTH);
+            }
         }
 
         public override bool DiagnosticsRedirect(ManagedMiner miner, bool isStartModeHelp)
