@@ -5,6 +5,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using CaldeRia.App.Shared.Application;
+using CaldeRia.App.Shared.Application.Config;
+using CaldeRia.App.Shared.ClientServer;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence;
 using CaldeRia.App.Shared.Mining;
@@ -57,8 +59,6 @@ namespace CaldeRia.Tests.Desktop
             }
         }
 
-        // The program's composition runs once a process, as the collection managers take the
-        // ConfigData they find first; so the start is one test.
         [Fact]
         public void StartLoadsTheConfigRunsItsPartsAndExitWritesItBack()
         {
@@ -111,6 +111,19 @@ namespace CaldeRia.Tests.Desktop
                     Assert.Contains("Rig B", received.Result);
                 }
 
+                // Settings change sets: the first commit raises the section's version, so a set
+                // taken from the older version is refused.
+                var changes = ConfigSaver.Create();
+                var stale = ConfigSaver.Create();
+                var gui = changes.GuiSettings;
+                gui.ToolbarSize = 99;
+                changes.SetGui(gui);
+                var staleGui = stale.GuiSettings;
+                staleGui.ToolbarSize = 50;
+                stale.SetGui(staleGui);
+                Assert.Equal(SaveResult.Ok, changes.SaveAsync(null, null, false).Result);
+                Assert.Equal(SaveResult.ConflictError, stale.SaveAsync(null, null, false).Result);
+
                 var miners = ObjectContainer.Get<IExternalMinerCM>();
                 var miner = miners.CreateNewItem();
                 miner.Description = "Rig C";
@@ -121,6 +134,7 @@ namespace CaldeRia.Tests.Desktop
                 var saved = PersistentConfig<ConfigData>.LoadConfig(Path.Combine(dir, Constants.ConfigFilename)).Config;
                 Assert.Equal(new[] { "Rig A", "Rig B", "Rig C" }, saved.MinerSettings.ExternalMinerList.ConvertAll(m => m.Description));
                 Assert.True(Assert.Single(saved.NotificationList).IsAcknowledged);
+                Assert.Equal(99, saved.GuiSettings.ToolbarSize);
                 // The rule with this program's own trigger and action is stored with the rest.
                 var rule = saved.UserRuleList[saved.UserRuleList.Count - 1];
                 Assert.IsType<OnNotificationOperationTrigger>(Assert.Single(rule.TriggerList));
@@ -131,16 +145,16 @@ namespace CaldeRia.Tests.Desktop
         }
 
         [Fact]
-        public void DamagedConfigLoadsAsDefaultSettings()
+        public void DamagedConfigStartsFromTheDefaultSettings()
         {
-            // The start loads through InitConfig, which this checks without the composition.
             WithDataFolder(string.Format(TwoMinersOneGroup, 0).Substring(0, 300), dir =>
             {
-                PersistentConfig<ConfigData>.FullFilename = Path.Combine(dir, Constants.ConfigFilename);
-                PersistentConfig<ConfigData>.InitConfig();
+                Components.AppContext.Start(new StorageManager(dir, dir));
 
-                Assert.Empty(PersistentConfig<ConfigData>.Data.MinerSettings.ExternalMinerList);
-                Assert.Empty(PersistentConfig<ConfigData>.Data.MinerGroupList);
+                Assert.Empty(ObjectContainer.Get<IMinerCollection>().GetAllMiners());
+                // Only the default entries: the local host and one group.
+                Assert.Single(ObjectContainer.Get<IHostCM>().GetAll());
+                Assert.Single(PersistentConfig<ConfigData>.Data.MinerGroupList);
             });
         }
     }
