@@ -5,7 +5,12 @@ using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence;
+using CaldeRia.App.Shared.ClientServer.Interfaces;
+using CaldeRia.App.Shared.Coins;
+using CaldeRia.App.Shared.Intelligence.History;
 using CaldeRia.App.Shared.Mining;
+using CaldeRia.Infrastructure.Components.Currency;
+using CaldeRia.ResourceAccess.Data.Statistics;
 using CaldeRia.App.Shared.Mining.MinerGroups;
 using CaldeRia.App.Shared.Services;
 using IAlgorithmCM = CaldeRia.Infrastructure.Entities.IAlgorithmCM;
@@ -134,11 +139,15 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IBatchReporter>(new BatchReporter());
             ObjectContainer.AddSingleton<ICoinCalculator>(new CoinCalculator());
             ObjectContainer.AddSingleton<ISystemOverviewManager>(new SystemOverviewManager());
+            ObjectContainer.AddSingleton<ICoinStore>(new CoinStore());
+            ObjectContainer.AddSingleton<IStatisticsStore>(new StatisticsStore(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
+            ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
         public void StartManagers()
         {
+            ObjectContainer.Get<IHistoryManager>().Run();
             ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
             speedHistory.Start(shutdownToken);
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
