@@ -199,6 +199,34 @@ namespace bbttu
 			public IntPtr pBuffers;
 		}
 
+		/// <summary>BCRYPT_DSA_KEY_BLOB header (keys up to 1024 bits).</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct sivdd
+		{
+			public int dwMagic;
+			public int cbKey;
+			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
+			public byte[] Count;
+			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20)]
+			public byte[] Seed;
+			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20)]
+			public byte[] q;
+		}
+
+		/// <summary>BCRYPT_DSA_KEY_BLOB_V2 header.</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct lyhuj
+		{
+			public int dwMagic;
+			public int cbKey;
+			public tihbu hashAlgorithm;
+			public int standardVersion;
+			public int cbSeedLength;
+			public int cbGroupSize;
+			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
+			public byte[] Count;
+		}
+
 		/// <summary>HASHALGORITHM_ENUM of the DSA version 2 key blobs.</summary>
 		internal enum tihbu
 		{

@@ -147,6 +147,40 @@ namespace bbttu
 		}
 
 		/// <summary>
+		/// Writes the byte count times (key blobs).
+		/// </summary>
+		public void vstuy(byte value, int count)
+		{
+			for (int i = 0; i < count; i++)
+				this.stream.WriteByte(value);
+		}
+
+		/// <summary>
+		/// Writes a big-endian 32-bit number (key blobs).
+		/// </summary>
+		public void sgyap(int value)
+		{
+			WriteLength(value);
+		}
+
+		/// <summary>
+		/// Skips count bytes, leaving what is there (key blobs).
+		/// </summary>
+		public void mxggh(int count)
+		{
+			this.stream.Position += count;
+		}
+
+		/// <summary>
+		/// Reads a big-endian 32-bit number (key blobs).
+		/// </summary>
+		public int siqqc()
+		{
+			byte[] data = zxsbj(4);
+			return (data[0] << 24) | (data[1] << 16) | (data[2] << 8) | data[3];
+		}
+
+		/// <summary>
 		/// Writes bytes as they are (key blobs).
 		/// </summary>
 		public void wspsm(byte[] data)

@@ -7,7 +7,7 @@ namespace bbttu {
 			if (privateKeyInfo == null) {
 				throw new System.ArgumentNullException("privateKeyInfo");
 			}
-			System.Security.Cryptography.DSAParameters parameters = privateKeyInfo.rwwwy();
+			System.Security.Cryptography.DSAParameters parameters = privateKeyInfo.GetDSAParameters();
 			return this.WriteKeyBlob(ref parameters, true);
 		}
 		public Rebex.Security.Cryptography.Pkcs.PublicKeyInfo wgyds(byte[] keyBlob) {
