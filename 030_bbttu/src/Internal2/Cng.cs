@@ -227,6 +227,23 @@ namespace bbttu
 			public byte[] Count;
 		}
 
+		/// <summary>BCRYPT_DH_KEY_BLOB header.</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct ekeid
+		{
+			public int dwMagic;
+			public int cbKey;
+		}
+
+		/// <summary>BCRYPT_DH_PARAMETER_HEADER.</summary>
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct iritx
+		{
+			public int cbLength;
+			public int dwMagic;
+			public int cbKeyLength;
+		}
+
 		/// <summary>HASHALGORITHM_ENUM of the DSA version 2 key blobs.</summary>
 		internal enum tihbu
 		{

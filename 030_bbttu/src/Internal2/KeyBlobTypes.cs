@@ -17,6 +17,25 @@ namespace bbttu
 			return copy;
 		}
 
+		/// <summary>The big-endian number without its leading zero bytes (at least one byte).</summary>
+		public static byte[] hppfq(byte[] data)
+		{
+			int start = 0;
+			while (start < data.Length - 1 && data[start] == 0)
+				start++;
+			return start == 0 ? data : ymtmv(data, start, data.Length - start);
+		}
+
+		/// <summary>The big-endian number padded with leading zero bytes to length bytes.</summary>
+		public static byte[] kalng(byte[] data, int length)
+		{
+			if (data.Length >= length)
+				return data;
+			byte[] result = new byte[length];
+			Buffer.BlockCopy(data, 0, result, length - data.Length, data.Length);
+			return result;
+		}
+
 		/// <summary>Returns a copy of the array.</summary>
 		public static byte[] jiggq(byte[] array)
 		{
