@@ -4,7 +4,6 @@ namespace bbttu
 	using Rebex;
 	using Rebex.IO;
 	using Rebex.IO.FileSystem;
-	using Rebex.Net;
 	using System.Diagnostics.CodeAnalysis;
 	using System.IO;
 	using System.IO.Compression;
