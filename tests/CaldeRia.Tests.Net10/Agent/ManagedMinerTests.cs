@@ -219,6 +219,7 @@ namespace CaldeRia.Tests.Agent
                 StatusUpdate status = WaitForHashrate(statuses, miner.ID);
                 Assert.Equal(14000000000.0, status.MinerStatus.KHash5s);
                 Assert.Equal(DeviceType.Asic, status.DeviceStatusList[0].Type);
+                Assert.True(status.SystemStatus.IsLinux);
                 Assert.Contains("FakeMiner listening on 127.0.0.1:" + apiPort, CompressHelper.Unzip(status.ConsoleStatus.TextData));
 
                 // Killed, the miner ends with an error code and the watchdog starts it again.
