@@ -78,7 +78,7 @@ internal sealed class CoinToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
                         this.config.CoinSettings.CoinToMineApiKey);
                     this.refreshServiceStats(url, ref list);
                 }
-                else if (useAuth || !this.publicBlocker.TryPass())
+                else if (useAuth || this.publicBlocker.TryPass())
                 {
                     //send request
                     var response = this.GetServiceData(null);

@@ -111,7 +111,7 @@ internal sealed class WhatToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
 
         if(!string.IsNullOrEmpty(downloadedData))
         {
-            if (!downloadedData.StartsWith("{"))
+            if (JObject.Parse(downloadedData)["coins"] == null)
             {
                 JObject obj = JObject.Parse(downloadedData);
 
@@ -155,7 +155,7 @@ internal sealed class WhatToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
 
         // The factory receives the provider's IgnoreCoins list. A null Algorithm is how a rejected
         // or unknown coin is reported.
-        CoinStats stats = CoinStatsFactory.CreateCoinStats(algo, mappedName, tag, CoinStatProvider.WhatToMine, dl?.LatestData?.IgnoreCoins);
+        CoinStats stats = CoinStatsFactory.CreateCoinStats(mappedName, algo, algo, CoinStatProvider.WhatToMine, dl?.LatestData?.IgnoreCoins);
 
         //If algorithm is not defined - ignore this coin
         if(stats.Algorithm == null)
@@ -202,7 +202,7 @@ internal sealed class WhatToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
             stats.NoVolumeComply = true;
 
         // Bitcoin is priced at exactly 1 relative to itself, whatever exchange_rate reported.
-        if (algo == Constants.BTC)
+        if (tag == Constants.BTC)
             stats.PriceRelativeBtc = 1;
 
         return stats;
@@ -249,7 +249,7 @@ internal sealed class WhatToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
             string stringArg4 = FormatHelper.FormatDoubleNonScientificForceDot(powerUsageWatts, 0);
             string stringArg5 = FormatHelper.FormatDoubleNonScientificForceDot(pricePerKWh, 3);
 
-            return string.Format(format, coinStats.LinkId, stringArg1, stringArg2, stringArg3, stringArg4, stringArg5);
+            return string.Format(format, coinStats.LinkId, stringArg1, stringArg4, stringArg5, string.Empty);
         }
         else
         {

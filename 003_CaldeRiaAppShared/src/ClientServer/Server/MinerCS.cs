@@ -120,7 +120,7 @@ namespace CaldeRia.App.Shared.ClientServer.Server
 
 
 
-        public void Upgrade(List<MinerBase> minerList, AuditUser user, bool useBatch, bool useAsync, bool triggeredByRule, bool isUserInitiated)
+        public void Upgrade(List<MinerBase> minerList, AuditUser user, bool useAsync, bool useBatch, bool triggeredByRule, bool isUserInitiated)
         {
             var minersToUpgrade = new List<MinerBase>();
             var hostIdsUpdated = new HashSet<int>();
@@ -281,7 +281,7 @@ namespace CaldeRia.App.Shared.ClientServer.Server
                         {
                             (minerBase as ExternalMiner).EnabledTimeUtc = DateTime.UtcNow;
                         }
-                        minerBase.Enabled = (commandType == MinerCommandType.EnableConnection);
+                        minerBase.Enabled = commandType == MinerCommandType.EnableConnection || commandType == MinerCommandType.StartConnection || commandType == MinerCommandType.TryReEnableBadminerLicenseCommand;
                     }
                     else
                     {

@@ -180,9 +180,9 @@ namespace CaldeRia.App.Shared.Coins.DynamicSource
                         // The parsed number is wrapped as a token so the additional expression can
                         // still be subtracted.
                         JToken expressionToken = new JValue(result);
-                        // The expression is empty here, so the template becomes "() -
-                        // (additional)"; it must compile for this path to yield a value.
-                        result = EvaluateToken(expressionToken, expression, additionalExpression, debugLog);
+                        // The number itself stands as the expression, so the template becomes
+                        // "(token) - (additional)".
+                        result = EvaluateToken(expressionToken, "(double)token", additionalExpression, debugLog);
                     }
                 }
             }

@@ -258,9 +258,9 @@ namespace CaldeRia.App.Shared.Pools.PoolRepo
             {
                 var engine = ObjectContainer.Get<IAppSoftwareDefinitionManager>().GetEffectiveEngineInfo(engineName);
                 var engineDualAlgo = engine?.GetDualAlgorithmList();
-                // Engines with no info, or whose dual-algorithm list contains the algorithm, are
-                // skipped, so an algorithm offered only as a dual algorithm yields no engine.
-                if (engineDualAlgo != null && !engineDualAlgo.Contains(algorithm) && !result.Contains(engineName))
+                // Engines whose dual-algorithm list contains the algorithm are skipped, so an
+                // algorithm offered only as a dual algorithm yields no engine.
+                if ((engineDualAlgo == null || !engineDualAlgo.Contains(algorithm)) && !result.Contains(engineName))
                 {
                     if (engine != null && engine.CanDownload())
                     {
