@@ -185,8 +185,10 @@ namespace CaldeRia.Infrastructure.Components.Asic
             request.Method = "POST";
             request.ContentType = "application/json";
             request.Timeout = WebTimeoutMs;
-            request.Headers[HttpRequestHeader.Authorization] = NetHelper.GetHttpBasicAuthValue(
-                _context.GetEffectiveWebUsername(username, miner), _context.GetEffectiveWebPassword(password, miner));
+            // The relay passes the credentials on; a direct request sends them with the first try.
+            var credential = new NetworkCredential(_context.GetEffectiveWebUsername(username, miner), _context.GetEffectiveWebPassword(password, miner));
+            request.Credentials = credential;
+            request.Headers[HttpRequestHeader.Authorization] = NetHelper.GetHttpBasicAuthValue(credential.UserName, credential.Password);
             try
             {
                 string response = ConnectionAbstractionFactory.CreateHttpWebRequest(miner, request, false, true)
