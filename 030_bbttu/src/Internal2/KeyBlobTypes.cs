@@ -16,6 +16,46 @@ namespace bbttu
 			Buffer.BlockCopy(array, offset, copy, 0, count);
 			return copy;
 		}
+
+		/// <summary>The big-endian number without its leading zero bytes (at least one byte).</summary>
+		public static byte[] hppfq(byte[] data)
+		{
+			int start = 0;
+			while (start < data.Length - 1 && data[start] == 0)
+				start++;
+			return start == 0 ? data : ymtmv(data, start, data.Length - start);
+		}
+
+		/// <summary>The big-endian number padded with leading zero bytes to length bytes.</summary>
+		public static byte[] kalng(byte[] data, int length)
+		{
+			if (data.Length >= length)
+				return data;
+			byte[] result = new byte[length];
+			Buffer.BlockCopy(data, 0, result, length - data.Length, data.Length);
+			return result;
+		}
+
+		/// <summary>Returns a copy of the array.</summary>
+		public static byte[] jiggq(byte[] array)
+		{
+			return (byte[])array.Clone();
+		}
+
+		/// <summary>Reads a big-endian 16-bit number at offset.</summary>
+		public static ushort zudgg(byte[] buffer, int offset)
+		{
+			return (ushort)((buffer[offset] << 8) | buffer[offset + 1]);
+		}
+
+		/// <summary>Writes a 32-bit number as 4 little-endian bytes at offset.</summary>
+		public static void gjlvr(byte[] buffer, int offset, uint value)
+		{
+			buffer[offset] = (byte)value;
+			buffer[offset + 1] = (byte)(value >> 8);
+			buffer[offset + 2] = (byte)(value >> 16);
+			buffer[offset + 3] = (byte)(value >> 24);
+		}
 	}
 
 	/// <summary>
@@ -47,24 +87,6 @@ namespace bbttu
 			public int magic;
 			public int bitlen;
 			public int pubexp;
-		}
-	}
-
-	/// <summary>
-	/// Structures of the CNG (BCrypt) key blobs.
-	/// </summary>
-	internal static class zegqj
-	{
-		/// <summary>BCRYPT_RSAKEY_BLOB header.</summary>
-		[StructLayout(LayoutKind.Sequential)]
-		internal struct ixban
-		{
-			public int Magic;
-			public int BitLength;
-			public int cbPublicExp;
-			public int cbModulus;
-			public int cbPrime1;
-			public int cbPrime2;
 		}
 	}
 }

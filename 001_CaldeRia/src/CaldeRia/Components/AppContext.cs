@@ -5,10 +5,26 @@ using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence;
+using CaldeRia.App.Shared.ClientServer.Interfaces;
+using CaldeRia.App.Shared.Coins;
+using CaldeRia.App.Shared.Intelligence.History;
+using CaldeRia.App.Shared.Mining;
+using CaldeRia.Infrastructure.Components.Currency;
+using CaldeRia.ResourceAccess.Data.Statistics;
+using CaldeRia.App.Shared.Mining.MinerGroups;
+using CaldeRia.App.Shared.Services;
+using IAlgorithmCM = CaldeRia.Infrastructure.Entities.IAlgorithmCM;
+using CaldeRia.Infrastructure.Mining.Currency;
+using CaldeRia.Infrastructure.Mining.SystemOverview;
+using CaldeRia.App.Shared.Rules;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.Intelligence.RuleAction;
 using CaldeRia.Components.Intelligence.RuleTrigger;
+using CaldeRia.Branding;
+using CaldeRia.Components.InterfaceProviders;
 using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
+using Nancy.Hosting.Self;
 
 namespace CaldeRia.Components
 {
@@ -27,6 +43,7 @@ namespace CaldeRia.Components
         private readonly DateTime startedUtc = DateTime.UtcNow;
         private readonly ShutdownToken shutdownToken = new ShutdownToken();
         private bool exited;
+        private NancyHost webHost;
 
         public event EventHandler SettingsChanged;
 
@@ -57,6 +74,7 @@ namespace CaldeRia.Components
             current = context;
             ObjectContainer.AddSingleton(storage);
             context.InitLogger(null);
+            ProductHelper.Init(BrandingManager.Apply, BrandingManager.MsiSetup);
             Logger.LogInfo("Starting " + Application.ProductName + " " + Application.ProductVersion);
 
             PersistentConfig<ConfigData>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigFilename);
@@ -68,6 +86,14 @@ namespace CaldeRia.Components
             Logger.SetLogLevel(PersistentConfig<ConfigData>.Data.LogLevel);
             PersistentConfig<ConfigGlobal>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigGlobalFilename);
             PersistentConfig<ConfigGlobal>.InitConfig();
+
+            if (context.IsClient())
+            {
+                // A client shows the GUI settings of the profile of the server it last used.
+                string server = PersistentConfig<ConfigGlobal>.Data.LastServer ?? string.Empty;
+                AMClient.Init(AMClient.GetAllConfig().Find(c => c.ConfigClient.ServerName == server)
+                    ?? new ConfigClientPath(server, new ConfigClient { ServerName = server }));
+            }
 
             ObjectContainer.AddSingleton(PersistentConfig<ConfigData>.Data);
             ObjectContainer.AddSingleton<IApplContext>(context);
@@ -95,11 +121,55 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IRuleGroupCM>(new RuleGroupCollectionManager());
             ObjectContainer.AddSingleton<IPredefinedRuleCM>(new PredefinedRuleCollectionManager());
             ObjectContainer.AddSingleton<IUserGroupCM>(new UserGroupManager());
+            ObjectContainer.AddSingleton<IManagedMinerCM>(new ManagedMinerCollectionManager()).Init();
+            ObjectContainer.AddSingleton<IManagedTemplateCM>(new ManagedTemplateCollectionManager());
+            ObjectContainer.AddSingleton<IMinerGroupCM>(new MinerGroupCollectionManager());
+            ObjectContainer.AddSingleton<ISinglePoolCM>(new SinglePoolCollectionManager());
+            ObjectContainer.AddSingleton<ITagCM>(new TagCollectionManager());
+            ObjectContainer.AddSingleton<IUserAccountCM>(new UserAccountCollectionManager());
+            ObjectContainer.AddSingleton<IUserCoinCM>(new UserCoinCollectionManager());
+            ObjectContainer.AddSingleton<IUserRuleCM>(new UserRuleCollectionManager());
+            ObjectContainer.AddSingleton<IWalletCM>(new WalletCollectionManager());
+            ObjectContainer.AddSingleton<IPoolBalanceCM>(new PoolBalanceCollectionManager());
+            ObjectContainer.AddSingleton<IExchangeBalanceCM>(new ExchangeBalanceCollectionManager());
+            ObjectContainer.AddSingleton<IPredefinedPoolServiceCM>(new PredefinedPoolServiceCollectionManager());
+            ObjectContainer.AddSingleton<IMinerCollection>(new MinerCollection());
+            ObjectContainer.AddSingleton<IAlgorithmCM>(new AlgorithmCollectionManager());
+            ObjectContainer.AddSingleton<IMinerGroupManager>(new MinerGroupManager());
+            ObjectContainer.AddSingleton<IBatchReporter>(new BatchReporter());
+            ObjectContainer.AddSingleton<ICoinCalculator>(new CoinCalculator());
+            ObjectContainer.AddSingleton<ISystemOverviewManager>(new SystemOverviewManager());
+            ObjectContainer.AddSingleton<ICoinStore>(new CoinStore());
+            ObjectContainer.AddSingleton<IStatisticsStore>(new StatisticsStore(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
+            ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
         public void StartManagers()
         {
+            ObjectContainer.Get<IHistoryManager>().Run();
+            ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
+            speedHistory.Start(shutdownToken);
+            if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
+                StartWebServer();
+        }
+
+        /// <summary> The web interface and its API on the port of the interface settings. </summary>
+        private void StartWebServer()
+        {
+            var settings = PersistentConfig<ConfigData>.Data.InterfaceSettings;
+            var uri = new Uri((settings.WebServerSsl ? "https" : "http") + "://localhost:" + settings.WebServerPort + "/");
+            try
+            {
+                webHost = new NancyHost(new WebModuleBootstrapper(), new HostConfiguration { UrlReservations = new UrlReservations { CreateAutomatically = false } }, uri);
+                webHost.Start();
+                Logger.LogInfo("Web server listening on port " + settings.WebServerPort);
+            }
+            catch (Exception ex)
+            {
+                webHost = null;
+                Logger.LogException(ex, true, "StartWebServer " + uri);
+            }
         }
 
         public bool InitLogger(string subFolder)
@@ -142,8 +212,10 @@ namespace CaldeRia.Components
             SettingsAfterChanged?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary> Writes the client profile with the GUI settings shown now. </summary>
         public void SaveClientConfig()
         {
+            AMClient.Data?.UpdateConfigClient(PersistentConfig<ConfigData>.Data);
             AMClient.Save();
         }
 
@@ -181,7 +253,10 @@ namespace CaldeRia.Components
             if (MainForm != null && !MainForm.IsDisposed && MainForm.Visible)
                 MainForm.Close();
             shutdownToken.SetShutDown();
+            webHost?.Stop();
             SaveConfig();
+            if (IsClient())
+                SaveClientConfig();
             PersistentConfig<ConfigGlobal>.SaveConfig(false);
         }
 
