@@ -49,16 +49,12 @@ namespace CaldeRia.Components
 
         public event EventHandler SettingsAfterChanged;
 
-        public static AppContext Current => current;
-
         public static AppContext Instance => current;
 
         public CloudMessageService CaldeRiaCloudService { get; } = new CloudMessageService();
 
         /// <summary> The main window; calls for the UI thread go through it once it exists. </summary>
         public Form MainForm { get; set; }
-
-        public IShutdownToken ShutdownToken => shutdownToken;
 
         private AppContext()
         {
