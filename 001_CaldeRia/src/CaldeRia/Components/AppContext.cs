@@ -96,13 +96,13 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IShutdownToken>(context.shutdownToken);
 
             PersistentConfig<ConfigData>.Changed += (s, e) => context.SaveConfig();
-            RegisterCollections();
+            RegisterServices();
             ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
             return context;
         }
 
-        /// <summary> The collection managers over the lists of the configuration. </summary>
-        private static void RegisterCollections()
+        /// <summary> The collection managers over the lists of the configuration, and the services built on them. </summary>
+        private static void RegisterServices()
         {
             ObjectContainer.AddSingleton<IHostCM>(new HostCollectionManager());
             var externalMiners = ObjectContainer.AddSingleton<IExternalMinerCM>(new ExternalMinerCollectionManager());
