@@ -149,12 +149,16 @@ namespace CaldeRia.Tests.Desktop
         {
             WithDataFolder(string.Format(TwoMinersOneGroup, 0).Substring(0, 300), dir =>
             {
-                Components.AppContext.Start(new StorageManager(dir, dir));
+                var context = Components.AppContext.Start(new StorageManager(dir, dir));
 
                 Assert.Empty(ObjectContainer.Get<IMinerCollection>().GetAllMiners());
                 // Only the default entries: the local host and one group.
                 Assert.Single(ObjectContainer.Get<IHostCM>().GetAll());
                 Assert.Single(PersistentConfig<ConfigData>.Data.MinerGroupList);
+
+                // On exit the default settings take the damaged file's place.
+                context.Exit();
+                Assert.Single(PersistentConfig<ConfigData>.LoadConfig(Path.Combine(dir, Constants.ConfigFilename)).Config.MinerGroupList);
             });
         }
     }

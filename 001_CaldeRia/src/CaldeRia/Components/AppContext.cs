@@ -44,6 +44,7 @@ namespace CaldeRia.Components
         private readonly ShutdownToken shutdownToken = new ShutdownToken();
         private bool exited;
         private NancyHost webHost;
+        private EventHandler configChanged;
 
         public event EventHandler SettingsChanged;
 
@@ -95,7 +96,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IApplContext>(context);
             ObjectContainer.AddSingleton<IShutdownToken>(context.shutdownToken);
 
-            PersistentConfig<ConfigData>.Changed += (s, e) => context.SaveConfig();
+            context.configChanged = (s, e) => context.SaveConfig();
+            PersistentConfig<ConfigData>.Changed += context.configChanged;
             RegisterServices();
             ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
             return context;
@@ -250,6 +252,7 @@ namespace CaldeRia.Components
                 MainForm.Close();
             shutdownToken.SetShutDown();
             webHost?.Stop();
+            PersistentConfig<ConfigData>.Changed -= configChanged;
             SaveConfig();
             if (IsClient())
                 SaveClientConfig();
