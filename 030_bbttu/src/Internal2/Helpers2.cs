@@ -24,6 +24,8 @@ namespace Rebex
 	{
 		public static readonly Encoding ASCII = Encoding.ASCII;
 
+		public static readonly Encoding UTF8 = Encoding.UTF8;
+
 		public static Encoding GetEncoding(string name)
 		{
 			return Encoding.GetEncoding(name);

@@ -73,6 +73,11 @@ namespace bbttu
 		}
 
 		/// <summary>
+		/// The directory separators of file-system paths ('/' and '\').
+		/// </summary>
+		public static readonly char[] zrgcz = { '/', '\\' };
+
+		/// <summary>
 		/// The wildcard characters of a file mask.
 		/// </summary>
 		public static readonly char[] brkef = { '*', '?' };

@@ -23,6 +23,14 @@ namespace Rebex.Security.Cryptography
 		}
 
 		/// <summary>
+		/// Creates a transform computing hashes of this algorithm piece by piece.
+		/// </summary>
+		public IHashTransform CreateTransform()
+		{
+			return new AlgorithmHashTransform(rjxoo(this.id, true));
+		}
+
+		/// <summary>
 		/// Computes the hash of the data.
 		/// </summary>
 		public byte[] ComputeHash(byte[] data)
@@ -82,6 +90,46 @@ namespace Rebex.Security.Cryptography
 					return new TransformHashAlgorithm(new Md4HashTransform());
 				default:
 					throw new CryptographicException(string.Format("Unsupported hash algorithm '{0}'.", id));
+			}
+		}
+
+		/// <summary>
+		/// A <see cref="HashAlgorithm"/> as a hash transform.
+		/// </summary>
+		private sealed class AlgorithmHashTransform : IHashTransform
+		{
+			private static readonly byte[] empty = new byte[0];
+			private readonly HashAlgorithm algorithm;
+
+			public AlgorithmHashTransform(HashAlgorithm algorithm)
+			{
+				this.algorithm = algorithm;
+			}
+
+			public int HashSize
+			{
+				get { return this.algorithm.HashSize; }
+			}
+
+			public void Process(byte[] buffer, int offset, int count)
+			{
+				this.algorithm.TransformBlock(buffer, offset, count, null, 0);
+			}
+
+			public byte[] GetHash()
+			{
+				this.algorithm.TransformFinalBlock(empty, 0, 0);
+				return this.algorithm.Hash;
+			}
+
+			public void Reset()
+			{
+				this.algorithm.Initialize();
+			}
+
+			public void Dispose()
+			{
+				this.algorithm.Dispose();
 			}
 		}
 
