@@ -16,7 +16,7 @@ namespace bbttu {
             }
             factoryList = factories.ToArray();
             resolver = new System.Func<string, System.Func<string, T0>>(Resolve);
-            resolver = otjxd.tjmbz<System.Func<string, T0>, string>(resolver);
+            resolver = Rebex.RebexPatcher.CacheFirstInvocation<System.Func<string, T0>, string>(resolver);
         }
         public System.Func<string, T0> zzjhs(string p0) {
             return resolver.Invoke(p0);
