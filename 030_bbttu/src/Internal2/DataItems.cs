@@ -60,3 +60,17 @@ namespace bbttu
 	{
 	}
 }
+
+namespace bbttu
+{
+	/// <summary>
+	/// Text that does not have the expected format.
+	/// </summary>
+	internal class scsih : System.FormatException
+	{
+		public scsih(string message)
+			: base(message)
+		{
+		}
+	}
+}
