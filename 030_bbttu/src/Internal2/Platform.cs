@@ -140,6 +140,15 @@ namespace bbttu
 		}
 
 		/// <summary>
+		/// The path of the file a stream reads or writes, or null when it is not a file stream.
+		/// </summary>
+		public static string strme(Stream stream)
+		{
+			FileStream file = stream as FileStream;
+			return file == null ? null : file.Name;
+		}
+
+		/// <summary>
 		/// Returns the full path.
 		/// </summary>
 		public static string ylscm(string path)
