@@ -161,7 +161,7 @@ namespace CaldeRia.App.Shared.SystemOverview
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogException(ex, false, Strings.FailedToUpdateSoftware);
+                    Logger.LogException(ex, false, "Failed to update the software definitions");
                 }
             }
         }
@@ -191,7 +191,7 @@ namespace CaldeRia.App.Shared.SystemOverview
             }
             catch (Exception ex)
             {
-                Logger.LogException(ex, false, Strings.FailedToUpdateSoftware);
+                Logger.LogException(ex, false, "Failed to update the software definitions");
             }
 
             return false;
