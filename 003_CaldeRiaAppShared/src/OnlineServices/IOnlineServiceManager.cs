@@ -1,5 +1,6 @@
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.ProfitSwitching;
+using CaldeRia.App.Shared.ProfitSwitching.Profile;
 using CaldeRia.Infrastructure.Contracts.Pool;
 using CaldeRia.Infrastructure.Intelligence;
 using CaldeRia.Infrastructure.Mining.OnlineServices;
