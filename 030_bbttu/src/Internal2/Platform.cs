@@ -73,6 +73,11 @@ namespace bbttu
 		}
 
 		/// <summary>
+		/// The directory separators of file-system paths ('/' and '\').
+		/// </summary>
+		public static readonly char[] zrgcz = { '/', '\\' };
+
+		/// <summary>
 		/// The wildcard characters of a file mask.
 		/// </summary>
 		public static readonly char[] brkef = { '*', '?' };
@@ -132,6 +137,15 @@ namespace bbttu
 		public static Stream wflhr(string path, FileMode mode, FileAccess access, FileShare share)
 		{
 			return new FileStream(path, mode, access, share);
+		}
+
+		/// <summary>
+		/// The path of the file a stream reads or writes, or null when it is not a file stream.
+		/// </summary>
+		public static string strme(Stream stream)
+		{
+			FileStream file = stream as FileStream;
+			return file == null ? null : file.Name;
 		}
 
 		/// <summary>

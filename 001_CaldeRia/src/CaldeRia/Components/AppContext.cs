@@ -5,7 +5,12 @@ using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence;
+using CaldeRia.App.Shared.ClientServer.Interfaces;
+using CaldeRia.App.Shared.Coins;
+using CaldeRia.App.Shared.Intelligence.History;
 using CaldeRia.App.Shared.Mining;
+using CaldeRia.Infrastructure.Components.Currency;
+using CaldeRia.ResourceAccess.Data.Statistics;
 using CaldeRia.App.Shared.Mining.MinerGroups;
 using CaldeRia.App.Shared.Services;
 using IAlgorithmCM = CaldeRia.Infrastructure.Entities.IAlgorithmCM;
@@ -39,12 +44,11 @@ namespace CaldeRia.Components
         private readonly ShutdownToken shutdownToken = new ShutdownToken();
         private bool exited;
         private NancyHost webHost;
+        private EventHandler configChanged;
 
         public event EventHandler SettingsChanged;
 
         public event EventHandler SettingsAfterChanged;
-
-        public static AppContext Current => current;
 
         public static AppContext Instance => current;
 
@@ -52,8 +56,6 @@ namespace CaldeRia.Components
 
         /// <summary> The main window; calls for the UI thread go through it once it exists. </summary>
         public Form MainForm { get; set; }
-
-        public IShutdownToken ShutdownToken => shutdownToken;
 
         private AppContext()
         {
@@ -94,14 +96,15 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IApplContext>(context);
             ObjectContainer.AddSingleton<IShutdownToken>(context.shutdownToken);
 
-            PersistentConfig<ConfigData>.Changed += (s, e) => context.SaveConfig();
-            RegisterCollections();
+            context.configChanged = (s, e) => context.SaveConfig();
+            PersistentConfig<ConfigData>.Changed += context.configChanged;
+            RegisterServices();
             ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
             return context;
         }
 
-        /// <summary> The collection managers over the lists of the configuration. </summary>
-        private static void RegisterCollections()
+        /// <summary> The collection managers over the lists of the configuration, and the services built on them. </summary>
+        private static void RegisterServices()
         {
             ObjectContainer.AddSingleton<IHostCM>(new HostCollectionManager());
             var externalMiners = ObjectContainer.AddSingleton<IExternalMinerCM>(new ExternalMinerCollectionManager());
@@ -134,11 +137,15 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IBatchReporter>(new BatchReporter());
             ObjectContainer.AddSingleton<ICoinCalculator>(new CoinCalculator());
             ObjectContainer.AddSingleton<ISystemOverviewManager>(new SystemOverviewManager());
+            ObjectContainer.AddSingleton<ICoinStore>(new CoinStore());
+            ObjectContainer.AddSingleton<IStatisticsStore>(new StatisticsStore(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
+            ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
         public void StartManagers()
         {
+            ObjectContainer.Get<IHistoryManager>().Run();
             ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
             speedHistory.Start(shutdownToken);
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
@@ -245,6 +252,7 @@ namespace CaldeRia.Components
                 MainForm.Close();
             shutdownToken.SetShutDown();
             webHost?.Stop();
+            PersistentConfig<ConfigData>.Changed -= configChanged;
             SaveConfig();
             if (IsClient())
                 SaveClientConfig();
