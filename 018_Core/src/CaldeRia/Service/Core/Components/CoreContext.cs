@@ -69,7 +69,15 @@ namespace CaldeRia.Service.Core.Components
         /// </summary>
         public MinerSettings MinerSettings
         {
-            get { return PersistentConfig<ServiceData>.Data.MinerSettings; }
+            get { return Data.MinerSettings; }
+        }
+
+        /// <summary>
+        /// The service's stored data; empty until it is loaded at the start.
+        /// </summary>
+        private static ServiceData Data
+        {
+            get { return PersistentConfig<ServiceData>.Data ?? (PersistentConfig<ServiceData>.Data = new ServiceData()); }
         }
 
         public bool HasReceivedSettingsFromClient { get; private set; }
@@ -233,7 +241,7 @@ namespace CaldeRia.Service.Core.Components
         /// </summary>
         public void UpdateSettings(MinerSettings settings)
         {
-            PersistentConfig<ServiceData>.Data.MinerSettings = settings ?? new MinerSettings();
+            Data.MinerSettings = settings ?? new MinerSettings();
             HasReceivedSettingsFromClient = true;
             Logger.LogMessage("Settings received: " + MinerSettings.ManagedMinerList.Count + " managed miners, " + MinerSettings.ExternalMinerList.Count + " external miners");
             PersistentConfig<ServiceData>.SaveConfig(false);
