@@ -179,6 +179,13 @@ namespace CaldeRia.Tests.Agent
                 // The help run asks the installed software for its help text.
                 await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.AdvancedMinerDll, installed)));
                 Assert.Contains("Usage: FakeMiner", WaitForMessage<MinerHelpMessage>(messages, m => m.MinerId == installed.ID).Output);
+
+                // The service's stop stops its miners.
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Restart, installed)));
+                WaitForHashrate(statuses, installed.ID);
+                var process = Process.GetProcessById(PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetByMinerId(installed.ID).PID);
+                CoreContext.Instance.Shutdown();
+                Assert.True(process.HasExited);
                 client.Close();
             }
             finally
