@@ -151,7 +151,7 @@ namespace CaldeRia.Service.Platform.Linux
         {
             if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable(NoPowerActionsVariable)))
             {
-                Logger.LogMessage("Computer " + action + " requested, not done (" + NoPowerActionsVariable + " is set)");
+                Logger.LogMessage("Computer " + action + " requested, not done (" + NoPowerActionsVariable + " is set): systemctl " + action);
                 return;
             }
             Logger.LogMessage("Computer " + action);
