@@ -62,6 +62,9 @@ namespace CaldeRia.Service.Components
                 case MinerCommands.AddMinerCommand:
                     CoreContext.Instance.MinerController.AddCommand(message.GetContent<MinerCommand>());
                     return Message.CreateReply(header, StatusCode.Ok);
+                case MinerCommands.BatchMinerCommand:
+                    CoreContext.Instance.MinerController.AddCommand(message.GetContent<BatchMinerCommand>());
+                    return Message.CreateReply(header, StatusCode.Ok);
             }
             return null;
         }

@@ -3,8 +3,10 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using CaldeRia.Infrastructure.Components.Asic;
 using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Engines.Common;
 using CaldeRia.Service.Core.Miner.Controller;
 using GARVARO.Infrastructure;
 
@@ -63,6 +65,14 @@ namespace CaldeRia.Service.Core.Components
                 var minerCommand = command as MinerCommand;
                 try
                 {
+                    var batchCommand = command as BatchMinerCommand;
+                    if (batchCommand != null)
+                    {
+                        // A batch command's miners are the listed ones this service has; each gets a result.
+                        var miners = GetAllMiners().FindAll(miner => batchCommand.MinerList != null && batchCommand.MinerList.Contains(miner.ID));
+                        core.MinerServiceCallback.ReportBatchResult(new AsicBatchExecutor(ObjectContainer.Get<IEngineContext>()).Run(batchCommand, miners));
+                        continue;
+                    }
                     if (minerCommand == null)
                     {
                         Logger.LogWarning("Command " + command.GetType().Name + " is not run by this service");

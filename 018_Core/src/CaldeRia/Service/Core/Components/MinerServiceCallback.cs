@@ -1,4 +1,5 @@
 using System;
+using CaldeRia.Infrastructure.Contracts.Commands.Batch;
 using CaldeRia.Infrastructure.Contracts.Messages;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Status;
@@ -37,6 +38,11 @@ namespace CaldeRia.Service.Core.Components
         public void GeneralMessage(MessageBase message)
         {
             Raise(MinerCallbackEvents.GeneralMessage, new GeneralMessageDto { Message = message });
+        }
+
+        public void ReportBatchResult(BatchResult batchResult)
+        {
+            Raise(MinerCallbackEvents.ReportBatchResult, new ReportBatchResultDto { BatchResult = batchResult });
         }
 
         private void Raise(string name, object content)
