@@ -78,7 +78,7 @@ internal sealed class CoinToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
                         this.config.CoinSettings.CoinToMineApiKey);
                     this.refreshServiceStats(url, ref list);
                 }
-                else if (useAuth || !this.publicBlocker.TryPass())
+                else if (useAuth || this.publicBlocker.TryPass())
                 {
                     //send request
                     var response = this.GetServiceData(null);
@@ -91,10 +91,10 @@ internal sealed class CoinToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
             }
             catch (Exception ex)
             {
-                Logger.LogException(ex, showDialog: true);
+                Logger.LogException(ex);
             }
             return list;
-        }, useBackup: false);
+        }, false);
     }
 
     private void refreshServiceStats(string url, ref List<CoinStats> statList)
@@ -203,7 +203,7 @@ internal sealed class CoinToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
             {
                 // A failure while reading exchange data is logged, but the coin is kept with
                 // whatever exchanges were added before the failure.
-                Logger.LogException(e1, showDialog: true, customMessage: "Search ExtentionCoinToMineApi");
+                Logger.LogException(e1, false, "Search ExtentionCoinToMineApi");
             }
         }
         exchangeRes.ApplyToCoinStats(stats);

@@ -5,7 +5,6 @@ using CaldeRia.App.Shared.Settings;
 using CaldeRia.App.Shared.Settings.Mining;
 using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Components.Exchange;
-using CaldeRia.Infrastructure.Enums.Graphs;
 using CaldeRia.Infrastructure.Mining.CoinStatServices;
 using CaldeRia.Infrastructure.Mining.CoinStatServices.Exchanges;
 using GARVARO.Infrastructure;

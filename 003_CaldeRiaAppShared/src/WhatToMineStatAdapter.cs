@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CaldeRia.Infrastructure.Mining.SystemDetails;
 using CaldeRia.Infrastructure.Mining.SystemOverview;
+using CaldeRia.Infrastructure.Mining;
 
 internal sealed class WhatToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdapter
 {
@@ -111,7 +112,7 @@ internal sealed class WhatToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
 
         if(!string.IsNullOrEmpty(downloadedData))
         {
-            if (!downloadedData.StartsWith("{"))
+            if (JObject.Parse(downloadedData)["coins"] == null)
             {
                 JObject obj = JObject.Parse(downloadedData);
 
@@ -155,7 +156,7 @@ internal sealed class WhatToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
 
         // The factory receives the provider's IgnoreCoins list. A null Algorithm is how a rejected
         // or unknown coin is reported.
-        CoinStats stats = CoinStatsFactory.CreateCoinStats(algo, mappedName, tag, CoinStatProvider.WhatToMine, dl?.LatestData?.IgnoreCoins);
+        CoinStats stats = CoinStatsFactory.CreateCoinStats(mappedName, algo, tag, CoinStatProvider.WhatToMine, dl?.LatestData?.IgnoreCoins);
 
         //If algorithm is not defined - ignore this coin
         if(stats.Algorithm == null)
@@ -202,7 +203,7 @@ internal sealed class WhatToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
             stats.NoVolumeComply = true;
 
         // Bitcoin is priced at exactly 1 relative to itself, whatever exchange_rate reported.
-        if (algo == Constants.BTC)
+        if (tag == Constants.BTC)
             stats.PriceRelativeBtc = 1;
 
         return stats;
@@ -238,7 +239,7 @@ internal sealed class WhatToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
         // null is returned.
         if(!string.IsNullOrEmpty(coinStats.LinkId))
         {
-            string format = "https://whattomine.com/coins/{0}?hr={1}&p={2}&fee=0.0&cost={3}&cost_currency=USD&hcost=0.0&hashrate=&span_br=&span_d={4}&span_m=Day&commit=Calculate";
+            string format = "https://whattomine.com/coins/{0}?hr={1}&p={4}&fee=0.0&cost={5}&cost_currency=USD&hcost=0.0&hashrate=&span_br=&span_d=&span_m=Day&commit=Calculate";
 
             // Values are formatted with a dot separator and without exponent notation, so the
             // query string does not depend on the current culture. For example, 1234.5 with two

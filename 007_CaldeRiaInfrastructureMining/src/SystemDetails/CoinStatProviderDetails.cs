@@ -12,6 +12,8 @@ namespace CaldeRia.Infrastructure.Mining.SystemDetails
 
         public Dictionary<string, string> Mapping { get; set; }
 
+        public List<string> IgnoreCoins { get; set; }
+
         public Dictionary<string, string> GetMappings()
         {
             return this.Mapping == null ? new Dictionary<string, string>() : new Dictionary<string, string>(this.Mapping);

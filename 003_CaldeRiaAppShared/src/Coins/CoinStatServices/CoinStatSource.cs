@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using CaldeRia.App.Shared.Coins.CoinStatServices.Adapters;
 using CaldeRia.App.Shared.Coins.Calculators;
+using CaldeRia.App.Shared.Mining.Calculators;
 using CaldeRia.App.Shared.ProfitSwitching;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Components.Currency;
@@ -14,8 +15,7 @@ namespace CaldeRia.App.Shared.Coins.CoinStatServices
     public class CoinStatSource : ICoinStatSource
     {
         /// <summary>
-        /// Field names do not match providers: GetAdapter maps each provider to an adapter field by
-        /// the branches below, not by name.
+        /// GetAdapter maps each provider to the adapter that stamps its stats with it.
         /// </summary>
         private CoinWarzStatAdapter _coinWarzAdapter = new CoinWarzStatAdapter();
         private WhatToMineStatAdapter _whatToMineAdapter = new WhatToMineStatAdapter();
@@ -41,11 +41,11 @@ namespace CaldeRia.App.Shared.Coins.CoinStatServices
 
         public ICoinStatAdapter GetAdapter(CoinStatProvider statProvider)
         {
-            if (statProvider == CoinStatProvider.WhatToMineApi)
+            if (statProvider == CoinStatProvider.CoinWarz)
             {
                 return _coinWarzAdapter;
             }
-            else if (statProvider == CoinStatProvider.NicehashApi)
+            else if (statProvider == CoinStatProvider.NicehashApi || statProvider == CoinStatProvider.CoinToMine)
             {
                 return _coinToMineAdapter;
             }

@@ -29,7 +29,7 @@ namespace CaldeRia.App.Shared.Coins.DynamicSource
         /// The template subtracts additionalExpression from expression; an empty additional
         /// expression leaves "- ()", which EvaluateToken must fill.
         /// </summary>
-        ScriptEngine<IJsonEval> jsonEvalEngine = new ScriptEngine<IJsonEval>(new List<string>() { typeof(JToken).Assembly.Location, typeof(DynamicSourceHelper).Assembly.Location }, new List<string>() { "Newtonsoft.Json.Linq;", "CaldeRia.ScriptInterface;" },
+        ScriptEngine<IJsonEval> jsonEvalEngine = new ScriptEngine<IJsonEval>(new List<string>() { typeof(JToken).Assembly.Location, typeof(IJsonEval).Assembly.Location }, new List<string>() { "Newtonsoft.Json.Linq;", "CaldeRia.ScriptInterface;" },
             new List<string>() { "token", "helper" }, "return (double?)({expression}) - ({additionalExpression});", false);
 
         public DynamicSourceResult EvaluateUrl(DynamicDataSource dynamicSource, bool includeDataInResponse = false, bool debugLog = false)
@@ -180,9 +180,7 @@ namespace CaldeRia.App.Shared.Coins.DynamicSource
                         // The parsed number is wrapped as a token so the additional expression can
                         // still be subtracted.
                         JToken expressionToken = new JValue(result);
-                        // The expression is empty here, so the template becomes "() -
-                        // (additional)"; it must compile for this path to yield a value.
-                        result = EvaluateToken(expressionToken, expression, additionalExpression, debugLog);
+                        result = EvaluateToken(expressionToken, "(double)token", additionalExpression, debugLog);
                     }
                 }
             }

@@ -257,5 +257,9 @@ namespace CaldeRia.Infrastructure.Mining.CoinStatServices.Exchanges
         CoinEx = Coinex,
         WazirX = Wazirx,
         Altmarkets = AltMarkets,
+        bittrex = Bittrex,
+        hitbtc = HitBtc,
+        binance = Binance,
+        poloniex = Poloniex,
     }
 }
