@@ -156,7 +156,7 @@ internal sealed class WhatToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
 
         // The factory receives the provider's IgnoreCoins list. A null Algorithm is how a rejected
         // or unknown coin is reported.
-        CoinStats stats = CoinStatsFactory.CreateCoinStats(mappedName, algo, tag, CoinStatProvider.WhatToMine, dl?.LatestData?.IgnoreCoins);
+        CoinStats stats = CoinStatsFactory.CreateCoinStats(mappedName, algo, algo, CoinStatProvider.WhatToMine, dl?.LatestData?.IgnoreCoins);
 
         //If algorithm is not defined - ignore this coin
         if(stats.Algorithm == null)
@@ -239,7 +239,7 @@ internal sealed class WhatToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
         // null is returned.
         if(!string.IsNullOrEmpty(coinStats.LinkId))
         {
-            string format = "https://whattomine.com/coins/{0}?hr={1}&p={4}&fee=0.0&cost={5}&cost_currency=USD&hcost=0.0&hashrate=&span_br=&span_d=&span_m=Day&commit=Calculate";
+            string format = "https://whattomine.com/coins/{0}?hr={1}&p={2}&fee=0.0&cost={3}&cost_currency=USD&hcost=0.0&hashrate=&span_br=&span_d={4}&span_m=Day&commit=Calculate";
 
             // Values are formatted with a dot separator and without exponent notation, so the
             // query string does not depend on the current culture. For example, 1234.5 with two
@@ -250,7 +250,7 @@ internal sealed class WhatToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
             string stringArg4 = FormatHelper.FormatDoubleNonScientificForceDot(powerUsageWatts, 0);
             string stringArg5 = FormatHelper.FormatDoubleNonScientificForceDot(pricePerKWh, 3);
 
-            return string.Format(format, coinStats.LinkId, stringArg1, stringArg2, stringArg3, stringArg4, stringArg5);
+            return string.Format(format, coinStats.LinkId, stringArg1, stringArg4, stringArg5, string.Empty);
         }
         else
         {

@@ -180,6 +180,8 @@ namespace CaldeRia.App.Shared.Coins.DynamicSource
                         // The parsed number is wrapped as a token so the additional expression can
                         // still be subtracted.
                         JToken expressionToken = new JValue(result);
+                        // The number itself stands as the expression, so the template becomes
+                        // "(token) - (additional)".
                         result = EvaluateToken(expressionToken, "(double)token", additionalExpression, debugLog);
                     }
                 }
