@@ -44,12 +44,11 @@ namespace CaldeRia.Components
         private readonly ShutdownToken shutdownToken = new ShutdownToken();
         private bool exited;
         private NancyHost webHost;
+        private EventHandler configChanged;
 
         public event EventHandler SettingsChanged;
 
         public event EventHandler SettingsAfterChanged;
-
-        public static AppContext Current => current;
 
         public static AppContext Instance => current;
 
@@ -57,8 +56,6 @@ namespace CaldeRia.Components
 
         /// <summary> The main window; calls for the UI thread go through it once it exists. </summary>
         public Form MainForm { get; set; }
-
-        public IShutdownToken ShutdownToken => shutdownToken;
 
         private AppContext()
         {
@@ -99,14 +96,15 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IApplContext>(context);
             ObjectContainer.AddSingleton<IShutdownToken>(context.shutdownToken);
 
-            PersistentConfig<ConfigData>.Changed += (s, e) => context.SaveConfig();
-            RegisterCollections();
+            context.configChanged = (s, e) => context.SaveConfig();
+            PersistentConfig<ConfigData>.Changed += context.configChanged;
+            RegisterServices();
             ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
             return context;
         }
 
-        /// <summary> The collection managers over the lists of the configuration. </summary>
-        private static void RegisterCollections()
+        /// <summary> The collection managers over the lists of the configuration, and the services built on them. </summary>
+        private static void RegisterServices()
         {
             ObjectContainer.AddSingleton<IHostCM>(new HostCollectionManager());
             var externalMiners = ObjectContainer.AddSingleton<IExternalMinerCM>(new ExternalMinerCollectionManager());
@@ -254,6 +252,7 @@ namespace CaldeRia.Components
                 MainForm.Close();
             shutdownToken.SetShutDown();
             webHost?.Stop();
+            PersistentConfig<ConfigData>.Changed -= configChanged;
             SaveConfig();
             if (IsClient())
                 SaveClientConfig();
