@@ -4,6 +4,8 @@ using System.Security.Cryptography;
 using bbttu;
 using Rebex.Security.Certificates;
 
+using KeyKind = Rebex.Security.Certificates.KeyAlgorithm;
+
 namespace Rebex.Security.Cryptography.Pkcs
 {
 	/// <summary>
@@ -84,19 +86,27 @@ namespace Rebex.Security.Cryptography.Pkcs
 		}
 
 		/// <summary>
-		/// Gets the key algorithm.
+		/// Gets the key algorithm identifier (with its parameters, e.g. the curve).
 		/// </summary>
-		public KeyAlgorithm KeyAlgorithm
+		public AlgorithmIdentifier KeyAlgorithm
+		{
+			get { return this.algorithm; }
+		}
+
+		/// <summary>
+		/// The kind of key the algorithm identifier names.
+		/// </summary>
+		internal KeyKind KeyKind
 		{
 			get
 			{
 				switch (this.algorithm == null || this.algorithm.Oid == null ? null : this.algorithm.Oid.Value)
 				{
-					case PublicKeyInfo.RsaOid: return KeyAlgorithm.RSA;
-					case PublicKeyInfo.DsaOid: return KeyAlgorithm.DSA;
-					case PublicKeyInfo.EcOid: return KeyAlgorithm.ECDsa;
-					case PublicKeyInfo.Ed25519Oid: return KeyAlgorithm.ED25519;
-					default: return KeyAlgorithm.Unsupported;
+					case PublicKeyInfo.RsaOid: return KeyKind.RSA;
+					case PublicKeyInfo.DsaOid: return KeyKind.DSA;
+					case PublicKeyInfo.EcOid: return KeyKind.ECDsa;
+					case PublicKeyInfo.Ed25519Oid: return KeyKind.ED25519;
+					default: return KeyKind.Unsupported;
 				}
 			}
 		}
@@ -114,7 +124,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		public RSAParameters GetRSAParameters()
 		{
-			if (KeyAlgorithm != KeyAlgorithm.RSA)
+			if (KeyKind != KeyKind.RSA)
 				throw new CryptographicException("Not an RSA key.");
 			wojir rsa = new wojir();
 			iefjo.wwyqv(rsa, this.key.jzzcc);
@@ -126,7 +136,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		public DSAParameters GetDSAParameters()
 		{
-			if (KeyAlgorithm != KeyAlgorithm.DSA)
+			if (KeyKind != KeyKind.DSA)
 				throw new CryptographicException("Not a DSA key.");
 			DSAParameters parameters = mmnlh.uyqiw(this.algorithm.Parameters);
 			tuogj x = new tuogj();
@@ -142,13 +152,13 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		public PublicKeyInfo GetPublicKey()
 		{
-			switch (KeyAlgorithm)
+			switch (KeyKind)
 			{
-				case KeyAlgorithm.RSA:
+				case KeyKind.RSA:
 					return new PublicKeyInfo(GetRSAParameters());
-				case KeyAlgorithm.DSA:
+				case KeyKind.DSA:
 					return new PublicKeyInfo(GetDSAParameters());
-				case KeyAlgorithm.ED25519:
+				case KeyKind.ED25519:
 					// An Ed25519 private key of 64 bytes is the seed followed by the public key.
 					byte[] q = this.publicKey;
 					if (q == null)

@@ -3,6 +3,8 @@ using System.Security.Cryptography;
 using bbttu;
 using Rebex.Security.Certificates;
 
+using KeyKind = Rebex.Security.Certificates.KeyAlgorithm;
+
 namespace Rebex.Security.Cryptography.Pkcs
 {
 	/// <summary>
@@ -70,19 +72,27 @@ namespace Rebex.Security.Cryptography.Pkcs
 		}
 
 		/// <summary>
-		/// Gets the key algorithm.
+		/// Gets the key algorithm identifier (with its parameters, e.g. the curve).
 		/// </summary>
-		public KeyAlgorithm KeyAlgorithm
+		public AlgorithmIdentifier KeyAlgorithm
+		{
+			get { return this.algorithm; }
+		}
+
+		/// <summary>
+		/// The kind of key the algorithm identifier names.
+		/// </summary>
+		internal KeyKind KeyKind
 		{
 			get
 			{
 				switch (this.algorithm == null || this.algorithm.Oid == null ? null : this.algorithm.Oid.Value)
 				{
-					case RsaOid: return KeyAlgorithm.RSA;
-					case DsaOid: return KeyAlgorithm.DSA;
-					case EcOid: return KeyAlgorithm.ECDsa;
-					case Ed25519Oid: return KeyAlgorithm.ED25519;
-					default: return KeyAlgorithm.Unsupported;
+					case RsaOid: return KeyKind.RSA;
+					case DsaOid: return KeyKind.DSA;
+					case EcOid: return KeyKind.ECDsa;
+					case Ed25519Oid: return KeyKind.ED25519;
+					default: return KeyKind.Unsupported;
 				}
 			}
 		}
@@ -108,7 +118,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		public RSAParameters GetRSAParameters()
 		{
-			if (KeyAlgorithm != KeyAlgorithm.RSA)
+			if (KeyKind != KeyKind.RSA)
 				throw new CryptographicException("Not an RSA key.");
 			dwycp rsa = new dwycp();
 			iefjo.wwyqv(rsa, ToBytes());
@@ -120,7 +130,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		public DSAParameters GetDSAParameters()
 		{
-			if (KeyAlgorithm != KeyAlgorithm.DSA)
+			if (KeyKind != KeyKind.DSA)
 				throw new CryptographicException("Not a DSA key.");
 			DSAParameters parameters = mmnlh.uyqiw(this.algorithm.Parameters);
 			tuogj y = new tuogj();
@@ -134,12 +144,12 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		internal void htxhp()
 		{
-			switch (KeyAlgorithm)
+			switch (KeyKind)
 			{
-				case KeyAlgorithm.RSA:
+				case KeyKind.RSA:
 					GetRSAParameters();
 					break;
-				case KeyAlgorithm.DSA:
+				case KeyKind.DSA:
 					GetDSAParameters();
 					break;
 			}
