@@ -211,8 +211,9 @@ namespace bbttu
 			}
 			else
 			{
+				// Context-specific tags come as 65536 + tag (application and private ones above).
 				type = txldd.sdwwn;
-				index = (cls << 16) + tag;
+				index = ((cls == 2 ? 1 : cls == 1 ? 2 : 3) << 16) + tag;
 			}
 
 			if (pos >= end)
