@@ -78,6 +78,29 @@ namespace Rebex.Security.Cryptography.Pkcs
 		}
 
 		/// <summary>
+		/// Creates an elliptic-curve private key; its curve becomes the algorithm's parameters.
+		/// </summary>
+		internal PrivateKeyInfo(dsdvh key, AsymmetricKeyAlgorithmId algorithmId)
+		{
+			if (key == null)
+				throw new ArgumentNullException("key");
+			if (key.Curve == null)
+				throw new CryptographicException("Curve of the EC key is not given.");
+			this.version = new tuogj(0);
+			this.algorithm = AlgorithmIdentifier.sxxjd(new ObjectIdentifier(PublicKeyInfo.EcOid), new ObjectIdentifier(key.Curve));
+			this.key = new jalbw(jurwy.nhvob(key), false);
+			this.publicKey = key.PublicKey;
+		}
+
+		/// <summary>
+		/// The SSH key type of an elliptic-curve key ("ecdsa-sha2-" and the curve name).
+		/// </summary>
+		internal string vncke
+		{
+			get { return "ecdsa-sha2-" + rehyg.vusjt(this.algorithm); }
+		}
+
+		/// <summary>
 		/// The raw private key bytes (the content of the key octet string).
 		/// </summary>
 		internal byte[] zmgzl()
@@ -158,6 +181,17 @@ namespace Rebex.Security.Cryptography.Pkcs
 					return new PublicKeyInfo(GetRSAParameters());
 				case KeyKind.DSA:
 					return new PublicKeyInfo(GetDSAParameters());
+				case KeyKind.ECDsa:
+					byte[] point = this.publicKey;
+					if (point == null)
+					{
+						dsdvh ec = new dsdvh();
+						iefjo.wwyqv(ec, this.key.jzzcc);
+						point = ec.PublicKey;
+					}
+					if (point == null)
+						throw new CryptographicException("Public key of the EC key is not given.");
+					return new PublicKeyInfo(new AlgorithmIdentifier(this.algorithm.Oid, this.algorithm.Parameters), point);
 				case KeyKind.ED25519:
 					// An Ed25519 private key of 64 bytes is the seed followed by the public key.
 					byte[] q = this.publicKey;

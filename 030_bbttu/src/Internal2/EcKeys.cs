@@ -1,0 +1,150 @@
+using System;
+using System.Security.Cryptography;
+using Rebex.Security.Cryptography;
+using Rebex.Security.Cryptography.Pkcs;
+
+namespace bbttu
+{
+	/// <summary>
+	/// An elliptic-curve private key (RFC 5915 ECPrivateKey): version 1, the private value, and
+	/// the curve [0] and public point [1] when present.
+	/// </summary>
+	internal class dsdvh : dghzq
+	{
+		private tuogj version;
+		private jalbw privateKey;
+		private tttwj curve;
+		private npzam publicKey;
+
+		public dsdvh()
+		{
+		}
+
+		public dsdvh(byte[] privateKey, byte[] publicKey, ObjectIdentifier curve)
+		{
+			if (privateKey == null)
+				throw new ArgumentNullException("privateKey");
+			this.version = new tuogj(1);
+			this.privateKey = new jalbw(privateKey, true);
+			if (curve != null)
+				this.curve = new tttwj(curve);
+			if (publicKey != null)
+				this.publicKey = new npzam(publicKey, 0);
+		}
+
+		/// <summary>The private value.</summary>
+		public jalbw duggw
+		{
+			get { return this.privateKey; }
+		}
+
+		/// <summary>The curve, or null when not given.</summary>
+		public string Curve
+		{
+			get { return this.curve == null ? null : this.curve.Value; }
+		}
+
+		/// <summary>The public point, or null when not given.</summary>
+		public byte[] PublicKey
+		{
+			get { return this.publicKey == null ? null : this.publicKey.Value; }
+		}
+
+		void dghzq.uwbbg(txldd type, bool constructed, int index)
+		{
+			iefjo.livxh(txldd.jjqjw, type, constructed);
+		}
+
+		dghzq dghzq.imspx(txldd type, bool constructed, int index)
+		{
+			switch (index)
+			{
+				case 0:
+					this.version = new tuogj();
+					return this.version;
+				case 1:
+					this.privateKey = new jalbw();
+					return this.privateKey;
+				case 0x10000:
+					this.curve = new tttwj();
+					return new ldeqi(this.curve, 0);
+				case 0x10001:
+					this.publicKey = new npzam();
+					return new ldeqi(this.publicKey, 1);
+				default:
+					return null;
+			}
+		}
+
+		void dghzq.jadec(byte[] buffer, int offset, int count)
+		{
+		}
+
+		void dghzq.puphh()
+		{
+			if (this.version == null || this.privateKey == null)
+				throw new CryptographicException("Invalid EC private key.");
+		}
+
+		void dghzq.pujiw(jurwy writer)
+		{
+			if (this.curve != null && this.publicKey != null)
+				writer.jenbj(this.version, this.privateKey, new ldeqi(this.curve, 0), new ldeqi(this.publicKey, 1));
+			else if (this.curve != null)
+				writer.jenbj(this.version, this.privateKey, new ldeqi(this.curve, 0));
+			else if (this.publicKey != null)
+				writer.jenbj(this.version, this.privateKey, new ldeqi(this.publicKey, 1));
+			else
+				writer.jenbj(this.version, this.privateKey);
+		}
+	}
+
+	/// <summary>
+	/// The NIST curves of SSH ECDSA keys: SSH names ("nistp256", or the key type
+	/// "ecdsa-sha2-nistp256") and object identifiers.
+	/// </summary>
+	internal static class rehyg
+	{
+		private static readonly string[,] curves =
+		{
+			{ "nistp256", "1.2.840.10045.3.1.7" },
+			{ "nistp384", "1.3.132.0.34" },
+			{ "nistp521", "1.3.132.0.35" },
+		};
+
+		private const string KeyTypePrefix = "ecdsa-sha2-";
+
+		/// <summary>The curve's object identifier for an SSH curve name or ECDSA key type.</summary>
+		public static string bbhhy(string name)
+		{
+			if (name == null)
+				throw new ArgumentNullException("name");
+			if (name.StartsWith(KeyTypePrefix, StringComparison.Ordinal))
+				name = name.Substring(KeyTypePrefix.Length);
+			for (int i = 0; i < curves.GetLength(0); i++)
+			{
+				if (curves[i, 0] == name)
+					return curves[i, 1];
+			}
+			throw new CryptographicException("Unsupported elliptic curve.");
+		}
+
+		/// <summary>The SSH curve name of an EC key's algorithm (its parameters name the curve).</summary>
+		public static string vusjt(AlgorithmIdentifier algorithm)
+		{
+			if (algorithm == null)
+				throw new ArgumentNullException("algorithm");
+			byte[] parameters = algorithm.Parameters;
+			if (parameters == null)
+				throw new CryptographicException("Unsupported elliptic curve.");
+			tttwj oid = new tttwj();
+			iefjo.wwyqv(oid, parameters);
+			for (int i = 0; i < curves.GetLength(0); i++)
+			{
+				if (curves[i, 1] == oid.Value)
+					return curves[i, 0];
+			}
+			throw new CryptographicException("Unsupported elliptic curve.");
+		}
+	}
+}
