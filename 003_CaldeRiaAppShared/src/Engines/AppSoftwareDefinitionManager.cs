@@ -1,3 +1,4 @@
+using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Entities.Engines;
 using GARVARO.Infrastructure;
 
@@ -16,6 +17,16 @@ namespace CaldeRia.Infrastructure.Engines.SoftwareDefs
         {
             var definition = Singleton<EngineInfoFactory>.Instance.EngineInfoManager.GetEngineDefinition(engineType);
             return definition == null || (definition.Windows == null && definition.Linux == null);
+        }
+
+        public EngineInfo GetEffectiveEngineInfo(string engineType, bool isLinux = false, EngineAlgorithmSettings engineSettings = null)
+        {
+            var manager = Singleton<EngineInfoFactory>.Instance.EngineInfoManager;
+            if (engineSettings != null)
+            {
+                return manager.GetEngineInfoForPlatform(engineSettings, null, !isLinux);
+            }
+            return manager.GetDefaultEngineInfoForPlatform(engineType, !isLinux);
         }
     }
 }

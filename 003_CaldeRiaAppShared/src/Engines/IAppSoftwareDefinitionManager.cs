@@ -1,3 +1,6 @@
+using CaldeRia.Infrastructure.Contracts.Settings;
+using CaldeRia.Infrastructure.Entities.Engines;
+
 namespace CaldeRia.Infrastructure.Engines.SoftwareDefs
 {
     /// <summary>
@@ -10,5 +13,11 @@ namespace CaldeRia.Infrastructure.Engines.SoftwareDefs
         /// of its own to start.
         /// </summary>
         bool IsGenericForApi(string engineType);
+
+        /// <summary>
+        /// The engine's information for the Windows or the Linux build, the version the settings
+        /// choose or else the highest.
+        /// </summary>
+        EngineInfo GetEffectiveEngineInfo(string engineType, bool isLinux = false, EngineAlgorithmSettings engineSettings = null);
     }
 }
