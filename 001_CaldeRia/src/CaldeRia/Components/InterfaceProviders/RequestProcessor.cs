@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CaldeRia.App.Shared.Account;
+using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence;
 using CaldeRia.App.Shared.Notifications;
 using CaldeRia.App.Shared.Settings;
@@ -262,7 +263,7 @@ namespace CaldeRia.Components.InterfaceProviders
             return Process(group => HttpStatusCode.NotImplemented);
         }
 
-        private static List<SinglePool> SinglePools => PersistentConfig<ConfigData>.Data.MinerSettings.SinglePoolList;
+        private static ISinglePoolCM SinglePools => ObjectContainer.Get<ISinglePoolCM>();
 
         private static PoolModel ToModel(SinglePool pool)
         {
@@ -271,7 +272,7 @@ namespace CaldeRia.Components.InterfaceProviders
 
         public object GetSinglePoolList()
         {
-            return Process(group => Json(SinglePools.ConvertAll(ToModel)));
+            return Process(group => Json(SinglePools.GetAll().ConvertAll(ToModel)));
         }
 
         public object GetSinglePool(dynamic parameters)
@@ -279,7 +280,7 @@ namespace CaldeRia.Components.InterfaceProviders
             return Process(group =>
             {
                 int id = GetInt(parameters, "id");
-                SinglePool pool = SinglePools.Find(p => p.ID == id);
+                SinglePool pool = SinglePools.GetById(id);
                 return pool == null ? (object)HttpStatusCode.NotFound : Json(ToModel(pool));
             });
         }
@@ -291,14 +292,9 @@ namespace CaldeRia.Components.InterfaceProviders
             {
                 if (model == null || string.IsNullOrEmpty(model.Url))
                     return HttpStatusCode.BadRequest;
-                SinglePool pool = model.ID == 0 ? null : SinglePools.Find(p => p.ID == model.ID);
+                SinglePool pool = model.ID == 0 ? SinglePools.CreateNewItem() : SinglePools.GetById(model.ID)?.Clone();
                 if (pool == null)
-                {
-                    if (model.ID != 0)
-                        return HttpStatusCode.NotFound;
-                    pool = new SinglePool { ID = PersistentConfig<ConfigData>.Data.CollectionNextIdentifier.SinglePoolId++ };
-                    SinglePools.Add(pool);
-                }
+                    return HttpStatusCode.NotFound;
                 pool.Description = model.Description;
                 pool.Url = model.Url;
                 pool.WorkerName = model.WorkerName;
@@ -308,6 +304,7 @@ namespace CaldeRia.Components.InterfaceProviders
                     pool.UseCustomAlgorithm = true;
                     pool.CustomAlgorithm = model.Algorithm;
                 }
+                SinglePools.CommitItem(pool);
                 AppContext.Instance.SaveConfig();
                 return Json(ToModel(pool));
             });
@@ -318,8 +315,9 @@ namespace CaldeRia.Components.InterfaceProviders
             return Process(group =>
             {
                 int id = GetInt(parameters, "id");
-                if (SinglePools.RemoveAll(p => p.ID == id) == 0)
+                if (SinglePools.GetById(id) == null)
                     return HttpStatusCode.NotFound;
+                SinglePools.RemoveAndCommit(id);
                 AppContext.Instance.SaveConfig();
                 return HttpStatusCode.OK;
             });
