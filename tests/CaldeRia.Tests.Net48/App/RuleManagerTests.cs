@@ -66,6 +66,9 @@ namespace CaldeRia.Tests.App
             finally
             {
                 context.Exit();
+                // The loop sleeps a second at a time on the shutdown token; let it end before the
+                // container is emptied for the next test.
+                Thread.Sleep(2000);
                 ObjectContainer.Reset();
                 Directory.Delete(dir, true);
             }
