@@ -28,6 +28,7 @@ namespace CaldeRia.Tests.Batch
     /// The ASIC batch job as the manager runs it: the command sent to the agent, which runs it on the miners of its
     /// settings (stubs/AsicWeb on 127.0.0.5 and 127.0.0.6) and reports the result back.
     /// </summary>
+    [Collection("Agent core")]
     public class AgentBatchTests
     {
         private static int FreePort()
@@ -88,6 +89,7 @@ namespace CaldeRia.Tests.Batch
             }
             finally
             {
+                CoreContext.Instance.Shutdown();
                 server.Stop();
                 asicWeb.Kill();
                 asicWeb.WaitForExit();
