@@ -39,7 +39,9 @@ namespace CaldeRia.App.Shared.Coins.CoinStatServices
             {CoinStatProvider.CoinStatsApi, "CoinStats.app (deprecated)"},
             {CoinStatProvider.WhatToMineApi, "WhatToMine"},
             {CoinStatProvider.MinePoolStats, "MinePoolStats*"},
-            {CoinStatProvider.NicehashApi, "NiceHash"}
+            {CoinStatProvider.NicehashApi, "NiceHash"},
+            {CoinStatProvider.CoinToMine, "CoinToMine"},
+            {CoinStatProvider.CoinWarz, "CoinWarz"}
         };
 
         /// <summary>
@@ -50,7 +52,9 @@ namespace CaldeRia.App.Shared.Coins.CoinStatServices
         {
             CoinStatProvider.CoinStatsApi,
             CoinStatProvider.NicehashApi,
-            CoinStatProvider.WhatToMineApi
+            CoinStatProvider.WhatToMineApi,
+            CoinStatProvider.CoinToMine,
+            CoinStatProvider.CoinWarz
         };
 
         private DynamicSourceManager _dynamicSourceManager;
@@ -154,7 +158,7 @@ namespace CaldeRia.App.Shared.Coins.CoinStatServices
 
         public bool RequiresKey(CoinStatProvider provider)
         {
-            return provider == CoinStatProvider.WhatToMineApi ||
+            return provider == CoinStatProvider.CoinWarz ||
                    provider == CoinStatProvider.MinePoolStats;
         }
 
