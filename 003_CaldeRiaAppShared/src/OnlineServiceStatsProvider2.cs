@@ -21,7 +21,7 @@ internal sealed class OnlineServiceStatsProvider2 : OnlineServiceBase
     private ICoinStore CoinStore;
     private Dictionary<MiningRegion, string> RegionReplacements;
     public OnlineServiceStatsProvider2(
-        ICoinStore coinStore)
+        ICoinStore coinStore) : base(OnlineServiceType.BothMiner, null, null)
     {
         // Stats stay cached for fifteen minutes, so the service is fetched at most once per
         // window.

@@ -35,5 +35,15 @@ namespace CaldeRia.Infrastructure.Mining.OnlineServices
         /// When set, this is used as the URL base that pool addresses are matched against.
         /// </summary>
         public string CustomUrlBase { get; set; }
+
+        /// <summary>
+        /// The pool's own figures (miners and hashrate), set where the service publishes them;
+        /// HasPoolInfo tells they are there.
+        /// </summary>
+        public int Miners { get; set; }
+
+        public double PoolHashrate { get; set; }
+
+        public bool HasPoolInfo { get; set; }
     }
 }
