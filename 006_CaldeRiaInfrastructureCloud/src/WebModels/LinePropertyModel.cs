@@ -8,10 +8,7 @@ namespace CaldeRia.Infrastructure.Cloud.WebModels
         {
         }
 
-        /// <summary>
-        /// Values defaults to null, so a line property may carry only a Type.
-        /// </summary>
-        public LinePropertyModel(string type, string[] values = null)
+        public LinePropertyModel(string type, params string[] values)
         {
             this.Type = type;
             this.Values = values;

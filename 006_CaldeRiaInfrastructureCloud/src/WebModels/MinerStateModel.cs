@@ -21,5 +21,9 @@ namespace CaldeRia.Infrastructure.Cloud.WebModels
 		SickDevice,
 		DeadDevice,
 		Paused,
+		Connecting,
+		Standby,
+		Failed,
+		Idle,
 	}
 }
