@@ -56,12 +56,12 @@ namespace CaldeRia.App.Shared.OnlineServices
         {
             try
             {
-                var url = StaticStrings.PoolPerformanceUrl;
+                var url = CaldeRia.Infrastructure.Entities.CommonConstants.Cloud.PoolStatsUrl;
                 // Without a registration email the testnet run falls back to the normal URL.
                 var email = data.RegistrationSettings?.GetUrlSafeEmail();
                 if (testNet && !string.IsNullOrEmpty(email))
                 {
-                    url = string.Format(StaticStrings.PoolPerformanceUrlTestnetFmt, email);
+                    url = string.Format(CaldeRia.Infrastructure.Entities.CommonConstants.Cloud.PoolStatsUrlWithUser, email);
                 }
 
                 var input = WebHelper.SafeDownloadString(url, true, null, null);
@@ -97,7 +97,7 @@ namespace CaldeRia.App.Shared.OnlineServices
         /// </summary>
         private bool useTestnetServer()
         {
-            if (data.InterfaceSettings.CloudState != default(Infrastructure.Cloud.ConnectionState))
+            if (data.InterfaceSettings.CloudState != default(Settings.Cloud.CloudState))
             {
                 if (!string.IsNullOrEmpty(data.RegistrationSettings?.Email))
                 {
