@@ -189,7 +189,7 @@ internal sealed class CoinToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdap
                 {
                     foreach (var coinKeyTag in coinTopTag["exchanges"])
                     {
-                        unitOfMeasure = (string)coinKeyTag["symbol"];
+                        unitOfMeasure = (string)coinKeyTag.Value["symbol"];
                         var currState = coinKeyTag.Value;
                         hashRate = JsonHelper.GetDouble(currState["hash_value"]);
                         exchangeRate = JsonHelper.GetDouble(currState["rate_value"]);

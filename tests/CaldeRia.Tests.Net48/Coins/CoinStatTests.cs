@@ -82,7 +82,8 @@ namespace CaldeRia.Tests.Coins
         {
             server.Serve("cointomine.com/api/new/api.php",
                 "{\"1\":{\"tag\":\"etchash\",\"name\":\"ETC\",\"navbar_title\":\"Ethereum Classic\",\"blocks\":100,\"estimated_rate\":13," +
-                "\"difficulty\":1.8e15,\"reward\":2.56,\"hashrate_units\":\"bittrex\",\"hashrate\":0.0004,\"exchange_rate\":50,\"volume\":0,\"price\":0}," +
+                "\"difficulty\":1.8e15,\"reward\":2.56,\"hashrate_units\":\"bittrex\",\"hashrate\":0.0004,\"exchange_rate\":50,\"volume\":0,\"price\":0," +
+                "\"exchanges\":{\"bittrex\":{\"symbol\":\"bittrex\",\"hash_value\":0.0004,\"rate_value\":50},\"binance\":{\"symbol\":\"binance\",\"hash_value\":0.00045,\"rate_value\":40}}}," +
                 "\"2\":{\"tag\":\"sha256\",\"name\":\"BTC\",\"navbar_title\":\"Bitcoin\",\"difficulty\":9e13,\"reward\":3.125,\"hashrate\":0.9}," +
                 "\"3\":{\"tag\":\"x\",\"name\":\"CTM\",\"navbar_title\":\"CoinToMine news\"}}");
 
@@ -93,8 +94,9 @@ namespace CaldeRia.Tests.Coins
 
                 Assert.Equal(new[] { "ETC", "BTC" }, stats.Select(s => s.ShortName));
                 Assert.Equal(CoinStatProvider.CoinToMine, stats[0].SourceProviderType);
-                Assert.Equal(0.0004, stats[0].PriceRelativeBtc);
-                Assert.Equal("Bittrex", stats[0].Exchange);
+                // The exchange with the best rate among those it lists.
+                Assert.Equal(0.00045, stats[0].PriceRelativeBtc);
+                Assert.Equal("Binance", stats[0].Exchange);
                 Assert.Equal(1, stats[1].PriceRelativeBtc);
             });
 
