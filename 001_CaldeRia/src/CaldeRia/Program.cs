@@ -1,7 +1,10 @@
 using System;
 using System.Windows.Forms;
+using CaldeRia.App.Shared.Application;
+using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components;
 using CaldeRia.GUI;
+using GARVARO.Infrastructure;
 
 namespace CaldeRia
 {
@@ -21,6 +24,8 @@ namespace CaldeRia
                 context.StartManagers();
                 trayForm.IconLeftMouseClicked += (s, e) => mainForm.RestoreFromTray();
                 trayForm.ShowTrayIcon(mainForm.Icon);
+                if (Array.IndexOf(args, Constants.CommandArgs.Minimized) >= 0 || PersistentConfig<ConfigData>.Data.AlwaysStartMinimized)
+                    mainForm.WindowState = FormWindowState.Minimized;
                 Application.Run(mainForm);
             }
             context.Exit();
