@@ -29,7 +29,7 @@ namespace CaldeRia.App.Shared.Coins.DynamicSource
         /// The template subtracts additionalExpression from expression; an empty additional
         /// expression leaves "- ()", which EvaluateToken must fill.
         /// </summary>
-        ScriptEngine<IJsonEval> jsonEvalEngine = new ScriptEngine<IJsonEval>(new List<string>() { typeof(JToken).Assembly.Location, typeof(DynamicSourceHelper).Assembly.Location }, new List<string>() { "Newtonsoft.Json.Linq;", "CaldeRia.ScriptInterface;" },
+        ScriptEngine<IJsonEval> jsonEvalEngine = new ScriptEngine<IJsonEval>(new List<string>() { typeof(JToken).Assembly.Location, typeof(IJsonEval).Assembly.Location }, new List<string>() { "Newtonsoft.Json.Linq;", "CaldeRia.ScriptInterface;" },
             new List<string>() { "token", "helper" }, "return (double?)({expression}) - ({additionalExpression});", false);
 
         public DynamicSourceResult EvaluateUrl(DynamicDataSource dynamicSource, bool includeDataInResponse = false, bool debugLog = false)

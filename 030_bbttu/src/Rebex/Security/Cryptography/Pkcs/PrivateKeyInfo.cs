@@ -4,6 +4,8 @@ using System.Security.Cryptography;
 using bbttu;
 using Rebex.Security.Certificates;
 
+using KeyKind = Rebex.Security.Certificates.KeyAlgorithm;
+
 namespace Rebex.Security.Cryptography.Pkcs
 {
 	/// <summary>
@@ -76,6 +78,29 @@ namespace Rebex.Security.Cryptography.Pkcs
 		}
 
 		/// <summary>
+		/// Creates an elliptic-curve private key; its curve becomes the algorithm's parameters.
+		/// </summary>
+		internal PrivateKeyInfo(dsdvh key, AsymmetricKeyAlgorithmId algorithmId)
+		{
+			if (key == null)
+				throw new ArgumentNullException("key");
+			if (key.Curve == null)
+				throw new CryptographicException("Curve of the EC key is not given.");
+			this.version = new tuogj(0);
+			this.algorithm = AlgorithmIdentifier.sxxjd(new ObjectIdentifier(PublicKeyInfo.EcOid), new ObjectIdentifier(key.Curve));
+			this.key = new jalbw(jurwy.nhvob(key), false);
+			this.publicKey = key.PublicKey;
+		}
+
+		/// <summary>
+		/// The SSH key type of an elliptic-curve key ("ecdsa-sha2-" and the curve name).
+		/// </summary>
+		internal string vncke
+		{
+			get { return "ecdsa-sha2-" + rehyg.vusjt(this.algorithm); }
+		}
+
+		/// <summary>
 		/// The raw private key bytes (the content of the key octet string).
 		/// </summary>
 		internal byte[] zmgzl()
@@ -84,19 +109,27 @@ namespace Rebex.Security.Cryptography.Pkcs
 		}
 
 		/// <summary>
-		/// Gets the key algorithm.
+		/// Gets the key algorithm identifier (with its parameters, e.g. the curve).
 		/// </summary>
-		public KeyAlgorithm KeyAlgorithm
+		public AlgorithmIdentifier KeyAlgorithm
+		{
+			get { return this.algorithm; }
+		}
+
+		/// <summary>
+		/// The kind of key the algorithm identifier names.
+		/// </summary>
+		internal KeyKind KeyKind
 		{
 			get
 			{
 				switch (this.algorithm == null || this.algorithm.Oid == null ? null : this.algorithm.Oid.Value)
 				{
-					case PublicKeyInfo.RsaOid: return KeyAlgorithm.RSA;
-					case PublicKeyInfo.DsaOid: return KeyAlgorithm.DSA;
-					case PublicKeyInfo.EcOid: return KeyAlgorithm.ECDsa;
-					case PublicKeyInfo.Ed25519Oid: return KeyAlgorithm.ED25519;
-					default: return KeyAlgorithm.Unsupported;
+					case PublicKeyInfo.RsaOid: return KeyKind.RSA;
+					case PublicKeyInfo.DsaOid: return KeyKind.DSA;
+					case PublicKeyInfo.EcOid: return KeyKind.ECDsa;
+					case PublicKeyInfo.Ed25519Oid: return KeyKind.ED25519;
+					default: return KeyKind.Unsupported;
 				}
 			}
 		}
@@ -114,7 +147,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		public RSAParameters GetRSAParameters()
 		{
-			if (KeyAlgorithm != KeyAlgorithm.RSA)
+			if (KeyKind != KeyKind.RSA)
 				throw new CryptographicException("Not an RSA key.");
 			wojir rsa = new wojir();
 			iefjo.wwyqv(rsa, this.key.jzzcc);
@@ -126,7 +159,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		public DSAParameters GetDSAParameters()
 		{
-			if (KeyAlgorithm != KeyAlgorithm.DSA)
+			if (KeyKind != KeyKind.DSA)
 				throw new CryptographicException("Not a DSA key.");
 			DSAParameters parameters = mmnlh.uyqiw(this.algorithm.Parameters);
 			tuogj x = new tuogj();
@@ -142,13 +175,24 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		public PublicKeyInfo GetPublicKey()
 		{
-			switch (KeyAlgorithm)
+			switch (KeyKind)
 			{
-				case KeyAlgorithm.RSA:
+				case KeyKind.RSA:
 					return new PublicKeyInfo(GetRSAParameters());
-				case KeyAlgorithm.DSA:
+				case KeyKind.DSA:
 					return new PublicKeyInfo(GetDSAParameters());
-				case KeyAlgorithm.ED25519:
+				case KeyKind.ECDsa:
+					byte[] point = this.publicKey;
+					if (point == null)
+					{
+						dsdvh ec = new dsdvh();
+						iefjo.wwyqv(ec, this.key.jzzcc);
+						point = ec.PublicKey;
+					}
+					if (point == null)
+						throw new CryptographicException("Public key of the EC key is not given.");
+					return new PublicKeyInfo(new AlgorithmIdentifier(this.algorithm.Oid, this.algorithm.Parameters), point);
+				case KeyKind.ED25519:
 					// An Ed25519 private key of 64 bytes is the seed followed by the public key.
 					byte[] q = this.publicKey;
 					if (q == null)
