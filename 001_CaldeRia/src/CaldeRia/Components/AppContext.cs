@@ -7,6 +7,7 @@ using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence;
 using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.App.Shared.Coins;
+using CaldeRia.App.Shared.Coins.CoinStatServices;
 using CaldeRia.App.Shared.Intelligence.History;
 using CaldeRia.App.Shared.Mining;
 using CaldeRia.Infrastructure.Components.Currency;
@@ -137,6 +138,9 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IBatchReporter>(new BatchReporter());
             ObjectContainer.AddSingleton<ICoinCalculator>(new CoinCalculator());
             ObjectContainer.AddSingleton<ISystemOverviewManager>(new SystemOverviewManager());
+            ObjectContainer.AddSingleton<IExchangeCM>(new ExchangeCollectionManager());
+            ObjectContainer.AddSingleton<ICoinSettingsProvider>(new CoinSettingsProvider());
+            ObjectContainer.AddSingleton<ICoinStatSource>(new CoinStatSource());
             ObjectContainer.AddSingleton<ICoinStore>(new CoinStore());
             ObjectContainer.AddSingleton<IStatisticsStore>(new StatisticsStore(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
             ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
