@@ -10,6 +10,7 @@ using CaldeRia.App.Shared.Coins;
 using CaldeRia.App.Shared.Coins.CoinStatServices;
 using CaldeRia.App.Shared.Intelligence.History;
 using CaldeRia.App.Shared.Mining;
+using CaldeRia.App.Shared.MiningUi;
 using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.ResourceAccess.Data.Statistics;
 using CaldeRia.App.Shared.Mining.MinerGroups;
@@ -34,7 +35,7 @@ namespace CaldeRia.Components
     /// ObjectContainer, starts the managers and answers for the program as a whole (start time,
     /// saving, the UI thread, exit).
     /// </summary>
-    public partial class AppContext : IApplContext
+    public partial class AppContext : IApplContext, IUiLink
     {
         /// <summary> Seconds after the start in which the rules give miners time to connect. </summary>
         private const int RecentlyStartedSeconds = 90;
@@ -94,7 +95,7 @@ namespace CaldeRia.Components
             }
 
             ObjectContainer.AddSingleton(PersistentConfig<ConfigData>.Data);
-            ObjectContainer.AddSingleton<IApplContext>(context);
+            ObjectContainer.AddSingleton<IApplContext, IUiLink>(context);
             ObjectContainer.AddSingleton<IShutdownToken>(context.shutdownToken);
 
             context.configChanged = (s, e) => context.SaveConfig();
@@ -125,6 +126,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IMinerGroupCM>(new MinerGroupCollectionManager());
             ObjectContainer.AddSingleton<ISinglePoolCM>(new SinglePoolCollectionManager());
             ObjectContainer.AddSingleton<ITagCM>(new TagCollectionManager());
+            ObjectContainer.AddSingleton<ITagManager>(new TagManager());
             ObjectContainer.AddSingleton<IUserAccountCM>(new UserAccountCollectionManager());
             ObjectContainer.AddSingleton<IUserCoinCM>(new UserCoinCollectionManager());
             ObjectContainer.AddSingleton<IUserRuleCM>(new UserRuleCollectionManager());
@@ -235,6 +237,22 @@ namespace CaldeRia.Components
         {
             var settings = PersistentConfig<ConfigData>.Data.MinerSettings;
             return settings.ExternalMinerList.Count + settings.ManagedMinerList.Count;
+        }
+
+        public bool InvokeRequired => MainForm != null && MainForm.InvokeRequired;
+
+        /// <summary> Runs the action on the UI thread and waits for it. </summary>
+        public void SafeInvoke(Action action)
+        {
+            if (InvokeRequired)
+                MainForm.Invoke(action);
+            else
+                action();
+        }
+
+        public bool ShowQuestion(string text, bool warning)
+        {
+            return MessageBox.Show(MainForm, text, Application.ProductName, MessageBoxButtons.YesNo, warning ? MessageBoxIcon.Warning : MessageBoxIcon.Question) == DialogResult.Yes;
         }
 
         public void SafeBeginInvoke(Action method)
