@@ -143,9 +143,14 @@ namespace CaldeRia.Infrastructure.Entities.Engines
     /// <summary>
     ///     Loads software definition  
     /// </summary>
-    public class SoftwareModelLoader : Singleton<SoftwareModelLoader>
+    public class SoftwareModelLoader : Singleton<SoftwareModelLoader>, ISoftwareModelManager
     {
         public int CurrentSoftwareVersion { get; set; }
+
+        /// <summary>
+        /// The definition loaded last, in its file's order.
+        /// </summary>
+        public SoftwareModel Software { get; private set; }
 
         public string ConfigPath { get; private set; }
 
@@ -212,6 +217,7 @@ namespace CaldeRia.Infrastructure.Entities.Engines
                 // CurrentSoftwareVersion is updated before the engine list and the listeners are
                 // notified, so handlers see the new version.
                 CurrentSoftwareVersion = definition.Version;
+                Software = definition;
                 Singleton<EngineInfoFactory>.Instance.EngineInfoManager.LoadEngineInfo(definition.Software);
                 OnNewSoftwareModelLoaded(definition);
             }
