@@ -139,6 +139,18 @@ internal sealed partial class MinerManager
         {
             DoSendKeys(miner, minerCommand.Parameter);
         }
+        else if (minerCommand.MinerCommandType == MinerCommandType.CleanupSoftware)
+        {
+            new DataFolderCleaner().ClearDataFolders();
+        }
+        else if (minerCommand.MinerCommandType == MinerCommandType.PauseMining)
+        {
+            ObjectContainer.Get<IRemoteAgentIntegration>().StopMining();
+        }
+        else if (minerCommand.MinerCommandType == MinerCommandType.ResumeMining)
+        {
+            ObjectContainer.Get<IRemoteAgentIntegration>().StartMining();
+        }
     }
 
     private void DoShutdownComputer()
