@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Linq;
+using CaldeRia.App.Shared.Application;
+using CaldeRia.App.Shared.Application.Security;
+using CaldeRia.App.Shared.Mining;
+using CaldeRia.App.Shared.MiningUi.Presentation;
+using CaldeRia.Components;
+using CaldeRia.Infrastructure.Cloud.WebModels;
+using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Localization;
+using GARVARO.Infrastructure;
+using Xunit;
+
+namespace CaldeRia.Tests.App
+{
+    public class MinerPresentationTests
+    {
+        private const string ThreeMiners =
+            "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList>" +
+            "<ExternalMiner><ID>1</ID><Description>Rig A</Description><Hostname>127.0.0.1</Hostname></ExternalMiner>" +
+            "<ExternalMiner><ID>2</ID><Description>Rig B</Description><Hostname>127.0.0.2</Hostname></ExternalMiner>" +
+            "<ExternalMiner><ID>3</ID><Description>Rig C</Description><Hostname>127.0.0.3</Hostname></ExternalMiner>" +
+            "</ExternalMinerList></MinerSettings><CollectionNextIdentifier><ExternalMinerId>4</ExternalMinerId></CollectionNextIdentifier></ConfigData>";
+
+        [Fact]
+        public void StatusOfAnExternalMinerGivesItsTreeText()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "presentation-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), ThreeMiners);
+            ObjectContainer.Reset();
+            try
+            {
+                Components.AppContext.Start(new StorageManager(dir, dir));
+                if (ObjectContainer.Get<ISecurityManager>() == null)
+                    ObjectContainer.AddSingleton<ISecurityManager>(new SecurityManager());
+                var miners = ObjectContainer.Get<IMinerCollection>();
+
+                // Answering its API: mining.
+                var answering = miners.GetById(1);
+                answering.ControlState = new MinerControlState { State = MinerState.Connected, ApiState = MinerApiState.Connected };
+                var status = new MinerPresentation(answering, null).GetStatus(false);
+                Assert.Equal(MinerStateModel.Mining, status.State);
+                Assert.Equal(LocStr.Mining, status.StatusDisplay);
+
+                // Silent with the ping down: disconnected, and the reason is told.
+                var silent = miners.GetById(2);
+                silent.ControlState = new MinerControlState { ApiState = MinerApiState.Disconnected, PingState = PingState.Down };
+                status = new MinerPresentation(silent, null).GetStatus(false);
+                Assert.Equal(MinerStateModel.Disconnected, status.State);
+                Assert.Equal(MinerStateExtraModel.PingDown, status.StateExtra);
+                Assert.Equal(LocStr.Disconnected + " (" + LocStr.PingDown, status.StatusDisplay);
+
+                // Disabled by the user: shown disabled whatever its API says.
+                var disabled = miners.GetById(3);
+                disabled.ControlState = new MinerControlState { ApiState = MinerApiState.Connected };
+                disabled.Enabled = false;
+                Assert.Equal(MinerStateModel.Disabled, new MinerPresentation(disabled, null).GetStatus(false).State);
+            }
+            finally
+            {
+                ObjectContainer.Reset();
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
