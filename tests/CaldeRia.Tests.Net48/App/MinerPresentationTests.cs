@@ -4,7 +4,9 @@ using System.Linq;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.Mining;
+using CaldeRia.App.Shared.Mining.Calculators;
 using CaldeRia.App.Shared.MiningUi.Presentation;
+using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components;
 using CaldeRia.Infrastructure.Cloud.WebModels;
 using CaldeRia.Infrastructure.Contracts.Miner;
@@ -24,7 +26,7 @@ namespace CaldeRia.Tests.App
             "</ExternalMinerList></MinerSettings><CollectionNextIdentifier><ExternalMinerId>4</ExternalMinerId></CollectionNextIdentifier></ConfigData>";
 
         [Fact]
-        public void StatusOfAnExternalMinerGivesItsTreeText()
+        public void StatusOfAnExternalMinerGivesItsTreeTextAndTheDashboardCounts()
         {
             string dir = Path.Combine(Path.GetTempPath(), "presentation-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -33,8 +35,11 @@ namespace CaldeRia.Tests.App
             try
             {
                 Components.AppContext.Start(new StorageManager(dir, dir));
+                // Where the start does not register them yet.
                 if (ObjectContainer.Get<ISecurityManager>() == null)
                     ObjectContainer.AddSingleton<ISecurityManager>(new SecurityManager());
+                if (ObjectContainer.Get<IProfitCalculator>() == null)
+                    ObjectContainer.AddSingleton<IProfitCalculator>(new ProfitCalculator());
                 var miners = ObjectContainer.Get<IMinerCollection>();
 
                 // Answering its API: mining.
@@ -57,6 +62,15 @@ namespace CaldeRia.Tests.App
                 disabled.ControlState = new MinerControlState { ApiState = MinerApiState.Connected };
                 disabled.Enabled = false;
                 Assert.Equal(MinerStateModel.Disabled, new MinerPresentation(disabled, null).GetStatus(false).State);
+
+                // The dashboard counts the running miners, and the disabled one in the total only
+                // when the setting says so.
+                ObjectContainer.Get<ConfigData>().DashboardSettings.CountDisabledMiners = false;
+                var dashboard = new DashboardPresentation(null);
+                Assert.Equal(2, dashboard.TotalCount);
+                Assert.Equal(2, dashboard.RunningCount);
+                ObjectContainer.Get<ConfigData>().DashboardSettings.CountDisabledMiners = true;
+                Assert.Equal(3, new DashboardPresentation(null).TotalCount);
             }
             finally
             {
