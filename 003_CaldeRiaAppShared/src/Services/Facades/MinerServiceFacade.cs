@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using BriraRex.IntelliCom.Channel;
+using BriraRex.IntelliCom.Messaging;
+using BriraRex.IntelliCom.Serialize;
+using CaldeRia.App.Shared.Audit;
+using CaldeRia.Infrastructure.Contracts.Audit;
+using CaldeRia.Infrastructure.Contracts.Commands;
+using CaldeRia.Infrastructure.Contracts.Hosts;
+using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Contracts.NetworkScan;
+using CaldeRia.Infrastructure.Contracts.System;
+using CaldeRia.Infrastructure.Entities;
+using CaldeRia.Infrastructure.ProtoBuffer;
+using CaldeRia.ResourceAccess.Data.Audit;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
+using static CaldeRia.Infrastructure.Constants.IntelliComMinerConstants;
+
+namespace CaldeRia.App.Shared.Services.Facades
+{
+    /// <summary>
+    /// Reaches the service of a host over IntelliCom: one channel per host, opened on first use and
+    /// connected with the host's service password, then the miner commands, scans and tests as the
+    /// service's command names. A host whose service cannot be reached or refuses the password gets
+    /// nothing, and the call answers false (or null).
+    /// </summary>
+    public class MinerServiceFacade : IMinerServiceFacade
+    {
+        private readonly ConcurrentDictionary<string, ChannelHandler> channels = new ConcurrentDictionary<string, ChannelHandler>();
+        private readonly MessageSerializer serializer = new MessageSerializer();
+
+        static MinerServiceFacade()
+        {
+            ProtoBufferSerializer.SetRuntimeTypeModel(ProtoBufInit.GetTypeModel());
+        }
+
+        private static string GetEndpoint(Host host)
+        {
+            string hostname = NetHelper.RemovePortPart(host.Hostname);
+            int port = NetHelper.GetPortPart(host.Hostname);
+            return hostname + ":" + (port > 0 ? port : ManagementConsts.PORT);
+        }
+
+        private static async Task<ChannelHandler> Open(string endpoint, MessageSerializer serializer)
+        {
+            string hostname = NetHelper.RemovePortPart(endpoint);
+            IPAddress address;
+            if (!IPAddress.TryParse(hostname, out address))
+            {
+                address = (await Dns.GetHostAddressesAsync(hostname).ConfigureAwait(false)).First(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork);
+            }
+            var channel = new ChannelHandler(ChannelHelper.GetNextChannelId(), endpoint, serializer, new ChannelTimeouts());
+            _ = channel.TransportConnected(await new TcpFactory(address, NetHelper.GetPortPart(endpoint)).Connect().ConfigureAwait(false));
+            return channel;
+        }
+
+        /// <summary>
+        /// The connected channel of the host, or null when its service is unreachable or refuses the
+        /// password.
+        /// </summary>
+        private async Task<ChannelHandler> GetChannel(Host host)
+        {
+            string endpoint = GetEndpoint(host);
+            ChannelHandler channel;
+            if (channels.TryGetValue(endpoint, out channel) && channel.Transport != null)
+            {
+                return channel;
+            }
+
+            try
+            {
+                channel = await Open(endpoint, serializer).ConfigureAwait(false);
+                var status = await channel.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = host.PlainPassword ?? string.Empty })).ConfigureAwait(false);
+                host.ServiceStatus = status;
+                if (status == null || status.State == ServiceState.AuthFailed)
+                {
+                    Logger.LogWarning("Service of " + endpoint + " refused the connection");
+                    channel.Close();
+                    return null;
+                }
+                channels[endpoint] = channel;
+                return channel;
+            }
+            catch (Exception ex)
+            {
+                Logger.LogException(ex, true, "MinerServiceFacade " + endpoint);
+                channel?.Close();
+                return null;
+            }
+        }
+
+        private async Task<bool> Send(Host host, string command, object content)
+        {
+            var channel = await GetChannel(host).ConfigureAwait(false);
+            if (channel == null)
+            {
+                return false;
+            }
+            try
+            {
+                var reply = await channel.CommandAsync(Message.CreateCommand(command, content)).ConfigureAwait(false);
+                return reply != null && reply.Header.IsStatusOk();
+            }
+            catch (Exception ex)
+            {
+                Logger.LogException(ex, true, "MinerServiceFacade " + command);
+                return false;
+            }
+        }
+
+        public bool AddMinerCommand(Host host, MinerCommand command)
+        {
+            return Task.Run(() => AddMinerCommandAsync(host, command)).Result;
+        }
+
+        public Task<bool> AddMinerCommandAsync(Host host, MinerCommand command)
+        {
+            return Send(host, MinerCommands.AddMinerCommand, command);
+        }
+
+        public Task<bool> BatchMinerCommandAsync(Host host, BatchMinerCommand command)
+        {
+            return Send(host, MinerCommands.BatchMinerCommand, command);
+        }
+
+        public bool StartNetworkScan(Host host, NetworkScanStart scan)
+        {
+            return Task.Run(() => StartNetworkScanAsync(host, scan)).Result;
+        }
+
+        public Task<bool> StartNetworkScanAsync(Host host, NetworkScanStart scan)
+        {
+            return Send(host, MinerCommands.NetworkScanStart, scan);
+        }
+
+        public Task<bool> StopNetworkScanAsync(Host host, NetworkScanStop scan)
+        {
+            return Send(host, MinerCommands.NetworkScanStop, scan);
+        }
+
+        /// <summary>
+        /// Connects on a channel of its own with the given password, so the host's kept channel is
+        /// left as it is.
+        /// </summary>
+        public ServiceStatus TestService(Host host, string password)
+        {
+            return Task.Run(async () =>
+            {
+                ChannelHandler channel = null;
+                try
+                {
+                    channel = await Open(GetEndpoint(host), new MessageSerializer()).ConfigureAwait(false);
+                    return await channel.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = password ?? string.Empty })).ConfigureAwait(false);
+                }
+                catch (Exception ex)
+                {
+                    Logger.LogException(ex, true, "TestService " + host.Hostname);
+                    return new ServiceStatus(ServiceState.ServiceUnavailable);
+                }
+                finally
+                {
+                    channel?.Close();
+                }
+            }).Result;
+        }
+
+        public async Task<TestExternalMinerResult> TestExternalMinerAsync(Host host, TestExternalMiner testMiner)
+        {
+            var channel = await GetChannel(host).ConfigureAwait(false);
+            return channel == null ? null : await channel.CommandReplyAsync<TestExternalMinerResult>(Message.CreateCommand(MinerCommands.TestExternalMiner, testMiner)).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Sends the command to the host that runs the miner (its remote proxy, a managed miner's host,
+        /// else the local one) and records it for the user.
+        /// </summary>
+        public void RunMinerCommand(MinerBase miner, MinerCommand minerCommand, AuditUser user, bool useAsync = true)
+        {
+            Host host = miner.HasRemoteProxy ? miner.RemoteProxyHost : (miner as ManagedMiner)?.Host ?? Host.HostLocal;
+            minerCommand.MinerId = miner.ID;
+            minerCommand.MinerType = miner.Type;
+
+            // A command named as an audit action is recorded as that action.
+            string name = minerCommand.MinerCommandType.ToString();
+            AuditAction action = Enum.IsDefined(typeof(AuditAction), name) ? (AuditAction)Enum.Parse(typeof(AuditAction), name) : AuditAction.ExecuteRemoteCommand;
+            ObjectContainer.Get<IAuditManager>()?.AddAudit(new AuditRecord(AuditCategory.Miner, action, miner.ID, name), user);
+
+            if (useAsync)
+            {
+                AddMinerCommandAsync(host, minerCommand).FireAndForget(nameof(MinerServiceFacade));
+            }
+            else
+            {
+                AddMinerCommand(host, minerCommand);
+            }
+        }
+    }
+}
