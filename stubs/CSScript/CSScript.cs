@@ -52,6 +52,7 @@ namespace CSScriptLibrary
             };
             if (csscript.CSSEnvironment.ScriptTempDir != null)
             {
+                System.IO.Directory.CreateDirectory(csscript.CSSEnvironment.ScriptTempDir);
                 parameters.TempFiles = new TempFileCollection(csscript.CSSEnvironment.ScriptTempDir, false);
             }
 

@@ -13,7 +13,7 @@ namespace CaldeRia.Infrastructure.Mining.SystemOverview
         {
             var loader = Singleton<SoftwareModelLoader>.Instance;
             loader.LoadSoftwareModel += (sender, model) => Software = model;
-            Software = loader.Init(configPath) ?? Software;
+            Software = loader.Init(configPath) ?? loader.Software;
         }
 
         public SoftwareModel Software { get; private set; }

@@ -8,6 +8,12 @@ using CaldeRia.App.Shared.Intelligence;
 using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.App.Shared.Coins;
 using CaldeRia.App.Shared.Coins.CoinStatServices;
+using CaldeRia.App.Shared.Coins.Balance.ExchangeBalances;
+using CaldeRia.Infrastructure.Entities.Engines;
+using CaldeRia.Infrastructure.Mining.OnlineServices;
+using System.Collections.Generic;
+using System.Threading;
+using CaldeRia.App.ScriptEngine.Scripting;
 using CaldeRia.App.Shared.Intelligence.History;
 using CaldeRia.App.Shared.Mining;
 using CaldeRia.App.Shared.MiningUi;
@@ -138,12 +144,18 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IAlgorithmCM>(new AlgorithmCollectionManager());
             ObjectContainer.AddSingleton<IMinerGroupManager>(new MinerGroupManager());
             ObjectContainer.AddSingleton<IBatchReporter>(new BatchReporter());
-            ObjectContainer.AddSingleton<ICoinCalculator>(new CoinCalculator());
             ObjectContainer.AddSingleton<ISystemOverviewManager>(new SystemOverviewManager());
+            ObjectContainer.AddSingleton<ISoftwareModelManager>(new SoftwareModelManager(ObjectContainer.Get<IStorageManager>().GetStoragePath()));
+            ObjectContainer.AddSingleton<IAlgorithmManager>(new AlgorithmManager());
+            ObjectContainer.AddSingleton(new CoinAdjustments());
+            ObjectContainer.AddSingleton<IOnlineServiceSource>(new OnlineServiceSource(new List<IOnlineServiceAdapter>()));
+            ObjectContainer.AddSingleton<ICoinCalculator>(new CoinCalculator());
             ObjectContainer.AddSingleton<IExchangeCM>(new ExchangeCollectionManager());
             ObjectContainer.AddSingleton<ICoinSettingsProvider>(new CoinSettingsProvider());
-            ObjectContainer.AddSingleton<ICoinStatSource>(new CoinStatSource());
             ObjectContainer.AddSingleton<ICoinStore>(new CoinStore());
+            ObjectContainer.AddSingleton<ICoinStatSource>(new CoinStatSource());
+            ObjectContainer.AddSingleton<ICoinServicesManager>(new CoinServicesManager());
+            ObjectContainer.AddSingleton<IExchangeBalanceManager>(new ExchangeBalanceManager());
             ObjectContainer.AddSingleton<IStatisticsStore>(new StatisticsStore(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
             ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
         }
@@ -151,7 +163,19 @@ namespace CaldeRia.Components
         /// <summary> Sets going the managers that run on their own. </summary>
         public void StartManagers()
         {
+            CsScriptInit.SetupTempPath();
             ObjectContainer.Get<IHistoryManager>().Run();
+            ObjectContainer.Get<ICoinServicesManager>().Run();
+            new Thread(() =>
+            {
+                // The downloaded overview and the exchange balances, each when its interval is due.
+                while (!shutdownToken.IsShuttingDown)
+                {
+                    ObjectContainer.Get<ISystemOverviewManager>().PossibleRun();
+                    ObjectContainer.Get<IExchangeBalanceManager>().PossibleRun();
+                    shutdownToken.SleepSecondsObserveShutdown(1);
+                }
+            }) { IsBackground = true, Name = "Overview and balances" }.Start();
             ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
             speedHistory.Start(shutdownToken);
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
+using CaldeRia.Infrastructure.Components.DynamicSource;
 using CaldeRia.Infrastructure.Components.Exchange;
 using CaldeRia.Infrastructure.Entities;
 using ProtoBuf;
@@ -129,6 +130,58 @@ namespace CaldeRia.Infrastructure.Components.Currency
         [ProtoMember(22)]
         public bool OverrideExchangeFilter { get; set; }
 
+        /// <summary>
+        /// Sources the coin-stat refresh reads the overridden values from (a URL or a stat
+        /// provider's last reply, and the expression over it).
+        /// </summary>
+        [DataMember]
+        [ProtoMember(23)]
+        public DynamicDataSource DynamicDifficulty { get; set; }
+
+        [DataMember]
+        [ProtoMember(24)]
+        public DynamicDataSource DynamicReward { get; set; }
+
+        [DataMember]
+        [ProtoMember(25)]
+        public DynamicDataSource DynamicValueBtc { get; set; }
+
+        [DataMember]
+        [ProtoMember(26)]
+        public DynamicDataSource DynamicValueUsd { get; set; }
+
+        [DataMember]
+        [ProtoMember(27)]
+        public DynamicDataSource DynamicNetHash { get; set; }
+
+        [DataMember]
+        [ProtoMember(28)]
+        public DynamicDataSource DynamicBlockTime { get; set; }
+
+        /// <summary> The values whose source failed at the last refresh. </summary>
+        [XmlIgnore]
+        public CoinOverrideProperties FailedProperties { get; set; }
+
+        public bool EffectiveDynamicDifficulty => OverrideStatsDifficulty && IsDefined(DynamicDifficulty);
+
+        public bool EffectiveDynamicReward => OverrideStatsReward && IsDefined(DynamicReward);
+
+        public bool EffectiveDynamicNetHash => OverrideStatsNetHash && IsDefined(DynamicNetHash);
+
+        public bool EffectiveDynamicBlockTime => OverrideStatsBlockTime && IsDefined(DynamicBlockTime);
+
+        public bool EffectiveDynamicValueBtc => ValueInBtc && IsDefined(DynamicValueBtc);
+
+        public bool EffectiveDynamicValueUsd => !ValueInBtc && IsDefined(DynamicValueUsd);
+
+        public bool HasDynamicSource => EffectiveDynamicDifficulty || EffectiveDynamicReward || EffectiveDynamicNetHash
+            || EffectiveDynamicBlockTime || EffectiveDynamicValueBtc || EffectiveDynamicValueUsd;
+
+        private static bool IsDefined(DynamicDataSource source)
+        {
+            return source != null && (!string.IsNullOrEmpty(source.Url) || source.StatProvider != CoinStatProvider.None);
+        }
+
         [XmlIgnore]
         public bool IsAdded { get; set; }
 
@@ -183,6 +236,12 @@ namespace CaldeRia.Infrastructure.Components.Currency
             ValueUsd = clone.ValueUsd;
             ExchangeFilter = clone.ExchangeFilter?.Clone();
             OverrideExchangeFilter = clone.OverrideExchangeFilter;
+            DynamicDifficulty = clone.DynamicDifficulty?.Clone();
+            DynamicReward = clone.DynamicReward?.Clone();
+            DynamicValueBtc = clone.DynamicValueBtc?.Clone();
+            DynamicValueUsd = clone.DynamicValueUsd?.Clone();
+            DynamicNetHash = clone.DynamicNetHash?.Clone();
+            DynamicBlockTime = clone.DynamicBlockTime?.Clone();
         }
 
         /// <summary>

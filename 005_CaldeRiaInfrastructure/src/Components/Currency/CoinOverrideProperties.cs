@@ -30,5 +30,7 @@ namespace CaldeRia.Infrastructure.Components.Currency
 
         [ProtoEnum]
         ValueUsd = 0x20,
+
+        ValueBtc = Value,
     }
 }
