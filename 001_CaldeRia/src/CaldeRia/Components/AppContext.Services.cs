@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using System.Linq;
 using CaldeRia.App.Shared.Account;
+using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence.Rules;
 using CaldeRia.App.Shared.Mining;
@@ -10,8 +10,6 @@ using CaldeRia.App.Shared.Rules;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.MinerGroup;
-using CaldeRia.Infrastructure.Shared.Mining;
-using CaldeRia.Infrastructure.Shared.Security;
 using GARVARO.Infrastructure;
 
 namespace CaldeRia.Components
@@ -137,10 +135,7 @@ namespace CaldeRia.Components
         {
             public List<MinerBase> ioc(List<MinerBase> miners, UserGroup userGroup)
             {
-                if (userGroup == null || userGroup.Mode == PrivilegeMode.Admin)
-                    return miners;
-                var filter = new SecurityFilter(id => new SharedMinerGroup { Miner = Instance.MinerService.GetMiner(id) }, id => null);
-                return filter.FilterMiners(miners.Cast<ISharedMiner>().ToList(), new HashSet<int>(), userGroup).Cast<MinerBase>().ToList();
+                return ObjectContainer.Get<ISecurityManager>().FilterMiners(miners, userGroup);
             }
         }
 
@@ -182,8 +177,7 @@ namespace CaldeRia.Components
         {
             public List<Notification> FilterByUserGroup(List<Notification> notifications, UserGroup userGroup)
             {
-                var filter = new SecurityFilter(id => new SharedMinerGroup { Miner = Instance.MinerService.GetMiner(id) }, id => null);
-                return filter.FilterNotifications(notifications.Cast<ISharedNotification>().ToList(), userGroup).Cast<Notification>().ToList();
+                return ObjectContainer.Get<ISecurityManager>().FilterNotifications(notifications, userGroup);
             }
         }
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
+using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence;
 using CaldeRia.App.Shared.ClientServer.Interfaces;
@@ -137,6 +138,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IMinerCollection>(new MinerCollection());
             ObjectContainer.AddSingleton<IAlgorithmCM>(new AlgorithmCollectionManager());
             ObjectContainer.AddSingleton<IMinerGroupManager>(new MinerGroupManager());
+            ObjectContainer.AddSingleton<ISecurityManager>(new SecurityManager());
             ObjectContainer.AddSingleton<IBatchReporter>(new BatchReporter());
             ObjectContainer.AddSingleton<ICoinCalculator>(new CoinCalculator());
             ObjectContainer.AddSingleton<ISystemOverviewManager>(new SystemOverviewManager());

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CaldeRia.App.Shared.Account;
+using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence;
 using CaldeRia.App.Shared.Notifications;
@@ -12,7 +13,6 @@ using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Notifications;
 using CaldeRia.Infrastructure.Contracts.Pool;
 using CaldeRia.Infrastructure.Contracts.Status;
-using CaldeRia.Infrastructure.Shared.Mining;
 using CaldeRia.Infrastructure.Shared.Security;
 using GARVARO.Infrastructure;
 using Nancy;
@@ -69,11 +69,7 @@ namespace CaldeRia.Components.InterfaceProviders
 
         private static List<MinerBase> GetMiners(UserGroup group)
         {
-            List<MinerBase> miners = AppContext.Instance.MinerService.GetMinerList();
-            if (IsAdmin(group))
-                return miners;
-            var filter = new SecurityFilter(id => new SharedMinerGroup { Miner = AppContext.Instance.MinerService.GetMiner(id) }, id => null);
-            return filter.FilterMiners(miners.Cast<ISharedMiner>().ToList(), new HashSet<int>(), group).Cast<MinerBase>().ToList();
+            return ObjectContainer.Get<ISecurityManager>().FilterMiners(AppContext.Instance.MinerService.GetMinerList(), group);
         }
 
         private MinerBase GetRequestedMiner(dynamic parameters, UserGroup group)
