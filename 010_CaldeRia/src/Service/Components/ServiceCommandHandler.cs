@@ -2,6 +2,7 @@ using System;
 using BriraRex.IntelliCom.Channel;
 using BriraRex.IntelliCom.Messaging;
 using CaldeRia.Infrastructure.Contracts.Commands;
+using CaldeRia.Infrastructure.Contracts.NetworkScan;
 using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.Service.Core.Components;
@@ -64,6 +65,12 @@ namespace CaldeRia.Service.Components
                     return Message.CreateReply(header, StatusCode.Ok);
                 case MinerCommands.BatchMinerCommand:
                     CoreContext.Instance.MinerController.AddCommand(message.GetContent<BatchMinerCommand>());
+                    return Message.CreateReply(header, StatusCode.Ok);
+                case MinerCommands.NetworkScanStart:
+                    CoreContext.Instance.StartNetworkScan(message.GetContent<NetworkScanStart>());
+                    return Message.CreateReply(header, StatusCode.Ok);
+                case MinerCommands.NetworkScanStop:
+                    CoreContext.Instance.StopNetworkScan();
                     return Message.CreateReply(header, StatusCode.Ok);
             }
             return null;

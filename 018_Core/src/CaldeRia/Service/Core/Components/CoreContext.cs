@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using CaldeRia.Branding;
 using CaldeRia.Infrastructure.Components.ApiSocket;
 using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Contracts.NetworkScan;
 using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.Status.System;
 using CaldeRia.Infrastructure.Entities;
@@ -13,6 +16,7 @@ using CaldeRia.ResourceAccess;
 using CaldeRia.Service.Core.Settings;
 using CaldeRia.Service.Platform;
 using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 
 namespace CaldeRia.Service.Core.Components
 {
@@ -34,6 +38,7 @@ namespace CaldeRia.Service.Core.Components
         private MinerManager minerManager;
         private MinerStatusMonitor statusMonitor;
         private readonly MacAddressManager macAddressManager = new MacAddressManager();
+        private ThreadManager networkScan;
 
         public CoreContext()
         {
@@ -281,6 +286,47 @@ namespace CaldeRia.Service.Core.Components
         public SystemStatus GetLastSystemStatus()
         {
             return lastSystemStatus;
+        }
+
+        /// <summary>
+        /// Looks for miners answering their API at every address and port of the range, and sends
+        /// the manager those it found once the scan has ended.
+        /// </summary>
+        public void StartNetworkScan(NetworkScanStart scan)
+        {
+            var settings = scan.ScanSettings ?? new ScanSettings();
+            var result = new NetworkScanResult { RequestId = scan.RequestId, Result = new List<ScannedNetworkMiner>(), Disconnected = new List<string>() };
+            var threads = networkScan = new ThreadManager(40, percent => result.PercentCompleted = percent);
+            foreach (string address in NetHelper.GetIpAddressList(scan.StartAddress, scan.EndAddress, scan.StartPort, scan.EndPort))
+            {
+                threads.AddAction(() =>
+                {
+                    string[] hostAndPort = address.Split(':');
+                    if (settings.PingFirst && !NetHelper.PingHost(hostAndPort[0], settings.TimeoutSeconds * 1000))
+                    {
+                        return;
+                    }
+                    if (statusMonitor.ScanMinerWithHardware(hostAndPort[0], Convert.ToInt32(hostAndPort[1]), settings.EngineType, settings.AsicHardware) != null)
+                    {
+                        lock (result)
+                        {
+                            result.Result.Add(new ScannedNetworkMiner { Address = address });
+                        }
+                    }
+                });
+            }
+            Logger.LogMessage("Network scan " + scan.RequestId + ": " + threads.Count() + " addresses");
+            new Thread(() =>
+            {
+                threads.RunAndWait();
+                result.PercentCompleted = 100;
+                MinerServiceCallback.ReportNetworkScanResult(result);
+            }) { Name = "NetworkScan", IsBackground = true }.Start();
+        }
+
+        public void StopNetworkScan()
+        {
+            networkScan?.Cancel();
         }
 
         public void Shutdown()

@@ -2,6 +2,7 @@ using System;
 using CaldeRia.Infrastructure.Contracts.Commands.Batch;
 using CaldeRia.Infrastructure.Contracts.Messages;
 using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Contracts.NetworkScan;
 using CaldeRia.Infrastructure.Contracts.Status;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.Infrastructure.Dtos;
@@ -43,6 +44,11 @@ namespace CaldeRia.Service.Core.Components
         public void ReportBatchResult(BatchResult batchResult)
         {
             Raise(MinerCallbackEvents.ReportBatchResult, new ReportBatchResultDto { BatchResult = batchResult });
+        }
+
+        public void ReportNetworkScanResult(NetworkScanResult scanResult)
+        {
+            Raise(MinerCallbackEvents.ReportNetworkScanResult, scanResult);
         }
 
         private void Raise(string name, object content)
