@@ -162,7 +162,7 @@ namespace CaldeRia.Tests.Agent
         }
 
         [Fact]
-        public async Task GpuReportSentToTheManagerCountsTheCards()
+        public async Task GpuReportSentToTheManagerCountsTheCardsAndABenchmarkOfAMiningMinerIsRefused()
         {
             var path = Environment.GetEnvironmentVariable("PATH");
             if (!path.StartsWith(Stub("gpu-tools")))
@@ -179,6 +179,11 @@ namespace CaldeRia.Tests.Agent
                 // Its labels are hidden strings (shown as their ids); the first line ends with the
                 // number of cards, the two of the nvidia-smi stand-in.
                 Assert.EndsWith("2", report.Output.Split('\n')[0]);
+
+                // A benchmark of a miner that is mining is refused: its result is empty.
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new BenchmarkCommand { MinerId = miners[1].ID, EngineSettings = miners[1].EngineSettings, CommandLineParams = miners[1].CommandLineParams, MaxTime = 30, Samples = 2 }));
+                var benchmark = (BenchmarkMessage)Wait(messages, m => m is BenchmarkMessage b && b.MinerId == miners[1].ID && !b.IsPartialUpdate, "no benchmark result");
+                Assert.Equal(0, benchmark.Hashrate);
                 client.Close();
             }
             finally
