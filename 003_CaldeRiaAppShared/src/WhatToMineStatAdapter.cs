@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CaldeRia.Infrastructure.Mining.SystemDetails;
 using CaldeRia.Infrastructure.Mining.SystemOverview;
+using CaldeRia.Infrastructure.Mining;
 
 internal sealed class WhatToMineStatAdapter : CoinStatAdapterBase, ICoinStatAdapter
 {
