@@ -3,6 +3,8 @@ using System.Runtime.InteropServices;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Net;
+using System.IO;
+using System.Linq;
 
 namespace GARVARO.Infrastructure.Network
 {
@@ -30,38 +32,47 @@ namespace GARVARO.Infrastructure.Network
 
             try
             {
-                int count = 0;
-                // A zero-length probe is expected to fail with ERROR_INSUFFICIENT_BUFFER and
-                // report the size needed; any other result aborts.
-                int res = GetIpNetTable(IntPtr.Zero, ref count, false);
-
-                if (res != ERROR_INSUFFICIENT_BUFFER)
+                MibIpNetRow[] table;
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
                 {
-                    throw new Win32Exception(res);
+                    // Linux has no IpHlpApi: the rows come from the kernel's table.
+                    table = ReadProcNetArp();
+                }
+                else
+                {
+                    int count = 0;
+                    // A zero-length probe is expected to fail with ERROR_INSUFFICIENT_BUFFER and
+                    // report the size needed; any other result aborts.
+                    int res = GetIpNetTable(IntPtr.Zero, ref count, false);
+
+                    if (res != ERROR_INSUFFICIENT_BUFFER)
+                    {
+                        throw new Win32Exception(res);
+                    }
+
+                    buffer = Marshal.AllocCoTaskMem(count);
+                    res = GetIpNetTable(buffer, ref count, false);
+
+                    if (res != NO_ERROR)
+                    {
+                        throw new Win32Exception(res);
+                    }
+
+                    int entrySize = Marshal.SizeOf(new MibIpNetRow());
+                    // Rows start after the leading 32-bit entry count that opens the returned buffer.
+                    IntPtr currentBuffer = new IntPtr(buffer.ToInt64() + Marshal.SizeOf(count));
+
+                    int entries = Marshal.ReadInt32(buffer);
+                    table = new MibIpNetRow[entries];
+                    for (int index = 0; index < entries; index++)
+                    {
+                        // Rows are read at fixed strides of the managed struct size, so the field
+                        // layout must match the native row exactly.
+                        table[index] = (MibIpNetRow)Marshal.PtrToStructure(new IntPtr(currentBuffer.ToInt64() + (index * entrySize)), typeof(MibIpNetRow));
+                    }
                 }
 
-                buffer = Marshal.AllocCoTaskMem(count);
-                res = GetIpNetTable(buffer, ref count, false);
-
-                if (res != NO_ERROR)
-                {
-                    throw new Win32Exception(res);
-                }
-
-                int entrySize = Marshal.SizeOf(new MibIpNetRow());
-                // Rows start after the leading 32-bit entry count that opens the returned buffer.
-                IntPtr currentBuffer = new IntPtr(buffer.ToInt64() + Marshal.SizeOf(count));
-
-                int entries = Marshal.ReadInt32(buffer);
-                MibIpNetRow[] table = new MibIpNetRow[entries];
-                for (int index = 0; index < entries; index++)
-                {
-                    // Rows are read at fixed strides of the managed struct size, so the field
-                    // layout must match the native row exactly.
-                    table[index] = (MibIpNetRow)Marshal.PtrToStructure(new IntPtr(currentBuffer.ToInt64() + (index * entrySize)), typeof(MibIpNetRow));
-                }
-
-                for (int index = 0; index < entries; index++)
+                for (int index = 0; index < table.Length; index++)
                 {
                     MibIpNetRow entry = table[index];
                     // The 32-bit address is turned back into bytes in machine order, which yields
@@ -98,6 +109,22 @@ namespace GARVARO.Infrastructure.Network
             }
 
             return ret;
+        }
+
+        /// <summary>
+        /// The rows of the Linux table, /proc/net/arp: after a heading line, one entry a line with
+        /// its address, hardware type, flags, hardware address, mask and device.
+        /// </summary>
+        private static MibIpNetRow[] ReadProcNetArp()
+        {
+            List<MibIpNetRow> rows = new List<MibIpNetRow>();
+            foreach (string line in File.ReadAllLines("/proc/net/arp").Skip(1))
+            {
+                string[] fields = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                byte[] mac = fields[3].Split(':').Select(part => Convert.ToByte(part, 16)).ToArray();
+                rows.Add(new MibIpNetRow { Address = BitConverter.ToInt32(IPAddress.Parse(fields[0]).GetAddressBytes(), 0), PhysicalAddressLength = mac.Length, MacByte0 = mac[0], MacByte1 = mac[1], MacByte2 = mac[2], MacByte3 = mac[3], MacByte4 = mac[4], MacByte5 = mac[5] });
+            }
+            return rows.ToArray();
         }
 
         /// <summary>
