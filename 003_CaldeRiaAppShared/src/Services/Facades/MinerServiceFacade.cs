@@ -93,7 +93,28 @@ namespace CaldeRia.App.Shared.Services.Facades
             }
         }
 
-        private async Task<bool> Send(Host host, string command, object content)
+        /// <summary>
+        /// The reply's content, or null when the host cannot be reached or does not answer.
+        /// </summary>
+        internal async Task<T> CommandReplyAsync<T>(Host host, string command, object content = null) where T : class
+        {
+            var channel = await GetChannel(host).ConfigureAwait(false);
+            if (channel == null)
+            {
+                return null;
+            }
+            try
+            {
+                return await channel.CommandReplyAsync<T>(Message.CreateCommand(command, content)).ConfigureAwait(false);
+            }
+            catch (Exception ex)
+            {
+                Logger.LogException(ex, true, "MinerServiceFacade " + command);
+                return null;
+            }
+        }
+
+        internal async Task<bool> Send(Host host, string command, object content)
         {
             var channel = await GetChannel(host).ConfigureAwait(false);
             if (channel == null)
@@ -168,10 +189,9 @@ namespace CaldeRia.App.Shared.Services.Facades
             }).Result;
         }
 
-        public async Task<TestExternalMinerResult> TestExternalMinerAsync(Host host, TestExternalMiner testMiner)
+        public Task<TestExternalMinerResult> TestExternalMinerAsync(Host host, TestExternalMiner testMiner)
         {
-            var channel = await GetChannel(host).ConfigureAwait(false);
-            return channel == null ? null : await channel.CommandReplyAsync<TestExternalMinerResult>(Message.CreateCommand(MinerCommands.TestExternalMiner, testMiner)).ConfigureAwait(false);
+            return CommandReplyAsync<TestExternalMinerResult>(host, MinerCommands.TestExternalMiner, testMiner);
         }
 
         /// <summary>
