@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using CaldeRia.Infrastructure.Components.Asic;
 using CaldeRia.Infrastructure.Contracts.Commands;
+using CaldeRia.Infrastructure.Contracts.Messages;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Engines.Common;
 using CaldeRia.Service.Core.Miner.Controller;
@@ -85,6 +86,12 @@ namespace CaldeRia.Service.Core.Components
                         continue;
                     }
                     Logger.LogMessage("Command " + minerCommand.MinerCommandType + " for " + minerCommand.Miner);
+                    if (minerCommand.MinerCommandType == MinerCommandType.ApiCommand)
+                    {
+                        // The request passes to the miner's API as it is; the answer goes back to the manager.
+                        core.MinerServiceCallback.GeneralMessage(new ExecuteApiResponseMessage { MinerId = minerCommand.MinerId, MinerType = minerCommand.Miner.Type, ConnectionId = minerCommand.ConnectionId, Response = core.GetStatusMonitor().ExecuteRequest(minerCommand.Miner, minerCommand.Parameter, null) });
+                        continue;
+                    }
                     minerManager.ExecuteCommand(minerCommand);
                     MinerCommandController.TriggerControlStateChanged(minerCommand.Miner);
                 }
