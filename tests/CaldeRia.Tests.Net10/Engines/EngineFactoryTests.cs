@@ -1,4 +1,5 @@
 using System.IO;
+using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Engines.Common.Engine;
 using CaldeRia.Infrastructure.Entities.Engines;
 using GARVARO.Infrastructure;
@@ -13,9 +14,10 @@ namespace CaldeRia.Tests.Engines
         {
             Singleton<SoftwareModelLoader>.Instance.Init(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
 
-            // The dashboard's device buckets: ASIC/FPGA/USB software, GPU software, and neither for
-            // an engine the definitions do not list (software the user defined).
+            // The dashboard's device buckets: ASIC/FPGA/USB software and external miners, GPU
+            // software, and neither for an engine the definitions do not list (user-defined).
             Assert.True(EngineFactory.IsAsicOnly("Cgminer"));
+            Assert.True(EngineFactory.IsAsicOnly(new ExternalMiner().EngineType));
             Assert.False(EngineFactory.IsGpuOnly("Cgminer"));
             Assert.True(EngineFactory.IsGpuOnly("Sgminer"));
             Assert.False(EngineFactory.IsAsicOnly("MyOwnMiner") || EngineFactory.IsCpuOnly("MyOwnMiner") || EngineFactory.IsGpuOnly("MyOwnMiner"));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CaldeRia.Infrastructure.Contracts.Devices;
+using CaldeRia.Infrastructure.Entities;
 using CaldeRia.Infrastructure.Entities.Engines;
 using GARVARO.Infrastructure;
 
@@ -106,9 +107,12 @@ namespace CaldeRia.Infrastructure.Engines.Common.Engine
             return !IsClaymore(engineType);
         }
 
+        /// <summary>
+        /// The API kinds of external miners are ASICs' too.
+        /// </summary>
         public static bool IsAsicOnly(string engineType)
         {
-            return HasOnlyDevices(engineType, DeviceType.ASIC, DeviceType.PGA, DeviceType.USB);
+            return engineType == APIEngineType.GOLANG || engineType == APIEngineType.CGMINER_FORK || HasOnlyDevices(engineType, DeviceType.ASIC, DeviceType.PGA, DeviceType.USB);
         }
 
         public static bool IsCpuOnly(string engineType)
