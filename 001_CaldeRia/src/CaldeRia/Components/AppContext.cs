@@ -4,6 +4,12 @@ using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.Application.Security;
+using CaldeRia.App.Shared.Audit;
+using CaldeRia.App.Shared.ClientServer.Server;
+using CaldeRia.App.Shared.CommandProcessing;
+using CaldeRia.App.Shared.Mining.Calculators;
+using CaldeRia.App.Shared.Services.Facades;
+using CaldeRia.Infrastructure.Engines.SoftwareDefs;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence;
 using CaldeRia.App.Shared.ClientServer.Interfaces;
@@ -133,6 +139,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IMinerGroupCM>(new MinerGroupCollectionManager());
             ObjectContainer.AddSingleton<ISinglePoolCM>(new SinglePoolCollectionManager());
             ObjectContainer.AddSingleton<ITagCM>(new TagCollectionManager());
+            ObjectContainer.AddSingleton<IAuditManager, IAuditCS>(new AuditManager(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
             ObjectContainer.AddSingleton<ITagManager>(new TagManager());
             ObjectContainer.AddSingleton<IUserAccountCM>(new UserAccountCollectionManager());
             ObjectContainer.AddSingleton<IUserCoinCM>(new UserCoinCollectionManager());
@@ -160,6 +167,13 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IExchangeBalanceManager>(new ExchangeBalanceManager());
             ObjectContainer.AddSingleton<IStatisticsStore>(new StatisticsStore(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
             ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
+            ObjectContainer.AddSingleton<IProfitCalculator>(new ProfitCalculator());
+            ObjectContainer.AddSingleton<IAppSoftwareDefinitionManager>(new AppSoftwareDefinitionManager());
+            var minerServiceFacade = new MinerServiceFacade();
+            ObjectContainer.AddSingleton<IMinerServiceFacade>(minerServiceFacade);
+            ObjectContainer.AddSingleton<IBatchCS>(new BatchCS(minerServiceFacade));
+            ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
+            ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
@@ -179,6 +193,7 @@ namespace CaldeRia.Components
                 }
             }) { IsBackground = true, Name = "Overview and balances" }.Start();
             ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
+            ObjectContainer.AddSingleton<IRuleCS>(new RuleCS(ObjectContainer.Get<IRuleManager>()));
             speedHistory.Start(shutdownToken);
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();
