@@ -3,6 +3,7 @@ using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.Hosts;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.NetworkScan;
+using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.System;
 using System.Threading.Tasks;
 
@@ -19,6 +20,10 @@ namespace CaldeRia.App.Shared.Services.Facades
         bool AddMinerCommand(Host host, MinerCommand command);
         Task<bool> AddMinerCommandAsync(Host host, MinerCommand command);
         Task<bool> BatchMinerCommandAsync(Host host, BatchMinerCommand command);
+        /// <summary>
+        /// Sends the miners and settings the host's service runs.
+        /// </summary>
+        Task<bool> UpdateSettingsAsync(Host host, MinerSettings settings);
         bool StartNetworkScan(Host host, NetworkScanStart scan);
         Task<bool> StartNetworkScanAsync(Host host, NetworkScanStart scan);
         Task<bool> StopNetworkScanAsync(Host host, NetworkScanStop scan);

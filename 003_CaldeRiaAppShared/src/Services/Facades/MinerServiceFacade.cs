@@ -7,11 +7,14 @@ using BriraRex.IntelliCom.Channel;
 using BriraRex.IntelliCom.Messaging;
 using BriraRex.IntelliCom.Serialize;
 using CaldeRia.App.Shared.Audit;
+using CaldeRia.App.Shared.Mining;
 using CaldeRia.Infrastructure.Contracts.Audit;
 using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.Hosts;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.NetworkScan;
+using CaldeRia.Infrastructure.Contracts.Settings;
+using CaldeRia.Infrastructure.Contracts.Status;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.Infrastructure.Entities;
 using CaldeRia.Infrastructure.ProtoBuffer;
@@ -82,6 +85,7 @@ namespace CaldeRia.App.Shared.Services.Facades
                     channel.Close();
                     return null;
                 }
+                channel.OnEvent += OnEvent;
                 channels[endpoint] = channel;
                 return channel;
             }
@@ -90,6 +94,24 @@ namespace CaldeRia.App.Shared.Services.Facades
                 Logger.LogException(ex, true, "MinerServiceFacade " + endpoint);
                 channel?.Close();
                 return null;
+            }
+        }
+
+        /// <summary>
+        /// A miner's status sent by the host goes into the miner of the same id.
+        /// </summary>
+        private static void OnEvent(object sender, MessageEventArgs args)
+        {
+            if (args.Message.Header.Name != MinerCallbackEvents.UpdatedStatus)
+            {
+                return;
+            }
+            var statusUpdate = args.Message.GetContent<StatusUpdate>();
+            var miner = ObjectContainer.Get<IMinerCollection>()?.GetById(statusUpdate.MinerId);
+            if (miner != null)
+            {
+                miner.StatusUpdate = statusUpdate;
+                miner.LastStatusUpdateUtc = DateTime.UtcNow;
             }
         }
 
@@ -146,6 +168,11 @@ namespace CaldeRia.App.Shared.Services.Facades
         public Task<bool> BatchMinerCommandAsync(Host host, BatchMinerCommand command)
         {
             return Send(host, MinerCommands.BatchMinerCommand, command);
+        }
+
+        public Task<bool> UpdateSettingsAsync(Host host, MinerSettings settings)
+        {
+            return Send(host, MinerCommands.UpdateSettings, settings);
         }
 
         public bool StartNetworkScan(Host host, NetworkScanStart scan)
