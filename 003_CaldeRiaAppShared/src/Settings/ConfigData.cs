@@ -101,6 +101,7 @@ namespace CaldeRia.App.Shared.Settings
         public MinerTagSettings MinerTagSettings = new MinerTagSettings();
         public MinerFilterSettings MinerFilterSettings = new MinerFilterSettings();
         public DashboardSettings DashboardSettings = new DashboardSettings();
+        public ChartSettings ChartSettings = new ChartSettings();
         public InfoColumnSettings InfoColumnSettings = new InfoColumnSettings();
         public WeatherSettings WeatherSettings = new WeatherSettings();
         public List<DisplayProfile> DisplayProfileList = new List<DisplayProfile>();

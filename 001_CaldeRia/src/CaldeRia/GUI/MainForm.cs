@@ -19,6 +19,7 @@ namespace CaldeRia.GUI
             Icon = SystemIcons.Application;
             var gui = PersistentConfig<ConfigData>.Data.GuiSettings;
             LoadSize(gui.MainFormSize, gui.MainFormPosition, gui.MainFormWindowState);
+            Controls.Add(new DashboardControl { Dock = DockStyle.Fill });
         }
 
         public void RestoreFromTray()

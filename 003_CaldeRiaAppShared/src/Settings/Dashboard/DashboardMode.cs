@@ -10,5 +10,6 @@ namespace CaldeRia.App.Shared.Settings.Dashboard
     {
         Graph = 0x00,
         DarkTables = 0x01,
+        Minimal = 0x02,
     }
 }

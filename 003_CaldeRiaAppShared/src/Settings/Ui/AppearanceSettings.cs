@@ -21,6 +21,7 @@ namespace CaldeRia.App.Shared.Settings.Ui
         /// Miners behind a proxy are shown with the proxy's name appended.
         /// </summary>
         public bool ProxyAppendName;
+        public Dashboard.DashboardMode DashboardMode;
 
         public AppearanceSettings Clone()
         {
