@@ -16,6 +16,7 @@ using CaldeRia.Infrastructure.Contracts.NetworkScan;
 using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.Status;
 using CaldeRia.Infrastructure.Contracts.System;
+using CaldeRia.Infrastructure.Dtos;
 using CaldeRia.Infrastructure.Entities;
 using CaldeRia.Infrastructure.ProtoBuffer;
 using CaldeRia.ResourceAccess.Data.Audit;
@@ -98,10 +99,16 @@ namespace CaldeRia.App.Shared.Services.Facades
         }
 
         /// <summary>
-        /// A miner's status sent by the host goes into the miner of the same id.
+        /// A miner's status sent by the host goes into the miner of the same id; a batch result to
+        /// the reporter of its request.
         /// </summary>
         private static void OnEvent(object sender, MessageEventArgs args)
         {
+            if (args.Message.Header.Name == MinerCallbackEvents.ReportBatchResult)
+            {
+                ObjectContainer.Get<IBatchReporter>()?.ReportBatchResult(args.Message.GetContent<ReportBatchResultDto>().BatchResult);
+                return;
+            }
             if (args.Message.Header.Name != MinerCallbackEvents.UpdatedStatus)
             {
                 return;
