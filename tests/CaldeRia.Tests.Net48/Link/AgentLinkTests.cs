@@ -17,7 +17,9 @@ using CaldeRia.Components;
 using CaldeRia.Infrastructure.Contracts;
 using CaldeRia.Infrastructure.Contracts.Audit;
 using CaldeRia.Infrastructure.Contracts.Commands.Batch;
+using CaldeRia.Infrastructure.Contracts.Hosts;
 using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.System;
 using GARVARO.Infrastructure;
 using Xunit;
@@ -142,6 +144,16 @@ namespace CaldeRia.Tests.Link
                 Directory.Delete(dir, true);
                 Directory.Delete(agentDir, true);
             }
+        }
+
+        [Fact]
+        public void AHostWhoseServiceDoesNotAnswerGetsNothingAndTestsUnavailable()
+        {
+            var host = new Host { Hostname = "127.0.0.1:" + FreePort(), PlainPassword = "secret" };
+            var facade = new MinerServiceFacade();
+
+            Assert.False(facade.UpdateSettingsAsync(host, new MinerSettings()).Result);
+            Assert.Equal(ServiceState.ServiceUnavailable, facade.TestService(host, "secret").State);
         }
     }
 }
