@@ -40,6 +40,8 @@ using CaldeRia.Components.InterfaceProviders;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 using Nancy.Hosting.Self;
+using CaldeRia.App.Shared.Intelligence.Scripting;
+using CaldeRia.ScriptInterface;
 
 namespace CaldeRia.Components
 {
@@ -174,6 +176,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IBatchCS>(new BatchCS(minerServiceFacade));
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
+            ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProvider()));
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
