@@ -105,7 +105,11 @@ namespace CaldeRia.Tests.Link
 
                 // A wrong service password: the agent refuses it and the settings are not sent.
                 host.PlainPassword = "wrong";
-                Assert.Equal(ServiceState.AuthFailed, facade.TestService(host, "wrong").State);
+                // The agent process may take a while to listen on a new machine.
+                var state = facade.TestService(host, "wrong").State;
+                for (var until = DateTime.UtcNow.AddSeconds(30); state == ServiceState.ServiceUnavailable && DateTime.UtcNow < until; state = facade.TestService(host, "wrong").State)
+                    Thread.Sleep(500);
+                Assert.Equal(ServiceState.AuthFailed, state);
                 Assert.False(facade.UpdateSettingsAsync(host, settings).Result);
 
                 host.PlainPassword = "secret";
