@@ -13,6 +13,7 @@ using CaldeRia.Infrastructure.Contracts.Pool;
 using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Engines.Common.Engine;
 using CaldeRia.Infrastructure.Engines.SoftwareDefs;
+using CaldeRia.Infrastructure.Entities.Engines;
 using CaldeRia.Infrastructure.Mining.Currency;
 using GARVARO.Infrastructure;
 using System;

@@ -28,5 +28,25 @@ namespace CaldeRia.Infrastructure.Engines.SoftwareDefs
             }
             return manager.GetDefaultEngineInfoForPlatform(engineType, !isLinux);
         }
+
+        /// <summary>
+        /// An engine the definitions do not list runs as itself.
+        /// </summary>
+        public string GetEffectiveEngine(string engineType, bool isLinux, bool forceNative)
+        {
+            return GetEffectiveEngineInfo(engineType, isLinux)?.EngineType ?? engineType;
+        }
+
+        public bool IsDualMiningAlgorithm(string algorithm, bool isLinux)
+        {
+            var software = Singleton<SoftwareModelLoader>.Instance.Software?.Software;
+            return algorithm != null && software != null && software.Exists(definition => definition?.GetPlatform(!isLinux) != null && definition.DualAlgorithmMap?.ContainsKey(algorithm) == true);
+        }
+
+        public bool HasFeature(string engineType, EngineFeatures feature, bool isLinux)
+        {
+            var definition = Singleton<EngineInfoFactory>.Instance.EngineInfoManager.GetEngineDefinition(engineType);
+            return definition?.GetPlatform(!isLinux) != null && (definition.Features & feature) == feature;
+        }
     }
 }

@@ -19,5 +19,20 @@ namespace CaldeRia.Infrastructure.Engines.SoftwareDefs
         /// choose or else the highest.
         /// </summary>
         EngineInfo GetEffectiveEngineInfo(string engineType, bool isLinux = false, EngineAlgorithmSettings engineSettings = null);
+
+        /// <summary>
+        /// The engine type that runs for the given one on the platform.
+        /// </summary>
+        string GetEffectiveEngine(string engineType, bool isLinux, bool forceNative);
+
+        /// <summary>
+        /// True when a defined engine mines the algorithm as the second one beside its primary.
+        /// </summary>
+        bool IsDualMiningAlgorithm(string algorithm, bool isLinux);
+
+        /// <summary>
+        /// True when the engine has software for the platform and its definition lists the feature.
+        /// </summary>
+        bool HasFeature(string engineType, EngineFeatures feature, bool isLinux);
     }
 }

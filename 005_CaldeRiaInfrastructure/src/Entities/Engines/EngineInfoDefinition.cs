@@ -34,6 +34,8 @@ namespace CaldeRia.Infrastructure.Entities.Engines
 		public Dictionary<string, string> DualAlgorithmMap { get; set; }
 
 		public List<string> DualPrimaryList { get; set; }
+
+		public CaldeRia.Infrastructure.Engines.SoftwareDefs.EngineFeatures Features { get; set; }
 		#endregion Properties
 
 		#region Constructors
