@@ -171,6 +171,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
             ObjectContainer.AddSingleton<IProfitCalculator>(new ProfitCalculator());
             ObjectContainer.AddSingleton<IAppSoftwareDefinitionManager>(new AppSoftwareDefinitionManager());
+            ObjectContainer.AddSingleton<IServiceAdapterEvents>(new ServiceAdapterEvents());
             var minerServiceFacade = new MinerServiceFacade();
             ObjectContainer.AddSingleton<IMinerServiceFacade>(minerServiceFacade);
             ObjectContainer.AddSingleton<IBatchCS>(new BatchCS(minerServiceFacade));

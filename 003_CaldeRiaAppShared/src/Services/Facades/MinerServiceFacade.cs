@@ -100,13 +100,19 @@ namespace CaldeRia.App.Shared.Services.Facades
 
         /// <summary>
         /// A miner's status sent by the host goes into the miner of the same id; a batch result to
-        /// the reporter of its request.
+        /// the reporter of its request; a general message (benchmark, diagnostics, help, GPU report)
+        /// to the application's service events.
         /// </summary>
         private static void OnEvent(object sender, MessageEventArgs args)
         {
             if (args.Message.Header.Name == MinerCallbackEvents.ReportBatchResult)
             {
                 ObjectContainer.Get<IBatchReporter>()?.ReportBatchResult(args.Message.GetContent<ReportBatchResultDto>().BatchResult);
+                return;
+            }
+            if (args.Message.Header.Name == MinerCallbackEvents.GeneralMessage)
+            {
+                ObjectContainer.Get<IServiceAdapterEvents>()?.GeneralMessage(args.Message.GetContent<GeneralMessageDto>().Message);
                 return;
             }
             if (args.Message.Header.Name != MinerCallbackEvents.UpdatedStatus)
