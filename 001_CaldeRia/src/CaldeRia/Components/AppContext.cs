@@ -172,6 +172,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IProfitCalculator>(new ProfitCalculator());
             ObjectContainer.AddSingleton<IAppSoftwareDefinitionManager>(new AppSoftwareDefinitionManager());
             ObjectContainer.AddSingleton<IServiceAdapterEvents>(new ServiceAdapterEvents());
+            ObjectContainer.AddSingleton<App.Shared.ProfitSwitching.IProfitProfileManager>(new App.Shared.ProfitSwitching.ProfitProfileManager());
             var minerServiceFacade = new MinerServiceFacade();
             ObjectContainer.AddSingleton<IMinerServiceFacade>(minerServiceFacade);
             ObjectContainer.AddSingleton<IBatchCS>(new BatchCS(minerServiceFacade));
