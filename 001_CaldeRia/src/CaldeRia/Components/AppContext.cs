@@ -42,6 +42,8 @@ using GARVARO.Infrastructure.Utils;
 using Nancy.Hosting.Self;
 using CaldeRia.App.Shared.Intelligence.Scripting;
 using CaldeRia.ScriptInterface;
+using CaldeRia.App.Shared.NetworkScan;
+using CaldeRia.Infrastructure.Components.NetworkScan;
 
 namespace CaldeRia.Components
 {
@@ -177,6 +179,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
             ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProvider()));
+            // The managed network scan tests each address through the facade.
+            ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester(minerServiceFacade));
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
