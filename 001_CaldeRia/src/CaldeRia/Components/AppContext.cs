@@ -179,8 +179,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
             ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProvider()));
-            // The managed network scan tests each address through the facade.
-            ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester(minerServiceFacade));
+            // The host test of the managed network scan.
+            ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
