@@ -9,6 +9,7 @@ using CaldeRia.App.Shared.Settings.Cloud;
 using CaldeRia.App.Shared.WebModels;
 using CaldeRia.Infrastructure.Cloud.CommandModels;
 using CaldeRia.Infrastructure.Cloud.ConfigModels;
+using CaldeRia.Infrastructure.Cloud.WebModels;
 using CaldeRia.Infrastructure.Contracts.Audit;
 using CaldeRia.Infrastructure.Contracts.SubscriptionModels;
 using CaldeRia.Localization;
@@ -31,7 +32,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using Newtonsoft.Json.Linq;
-using GARVARO.Infrastructure.Contracts;
 using K4os.Compression.LZ4;
 
 namespace CaldeRia.App.Shared.Cloud
@@ -70,8 +70,12 @@ namespace CaldeRia.App.Shared.Cloud
 
         #region CTOR
 
-        public CloudManager()
+        public CloudManager(string overrideApiUrl = null)
         {
+            if (!string.IsNullOrEmpty(overrideApiUrl))
+                ClientServerConstants.CloudBaseUrl = overrideApiUrl;
+
+
             _cloudStateList = new Dictionary<CloudState, string>
             {
                 { CloudState.Disabled, Loc.GetString("LID_GLB__Disabled") },
@@ -368,12 +372,16 @@ namespace CaldeRia.App.Shared.Cloud
 
                                 WebCommandTypeClassification classification = wc.GetClassification();
 
-                                if (classification == WebCommandTypeClassification.Miner)
+                                if (wc.CommandType == WebCommandType.AsicWorkModeChange)
+                                    wc.ParametersObject = JsonConvert.DeserializeObject<WebAsicParam>(wc.CommandParameters);
+                                else if (classification == WebCommandTypeClassification.Miner)
                                     wc.ParametersObject = JsonConvert.DeserializeObject<WebMinerParam>(wc.CommandParameters);
                                 else if (classification == WebCommandTypeClassification.Pool)
                                     wc.ParametersObject = JsonConvert.DeserializeObject<WebPoolParam>(wc.CommandParameters);
                                 else if (classification == WebCommandTypeClassification.Notification)
                                     wc.ParametersObject = JsonConvert.DeserializeObject<WebNotificationParam>(wc.CommandParameters);
+                                else if (classification == WebCommandTypeClassification.CustomTrigger)
+                                    wc.ParametersObject = JsonConvert.DeserializeObject<IdIntNameModel>(wc.CommandParameters);
                                 else if (wc.CommandType == WebCommandType.DefaultPoolSettings)
                                     wc.ParametersObject = JsonConvert.DeserializeObject<WebDefaultPoolsParam>(wc.CommandParameters);
 
@@ -486,7 +494,7 @@ namespace CaldeRia.App.Shared.Cloud
         {
             SubscriptionInfo ret = new SubscriptionInfo();
 
-            ret.RequestResult = CloudResult.UserNotFound;
+            ret.RequestResult = CloudResult.InvalidUsername;
 
             try
             {

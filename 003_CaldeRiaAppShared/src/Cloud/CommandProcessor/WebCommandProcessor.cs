@@ -101,26 +101,10 @@ namespace CaldeRia.App.Shared.Cloud.CommandProcessor
                     {
                         NotificationsCommands(command.CommandType, command.ParametersObject as WebNotificationParam, userGroup);
                     }
-                    else if (commandType == WebCommandTypeClassification.Miners)
-                    {
-                        newId = MinersCommands(command, userGroup);
-                    }
-                    else if (commandType == WebCommandTypeClassification.Templates)
-                    {
-                        newId = TemplatesCommands(command, userGroup);
-                    }
-                    else if (commandType == WebCommandTypeClassification.Rules)
-                    {
-                        newId = RulesCommands(command, userGroup);
-                    }
-                    else if (commandType == WebCommandTypeClassification.Notifications)
-                    {
-                        newId = NotificationsCommands(command, userGroup);
-                    }
-                    else if (commandType == WebCommandTypeClassification.Other)
-                    {
-                        newId = OtherCommands(command, userGroup);
-                    }
+                    // The branches for the Miners, Templates, Rules, Notifications and Other classifications
+                    // called the other half of this class, which is not in the tree (item updates through
+                    // model reconstructors that are missing too); no pulled command is classified Templates,
+                    // Rules or Other, and Notifications is the value of Custom above.
                     else if (commandType == WebCommandTypeClassification.CustomTrigger)
                     {
                         CustomTriggersCommands(command.CommandType, command.ParametersObject as IdIntNameModel, userGroup);
@@ -162,7 +146,7 @@ namespace CaldeRia.App.Shared.Cloud.CommandProcessor
 
             var minerIds = miner.IsBulkOperation() ? miner.BulkMinerIds : new int[] { miner.MinerId };
 
-            minerCmdFacade = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(needCheckIds: true, needCheckAccess: true, needAudit: true, simulation: false, user: AuditUser);
+            minerCmdFacade = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(false, true, true, false, AuditUser);
 
             if (commandType == WebCommandType.MinerReboot)
             {
@@ -314,22 +298,22 @@ namespace CaldeRia.App.Shared.Cloud.CommandProcessor
 
             if (commandType == WebCommandType.PoolAssignmentRuleDisable)
             {
-                var minerCmdFacade = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(needCheckIds: true, needCheckAccess: true, needAudit: true, simulation: false, user: AuditUser);
+                var minerCmdFacade = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(false, true, true, false, AuditUser);
                 minerCmdFacade.PoolDisable(minerCmdFacade.ById(minerId), poolIds);
             }
             else if (commandType == WebCommandType.PoolAssignmentRuleEnable)
             {
-                var minerCmdFacade = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(needCheckIds: true, needCheckAccess: true, needAudit: true, simulation: false, user: AuditUser);
+                var minerCmdFacade = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(false, true, true, false, AuditUser);
                 minerCmdFacade.PoolEnable(minerCmdFacade.ById(minerId), poolIds);
             }
             else if (commandType == WebCommandType.PoolAssignmentRulePrioritize)
             {
-                var minerCmdFacade = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(needCheckIds: true, needCheckAccess: true, needAudit: true, simulation: false, user: AuditUser);
+                var minerCmdFacade = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(false, true, true, false, AuditUser);
                 minerCmdFacade.PoolPrioritize(minerCmdFacade.ById(minerId), poolIds);
             }
             else if (commandType == WebCommandType.PoolAssignmentRuleRemove)
             {
-                var minerCmdFacade = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(needCheckIds: true, needCheckAccess: true, needAudit: true, simulation: false, user: AuditUser);
+                var minerCmdFacade = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(false, true, true, false, AuditUser);
                 minerCmdFacade.PoolRemove(minerCmdFacade.ById(minerId), poolIds);
             }
 
@@ -366,7 +350,7 @@ namespace CaldeRia.App.Shared.Cloud.CommandProcessor
                 Worker3 = p.Worker3,
                 WorkerPassword3 = p.WorkerPassword3,
             };
-            var minerCmdFacade = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(needCheckIds: true, needCheckAccess: true, needAudit: false);
+            var minerCmdFacade = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(false, true, true);
             _batchManager.RunCommand(minerCmdFacade.ByIds(p.MinerIds), batchCmd, AuditUser);
         }
 
@@ -428,28 +412,8 @@ namespace CaldeRia.App.Shared.Cloud.CommandProcessor
             }
         }
 
-        private T ModelReconstruct<T>(IReconstructor<T> model, ICollectionManager<T> collectionManager) where T : class, IConfigurable<T>
-        {
-            T output = default(T);
-            if (model.ID > 0 || (model is MinerGroupModelProvider && model.ID == 0)) // miner group 0 is accepted even if it doesn't exist
-            {
-                output = collectionManager.GetById(model.ID.Value);
-            }
-            if (output == null)
-            {
-                output = collectionManager.CreateNewItem();
-            }
-            else
-            {
-                output = output.Clone();
-            }
-
-            model.ReconstructTo(ref output);
-            collectionManager.SaveItem(output);
-            ObjectContainer.Get<IApplContext>().SaveForceUiThread();
-
-            return output;
-        }
+        // ModelReconstruct (an item saved from a web model through IReconstructor) served only the
+        // missing half of this class and read a miner group model that is not in the tree either.
 
         private void ModelRemove<T>(string id, ICollectionManager<T> collectionManager) where T : class, IConfigurable<T>
         {
