@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.AppHost;
 using CaldeRia.App.Shared.CollectionManagers;
+using CaldeRia.App.Shared.Settings;
 
 namespace CaldeRia.App.Shared.Application.License
 {
