@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
+using CaldeRia.App.Shared.Application.License;
 using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.Audit;
 using CaldeRia.App.Shared.ClientServer.Server;
@@ -36,6 +37,7 @@ using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.Intelligence.RuleAction;
 using CaldeRia.Components.Intelligence.RuleTrigger;
 using CaldeRia.Branding;
+using CaldeRia.CheckRegService;
 using CaldeRia.Components.InterfaceProviders;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
@@ -177,12 +179,17 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
             ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProvider()));
+            ObjectContainer.AddSingleton(new UpdateLicenseManager(CheckRegClient.Check));
+            ObjectContainer.AddSingleton<IRegistrationManager>(new RegistrationManager());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
         public void StartManagers()
         {
             CsScriptInit.SetupTempPath();
+            // The stored licence is checked first: it sets the edition's miner limit the licence manager enforces.
+            ObjectContainer.Get<IRegistrationManager>().RevalidateLicense();
+            ObjectContainer.AddSingleton<ILicenseManager>(new LicenseManager());
             ObjectContainer.Get<IHistoryManager>().Run();
             ObjectContainer.Get<ICoinServicesManager>().Run();
             new Thread(() =>
