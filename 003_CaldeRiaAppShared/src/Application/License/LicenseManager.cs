@@ -127,7 +127,8 @@ namespace CaldeRia.App.Shared.Application.License
 
         public bool CanReEnableMiner(MinerBase miner )
         {
-            return miner == null ? false : miner.HasFirmwareLicense && !miner.Enabled;
+            // A disabled miner may be enabled when its firmware brings a licence or the limit has room.
+            return miner == null ? false : !miner.Enabled && (miner.HasFirmwareLicense || CanAddMoreExternalMiners());
         }
 
         private bool TryReenableDisabledMiner(int id)
@@ -162,9 +163,8 @@ namespace CaldeRia.App.Shared.Application.License
             if (!minerStatusUpdateLastTime.TryGetValue(update.MinerId, out l) || l < now.Subtract(TimeSpan.FromSeconds(10)))
             {
                 minerStatusUpdateLastTime.AddOrUpdate(update.MinerId, now, (d, h) => DateTime.UtcNow);
-                // Disables once consumption is at or over the limit, e.g. 10 consumed with a limit
-                // of 10.
-                return currentMinerCount.Consumed >= GetMinerLimit();
+                // Disables once consumption is over the limit, e.g. 11 consumed with a limit of 10.
+                return currentMinerCount.Consumed > GetMinerLimit();
             }
             return false;
         }
