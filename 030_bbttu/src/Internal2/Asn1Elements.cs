@@ -310,6 +310,14 @@ namespace bbttu
 		/// <summary>
 		/// Gets the bits (without the unused-bit count).
 		/// </summary>
+		public byte[] ssnwm
+		{
+			get { return Value; }
+		}
+
+		/// <summary>
+		/// Gets the bits (without the unused-bit count).
+		/// </summary>
 		public byte[] Value
 		{
 			get

@@ -431,6 +431,12 @@ namespace bbttu
 		/// <summary>AES.</summary>
 		public static readonly ooipp nfcli = new ooipp("AES");
 
+		/// <summary>RSA.</summary>
+		public static readonly ooipp agaep = new ooipp("RSA");
+
+		/// <summary>DSA.</summary>
+		public static readonly ooipp iarph = new ooipp("DSA");
+
 		public ooipp(string algorithmId)
 			: this(algorithmId, null)
 		{

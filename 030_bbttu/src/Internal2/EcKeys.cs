@@ -44,6 +44,12 @@ namespace bbttu
 			get { return this.curve == null ? null : this.curve.Value; }
 		}
 
+		/// <summary>The public point as a bit string, or null when not given.</summary>
+		public npzam ihpik
+		{
+			get { return this.publicKey; }
+		}
+
 		/// <summary>The public point, or null when not given.</summary>
 		public byte[] PublicKey
 		{

@@ -208,5 +208,64 @@ namespace bbttu
 			this.stream.Read(data, 0, count);
 			return data;
 		}
+		/// <summary>
+		/// Reads one byte (key blobs).
+		/// </summary>
+		public int cpdzc()
+		{
+			return zxsbj(1)[0];
+		}
+
+		/// <summary>
+		/// Skips count bytes (key blobs).
+		/// </summary>
+		public void glulw(int count)
+		{
+			zxsbj(count);
+		}
+
+		/// <summary>
+		/// Reads count bytes into the buffer at offset (key blobs).
+		/// </summary>
+		public void tvtiz(byte[] buffer, int offset, int count)
+		{
+			Array.Copy(zxsbj(count), 0, buffer, offset, count);
+		}
+
+		/// <summary>
+		/// Skips count bytes that must be zero; any other byte throws the error given.
+		/// </summary>
+		public void jsyvv(int count, Func<Exception> error)
+		{
+			foreach (byte b in zxsbj(count))
+			{
+				if (b != 0)
+					throw error();
+			}
+		}
+
+		/// <summary>
+		/// Writes count bytes of the buffer from offset (key blobs).
+		/// </summary>
+		public void eqaan(byte[] buffer, int offset, int count)
+		{
+			this.stream.Write(buffer, offset, count);
+		}
+
+		/// <summary>
+		/// The read position.
+		/// </summary>
+		public long pwpad
+		{
+			get { return this.stream.Position; }
+		}
+
+		/// <summary>
+		/// The length of the data.
+		/// </summary>
+		public long nczqb
+		{
+			get { return this.stream.Length; }
+		}
 	}
 }
