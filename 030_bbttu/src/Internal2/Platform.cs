@@ -174,5 +174,13 @@ namespace bbttu
 		{
 			return path.LastIndexOfAny(separators);
 		}
+
+		/// <summary>
+		/// Whether the text is null, empty or only white space.
+		/// </summary>
+		public static bool cjrgq(string value)
+		{
+			return string.IsNullOrWhiteSpace(value);
+		}
 	}
 }

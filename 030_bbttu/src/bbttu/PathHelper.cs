@@ -568,12 +568,12 @@ namespace bbttu
 			if ((path == string.Empty && null != rootPath) || (path.Length == 1 && path.First() == '/'))
 			{
 				// Returns name of current root.
-				return (eeseo)rootPath.nhlsa;
+				return (eeseo)rootPath.OriginalPath;
 			}
 
 			// Any path containing ':' is taken as already absolute and returned unchanged.
 			// Otherwise the leading slashes are removed before the path is joined to the root.
-			return (eeseo)(path.IsRootName() ? path : rootPath.tznsg(path.TrimLeadingSlash()).nhlsa);
+			return (eeseo)(path.IsRootName() ? path : rootPath.Combine(path.TrimLeadingSlash()).OriginalPath);
 		}
 
 		/// <summary>

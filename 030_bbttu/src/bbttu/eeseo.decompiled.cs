@@ -66,7 +66,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 
 	public const string InvalidPathMessagePrefix = "Invalid Path - ";
 
-	public static readonly char[] ReservedChars = xqudm.rievk;
+	public static readonly char[] ReservedChars = PathHelper.InvalidNodeChars;
 
 	private readonly Func<IEnumerable<string>> partsProvider;
 
@@ -94,7 +94,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 			{
 				return "/";
 			}
-			string text = NormalizedPath.xoyco();
+			string text = NormalizedPath.GetNodeName();
 			// A name equal to the "*______EOF______*" marker, compared ignoring case, is reported
 			// as an empty name.
 			if (text.Equals("*______EOF______*", StringComparison.OrdinalIgnoreCase))
@@ -117,7 +117,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 			{
 				return "/";
 			}
-			string text = NormalizedPath.qhubq();
+			string text = NormalizedPath.GetNameWithoutExtension();
 			if (text.Equals("*______EOF______*", StringComparison.OrdinalIgnoreCase))
 			{
 				return string.Empty;
@@ -132,7 +132,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		{
 			if (!IsEmpty)
 			{
-				return (eeseo)(Drive + ":").epfpg();
+				return (eeseo)(Drive + ":").EnsureTrailingSlash();
 			}
 			return Empty;
 		}
@@ -148,7 +148,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		{
 			if (!IsEmpty)
 			{
-				return (!NormalizedPath.dqppb()) ? ((eeseo)NormalizedPath.jhpdt()) : Empty;
+				return (!NormalizedPath.IsRootPath()) ? ((eeseo)NormalizedPath.GetParentPath()) : Empty;
 			}
 			return Empty;
 		}
@@ -160,7 +160,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		{
 			if (!IsEmpty)
 			{
-				return NormalizedPath.njxfx();
+				return NormalizedPath.GetExtension();
 			}
 			return string.Empty;
 		}
@@ -178,7 +178,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		{
 			if (!IsEmpty)
 			{
-				return NormalizedPath.awqgk();
+				return NormalizedPath.GetRoot();
 			}
 			return string.Empty;
 		}
@@ -199,7 +199,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 			throw new ArgumentNullException("stringPath");
 		}
 		partsProvider = EnumerateParts;
-		partsProvider = partsProvider.wwsbz();
+		partsProvider = otjxd.wwsbz(partsProvider);
 		// On this branch originalPath and nodePath stay null, so ToString, the string conversion
 		// and ToNodePath return null for the Empty path.
 		if (stringPath.Equals(string.Empty))
@@ -209,17 +209,17 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 			absolutePath = string.Empty;
 			return;
 		}
-		string text = stringPath.epfpg();
-		if (!text.ujfca())
+		string text = stringPath.EnsureTrailingSlash();
+		if (!PathHelper.IsAbsolutePath(text))
 		{
 			throw new NodePathException("Invalid Path - " + stringPath + ".");
 		}
 		originalPath = stringPath;
-		isRoot = text.dqppb();
+		isRoot = text.IsRootPath();
 		NormalizedPath = text;
 		// GetAbsolutePath reads originalPath, so originalPath must be assigned before this call.
 		absolutePath = GetAbsolutePath();
-		absolutePath = ((!originalPath.aljof() && !isRoot) ? absolutePath.njeom() : absolutePath.epfpg());
+		absolutePath = ((!originalPath.EndsWithSlash() && !isRoot) ? absolutePath.TrimTrailingSlash() : absolutePath.EnsureTrailingSlash());
 		// For a non-root path, OriginalPath is replaced by the normalized text only after
 		// absolutePath has been built from the raw input. A root keeps the raw input.
 		if (!isRoot)
@@ -271,7 +271,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 			return this;
 		}
 		// Example: with parts a, b and c, index 1 rebuilds a path from the first two parts.
-		return (eeseo)xqudm.ypisn(Enumerable.Take(Parts, subPathIndex + 1).ToArray());
+		return (eeseo)PathHelper.Combine(Enumerable.Take(Parts, subPathIndex + 1).ToArray());
 	}
 
 	public override bool Equals(object obj)
@@ -303,7 +303,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 			{
 				throw new ArgumentException("pathPart");
 			}
-			return (eeseo)xqudm.ypisn(new string[2] { NormalizedPath, pathPart });
+			return (eeseo)PathHelper.Combine(new string[2] { NormalizedPath, pathPart });
 		}
 		return this;
 	}
@@ -324,7 +324,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 				{
 					text = "." + text;
 				}
-				string text2 = NormalizedPath.njeom();
+				string text2 = NormalizedPath.TrimTrailingSlash();
 				// A trailing dot is dropped, so "file." with "txt" gives "file.txt" rather than
 				// "file..txt".
 				if (text2.Last() == '.')
@@ -347,9 +347,9 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 
 	public eeseo RemoveExtension()
 	{
-		if (HasExtension && !NormalizedPath.dqppb())
+		if (HasExtension && !NormalizedPath.IsRootPath())
 		{
-			return (eeseo)xqudm.ypisn(new string[1] { NormalizedPath.jhpdt().epfpg() + NormalizedPath.qhubq() });
+			return (eeseo)PathHelper.Combine(new string[1] { NormalizedPath.GetParentPath().EnsureTrailingSlash() + NormalizedPath.GetNameWithoutExtension() });
 		}
 		return this;
 	}
@@ -361,7 +361,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 			return string.Empty;
 		}
 		// The result always starts with the directory separator.
-		return "/" + originalPath.audmx();
+		return "/" + originalPath.ToRelativePath();
 	}
 
 	public bool StartsWith(eeseo otherPath)
@@ -411,17 +411,17 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 
 	public static eeseo FromParts(params string[] parts)
 	{
-		return (eeseo)xqudm.ypisn(parts);
+		return (eeseo)PathHelper.Combine(parts);
 	}
 
 	public static eeseo CreateFrom(eeseo basePath, params string[] parts)
 	{
-		return (eeseo)xqudm.ypisn(oehsz.cnbgc(parts, basePath.OriginalPath).ToArray());
+		return (eeseo)PathHelper.Combine(oehsz.cnbgc(parts, basePath.OriginalPath).ToArray());
 	}
 
 	public static eeseo CreateFromString(string basePath, params string[] parts)
 	{
-		return (eeseo)xqudm.derjn(oehsz.cnbgc(parts, basePath).ToArray());
+		return (eeseo)PathHelper.CombineAbsolute(oehsz.cnbgc(parts, basePath).ToArray());
 	}
 
 	public NodePath ToNodePath()
@@ -444,7 +444,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		{
 			yield break;
 		}
-		string[] array = NormalizedPath.mbesd().ToArray();
+		string[] array = PathHelper.SplitPath(NormalizedPath).ToArray();
 		// When no parts are found, the whole normalized path is yielded as the single part.
 		if (!array.Any())
 		{
@@ -452,7 +452,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 			yield break;
 		}
 		// The last name is appended after the parts before it.
-		IEnumerable<string> enumerable = array.Concat(new string[1] { NormalizedPath.xoyco() });
+		IEnumerable<string> enumerable = array.Concat(new string[1] { NormalizedPath.GetNodeName() });
 		foreach (string part in enumerable)
 		{
 			yield return part;

@@ -65,7 +65,7 @@ namespace Rebex.IO.FileSystem
 
         /// <summary>   The invalid file name chars. </summary>
         [NotNull]
-        private static readonly char[] invalidFileNameChars = eeseo.rjtsk;
+        private static readonly char[] invalidFileNameChars = eeseo.ReservedChars;
 
         /// <summary>   Represents an empty path. </summary>
         /// <remarks>
@@ -106,7 +106,7 @@ namespace Rebex.IO.FileSystem
             {
                 // The empty path keeps a shared parsed value instead of parsing, so every empty
                 // path reports IsEmpty as true and has a PathPartsCount of zero.
-                PathData        =  eeseo.qwplg;
+                PathData        =  eeseo.Empty;
             }
         }
 
@@ -129,26 +129,26 @@ namespace Rebex.IO.FileSystem
         /// </summary>
         /// <value>The file name of the path.</value>
         [NotNull, PathReference]
-        public string FileName => IsRootPath ? string.Empty : PathData.ccmiu;
+        public string FileName => IsRootPath ? string.Empty : PathData.Name;
 
         /// <summary>   Gets the file name without extension. </summary>
         /// <value> A <see cref = "T:System.String" /> structure.</value>
         [NotNull, PathReference]
-        public string FileNameWithoutExtension => IsRootPath ? string.Empty : PathData.rmsyq;
+        public string FileNameWithoutExtension => IsRootPath ? string.Empty : PathData.NameWithoutExtension;
 
         /// <summary>
         ///     <para>Gets value indicating whether the path has an extension.<br/></para>
         /// </summary>
         ///   <value>true if this instance has extension; otherwise, false.
         /// </value>
-        public bool HasExtension => PathData.tnaik;
+        public bool HasExtension => PathData.HasExtension;
 
         /// <summary>
         /// The file name and the name without extension return an empty string for the root path,
         /// but this property reads the parsed data even for the root.
         /// </summary>
         [NotNull, PathReference]
-        public string Extension => PathData.psxcb;
+        public string Extension => PathData.Extension;
 
         /// <summary>
         ///     <para>Gets a value indicating whether the path is empty.<br/></para>
@@ -160,14 +160,14 @@ namespace Rebex.IO.FileSystem
         ///     <para>A path is empty if and only if it's path parts sequence is empty.</para>
         /// </remarks>
         /// <seealso cref="NodePath.Empty"/>
-        public bool IsEmpty => PathData.fxzcy;
+        public bool IsEmpty => PathData.IsEmpty;
 
         /// <summary>   Gets the string representation of the path. </summary>
         [NotNull, PathReference]
-        public string StringPath => PathData.pkrvb;
+        public string StringPath => PathData.AbsolutePath;
 
         /// <summary>   Gets a value indicating whether the path is the root path. </summary>
-        public bool IsRootPath => PathData.vceur;
+        public bool IsRootPath => PathData.IsRoot;
 
         /// <summary>
         ///     <para>Gets the parts of the file system directory path, that is, the list of named locations from its root
@@ -179,12 +179,12 @@ namespace Rebex.IO.FileSystem
         /// class.</returns>
         /// <seealso cref="DirectorySeparator"/>
         [NotNull, ItemNotNull, PathReference]
-        public IEnumerable<string> PathParts => PathData.fhain.Skip(1);
+        public IEnumerable<string> PathParts => PathData.Parts.Skip(1);
 
         /// <summary>   Gets the parent path of the path. </summary>
         /// <value> The full pathname of the parent file.</value>
         [NotNull]
-        public NodePath ParentPath => new NodePath(PathData.dbbbd);
+        public NodePath ParentPath => new NodePath(PathData.Parent);
         
         /// <summary>
         ///     <para>Gets the sub-path element at the specified zero-based index.<br/></para>
@@ -225,7 +225,7 @@ namespace Rebex.IO.FileSystem
         ///     parts in path (i.e empty path).<br/></para>
         /// </value>
         /// <seealso cref="NodePath.PathParts"/>
-        public int PathPartsCount => PathData.hhxjv() != 0 ? PathData.hhxjv() - 1 : 0;
+        public int PathPartsCount => PathData.GetPartCount() != 0 ? PathData.GetPartCount() - 1 : 0;
 
         /// <summary>
         /// The form used for equality, hashing and StartsWith. The empty path maps to an empty
@@ -245,7 +245,7 @@ namespace Rebex.IO.FileSystem
                 }
                 return IsRootPath ?
                     @"/" :
-                    xqudm.bouqo(xqudm.epfpg(StringPath));
+                    PathHelper.TrimLeadingSlash(PathHelper.EnsureTrailingSlash(StringPath));
             }
         }
 
@@ -309,7 +309,7 @@ namespace Rebex.IO.FileSystem
             // The parsed data holds the root as its first element (PathParts skips it), so a part
             // index is shifted by one. For /pub/images, index 0 becomes 1 and yields /pub.
             var idx = subPathEndIndex + 1;
-            return new NodePath(PathData.cjoup(idx));
+            return new NodePath(PathData.GetSubPath(idx));
         }
 
         /// <summary>   Determines whether the specified System.Object, is equal to this instance. </summary>
@@ -352,7 +352,7 @@ namespace Rebex.IO.FileSystem
         {
             // Each edit builds a new NodePath from new parsed data, so the instance it was called
             // on is never changed.
-            return new NodePath(PathData.tznsg(pathPart));
+            return new NodePath(PathData.Combine(pathPart));
         }
 
         /// <summary>
@@ -363,7 +363,7 @@ namespace Rebex.IO.FileSystem
         /// <returns>    A new instance of a <see cref="NodePath"/>.</returns>
         public NodePath AddExtension([PathReference]string extension)
         {
-            return new NodePath(PathData.bxdsk(extension));
+            return new NodePath(PathData.AddExtension(extension));
         }
 
         /// <summary>   This function changes the current extension to the given extension. </summary>
@@ -381,7 +381,7 @@ namespace Rebex.IO.FileSystem
         public NodePath RemoveExtension()
         {
             // The root has no file name to cut, so it is returned as is rather than rebuilt.
-            return IsRootPath ? this : new NodePath(PathData.lpzmo());
+            return IsRootPath ? this : new NodePath(PathData.RemoveExtension());
         }       
 
         
@@ -469,7 +469,7 @@ namespace Rebex.IO.FileSystem
         {
             // The combined result is cast to NodePath; if the helper returns a string, it goes
             // through the implicit conversion and is parsed and validated there.
-            return (NodePath) xqudm.ypisn(pathParts);
+            return (NodePath) PathHelper.Combine(pathParts);
         }
 
         /// <summary>   Determines whether the specified <paramref name="path"/> is null or empty. </summary>
@@ -506,7 +506,7 @@ namespace Rebex.IO.FileSystem
         /// </summary>
         private void ParsePath([PathReference] string path)
         {
-            if (!xqudm.iamak(path))
+            if (!PathHelper.IsRelativePath(path))
             {
                 ThrowInvalidPath(path);
             }
@@ -514,7 +514,7 @@ namespace Rebex.IO.FileSystem
             {
                 // Every parsed path is given the same fixed root name, which lets two parsed paths
                 // share a root.
-                PathData = eeseo.unxxj(PathRootName, xqudm.jyxfb(path));
+                PathData = eeseo.CreateFromString(PathRootName, path);
             }
             catch (NodePathException)
             {
