@@ -31,7 +31,7 @@ namespace Rebex.IO.FileSystem
 
 		#region Fields (8) 
 
-		private readonly bbttu.ahmzz contentTracker;
+		private readonly bbttu.ExtendedProperties contentTracker;
 		private readonly Stream baseStream;
 		private readonly ContentMode contentMode;
 		private Stream stream;
@@ -57,7 +57,7 @@ namespace Rebex.IO.FileSystem
 			disposed = false;
 			// Each content gets its own tracker, and bktmh and ubxbk both return this same
 			// instance.
-			contentTracker = new bbttu.ahmzz();
+			contentTracker = new bbttu.ExtendedProperties();
 			this.isStreamOwner = isStreamOwner;
 		}
 		#endregion Constructors 
@@ -81,7 +81,7 @@ namespace Rebex.IO.FileSystem
 				if (this.node != null)
 				{
 					throw new InvalidOperationException(
-						bbttu.lvfcm.rrtbw(AlreadyAssociatedMessage, this.node.wfeft.bcwxj()));
+						bbttu.lvfcm.rrtbw(AlreadyAssociatedMessage, this.node.wfeft.ToString()));
 				}
 
 				// The node is stored before wrapping because yxfxk receives this.node. Only
@@ -89,7 +89,7 @@ namespace Rebex.IO.FileSystem
 				this.node = value;
 				if (this.IsDelayedWriteContent)
 				{
-					this.stream = bbttu.atiqs.yxfxk(stream, this.node, this);
+					this.stream = bbttu.VfsForwardedStreamEx.AsVfsForwardedStream(stream, this.node, this);
 				}
 			}
 		}
@@ -116,7 +116,7 @@ namespace Rebex.IO.FileSystem
 			}
 		}
 
-		internal bbttu.ahmzz bktmh
+		internal bbttu.ExtendedProperties bktmh
 		{
 			get
 			{
