@@ -44,6 +44,9 @@ using CaldeRia.App.Shared.Intelligence.Scripting;
 using CaldeRia.ScriptInterface;
 using CaldeRia.App.Shared.NetworkScan;
 using CaldeRia.Infrastructure.Components.NetworkScan;
+using CaldeRia.App.Shared.SystemOverview;
+using CaldeRia.GUI.Dialogs;
+using GARVARO.Infrastructure.ReleaseManagement;
 
 namespace CaldeRia.Components
 {
@@ -181,6 +184,9 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProvider()));
             // The host test of the managed network scan.
             ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester());
+            // The program's releases and the software definitions the downloaded overview names.
+            ObjectContainer.AddSingleton<IUpdateManager>(new UpdateManager());
+            ObjectContainer.AddSingleton<ISoftwareDefinitionUpdate>(new SoftwareDefinitionUpdate());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
@@ -189,6 +195,12 @@ namespace CaldeRia.Components
             CsScriptInit.SetupTempPath();
             ObjectContainer.Get<IHistoryManager>().Run();
             ObjectContainer.Get<ICoinServicesManager>().Run();
+            var updates = ObjectContainer.Get<IUpdateManager>();
+            updates.CheckedRelease += (s, e) =>
+            {
+                if (updates.HasRelease && updates.Check(out ReleaseData release))
+                    SafeBeginInvoke(() => ConfirmUpdate(release));
+            };
             new Thread(() =>
             {
                 // The downloaded overview and the exchange balances, each when its interval is due.
@@ -196,6 +208,8 @@ namespace CaldeRia.Components
                 {
                     ObjectContainer.Get<ISystemOverviewManager>().PossibleRun();
                     ObjectContainer.Get<IExchangeBalanceManager>().PossibleRun();
+                    if (PersistentConfig<ConfigData>.Data.CheckUpdates)
+                        updates.PossibleRun();
                     shutdownToken.SleepSecondsObserveShutdown(1);
                 }
             }) { IsBackground = true, Name = "Overview and balances" }.Start();
@@ -204,6 +218,22 @@ namespace CaldeRia.Components
             speedHistory.Start(shutdownToken);
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();
+        }
+
+        /// <summary>
+        /// Shows the newer release; once the dialog has downloaded its setup file the launcher takes over
+        /// and the program ends.
+        /// </summary>
+        private void ConfirmUpdate(ReleaseData release)
+        {
+            using (var dialog = new ConfirmUpdateDialog(release))
+            {
+                dialog.ShowDialog(MainForm);
+                if (!dialog.GetDownloadSucceeded())
+                    return;
+            }
+            ObjectContainer.Get<IUpdateManager>().PrepareRestart();
+            Exit();
         }
 
         /// <summary> The web interface and its API on the port of the interface settings. </summary>
