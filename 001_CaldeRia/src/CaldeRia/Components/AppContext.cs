@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
+using CaldeRia.App.Shared.Application.License;
 using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.Audit;
 using CaldeRia.App.Shared.ClientServer.Server;
@@ -36,12 +37,18 @@ using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.Intelligence.RuleAction;
 using CaldeRia.Components.Intelligence.RuleTrigger;
 using CaldeRia.Branding;
+using CaldeRia.CheckRegService;
 using CaldeRia.Components.InterfaceProviders;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 using Nancy.Hosting.Self;
 using CaldeRia.App.Shared.Intelligence.Scripting;
 using CaldeRia.ScriptInterface;
+using CaldeRia.App.Shared.NetworkScan;
+using CaldeRia.Infrastructure.Components.NetworkScan;
+using CaldeRia.App.Shared.SystemOverview;
+using CaldeRia.GUI.Dialogs;
+using GARVARO.Infrastructure.ReleaseManagement;
 
 namespace CaldeRia.Components
 {
@@ -179,14 +186,30 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
             ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProvider()));
+            // The host test of the managed network scan.
+            ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester());
+            ObjectContainer.AddSingleton(new UpdateLicenseManager(CheckRegClient.Check));
+            ObjectContainer.AddSingleton<IRegistrationManager>(new RegistrationManager());
+            // The program's releases and the software definitions the downloaded overview names.
+            ObjectContainer.AddSingleton<IUpdateManager>(new UpdateManager());
+            ObjectContainer.AddSingleton<ISoftwareDefinitionUpdate>(new SoftwareDefinitionUpdate());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
         public void StartManagers()
         {
             CsScriptInit.SetupTempPath();
+            // The stored licence is checked first: it sets the edition's miner limit the licence manager enforces.
+            ObjectContainer.Get<IRegistrationManager>().RevalidateLicense();
+            ObjectContainer.AddSingleton<ILicenseManager>(new LicenseManager());
             ObjectContainer.Get<IHistoryManager>().Run();
             ObjectContainer.Get<ICoinServicesManager>().Run();
+            var updates = ObjectContainer.Get<IUpdateManager>();
+            updates.CheckedRelease += (s, e) =>
+            {
+                if (updates.HasRelease && updates.Check(out ReleaseData release))
+                    SafeBeginInvoke(() => ConfirmUpdate(release));
+            };
             new Thread(() =>
             {
                 // The downloaded overview and the exchange balances, each when its interval is due.
@@ -194,6 +217,8 @@ namespace CaldeRia.Components
                 {
                     ObjectContainer.Get<ISystemOverviewManager>().PossibleRun();
                     ObjectContainer.Get<IExchangeBalanceManager>().PossibleRun();
+                    if (PersistentConfig<ConfigData>.Data.CheckUpdates)
+                        updates.PossibleRun();
                     shutdownToken.SleepSecondsObserveShutdown(1);
                 }
             }) { IsBackground = true, Name = "Overview and balances" }.Start();
@@ -202,6 +227,22 @@ namespace CaldeRia.Components
             speedHistory.Start(shutdownToken);
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();
+        }
+
+        /// <summary>
+        /// Shows the newer release; once the dialog has downloaded its setup file the launcher takes over
+        /// and the program ends.
+        /// </summary>
+        private void ConfirmUpdate(ReleaseData release)
+        {
+            using (var dialog = new ConfirmUpdateDialog(release))
+            {
+                dialog.ShowDialog(MainForm);
+                if (!dialog.GetDownloadSucceeded())
+                    return;
+            }
+            ObjectContainer.Get<IUpdateManager>().PrepareRestart();
+            Exit();
         }
 
         /// <summary> The web interface and its API on the port of the interface settings. </summary>
