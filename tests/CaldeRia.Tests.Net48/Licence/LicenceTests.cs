@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using CaldeRia.App.Shared.Application;
+using CaldeRia.App.Shared.Application.License;
+using CaldeRia.App.Shared.Application.Security;
+using CaldeRia.App.Shared.ClientServer.Interfaces;
+using CaldeRia.App.Shared.CollectionManagers;
+using CaldeRia.App.Shared.Settings;
+using CaldeRia.CheckRegService;
+using CaldeRia.Components;
+using CaldeRia.Infrastructure.Cloud.License;
+using CaldeRia.Infrastructure.Contracts.Commands;
+using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Contracts.Status;
+using GARVARO.Infrastructure;
+using Xunit;
+
+namespace CaldeRia.Tests.Licence
+{
+    public class LicenceTests
+    {
+        /// <summary> Rig A enabled, Rig B disabled. </summary>
+        private const string TwoMiners =
+            "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList>" +
+            "<ExternalMiner><ID>1</ID><Description>Rig A</Description><Hostname>127.0.0.1</Hostname></ExternalMiner>" +
+            "<ExternalMiner><ID>2</ID><Description>Rig B</Description><Hostname>127.0.0.2</Hostname><Enabled>false</Enabled></ExternalMiner>" +
+            "</ExternalMinerList></MinerSettings><CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier></ConfigData>";
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static string Root()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "CaldeRia.sln")))
+                dir = dir.Parent;
+            return dir.FullName;
+        }
+
+        [Fact]
+        public void UnregisteredEditionStartsMinersUnderItsLimitDisablesAndRefusesOverItAndRefusesARegistration()
+        {
+            int port = FreePort();
+            string dir = Path.Combine(Path.GetTempPath(), "licence-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), TwoMiners);
+            var server = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(Root(), "stubs", "LicenseServer", "bin", "Debug", "net10.0", "LicenseServer.dll") + "\" " + port) { UseShellExecute = false, RedirectStandardOutput = true });
+            server.StandardOutput.ReadLine();
+            Environment.SetEnvironmentVariable(CheckRegClient.AddressSetting, "http://127.0.0.1:" + port + "/");
+            ObjectContainer.Reset();
+            try
+            {
+                var context = Components.AppContext.Start(new StorageManager(dir, dir));
+                context.StartManagers();
+
+                // No licence stored: the unregistered edition and its one miner.
+                var registration = ObjectContainer.Get<IRegistrationManager>();
+                var licence = ObjectContainer.Get<ILicenseManager>();
+                Assert.False(registration.IsRegistered);
+                Assert.Equal(SoftwareEdition.Free, registration.Edition);
+                Assert.Equal(1, ObjectContainer.Get<ConfigData>().MinerLimit);
+
+                // Under the limit the enabled miner starts.
+                var minerCS = ObjectContainer.Get<IMinerCS>();
+                var audit = ObjectContainer.Get<ISecurityManager>().AuditSystem;
+                var miners = ObjectContainer.Get<IExternalMinerCM>();
+                MinerBase rigA = miners.GetById(1), rigB = miners.GetById(2);
+                Assert.True(minerCS.ExecuteMinerActionAsync(new List<MinerBase> { rigA }, MinerCommandType.StartCommand, audit).Result);
+                Assert.False(licence.ProcessExternalMinerStatus((ExternalMiner)rigA, new StatusUpdate(1)));
+                Assert.True(rigA.Enabled);
+
+                // A second one is refused: adding, enabling and starting.
+                Assert.False(licence.CanAddMoreExternalMiners());
+                Assert.True(licence.CheckMinerLimitExceeded(0, 1, false));
+                minerCS.EnableDisableConnectionAsync(new List<MinerBase> { rigB }, MinerCommandType.EnableConnection, audit).Wait();
+                Assert.False(rigB.Enabled);
+
+                // Over the limit (enabled in the settings), its next status disables it and starts are refused.
+                rigB.Enabled = true;
+                // The licence manager counts the miners every 2 seconds.
+                Thread.Sleep(2500);
+                Assert.False(minerCS.ExecuteMinerActionAsync(new List<MinerBase> { rigA }, MinerCommandType.StartCommand, audit).Result);
+                Assert.True(licence.ProcessExternalMinerStatus((ExternalMiner)rigB, new StatusUpdate(2)));
+                Assert.False(rigB.Enabled);
+                Assert.True(rigA.Enabled);
+
+                // Registrations: empty code, a throw-away address, then the licence check refuses.
+                var reg = new RegistrationSettings { Email = " owner@example.org ", RegistrationCode = "ABCD-1234" };
+                Assert.Equal(RegistrationResult.ChecksumError, registration.ValidateRegistrationAsync(new RegistrationSettings { Email = "owner@example.org" }).Result);
+                Assert.Equal(RegistrationResult.BLCheckError, registration.ValidateRegistrationAsync(new RegistrationSettings { Email = "a@yopmail.com", RegistrationCode = "ABCD-1234" }).Result);
+                Assert.Equal(RegistrationResult.OnlineCheckNotAcceptedError, registration.ValidateRegistrationAsync(reg, true).Result);
+                registration.RegisterUser(reg);
+                Assert.False(registration.IsRegistered);
+                Assert.Null(ObjectContainer.Get<ConfigData>().RegistrationSettings.Email);
+                Assert.Equal(1, registration.GetMinerLimitForCurrentEdition());
+
+                // With the check out of reach nothing passes either.
+                server.Kill();
+                server.WaitForExit();
+                Assert.Equal(RegistrationResult.OnlineCheckConnectionPreventedError, registration.ValidateRegistrationAsync(reg).Result);
+                Assert.False(registration.RevalidateLicense());
+                context.Exit();
+            }
+            finally
+            {
+                if (!server.HasExited)
+                    server.Kill();
+                Environment.SetEnvironmentVariable(CheckRegClient.AddressSetting, null);
+                ObjectContainer.Reset();
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
