@@ -49,6 +49,43 @@ namespace CaldeRia.Tests.Licence
         }
 
         [Fact]
+        public void OverTheLimitOnlyUnlicensedMinersAreDisabledAndManagedMinersCountHalfPerHost()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "licence-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), TwoMiners.Replace("<Enabled>false</Enabled>", "")
+                .Replace("Rig A</Description>", "Rig A</Description><HasFirmwareLicense>true</HasFirmwareLicense>").Replace("</ExternalMinerList>",
+                "<ExternalMiner><ID>3</ID><Description>Rig C</Description><Hostname>127.0.0.3</Hostname></ExternalMiner></ExternalMinerList>"));
+            ObjectContainer.Reset();
+            try
+            {
+                var context = Components.AppContext.Start(new StorageManager(dir, dir));
+                context.StartManagers();
+                var licence = ObjectContainer.Get<ILicenseManager>();
+                var miners = ObjectContainer.Get<IExternalMinerCM>();
+
+                // Three enabled, the first licensed by its firmware: the two others go.
+                Assert.True(licence.CheckMinerLimitExceeded(true));
+                Assert.True(miners.GetById(1).Enabled);
+                Assert.False(miners.GetById(2).Enabled);
+                Assert.False(miners.GetById(3).Enabled);
+                Assert.Equal(0, licence.GetLicenseUsageCount());
+
+                // Three managed miners on one host use two licences, one on another host one.
+                var managed = new List<ManagedMiner>();
+                foreach (int hostId in new[] { 1, 1, 1, 2 })
+                    managed.Add(new ManagedMiner { HostId = hostId });
+                Assert.Equal(3, licence.CountEffectiveManagedLicenseUsage(managed));
+                context.Exit();
+            }
+            finally
+            {
+                ObjectContainer.Reset();
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void UnregisteredEditionStartsMinersUnderItsLimitDisablesAndRefusesOverItAndRefusesARegistration()
         {
             int port = FreePort();
