@@ -247,6 +247,7 @@ public enum ShellMode
 {
     Prompt = 0,
     WellKnownShell = 1,
+    Unspecified = 2,
 }
 
 /// <summary>
