@@ -1,5 +1,5 @@
 using CaldeRia.Infrastructure.Engines.SoftwareDefs;
-using CaldeRia.Infrastructure.Engines.Common;
+using Engine = CaldeRia.Infrastructure.Engines.Common.Engine;
 using CaldeRia.App.Shared.Application.License;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.MiningSoftware;

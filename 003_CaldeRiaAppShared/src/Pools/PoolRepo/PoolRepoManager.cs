@@ -138,7 +138,7 @@ namespace CaldeRia.App.Shared.Pools.PoolRepo
                             }
                             else
                             {
-                                coin.DisplayName = coin.CoinObj.GetDescription();
+                                coin.DisplayName = coin.CoinObj.GetDisplayName(false, true);
                                 coin.DisplayNameWithoutShort = coin.CoinObj.Name;
                             }
 
