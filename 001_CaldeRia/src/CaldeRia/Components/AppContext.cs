@@ -4,6 +4,9 @@ using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.Application.License;
+using CaldeRia.App.Shared.Application.SettingsProvider;
+using CaldeRia.App.Shared.Pools;
+using CaldeRia.App.Shared.Pools.PoolRepo;
 using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.Audit;
 using CaldeRia.App.Shared.ClientServer.Server;
@@ -189,6 +192,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester());
             ObjectContainer.AddSingleton(new UpdateLicenseManager(CheckRegClient.Check));
             ObjectContainer.AddSingleton<IRegistrationManager>(new RegistrationManager());
+            ObjectContainer.AddSingleton<IActiveSettingsProvider>(new ActiveSettings(PersistentConfig<ConfigData>.Data.ProfitSwitchingSettings));
+            ObjectContainer.AddSingleton<IPoolSetupManager>(new PoolSetupManager());
             // The program's releases and the software definitions the downloaded overview names.
             ObjectContainer.AddSingleton<IUpdateManager>(new UpdateManager());
             ObjectContainer.AddSingleton<ISoftwareDefinitionUpdate>(new SoftwareDefinitionUpdate());
