@@ -69,6 +69,13 @@ namespace CaldeRia.Components
 
         public static AppContext Instance => current;
 
+        public static AppContext Current => current;
+
+        /// <summary> The miners with their status, for the profit switching. </summary>
+        public List<CaldeRia.Infrastructure.Contracts.Miner.MinerBase> MinerList => ObjectContainer.Get<IMinerCollection>().GetAllMiners();
+
+        public IProfitProfileCM ProfitProfileList => ObjectContainer.Get<IProfitProfileCM>();
+
         public CloudMessageService CaldeRiaCloudService { get; } = new CloudMessageService();
 
         /// <summary> The main window; calls for the UI thread go through it once it exists. </summary>
@@ -133,6 +140,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<ICurtailRuleCM>(new CurtailRuleCollectionManager());
             ObjectContainer.AddSingleton<IDisplayProfileCM>(new DisplayProfileCollectionManager());
             ObjectContainer.AddSingleton<IProfitGroupCM>(new ProfitGroupCollectionManager());
+            ObjectContainer.AddSingleton<IProfitProfileCM>(new ProfitProfileCollectionManager());
             ObjectContainer.AddSingleton<IRuleGroupCM>(new RuleGroupCollectionManager());
             ObjectContainer.AddSingleton<IPredefinedRuleCM>(new PredefinedRuleCollectionManager());
             ObjectContainer.AddSingleton<IUserGroupCM>(new UserGroupManager());
@@ -198,6 +206,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
             ObjectContainer.AddSingleton<IRuleCS>(new RuleCS(ObjectContainer.Get<IRuleManager>()));
             speedHistory.Start(shutdownToken);
+            ObjectContainer.AddSingleton<App.Shared.ProfitSwitching.IProfitSwitchingManager>(new ProfitSwitching.ProfitSwitchingManager()).Run();
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();
         }

@@ -76,5 +76,13 @@ namespace CaldeRia.App.Shared.ProfitSwitching.Profile
         {
             return this.Description;
         }
+
+        /// <summary>
+        /// The enabled algorithm settings of the profile; none without a profile.
+        /// </summary>
+        public static List<AlgorithmSettings> GetEffectiveAlgorithmSettingsList(IProfitProfile profile)
+        {
+            return profile?.AlgorithmSettingsList?.Where(a => a.Enabled).ToList() ?? new List<AlgorithmSettings>();
+        }
     }
 }

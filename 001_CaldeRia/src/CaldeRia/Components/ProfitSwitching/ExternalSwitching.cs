@@ -1,15 +1,10 @@
 using CaldeRia.Components.Intelligence.Providers;
 using CaldeRia.Components.ProfitSwitching.Pools;
-using CaldeRia.Entities.Settings;
-using CaldeRia.Infrastructure;
-using CaldeRia.Infrastructure.Contracts.Configuration;
+using CaldeRia.App.Shared.ProfitSwitching.Profile;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Pool;
-using CaldeRia.Infrastructure.Contracts.Status;
-using CaldeRia.Infrastructure.Log;
 using CaldeRia.ResourceAccess.Data.Contracts;
 using CaldeRia.ResourceAccess.Data.Log;
-using CaldeRia.Service.Services.Linked;
 using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
@@ -119,7 +114,7 @@ namespace CaldeRia.Components.ProfitSwitching
             {
                 // The profile does not depend on the pool, so every pool is ranked against the
                 // same algorithm settings.
-                var profitProfile = AppContext.Current.ProfitProfileList.GetProfile(miner.ProfitProfileId, miner.ProfitProfileType);
+                var profitProfile = AppContext.Current.ProfitProfileList.GetGenericProfile(miner.ProfitProfileId, miner.ProfitProfileType);
 
                 // Pools that are not SinglePool arrive here as null; a null pool is then skipped
                 // without a log line.
