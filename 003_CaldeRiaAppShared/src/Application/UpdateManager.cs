@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Branding;
 using CaldeRia.Infrastructure.Entities;
@@ -83,7 +82,7 @@ namespace CaldeRia.App.Shared.Application
         /// </summary>
         public void PrepareRestart()
         {
-            string program = Assembly.GetEntryAssembly().Location;
+            string program = Environment.GetCommandLineArgs()[0];
             string launcher = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, LauncherFileName);
             string arguments = Process.GetCurrentProcess().Id + " " + EncodeBase64(program) + " " + EncodeBase64(GetPackagePath());
             Logger.LogMessage("Starting " + launcher + " " + arguments);

@@ -179,7 +179,7 @@ namespace CaldeRia.App.Shared.SystemOverview
                         && Version.TryParse(autoUpdater.RequiresVersion, out Version requiredVersion) && requiredVersion <= softwareVersionNumber)
                     {
                         Logger.LogMessage(string.Format("Configuring engines for version {0}", autoUpdater.Version));
-                        SaveCompileString(compileString, "latest_compile.json");
+                        SaveCompileString(compileString, CaldeRia.Infrastructure.OldGlobalConfiguration.Current.SoftwareDefinitionFile);
 
                         config.MinerSettings.Software = CompressHelper.Zip(compileString);
                         SoftwareModelLoader.Instance.Reload();
@@ -201,7 +201,7 @@ namespace CaldeRia.App.Shared.SystemOverview
         {
             try
             {
-                File.WriteAllText(Path.Combine(ObjectContainer.Get<IStorageManager>().GetLocalDataPath(), name), compileString);
+                File.WriteAllText(Path.Combine(SoftwareModelLoader.Instance.ConfigPath, name), compileString);
             }
             catch (Exception ex)
             {
