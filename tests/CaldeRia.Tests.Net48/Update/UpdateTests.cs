@@ -42,7 +42,7 @@ namespace CaldeRia.Tests.Update
         /// <summary> The path of https://host/path on the stand-in. </summary>
         private static string HostPath(string url) => new Uri(url).Host + new Uri(url).AbsolutePath;
 
-        private static void WithStart(Action<string, Components.AppContext> test)
+        private void WithStart(Action<string, Components.AppContext> test)
         {
             string dir = Path.Combine(Path.GetTempPath(), "update-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -66,6 +66,9 @@ namespace CaldeRia.Tests.Update
                 typeof(SoftwareModelLoader).GetProperty("ConfigPath").SetValue(loader, loaderPath);
                 loader.Reload();
                 Directory.Delete(dir, true);
+                // No release or overview of these tests is left for the other starts of the collection.
+                Directory.Delete(Path.Combine(this.server.Folder, "www.vendor.example"), true);
+                File.Delete(Path.Combine(this.server.Folder, "api.vendor.example", "prod", "SystemOverview"));
             }
         }
 
