@@ -53,7 +53,6 @@ namespace CaldeRia.Tests.Pools
                 try
                 {
                     Components.AppContext.Instance.StartManagers();
-                    ObjectContainer.AddSingleton<IProfitProfileCM>(new ProfitProfileCollectionManager(), false);
                     ObjectContainer.Get<ISystemOverviewManager>().UpdateNow().Wait();
                     var pools = ObjectContainer.Get<ISinglePoolCM>();
                     var setup = (PoolSetupManager)ObjectContainer.Get<IPoolSetupManager>();
