@@ -216,7 +216,8 @@ namespace CaldeRia.Components
                 {
                     ObjectContainer.Get<ISystemOverviewManager>().PossibleRun();
                     ObjectContainer.Get<IExchangeBalanceManager>().PossibleRun();
-                    if (PersistentConfig<ConfigData>.Data.CheckUpdates)
+                    // Once the main window is up, so the dialog opens on its thread.
+                    if (PersistentConfig<ConfigData>.Data.CheckUpdates && (MainForm == null || MainForm.IsHandleCreated))
                         updates.PossibleRun();
                     shutdownToken.SleepSecondsObserveShutdown(1);
                 }
