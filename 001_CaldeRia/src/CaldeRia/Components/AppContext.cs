@@ -4,6 +4,9 @@ using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.Application.License;
+using CaldeRia.App.Shared.Application.SettingsProvider;
+using CaldeRia.App.Shared.Pools;
+using CaldeRia.App.Shared.Pools.PoolRepo;
 using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.Audit;
 using CaldeRia.App.Shared.ClientServer.Server;
@@ -76,6 +79,13 @@ namespace CaldeRia.Components
 
         public static AppContext Instance => current;
 
+        public static AppContext Current => current;
+
+        /// <summary> The miners with their status, for the profit switching. </summary>
+        public List<CaldeRia.Infrastructure.Contracts.Miner.MinerBase> MinerList => ObjectContainer.Get<IMinerCollection>().GetAllMiners();
+
+        public IProfitProfileCM ProfitProfileList => ObjectContainer.Get<IProfitProfileCM>();
+
         public CloudMessageService CaldeRiaCloudService { get; } = new CloudMessageService();
 
         /// <summary> The main window; calls for the UI thread go through it once it exists. </summary>
@@ -140,6 +150,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<ICurtailRuleCM>(new CurtailRuleCollectionManager());
             ObjectContainer.AddSingleton<IDisplayProfileCM>(new DisplayProfileCollectionManager());
             ObjectContainer.AddSingleton<IProfitGroupCM>(new ProfitGroupCollectionManager());
+            ObjectContainer.AddSingleton<IProfitProfileCM>(new ProfitProfileCollectionManager());
             ObjectContainer.AddSingleton<IRuleGroupCM>(new RuleGroupCollectionManager());
             ObjectContainer.AddSingleton<IPredefinedRuleCM>(new PredefinedRuleCollectionManager());
             ObjectContainer.AddSingleton<IUserGroupCM>(new UserGroupManager());
@@ -179,6 +190,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IProfitCalculator>(new ProfitCalculator());
             ObjectContainer.AddSingleton<IAppSoftwareDefinitionManager>(new AppSoftwareDefinitionManager());
             ObjectContainer.AddSingleton<IServiceAdapterEvents>(new ServiceAdapterEvents());
+            ObjectContainer.AddSingleton<App.Shared.ProfitSwitching.IProfitProfileManager>(new App.Shared.ProfitSwitching.ProfitProfileManager());
             var minerServiceFacade = new MinerServiceFacade();
             ObjectContainer.AddSingleton<IMinerServiceFacade>(minerServiceFacade);
             ObjectContainer.AddSingleton<IBatchCS>(new BatchCS(minerServiceFacade));
@@ -189,6 +201,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester());
             ObjectContainer.AddSingleton(new UpdateLicenseManager(CheckRegClient.Check));
             ObjectContainer.AddSingleton<IRegistrationManager>(new RegistrationManager());
+            ObjectContainer.AddSingleton<IActiveSettingsProvider>(new ActiveSettings(PersistentConfig<ConfigData>.Data.ProfitSwitchingSettings));
+            ObjectContainer.AddSingleton<IPoolSetupManager>(new PoolSetupManager());
             // The program's releases and the software definitions the downloaded overview names.
             ObjectContainer.AddSingleton<IUpdateManager>(new UpdateManager());
             ObjectContainer.AddSingleton<ISoftwareDefinitionUpdate>(new SoftwareDefinitionUpdate());
@@ -225,6 +239,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
             ObjectContainer.AddSingleton<IRuleCS>(new RuleCS(ObjectContainer.Get<IRuleManager>()));
             speedHistory.Start(shutdownToken);
+            ObjectContainer.AddSingleton<App.Shared.ProfitSwitching.IProfitSwitchingManager>(new ProfitSwitching.ProfitSwitchingManager()).Run();
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();
         }
