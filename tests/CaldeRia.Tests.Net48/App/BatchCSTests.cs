@@ -25,6 +25,7 @@ using CaldeRia.Infrastructure.Contracts.System;
 using GARVARO.Infrastructure;
 using Xunit;
 using static CaldeRia.Infrastructure.Constants.IntelliComMinerConstants;
+using static CaldeRia.Tests.TestTree;
 
 namespace CaldeRia.Tests.App
 {
@@ -55,15 +56,6 @@ namespace CaldeRia.Tests.App
                 }
                 return base.OnCommand(channel, message);
             }
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         private static string Miner(int id, int proxyHostId)

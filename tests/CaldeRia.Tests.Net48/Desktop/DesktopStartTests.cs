@@ -20,6 +20,7 @@ using CaldeRia.Infrastructure.Contracts.Notifications;
 using CaldeRia.Infrastructure.Shared.Security;
 using GARVARO.Infrastructure;
 using Xunit;
+using static CaldeRia.Tests.TestTree;
 
 namespace CaldeRia.Tests.Desktop
 {
@@ -32,15 +33,6 @@ namespace CaldeRia.Tests.Desktop
             "</ExternalMinerList></MinerSettings><CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier>" +
             "<MinerGroupList><MinerGroup><ID>5</ID><Description>Farm</Description></MinerGroup></MinerGroupList>" +
             "<InterfaceSettings><WebServerPort>{0}</WebServerPort><WebServerEnabled>true</WebServerEnabled></InterfaceSettings></ConfigData>";
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
 
         private static void WithDataFolder(string configText, Action<string> test)
         {

@@ -19,6 +19,7 @@ using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Status;
 using GARVARO.Infrastructure;
 using Xunit;
+using static CaldeRia.Tests.TestTree;
 
 namespace CaldeRia.Tests.Licence
 {
@@ -30,23 +31,6 @@ namespace CaldeRia.Tests.Licence
             "<ExternalMiner><ID>1</ID><Description>Rig A</Description><Hostname>127.0.0.1</Hostname></ExternalMiner>" +
             "<ExternalMiner><ID>2</ID><Description>Rig B</Description><Hostname>127.0.0.2</Hostname><Enabled>false</Enabled></ExternalMiner>" +
             "</ExternalMinerList></MinerSettings><CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier></ConfigData>";
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
-        private static string Root()
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "CaldeRia.sln")))
-                dir = dir.Parent;
-            return dir.FullName;
-        }
 
         [Fact]
         public void OverTheLimitOnlyUnlicensedMinersAreDisabledAndManagedMinersCountHalfPerHost()

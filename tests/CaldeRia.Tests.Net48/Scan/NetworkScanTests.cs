@@ -13,21 +13,12 @@ using CaldeRia.Infrastructure.Components.NetworkScan;
 using CaldeRia.Infrastructure.Contracts.NetworkScan;
 using GARVARO.Infrastructure;
 using Xunit;
+using static CaldeRia.Tests.TestTree;
 
 namespace CaldeRia.Tests.Scan
 {
     public class NetworkScanTests
     {
-        private static string Root()
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "CaldeRia.sln")))
-            {
-                dir = dir.Parent;
-            }
-            return dir.FullName;
-        }
-
         /// <summary> Two free neighbouring ports, so one port range holds both. </summary>
         private static int FreePortPair()
         {
@@ -51,13 +42,6 @@ namespace CaldeRia.Tests.Scan
                     first.Stop();
                 }
             }
-        }
-
-        private static Process Run(string dll, string arguments)
-        {
-            var process = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true });
-            process.StandardOutput.ReadLine();
-            return process;
         }
 
         /// <summary> A listener that accepts every connection and never answers. </summary>
