@@ -29,21 +29,13 @@ using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 using Xunit;
 using static CaldeRia.Infrastructure.Constants.IntelliComMinerConstants;
+using static CaldeRia.Tests.TestPorts;
 
 namespace CaldeRia.Tests.Agent
 {
     [Collection("Agent core")]
     public class ManagedMinerTests
     {
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         private static string Stub(string name)
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);

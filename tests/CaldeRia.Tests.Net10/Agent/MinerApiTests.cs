@@ -24,21 +24,13 @@ using GARVARO.Infrastructure;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using static CaldeRia.Infrastructure.Constants.IntelliComMinerConstants;
+using static CaldeRia.Tests.TestPorts;
 
 namespace CaldeRia.Tests.Agent
 {
     [Collection("Agent core")]
     public class MinerApiTests
     {
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         private static Process FakeMiner(int port)
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);

@@ -14,21 +14,13 @@ using CaldeRia.Service.Platform.Linux;
 using GARVARO.Infrastructure;
 using Xunit;
 using static CaldeRia.Infrastructure.Constants.IntelliComMinerConstants;
+using static CaldeRia.Tests.TestPorts;
 
 namespace CaldeRia.Tests.Agent
 {
     [Collection("Agent core")]
     public class ServiceConnectTests
     {
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         [Fact]
         public async Task ManagerIsServedOnlyAfterConnectingWithTheServicePassword()
         {

@@ -21,6 +21,7 @@ using CaldeRia.Service.Platform.Linux;
 using GARVARO.Infrastructure;
 using Xunit;
 using static CaldeRia.Infrastructure.Constants.IntelliComMinerConstants;
+using static CaldeRia.Tests.TestPorts;
 
 namespace CaldeRia.Tests.Batch
 {
@@ -31,15 +32,6 @@ namespace CaldeRia.Tests.Batch
     [Collection("Agent core")]
     public class AgentBatchTests
     {
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         [Fact]
         public async Task ManagerSendsALedCommandToTwoAntminersOfTheAgentAndGetsOneResultEach()
         {
