@@ -19,7 +19,7 @@ namespace CaldeRia.ResourceAccess.Data.Log
         public void AppendHistoryEntry(string stage, List<PoolProfit> pools, bool includeProfit)
         {
             string line = DateTime.UtcNow.ToString("u", CultureInfo.InvariantCulture) + " " + stage + ": " +
-                string.Join("; ", pools.Select(p => p.Pool.GetDescription() + (includeProfit ? " " + p.Profit.ToString("0.########", CultureInfo.InvariantCulture) + " BTC/day" : string.Empty)));
+                string.Join("; ", pools.Select(p => p.Pool.GetDescription() + (includeProfit ? " " + p.Profit.ToString("G6", CultureInfo.InvariantCulture) + " BTC/day" : string.Empty)));
             try
             {
                 lock (sync)

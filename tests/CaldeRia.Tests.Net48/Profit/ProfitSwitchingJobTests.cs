@@ -1,0 +1,202 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using CaldeRia.App.Shared.Application;
+using CaldeRia.App.Shared.CollectionManagers;
+using CaldeRia.App.Shared.ProfitSwitching;
+using CaldeRia.App.Shared.Mining;
+using CaldeRia.App.Shared.Services;
+using CaldeRia.App.Shared.Services.Facades;
+using CaldeRia.App.Shared.Settings;
+using CaldeRia.Components;
+using CaldeRia.Infrastructure.Components;
+using CaldeRia.Infrastructure.Components.Currency;
+using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Contracts.Settings;
+using CaldeRia.Infrastructure.Contracts.System;
+using CaldeRia.Infrastructure.Mining.SystemOverview;
+using CaldeRia.Tests.Mining;
+using GARVARO.Infrastructure;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace CaldeRia.Tests.Profit
+{
+    [Collection(WebStandInCollection.Name)]
+    public class ProfitSwitchingJobTests
+    {
+        private const string Etc = "stratum+tcp://127.0.0.1:3333", Exp = "stratum+tcp://127.0.0.1:4444", Unknown = "stratum+tcp://127.0.0.1:5555";
+
+        private readonly WebStandInServer server;
+
+        public ProfitSwitchingJobTests(WebStandInServer server)
+        {
+            this.server = server;
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static string Root()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "CaldeRia.sln")))
+                dir = dir.Parent;
+            return dir.FullName;
+        }
+
+        private static Process Run(string dll, string arguments)
+        {
+            var process = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+            process.StandardOutput.ReadLine();
+            return process;
+        }
+
+        private static string AgentFolder(int port)
+        {
+            string source = Path.Combine(Root(), "023_part", "bin", "Debug", "net10.0");
+            string dir = Path.Combine(Path.GetTempPath(), "agent-" + Guid.NewGuid().ToString("N"));
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(dir, file.Substring(source.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            File.WriteAllText(Path.Combine(dir, "appsettings.xml"), "<ServiceConfig><Port>" + port + "</Port><Password>secret</Password><LogLevel>Standard</LogLevel></ServiceConfig>");
+            return dir;
+        }
+
+        /// <summary> The pool the fake miner mines on now, from its own API. </summary>
+        private static string ActivePool(int port)
+        {
+            using (var client = new TcpClient("127.0.0.1", port))
+            {
+                var stream = client.GetStream();
+                byte[] request = Encoding.ASCII.GetBytes("{\"command\":\"pools\"}");
+                stream.Write(request, 0, request.Length);
+                var reply = new StringBuilder();
+                var buffer = new byte[4096];
+                int read;
+                while ((read = stream.Read(buffer, 0, buffer.Length)) > 0)
+                    reply.Append(Encoding.ASCII.GetString(buffer, 0, read));
+                return (string)JObject.Parse(reply.ToString().TrimEnd('\0'))["POOLS"].First(p => (bool)p["Stratum Active"])["URL"];
+            }
+        }
+
+        private static string Miner(int id, int port)
+        {
+            return "<ExternalMiner><ID>" + id + "</ID><Description>Rig " + id + "</Description><Hostname>127.0.0.1:" + port + "</Hostname><RemoteProxyHostId>2</RemoteProxyHostId>" +
+                "<EngineType>Cgminer</EngineType><EnableProfitSwitching>true</EnableProfitSwitching></ExternalMiner>";
+        }
+
+        [Fact]
+        public void TheStartSwitchesTwoFakeMinersToThePoolWhoseServedCoinEarnsMost_AndSavesTheRanking()
+        {
+            server.Serve("api.vendor.example/prod/SystemOverview", "{}");
+            server.Serve("api.vendor.example/cachedprod/SystemDetails",
+                "{\"Coins\":{\"Version\":3,\"List\":[{\"ShortName\":\"ETC\",\"Name\":\"Ethereum Classic\",\"Algorithm\":\"etchash\"},{\"ShortName\":\"EXP\",\"Name\":\"Expanse\",\"Algorithm\":\"etchash\"}]}}");
+            server.Serve("whattomine.com/coins.json", "{\"coins\":{" +
+                "\"EthereumClassic\":{\"id\":162,\"tag\":\"ETC\",\"algorithm\":\"etchash\",\"block_time\":13.5,\"block_reward\":2.56,\"difficulty\":1.8e15,\"exchange_rate\":0.00041,\"exchange_vol\":35}," +
+                "\"Expanse\":{\"id\":154,\"tag\":\"EXP\",\"algorithm\":\"etchash\",\"block_time\":15,\"block_reward\":2,\"difficulty\":1e14,\"exchange_rate\":0.0001,\"exchange_vol\":3}}}");
+            server.Serve("whattomine.com/calculators.json", "{\"coins\":{}}");
+
+            int agentPort = FreePort(), portA = FreePort(), portB = FreePort();
+            string agentDir = AgentFolder(agentPort);
+            string dir = Path.Combine(Path.GetTempPath(), "profit-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename),
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList>" + Miner(1, portA) + Miner(2, portB) +
+                "</ExternalMinerList><HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname><IsRemoteProxy>true</IsRemoteProxy></Host></HostList></MinerSettings>" +
+                "<CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier></ConfigData>");
+            string fakeMiner = Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll");
+            // Both rigs mine ETC first; rig A also lists a pool whose coin nothing knows, which is left out of the ranking.
+            var rigA = Run(fakeMiner, "--port " + portA + " --pool " + Etc + ",rig.a --pool " + Exp + ",rig.a --pool " + Unknown + ",rig.a");
+            var rigB = Run(fakeMiner, "--port " + portB + " --pool " + Etc + ",rig.b --pool " + Exp + ",rig.b");
+            var agent = Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
+            ObjectContainer.Reset();
+            try
+            {
+                var context = Components.AppContext.Start(new StorageManager(dir, dir));
+                var config = PersistentConfig<ConfigData>.Data;
+                config.MinerSettings.GlobalMinerSettings.StatusQueryInterval = 1;
+                config.ProfitSwitchingSettings.SwitchingInterval = 1;
+                config.CoinSettings.CoinStatProviderList = new System.Collections.Generic.List<CoinStatProvider> { CoinStatProvider.WhatToMine };
+                ObjectContainer.Get<ISystemOverviewManager>().UpdateNow().Wait();
+
+                // The default AMD and Nvidia profiles are there; the rigs get one of their own with an etchash hashrate.
+                var profiles = ObjectContainer.Get<IProfitProfileCM>();
+                Assert.Contains(profiles.GetAll(), p => p.PredefinedType == ProfitProfilePredefinedType.Amd);
+                Assert.Contains(profiles.GetAll(), p => p.PredefinedType == ProfitProfilePredefinedType.Nvidia);
+                var profile = profiles.CreateNewItem();
+                profile.Description = "Rigs";
+                profile.AlgorithmSettingsList.Add(new AlgorithmSettings("etchash", 500, MetricPrefix.Mega));
+                profiles.CommitItem(profile);
+                var coins = ObjectContainer.Get<ICoinStore>();
+                var pools = ObjectContainer.Get<ISinglePoolCM>();
+                foreach (var pool in new[] { Tuple.Create(Etc, "ETC"), Tuple.Create(Exp, "EXP") })
+                {
+                    var singlePool = pools.CreateNewItem();
+                    singlePool.Url = pool.Item1;
+                    singlePool.Coin = coins.GetCoinByName(pool.Item2, "etchash");
+                    pools.CommitItem(singlePool);
+                }
+                foreach (var miner in config.MinerSettings.ExternalMinerList)
+                    miner.ProfitProfileId = profile.ID;
+
+                var facade = ObjectContainer.Get<IMinerServiceFacade>();
+                var host = ObjectContainer.Get<IHostCM>().GetById(2);
+                host.PlainPassword = "secret";
+                // The agent process may take a while to listen.
+                for (var until = DateTime.UtcNow.AddSeconds(30); facade.TestService(host, "secret").State == ServiceState.ServiceUnavailable && DateTime.UtcNow < until;)
+                    Thread.Sleep(500);
+                Assert.True(facade.UpdateSettingsAsync(host, config.MinerSettings).Result);
+                context.StartManagers();
+
+                // The agent reports each rig's status and its API connection state; the miner service
+                // facade puts the status into the miners but does not yet hand the connection state on,
+                // so it is handed to the program's service events here the way the facade would.
+                var miners = ObjectContainer.Get<IMinerCollection>();
+                for (var until = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < until && !new[] { 1, 2 }.All(id => miners.GetById(id).StatusUpdate?.PoolStatusList?.Count > 0);)
+                    Thread.Sleep(200);
+                foreach (int id in new[] { 1, 2 })
+                    miners.GetById(id).UpdateLinkedObjects();
+                foreach (int id in new[] { 1, 2 })
+                    ObjectContainer.Get<IServiceAdapterEvents>().ControlStateChanged(id, new MinerControlState { ApiState = MinerApiState.Connected });
+
+                var deadline = DateTime.UtcNow.AddSeconds(60);
+                while (DateTime.UtcNow < deadline && !(ActivePool(portA) == Exp && ActivePool(portB) == Exp))
+                    Thread.Sleep(500);
+                Assert.Equal(Exp, ActivePool(portA));
+                Assert.Equal(Exp, ActivePool(portB));
+
+                var history = ObjectContainer.Get<IProfitSwitchingManager>().GetLastDecisionExternal(1).Single().ProfitDecision.PoolProfitList;
+                Assert.Equal(new[] { Exp, Etc }, history.Select(p => p.Pool.Url));
+                Assert.True(history[0].Profit > history[1].Profit);
+                Assert.True(File.Exists(Path.Combine(dir, "ProfitHistory.db")));
+            }
+            finally
+            {
+                ObjectContainer.Get<IApplContext>()?.Exit();
+                ObjectContainer.Reset();
+                foreach (var process in new[] { agent, rigA, rigB })
+                {
+                    process.Kill();
+                    process.WaitForExit(5000);
+                }
+                Directory.Delete(dir, true);
+                Directory.Delete(agentDir, true);
+            }
+        }
+    }
+}
