@@ -24,45 +24,12 @@ using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.System;
 using GARVARO.Infrastructure;
 using Xunit;
+using static CaldeRia.Tests.TestTree;
 
 namespace CaldeRia.Tests.Bench
 {
     public class BenchmarkLinkTests
     {
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
-        private static string Root()
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "CaldeRia.sln")))
-            {
-                dir = dir.Parent;
-            }
-            return dir.FullName;
-        }
-
-        /// <summary> The agent's output folder copied to a temp folder with its settings file beside it. </summary>
-        private static string AgentFolder(int port)
-        {
-            string source = Path.Combine(Root(), "023_part", "bin", "Debug", "net10.0");
-            string dir = Path.Combine(Path.GetTempPath(), "agent-" + Guid.NewGuid().ToString("N"));
-            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                string target = Path.Combine(dir, file.Substring(source.Length + 1));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            File.WriteAllText(Path.Combine(dir, "appsettings.xml"), "<ServiceConfig><Port>" + port + "</Port><Password>secret</Password><LogLevel>Standard</LogLevel></ServiceConfig>");
-            return dir;
-        }
-
         /// <summary> The miner software the agent runs: a start script for the fake miner. </summary>
         private static string MinerScript(string dir)
         {
