@@ -1,4 +1,7 @@
 // Stand-in for the maker's cloud API that 006's CloudConnectSetup and RemoteHostHandler call, on 127.0.0.1: sign-in, remote host registration (agent and ASIC tokens), token checks, host list and removal, kept in memory.
+// It also serves the routes of 003's CloudManager (ClientServerConstants): the commands waiting for an account, the
+// compressed state upload, the alert settings and the password check, and two portal routes through which the account's
+// owner queues commands and reads what the program uploaded.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +11,8 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using GARVARO.Infrastructure.Crypto;
+using K4os.Compression.LZ4;
 
 namespace CloudApi
 {
@@ -20,6 +25,15 @@ namespace CloudApi
     ///   POST   /api/login/remoteAsic      token), host info as JSON: registers a host, answers its token and cloud id
     ///   GET    /api/api/v1/remoteHost     Bearer account token: the account's hosts; Bearer host token: that host
     ///   DELETE /api/api/v1/remoteHost     Bearer token, JSON array of cloud ids: removes them from its account
+    /// The cloud manager's routes take the account as u (Base64 e-mail) and p (Base64 of the password as the
+    /// program's SimpleAES encrypts it); a wrong pair is answered 401:
+    ///   GET    /cloud/commands            the commands queued for the account, then no more: {userId, webCommandList}
+    ///   POST   /cloud/state               site, miners; LZ4 block after 4 bytes, OrigDataSize header: kept per account
+    ///   POST   /cloud/config              the alert settings as JSON: kept per account
+    ///   POST   /cloud/verify              200 when the pair matches
+    ///   POST   /portal/commands           Basic e-mail and password, JSON array of {commandType, commandParameters,
+    ///                                     subAccountId}: queued for the account
+    ///   GET    /portal/state              Basic e-mail and password: {site, miners, state, config} as last sent
     /// </summary>
     public static class Program
     {
@@ -31,6 +45,8 @@ namespace CloudApi
         private static readonly Dictionary<string, JsonObject> hosts = new Dictionary<string, JsonObject>();
         private static readonly Dictionary<string, string> hostOwners = new Dictionary<string, string>();
         private static readonly Dictionary<string, string> hostTokens = new Dictionary<string, string>();
+        private static readonly Dictionary<string, JsonArray> queuedCommands = new Dictionary<string, JsonArray>();
+        private static readonly Dictionary<string, JsonObject> uploads = new Dictionary<string, JsonObject>();
 
         public static int Main(string[] args)
         {
@@ -58,7 +74,7 @@ namespace CloudApi
                 {
                     status = Answer(context.Request, out body);
                 }
-                catch (Exception e) when (e is JsonException || e is InvalidOperationException || e is FormatException)
+                catch (Exception e) when (e is JsonException || e is InvalidOperationException || e is FormatException || e is ArgumentException)
                 {
                     status = 400;
                 }
@@ -133,6 +149,29 @@ namespace CloudApi
                 body = Token(token, cloudId);
                 return 200;
             }
+            if (path.StartsWith("/cloud/"))
+                return AnswerCloud(request, path, method, out body);
+            if (path == "/portal/commands" && method == "POST")
+            {
+                string email = GetAccountFromPassword(request);
+                if (email == null) return 401;
+                JsonArray commands = JsonNode.Parse(ReadBody(request)).AsArray();
+                if (!queuedCommands.TryGetValue(email, out JsonArray queue)) queuedCommands[email] = queue = new JsonArray();
+                foreach (JsonNode command in commands.ToList())
+                {
+                    commands.Remove(command);
+                    queue.Add(command);
+                }
+                return 200;
+            }
+            if (path == "/portal/state" && method == "GET")
+            {
+                string email = GetAccountFromPassword(request);
+                if (email == null) return 401;
+                if (!uploads.TryGetValue(email, out JsonObject upload)) return 404;
+                body = upload.DeepClone();
+                return 200;
+            }
             if (path == "/api/api/v1/remoteHost")
             {
                 string bearer = GetBearer(request) ?? string.Empty;
@@ -172,6 +211,54 @@ namespace CloudApi
                 return 405;
             }
             return 404;
+        }
+
+        /// <summary> The routes of the program's cloud manager, the account in the query. </summary>
+        private static int AnswerCloud(HttpListenerRequest request, string path, string method, out JsonNode body)
+        {
+            body = null;
+            string email = GetAccountFromQuery(request);
+            if (email == null) return 401;
+            if (!uploads.TryGetValue(email, out JsonObject upload)) uploads[email] = upload = new JsonObject();
+
+            if (path == "/cloud/commands" && method == "GET")
+            {
+                queuedCommands.TryGetValue(email, out JsonArray queue);
+                queuedCommands.Remove(email);
+                body = new JsonObject { ["userId"] = email, ["webCommandList"] = queue ?? new JsonArray() };
+                return 200;
+            }
+            if (path == "/cloud/state" && method == "POST")
+            {
+                byte[] data;
+                using (var buffer = new MemoryStream())
+                {
+                    request.InputStream.CopyTo(buffer);
+                    data = buffer.ToArray();
+                }
+                var state = new byte[int.Parse(request.Headers["OrigDataSize"])];
+                if (data.Length < 4 || LZ4Codec.Decode(data, 4, data.Length - 4, state, 0, state.Length) != state.Length) return 400;
+                upload["site"] = int.Parse(request.QueryString["site"]);
+                upload["miners"] = int.Parse(request.QueryString["miners"]);
+                upload["state"] = JsonNode.Parse(state);
+                return 200;
+            }
+            if (path == "/cloud/config" && method == "POST")
+            {
+                upload["config"] = JsonNode.Parse(ReadBody(request));
+                return 200;
+            }
+            if (path == "/cloud/verify" && method == "POST")
+                return 200;
+            return 404;
+        }
+
+        /// <summary> The account of the u and p query values, or null when they do not match. </summary>
+        private static string GetAccountFromQuery(HttpListenerRequest request)
+        {
+            string email = Encoding.UTF8.GetString(Convert.FromBase64String(request.QueryString["u"] ?? string.Empty));
+            string password = SimpleAES.Decrypt(Encoding.UTF8.GetString(Convert.FromBase64String(request.QueryString["p"] ?? string.Empty)));
+            return passwords.TryGetValue(email, out string expected) && !string.IsNullOrEmpty(password) && expected == password ? email.ToLowerInvariant() : null;
         }
 
         private static JsonObject Token(string accessToken, string cloudId)

@@ -5,6 +5,7 @@ using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.Audit;
+using CaldeRia.App.Shared.Cloud;
 using CaldeRia.App.Shared.ClientServer.Server;
 using CaldeRia.App.Shared.CommandProcessing;
 using CaldeRia.App.Shared.Mining.Calculators;
@@ -198,6 +199,9 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
             ObjectContainer.AddSingleton<IRuleCS>(new RuleCS(ObjectContainer.Get<IRuleManager>()));
             speedHistory.Start(shutdownToken);
+            // The cloud service's address: the /proxy= switch, else the one set before the start.
+            string cloudUrl = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(Constants.CommandArgs.Proxy))?.Substring(Constants.CommandArgs.Proxy.Length);
+            ObjectContainer.AddSingleton<ICloudManager, ICloudCS>(new CloudManager(cloudUrl)).Run();
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();
         }
