@@ -3,6 +3,10 @@ using System.IO;
 using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
+using CaldeRia.App.Shared.Application.License;
+using CaldeRia.App.Shared.Application.SettingsProvider;
+using CaldeRia.App.Shared.Pools;
+using CaldeRia.App.Shared.Pools.PoolRepo;
 using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.Audit;
 using CaldeRia.App.Shared.Cloud;
@@ -37,12 +41,18 @@ using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.Intelligence.RuleAction;
 using CaldeRia.Components.Intelligence.RuleTrigger;
 using CaldeRia.Branding;
+using CaldeRia.CheckRegService;
 using CaldeRia.Components.InterfaceProviders;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 using Nancy.Hosting.Self;
 using CaldeRia.App.Shared.Intelligence.Scripting;
 using CaldeRia.ScriptInterface;
+using CaldeRia.App.Shared.NetworkScan;
+using CaldeRia.Infrastructure.Components.NetworkScan;
+using CaldeRia.App.Shared.SystemOverview;
+using CaldeRia.GUI.Dialogs;
+using GARVARO.Infrastructure.ReleaseManagement;
 
 namespace CaldeRia.Components
 {
@@ -69,6 +79,13 @@ namespace CaldeRia.Components
         public event EventHandler SettingsAfterChanged;
 
         public static AppContext Instance => current;
+
+        public static AppContext Current => current;
+
+        /// <summary> The miners with their status, for the profit switching. </summary>
+        public List<CaldeRia.Infrastructure.Contracts.Miner.MinerBase> MinerList => ObjectContainer.Get<IMinerCollection>().GetAllMiners();
+
+        public IProfitProfileCM ProfitProfileList => ObjectContainer.Get<IProfitProfileCM>();
 
         public CloudMessageService CaldeRiaCloudService { get; } = new CloudMessageService();
 
@@ -134,6 +151,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<ICurtailRuleCM>(new CurtailRuleCollectionManager());
             ObjectContainer.AddSingleton<IDisplayProfileCM>(new DisplayProfileCollectionManager());
             ObjectContainer.AddSingleton<IProfitGroupCM>(new ProfitGroupCollectionManager());
+            ObjectContainer.AddSingleton<IProfitProfileCM>(new ProfitProfileCollectionManager());
             ObjectContainer.AddSingleton<IRuleGroupCM>(new RuleGroupCollectionManager());
             ObjectContainer.AddSingleton<IPredefinedRuleCM>(new PredefinedRuleCollectionManager());
             ObjectContainer.AddSingleton<IUserGroupCM>(new UserGroupManager());
@@ -172,20 +190,40 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
             ObjectContainer.AddSingleton<IProfitCalculator>(new ProfitCalculator());
             ObjectContainer.AddSingleton<IAppSoftwareDefinitionManager>(new AppSoftwareDefinitionManager());
+            ObjectContainer.AddSingleton<IServiceAdapterEvents>(new ServiceAdapterEvents());
+            ObjectContainer.AddSingleton<App.Shared.ProfitSwitching.IProfitProfileManager>(new App.Shared.ProfitSwitching.ProfitProfileManager());
             var minerServiceFacade = new MinerServiceFacade();
             ObjectContainer.AddSingleton<IMinerServiceFacade>(minerServiceFacade);
             ObjectContainer.AddSingleton<IBatchCS>(new BatchCS(minerServiceFacade));
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
             ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProvider()));
+            // The host test of the managed network scan.
+            ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester());
+            ObjectContainer.AddSingleton(new UpdateLicenseManager(CheckRegClient.Check));
+            ObjectContainer.AddSingleton<IRegistrationManager>(new RegistrationManager());
+            ObjectContainer.AddSingleton<IActiveSettingsProvider>(new ActiveSettings(PersistentConfig<ConfigData>.Data.ProfitSwitchingSettings));
+            ObjectContainer.AddSingleton<IPoolSetupManager>(new PoolSetupManager());
+            // The program's releases and the software definitions the downloaded overview names.
+            ObjectContainer.AddSingleton<IUpdateManager>(new UpdateManager());
+            ObjectContainer.AddSingleton<ISoftwareDefinitionUpdate>(new SoftwareDefinitionUpdate());
         }
 
         /// <summary> Sets going the managers that run on their own. </summary>
         public void StartManagers()
         {
             CsScriptInit.SetupTempPath();
+            // The stored licence is checked first: it sets the edition's miner limit the licence manager enforces.
+            ObjectContainer.Get<IRegistrationManager>().RevalidateLicense();
+            ObjectContainer.AddSingleton<ILicenseManager>(new LicenseManager());
             ObjectContainer.Get<IHistoryManager>().Run();
             ObjectContainer.Get<ICoinServicesManager>().Run();
+            var updates = ObjectContainer.Get<IUpdateManager>();
+            updates.CheckedRelease += (s, e) =>
+            {
+                if (updates.HasRelease && updates.Check(out ReleaseData release))
+                    SafeBeginInvoke(() => ConfirmUpdate(release));
+            };
             new Thread(() =>
             {
                 // The downloaded overview and the exchange balances, each when its interval is due.
@@ -193,6 +231,9 @@ namespace CaldeRia.Components
                 {
                     ObjectContainer.Get<ISystemOverviewManager>().PossibleRun();
                     ObjectContainer.Get<IExchangeBalanceManager>().PossibleRun();
+                    // Once the main window is up, so the dialog opens on its thread.
+                    if (PersistentConfig<ConfigData>.Data.CheckUpdates && (MainForm == null || MainForm.IsHandleCreated))
+                        updates.PossibleRun();
                     shutdownToken.SleepSecondsObserveShutdown(1);
                 }
             }) { IsBackground = true, Name = "Overview and balances" }.Start();
@@ -202,8 +243,25 @@ namespace CaldeRia.Components
             // The cloud service's address: the /proxy= switch, else the one set before the start.
             string cloudUrl = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(Constants.CommandArgs.Proxy))?.Substring(Constants.CommandArgs.Proxy.Length);
             ObjectContainer.AddSingleton<ICloudManager, ICloudCS>(new CloudManager(cloudUrl)).Run();
+            ObjectContainer.AddSingleton<App.Shared.ProfitSwitching.IProfitSwitchingManager>(new ProfitSwitching.ProfitSwitchingManager()).Run();
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();
+        }
+
+        /// <summary>
+        /// Shows the newer release; once the dialog has downloaded its setup file the launcher takes over
+        /// and the program ends.
+        /// </summary>
+        private void ConfirmUpdate(ReleaseData release)
+        {
+            using (var dialog = new ConfirmUpdateDialog(release))
+            {
+                dialog.ShowDialog(MainForm);
+                if (!dialog.GetDownloadSucceeded())
+                    return;
+            }
+            ObjectContainer.Get<IUpdateManager>().PrepareRestart();
+            Exit();
         }
 
         /// <summary> The web interface and its API on the port of the interface settings. </summary>
