@@ -9,6 +9,7 @@ using CaldeRia.App.Shared.Pools;
 using CaldeRia.App.Shared.Pools.PoolRepo;
 using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.Audit;
+using CaldeRia.App.Shared.Cloud;
 using CaldeRia.App.Shared.ClientServer.Server;
 using CaldeRia.App.Shared.CommandProcessing;
 using CaldeRia.App.Shared.Mining.Calculators;
@@ -239,6 +240,9 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
             ObjectContainer.AddSingleton<IRuleCS>(new RuleCS(ObjectContainer.Get<IRuleManager>()));
             speedHistory.Start(shutdownToken);
+            // The cloud service's address: the /proxy= switch, else the one set before the start.
+            string cloudUrl = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(Constants.CommandArgs.Proxy))?.Substring(Constants.CommandArgs.Proxy.Length);
+            ObjectContainer.AddSingleton<ICloudManager, ICloudCS>(new CloudManager(cloudUrl)).Run();
             ObjectContainer.AddSingleton<App.Shared.ProfitSwitching.IProfitSwitchingManager>(new ProfitSwitching.ProfitSwitchingManager()).Run();
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();
