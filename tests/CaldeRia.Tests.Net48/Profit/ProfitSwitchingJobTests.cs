@@ -39,44 +39,6 @@ namespace CaldeRia.Tests.Profit
             this.server = server;
         }
 
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
-        private static string Root()
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "CaldeRia.sln")))
-                dir = dir.Parent;
-            return dir.FullName;
-        }
-
-        private static Process Run(string dll, string arguments)
-        {
-            var process = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true });
-            process.StandardOutput.ReadLine();
-            return process;
-        }
-
-        private static string AgentFolder(int port)
-        {
-            string source = Path.Combine(Root(), "023_part", "bin", "Debug", "net10.0");
-            string dir = Path.Combine(Path.GetTempPath(), "agent-" + Guid.NewGuid().ToString("N"));
-            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                string target = Path.Combine(dir, file.Substring(source.Length + 1));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            File.WriteAllText(Path.Combine(dir, "appsettings.xml"), "<ServiceConfig><Port>" + port + "</Port><Password>secret</Password><LogLevel>Standard</LogLevel></ServiceConfig>");
-            return dir;
-        }
-
         /// <summary> The pool the fake miner mines on now, from its own API. </summary>
         private static string ActivePool(int port)
         {
@@ -111,19 +73,19 @@ namespace CaldeRia.Tests.Profit
                 "\"Expanse\":{\"id\":154,\"tag\":\"EXP\",\"algorithm\":\"etchash\",\"block_time\":15,\"block_reward\":2,\"difficulty\":1e14,\"exchange_rate\":0.0001,\"exchange_vol\":3}}}");
             server.Serve("whattomine.com/calculators.json", "{\"coins\":{}}");
 
-            int agentPort = FreePort(), portA = FreePort(), portB = FreePort();
-            string agentDir = AgentFolder(agentPort);
+            int agentPort = TestTree.FreePort(), portA = TestTree.FreePort(), portB = TestTree.FreePort();
+            string agentDir = TestTree.AgentFolder(agentPort);
             string dir = Path.Combine(Path.GetTempPath(), "profit-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename),
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList>" + Miner(1, portA) + Miner(2, portB) +
                 "</ExternalMinerList><HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname><IsRemoteProxy>true</IsRemoteProxy></Host></HostList></MinerSettings>" +
                 "<CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier></ConfigData>");
-            string fakeMiner = Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll");
+            string fakeMiner = Path.Combine(TestTree.Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll");
             // Both rigs mine ETC first; rig A also lists a pool whose coin nothing knows, which is left out of the ranking.
-            var rigA = Run(fakeMiner, "--port " + portA + " --pool " + Etc + ",rig.a --pool " + Exp + ",rig.a --pool " + Unknown + ",rig.a");
-            var rigB = Run(fakeMiner, "--port " + portB + " --pool " + Etc + ",rig.b --pool " + Exp + ",rig.b");
-            var agent = Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
+            var rigA = TestTree.Run(fakeMiner, "--port " + portA + " --pool " + Etc + ",rig.a --pool " + Exp + ",rig.a --pool " + Unknown + ",rig.a");
+            var rigB = TestTree.Run(fakeMiner, "--port " + portB + " --pool " + Etc + ",rig.b --pool " + Exp + ",rig.b");
+            var agent = TestTree.Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
             ObjectContainer.Reset();
             try
             {
