@@ -125,16 +125,12 @@ namespace CaldeRia.Tests.Profit
                 Assert.True(facade.UpdateSettingsAsync(host, config.MinerSettings).Result);
                 context.StartManagers();
 
-                // The agent reports each rig's status and its API connection state; the miner service
-                // facade puts the status into the miners but does not yet hand the connection state on,
-                // so it is handed to the program's service events here the way the facade would.
+                // The agent reports each rig's status and its API connection state.
                 var miners = ObjectContainer.Get<IMinerCollection>();
                 for (var until = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < until && !new[] { 1, 2 }.All(id => miners.GetById(id).StatusUpdate?.PoolStatusList?.Count > 0);)
                     Thread.Sleep(200);
                 foreach (int id in new[] { 1, 2 })
                     miners.GetById(id).UpdateLinkedObjects();
-                foreach (int id in new[] { 1, 2 })
-                    ObjectContainer.Get<IServiceAdapterEvents>().ControlStateChanged(id, new MinerControlState { ApiState = MinerApiState.Connected });
 
                 var deadline = DateTime.UtcNow.AddSeconds(60);
                 while (DateTime.UtcNow < deadline && !(ActivePool(portA) == Exp && ActivePool(portB) == Exp))

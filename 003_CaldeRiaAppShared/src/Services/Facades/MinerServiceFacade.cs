@@ -101,7 +101,7 @@ namespace CaldeRia.App.Shared.Services.Facades
         /// <summary>
         /// A miner's status sent by the host goes into the miner of the same id; a batch result to
         /// the reporter of its request; a general message (benchmark, diagnostics, help, GPU report)
-        /// to the application's service events.
+        /// to the application's service events; a miner's control state likewise.
         /// </summary>
         private static void OnEvent(object sender, MessageEventArgs args)
         {
@@ -113,6 +113,12 @@ namespace CaldeRia.App.Shared.Services.Facades
             if (args.Message.Header.Name == MinerCallbackEvents.GeneralMessage)
             {
                 ObjectContainer.Get<IServiceAdapterEvents>()?.GeneralMessage(args.Message.GetContent<GeneralMessageDto>().Message);
+                return;
+            }
+            if (args.Message.Header.Name == MinerCallbackEvents.ControlStateChanged)
+            {
+                var state = args.Message.GetContent<ControlStateChangedDto>();
+                ObjectContainer.Get<IServiceAdapterEvents>()?.ControlStateChanged(state.MinerId, state.MinerControlState, true);
                 return;
             }
             if (args.Message.Header.Name != MinerCallbackEvents.UpdatedStatus)
