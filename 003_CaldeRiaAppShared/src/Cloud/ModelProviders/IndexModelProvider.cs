@@ -66,10 +66,11 @@ namespace CaldeRia.App.Shared.WebModels
                 IsRunning = miner.IsRunningState,
                 StatusInfo = presentation.GetStatus(false)
             };
-            // The speed is left out: it reads the profit profiles' ideal hashrates, whose
-            // collection manager is not in the build.
             if (!justMachineState)
+            {
                 model.CoinInfo = presentation.GetCoinInfo();
+                model.SpeedInfo = presentation.GetSpeed(model.CoinInfo);
+            }
             if (includePools)
                 model.Pool = miner.StatusUpdate?.PoolStatusList?.FirstOrDefault()?.Url;
             return model;
