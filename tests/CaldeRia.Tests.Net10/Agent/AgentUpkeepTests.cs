@@ -63,9 +63,8 @@ namespace CaldeRia.Tests.Agent
             AMSConfig.ServicePassword = "secret";
             ProtoBufferSerializer.SetRuntimeTypeModel(ProtoBufInit.GetTypeModel());
             CoreContext.Instance.PrepareServiceMode(new ShutdownToken(), new LinuxPlatform());
-            int port = FreePort();
             var server = new ServiceChannelHandler();
-            server.Start(IPAddress.Loopback, port);
+            int port = Listen(p => server.Start(IPAddress.Loopback, p));
             var client = new ChannelHandler(ChannelHelper.GetNextChannelId(), "agent", new MessageSerializer(), new ChannelTimeouts());
             client.OnEvent += (sender, args) =>
             {

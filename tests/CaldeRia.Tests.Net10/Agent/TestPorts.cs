@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 using System.Net.Sockets;
 
@@ -13,6 +14,26 @@ namespace CaldeRia.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return port;
+        }
+
+        /// <summary>
+        /// Starts a server on a free port, on another one when an outgoing connection took the
+        /// first in the meantime.
+        /// </summary>
+        public static int Listen(Action<int> start)
+        {
+            for (int attempt = 1; ; attempt++)
+            {
+                int port = FreePort();
+                try
+                {
+                    start(port);
+                    return port;
+                }
+                catch (SocketException) when (attempt < 5)
+                {
+                }
+            }
         }
     }
 }

@@ -49,9 +49,8 @@ namespace CaldeRia.Tests.Batch
             AMSConfig.ServicePassword = "secret";
             ProtoBufferSerializer.SetRuntimeTypeModel(ProtoBufInit.GetTypeModel());
             CoreContext.Instance.PrepareServiceMode(new ShutdownToken(), new LinuxPlatform());
-            int port = FreePort();
             var server = new ServiceChannelHandler();
-            server.Start(IPAddress.Loopback, port);
+            int port = Listen(p => server.Start(IPAddress.Loopback, p));
 
             // The second miner's web password is not the default one the settings give.
             var settings = new MinerSettings();
