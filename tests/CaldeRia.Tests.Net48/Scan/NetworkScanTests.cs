@@ -156,7 +156,9 @@ namespace CaldeRia.Tests.Scan
                         // only the started ones run out.
                         var watch = Stopwatch.StartNew();
                         var scan = Task.Run(() => scanner.FindMiners("127.0.0.1", "127.0.2.0", port, port, found.Add, percents.Add, new ScanSettings { TimeoutSeconds = 2 }));
-                        Thread.Sleep(500);
+                        // Cancelled once the scan is under way (before it, there is nothing to cancel).
+                        for (var until = DateTime.UtcNow.AddSeconds(10); percents.IsEmpty && DateTime.UtcNow < until;)
+                            Thread.Sleep(100);
                         scanner.CancelFind();
                         Assert.True(scan.Wait(15000));
                         Assert.InRange(watch.Elapsed.TotalSeconds, 1.5, 15);
