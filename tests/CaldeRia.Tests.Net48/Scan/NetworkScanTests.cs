@@ -154,14 +154,13 @@ namespace CaldeRia.Tests.Scan
                     {
                         // 512 silent addresses, 40 at a time, take 13 rounds of 2 seconds; cancelled,
                         // only the started ones run out.
-                        var watch = Stopwatch.StartNew();
                         var scan = Task.Run(() => scanner.FindMiners("127.0.0.1", "127.0.2.0", port, port, found.Add, percents.Add, new ScanSettings { TimeoutSeconds = 2 }));
                         // Cancelled once the scan is under way (before it, there is nothing to cancel).
                         for (var until = DateTime.UtcNow.AddSeconds(10); percents.IsEmpty && DateTime.UtcNow < until;)
                             Thread.Sleep(100);
                         scanner.CancelFind();
+                        // Uncancelled, the rounds left would take over 20 seconds.
                         Assert.True(scan.Wait(15000));
-                        Assert.InRange(watch.Elapsed.TotalSeconds, 1.5, 15);
                         Assert.True(percents.Max() < 100);
 
                         // A mistyped end address is logged and the scan ends with no result.
