@@ -67,7 +67,9 @@ namespace GARVARO.Infrastructure
             {
                 if (_cancelled) break;
                 slots.Wait();
-                tasks.Add(Task.Run(() =>
+                // Each action has a thread of its own: actions that wait on async work would
+                // otherwise hold the pool threads that work needs.
+                tasks.Add(Task.Factory.StartNew(() =>
                 {
                     try
                     {
@@ -82,7 +84,7 @@ namespace GARVARO.Infrastructure
                         slots.Release();
                         _percentDoneReport?.Invoke(Interlocked.Increment(ref done) * 100 / actions.Length);
                     }
-                }));
+                }, TaskCreationOptions.LongRunning));
                 if (intervalMs > 0) Thread.Sleep(intervalMs);
             }
             if (timeoutSeconds > 0) Task.WaitAll(tasks.ToArray(), timeoutSeconds * 1000);

@@ -55,7 +55,7 @@ namespace CaldeRia.App.Shared.ProfitSwitching
 
         public List<AlgorithmSettings> GetEffectiveAlgorithmSettingsList(IProfitProfile profitProfile)
         {
-            return profitProfile?.AlgorithmSettingsList?.FindAll(settings => settings.Enabled) ?? new List<AlgorithmSettings>();
+            return ProfitProfile.GetEffectiveAlgorithmSettingsList(profitProfile);
         }
 
         public SwitchingProfile GetEffectiveSwitchingProfile(ProfitProfile profile)

@@ -139,7 +139,7 @@ namespace CaldeRia.Tests.Scan
             }
         }
 
-        [Fact(Skip = "On a loaded machine the scan's started rounds outlast the wait after the cancel.")]
+        [Fact]
         public void CancelStopsALongScanAndAMistypedRangeFindsNothing()
         {
             var silent = Silent(IPAddress.Any, 0);
