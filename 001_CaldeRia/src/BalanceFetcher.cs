@@ -1,6 +1,8 @@
 using CaldeRia.Components;
 using CaldeRia.Components.PoolBalances;
 using CaldeRia.Infrastructure.Components.Currency;
+using CaldeRia.Infrastructure.Components.PoolBalances;
+using CaldeRia.Infrastructure.Mining.PoolBalances;
 using CaldeRia.Infrastructure.Intelligence;
 using GARVARO.Infrastructure;
 using System;
@@ -161,9 +163,7 @@ internal sealed class BalanceFetcher : PoolBalanceProviderBase
         {"ETH", "Nanopool"},
         {"CLO", "Nanopool"}
     };
-    private CoinProfitCalculator profitCalculator = new CoinProfitCalculator();
-
-    public BalanceFetcher() : base(OnlineServiceType.BalancesExt)
+    public BalanceFetcher() : base("BalancesExt")
     {
     }
 
@@ -175,7 +175,7 @@ internal sealed class BalanceFetcher : PoolBalanceProviderBase
     {
         List<BalanceUserStats> result = new List<BalanceUserStats>();
 
-        dynamic response = DynamicHelper.GetJson(string.Format("https://api.minerpool.org/minerinfo?miner={0}", user.User));
+        dynamic response = BalanceAdapterHelper.GetJson(string.Format("https://api.minerpool.org/minerinfo?miner={0}", user.User));
 
         if (response != null)
         {
@@ -187,14 +187,14 @@ internal sealed class BalanceFetcher : PoolBalanceProviderBase
                 double unpaid = server.UNPAID;
                 double converted = server.CONVERTED;
 
-                BalanceUserStats stats = new BalanceUserStats(serverName, user.Label, true, group);
+                BalanceUserStats stats = new BalanceUserStats(serverName, user.Label, group);
 
                 // The server name is looked up as given, else lower-cased. The original server name
                 // is still used for the stats entry and the payout query.
                 string serverKey = serverCoinNames.ContainsKey(serverName) ? serverName : serverName.ToLower();
                 if (serverCoinNames.ContainsKey(serverKey))
                 {
-                    CoinBase coin = AppContext.GetInstance().GetCoinList().FindByName(serverCoinNames[serverKey]);
+                    CoinBase coin = ObjectContainer.Get<ICoinStore>().GetAnyCoinByName(serverCoinNames[serverKey]);
 
                     // An unknown coin name leaves CoinShortName, Name and PayoutLastDay unset, and
                     // no payout request is made.
@@ -230,7 +230,7 @@ internal sealed class BalanceFetcher : PoolBalanceProviderBase
         {
             // Server is argument {0} and miner is {1}, so the query reads miner first despite the
             // argument order.
-            dynamic response = DynamicHelper.GetJson(string.Format("https://api.minerpool.org/payout?miner={1}&server={0}", serverName, user));
+            dynamic response = BalanceAdapterHelper.GetJson(string.Format("https://api.minerpool.org/payout?miner={1}&server={0}", serverName, user));
 
             if (response != null)
             {

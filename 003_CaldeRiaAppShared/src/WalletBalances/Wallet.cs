@@ -26,6 +26,17 @@ namespace CaldeRia.App.Shared.WalletBalances
         public CoinRef Coin { get; set; }
 
         /// <summary>
+        /// The address whose balance is read.
+        /// </summary>
+        public string Address { get; set; }
+
+        /// <summary>
+        /// The block explorer's query URL ([ADDRESS] for the address); empty takes the built-in
+        /// explorer of the coin.
+        /// </summary>
+        public string ExplorerUrl { get; set; }
+
+        /// <summary>
         /// The balance last read for the wallet; kept in memory only.
         /// </summary>
         [XmlIgnore]
@@ -45,6 +56,8 @@ namespace CaldeRia.App.Shared.WalletBalances
         {
             base.CopyFromClone(clone);
             this.Coin = clone.Coin?.Clone();
+            this.Address = clone.Address;
+            this.ExplorerUrl = clone.ExplorerUrl;
             this.WalletStats = clone.WalletStats;
         }
     }
@@ -55,5 +68,10 @@ namespace CaldeRia.App.Shared.WalletBalances
     public class WalletStats
     {
         public double Balance { get; set; }
+
+        /// <summary>
+        /// How the last read went; a failed read keeps the balance read before.
+        /// </summary>
+        public UpdateResult Result { get; set; }
     }
 }

@@ -21,6 +21,9 @@ using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.App.Shared.Coins;
 using CaldeRia.App.Shared.Coins.CoinStatServices;
 using CaldeRia.App.Shared.Coins.Balance.ExchangeBalances;
+using CaldeRia.App.Shared.Coins.Balance.WalletBalances;
+using CaldeRia.App.Shared.Pools.PoolBalances;
+using CaldeRia.Infrastructure.Mining.PoolBalances.Adapters;
 using CaldeRia.Infrastructure.Entities.Engines;
 using CaldeRia.Infrastructure.Mining.OnlineServices;
 using System.Collections.Generic;
@@ -186,6 +189,9 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<ICoinStatSource>(new CoinStatSource());
             ObjectContainer.AddSingleton<ICoinServicesManager>(new CoinServicesManager());
             ObjectContainer.AddSingleton<IExchangeBalanceManager>(new ExchangeBalanceManager());
+            // The pool balances read by the built-in adapters and this program's own, and the wallets' from block explorers.
+            ObjectContainer.AddSingleton<IPoolBalanceManager, IPoolBalanceCS>(new PoolBalanceManager(new PoolBalanceAdapterBase[] { new BalanceFetcher() }));
+            ObjectContainer.AddSingleton<IWalletBalanceManager, IWalletBalanceCS>(new WalletBalanceManager());
             ObjectContainer.AddSingleton<IStatisticsStore>(new StatisticsStore(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
             ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
             ObjectContainer.AddSingleton<IProfitCalculator>(new ProfitCalculator());
@@ -218,6 +224,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<ILicenseManager>(new LicenseManager());
             ObjectContainer.Get<IHistoryManager>().Run();
             ObjectContainer.Get<ICoinServicesManager>().Run();
+            ObjectContainer.Get<IPoolBalanceManager>().Run();
+            ObjectContainer.Get<IWalletBalanceManager>().Run();
             var updates = ObjectContainer.Get<IUpdateManager>();
             updates.CheckedRelease += (s, e) =>
             {

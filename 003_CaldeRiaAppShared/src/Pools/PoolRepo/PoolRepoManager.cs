@@ -271,7 +271,7 @@ namespace CaldeRia.App.Shared.Pools.PoolRepo
                 pool.PlainWorkerPassword = coin.Password; // can be NULL
 
                 // The API is turned on only for URLs that have a balance adapter.
-                if (ObjectContainer.Get<IPoolBalanceManager>()?.GetAdapter(url) != null)
+                if (ObjectContainer.Get<IPoolBalanceManager>().GetAdapter(url) != null)
                 {
                     pool.EnableApi = true; // so reward values are shown properly
                 }
