@@ -101,7 +101,8 @@ namespace CaldeRia.App.Shared.Pools.PoolBalances
         }
 
         /// <summary>
-        /// The adapter for a pool's URL: the one whose name stands in the URL's host (dashes left out).
+        /// The adapter for a pool's URL: the one whose name stands in the URL's host (dashes left
+        /// out), the longest such name when several do.
         /// </summary>
         public PoolBalanceAdapterBase GetAdapter(string url)
         {
@@ -117,12 +118,24 @@ namespace CaldeRia.App.Shared.Pools.PoolBalances
                 host = host.Substring(0, end);
             host = host.Replace("-", string.Empty);
 
-            return _adapters.Find(a => !string.IsNullOrEmpty(a.ProviderName) && host.IndexOf(a.ProviderName.Replace("-", string.Empty), StringComparison.OrdinalIgnoreCase) >= 0);
+            return _adapters.SelectMany(a => GetNames(a).Select(n => new { Adapter = a, Name = n.Replace("-", string.Empty) }))
+                .Where(a => host.IndexOf(a.Name, StringComparison.OrdinalIgnoreCase) >= 0)
+                .OrderByDescending(a => a.Name.Length).FirstOrDefault()?.Adapter;
         }
 
         public PoolBalanceAdapterBase GetAdapterFromName(string name)
         {
-            return _adapters.Find(a => string.Equals(a.ProviderName, name, StringComparison.OrdinalIgnoreCase));
+            return _adapters.Find(a => GetNames(a).Any(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        /// <summary>
+        /// The names in an adapter's name: a provider type's name may list the type's members, and
+        /// with them those of the empty type (None, Unknown), which name no pool.
+        /// </summary>
+        private static IEnumerable<string> GetNames(PoolBalanceAdapterBase adapter)
+        {
+            return (adapter.ProviderName ?? string.Empty).Split(',').Select(n => n.Trim())
+                .Where(n => n.Length > 0 && !(Enum.TryParse(n, out OnlineServiceType type) && type == OnlineServiceType.None));
         }
 
         private PoolBalanceAdapterBase GetAdapter(PoolBalance poolBalance)
