@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
+using CaldeRia.App.Shared.Application.Localization;
 using CaldeRia.App.Shared.Application.License;
 using CaldeRia.App.Shared.Application.SettingsProvider;
 using CaldeRia.App.Shared.Pools;
@@ -118,6 +119,9 @@ namespace CaldeRia.Components
             Logger.SetLogLevel(PersistentConfig<ConfigData>.Data.LogLevel);
             PersistentConfig<ConfigGlobal>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigGlobalFilename);
             PersistentConfig<ConfigGlobal>.InitConfig();
+            // The language of the texts: the /language= switch, else the one the settings hold.
+            string language = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(Constants.CommandArgs.Language))?.Substring(Constants.CommandArgs.Language.Length);
+            ObjectContainer.AddSingleton<ILocalizationManager>(new LocalizationManager()).Initialize(language ?? PersistentConfig<ConfigData>.Data.Language);
 
             if (context.IsClient())
             {
