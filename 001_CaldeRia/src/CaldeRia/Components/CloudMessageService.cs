@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Threading.Tasks;
+using CaldeRia.App.Shared.Cloud;
 using CaldeRia.Infrastructure.Cloud.MessageModels;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using GARVARO.Infrastructure;
@@ -14,6 +15,9 @@ namespace CaldeRia.Components
     /// </summary>
     public class CloudMessageService
     {
+        /// <summary> The cloud's message service, under the cloud service's base URL (the /proxy= switch). </summary>
+        public static string MessageUrl => ClientServerConstants.CloudBaseUrl + "/cloud/message";
+
         /// <summary> Returns whether the message went out. </summary>
         public Task<bool> SendMessageAsync(MessageType type, string to, string text, string subject, string method, MinerBase miner)
         {
@@ -22,10 +26,11 @@ namespace CaldeRia.Components
                 return Task.Run(() => SendWebRequest(to, text, method));
             }
 
-            // The address of the cloud's message service is not in the sources, so these
-            // channels only log what they would send.
-            Logger.LogWarning("Message not sent, no cloud message service: " + type + " " + (subject ?? string.Empty) + " " + text);
-            return Task.FromResult(false);
+            // The cloud manager's request queue posts the message with the account's e-mail and
+            // password; it refuses it when the program has no cloud account.
+            var message = new MessageModel { Type = type, To = to, Subject = subject, Body = text };
+            ICloudManager cloud = ObjectContainer.Get<ICloudManager>();
+            return Task.FromResult(cloud != null && cloud.AddLambdaRequest(new LambdaRequest(MessageUrl, message)));
         }
 
         private static bool SendWebRequest(string url, string body, string method)
