@@ -92,6 +92,9 @@ namespace CaldeRia.Infrastructure.Entities.Engines
 		public string SupportUrl { get; set; }
 
 		[XmlIgnore]
+		public CaldeRia.Infrastructure.Engines.Common.Prepare.GpuSelect GpuSelect { get; set; }
+
+		[XmlIgnore]
 		public bool IsUserCustomized { get; set; }
 
 		[XmlIgnore]
@@ -186,6 +189,7 @@ namespace CaldeRia.Infrastructure.Entities.Engines
 
 			engine.Name = Name;
 			engine.SupportUrl = SupportUrl;
+			engine.GpuSelect = GpuSelect;
 
 			engine.Version = Version;
 			engine.DownloadZip = DownloadZip;

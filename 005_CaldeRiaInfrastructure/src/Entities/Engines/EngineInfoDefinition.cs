@@ -36,6 +36,8 @@ namespace CaldeRia.Infrastructure.Entities.Engines
 		public List<string> DualPrimaryList { get; set; }
 
 		public CaldeRia.Infrastructure.Engines.SoftwareDefs.EngineFeatures Features { get; set; }
+
+		public CaldeRia.Infrastructure.Engines.Common.Prepare.GpuSelect GpuSelect { get; set; }
 		#endregion Properties
 
 		#region Constructors
@@ -113,6 +115,7 @@ namespace CaldeRia.Infrastructure.Entities.Engines
 				DualAlgorithmMap = this.DualAlgorithmMap,
 				DualPrimaryList = new AlgorithmList(this.DualPrimaryList.ToArray()),
 				DeviceTypes = this.DeviceTypes,
+				GpuSelect = this.GpuSelect,
 
 			}.GenerateSuppportedList();
 

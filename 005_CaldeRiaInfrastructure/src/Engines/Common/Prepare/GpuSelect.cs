@@ -18,5 +18,10 @@ namespace CaldeRia.Infrastructure.Engines.Common.Prepare
         /// When no GPU is selected, all GPUs are listed instead of none.
         /// </summary>
         public bool IncludeAllIfNoneSelected { get; set; }
+
+        /// <summary>
+        /// The command-line option the id string follows.
+        /// </summary>
+        public string Argument { get; set; }
     }
 }
