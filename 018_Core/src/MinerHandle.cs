@@ -6,6 +6,7 @@ using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Status;
 using CaldeRia.Infrastructure.Engines.Common;
 using CaldeRia.Infrastructure.Engines.Common.Engine;
+using CaldeRia.Infrastructure.Engines.Common.Prepare;
 using CaldeRia.Service.Core.Components;
 using CaldeRia.Service.Core.Settings;
 using CaldeRia.Service.Platform;
@@ -171,7 +172,7 @@ internal sealed class MinerHandle
                 clockingController.ApplyStartProfile();
             }
 
-            string arguments = BuildArguments(startMode);
+            string arguments = BuildArguments(startMode, benchmark);
             var startInfo = new ProcessStartInfo(executable, arguments) { WorkingDirectory = folder };
             platform.OnBeforeStartMiner(executable);
 
@@ -209,10 +210,11 @@ internal sealed class MinerHandle
     }
 
     /// <summary>
-    /// The algorithm's argument from the software definition, then the miner's own command line
+    /// The algorithm's argument from the software definition, the ids of the selected GPUs (of
+    /// the benchmark's GPUs) after the definition's option, then the miner's own command line
     /// with its variables replaced; the help run asks the software for its help text.
     /// </summary>
-    private string BuildArguments(EngineStartMode startMode)
+    private string BuildArguments(EngineStartMode startMode, BenchmarkCommand benchmark)
     {
         if (startMode == EngineStartMode.Help)
         {
@@ -224,8 +226,10 @@ internal sealed class MinerHandle
         {
             engineSetup.EffectiveEngineInfo?.AlgorithmArgumentMap?.TryGetValue(algorithm, out algorithmArgument);
         }
+        GpuSelect gpuSelect = engineSetup.EffectiveEngineInfo?.GpuSelect;
+        string gpuIds = gpuSelect == null ? null : new GpuSelectionManager(miner).BuildGpuIdString(gpuSelect, benchmark?.GpuList.Count > 0 ? benchmark.GpuList : null);
         string commandLine = miner.ReplaceVariables(miner.CommandLineParams ?? string.Empty);
-        return ((algorithmArgument ?? string.Empty) + " " + commandLine).Trim();
+        return ((algorithmArgument ?? string.Empty) + (gpuIds == null ? string.Empty : " " + gpuSelect.Argument + " " + gpuIds) + " " + commandLine).Trim();
     }
 
     /// <summary>
