@@ -85,6 +85,7 @@ namespace CaldeRia.Tests.Notify
         {
             int cloudPort = FreePort(), hookPort = FreePort();
             var hookBodies = new List<string>();
+            string cloudBaseUrl = ClientServerConstants.CloudBaseUrl;
             using (var hook = new HttpListener())
             using (var cloud = StartCloudMessage(cloudPort))
             {
@@ -174,6 +175,7 @@ namespace CaldeRia.Tests.Notify
                 }
                 finally
                 {
+                    ClientServerConstants.CloudBaseUrl = cloudBaseUrl;
                     cloud.Kill();
                     cloud.WaitForExit(5000);
                 }
