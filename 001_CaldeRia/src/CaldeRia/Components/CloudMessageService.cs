@@ -18,7 +18,7 @@ namespace CaldeRia.Components
         /// <summary> The cloud's message service, under the cloud service's base URL (the /proxy= switch). </summary>
         public static string MessageUrl => ClientServerConstants.CloudBaseUrl + "/cloud/message";
 
-        /// <summary> Returns whether the message went out. </summary>
+        /// <summary> Returns whether the message went out (mail, SMS, Telegram: whether the cloud queue took it). </summary>
         public Task<bool> SendMessageAsync(MessageType type, string to, string text, string subject, string method, MinerBase miner)
         {
             if (type == MessageType.Webhook)
