@@ -80,6 +80,12 @@ namespace CaldeRia.Service.Core.Components
                         continue;
                     }
                     minerCommand.Miner = GetAllMiners().Find(miner => miner.ID == minerCommand.MinerId) ?? minerCommand.Miner;
+                    if (minerCommand.Miner == null && minerCommand.MinerCommandType == MinerCommandType.Upgrade)
+                    {
+                        // The manager upgrades a host with a command that names no miner.
+                        core.Upgrade(false);
+                        continue;
+                    }
                     if (minerCommand.Miner == null)
                     {
                         Logger.LogWarning("Command " + minerCommand.MinerCommandType + " for unknown miner " + minerCommand.MinerId);

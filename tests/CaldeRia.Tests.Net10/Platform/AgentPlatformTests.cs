@@ -1,0 +1,113 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Threading.Tasks;
+using BriraRex.IntelliCom.Channel;
+using BriraRex.IntelliCom.Messaging;
+using BriraRex.IntelliCom.Serialize;
+using CaldeRia.Infrastructure.Contracts.Commands;
+using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Contracts.Settings;
+using CaldeRia.Infrastructure.Contracts.System;
+using CaldeRia.Infrastructure.ProtoBuffer;
+using CaldeRia.Service.Core.Components;
+using CaldeRia.Service.Platform.Linux;
+using GARVARO.Infrastructure.Utils;
+using Xunit;
+using static CaldeRia.Infrastructure.Constants.IntelliComMinerConstants;
+using static CaldeRia.Tests.TestPorts;
+
+namespace CaldeRia.Tests.Platform
+{
+    /// <summary>
+    /// The agent's platform and upkeep: the started agent program cleans up its software, shows
+    /// the power command it would run and takes the host's upgrade; the Linux platform's
+    /// processes, batch commands and archives.
+    /// </summary>
+    [Collection("Agent core")]
+    public class AgentPlatformTests
+    {
+        private static string Root()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "CaldeRia.sln")))
+            {
+                dir = dir.Parent;
+            }
+            return dir.FullName;
+        }
+
+        private static string ThisRun(string log, int port)
+        {
+            return log.Substring(log.LastIndexOf("Listening for incoming connections on " + port + "."));
+        }
+
+        [Fact]
+        public async Task StartedAgentCleansUpSoftwareShowsTheShutdownItWouldRunAndTakesTheHostUpgrade()
+        {
+            // The agent program as its user runs it, with its settings file, its data in a folder
+            // of this test and its power actions only logged.
+            string work = Path.Combine(Path.GetTempPath(), "agent-platform-" + Guid.NewGuid().ToString("N"));
+            string bin = Path.Combine(work, "bin");
+            string source = Path.Combine(Root(), "023_part", "bin", "Debug", "net10.0");
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(bin, file.Substring(source.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            int port = FreePort();
+            File.WriteAllText(Path.Combine(bin, "appsettings.xml"), "<ServiceConfig><Port>" + port + "</Port><Password>secret</Password><LogLevel>Standard</LogLevel></ServiceConfig>");
+            string software = Path.Combine(work, "data", CoreContext.GetBrandedServiceName(), "miners");
+            Directory.CreateDirectory(Path.Combine(software, "cgminer.tar_1"));
+            Directory.CreateDirectory(Path.Combine(software, "bfgminer.zip_2", "bin"));
+            File.WriteAllText(Path.Combine(software, "cgminer.tar.gz"), "archive");
+            var start = new ProcessStartInfo(Environment.ProcessPath, Path.Combine(bin, "CaldeRia.RemoteAgent.dll") + " --console") { UseShellExecute = false, RedirectStandardOutput = true };
+            start.Environment["XDG_DATA_HOME"] = Path.Combine(work, "data");
+            start.Environment[LinuxPlatform.NoPowerActionsVariable] = "1";
+            var agent = Process.Start(start);
+            try
+            {
+                while (!agent.StandardOutput.ReadLine().Contains("Listening"))
+                {
+                }
+                _ = agent.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
+                ProtoBufferSerializer.SetRuntimeTypeModel(ProtoBufInit.GetTypeModel());
+                var client = new ChannelHandler(ChannelHelper.GetNextChannelId(), "agent", new MessageSerializer(), new ChannelTimeouts());
+                _ = client.TransportConnected(await new TcpFactory(IPAddress.Loopback, port).Connect());
+                await client.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = "secret" }));
+                var settings = new MinerSettings();
+                var miners = new[] { new ManagedMiner { ID = 7301 }, new ManagedMiner { ID = 7302 } };
+                settings.ManagedMinerList.AddRange(miners);
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.UpdateSettings, settings));
+
+                // A shutdown for a miner the agent does not have is not run; cleanup, a shutdown
+                // and the manager's host upgrade (a command naming no miner) are.
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.ShutdownComputer) { MinerId = 7399 }));
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.CleanupSoftware, miners[0])));
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.ShutdownComputer, miners[1])));
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Upgrade) { MinerType = MinerType.ManagedMiner }));
+                var deadline = DateTime.UtcNow.AddSeconds(20);
+                string log;
+                // The log of this run: a root agent's log folder keeps the earlier runs'.
+                while (!(log = ThisRun(CompressHelper.Unzip((await client.CommandReplyAsync<ServiceLog>(Message.CreateCommand(ServiceCommands.GetServiceLog))).LogData), port)).Contains("Remote upgrade"))
+                {
+                    Assert.True(DateTime.UtcNow < deadline, "upgrade not taken");
+                    await Task.Delay(200);
+                }
+                Assert.Contains("Command ShutdownComputer for unknown miner 7399", log);
+                Assert.Equal(2, log.Split("not done").Length);
+                Assert.Contains("Computer poweroff requested, not done (" + LinuxPlatform.NoPowerActionsVariable + " is set): systemctl poweroff", log);
+                Assert.Equal(new[] { Path.Combine(software, "cgminer.tar.gz") }, Directory.GetFileSystemEntries(software));
+                client.Close();
+            }
+            finally
+            {
+                agent.Kill(true);
+                agent.WaitForExit();
+                Directory.Delete(work, true);
+            }
+        }
+    }
+}
