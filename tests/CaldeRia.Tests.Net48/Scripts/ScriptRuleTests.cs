@@ -31,46 +31,58 @@ namespace CaldeRia.Tests.Scripts
             "public class UserScriptTrigger\n{\n    public List<IMinerBase> Check(List<IMinerBase> minerList)\n    {\n" +
             "        return minerList.Where(m => m.GetDescription().EndsWith(\"B\")).ToList();\n    }\n}";
 
+        private const string MarkPicked =
+            "public class UserScriptAction\n{\n    public bool Execute(List<IMinerBase> minerList)\n    {\n" +
+            "        var context = CaldeRia.App.ScriptEngine.Scripting.ScriptManager.Context;\n" +
+            "        minerList.ForEach(m => context.Miner.SetMinerVariable(m, \"seen\", \"yes\"));\n" +
+            "        context.System.SetGlobalVariable(\"picked\", string.Join(\",\", minerList.Select(m => m.GetDescription()).ToArray()));\n" +
+            "        return true;\n    }\n}";
+
+        /// <summary>
+        /// A rule whose trigger script picks Rig B from the program's miners and whose action script marks what it got,
+        /// through the script context; beside it a rule whose script does not compile, which never fires.
+        /// </summary>
         [Fact]
         public void UserScriptTriggerAndActionRunInTheRuleEngine()
         {
             string dir = Path.Combine(Path.GetTempPath(), "scripts-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), TwoMiners);
-            string output = Path.Combine(dir, "out.txt");
             ObjectContainer.Reset();
             var context = CaldeRia.Components.AppContext.Start(new CaldeRia.Components.StorageManager(dir, dir));
             try
             {
-                ObjectContainer.Get<ConfigData>().PredefinedRuleList.Clear();
+                var config = ObjectContainer.Get<ConfigData>();
+                config.PredefinedRuleList.Clear();
                 var rules = ObjectContainer.Get<IUserRuleCM>();
                 var rule = rules.CreateNewItem();
                 rule.Description = "script rule";
                 rule.Enabled = true;
                 rule.ApplyAll = true;
-                rule.TriggerList = new List<RuleTriggerBase> { new ScriptTrigger { Script = TriggerOnB } };
-                rule.ActionList = new List<RuleActionBase>
-                {
-                    new ScriptAction
-                    {
-                        Script = "public class UserScriptAction\n{\n    public bool Execute(List<IMinerBase> minerList)\n    {\n" +
-                                 "        System.IO.File.WriteAllText(@\"" + output + "\", string.Join(\",\", minerList.Select(m => m.GetDescription()).ToArray()));\n" +
-                                 "        return true;\n    }\n}"
-                    }
-                };
+                rule.TriggerList = new List<RuleTriggerBase> { new ScriptTrigger { Script = TriggerOnB.Replace("minerList.Where", "CaldeRia.App.ScriptEngine.Scripting.ScriptManager.Context.Miner.GetAll().Where") } };
+                rule.ActionList = new List<RuleActionBase> { new ScriptAction { Script = MarkPicked } };
                 rules.CommitItem(rule);
+                var broken = rules.CreateNewItem();
+                broken.Description = "broken script";
+                broken.Enabled = true;
+                broken.ApplyAll = true;
+                broken.TriggerList = new List<RuleTriggerBase> { new ScriptTrigger { Script = TriggerOnB.Replace("return minerList", "return minersList") } };
+                broken.ActionList = new List<RuleActionBase> { new ScriptAction { Script = MarkPicked } };
+                rules.CommitItem(broken);
 
-                var manager = new RuleManager();
-                ObjectContainer.AddSingleton<IRuleManager>(manager, false);
-                manager.Run();
+                context.StartManagers();
 
                 var sw = Stopwatch.StartNew();
-                while (!File.Exists(output) && sw.Elapsed < TimeSpan.FromSeconds(30))
+                while (config.GlobalRuleData.GetValue("picked") == null && sw.Elapsed < TimeSpan.FromSeconds(30))
                 {
                     Thread.Sleep(200);
                 }
 
-                Assert.Equal("Rig B", File.ReadAllText(output));
+                Assert.Equal("Rig B", config.GlobalRuleData.GetValue("picked"));
+                var miners = ObjectContainer.Get<IMinerCollection>().GetAllMiners();
+                Assert.Equal("yes", miners.Find(m => m.ID == 2).RuleData.GetValue("seen"));
+                Assert.Null(miners.Find(m => m.ID == 1).RuleData.GetValue("seen"));
+                Assert.All(ObjectContainer.Get<IRuleManager>().GetHistoryList(), item => Assert.Equal("script rule", item.Rule));
             }
             finally
             {

@@ -47,6 +47,7 @@ using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 using Nancy.Hosting.Self;
 using CaldeRia.App.Shared.Intelligence.Scripting;
+using CaldeRia.App.Shared.Intelligence.Scripting.Providers;
 using CaldeRia.ScriptInterface;
 using CaldeRia.App.Shared.NetworkScan;
 using CaldeRia.Infrastructure.Components.NetworkScan;
@@ -197,7 +198,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IBatchCS>(new BatchCS(minerServiceFacade));
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
-            ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProvider()));
+            ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProviderImpl()));
             // The host test of the managed network scan.
             ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester());
             ObjectContainer.AddSingleton(new UpdateLicenseManager(CheckRegClient.Check));
