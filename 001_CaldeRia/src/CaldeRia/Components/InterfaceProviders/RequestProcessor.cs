@@ -3,12 +3,19 @@ using System.Collections.Generic;
 using System.Linq;
 using CaldeRia.App.Shared.Account;
 using CaldeRia.App.Shared.Application.Security;
+using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.App.Shared.CollectionManagers;
+using CaldeRia.App.Shared.CommandProcessing;
 using CaldeRia.App.Shared.Intelligence;
 using CaldeRia.App.Shared.Notifications;
+using CaldeRia.App.Shared.Services.Facades;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components.WebModels;
 using CaldeRia.Infrastructure.Cloud.WebModels;
+using CaldeRia.Infrastructure.Components.Currency;
+using CaldeRia.Infrastructure.Contracts.Audit;
+using CaldeRia.Infrastructure.Contracts.Commands;
+using CaldeRia.Infrastructure.Contracts.Hosts;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Notifications;
 using CaldeRia.Infrastructure.Contracts.Pool;
@@ -85,6 +92,41 @@ namespace CaldeRia.Components.InterfaceProviders
             return int.TryParse(text, out value) ? value : 0;
         }
 
+        /// <summary> The signed-in web user, or the API's user (u), as the audit records them. </summary>
+        private AuditUser GetAuditUser()
+        {
+            var user = response.Context?.CurrentUser as WebUserIdentity;
+            if (isWeb)
+                return new AuditUser(user?.UserId ?? 0, user?.UserName ?? string.Empty, AuditSource.Web);
+            int id = GetInt(null, "u");
+            var account = PersistentConfig<ConfigData>.Data.SecuritySettings.UserAccountList.Find(a => a.ID == id);
+            return new AuditUser(account?.ID ?? 0, account?.Username ?? string.Empty, AuditSource.Api);
+        }
+
+        /// <summary> Runs the command on the requested miner through the program's miner commands; a start the licence refuses gets 403. </summary>
+        private object MinerAction(dynamic parameters, MinerCommandType command)
+        {
+            return Process(group =>
+            {
+                MinerBase miner = GetRequestedMiner(parameters, group);
+                if (miner == null)
+                    return HttpStatusCode.NotFound;
+                bool done = ObjectContainer.Get<IMinerCS>().ExecuteMinerActionAsync(new List<MinerBase> { miner }, command, GetAuditUser()).Result;
+                return done ? HttpStatusCode.OK : HttpStatusCode.Forbidden;
+            });
+        }
+
+        /// <summary> Sends the miner settings to the host's service, then runs the command on the miner. </summary>
+        private object Deploy(ManagedMiner miner, MinerCommandType command)
+        {
+            miner.UpdateLinkedObjects();
+            Host host = ObjectContainer.Get<IHostCM>().GetById(miner.HostId);
+            if (host == null || !ObjectContainer.Get<IMinerServiceFacade>().UpdateSettingsAsync(host, PersistentConfig<ConfigData>.Data.MinerSettings).Result)
+                return HttpStatusCode.ServiceUnavailable;
+            bool done = ObjectContainer.Get<IMinerCS>().ExecuteMinerActionAsync(new List<MinerBase> { miner }, command, GetAuditUser()).Result;
+            return done ? (object)Json(ToModel(miner)) : HttpStatusCode.Forbidden;
+        }
+
         private static MinerModel ToModel(MinerBase miner)
         {
             return new MinerModel
@@ -94,7 +136,8 @@ namespace CaldeRia.Components.InterfaceProviders
                 Hostname = miner.GetHostname(),
                 GroupID = miner.GroupID,
                 Algorithm = miner.LastKnownAlgorithm,
-                MinerType = miner.Type.ToString(),
+                // Managed has several names (Profit, Local...): the one shown is its first.
+                MinerType = miner.Type == CaldeRia.Infrastructure.Contracts.Miner.MinerType.External ? "External" : "Managed",
                 Enabled = miner.Enabled,
                 IsRunning = miner.IsRunningState,
                 Pool = miner.StatusUpdate?.PoolStatusList?.FirstOrDefault()?.Url
@@ -224,9 +267,24 @@ namespace CaldeRia.Components.InterfaceProviders
             });
         }
 
+        /// <summary> The miner with the pools it reported in its last status. </summary>
         public object GetMinerDetail(dynamic parameters)
         {
-            return GetMiner(parameters);
+            return Process(group =>
+            {
+                MinerBase miner = GetRequestedMiner(parameters, group);
+                if (miner == null)
+                    return HttpStatusCode.NotFound;
+                MinerModel model = ToModel(miner);
+                model.PoolList = ToPoolModels(miner);
+                return Json(model);
+            });
+        }
+
+        private static List<PoolModel> ToPoolModels(MinerBase miner)
+        {
+            var pools = miner.StatusUpdate?.PoolStatusList ?? new List<PoolStatus>();
+            return pools.Select(p => new PoolModel { ID = p.RuntimeId, Name = p.Url, Description = p.User }).ToList();
         }
 
         /// <summary> The pools the miner reported in its last status. </summary>
@@ -235,10 +293,7 @@ namespace CaldeRia.Components.InterfaceProviders
             return Process(group =>
             {
                 MinerBase miner = GetRequestedMiner(parameters, group);
-                if (miner == null)
-                    return HttpStatusCode.NotFound;
-                var pools = miner.StatusUpdate?.PoolStatusList ?? new List<PoolStatus>();
-                return Json(pools.Select(p => new PoolModel { ID = p.RuntimeId, Name = p.Url, Description = p.User }).ToList());
+                return miner == null ? (object)HttpStatusCode.NotFound : Json(ToPoolModels(miner));
             });
         }
 
@@ -253,10 +308,26 @@ namespace CaldeRia.Components.InterfaceProviders
             });
         }
 
-        /// <summary> Pool commands to a miner go through its service, which this program does not run yet. </summary>
+        /// <summary> Enables, disables, prioritizes or removes (form field action) a pool the miner reported. </summary>
         public object PostMinerPool(dynamic parameters)
         {
-            return Process(group => HttpStatusCode.NotImplemented);
+            return Process(group =>
+            {
+                MinerBase miner = GetRequestedMiner(parameters, group);
+                var pools = new List<int> { GetInt(parameters, "pool") };
+                if (miner?.StatusUpdate?.PoolStatusList?.Find(p => p.RuntimeId == pools[0]) == null)
+                    return HttpStatusCode.NotFound;
+                IMinerCmdFacade commands = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(false, true, true, false, GetAuditUser());
+                switch (((string)request.Form["action"] ?? string.Empty).ToLowerInvariant())
+                {
+                    case "enable": commands.PoolEnable(commands.ByMiner(miner), pools); break;
+                    case "disable": commands.PoolDisable(commands.ByMiner(miner), pools); break;
+                    case "prioritize": commands.PoolPrioritize(commands.ByMiner(miner), pools); break;
+                    case "remove": commands.PoolRemove(commands.ByMiner(miner), pools); break;
+                    default: return HttpStatusCode.BadRequest;
+                }
+                return HttpStatusCode.OK;
+            });
         }
 
         private static ISinglePoolCM SinglePools => ObjectContainer.Get<ISinglePoolCM>();
@@ -321,23 +392,23 @@ namespace CaldeRia.Components.InterfaceProviders
 
         public object GetCoins()
         {
-            return Process(group => Json(PersistentConfig<ConfigData>.Data.PredefinedCoinList.Select(c => new CoinInfoModel { DisplayName = c.ShortName, ShortName = c.ShortName, Algorithm = c.Algorithm }).ToList()));
+            return Process(group => Json(ObjectContainer.Get<ICoinStore>().GetCoinList(true, false).Select(c => new CoinInfoModel { DisplayName = c.ShortName, ShortName = c.ShortName, Algorithm = c.Algorithm }).ToList()));
         }
 
-        /// <summary> Miner commands go through the miner's service, which this program does not run yet. </summary>
         public object SetMinerStop(dynamic parameters)
         {
-            return Process(group => HttpStatusCode.NotImplemented);
+            return MinerAction(parameters, MinerCommandType.StopCommand);
         }
 
+        /// <summary> Cancels the stop: the miner starts again. </summary>
         public object CancelMinerStop(dynamic parameters)
         {
-            return Process(group => HttpStatusCode.NotImplemented);
+            return MinerAction(parameters, MinerCommandType.StartCommand);
         }
 
         public object SetMinerRestart(dynamic parameters)
         {
-            return Process(group => HttpStatusCode.NotImplemented);
+            return MinerAction(parameters, MinerCommandType.RestartCommand);
         }
 
         public object GetManagedTemplates()
@@ -345,14 +416,33 @@ namespace CaldeRia.Components.InterfaceProviders
             return Process(group => Json(PersistentConfig<ConfigData>.Data.ManagedTemplateList.Select(t => new IdNameModel(t.ID.ToString(), t.GetDescription())).ToList()));
         }
 
+        /// <summary> Sends the managed miner's settings to its host again and restarts it. </summary>
         public object RedeployMiner(dynamic parameters)
         {
-            return Process(group => HttpStatusCode.NotImplemented);
+            return Process(group =>
+            {
+                var miner = GetRequestedMiner(parameters, group) as ManagedMiner;
+                return miner == null ? HttpStatusCode.NotFound : Deploy(miner, MinerCommandType.RestartCommand);
+            });
         }
 
+        /// <summary> A new managed miner from the template on the host, sent to the host and started. </summary>
         public object DeployMiner(dynamic parameters)
         {
-            return Process(group => HttpStatusCode.NotImplemented);
+            return Process(group =>
+            {
+                ManagedMiner template = ObjectContainer.Get<IManagedTemplateCM>().GetById(GetInt(parameters, "template"));
+                Host host = ObjectContainer.Get<IHostCM>().GetById(GetInt(parameters, "host"));
+                if (template == null || host == null)
+                    return HttpStatusCode.NotFound;
+                var miners = ObjectContainer.Get<IManagedMinerCM>();
+                ManagedMiner miner = miners.CreateNewItem();
+                miner.HostId = host.ID;
+                miners.CommitItem(miner);
+                miner = miners.GetById(miner.ID);
+                ObjectContainer.Get<IMinerCS>().ApplyManagedTemplateAsync(template, new List<ManagedMiner> { miner }, GetAuditUser());
+                return Deploy(miner, MinerCommandType.StartCommand);
+            });
         }
     }
 }
