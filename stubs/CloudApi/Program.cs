@@ -1,6 +1,7 @@
 // Stand-in for the maker's cloud API that 006's CloudConnectSetup and RemoteHostHandler call, on 127.0.0.1: sign-in, remote host registration (agent and ASIC tokens), token checks, host list and removal, kept in memory.
 // It also serves the routes of 003's CloudManager (ClientServerConstants): the commands waiting for an account, the
-// compressed state upload, the alert settings and the password check, and two portal routes through which the account's
+// compressed state upload, the alert settings, the password check and the message service (recording what it is
+// asked to send), and two portal routes through which the account's
 // owner queues commands and reads what the program uploaded.
 using System;
 using System.Collections.Generic;
@@ -31,9 +32,10 @@ namespace CloudApi
     ///   POST   /cloud/state               site, miners; LZ4 block after 4 bytes, OrigDataSize header: kept per account
     ///   POST   /cloud/config              the alert settings as JSON: kept per account
     ///   POST   /cloud/verify              200 when the pair matches
+    ///   POST   /cloud/message             a mail, SMS or Telegram message {type, to, subject, body}: recorded
     ///   POST   /portal/commands           Basic e-mail and password, JSON array of {commandType, commandParameters,
     ///                                     subAccountId}: queued for the account
-    ///   GET    /portal/state              Basic e-mail and password: {site, miners, state, config} as last sent
+    ///   GET    /portal/state              Basic e-mail and password: {site, miners, state, config, messages} as last sent
     /// </summary>
     public static class Program
     {
@@ -250,6 +252,15 @@ namespace CloudApi
             }
             if (path == "/cloud/verify" && method == "POST")
                 return 200;
+            if (path == "/cloud/message" && method == "POST")
+            {
+                // The message service: mail, SMS and Telegram messages are recorded for the account, not sent on.
+                JsonObject message = JsonNode.Parse(ReadBody(request)).AsObject();
+                if (!(upload["messages"] is JsonArray sent)) upload["messages"] = sent = new JsonArray();
+                sent.Add(message);
+                Console.WriteLine(message.ToJsonString());
+                return 200;
+            }
             return 404;
         }
 

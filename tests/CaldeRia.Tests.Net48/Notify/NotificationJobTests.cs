@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text;
 using System.Threading;
 using CaldeRia.App.Shared.Account;
 using CaldeRia.App.Shared.Application;
@@ -19,6 +19,7 @@ using CaldeRia.Components.Intelligence.RuleAction;
 using CaldeRia.Components.Intelligence.RuleTrigger;
 using CaldeRia.Infrastructure.Contracts.Notifications;
 using CaldeRia.Infrastructure.Shared.Security;
+using CaldeRia.Tests.Cloud;
 using GARVARO.Infrastructure;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -26,8 +27,16 @@ using static CaldeRia.Tests.TestTree;
 
 namespace CaldeRia.Tests.Notify
 {
+    [Collection(CloudApiCollection.Name)]
     public class NotificationJobTests
     {
+        private readonly CloudApiServer server;
+
+        public NotificationJobTests(CloudApiServer server)
+        {
+            this.server = server;
+        }
+
         internal const string TwoMiners =
             "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList>" +
             "<ExternalMiner><ID>1</ID><Description>Rig A</Description><Hostname>127.0.0.1</Hostname></ExternalMiner>" +
@@ -58,14 +67,6 @@ namespace CaldeRia.Tests.Notify
             }
         }
 
-        internal static Process StartCloudMessage(int port)
-        {
-            string project = Path.Combine(Root(), "stubs", "CloudMessage");
-            string dll = Path.Combine(project, "bin", "Debug", "net10.0", "CloudMessage.dll");
-            if (!File.Exists(dll)) Process.Start(new ProcessStartInfo("dotnet", "build \"" + project + "\" -v q") { UseShellExecute = false }).WaitForExit();
-            return Run(dll, port.ToString());
-        }
-
         private static bool WaitFor(Func<bool> done)
         {
             for (var until = DateTime.UtcNow.AddSeconds(40); !done() && DateTime.UtcNow < until;)
@@ -83,11 +84,10 @@ namespace CaldeRia.Tests.Notify
         [Fact]
         public void RulesWarningGoesOutOnEveryChannelAndAUserGroupAcknowledgesOnlyItsRigs()
         {
-            int cloudPort = FreePort(), hookPort = FreePort();
+            int hookPort = FreePort();
             var hookBodies = new List<string>();
             string cloudBaseUrl = ClientServerConstants.CloudBaseUrl;
             using (var hook = new HttpListener())
-            using (var cloud = StartCloudMessage(cloudPort))
             {
                 hook.Prefixes.Add("http://127.0.0.1:" + hookPort + "/hook/");
                 hook.Start();
@@ -116,9 +116,9 @@ namespace CaldeRia.Tests.Notify
                         config.NotificationSettings.WebhooksUrl = "http://127.0.0.1:" + hookPort + "/hook/";
                         config.NotificationSettings.WebhooksMethod = "POST";
                         config.SmtpServerSettings.ToAddress = "ops@example.org";
-                        config.RegistrationSettings.Email = "owner@example.org";
-                        config.InterfaceSettings.CloudPlainPassword = "secret";
-                        ClientServerConstants.CloudBaseUrl = "http://127.0.0.1:" + cloudPort;
+                        config.RegistrationSettings.Email = CloudApiServer.Email;
+                        config.InterfaceSettings.CloudPlainPassword = CloudApiServer.Password;
+                        ClientServerConstants.CloudBaseUrl = this.server.BaseUrl;
                         // The placeholder tokens are hidden strings, here their ids as text.
                         config.UserRuleList.Add(new UserRule
                         {
@@ -152,11 +152,13 @@ namespace CaldeRia.Tests.Notify
                         JArray sent = null;
                         Assert.True(WaitFor(() =>
                         {
-                            using (var web = new WebClient())
-                                sent = JArray.Parse(web.DownloadString("http://127.0.0.1:" + cloudPort + "/cloud/messages"));
+                            using (var portal = new WebClient())
+                            {
+                                portal.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes(CloudApiServer.Email + ":" + CloudApiServer.Password));
+                                sent = (JArray)JObject.Parse(portal.DownloadString(this.server.BaseUrl + "/portal/state"))["messages"] ?? new JArray();
+                            }
                             return sent.Count >= 7 && hookBodies.Count >= 2;
                         }), "sent " + sent);
-                        Assert.All(sent, m => Assert.Equal("owner@example.org", (string)m["account"]));
                         // Types: 1 mail, 2 SMS, 4 Telegram.
                         var mails = sent.Where(m => (int)m["type"] == 1).ToList();
                         Assert.Equal(2, mails.Count);
@@ -176,8 +178,6 @@ namespace CaldeRia.Tests.Notify
                 finally
                 {
                     ClientServerConstants.CloudBaseUrl = cloudBaseUrl;
-                    cloud.Kill();
-                    cloud.WaitForExit(5000);
                 }
             }
         }
