@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
+using CaldeRia.App.Shared.Application.Localization;
 using CaldeRia.App.Shared.Application.License;
 using CaldeRia.App.Shared.Application.SettingsProvider;
 using CaldeRia.App.Shared.Pools;
@@ -50,6 +51,7 @@ using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 using Nancy.Hosting.Self;
 using CaldeRia.App.Shared.Intelligence.Scripting;
+using CaldeRia.App.Shared.Intelligence.Scripting.Providers;
 using CaldeRia.ScriptInterface;
 using CaldeRia.App.Shared.NetworkScan;
 using CaldeRia.Infrastructure.Components.NetworkScan;
@@ -121,6 +123,9 @@ namespace CaldeRia.Components
             Logger.SetLogLevel(PersistentConfig<ConfigData>.Data.LogLevel);
             PersistentConfig<ConfigGlobal>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigGlobalFilename);
             PersistentConfig<ConfigGlobal>.InitConfig();
+            // The language of the texts: the /language= switch, else the one the settings hold.
+            string language = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(Constants.CommandArgs.Language))?.Substring(Constants.CommandArgs.Language.Length);
+            ObjectContainer.AddSingleton<ILocalizationManager>(new LocalizationManager()).Initialize(language ?? PersistentConfig<ConfigData>.Data.Language);
 
             if (context.IsClient())
             {
@@ -203,7 +208,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IBatchCS>(new BatchCS(minerServiceFacade));
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
-            ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProvider()));
+            ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProviderImpl()));
             // The host test of the managed network scan.
             ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester());
             ObjectContainer.AddSingleton(new UpdateLicenseManager(CheckRegClient.Check));
