@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Threading;
 using System.Threading.Tasks;
 using BriraRex.IntelliCom.Channel;
 using BriraRex.IntelliCom.Messaging;
@@ -12,6 +13,7 @@ using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.Infrastructure.ProtoBuffer;
 using CaldeRia.Service.Core.Components;
+using CaldeRia.Service.Platform;
 using CaldeRia.Service.Platform.Linux;
 using GARVARO.Infrastructure.Utils;
 using Xunit;
@@ -108,6 +110,50 @@ namespace CaldeRia.Tests.Platform
                 agent.WaitForExit();
                 Directory.Delete(work, true);
             }
+        }
+
+        [Fact]
+        public void ATruncatedZipDownloadEndsItsExtractionAsTheSetupExpectsToDeleteIt()
+        {
+            string work = Path.Combine(Path.GetTempPath(), "agent-archive-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(work);
+            string zip = Path.Combine(work, "miner.zip");
+            using (var archive = System.IO.Compression.ZipFile.Open(zip, System.IO.Compression.ZipArchiveMode.Create))
+            {
+                foreach (string name in new[] { "miner", "miner.cfg" })
+                {
+                    using (var entry = archive.CreateEntry(name, System.IO.Compression.CompressionLevel.NoCompression).Open())
+                    {
+                        entry.Write(new byte[150000]);
+                    }
+                }
+            }
+            var platform = new LinuxPlatform();
+            Assert.Equal(2, platform.ExtractArchive(zip, Path.Combine(work, "whole"), null));
+            File.WriteAllBytes(zip, File.ReadAllBytes(zip)[..200000]);
+            Assert.Throws<EndOfStreamException>(() => platform.ExtractArchive(zip, Path.Combine(work, "cut"), null));
+            Directory.Delete(work, true);
+        }
+
+        [Fact]
+        public void AMinerIgnoringTheStopSignalIsKilledAfterTheWaitAndBatchCommandsRunAsWritten()
+        {
+            var platform = new LinuxPlatform();
+            var process = platform.CreateProcess();
+            platform.StartProcess(process, new ProcessStartInfo("/bin/sh", "-c \"trap '' TERM; sleep 30\""), null, false, 1, new ManagedMiner(), false, null, null);
+            Thread.Sleep(300);
+            var watch = Stopwatch.StartNew();
+            platform.GracefulTerminate(new PlatformProcesses(process), 1, false, false);
+            Assert.True(process.HasExited);
+            Assert.InRange(watch.Elapsed.TotalSeconds, 1, 10);
+
+            // The commands pass to the shell with their quotes.
+            string work = Path.Combine(Path.GetTempPath(), "agent-batch-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(work);
+            var batch = Process.Start(platform.PrepareBatchCommands(work, "echo \"two  words\" > out.txt"));
+            batch.WaitForExit();
+            Assert.Equal("two  words\n", File.ReadAllText(Path.Combine(work, "out.txt")));
+            Directory.Delete(work, true);
         }
     }
 }
