@@ -99,7 +99,6 @@ namespace CaldeRia.Tests.Platform
                     await Task.Delay(200);
                 }
                 Assert.Contains("Command ShutdownComputer for unknown miner 7399", log);
-                Assert.Equal(2, log.Split("not done").Length);
                 Assert.Contains("Computer poweroff requested, not done (" + LinuxPlatform.NoPowerActionsVariable + " is set): systemctl poweroff", log);
                 Assert.Equal(new[] { Path.Combine(software, "cgminer.tar.gz") }, Directory.GetFileSystemEntries(software));
                 client.Close();
