@@ -17,6 +17,9 @@ namespace CaldeRia.App.ScriptEngine.Scripting
         /// <value>The error collection.</value>
         public CompilerErrorCollection ErrorCollection { get; set; }
 
+        /// <summary> The compiler errors, so a logged or reported failure says what is wrong. </summary>
+        public override string Message => this.GetDisplayError(true);
+
         public string GetDisplayError(bool includeErrorLine)
         {
             StringBuilder builder = new StringBuilder();

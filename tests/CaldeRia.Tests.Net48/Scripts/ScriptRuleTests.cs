@@ -102,7 +102,9 @@ namespace CaldeRia.Tests.Scripts
 
             var error = Assert.Throws<ScriptCompilerException>(() => manager.Validate(broken));
             Assert.Contains("Error CS0103", error.GetDisplayError(false));
-            Assert.Equal(ScriptResultType.ParseError, manager.ExecuteTrigger(broken).ResultType);
+            ScriptResult result = manager.ExecuteTrigger(broken);
+            Assert.Equal(ScriptResultType.ParseError, result.ResultType);
+            Assert.Contains("Error CS0103", result.Error);
         }
 
         [Fact]
