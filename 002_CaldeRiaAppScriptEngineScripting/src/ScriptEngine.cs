@@ -1,11 +1,13 @@
 using System;
 using System.CodeDom;
+using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using CSScriptLibrary;
 using Microsoft.CSharp;
 using GARVARO.Infrastructure;
@@ -33,6 +35,8 @@ namespace CaldeRia.App.ScriptEngine.Scripting
 
         private readonly bool waitIfFailed;
 
+        private readonly bool isTemplate;
+
         private bool isLoaded;
 
         #endregion
@@ -56,6 +60,13 @@ namespace CaldeRia.App.ScriptEngine.Scripting
             if (parameterNames != null)
             {
                 this.DefaultScript = scriptClassName;
+                this.safeScriptClassName = "ScriptEngineClass";
+            }
+            // Named by T itself, the script is a method of a class of our own implementing T, whose one method
+            // keeps its arguments under their parameter names for the script and returns what the script returns.
+            else if (scriptClassName == typeof(T).FullName)
+            {
+                this.isTemplate = true;
                 this.safeScriptClassName = "ScriptEngineClass";
             }
         }
@@ -104,9 +115,16 @@ namespace CaldeRia.App.ScriptEngine.Scripting
             this.CheckAssemblyListLoaded();
             CSScript.ShareHostRefAssemblies = true;
 
-            string c = this.preUsingList + (this.parameterNames == null ? scriptCode : this.WrapAsMethod(scriptCode));
+            string c = this.preUsingList + (this.parameterNames != null ? this.WrapAsMethod(scriptCode) : this.isTemplate ? this.WrapAsTemplate(scriptCode) : scriptCode);
 
-            return CSScript.LoadCode(c, this.safeAssemblyList).CreateInstance(this.safeScriptClassName) as T;
+            try
+            {
+                return CSScript.LoadCode(c, this.safeAssemblyList).CreateInstance(this.safeScriptClassName) as T;
+            }
+            catch (csscript.CompilerException ex)
+            {
+                throw new ScriptCompilerException(ex.Data["CompilerErrors"] as CompilerErrorCollection);
+            }
         }
 
         public void Run(string scriptCode, Action<T> action, bool logException = false)
@@ -147,6 +165,17 @@ namespace CaldeRia.App.ScriptEngine.Scripting
             IEnumerable<string> parameters = method.GetParameters().Select((p, i) => TypeName(p.ParameterType) + " " + this.parameterNames[i]);
             return "public class " + this.safeScriptClassName + " : " + TypeName(typeof(T)) + " { public " + TypeName(method.ReturnType) + " " +
                    method.Name + "(" + string.Join(", ", parameters) + ") { " + body + " } }";
+        }
+
+        private string WrapAsTemplate(string scriptMethod)
+        {
+            MethodInfo method = typeof(T).GetMethods()[0];
+            ParameterInfo[] parameters = method.GetParameters();
+            string scriptMethodName = Regex.Match(scriptMethod, @"(\w+)\s*\(\s*\)").Groups[1].Value;
+            return "public class " + this.safeScriptClassName + " : " + TypeName(typeof(T)) + " { " +
+                   string.Concat(parameters.Select(p => TypeName(p.ParameterType) + " " + p.Name + "; ")) +
+                   "public " + TypeName(method.ReturnType) + " " + method.Name + "(" + string.Join(", ", parameters.Select(p => TypeName(p.ParameterType) + " " + p.Name)) + ") { " +
+                   string.Concat(parameters.Select(p => "this." + p.Name + " = " + p.Name + "; ")) + "return " + scriptMethodName + "(); } " + scriptMethod + " }";
         }
 
         private static string TypeName(Type type)

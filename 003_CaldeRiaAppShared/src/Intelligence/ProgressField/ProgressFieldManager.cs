@@ -113,7 +113,7 @@ namespace CaldeRia.App.Shared.Intelligence.ProgressField
 
             // The user's code becomes the body of a method that returns a string, so a script must
             // end in a return statement.
-            string parsedExpression = "public string RunnableProgressField() { " + code + " };";
+            string parsedExpression = "public string RunnableProgressField() { " + code + " }";
 
             progressScriptEngine.Run(parsedExpression, (shared) =>
             {
@@ -178,7 +178,7 @@ namespace CaldeRia.App.Shared.Intelligence.ProgressField
         {
             try
             {
-                string parsedExpression = "public string RunnableProgressField() { " + expression + " };";
+                string parsedExpression = "public string RunnableProgressField() { " + expression + " }";
                 // A throwaway engine, so checking a draft script leaves the cached line engines
                 // alone.
                 ScriptEngine<IProgressEval> progressScriptEngine =
