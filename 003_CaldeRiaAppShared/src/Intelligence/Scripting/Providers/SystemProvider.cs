@@ -97,6 +97,7 @@ namespace CaldeRia.App.Shared.Intelligence.Scripting.Providers
             ObjectContainer.Get<ConfigData>().GlobalRuleData.SetValue(name, value);
         }
 
+        /// <summary> Through the shared web helper, which keeps its own timeout; null when the download fails. </summary>
         public string WebDownloadString(string url, int timeoutMs)
         {
             return WebHelper.SafeDownloadString(url);
