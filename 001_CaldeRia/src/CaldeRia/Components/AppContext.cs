@@ -140,6 +140,7 @@ namespace CaldeRia.Components
             PersistentConfig<ConfigData>.Changed += context.configChanged;
             RegisterServices();
             ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
+            ObjectContainer.AddSingleton<App.Shared.Intelligence.Notifications.INotificationChannelManager>(new NotificationChannelManager());
             return context;
         }
 
