@@ -140,7 +140,8 @@ namespace CaldeRia.Components.InterfaceProviders
                 MinerType = miner.Type == CaldeRia.Infrastructure.Contracts.Miner.MinerType.External ? "External" : "Managed",
                 Enabled = miner.Enabled,
                 IsRunning = miner.IsRunningState,
-                Pool = miner.StatusUpdate?.PoolStatusList?.FirstOrDefault()?.Url
+                Pool = miner.StatusUpdate?.PoolStatusList?.FirstOrDefault()?.Url,
+                UpdatedUtc = miner.LastStatusUpdateUtc
             };
         }
 

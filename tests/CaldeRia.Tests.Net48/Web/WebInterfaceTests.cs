@@ -1,0 +1,145 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using CaldeRia.App.Shared.Application;
+using CaldeRia.App.Shared.CollectionManagers;
+using CaldeRia.App.Shared.Settings;
+using CaldeRia.Components;
+using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Crypto;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using static CaldeRia.Tests.TestTree;
+
+namespace CaldeRia.Tests.Web
+{
+    public class WebInterfaceTests
+    {
+        /// <summary> One request to the program's web server, redirects not followed. </summary>
+        private static (int Status, string Body, string Location) Send(string method, string url, CookieContainer cookies, string body = null, string contentType = "application/x-www-form-urlencoded")
+        {
+            var request = (HttpWebRequest)WebRequest.Create(url);
+            request.Method = method;
+            request.AllowAutoRedirect = false;
+            request.CookieContainer = cookies;
+            if (body != null || method != "GET")
+            {
+                byte[] bytes = Encoding.UTF8.GetBytes(body ?? string.Empty);
+                request.ContentType = contentType;
+                request.ContentLength = bytes.Length;
+                using (var stream = request.GetRequestStream())
+                    stream.Write(bytes, 0, bytes.Length);
+            }
+            HttpWebResponse response;
+            try
+            {
+                response = (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException ex) when (ex.Response != null)
+            {
+                response = (HttpWebResponse)ex.Response;
+            }
+            using (response)
+                return ((int)response.StatusCode, new StreamReader(response.GetResponseStream()).ReadToEnd(), response.Headers["Location"]);
+        }
+
+        private static void WithProgram(string config, Action<string> test)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "web-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><CheckUpdates>false</CheckUpdates>" + config + "</ConfigData>");
+            ObjectContainer.Reset();
+            var context = Components.AppContext.Start(new StorageManager(dir, dir));
+            try
+            {
+                context.StartManagers();
+                test(dir);
+            }
+            finally
+            {
+                context.Exit();
+                ObjectContainer.Reset();
+                Directory.Delete(dir, true);
+            }
+        }
+
+        private static bool IsRunning(string url)
+        {
+            return (bool)JObject.Parse(Send("GET", url, null).Body)["IsRunning"];
+        }
+
+        private static void WaitRunning(string url, bool running)
+        {
+            for (var until = DateTime.UtcNow.AddSeconds(60); IsRunning(url) != running && DateTime.UtcNow < until;)
+                Thread.Sleep(500);
+            Assert.Equal(running, IsRunning(url));
+        }
+
+        [Fact]
+        public void AUserOfTheConfigSignsInAddsPoolsAndDeploysStopsAndRestartsAMinerOnTheAgent()
+        {
+            int agentPort = FreePort(), webPort = FreePort();
+            string agentDir = AgentFolder(agentPort);
+            string script = Path.Combine(agentDir, "cgminer");
+            File.WriteAllText(script, "#!/bin/sh\nexec dotnet \"" + Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll") + "\" \"$@\"\n");
+            Process.Start("chmod", "+x \"" + script + "\"").WaitForExit();
+            var agent = Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
+            try
+            {
+                WithProgram("<MinerSettings><HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname></Host></HostList>" +
+                    "<GlobalMinerSettings><AutostartDelay>0</AutostartDelay><StatusQueryInterval>1</StatusQueryInterval></GlobalMinerSettings></MinerSettings>" +
+                    "<ManagedTemplateList><ManagedMiner><ID>1</ID><Description>Fake</Description><Autostart>true</Autostart><CommandLineParams>--ghs 700</CommandLineParams><HasTemplateCommandLine>true</HasTemplateCommandLine>" +
+                    "<EngineSettings><Type>Cgminer</Type><Algorithm>sha256</Algorithm><AutoDownload>false</AutoDownload><EnginePath>" + script + "</EnginePath></EngineSettings></ManagedMiner></ManagedTemplateList>" +
+                    "<CollectionNextIdentifier><ManagedTemplateId>2</ManagedTemplateId><HostId>3</HostId></CollectionNextIdentifier>" +
+                    "<SecuritySettings><UserAccountList><UserAccount><ID>1</ID><Username>alice</Username><UserGroupID>0</UserGroupID><ApiKey>wonderland</ApiKey></UserAccount></UserAccountList></SecuritySettings>" +
+                    "<InterfaceSettings><WebServerPort>" + webPort + "</WebServerPort><WebServerEnabled>true</WebServerEnabled><WebAuthentication>true</WebAuthentication><WebAuthenticationWithSecurity>true</WebAuthenticationWithSecurity>" +
+                    "<ApiEnabled>true</ApiEnabled><ApiKeyEnabled>true</ApiKeyEnabled><ApiKey>k123</ApiKey></InterfaceSettings>", dir =>
+                {
+                    ObjectContainer.Get<IHostCM>().GetById(2).PlainPassword = "secret";
+                    string web = "http://127.0.0.1:" + webPort, api = "?k=k123";
+                    var session = new CookieContainer();
+
+                    // Without a session the data goes to the sign-in page; a wrong password is refused.
+                    Assert.Equal(303, Send("GET", web + "/api/get_user", session).Status);
+                    Assert.Equal("/?status=invalidpassword", Send("POST", web + "/", session, "username=alice&password=rabbit").Location);
+                    Assert.Equal("/monitor", Send("POST", web + "/", session, "username=alice&password=wonderland").Location);
+                    Assert.True((bool)JObject.Parse(Send("GET", web + "/api/get_user", session).Body)["IsBuiltInAdmin"]);
+
+                    // Two single pools added through the web session, one removed again.
+                    Send("POST", web + "/api/get_single_pool_list", session, "{\"Url\":\"stratum+tcp://127.0.0.1:3333\",\"WorkerName\":\"rig.a\"}", "application/json");
+                    Send("POST", web + "/api/get_single_pool_list", session, "{\"Url\":\"stratum+tcp://127.0.0.1:3334\",\"WorkerName\":\"rig.b\"}", "application/json");
+                    Assert.Equal(2, JArray.Parse(Send("GET", web + "/api/get_single_pool_list", session).Body).Count);
+                    Assert.Equal(200, Send("DELETE", web + "/api/get_single_pool?id=1", session).Status);
+                    Assert.Equal("stratum+tcp://127.0.0.1:3334", (string)JArray.Parse(Send("GET", web + "/api/get_single_pool_list", session).Body).Single()["Name"]);
+
+                    // The API deploys a miner from the template to the agent, which starts it.
+                    var deployed = Send("GET", web + "/api/deploy_miner" + api + "&template=1&host=2", null);
+                    Assert.Equal(200, deployed.Status);
+                    string miner = web + "/api/get_miner" + api + "&id=" + (int)JObject.Parse(deployed.Body)["ID"];
+                    WaitRunning(miner, true);
+
+                    // The web session stops it, the API restarts it.
+                    Assert.Equal(200, Send("POST", web + "/api/set_miner_stop?id=" + (int)JObject.Parse(deployed.Body)["ID"], session).Status);
+                    WaitRunning(miner, false);
+                    Assert.Equal(200, Send("POST", web + "/api/set_miner_restart" + api + "&id=" + (int)JObject.Parse(deployed.Body)["ID"], null).Status);
+                    WaitRunning(miner, true);
+
+                    Assert.Equal("/", Send("GET", web + "/logout", session).Location);
+                    Assert.Equal(303, Send("GET", web + "/api/get_user", session).Status);
+                });
+            }
+            finally
+            {
+                // Stopped as its user stops it, the agent stops its miners.
+                Process.Start("kill", agent.Id.ToString()).WaitForExit();
+                if (!agent.WaitForExit(15000))
+                    agent.Kill();
+                Directory.Delete(agentDir, true);
+            }
+        }
+    }
+}
