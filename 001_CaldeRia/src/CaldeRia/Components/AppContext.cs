@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
@@ -11,6 +14,8 @@ using CaldeRia.App.Shared.Pools.PoolRepo;
 using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.Audit;
 using CaldeRia.App.Shared.Cloud;
+using CaldeRia.App.Shared.ClientServer;
+using CaldeRia.App.Shared.ClientServer.Client;
 using CaldeRia.App.Shared.ClientServer.Server;
 using CaldeRia.App.Shared.CommandProcessing;
 using CaldeRia.App.Shared.Mining.Calculators;
@@ -77,6 +82,11 @@ namespace CaldeRia.Components
         private readonly ShutdownToken shutdownToken = new ShutdownToken();
         private bool exited;
         private NancyHost webHost;
+        private IDistributedService distributedService;
+
+        /// <summary> The rule triggers and actions of this program stored in the rules of the config. </summary>
+        private static readonly Type[] ConfigTypes = { typeof(IdleTrigger), typeof(MinerInterfaceConnectedTrigger), typeof(OnNotificationOperationTrigger),
+            typeof(SshCommandAction), typeof(TelegramAction), typeof(WebhookAction) };
         private EventHandler configChanged;
 
         public event EventHandler SettingsChanged;
@@ -115,9 +125,7 @@ namespace CaldeRia.Components
             Logger.LogInfo("Starting " + Application.ProductName + " " + Application.ProductVersion);
 
             PersistentConfig<ConfigData>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigFilename);
-            // The rule triggers and actions of this program stored in the rules of the config.
-            PersistentConfig<ConfigData>.SetExtraTypes(typeof(IdleTrigger), typeof(MinerInterfaceConnectedTrigger), typeof(OnNotificationOperationTrigger),
-                typeof(SshCommandAction), typeof(TelegramAction), typeof(WebhookAction));
+            PersistentConfig<ConfigData>.SetExtraTypes(ConfigTypes);
             PersistentConfig<ConfigData>.InitConfig();
             PersistentConfig<ConfigData>.Data.EnsureDefaultEntries();
             Logger.SetLogLevel(PersistentConfig<ConfigData>.Data.LogLevel);
@@ -133,6 +141,11 @@ namespace CaldeRia.Components
                 string server = PersistentConfig<ConfigGlobal>.Data.LastServer ?? string.Empty;
                 AMClient.Init(AMClient.GetAllConfig().Find(c => c.ConfigClient.ServerName == server)
                     ?? new ConfigClientPath(server, new ConfigClient { ServerName = server }));
+                // The link to the server ("host:port"); signing in and reading its configuration follow.
+                var client = ObjectContainer.AddSingleton<IDistributedClient>(new IntelliComDistributedClient(ConfigTypes));
+                if (server.Length > 0)
+                    client.Connect(Dns.GetHostAddresses(NetHelper.RemovePortPart(server)).First(a => a.AddressFamily == AddressFamily.InterNetwork),
+                        NetHelper.GetPortPart(server) > 0 ? NetHelper.GetPortPart(server) : DistributedService.DefaultPort).Wait();
             }
 
             ObjectContainer.AddSingleton(PersistentConfig<ConfigData>.Data);
@@ -142,6 +155,8 @@ namespace CaldeRia.Components
             context.configChanged = (s, e) => context.SaveConfig();
             PersistentConfig<ConfigData>.Changed += context.configChanged;
             RegisterServices();
+            if (context.IsClient())
+                ObjectContainer.AddSingleton<ICoinServicesCS>(new ClientCoinServicesCS((IntelliComDistributedClient)ObjectContainer.Get<IDistributedClient>()));
             ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
             ObjectContainer.AddSingleton<App.Shared.Intelligence.Notifications.INotificationChannelManager>(new NotificationChannelManager());
             return context;
@@ -260,6 +275,13 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<App.Shared.ProfitSwitching.IProfitSwitchingManager>(new ProfitSwitching.ProfitSwitchingManager()).Run();
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();
+            if (IsServer())
+            {
+                // Clients connect on the /serverport= switch's port, else the default one.
+                string port = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(DistributedService.PortSwitch))?.Substring(DistributedService.PortSwitch.Length);
+                distributedService = ObjectContainer.AddSingleton<IDistributedService>(new DistributedService(ConfigTypes));
+                distributedService.Start(IPAddress.Any, port != null ? int.Parse(port) : DistributedService.DefaultPort);
+            }
         }
 
         /// <summary>
@@ -394,6 +416,7 @@ namespace CaldeRia.Components
                 MainForm.Close();
             shutdownToken.SetShutDown();
             webHost?.Stop();
+            (distributedService as DistributedService)?.Stop();
             PersistentConfig<ConfigData>.Changed -= configChanged;
             SaveConfig();
             if (IsClient())
