@@ -121,7 +121,7 @@ namespace CaldeRia.App.Shared.ClientServer.Client
 
             var config = (ConfigData)configSerializer.Deserialize(new StringReader(xml));
             PersistentConfig<ConfigData>.Data = config;
-            ObjectContainer.AddSingleton(config);
+            ObjectContainer.AddSingleton(config, false);
             AMClient.Data?.UpdateConfigData(config);
             var settings = config.MinerSettings;
             ObjectContainer.Get<IHostCM>().UpdateCollection(settings.HostList);

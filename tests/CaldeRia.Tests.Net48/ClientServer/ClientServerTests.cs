@@ -1,0 +1,128 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using BriraRex.IntelliCom.Channel;
+using CaldeRia.App.Shared.Application;
+using CaldeRia.App.Shared.Application.Config;
+using CaldeRia.App.Shared.Application.Security;
+using CaldeRia.App.Shared.Audit;
+using CaldeRia.App.Shared.ClientServer;
+using CaldeRia.App.Shared.CollectionManagers;
+using CaldeRia.App.Shared.Settings;
+using CaldeRia.Components;
+using CaldeRia.Infrastructure.Components.Currency;
+using CaldeRia.Infrastructure.Contracts.Audit;
+using GARVARO.Infrastructure;
+using Xunit;
+using static CaldeRia.Tests.TestTree;
+
+namespace CaldeRia.Tests.ClientServer
+{
+    public class ClientServerTests
+    {
+        private const string ServerConfig =
+            "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList>" +
+            "<ExternalMiner><ID>1</ID><Description>Rig A</Description><Hostname>127.0.0.1</Hostname></ExternalMiner>" +
+            "<ExternalMiner><ID>2</ID><Description>Rig B</Description><Hostname>127.0.0.2</Hostname></ExternalMiner>" +
+            "</ExternalMinerList></MinerSettings><CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier>" +
+            "<UserCoinList><UserCoin><ID>1</ID><ShortName>TST</ShortName><Name>Test coin</Name><Algorithm>SHA256</Algorithm></UserCoin></UserCoinList>" +
+            "<SecuritySettings><UserAccountList>" +
+            "<UserAccount><ID>1</ID><Username>alice</Username><UserGroupID>0</UserGroupID><ApiKey>key-a</ApiKey></UserAccount>" +
+            "<UserAccount><ID>2</ID><Username>bob</Username><UserGroupID>7</UserGroupID><ApiKey>key-b</ApiKey></UserAccount>" +
+            "</UserAccountList><UserGroupList>" +
+            "<UserGroup><ID>7</ID><Name>Operators</Name><Mode>FullMiner</Mode><Set>Specify</Set><SelectedMinerList><int>2</int></SelectedMinerList></UserGroup>" +
+            "</UserGroupList></SecuritySettings></ConfigData>";
+
+        /// <summary> The desktop program started as its user starts it, in server mode, with its folders in dir. </summary>
+        private static Process StartServer(string dir, int port)
+        {
+            Directory.CreateDirectory(Path.Combine(dir, "config", "CaldeRia"));
+            File.WriteAllText(Path.Combine(dir, "config", "CaldeRia", Constants.ConfigFilename), ServerConfig);
+            File.WriteAllText(Path.Combine(dir, "config", "CaldeRia", Constants.ConfigGlobalFilename), "<ConfigGlobal><ApplicationMode>Server</ApplicationMode></ConfigGlobal>");
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(Root(), "001_CaldeRia", "bin", "Debug", "net48", "CaldeRia.exe") + "\" /serverport=" + port) { UseShellExecute = false };
+            start.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(dir, "config");
+            start.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(dir, "data");
+            var process = Process.Start(start);
+            for (int i = 0; i < 120; i++)
+            {
+                try
+                {
+                    using (new TcpClient("127.0.0.1", port))
+                        return process;
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(500);
+                }
+            }
+            return process;
+        }
+
+        [Fact]
+        public void ClientSignsInReadsTheServersConfigAndChangesAMinerAndACoinAGroupWithoutTheRightIsRefused()
+        {
+            int port = FreePort();
+            string dir = Path.Combine(Path.GetTempPath(), "cs-" + Guid.NewGuid().ToString("N"));
+            string clientDir = Path.Combine(dir, "client");
+            Directory.CreateDirectory(clientDir);
+            File.WriteAllText(Path.Combine(clientDir, Constants.ConfigGlobalFilename),
+                "<ConfigGlobal><ApplicationMode>Client</ApplicationMode><LastServer>127.0.0.1:" + port + "</LastServer></ConfigGlobal>");
+            ObjectContainer.Reset();
+            var server = StartServer(dir, port);
+            try
+            {
+                // The client program's start connects to the server its settings name.
+                Components.AppContext.Start(new StorageManager(clientDir, clientDir));
+                var client = ObjectContainer.Get<IDistributedClient>();
+                Assert.Equal(ConnectionState.Connected, client.ConnectionState);
+
+                Assert.Equal(UserAuthResult.InvalidPassword, client.ConnectService("alice", "wrong", null).Result.AuthResult);
+                Assert.Equal(UserAuthResult.InvalidUser, client.ConnectService("carol", "key-a", null).Result.AuthResult);
+                Assert.False(client.GetConfig().Result);
+
+                Assert.Equal(UserAuthResult.Success, client.ConnectService("alice", "key-a", null).Result.AuthResult);
+                Assert.True(client.GetConfig().Result);
+                var miners = ObjectContainer.Get<IExternalMinerCM>();
+                Assert.Equal(new[] { "Rig A", "Rig B" }, miners.GetAll().OrderBy(m => m.ID).Select(m => m.Description));
+
+                var miner = miners.GetById(1).Clone();
+                miner.Description = "Rig A2";
+                Assert.Equal(SaveResult.Ok, ConfigSaver.Create().SaveItemAsync(miner, miners, false, null, null).Result);
+                Assert.Equal("Rig A2", miners.GetById(1).Description);
+                var coin = (UserCoin)ObjectContainer.Get<IUserCoinCM>().GetById(1).Clone();
+                coin.Name = "Test coin 2";
+                Assert.Equal(SaveResult.Ok, ConfigSaver.Create().SaveCoinAsync(coin, null, null).Result);
+
+                // An operator sees only the miner of the group's set, and may not change it without the miner configuration right, nor a coin.
+                Assert.Equal(UserAuthResult.Success, client.ConnectService("bob", "key-b", null).Result.AuthResult);
+                Assert.True(client.GetConfig().Result);
+                var visible = Assert.Single(miners.GetAll());
+                Assert.Equal(2, visible.ID);
+                var other = visible.Clone();
+                other.Description = "Rig B2";
+                Assert.Equal(SaveResult.PermissionError, ConfigSaver.Create().SaveItemAsync(other, miners, false, null, null).Result);
+                coin.Name = "Test coin 3";
+                Assert.Equal(SaveResult.PermissionError, ConfigSaver.Create().SaveCoinAsync(coin, null, null).Result);
+                client.Disconnect();
+
+                // The server wrote the changes it took, and audited them under the signed-in user.
+                var saved = PersistentConfig<ConfigData>.LoadConfig(Path.Combine(dir, "config", "CaldeRia", Constants.ConfigFilename)).Config;
+                Assert.Equal(new[] { "Rig A2", "Rig B" }, saved.MinerSettings.ExternalMinerList.OrderBy(m => m.ID).Select(m => m.Description));
+                Assert.Equal("Test coin 2", Assert.Single(saved.UserCoinList).Name);
+                var audit = new AuditManager(Path.Combine(dir, "data", "CaldeRia")).GetAudit(new AuditFilter { UserId = 1, Category = AuditCategory.Unknown, Source = AuditSource.Api, Limit = 10 }).Result;
+                Assert.Contains(audit, a => a.MinerId == 1 && a.Action == AuditAction.Change && a.Category == AuditCategory.Miner);
+                Assert.Contains(audit, a => a.Action == AuditAction.Change && a.Category == AuditCategory.Settings && a.Data == "TST");
+            }
+            finally
+            {
+                server.Kill();
+                server.WaitForExit();
+                ObjectContainer.Reset();
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
