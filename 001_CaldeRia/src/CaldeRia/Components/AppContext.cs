@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
+using CaldeRia.App.Shared.Application.Localization;
 using CaldeRia.App.Shared.Application.License;
 using CaldeRia.App.Shared.Application.SettingsProvider;
 using CaldeRia.App.Shared.Pools;
@@ -21,6 +22,9 @@ using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.App.Shared.Coins;
 using CaldeRia.App.Shared.Coins.CoinStatServices;
 using CaldeRia.App.Shared.Coins.Balance.ExchangeBalances;
+using CaldeRia.App.Shared.Coins.Balance.WalletBalances;
+using CaldeRia.App.Shared.Pools.PoolBalances;
+using CaldeRia.Infrastructure.Mining.PoolBalances.Adapters;
 using CaldeRia.Infrastructure.Entities.Engines;
 using CaldeRia.Infrastructure.Mining.OnlineServices;
 using System.Collections.Generic;
@@ -47,6 +51,7 @@ using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 using Nancy.Hosting.Self;
 using CaldeRia.App.Shared.Intelligence.Scripting;
+using CaldeRia.App.Shared.Intelligence.Scripting.Providers;
 using CaldeRia.ScriptInterface;
 using CaldeRia.App.Shared.NetworkScan;
 using CaldeRia.Infrastructure.Components.NetworkScan;
@@ -118,6 +123,9 @@ namespace CaldeRia.Components
             Logger.SetLogLevel(PersistentConfig<ConfigData>.Data.LogLevel);
             PersistentConfig<ConfigGlobal>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigGlobalFilename);
             PersistentConfig<ConfigGlobal>.InitConfig();
+            // The language of the texts: the /language= switch, else the one the settings hold.
+            string language = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(Constants.CommandArgs.Language))?.Substring(Constants.CommandArgs.Language.Length);
+            ObjectContainer.AddSingleton<ILocalizationManager>(new LocalizationManager()).Initialize(language ?? PersistentConfig<ConfigData>.Data.Language);
 
             if (context.IsClient())
             {
@@ -135,6 +143,7 @@ namespace CaldeRia.Components
             PersistentConfig<ConfigData>.Changed += context.configChanged;
             RegisterServices();
             ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
+            ObjectContainer.AddSingleton<App.Shared.Intelligence.Notifications.INotificationChannelManager>(new NotificationChannelManager());
             return context;
         }
 
@@ -186,6 +195,9 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<ICoinStatSource>(new CoinStatSource());
             ObjectContainer.AddSingleton<ICoinServicesManager>(new CoinServicesManager());
             ObjectContainer.AddSingleton<IExchangeBalanceManager>(new ExchangeBalanceManager());
+            // The pool balances read by the built-in adapters and this program's own, and the wallets' from block explorers.
+            ObjectContainer.AddSingleton<IPoolBalanceManager, IPoolBalanceCS>(new PoolBalanceManager(new PoolBalanceAdapterBase[] { new BalanceFetcher() }));
+            ObjectContainer.AddSingleton<IWalletBalanceManager, IWalletBalanceCS>(new WalletBalanceManager());
             ObjectContainer.AddSingleton<IStatisticsStore>(new StatisticsStore(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
             ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
             ObjectContainer.AddSingleton<IProfitCalculator>(new ProfitCalculator());
@@ -197,7 +209,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IBatchCS>(new BatchCS(minerServiceFacade));
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
-            ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProvider()));
+            ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProviderImpl()));
             // The host test of the managed network scan.
             ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester());
             ObjectContainer.AddSingleton(new UpdateLicenseManager(CheckRegClient.Check));
@@ -218,6 +230,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<ILicenseManager>(new LicenseManager());
             ObjectContainer.Get<IHistoryManager>().Run();
             ObjectContainer.Get<ICoinServicesManager>().Run();
+            ObjectContainer.Get<IPoolBalanceManager>().Run();
+            ObjectContainer.Get<IWalletBalanceManager>().Run();
             var updates = ObjectContainer.Get<IUpdateManager>();
             updates.CheckedRelease += (s, e) =>
             {
