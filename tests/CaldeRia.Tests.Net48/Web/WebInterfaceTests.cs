@@ -141,5 +141,41 @@ namespace CaldeRia.Tests.Web
                 Directory.Delete(agentDir, true);
             }
         }
+
+        [Fact]
+        public void SignInsAndKeysTheSettingsRefuseGetNoDataUnknownIdsAreNotFoundAndTheLicenceRefusesAStartOverItsLimit()
+        {
+            int webPort = FreePort();
+            WithProgram("<MinerSettings><ExternalMinerList>" +
+                "<ExternalMiner><ID>1</ID><Description>Rig A</Description><Hostname>127.0.0.1:" + FreePort() + "</Hostname></ExternalMiner>" +
+                "<ExternalMiner><ID>2</ID><Description>Rig B</Description><Hostname>127.0.0.1:" + FreePort() + "</Hostname></ExternalMiner></ExternalMinerList></MinerSettings>" +
+                "<CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier>" +
+                "<SecuritySettings><UserAccountList><UserAccount><ID>5</ID><Username>bob</Username><UserGroupID>3</UserGroupID></UserAccount></UserAccountList>" +
+                "<UserGroupList><UserGroup><ID>3</ID><Name>Rig A only</Name><Mode>FullMiner</Mode><Set>Specify</Set><SelectedMinerList><int>1</int></SelectedMinerList></UserGroup></UserGroupList></SecuritySettings>" +
+                "<InterfaceSettings><WebServerPort>" + webPort + "</WebServerPort><WebServerEnabled>true</WebServerEnabled><WebAuthentication>true</WebAuthentication>" +
+                "<WebUsername>op</WebUsername><WebPassword>" + SimpleAES.Encrypt("pw") + "</WebPassword><ApiEnabled>true</ApiEnabled><ApiKeyEnabled>true</ApiKeyEnabled><ApiKey>k1</ApiKey></InterfaceSettings>", dir =>
+            {
+                string web = "http://127.0.0.1:" + webPort;
+                var session = new CookieContainer();
+
+                // The interface's own user and password.
+                Assert.Equal("/?status=failure", Send("POST", web + "/", session, "username=op&password=wrong").Location);
+                Assert.Equal(303, Send("GET", web + "/api/get_miners", session).Status);
+                Assert.Equal("/monitor", Send("POST", web + "/", session, "username=op&password=pw").Location);
+                Assert.Equal(2, JArray.Parse(Send("GET", web + "/api/get_miners", session).Body).Count);
+
+                // The API wants its key; a user it names sees the miners of the user's group only.
+                Assert.Equal(303, Send("GET", web + "/api/get_miners?k=bad", null).Status);
+                Assert.Equal(303, Send("GET", web + "/api/get_miners?k=k1&u=99", null).Status);
+                Assert.Equal(1, (int)JArray.Parse(Send("GET", web + "/api/get_miners?k=k1&u=5", null).Body).Single()["ID"]);
+
+                Assert.Equal(404, Send("GET", web + "/api/get_single_pool?id=9", session).Status);
+                Assert.Equal(404, Send("DELETE", web + "/api/get_single_pool?id=9", session).Status);
+                Assert.Equal(400, Send("POST", web + "/api/get_single_pool_list", session, "{\"WorkerName\":\"rig\"}", "application/json").Status);
+                Assert.Equal(404, Send("POST", web + "/api/set_miner_stop?id=9", session).Status);
+                // Two miners are over the unregistered edition's limit of one: no miner is started.
+                Assert.Equal(403, Send("DELETE", web + "/api/set_miner_stop?id=1", session).Status);
+            });
+        }
     }
 }
