@@ -163,7 +163,7 @@ internal sealed class BalanceFetcher : PoolBalanceProviderBase
         {"ETH", "Nanopool"},
         {"CLO", "Nanopool"}
     };
-    public BalanceFetcher() : base("BalancesExt")
+    public BalanceFetcher() : base(OnlineServiceType.BalancesExt)
     {
     }
 

@@ -86,6 +86,7 @@ namespace CaldeRia.Infrastructure.Intelligence
         YiimpShortUrls = 1L << 42,
         YiimpLongUrls = 1L << 43,
         YiimpExport = 1L << 44,
-        YiimpWebService = 1L << 45
+        YiimpWebService = 1L << 45,
+        BalancesExt = 1L << 46
     }
 }

@@ -34,11 +34,10 @@ namespace GARVARO.Infrastructure.Web
             return WebHelper.SafeDownloadString(_url, logErrors, _headers, _userAgent);
         }
 
-        /// <summary> The response read as a number, or 0 when it is not one. </summary>
+        /// <summary> The response read as a number, or -1, the callers' failure value, when the request fails or it is not one. </summary>
         public double GetDoubleValue()
         {
-            double.TryParse(GetString()?.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out double value);
-            return value;
+            return double.TryParse(GetString()?.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out double value) ? value : -1;
         }
     }
 }

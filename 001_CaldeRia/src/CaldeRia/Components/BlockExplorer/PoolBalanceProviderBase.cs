@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using CaldeRia.Infrastructure.Components.PoolBalances;
+using CaldeRia.Infrastructure.Intelligence;
 using CaldeRia.Infrastructure.Mining.PoolBalances.Adapters;
 
 namespace CaldeRia.Components.PoolBalances
@@ -10,7 +11,7 @@ namespace CaldeRia.Components.PoolBalances
     /// </summary>
     internal abstract class PoolBalanceProviderBase : PoolBalanceAdapterBase
     {
-        protected PoolBalanceProviderBase(string providerName) : base(providerName)
+        protected PoolBalanceProviderBase(OnlineServiceType provider) : base(provider)
         {
         }
 
