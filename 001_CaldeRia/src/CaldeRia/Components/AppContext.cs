@@ -212,6 +212,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProviderImpl()));
             // The host test of the managed network scan.
             ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester());
+            // Where the hosts' network scan results go.
+            ObjectContainer.AddSingleton<INetworkScanReporter>(new NetworkScanReporter());
             ObjectContainer.AddSingleton(new UpdateLicenseManager(CheckRegClient.Check));
             ObjectContainer.AddSingleton<IRegistrationManager>(new RegistrationManager());
             ObjectContainer.AddSingleton<IActiveSettingsProvider>(new ActiveSettings(PersistentConfig<ConfigData>.Data.ProfitSwitchingSettings));

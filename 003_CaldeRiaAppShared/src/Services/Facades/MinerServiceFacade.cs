@@ -8,6 +8,7 @@ using BriraRex.IntelliCom.Messaging;
 using BriraRex.IntelliCom.Serialize;
 using CaldeRia.App.Shared.Audit;
 using CaldeRia.App.Shared.Mining;
+using CaldeRia.App.Shared.NetworkScan;
 using CaldeRia.Infrastructure.Contracts.Audit;
 using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.Hosts;
@@ -99,8 +100,8 @@ namespace CaldeRia.App.Shared.Services.Facades
         }
 
         /// <summary>
-        /// A miner's status sent by the host goes into the miner of the same id; a batch result to
-        /// the reporter of its request; a general message (benchmark, diagnostics, help, GPU report)
+        /// A miner's status sent by the host goes into the miner of the same id; a batch result or
+        /// a network scan result to the reporter of its request; a general message (benchmark, diagnostics, help, GPU report)
         /// to the application's service events; a miner's control state likewise.
         /// </summary>
         private static void OnEvent(object sender, MessageEventArgs args)
@@ -108,6 +109,11 @@ namespace CaldeRia.App.Shared.Services.Facades
             if (args.Message.Header.Name == MinerCallbackEvents.ReportBatchResult)
             {
                 ObjectContainer.Get<IBatchReporter>()?.ReportBatchResult(args.Message.GetContent<ReportBatchResultDto>().BatchResult);
+                return;
+            }
+            if (args.Message.Header.Name == MinerCallbackEvents.ReportNetworkScanResult)
+            {
+                ObjectContainer.Get<INetworkScanReporter>()?.ReportNetworkScanResult(args.Message.GetContent<NetworkScanResult>());
                 return;
             }
             if (args.Message.Header.Name == MinerCallbackEvents.GeneralMessage)
