@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.CollectionManagers;
-using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Crypto;

@@ -136,7 +136,7 @@ namespace CaldeRia.Components.InterfaceProviders
                 Hostname = miner.GetHostname(),
                 GroupID = miner.GroupID,
                 Algorithm = miner.LastKnownAlgorithm,
-                // Managed has several names (Profit, Local...): the one shown is its first.
+                // Managed has aliases (Profit, Local...) that its name may come out as.
                 MinerType = miner.Type == CaldeRia.Infrastructure.Contracts.Miner.MinerType.External ? "External" : "Managed",
                 Enabled = miner.Enabled,
                 IsRunning = miner.IsRunningState,
