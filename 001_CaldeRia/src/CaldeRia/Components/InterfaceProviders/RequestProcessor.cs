@@ -231,7 +231,8 @@ namespace CaldeRia.Components.InterfaceProviders
                 return Json(new DashboardModel
                 {
                     TotalCount = miners.Count(m => m.Enabled || countDisabled),
-                    RunningCount = miners.Count(m => m.IsRunningState)
+                    RunningCount = miners.Count(m => m.IsRunningState),
+                    DashboardBalance = new App.Shared.MiningUi.Presentation.DashboardPresentation(group).GetBalance()
                 });
             });
         }
