@@ -15,6 +15,9 @@ using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components;
 using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Contracts.Audit;
+using CaldeRia.Infrastructure.Contracts.Miner;
+using Constants = CaldeRia.App.Shared.Application.Constants;
+using CaldeRia.Infrastructure.Entities;
 using GARVARO.Infrastructure;
 using Xunit;
 using static CaldeRia.Tests.TestTree;
@@ -95,6 +98,15 @@ namespace CaldeRia.Tests.ClientServer
                 var coin = (UserCoin)ObjectContainer.Get<IUserCoinCM>().GetById(1).Clone();
                 coin.Name = "Test coin 2";
                 Assert.Equal(SaveResult.Ok, ConfigSaver.Create().SaveCoinAsync(coin, null, null).Result);
+                // Change sets: a settings section, and a miner added through the miner change set (the server gives its id).
+                var settings = ConfigSaver.Create();
+                var global = settings.GlobalMinerSettings;
+                global.MinerRestartAttempts = 7;
+                settings.SetGlobalMinerSettings(global);
+                Assert.Equal(SaveResult.Ok, settings.SaveAsync(null, null, false).Result);
+                var added = ConfigSaver.Create();
+                added.SetExternalMinerChanges(new CollectionUpdate<ExternalMiner> { Added = { new ExternalMiner { ID = -1, Description = "Rig C" } } });
+                Assert.Equal(SaveResult.Ok, added.SaveMinerAsync(null, null, false).Result);
 
                 // An operator sees only the miner of the group's set, and may not change it without the miner configuration right, nor a coin.
                 Assert.Equal(UserAuthResult.Success, client.ConnectService("bob", "key-b", null).Result.AuthResult);
@@ -106,11 +118,17 @@ namespace CaldeRia.Tests.ClientServer
                 Assert.Equal(SaveResult.PermissionError, ConfigSaver.Create().SaveItemAsync(other, miners, false, null, null).Result);
                 coin.Name = "Test coin 3";
                 Assert.Equal(SaveResult.PermissionError, ConfigSaver.Create().SaveCoinAsync(coin, null, null).Result);
+                var refused = ConfigSaver.Create();
+                refused.SetExternalMinerChanges(new CollectionUpdate<ExternalMiner> { Updated = { other } });
+                Assert.Equal(SaveResult.PermissionError, refused.SaveMinerAsync(null, null, false).Result);
+                Assert.Equal(SaveResult.PermissionError, settings.SaveAsync(null, null, true).Result);
                 client.Disconnect();
 
                 // The server wrote the changes it took, and audited them under the signed-in user.
                 var saved = PersistentConfig<ConfigData>.LoadConfig(Path.Combine(dir, "config", "CaldeRia", Constants.ConfigFilename)).Config;
-                Assert.Equal(new[] { "Rig A2", "Rig B" }, saved.MinerSettings.ExternalMinerList.OrderBy(m => m.ID).Select(m => m.Description));
+                Assert.Equal(new[] { "Rig A2", "Rig B", "Rig C" }, saved.MinerSettings.ExternalMinerList.OrderBy(m => m.ID).Select(m => m.Description));
+                Assert.True(saved.MinerSettings.ExternalMinerList.Last().ID > 2);
+                Assert.Equal(7, saved.MinerSettings.GlobalMinerSettings.MinerRestartAttempts);
                 Assert.Equal("Test coin 2", Assert.Single(saved.UserCoinList).Name);
                 var audit = new AuditManager(Path.Combine(dir, "data", "CaldeRia")).GetAudit(new AuditFilter { UserId = 1, Category = AuditCategory.Unknown, Source = AuditSource.Api, Limit = 10 }).Result;
                 Assert.Contains(audit, a => a.MinerId == 1 && a.Action == AuditAction.Change && a.Category == AuditCategory.Miner);

@@ -7,12 +7,14 @@ using BriraRex.IntelliCom.Channel;
 using BriraRex.IntelliCom.Messaging;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.Application.Security;
+using CaldeRia.App.Shared.ClientServer.DtoMappers;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.Infrastructure.Dtos.ClientServices;
 using CaldeRia.Infrastructure.Entities;
+using CaldeRia.ResourceAccess.Data.Audit;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 using static CaldeRia.Infrastructure.Constants.IntelliComMinerConstants;
@@ -28,6 +30,7 @@ namespace CaldeRia.App.Shared.ClientServer.Client
     public sealed class IntelliComDistributedClient : IDistributedClient
     {
         private readonly XmlSerializer configSerializer;
+        private readonly Type[] configTypes;
         private ChannelHandler channel;
         private string lastEndpoint;
 
@@ -35,6 +38,18 @@ namespace CaldeRia.App.Shared.ClientServer.Client
         public IntelliComDistributedClient(Type[] configTypes)
         {
             configSerializer = new XmlSerializer(typeof(ConfigData), configTypes);
+            this.configTypes = configTypes;
+        }
+
+        /// <summary>
+        /// A change set as XML; its audit record, which has no constructor XML can use, travels in
+        /// the UpdateItemDto beside it.
+        /// </summary>
+        public static XmlSerializer CreateChangeSetSerializer(Type type, Type[] configTypes)
+        {
+            var overrides = new XmlAttributeOverrides();
+            overrides.Add(type, nameof(ConfigDataDto.AuditRecord), new XmlAttributes { XmlIgnore = true });
+            return new XmlSerializer(type, overrides, configTypes, null, null);
         }
 
         public ChannelTimeouts ChannelTimeouts { get; } = new ChannelTimeouts();
@@ -136,7 +151,7 @@ namespace CaldeRia.App.Shared.ClientServer.Client
 
         public async Task<StatusCode> UpdateConfig(ConfigDataDto config)
         {
-            return Status(await Command(DistributedClientCommands.UpdateConfig, Xml(nameof(ConfigDataDto), typeof(ConfigDataDto), config)).ConfigureAwait(false));
+            return Status(await Command(DistributedClientCommands.UpdateConfig, ChangeSet(typeof(ConfigDataDto), config, config.AuditRecord)).ConfigureAwait(false));
         }
 
         /// <summary> The server's copy of the saved item comes back in the DTO's Data. </summary>
@@ -162,7 +177,7 @@ namespace CaldeRia.App.Shared.ClientServer.Client
 
         public async Task<StatusCode> UpdateMiner(ConfigMinerDto config)
         {
-            return Status(await Command(DistributedClientCommands.UpdateMiner, Xml(nameof(ConfigMinerDto), typeof(ConfigMinerDto), config)).ConfigureAwait(false));
+            return Status(await Command(DistributedClientCommands.UpdateMiner, ChangeSet(typeof(ConfigMinerDto), config, config.AuditRecord)).ConfigureAwait(false));
         }
 
         public async Task<StatusCode> UpdateMinerSortOrder(SortOrderDto sortOrder)
@@ -186,6 +201,13 @@ namespace CaldeRia.App.Shared.ClientServer.Client
         private static UpdateItemDto Xml(string name, Type type, object value)
         {
             return new UpdateItemDto { Type = name, Data = XmlHelper.SerializeToString(type, value, false, false) };
+        }
+
+        private UpdateItemDto ChangeSet(Type type, object value, AuditRecord auditRecord)
+        {
+            var writer = new StringWriter();
+            CreateChangeSetSerializer(type, configTypes).Serialize(writer, value);
+            return new UpdateItemDto { Type = type.Name, AuditRecord = AuditDtoMapper.Create(auditRecord), Data = writer.ToString() };
         }
 
         /// <summary> The server's reply, or null when there is no connection. </summary>

@@ -9,6 +9,7 @@ using BriraRex.IntelliCom.Messaging;
 using CaldeRia.App.Shared.Account;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.Application.Security;
+using CaldeRia.App.Shared.ClientServer.Client;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Components;
@@ -41,11 +42,13 @@ namespace CaldeRia.App.Shared.ClientServer.Server
         public const string PortSwitch = "/serverport=";
 
         private readonly XmlSerializer configSerializer;
+        private readonly Type[] configTypes;
 
         /// <param name="configTypes">The types the configuration file is written with beside its own.</param>
         public DistributedService(Type[] configTypes) : base(new MessageSerializer())
         {
             configSerializer = new XmlSerializer(typeof(ConfigData), configTypes);
+            this.configTypes = configTypes;
         }
 
         public Task SendGeneralMessageAsync(MessageBase message)
@@ -76,6 +79,10 @@ namespace CaldeRia.App.Shared.ClientServer.Server
                     return UpdateItem(header, message.GetContent<UpdateItemDto>(), auth);
                 case DistributedClientCommands.UpdateCoin:
                     return UpdateCoin(header, message.GetContent<UpdateItemDto>(), auth);
+                case DistributedClientCommands.UpdateConfig:
+                    return UpdateConfig(header, message.GetContent<UpdateItemDto>(), auth);
+                case DistributedClientCommands.UpdateMiner:
+                    return UpdateMiner(header, message.GetContent<UpdateItemDto>(), auth);
             }
             return base.OnCommand(channel, message);
         }
@@ -151,6 +158,69 @@ namespace CaldeRia.App.Shared.ClientServer.Server
             var audit = dto.AuditRecord ?? new AuditRecordDto { Category = AuditCategory.Miner, Action = exists ? AuditAction.Change : AuditAction.Add, MinerId = miner.ID };
             var saved = await new ConfigCS(null, false).SaveItemAsync(miner, miners, false, new AuditRecord(audit.Category, audit.Action, audit.MinerId, audit.Data), auth.AuditUser).ConfigureAwait(false);
             return Message.CreateReply(header, new CommunicationResult(saved == SaveResult.Ok ? StatusCode.Ok : StatusCode.Failure), new UpdateItemDto { Type = dto.Type, Data = XmlHelper.SerializeToString(typeof(T), miners.GetById(miner.ID), false, false) });
+        }
+
+        private T ReadChangeSet<T>(UpdateItemDto dto)
+        {
+            return (T)IntelliComDistributedClient.CreateChangeSetSerializer(typeof(T), configTypes).Deserialize(new StringReader(dto.Data));
+        }
+
+        private static AuditRecord ToRecord(AuditRecordDto audit)
+        {
+            return audit == null ? null : new AuditRecord(audit.Category, audit.Action, audit.MinerId, audit.Data);
+        }
+
+        private static Message Reply(MessageHeader header, SaveResult saved)
+        {
+            return Message.CreateReply(header, saved == SaveResult.Ok ? StatusCode.Ok : StatusCode.Failure);
+        }
+
+        /// <summary> A change set of the settings: they are the whole program's, kept for administrators. </summary>
+        private async Task<Message> UpdateConfig(MessageHeader header, UpdateItemDto dto, AuthContext auth)
+        {
+            if (!ObjectContainer.Get<ISecurityManager>().IsAdminRequest(auth.UserGroup))
+            {
+                return Message.CreateReply(header, new CommunicationResult(StatusCode.Unauthorized, UserAuthResult.RequireMorePrivileges.ToString()));
+            }
+            var changes = ReadChangeSet<ConfigDataDto>(dto);
+            return Reply(header, await new ConfigCS(changes, false).SaveAsync(ToRecord(dto.AuditRecord), auth.AuditUser, changes.ForceSave).ConfigureAwait(false));
+        }
+
+        /// <summary>
+        /// A change set of miners, pools, hosts and clocking: each miner changed or removed needs the
+        /// miner configuration right for it, each added the right to add; the rest is for administrators.
+        /// </summary>
+        private async Task<Message> UpdateMiner(MessageHeader header, UpdateItemDto dto, AuthContext auth)
+        {
+            var changes = ReadChangeSet<ConfigMinerDto>(dto);
+            if (!MayChange(changes, auth.UserGroup))
+            {
+                return Message.CreateReply(header, new CommunicationResult(StatusCode.Unauthorized, UserAuthResult.RequireMorePrivileges.ToString()));
+            }
+            var set = new ConfigDataDto
+            {
+                ForceSave = changes.ForceSave, ManagedMinerList = changes.ManagedMinerList, ExternalMinerList = changes.ExternalMinerList, SinglePoolList = changes.SinglePoolList,
+                GroupPoolList = changes.GroupPoolList, HostList = changes.HostList, ClockingProfileList = changes.ClockingProfileList, ClockingGroupList = changes.ClockingGroupList
+            };
+            return Reply(header, await new ConfigCS(set, false).SaveMinerAsync(ToRecord(dto.AuditRecord), auth.AuditUser, changes.ForceSave).ConfigureAwait(false));
+        }
+
+        private static bool MayChange(ConfigMinerDto changes, UserGroup group)
+        {
+            var security = ObjectContainer.Get<ISecurityManager>();
+            if (security.IsAdminRequest(group))
+            {
+                return true;
+            }
+            if (changes.SinglePoolList != null || changes.GroupPoolList != null || changes.HostList != null || changes.ClockingProfileList != null || changes.ClockingGroupList != null)
+            {
+                return false;
+            }
+            var external = changes.ExternalMinerList ?? new CollectionUpdate<ExternalMiner>();
+            var managed = changes.ManagedMinerList ?? new CollectionUpdate<ManagedMiner>();
+            return external.Updated.Select(m => m.ID).Concat(managed.Updated.Select(m => m.ID)).Concat(external.Removed).Concat(managed.Removed)
+                       .All(id => security.HasAccess(SecureFeatureType.MinerConfig, id, group))
+                   && (external.Added.Count + managed.Added.Count == 0 || security.HasAccess(SecureFeatureType.AddNewMiner, group));
         }
 
         /// <summary> A coin changed by a client: coins are settings of the whole program, kept for administrators. </summary>
