@@ -64,8 +64,11 @@ namespace CaldeRia.Tests.ClientServer
             return process;
         }
 
-        [Fact]
-        public void ClientSignsInReadsTheServersConfigAndChangesAMinerAndACoinAGroupWithoutTheRightIsRefused()
+        /// <summary>
+        /// The server program in a second process and the client program's start here, which connects to the server its
+        /// settings name; test gets the client and the server's folder; the server ends afterwards.
+        /// </summary>
+        private static void WithServerAndClient(Action<IDistributedClient, string> test)
         {
             int port = FreePort();
             string dir = Path.Combine(Path.GetTempPath(), "cs-" + Guid.NewGuid().ToString("N"));
@@ -77,15 +80,31 @@ namespace CaldeRia.Tests.ClientServer
             var server = StartServer(dir, port);
             try
             {
-                // The client program's start connects to the server its settings name.
                 Components.AppContext.Start(new StorageManager(clientDir, clientDir));
                 var client = ObjectContainer.Get<IDistributedClient>();
                 Assert.Equal(ConnectionState.Connected, client.ConnectionState);
+                test(client, dir);
+                client.Disconnect();
+            }
+            finally
+            {
+                server.Kill();
+                server.WaitForExit();
+                ObjectContainer.Reset();
+                Directory.Delete(dir, true);
+            }
+        }
 
-                Assert.Equal(UserAuthResult.InvalidPassword, client.ConnectService("alice", "wrong", null).Result.AuthResult);
-                Assert.Equal(UserAuthResult.InvalidUser, client.ConnectService("carol", "key-a", null).Result.AuthResult);
-                Assert.False(client.GetConfig().Result);
+        private static ConfigData ServerFile(string dir)
+        {
+            return PersistentConfig<ConfigData>.LoadConfig(Path.Combine(dir, "config", "CaldeRia", Constants.ConfigFilename)).Config;
+        }
 
+        [Fact]
+        public void ClientSignsInReadsTheServersConfigAndTheServerTakesItsMinerCoinAndSettingsChanges()
+        {
+            WithServerAndClient((client, dir) =>
+            {
                 Assert.Equal(UserAuthResult.Success, client.ConnectService("alice", "key-a", null).Result.AuthResult);
                 Assert.True(client.GetConfig().Result);
                 var miners = ObjectContainer.Get<IExternalMinerCM>();
@@ -108,39 +127,52 @@ namespace CaldeRia.Tests.ClientServer
                 added.SetExternalMinerChanges(new CollectionUpdate<ExternalMiner> { Added = { new ExternalMiner { ID = -1, Description = "Rig C" } } });
                 Assert.Equal(SaveResult.Ok, added.SaveMinerAsync(null, null, false).Result);
 
-                // An operator sees only the miner of the group's set, and may not change it without the miner configuration right, nor a coin.
-                Assert.Equal(UserAuthResult.Success, client.ConnectService("bob", "key-b", null).Result.AuthResult);
-                Assert.True(client.GetConfig().Result);
-                var visible = Assert.Single(miners.GetAll());
-                Assert.Equal(2, visible.ID);
-                var other = visible.Clone();
-                other.Description = "Rig B2";
-                Assert.Equal(SaveResult.PermissionError, ConfigSaver.Create().SaveItemAsync(other, miners, false, null, null).Result);
-                coin.Name = "Test coin 3";
-                Assert.Equal(SaveResult.PermissionError, ConfigSaver.Create().SaveCoinAsync(coin, null, null).Result);
-                var refused = ConfigSaver.Create();
-                refused.SetExternalMinerChanges(new CollectionUpdate<ExternalMiner> { Updated = { other } });
-                Assert.Equal(SaveResult.PermissionError, refused.SaveMinerAsync(null, null, false).Result);
-                Assert.Equal(SaveResult.PermissionError, settings.SaveAsync(null, null, true).Result);
-                client.Disconnect();
-
-                // The server wrote the changes it took, and audited them under the signed-in user.
-                var saved = PersistentConfig<ConfigData>.LoadConfig(Path.Combine(dir, "config", "CaldeRia", Constants.ConfigFilename)).Config;
+                // The server wrote the changes, and audited them under the signed-in user.
+                var saved = ServerFile(dir);
                 Assert.Equal(new[] { "Rig A2", "Rig B", "Rig C" }, saved.MinerSettings.ExternalMinerList.OrderBy(m => m.ID).Select(m => m.Description));
-                Assert.True(saved.MinerSettings.ExternalMinerList.Last().ID > 2);
+                Assert.True(saved.MinerSettings.ExternalMinerList.Max(m => m.ID) > 2);
                 Assert.Equal(7, saved.MinerSettings.GlobalMinerSettings.MinerRestartAttempts);
                 Assert.Equal("Test coin 2", Assert.Single(saved.UserCoinList).Name);
                 var audit = new AuditManager(Path.Combine(dir, "data", "CaldeRia")).GetAudit(new AuditFilter { UserId = 1, Category = AuditCategory.Unknown, Source = AuditSource.Api, Limit = 10 }).Result;
                 Assert.Contains(audit, a => a.MinerId == 1 && a.Action == AuditAction.Change && a.Category == AuditCategory.Miner);
                 Assert.Contains(audit, a => a.Action == AuditAction.Change && a.Category == AuditCategory.Settings && a.Data == "TST");
-            }
-            finally
+            });
+        }
+
+        [Fact]
+        public void AWrongSignInReadsNothingAndAGroupWithoutTheRightSeesOnlyItsMinersAndChangesNothing()
+        {
+            WithServerAndClient((client, dir) =>
             {
-                server.Kill();
-                server.WaitForExit();
-                ObjectContainer.Reset();
-                Directory.Delete(dir, true);
-            }
+                Assert.Equal(UserAuthResult.InvalidPassword, client.ConnectService("alice", "wrong", null).Result.AuthResult);
+                Assert.Equal(UserAuthResult.InvalidUser, client.ConnectService("carol", "key-a", null).Result.AuthResult);
+                Assert.False(client.GetConfig().Result);
+
+                // An operator sees only the miner of the group's set, and may not change it without the miner
+                // configuration right, nor a coin or the settings.
+                Assert.Equal(UserAuthResult.Success, client.ConnectService("bob", "key-b", null).Result.AuthResult);
+                Assert.True(client.GetConfig().Result);
+                var miners = ObjectContainer.Get<IExternalMinerCM>();
+                var miner = Assert.Single(miners.GetAll()).Clone();
+                Assert.Equal(2, miner.ID);
+                miner.Description = "Rig B2";
+                Assert.Equal(SaveResult.PermissionError, ConfigSaver.Create().SaveItemAsync(miner, miners, false, null, null).Result);
+                var changes = ConfigSaver.Create();
+                changes.SetExternalMinerChanges(new CollectionUpdate<ExternalMiner> { Updated = { miner } });
+                Assert.Equal(SaveResult.PermissionError, changes.SaveMinerAsync(null, null, false).Result);
+                var coin = (UserCoin)ObjectContainer.Get<IUserCoinCM>().GetById(1).Clone();
+                coin.Name = "Test coin 2";
+                Assert.Equal(SaveResult.PermissionError, ConfigSaver.Create().SaveCoinAsync(coin, null, null).Result);
+                var global = changes.GlobalMinerSettings;
+                global.MinerRestartAttempts = 7;
+                changes.SetGlobalMinerSettings(global);
+                Assert.Equal(SaveResult.PermissionError, changes.SaveAsync(null, null, false).Result);
+
+                var saved = ServerFile(dir);
+                Assert.Equal(new[] { "Rig A", "Rig B" }, saved.MinerSettings.ExternalMinerList.Select(m => m.Description));
+                Assert.Equal("Test coin", Assert.Single(saved.UserCoinList).Name);
+                Assert.NotEqual(7, saved.MinerSettings.GlobalMinerSettings.MinerRestartAttempts);
+            });
         }
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
@@ -142,10 +140,10 @@ namespace CaldeRia.Components
                 AMClient.Init(AMClient.GetAllConfig().Find(c => c.ConfigClient.ServerName == server)
                     ?? new ConfigClientPath(server, new ConfigClient { ServerName = server }));
                 // The link to the server ("host:port"); signing in and reading its configuration follow.
-                var client = ObjectContainer.AddSingleton<IDistributedClient>(new IntelliComDistributedClient(ConfigTypes));
+                var client = new IntelliComDistributedClient(ConfigTypes);
+                ObjectContainer.AddSingleton<IDistributedClient>(client);
                 if (server.Length > 0)
-                    client.Connect(Dns.GetHostAddresses(NetHelper.RemovePortPart(server)).First(a => a.AddressFamily == AddressFamily.InterNetwork),
-                        NetHelper.GetPortPart(server) > 0 ? NetHelper.GetPortPart(server) : DistributedService.DefaultPort).Wait();
+                    client.Connect(server).Wait();
             }
 
             ObjectContainer.AddSingleton(PersistentConfig<ConfigData>.Data);

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 using BriraRex.IntelliCom.Channel;
@@ -80,6 +82,23 @@ namespace CaldeRia.App.Shared.ClientServer.Client
                 SetState(ConnectionState.Disconnected);
                 return StatusCode.ServiceUnavailable;
             }
+        }
+
+        /// <summary> Connects to the server named "host:port" (the default port when it names none). </summary>
+        public async Task<StatusCode> Connect(string server)
+        {
+            IPAddress address;
+            try
+            {
+                address = (await Dns.GetHostAddressesAsync(NetHelper.RemovePortPart(server)).ConfigureAwait(false)).First(a => a.AddressFamily == AddressFamily.InterNetwork);
+            }
+            catch (Exception ex)
+            {
+                Logger.LogException(ex, true, "Connect to server " + server);
+                return StatusCode.ServiceUnavailable;
+            }
+            int port = NetHelper.GetPortPart(server);
+            return await Connect(address, port > 0 ? port : Server.DistributedService.DefaultPort).ConfigureAwait(false);
         }
 
         private void SetState(ConnectionState state)
