@@ -155,6 +155,7 @@ namespace CaldeRia.Tests.ClientServer
                 var miners = ObjectContainer.Get<IExternalMinerCM>();
                 var miner = Assert.Single(miners.GetAll()).Clone();
                 Assert.Equal(2, miner.ID);
+                Assert.All(PersistentConfig<ConfigData>.Data.SecuritySettings.UserAccountList, a => Assert.Null(a.ApiKey));
                 miner.Description = "Rig B2";
                 Assert.Equal(SaveResult.PermissionError, ConfigSaver.Create().SaveItemAsync(miner, miners, false, null, null).Result);
                 var changes = ConfigSaver.Create();

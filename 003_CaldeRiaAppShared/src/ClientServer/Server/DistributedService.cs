@@ -112,11 +112,17 @@ namespace CaldeRia.App.Shared.ClientServer.Server
             return Message.CreateReply(message.Header, (object)new AuthResultDto { CurrentVersion = AssemblyHelper.GetVersionString() });
         }
 
-        /// <summary> The configuration as its file holds it, with the miners and pools the user group may see. </summary>
+        /// <summary> The configuration as its file holds it, with the miners and pools the user group may see; other than to administrators, without the accounts' keys. </summary>
         private string GetConfig(UserGroup userGroup)
         {
             var copy = (ConfigData)configSerializer.Deserialize(new StringReader(ToXml(PersistentConfig<ConfigData>.Data)));
-            copy.MinerSettings = ObjectContainer.Get<ISecurityManager>().FilterMinerSettings(copy.MinerSettings, userGroup);
+            var security = ObjectContainer.Get<ISecurityManager>();
+            copy.MinerSettings = security.FilterMinerSettings(copy.MinerSettings, userGroup);
+            if (!security.IsAdminRequest(userGroup))
+            {
+                // The accounts' API keys are their passwords here.
+                copy.SecuritySettings.UserAccountList.ForEach(a => a.ApiKey = null);
+            }
             return ToXml(copy);
         }
 
