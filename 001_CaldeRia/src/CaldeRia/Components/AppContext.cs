@@ -80,7 +80,7 @@ namespace CaldeRia.Components
         private readonly ShutdownToken shutdownToken = new ShutdownToken();
         private bool exited;
         private NancyHost webHost;
-        private IDistributedService distributedService;
+        private DistributedService distributedService;
 
         /// <summary> The rule triggers and actions of this program stored in the rules of the config. </summary>
         private static readonly Type[] ConfigTypes = { typeof(IdleTrigger), typeof(MinerInterfaceConnectedTrigger), typeof(OnNotificationOperationTrigger),
@@ -279,7 +279,8 @@ namespace CaldeRia.Components
             {
                 // Clients connect on the /serverport= switch's port, else the default one.
                 string port = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(DistributedService.PortSwitch))?.Substring(DistributedService.PortSwitch.Length);
-                distributedService = ObjectContainer.AddSingleton<IDistributedService>(new DistributedService(ConfigTypes));
+                distributedService = new DistributedService(ConfigTypes);
+                ObjectContainer.AddSingleton<IDistributedService>(distributedService);
                 distributedService.Start(IPAddress.Any, port != null ? int.Parse(port) : DistributedService.DefaultPort);
             }
         }
@@ -416,7 +417,7 @@ namespace CaldeRia.Components
                 MainForm.Close();
             shutdownToken.SetShutDown();
             webHost?.Stop();
-            (distributedService as DistributedService)?.Stop();
+            distributedService?.Stop();
             PersistentConfig<ConfigData>.Changed -= configChanged;
             SaveConfig();
             if (IsClient())
