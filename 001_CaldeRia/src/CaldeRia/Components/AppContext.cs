@@ -142,6 +142,8 @@ namespace CaldeRia.Components
             context.configChanged = (s, e) => context.SaveConfig();
             PersistentConfig<ConfigData>.Changed += context.configChanged;
             RegisterServices();
+            // The loaded miners reach their hosts and pools by id, so a command for a miner goes to the agent that runs it.
+            ObjectContainer.Get<IMinerCollection>().GetAllMiners().ForEach(m => m.UpdateLinkedObjects());
             ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
             ObjectContainer.AddSingleton<App.Shared.Intelligence.Notifications.INotificationChannelManager>(new NotificationChannelManager());
             return context;
