@@ -55,9 +55,9 @@ namespace CaldeRia.Tests.Managed
                 _ = client.TransportConnected(await new TcpFactory(IPAddress.Loopback, port).Connect());
                 await client.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = "secret" }));
                 var engine = new MinerEngineSettings { Type = "Sgminer", Algorithm = "x11", AutoDownload = false, EnginePath = script };
-                var selected = new ManagedMiner { ID = 7101, CommandLineParams = "-I 20", EngineSettings = engine, GpuSelectionType = MinerGpuSelectionType.SelectedList };
+                var selected = new ManagedMiner { ID = 7601, CommandLineParams = "-I 20", EngineSettings = engine, GpuSelectionType = MinerGpuSelectionType.SelectedList };
                 selected.GpuSelectionList.AddRange(new[] { 1, 5 });
-                var all = new ManagedMiner { ID = 7102, CommandLineParams = "-I 20", EngineSettings = engine };
+                var all = new ManagedMiner { ID = 7602, CommandLineParams = "-I 20", EngineSettings = engine };
                 var settings = new MinerSettings();
                 settings.ManagedMinerList.Add(selected);
                 settings.ManagedMinerList.Add(all);
