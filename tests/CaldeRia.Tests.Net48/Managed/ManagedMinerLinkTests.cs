@@ -72,6 +72,7 @@ namespace CaldeRia.Tests.Managed
                 "<HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname></Host></HostList></MinerSettings>" +
                 "<CollectionNextIdentifier><ManagedMinerId>2</ManagedMinerId></CollectionNextIdentifier></ConfigData>");
             var web = Start("dotnet", "\"" + Path.Combine(Root(), "stubs", "WebStandIn", "bin", "Debug", "net10.0", "WebStandIn.dll") + "\" \"" + Path.Combine(dir, "web") + "\" " + webPort, dir, webPort);
+            // The agent's console log goes to a file, so no unread pipe stops it.
             var agent = Start("sh", "-c 'echo; exec dotnet \"" + Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll") + "\" --console > " + dir + "/agent.out 2>&1'", dir, webPort);
             ObjectContainer.Reset();
             int pid = 0;
@@ -100,12 +101,12 @@ namespace CaldeRia.Tests.Managed
                 commands.Restart(commands.ById(1));
                 string console = WaitForConsole(miner, "FakeMiner listening on 127.0.0.1:" + apiPort);
                 Assert.Contains("sgminer --kernel x11 --device 1 --port " + apiPort + " as pid", console);
-                pid = int.Parse(Regex.Match(console, "as pid (\\d+)").Groups[1].Value);
+                pid = int.Parse(Regex.Match(console, "as pid (\\d+)", RegexOptions.RightToLeft).Groups[1].Value);
 
                 // Killed, it is started again.
                 Process.GetProcessById(pid).Kill();
                 console = WaitForConsole(miner, "as pid (?!" + pid + "\\b)\\d+[\\s\\S]*FakeMiner listening");
-                pid = int.Parse(Regex.Match(console, "as pid (\\d+)").Groups[1].Value);
+                pid = int.Parse(Regex.Match(console, "as pid (\\d+)", RegexOptions.RightToLeft).Groups[1].Value);
 
                 // Stopped on command, with the batch commands before its starts and after its stops.
                 commands.Stop(commands.ById(1));
