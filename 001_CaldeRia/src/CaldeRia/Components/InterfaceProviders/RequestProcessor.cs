@@ -136,7 +136,7 @@ namespace CaldeRia.Components.InterfaceProviders
                 Hostname = miner.GetHostname(),
                 GroupID = miner.GroupID,
                 Algorithm = miner.LastKnownAlgorithm,
-                // Managed has several names (Profit, Local...): the one shown is its first.
+                // Managed has aliases (Profit, Local...) that its name may come out as.
                 MinerType = miner.Type == CaldeRia.Infrastructure.Contracts.Miner.MinerType.External ? "External" : "Managed",
                 Enabled = miner.Enabled,
                 IsRunning = miner.IsRunningState,
@@ -231,7 +231,8 @@ namespace CaldeRia.Components.InterfaceProviders
                 return Json(new DashboardModel
                 {
                     TotalCount = miners.Count(m => m.Enabled || countDisabled),
-                    RunningCount = miners.Count(m => m.IsRunningState)
+                    RunningCount = miners.Count(m => m.IsRunningState),
+                    DashboardBalance = new App.Shared.MiningUi.Presentation.DashboardPresentation(group).GetBalance()
                 });
             });
         }
