@@ -173,6 +173,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IUserAccountCM>(new UserAccountCollectionManager());
             ObjectContainer.AddSingleton<IUserCoinCM>(new UserCoinCollectionManager());
             ObjectContainer.AddSingleton<IUserRuleCM>(new UserRuleCollectionManager());
+            // Records the enabled rules as a checkpoint each time the settings change them.
+            ObjectContainer.AddSingleton(new RuleStateManager());
             ObjectContainer.AddSingleton<IWalletCM>(new WalletCollectionManager());
             ObjectContainer.AddSingleton<IPoolBalanceCM>(new PoolBalanceCollectionManager());
             ObjectContainer.AddSingleton<IExchangeBalanceCM>(new ExchangeBalanceCollectionManager());
