@@ -201,6 +201,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IWalletBalanceManager, IWalletBalanceCS>(new WalletBalanceManager());
             ObjectContainer.AddSingleton<IStatisticsStore>(new StatisticsStore(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
             ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
+            ObjectContainer.AddSingleton<IHashrateTrend>(new HashrateTrend());
             ObjectContainer.AddSingleton<IProfitCalculator>(new ProfitCalculator());
             ObjectContainer.AddSingleton<IAppSoftwareDefinitionManager>(new AppSoftwareDefinitionManager());
             ObjectContainer.AddSingleton<IServiceAdapterEvents>(new ServiceAdapterEvents());
@@ -246,6 +247,8 @@ namespace CaldeRia.Components
                 {
                     ObjectContainer.Get<ISystemOverviewManager>().PossibleRun();
                     ObjectContainer.Get<IExchangeBalanceManager>().PossibleRun();
+                    // The hashrates the hashrate trend rules compare, while such a rule is enabled.
+                    ObjectContainer.Get<IHashrateTrend>().PossibleRun();
                     // Once the main window is up, so the dialog opens on its thread.
                     if (PersistentConfig<ConfigData>.Data.CheckUpdates && (MainForm == null || MainForm.IsHandleCreated))
                         updates.PossibleRun();
