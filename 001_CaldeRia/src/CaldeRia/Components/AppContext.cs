@@ -189,6 +189,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IUserAccountCM>(new UserAccountCollectionManager());
             ObjectContainer.AddSingleton<IUserCoinCM>(new UserCoinCollectionManager());
             ObjectContainer.AddSingleton<IUserRuleCM>(new UserRuleCollectionManager());
+            // Records the enabled rules as a checkpoint each time the settings change them.
+            ObjectContainer.AddSingleton(new RuleStateManager());
             ObjectContainer.AddSingleton<IWalletCM>(new WalletCollectionManager());
             ObjectContainer.AddSingleton<IPoolBalanceCM>(new PoolBalanceCollectionManager());
             ObjectContainer.AddSingleton<IExchangeBalanceCM>(new ExchangeBalanceCollectionManager());
@@ -215,6 +217,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IWalletBalanceManager, IWalletBalanceCS>(new WalletBalanceManager());
             ObjectContainer.AddSingleton<IStatisticsStore>(new StatisticsStore(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
             ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
+            ObjectContainer.AddSingleton<IHashrateTrend>(new HashrateTrend());
             ObjectContainer.AddSingleton<IProfitCalculator>(new ProfitCalculator());
             ObjectContainer.AddSingleton<IAppSoftwareDefinitionManager>(new AppSoftwareDefinitionManager());
             ObjectContainer.AddSingleton<IServiceAdapterEvents>(new ServiceAdapterEvents());
@@ -262,6 +265,8 @@ namespace CaldeRia.Components
                 {
                     ObjectContainer.Get<ISystemOverviewManager>().PossibleRun();
                     ObjectContainer.Get<IExchangeBalanceManager>().PossibleRun();
+                    // The hashrates the hashrate trend rules compare, while such a rule is enabled.
+                    ObjectContainer.Get<IHashrateTrend>().PossibleRun();
                     // Once the main window is up, so the dialog opens on its thread.
                     if (PersistentConfig<ConfigData>.Data.CheckUpdates && (MainForm == null || MainForm.IsHandleCreated))
                         updates.PossibleRun();
