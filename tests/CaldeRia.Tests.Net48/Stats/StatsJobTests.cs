@@ -10,6 +10,9 @@ using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Intelligence.History;
 using CaldeRia.App.Shared.Mining;
+using CaldeRia.App.Shared.Rules;
+using CaldeRia.App.Shared.Rules.RuleAction;
+using CaldeRia.App.Shared.Rules.RuleTrigger;
 using CaldeRia.App.Shared.Services.Facades;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components;
@@ -34,23 +37,24 @@ namespace CaldeRia.Tests.Stats
         }
 
         /// <summary>
-        /// The day before the start, as the statistics store keeps it: a sample every five minutes
-        /// from 24 hours back to 2 hours back; rigs 1 and 2 at 10 and 20 TH/s (in kH/s) and 60 and
-        /// 70 degrees, rig 3 down (its address is wrong) with no hashrate and no temperature.
+        /// The two days before the start, as the statistics store keeps them: a sample every five
+        /// minutes from 48 hours back to 2 hours back; rigs 1 and 2 at 10 and 20 TH/s (in kH/s), 1
+        /// and 2 kW, 60 and 70 degrees, except rig 1 at 5 TH/s for the last 4 hours; rig 3 down
+        /// (its address is wrong), with no hashrate and no temperature.
         /// </summary>
-        private static void SeedDay(string dir)
+        private static void SeedDays(string dir)
         {
             new StatisticsStore(dir).InitializeStore(60);
             var command = new CommandContext { SqlCommand = "INSERT INTO Stats (MinerId, Ts, Hashrate, Temp, ExtraTemp, Profit, Revenue, Power, Up, Software, Pool, Coin) VALUES (@m, @ts, @h, @t, 0, 0, 0, @p, @up, '', '', '')" };
             var helper = new TimestampHelper(60);
-            for (var time = DateTime.UtcNow.AddHours(-24); time < DateTime.UtcNow.AddHours(-2); time = time.AddMinutes(5))
+            for (var time = DateTime.UtcNow.AddHours(-48); time < DateTime.UtcNow.AddHours(-2); time = time.AddMinutes(5))
             {
                 foreach (int id in new[] { 1, 2, 3 })
                 {
                     var values = new StringPairList();
                     values.Add("@m", id.ToString(CultureInfo.InvariantCulture));
                     values.Add("@ts", helper.GetSlot(time).ToString(CultureInfo.InvariantCulture));
-                    values.Add("@h", (id == 3 ? 0 : id * 1e10).ToString("R", CultureInfo.InvariantCulture));
+                    values.Add("@h", (id == 3 ? 0 : id == 1 && time > DateTime.UtcNow.AddHours(-6) ? 5e9 : id * 1e10).ToString("R", CultureInfo.InvariantCulture));
                     values.Add("@t", (id == 3 ? 0 : 50 + id * 10).ToString(CultureInfo.InvariantCulture));
                     values.Add("@p", (id == 3 ? 0 : id * 1000).ToString(CultureInfo.InvariantCulture));
                     values.Add("@up", id == 3 ? "0" : "1");
@@ -63,10 +67,11 @@ namespace CaldeRia.Tests.Stats
         /// <summary>
         /// The desktop start with two fake rigs behind the agent and a third whose address answers
         /// nothing: the history thread adds each rig's sample to the statistics store, the day's
-        /// hourly totals come back for the graph, and disabling the third rig is audited.
+        /// hourly totals come back for the graph, the rule on the hashrate trend changes the rig whose
+        /// hashrate fell, and that change and the user's disabling the third rig are audited.
         /// </summary>
         [Fact]
-        public void ADayOfTwoFakeRigsIsDrawnAsOneGraph_AndDisablingTheThirdIsAudited()
+        public void ADayOfTwoFakeRigsIsDrawnAsOneGraph_TheRigWhoseHashrateFellIsChangedByRule_AndChangesAreAudited()
         {
             int agentPort = FreePort(), portA = FreePort(), portB = FreePort(), portNone = FreePort();
             string agentDir = AgentFolder(agentPort);
@@ -75,8 +80,9 @@ namespace CaldeRia.Tests.Stats
             File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename),
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList>" + Miner(1, portA) + Miner(2, portB) + Miner(3, portNone) +
                 "</ExternalMinerList><HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname><IsRemoteProxy>true</IsRemoteProxy></Host></HostList></MinerSettings>" +
-                "<CollectionNextIdentifier><ExternalMinerId>4</ExternalMinerId></CollectionNextIdentifier></ConfigData>");
-            SeedDay(dir);
+                "<ExternalTemplateList><ExternalMiner><ID>1</ID><Description>Slow rigs</Description><StatusQueryInterval>7</StatusQueryInterval></ExternalMiner></ExternalTemplateList>" +
+                "<IgnoreRulesOnStartup>0</IgnoreRulesOnStartup><CollectionNextIdentifier><ExternalMinerId>4</ExternalMinerId><ExternalTemplateId>2</ExternalTemplateId></CollectionNextIdentifier></ConfigData>");
+            SeedDays(dir);
             string fakeMiner = Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll");
             var rigA = Run(fakeMiner, "--port " + portA + " --ghs 14000 --pool stratum+tcp://127.0.0.1:3333,rig.a");
             var rigB = Run(fakeMiner, "--port " + portB + " --ghs 28000 --pool stratum+tcp://127.0.0.1:3333,rig.b");
@@ -95,6 +101,16 @@ namespace CaldeRia.Tests.Stats
                 for (var until = DateTime.UtcNow.AddSeconds(30); facade.TestService(host, "secret").State == ServiceState.ServiceUnavailable && DateTime.UtcNow < until;)
                     Thread.Sleep(500);
                 Assert.True(facade.UpdateSettingsAsync(host, config.MinerSettings).Result);
+                // Rigs whose hashrate of the last hours is 20 % below that of the past week get the
+                // template of the slow rigs.
+                var rules = ObjectContainer.Get<IUserRuleCM>();
+                var rule = rules.CreateNewItem();
+                rule.Description = "slow rigs";
+                rule.Enabled = true;
+                rule.ApplyAll = true;
+                rule.TriggerList = new List<RuleTriggerBase> { new HashrateTrendTrigger { PercentDrop = 20 } };
+                rule.ActionList = new List<RuleActionBase> { new ApplyExternalTemplateAction { TemplateId = 1 } };
+                rules.CommitItem(rule);
                 context.StartManagers();
 
                 // The user disables the rig that answers nothing.
@@ -103,7 +119,8 @@ namespace CaldeRia.Tests.Stats
 
                 // The program writes no sample in its first 90 seconds, while the rigs connect.
                 var history = ObjectContainer.Get<IHistoryCS>();
-                for (var until = DateTime.UtcNow.AddSeconds(110); DateTime.UtcNow < until && !history.GetLongTermHistory(miners, 3, 60).Result.Any(e => e.Hashrate > 0);)
+                var audit = ObjectContainer.Get<IAuditCS>();
+                for (var until = DateTime.UtcNow.AddSeconds(120); DateTime.UtcNow < until && !(history.GetLongTermHistory(miners, 3, 60).Result.Any(e => e.Hashrate > 0) && audit.GetAuditByMiner(1).Result.Count > 0);)
                     Thread.Sleep(1000);
 
                 var day = history.GetLongTermHistory(miners, 1440, 3600).Result;
@@ -130,13 +147,19 @@ namespace CaldeRia.Tests.Stats
                 Assert.Equal(1, uptime.Single(m => m.MinerId == 1).Uptime);
                 Assert.Equal(0, uptime.Single(m => m.MinerId == 3).Uptime);
 
-                // The change is recorded for the user, shown with its action's text.
-                var audit = ObjectContainer.Get<IAuditCS>();
+                // The user's change is recorded for the user, shown with its action's text.
                 var entry = Assert.Single(audit.GetAuditByMiner(3).Result);
                 Assert.Equal(AuditAction.Disabled, entry.Action);
                 Assert.Equal("admin", entry.AuditUser.Username);
                 Assert.Equal("Disable", LocAudit.GetAction(entry.Action));
-                Assert.Empty(audit.GetAuditByMiner(1).Result);
+                // The rule changed rig 1, whose hashrate fell by half, recorded for the rule; rig 2
+                // held its hashrate.
+                entry = audit.GetAuditByMiner(1).Result.Last();
+                Assert.Equal(AuditAction.MinerChanged, entry.Action);
+                Assert.Equal(AuditSource.Rule, entry.AuditUser.Source);
+                Assert.Equal("Slow rigs", entry.Data);
+                Assert.Equal(7, miners[0].StatusQueryInterval);
+                Assert.Empty(audit.GetAuditByMiner(2).Result);
             }
             finally
             {

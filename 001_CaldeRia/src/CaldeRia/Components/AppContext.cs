@@ -188,6 +188,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IExchangeBalanceManager>(new ExchangeBalanceManager());
             ObjectContainer.AddSingleton<IStatisticsStore>(new StatisticsStore(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
             ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
+            ObjectContainer.AddSingleton<IHashrateTrend>(new HashrateTrend());
             ObjectContainer.AddSingleton<IProfitCalculator>(new ProfitCalculator());
             ObjectContainer.AddSingleton<IAppSoftwareDefinitionManager>(new AppSoftwareDefinitionManager());
             ObjectContainer.AddSingleton<IServiceAdapterEvents>(new ServiceAdapterEvents());
@@ -226,11 +227,12 @@ namespace CaldeRia.Components
             };
             new Thread(() =>
             {
-                // The downloaded overview and the exchange balances, each when its interval is due.
+                // The downloaded overview, the exchange balances and the hashrate trend, each when its interval is due.
                 while (!shutdownToken.IsShuttingDown)
                 {
                     ObjectContainer.Get<ISystemOverviewManager>().PossibleRun();
                     ObjectContainer.Get<IExchangeBalanceManager>().PossibleRun();
+                    ObjectContainer.Get<IHashrateTrend>().PossibleRun();
                     // Once the main window is up, so the dialog opens on its thread.
                     if (PersistentConfig<ConfigData>.Data.CheckUpdates && (MainForm == null || MainForm.IsHandleCreated))
                         updates.PossibleRun();
