@@ -260,7 +260,7 @@ namespace CaldeRia.Components
             };
             new Thread(() =>
             {
-                // The downloaded overview and the exchange balances, each when its interval is due.
+                // The downloaded overview, the exchange balances and the hashrate trend, each when its interval is due.
                 while (!shutdownToken.IsShuttingDown)
                 {
                     ObjectContainer.Get<ISystemOverviewManager>().PossibleRun();
