@@ -424,8 +424,11 @@ namespace CaldeRia.App.Shared.Coins.CoinStatServices
                         Logger.LogWarning("Null, or 0 for coin stats coin stats provider: " + provider.ToString() + ", using preconfigured values read from db or file.");
                     }
 
+                    // Stored stats carry the provider their adapter stamps (CoinStatsApi runs the
+                    // WhatToMine adapter, NicehashApi the CoinToMine one), so they are matched by adapter.
+                    var source = ObjectContainer.Get<ICoinStatSource>();
                     var preConf = _configData.CoinSettings.CoinStatsList
-                        .FindAll(d => d.SourceProviderType == provider);
+                        .FindAll(d => source.GetAdapter(d.SourceProviderType) == source.GetAdapter(provider));
 
                     allCoinStats.AddRange(preConf);
                 }

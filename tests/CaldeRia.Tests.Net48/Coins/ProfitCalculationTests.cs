@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using CaldeRia.App.Shared.Coins.CoinStatServices;
+using CaldeRia.Infrastructure.Components.Currency;
+using CaldeRia.Infrastructure.Mining.Currency;
+using CaldeRia.Infrastructure.Mining.SystemOverview;
+using CaldeRia.Tests.Mining;
+using GARVARO.Infrastructure;
+using Xunit;
+
+namespace CaldeRia.Tests.Coins
+{
+    [Collection(WebStandInCollection.Name)]
+    public class ProfitCalculationTests
+    {
+        private readonly WebStandInServer server;
+
+        public ProfitCalculationTests(WebStandInServer server)
+        {
+            this.server = server;
+        }
+
+        [Fact]
+        public void CoinsPerDay_EtchashDifficultyCountsHashes_Sha256CountsUnitsOf2To32()
+        {
+            CoinProgram.Run(dir =>
+            {
+                var calculator = ObjectContainer.Get<ICoinCalculator>();
+                var etc = new CoinStats { ShortName = "ETC", Algorithm = "etchash", Difficulty = 1.8e15, Reward = 2.56, PriceRelativeBtc = 0.0004, ValueInBtc = true, SourceProviderType = CoinStatProvider.WhatToMine };
+                var btc = new CoinStats { ShortName = "BTC", Algorithm = "sha256", Difficulty = 9e13, Reward = 3.125, SourceProviderType = CoinStatProvider.WhatToMine };
+
+                // 500 MH/s: 5e8 * 86400 * 2.56 / 1.8e15 coins a day.
+                Assert.Equal(0.06144, calculator.CalculateCoinsPerDay(etc, 5e8), 10);
+                Assert.Equal(0.06144 * 0.0004, calculator.StaticRevenuePerDayInBtc(5e8, etc), 12);
+                // 100 TH/s: 1e14 * 86400 * 3.125 / (9e13 * 2^32).
+                Assert.Equal(1e14 * 86400 * 3.125 / (9e13 * Math.Pow(2, 32)), calculator.CalculateCoinsPerDay(btc, 1e14), 15);
+            });
+        }
+
+        [Fact]
+        public void Refresh_DefaultProviderServingNoCoins_KeepsTheStoredStatsOfItsAdapter()
+        {
+            server.Serve("api.vendor.example/prod/SystemOverview", "{}");
+            server.Serve("api.vendor.example/cachedprod/SystemDetails",
+                "{\"Coins\":{\"Version\":3,\"List\":[{\"ShortName\":\"RVN\",\"Name\":\"Ravencoin\",\"Algorithm\":\"kawpow\"}]}}");
+            server.Serve("whattomine.com/coins.json", "{\"coins\":{}}");
+            server.Serve("whattomine.com/calculators.json", "{\"coins\":{}}");
+
+            CoinProgram.Run(dir =>
+            {
+                var settings = CoinProgram.Config.CoinSettings;
+                // The start's default provider for a new configuration runs the WhatToMine adapter,
+                // whose stats are stamped WhatToMine.
+                Assert.Equal(CoinStatProvider.CoinStatsApi, settings.CoinStatProviderList.Single());
+                settings.CoinStatsList = new List<CoinStats> { new CoinStats { ShortName = "RVN", Algorithm = "kawpow", SourceProviderType = CoinStatProvider.WhatToMine, PriceRelativeBtc = 3e-7 } };
+                var manager = (CoinServicesManager)ObjectContainer.Get<ICoinServicesManager>();
+                var updated = new ManualResetEventSlim();
+                manager.Updated += (s, e) => updated.Set();
+
+                ObjectContainer.Get<ISystemOverviewManager>().UpdateNow().Wait();
+                manager.Run();
+
+                Assert.True(updated.Wait(TimeSpan.FromSeconds(20)));
+                Assert.Equal(new[] { "RVN" }, CoinProgram.Config.OnlineCoinList.Select(c => c.ShortName));
+            });
+        }
+    }
+}
