@@ -157,6 +157,10 @@ namespace CaldeRia.Components
                 ObjectContainer.AddSingleton<ICoinServicesCS>(new ClientCoinServicesCS((IntelliComDistributedClient)ObjectContainer.Get<IDistributedClient>()));
             // The loaded miners reach their hosts and pools by id, so a command for a miner goes to the agent that runs it.
             ObjectContainer.Get<IMinerCollection>().GetAllMiners().ForEach(m => m.UpdateLinkedObjects());
+            // The loaded miners reach their hosts and pools by id, so a command for a miner goes to the agent that runs it.
+            ObjectContainer.Get<IMinerCollection>().GetAllMiners().ForEach(m => m.UpdateLinkedObjects());
+            if (context.IsClient())
+                ObjectContainer.AddSingleton<ICoinServicesCS>(new ClientCoinServicesCS((IntelliComDistributedClient)ObjectContainer.Get<IDistributedClient>()));
             ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
             ObjectContainer.AddSingleton<App.Shared.Intelligence.Notifications.INotificationChannelManager>(new NotificationChannelManager());
             return context;
