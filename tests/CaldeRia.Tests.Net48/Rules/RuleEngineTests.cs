@@ -127,5 +127,43 @@ namespace CaldeRia.Tests.Rules
                 Assert.True(rules.GetById(other.ID).Enabled);
             });
         }
+
+        /// <summary>
+        /// A rule that runs another rule runs it once, even when that one names the first again;
+        /// the history keeps the last 200 runs.
+        /// </summary>
+        [Fact]
+        public void LinkedRulesRunOneHopAndTheHistoryKeepsTheLast200Runs()
+        {
+            InContext((context, config) =>
+            {
+                var rules = ObjectContainer.Get<IUserRuleCM>();
+                var first = rules.CreateNewItem();
+                first.Description = "First";
+                rules.CommitItem(first);
+                var second = rules.CreateNewItem();
+                second.Description = "Second";
+                second.RunOtherRule = true;
+                second.RunOtherRuleId = first.ID;
+                rules.CommitItem(second);
+                var linked = rules.GetById(first.ID).Clone();
+                linked.RunOtherRule = true;
+                linked.RunOtherRuleId = second.ID;
+                rules.CommitItem(linked);
+                var manager = new RuleManager();
+                var miners = TriggeredMiner.CreateTriggeredList(ObjectContainer.Get<IMinerCollection>().GetAllMiners().ToList());
+
+                manager.DoAction(rules.GetById(first.ID), miners);
+                Assert.Equal(new[] { "First", "Second" }, manager.GetHistoryList().Select(h => h.Rule));
+
+                for (int i = 0; i < 199; i++)
+                    manager.DoAction(new UserRule { Description = "Run " + i }, miners);
+                var history = manager.GetHistoryList();
+                Assert.Equal(200, history.Count);
+                Assert.Equal("Second", history[0].Rule);
+                Assert.Equal("Run 198", history[199].Rule);
+                Assert.Equal(2, history[199].MinerCount);
+            });
+        }
     }
 }
