@@ -40,13 +40,15 @@ namespace CaldeRia.Tests.Stats
         /// The two days before the start, as the statistics store keeps them: a sample every five
         /// minutes from 48 hours back to 2 hours back; rigs 1 and 2 at 10 and 20 TH/s (in kH/s), 1
         /// and 2 kW, 60 and 70 degrees, except rig 1 at 5 TH/s for the last 4 hours; rig 3 down
-        /// (its address is wrong), with no hashrate and no temperature.
+        /// (its address is wrong), with no hashrate and no temperature; and rig 2 up for half of the
+        /// hour 3.5 hours back, at 2 TH/s.
         /// </summary>
         private static void SeedDays(string dir)
         {
             new StatisticsStore(dir).InitializeStore(60);
             var command = new CommandContext { SqlCommand = "INSERT INTO Stats (MinerId, Ts, Hashrate, Temp, ExtraTemp, Profit, Revenue, Power, Up, Software, Pool, Coin) VALUES (@m, @ts, @h, @t, 0, 0, 0, @p, @up, '', '', '')" };
             var helper = new TimestampHelper(60);
+            int halfUpHour = helper.ToTimestamp(DateTime.UtcNow.AddHours(-3.5)) / 3600;
             for (var time = DateTime.UtcNow.AddHours(-48); time < DateTime.UtcNow.AddHours(-2); time = time.AddMinutes(5))
             {
                 foreach (int id in new[] { 1, 2, 3 })
@@ -54,10 +56,11 @@ namespace CaldeRia.Tests.Stats
                     var values = new StringPairList();
                     values.Add("@m", id.ToString(CultureInfo.InvariantCulture));
                     values.Add("@ts", helper.GetSlot(time).ToString(CultureInfo.InvariantCulture));
-                    values.Add("@h", (id == 3 ? 0 : id == 1 && time > DateTime.UtcNow.AddHours(-6) ? 5e9 : id * 1e10).ToString("R", CultureInfo.InvariantCulture));
+                    bool halfUp = id == 2 && helper.ToTimestamp(time) / 3600 == halfUpHour;
+                    values.Add("@h", (id == 3 ? 0 : id == 1 && time > DateTime.UtcNow.AddHours(-6) ? 5e9 : halfUp ? 2e9 : id * 1e10).ToString("R", CultureInfo.InvariantCulture));
                     values.Add("@t", (id == 3 ? 0 : 50 + id * 10).ToString(CultureInfo.InvariantCulture));
                     values.Add("@p", (id == 3 ? 0 : id * 1000).ToString(CultureInfo.InvariantCulture));
-                    values.Add("@up", id == 3 ? "0" : "1");
+                    values.Add("@up", id == 3 ? "0" : halfUp ? "0.5" : "1");
                     command.Items.Add(new DbCommandItem(values));
                 }
             }
@@ -153,7 +156,7 @@ namespace CaldeRia.Tests.Stats
                 Assert.Equal("admin", entry.AuditUser.Username);
                 Assert.Equal("Disable", LocAudit.GetAction(entry.Action));
                 // The rule changed rig 1, whose hashrate fell by half, recorded for the rule; rig 2
-                // held its hashrate.
+                // held its hashrate in every hour it was up throughout (the half hour does not count).
                 entry = audit.GetAuditByMiner(1).Result.Last();
                 Assert.Equal(AuditAction.MinerChanged, entry.Action);
                 Assert.Equal(AuditSource.Rule, entry.AuditUser.Source);
