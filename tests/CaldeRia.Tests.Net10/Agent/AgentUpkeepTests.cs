@@ -90,7 +90,7 @@ namespace CaldeRia.Tests.Agent
                     ID = 7101 + i,
                     Autostart = true,
                     CommandLineParams = Path.Combine(Stub("FakeMiner"), "bin", "Debug", "net10.0", "FakeMiner.dll") + " --port " + apiPort + " --ghs " + (100 * (i + 1)),
-                    EngineSettings = new MinerEngineSettings { Type = "Cgminer", Algorithm = "sha256", AutoDownload = false, EnginePath = Environment.ProcessPath }
+                    EngineSettings = new MinerEngineSettings { Type = "Cgminer", Algorithm = "sha256", AutoDownload = false, EnginePath = ManagedMinerTests.DotnetEngine() }
                 };
                 settings.ManagedMinerList.Add(miners[i]);
                 PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetOrAdd(miners[i].ID).ProcessStatus.InstanceId = apiPort - MinerBase.DefaultApiPortNumber + 1;

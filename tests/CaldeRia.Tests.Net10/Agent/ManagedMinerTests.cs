@@ -52,6 +52,20 @@ namespace CaldeRia.Tests.Agent
         }
 
         /// <summary>
+        /// The engine path of a miner run by dotnet: a script in its own folder, as the agent
+        /// writes the miner's console log beside its engine.
+        /// </summary>
+        internal static string DotnetEngine()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "dotnet-engine-" + Environment.ProcessId);
+            Directory.CreateDirectory(dir);
+            string script = Path.Combine(dir, "dotnet-miner");
+            File.WriteAllText(script, "#!/bin/sh\nexec " + Environment.ProcessPath + " \"$@\"\n");
+            File.SetUnixFileMode(script, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            return script;
+        }
+
+        /// <summary>
         /// Connects a manager to a new agent server and collects the status and control state
         /// events of the miners.
         /// </summary>
@@ -203,7 +217,7 @@ namespace CaldeRia.Tests.Agent
                 {
                     ID = 7001,
                     CommandLineParams = FakeMinerDll() + " --port " + apiPort + " --ghs 14000 --pool stratum+tcp://127.0.0.1:3333,rig",
-                    EngineSettings = new MinerEngineSettings { Type = "Cgminer", Algorithm = "sha256", AutoDownload = false, EnginePath = Environment.ProcessPath }
+                    EngineSettings = new MinerEngineSettings { Type = "Cgminer", Algorithm = "sha256", AutoDownload = false, EnginePath = DotnetEngine() }
                 };
                 var settings = new MinerSettings();
                 settings.ManagedMinerList.Add(miner);
@@ -267,7 +281,7 @@ namespace CaldeRia.Tests.Agent
                 {
                     ID = 7004,
                     CommandLineParams = FakeMinerDll() + " --port " + apiPort + " --ghs 500",
-                    EngineSettings = new MinerEngineSettings { Type = "Cgminer", Algorithm = "sha256", AutoDownload = false, EnginePath = Environment.ProcessPath }
+                    EngineSettings = new MinerEngineSettings { Type = "Cgminer", Algorithm = "sha256", AutoDownload = false, EnginePath = DotnetEngine() }
                 };
                 var settings = new MinerSettings();
                 settings.ManagedMinerList.Add(miner);
