@@ -1,0 +1,1 @@
+{"1":{"tag":"etchash","name":"ETC","navbar_title":"Ethereum Classic","difficulty":1.9e15,"reward":2.56,"hashrate":0.0004,"exchanges":{"binance":{"symbol":"binance","hash_value":0.00045,"rate_value":40}}},"2":{"tag":"sha256","name":"BTC","navbar_title":"Bitcoin","difficulty":9e13,"reward":3.125,"hashrate":0.9}}
