@@ -362,6 +362,33 @@ namespace bbttu
 		[DllImport(Library)]
 		public static extern uint BCryptDecrypt(btzau hKey, IntPtr pbInput, int cbInput, wejep pPaddingInfo, byte[] pbIV, int cbIV, IntPtr pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
 
+		[DllImport(Library, CharSet = CharSet.Unicode)]
+		public static extern uint BCryptExportKey(btzau hKey, btzau hExportKey, string pszBlobType, byte[] pbOutput, uint cbOutput, out uint pcbResult, uint dwFlags);
+
+		[DllImport(Library, CharSet = CharSet.Unicode)]
+		public static extern uint BCryptImportKeyPair(xvqdo hAlgorithm, btzau hImportKey, string pszBlobType, out btzau phKey, byte[] pbInput, int cbInput, uint dwFlags);
+
+		[DllImport(Library)]
+		public static extern uint BCryptGenerateKeyPair(xvqdo hAlgorithm, out btzau phKey, int dwLength, uint dwFlags);
+
+		[DllImport(Library)]
+		public static extern uint BCryptFinalizeKeyPair(btzau hKey, uint dwFlags);
+
+		[DllImport(Library)]
+		public static extern uint BCryptSignHash(btzau hKey, IntPtr pPaddingInfo, byte[] pbInput, int cbInput, byte[] pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
+
+		[DllImport(Library)]
+		public static extern uint BCryptVerifySignature(btzau hKey, IntPtr pPaddingInfo, byte[] pbHash, int cbHash, byte[] pbSignature, int cbSignature, uint dwFlags);
+
+		/// <summary>An encryption or decryption call on an asymmetric key, over byte arrays.</summary>
+		internal delegate uint byiqp(btzau hKey, byte[] pbInput, int cbInput, wejep pPaddingInfo, byte[] pbIV, int cbIV, byte[] pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
+
+		[DllImport(Library)]
+		public static extern uint BCryptEncrypt(btzau hKey, byte[] pbInput, int cbInput, wejep pPaddingInfo, byte[] pbIV, int cbIV, byte[] pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
+
+		[DllImport(Library)]
+		public static extern uint BCryptDecrypt(btzau hKey, byte[] pbInput, int cbInput, wejep pPaddingInfo, byte[] pbIV, int cbIV, byte[] pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
+
 		[DllImport(Library)]
 		private static extern uint BCryptEncrypt(btzau hKey, IntPtr pbInput, int cbInput, ref xndee pPaddingInfo, byte[] pbIV, int cbIV, IntPtr pbOutput, int cbOutput, out int pcbResult, uint dwFlags);
 
@@ -436,6 +463,31 @@ namespace bbttu
 
 		/// <summary>DSA.</summary>
 		public static readonly ooipp iarph = new ooipp("DSA");
+
+		/// <summary>Diffie-Hellman.</summary>
+		public static readonly ooipp snlzc = new ooipp("DH");
+
+		/// <summary>ECDH on NIST P-256, P-384 and P-521.</summary>
+		public static readonly ooipp qqzun = new ooipp("ECDH_P256");
+		public static readonly ooipp hmovm = new ooipp("ECDH_P384");
+		public static readonly ooipp bfqpc = new ooipp("ECDH_P521");
+
+		/// <summary>ECDSA on NIST P-256, P-384 and P-521.</summary>
+		public static readonly ooipp daghj = new ooipp("ECDSA_P256");
+		public static readonly ooipp yfmna = new ooipp("ECDSA_P384");
+		public static readonly ooipp rblmp = new ooipp("ECDSA_P521");
+
+		/// <summary>ECDH and ECDSA on the brainpool curves, secp256k1 and curve25519 (named curves).</summary>
+		public static readonly ooipp quxpj = new ooipp("ECDH", "brainpoolP256r1");
+		public static readonly ooipp orkqm = new ooipp("ECDH", "brainpoolP384r1");
+		public static readonly ooipp kdmuw = new ooipp("ECDH", "brainpoolP512r1");
+		public static readonly ooipp fbcfs = new ooipp("ECDSA", "brainpoolP256r1");
+		public static readonly ooipp mhkkp = new ooipp("ECDSA", "brainpoolP384r1");
+		public static readonly ooipp ptgtu = new ooipp("ECDSA", "brainpoolP512r1");
+		public static readonly ooipp wevca = new ooipp("ECDH", "secP256k1");
+		public static readonly ooipp tsdgj = new ooipp("ECDSA", "secP256k1");
+		public static readonly ooipp qkmma = new ooipp("ECDH", "curve25519");
+		public static readonly ooipp mqvhe = new ooipp("ECDSA", "curve25519");
 
 		public ooipp(string algorithmId)
 			: this(algorithmId, null)

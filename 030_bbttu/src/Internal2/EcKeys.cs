@@ -11,6 +11,22 @@ namespace bbttu
 	/// </summary>
 	internal class dsdvh : dghzq
 	{
+		/// <summary>
+		/// The EC private key structure of a raw private key on the curve of the algorithm name.
+		/// </summary>
+		public static byte[] yoktu(byte[] privateKey, string name)
+		{
+			AlgorithmIdentifier algorithm = rehyg.uvcqn(name);
+			ObjectIdentifier curve = null;
+			if (algorithm.Parameters != null)
+			{
+				tttwj oid = new tttwj();
+				iefjo.wwyqv(oid, algorithm.Parameters);
+				curve = new ObjectIdentifier(oid.Value);
+			}
+			return jurwy.nhvob(new dsdvh(privateKey, null, curve));
+		}
+
 		private tuogj version;
 		private jalbw privateKey;
 		private tttwj curve;
@@ -133,6 +149,21 @@ namespace bbttu
 					return curves[i, 1];
 			}
 			throw new CryptographicException("Unsupported elliptic curve.");
+		}
+
+		/// <summary>
+		/// The key algorithm of an elliptic-curve algorithm name ("ecdh-sha2-nistp256",
+		/// "ecdsa-sha2-nistp384"): the EC public key with the curve as parameters, or X25519 for curve25519.
+		/// </summary>
+		public static AlgorithmIdentifier uvcqn(string name)
+		{
+			if (name == null)
+				throw new ArgumentNullException("name");
+			int dash = name.LastIndexOf('-');
+			string curve = dash < 0 ? name : name.Substring(dash + 1);
+			if (curve == "curve25519")
+				return new AlgorithmIdentifier(new ObjectIdentifier("1.3.101.110"));
+			return AlgorithmIdentifier.sxxjd(new ObjectIdentifier(PublicKeyInfo.EcOid), new ObjectIdentifier(bbhhy(curve)));
 		}
 
 		/// <summary>The SSH curve name of an EC key's algorithm (its parameters name the curve).</summary>

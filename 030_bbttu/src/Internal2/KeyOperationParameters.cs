@@ -14,8 +14,8 @@ namespace bbttu
 		dlnts,
 		/// <summary>PSS.</summary>
 		alqvw,
-		/// <summary>The scheme of DSA and ECDSA keys (no RSA padding).</summary>
-		ddagc,
+		/// <summary>The scheme of DSA and ECDSA keys: no padding, as rrswq.</summary>
+		ddagc = rrswq,
 	}
 
 	/// <summary>

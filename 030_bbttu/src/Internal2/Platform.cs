@@ -1,4 +1,5 @@
 using System;
+using System.Text;
 using System.Globalization;
 using System.IO;
 
@@ -98,6 +99,14 @@ namespace bbttu
 			get { return IsWindowsVersion(6, 1); }
 		}
 
+		/// <summary>
+		/// Parses a decimal integer (invariant culture).
+		/// </summary>
+		public static bool ndnjx(string text, out int value)
+		{
+			return int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
+		}
+
 		private static bool IsWindowsVersion(int major, int minor)
 		{
 			OperatingSystem os = Environment.OSVersion;
@@ -181,6 +190,36 @@ namespace bbttu
 		public static bool cjrgq(string value)
 		{
 			return string.IsNullOrWhiteSpace(value);
+		}
+
+		/// <summary>
+		/// Joins the parts.
+		/// </summary>
+		public static string sxrxy(params string[] parts)
+		{
+			return string.Concat(parts);
+		}
+
+		/// <summary>
+		/// Joins the two values' invariant texts.
+		/// </summary>
+		public static string gjbvw(object first, object second)
+		{
+			return string.Concat(Convert.ToString(first, CultureInfo.InvariantCulture), Convert.ToString(second, CultureInfo.InvariantCulture));
+		}
+	}
+
+	/// <summary>
+	/// String builder helpers.
+	/// </summary>
+	internal static class wgnub
+	{
+		/// <summary>
+		/// Appends the value's invariant text.
+		/// </summary>
+		public static StringBuilder utttu(StringBuilder builder, object value)
+		{
+			return builder.Append(Convert.ToString(value, CultureInfo.InvariantCulture));
 		}
 	}
 }

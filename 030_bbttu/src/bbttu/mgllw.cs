@@ -4,8 +4,7 @@ namespace bbttu
 
     [SecuritySafeCritical]
     internal abstract class mgllw : sghif,
-                                             pchgr,
-                                             yfjga
+                                             pchgr
     {
         protected mgllw(fzrue algorithmDescriptor) : base(algorithmDescriptor) { }
 

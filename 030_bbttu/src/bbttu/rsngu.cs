@@ -80,6 +80,18 @@ namespace bbttu
 		/// </summary>
 		public AsymmetricKeyAlgorithmId AsymmetricKeyAlgorithmId { get; private set; }
 
+		/// <summary>The name, as the curve-keyed formatters read it.</summary>
+		public string pldrm => Name;
+
+		/// <summary>The tag, as the key blob formatters read it.</summary>
+		public pcwpp fnjba => AlgorithmTag;
+
+		/// <summary>The CNG algorithm name, as the algorithm descriptor reads it.</summary>
+		public ooipp lrlrh => bCryptAlgorithmName;
+
+		/// <summary>The key algorithm, as the algorithm descriptor and key formatters read it.</summary>
+		public AsymmetricKeyAlgorithmId uikca => AsymmetricKeyAlgorithmId;
+
 		/// <summary>
 		/// Gets a <see cref="string"/> that represents this <see cref="rsngu"/>.
 		/// </summary>

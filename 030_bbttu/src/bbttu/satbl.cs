@@ -172,9 +172,9 @@ namespace bbttu
 			Func<string, satbl> dhFactory = otjxd.lyknx<Func<int, bool>, string, satbl>(otjxd.hxmqj<Func<string, string>, Func<int, bool>, string, satbl>(func, StripDhPrefix), usmhr);
 			factories = dujqb.nvbeg<satbl>(new Func<string, Func<string, satbl>>[]
 			{
-				name => xzbes.qvwwe(name) ? rsaFactory : null,
-				name => xzbes.cqqsh(name) ? dsaFactory : null,
-				name => xzbes.fkexz(name) ? dhFactory : null
+				name => BclCrypto.BclCryptoAlgorithmTypeHelper.IsRsa(name) ? rsaFactory : null,
+				name => BclCrypto.BclCryptoAlgorithmTypeHelper.IsDsa(name) ? dsaFactory : null,
+				name => BclCrypto.BclCryptoAlgorithmTypeHelper.IsDh(name) ? dhFactory : null
 			});
 		}
 

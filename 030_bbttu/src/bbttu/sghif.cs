@@ -513,7 +513,7 @@ namespace bbttu
 				var nativeKey = otherKeyImpl.keyHandle;
 				otherKeyImpl.keyHandle = null;
 
-				return new ejqdw(keyHandle, nativeKey);
+				return new CngKeyMaterialDeriver(keyHandle, nativeKey);
 			}
 		}
 

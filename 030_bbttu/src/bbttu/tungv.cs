@@ -28,9 +28,9 @@ namespace bbttu
 			// name is handled by the RSA, DSA or DH path according to those tests.
 			factories = dujqb.nvbeg<tungv>(new Func<string, Func<string, tungv>>[]
 			{
-				name => xzbes.qvwwe(name) ? new Func<string, tungv>(CreateRsaFromName) : null,
-				name => xzbes.cqqsh(name) ? new Func<string, tungv>(CreateDsaFromName) : null,
-				name => xzbes.fkexz(name) ? new Func<string, tungv>(CreateDhFromName) : null
+				name => BclCrypto.BclCryptoAlgorithmTypeHelper.IsRsa(name) ? new Func<string, tungv>(CreateRsaFromName) : null,
+				name => BclCrypto.BclCryptoAlgorithmTypeHelper.IsDsa(name) ? new Func<string, tungv>(CreateDsaFromName) : null,
+				name => BclCrypto.BclCryptoAlgorithmTypeHelper.IsDh(name) ? new Func<string, tungv>(CreateDhFromName) : null
 			});
 		}
 

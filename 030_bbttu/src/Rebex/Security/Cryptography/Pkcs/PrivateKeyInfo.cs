@@ -109,6 +109,14 @@ namespace Rebex.Security.Cryptography.Pkcs
 		}
 
 		/// <summary>
+		/// The raw public key given with the private key, or null.
+		/// </summary>
+		internal byte[] peith()
+		{
+			return this.publicKey;
+		}
+
+		/// <summary>
 		/// Gets the key algorithm identifier (with its parameters, e.g. the curve).
 		/// </summary>
 		public AlgorithmIdentifier KeyAlgorithm
