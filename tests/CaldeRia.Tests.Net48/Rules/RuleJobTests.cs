@@ -81,10 +81,10 @@ namespace CaldeRia.Tests.Rules
 
         /// <summary>
         /// The rules of ConfigData.xml run on the desktop's rule loop over a fake rig on the agent
-        /// (60 °C) and a rig whose API nothing answers: the temperature rule stops the hot rig and,
-        /// after its 12-second wait, starts it again and notifies; the offline rule notifies; the offline rule
-        /// that already fired its two times today does not fire; the rule whose script was changed
-        /// outside the program loses its script action on loading.
+        /// (60 °C) and a rig whose API nothing answers: the temperature rule stops the hot rig
+        /// and, after its 12-second wait, starts it again and notifies; the offline rule
+        /// notifies; the offline rule that already fired its two times today does not fire; the
+        /// rule whose script was changed outside the program loses its script action on loading.
         /// </summary>
         [Fact]
         public void TheConfiguredRulesRestartTheHotRigNotifyOfTheOfflineOneAndKeepTheDailyLimit()
