@@ -1,8 +1,6 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
@@ -82,7 +80,7 @@ namespace CaldeRia.Components
         private readonly ShutdownToken shutdownToken = new ShutdownToken();
         private bool exited;
         private NancyHost webHost;
-        private IDistributedService distributedService;
+        private DistributedService distributedService;
 
         /// <summary> The rule triggers and actions of this program stored in the rules of the config. </summary>
         private static readonly Type[] ConfigTypes = { typeof(IdleTrigger), typeof(MinerInterfaceConnectedTrigger), typeof(OnNotificationOperationTrigger),
@@ -142,10 +140,10 @@ namespace CaldeRia.Components
                 AMClient.Init(AMClient.GetAllConfig().Find(c => c.ConfigClient.ServerName == server)
                     ?? new ConfigClientPath(server, new ConfigClient { ServerName = server }));
                 // The link to the server ("host:port"); signing in and reading its configuration follow.
-                var client = ObjectContainer.AddSingleton<IDistributedClient>(new IntelliComDistributedClient(ConfigTypes));
+                var client = new IntelliComDistributedClient(ConfigTypes);
+                ObjectContainer.AddSingleton<IDistributedClient>(client);
                 if (server.Length > 0)
-                    client.Connect(Dns.GetHostAddresses(NetHelper.RemovePortPart(server)).First(a => a.AddressFamily == AddressFamily.InterNetwork),
-                        NetHelper.GetPortPart(server) > 0 ? NetHelper.GetPortPart(server) : DistributedService.DefaultPort).Wait();
+                    client.Connect(server).Wait();
             }
 
             ObjectContainer.AddSingleton(PersistentConfig<ConfigData>.Data);
@@ -155,6 +153,12 @@ namespace CaldeRia.Components
             context.configChanged = (s, e) => context.SaveConfig();
             PersistentConfig<ConfigData>.Changed += context.configChanged;
             RegisterServices();
+            if (context.IsClient())
+                ObjectContainer.AddSingleton<ICoinServicesCS>(new ClientCoinServicesCS((IntelliComDistributedClient)ObjectContainer.Get<IDistributedClient>()));
+            // The loaded miners reach their hosts and pools by id, so a command for a miner goes to the agent that runs it.
+            ObjectContainer.Get<IMinerCollection>().GetAllMiners().ForEach(m => m.UpdateLinkedObjects());
+            // The loaded miners reach their hosts and pools by id, so a command for a miner goes to the agent that runs it.
+            ObjectContainer.Get<IMinerCollection>().GetAllMiners().ForEach(m => m.UpdateLinkedObjects());
             if (context.IsClient())
                 ObjectContainer.AddSingleton<ICoinServicesCS>(new ClientCoinServicesCS((IntelliComDistributedClient)ObjectContainer.Get<IDistributedClient>()));
             ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
@@ -260,7 +264,7 @@ namespace CaldeRia.Components
             };
             new Thread(() =>
             {
-                // The downloaded overview and the exchange balances, each when its interval is due.
+                // The downloaded overview, the exchange balances and the hashrate trend, each when its interval is due.
                 while (!shutdownToken.IsShuttingDown)
                 {
                     ObjectContainer.Get<ISystemOverviewManager>().PossibleRun();
@@ -286,7 +290,8 @@ namespace CaldeRia.Components
             {
                 // Clients connect on the /serverport= switch's port, else the default one.
                 string port = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(DistributedService.PortSwitch))?.Substring(DistributedService.PortSwitch.Length);
-                distributedService = ObjectContainer.AddSingleton<IDistributedService>(new DistributedService(ConfigTypes));
+                distributedService = new DistributedService(ConfigTypes);
+                ObjectContainer.AddSingleton<IDistributedService>(distributedService);
                 distributedService.Start(IPAddress.Any, port != null ? int.Parse(port) : DistributedService.DefaultPort);
             }
         }
@@ -423,7 +428,7 @@ namespace CaldeRia.Components
                 MainForm.Close();
             shutdownToken.SetShutDown();
             webHost?.Stop();
-            (distributedService as DistributedService)?.Stop();
+            distributedService?.Stop();
             PersistentConfig<ConfigData>.Changed -= configChanged;
             SaveConfig();
             if (IsClient())
