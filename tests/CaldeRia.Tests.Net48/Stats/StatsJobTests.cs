@@ -145,6 +145,9 @@ namespace CaldeRia.Tests.Stats
                 Assert.Equal(30, line.Values[line.Values.Count / 2]);
                 Assert.Equal(42, line.Values.Last(), 0);
 
+                // The figures the statistics trigger compares: rig 1's hashrate five seconds ago.
+                Assert.Equal(1.4e10, MiningStats.GetKHash5s(miners[0], 5));
+
                 // The down rig was sampled as down, the others as up.
                 var uptime = ObjectContainer.Get<IStatisticsStore>().GetStatsHistory(new HashSet<int> { 1, 3 }, DateTime.UtcNow.AddMinutes(-5), DateTime.UtcNow.AddMinutes(1)).MinerStatsEntries;
                 Assert.Equal(1, uptime.Single(m => m.MinerId == 1).Uptime);
