@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
+using CaldeRia.App.Shared.Application.Localization;
 using CaldeRia.App.Shared.Application.License;
 using CaldeRia.App.Shared.Application.SettingsProvider;
 using CaldeRia.App.Shared.Pools;
@@ -10,6 +12,8 @@ using CaldeRia.App.Shared.Pools.PoolRepo;
 using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.Audit;
 using CaldeRia.App.Shared.Cloud;
+using CaldeRia.App.Shared.ClientServer;
+using CaldeRia.App.Shared.ClientServer.Client;
 using CaldeRia.App.Shared.ClientServer.Server;
 using CaldeRia.App.Shared.CommandProcessing;
 using CaldeRia.App.Shared.Mining.Calculators;
@@ -21,6 +25,9 @@ using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.App.Shared.Coins;
 using CaldeRia.App.Shared.Coins.CoinStatServices;
 using CaldeRia.App.Shared.Coins.Balance.ExchangeBalances;
+using CaldeRia.App.Shared.Coins.Balance.WalletBalances;
+using CaldeRia.App.Shared.Pools.PoolBalances;
+using CaldeRia.Infrastructure.Mining.PoolBalances.Adapters;
 using CaldeRia.Infrastructure.Entities.Engines;
 using CaldeRia.Infrastructure.Mining.OnlineServices;
 using System.Collections.Generic;
@@ -47,6 +54,7 @@ using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 using Nancy.Hosting.Self;
 using CaldeRia.App.Shared.Intelligence.Scripting;
+using CaldeRia.App.Shared.Intelligence.Scripting.Providers;
 using CaldeRia.ScriptInterface;
 using CaldeRia.App.Shared.NetworkScan;
 using CaldeRia.Infrastructure.Components.NetworkScan;
@@ -72,6 +80,11 @@ namespace CaldeRia.Components
         private readonly ShutdownToken shutdownToken = new ShutdownToken();
         private bool exited;
         private NancyHost webHost;
+        private DistributedService distributedService;
+
+        /// <summary> The rule triggers and actions of this program stored in the rules of the config. </summary>
+        private static readonly Type[] ConfigTypes = { typeof(IdleTrigger), typeof(MinerInterfaceConnectedTrigger), typeof(OnNotificationOperationTrigger),
+            typeof(SshCommandAction), typeof(TelegramAction), typeof(WebhookAction) };
         private EventHandler configChanged;
 
         public event EventHandler SettingsChanged;
@@ -110,14 +123,15 @@ namespace CaldeRia.Components
             Logger.LogInfo("Starting " + Application.ProductName + " " + Application.ProductVersion);
 
             PersistentConfig<ConfigData>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigFilename);
-            // The rule triggers and actions of this program stored in the rules of the config.
-            PersistentConfig<ConfigData>.SetExtraTypes(typeof(IdleTrigger), typeof(MinerInterfaceConnectedTrigger), typeof(OnNotificationOperationTrigger),
-                typeof(SshCommandAction), typeof(TelegramAction), typeof(WebhookAction));
+            PersistentConfig<ConfigData>.SetExtraTypes(ConfigTypes);
             PersistentConfig<ConfigData>.InitConfig();
             PersistentConfig<ConfigData>.Data.EnsureDefaultEntries();
             Logger.SetLogLevel(PersistentConfig<ConfigData>.Data.LogLevel);
             PersistentConfig<ConfigGlobal>.FullFilename = Path.Combine(storage.GetStoragePath(), Constants.ConfigGlobalFilename);
             PersistentConfig<ConfigGlobal>.InitConfig();
+            // The language of the texts: the /language= switch, else the one the settings hold.
+            string language = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(Constants.CommandArgs.Language))?.Substring(Constants.CommandArgs.Language.Length);
+            ObjectContainer.AddSingleton<ILocalizationManager>(new LocalizationManager()).Initialize(language ?? PersistentConfig<ConfigData>.Data.Language);
 
             if (context.IsClient())
             {
@@ -125,6 +139,11 @@ namespace CaldeRia.Components
                 string server = PersistentConfig<ConfigGlobal>.Data.LastServer ?? string.Empty;
                 AMClient.Init(AMClient.GetAllConfig().Find(c => c.ConfigClient.ServerName == server)
                     ?? new ConfigClientPath(server, new ConfigClient { ServerName = server }));
+                // The link to the server ("host:port"); signing in and reading its configuration follow.
+                var client = new IntelliComDistributedClient(ConfigTypes);
+                ObjectContainer.AddSingleton<IDistributedClient>(client);
+                if (server.Length > 0)
+                    client.Connect(server).Wait();
             }
 
             ObjectContainer.AddSingleton(PersistentConfig<ConfigData>.Data);
@@ -134,7 +153,16 @@ namespace CaldeRia.Components
             context.configChanged = (s, e) => context.SaveConfig();
             PersistentConfig<ConfigData>.Changed += context.configChanged;
             RegisterServices();
+            if (context.IsClient())
+                ObjectContainer.AddSingleton<ICoinServicesCS>(new ClientCoinServicesCS((IntelliComDistributedClient)ObjectContainer.Get<IDistributedClient>()));
+            // The loaded miners reach their hosts and pools by id, so a command for a miner goes to the agent that runs it.
+            ObjectContainer.Get<IMinerCollection>().GetAllMiners().ForEach(m => m.UpdateLinkedObjects());
+            // The loaded miners reach their hosts and pools by id, so a command for a miner goes to the agent that runs it.
+            ObjectContainer.Get<IMinerCollection>().GetAllMiners().ForEach(m => m.UpdateLinkedObjects());
+            if (context.IsClient())
+                ObjectContainer.AddSingleton<ICoinServicesCS>(new ClientCoinServicesCS((IntelliComDistributedClient)ObjectContainer.Get<IDistributedClient>()));
             ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
+            ObjectContainer.AddSingleton<App.Shared.Intelligence.Notifications.INotificationChannelManager>(new NotificationChannelManager());
             return context;
         }
 
@@ -165,6 +193,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IUserAccountCM>(new UserAccountCollectionManager());
             ObjectContainer.AddSingleton<IUserCoinCM>(new UserCoinCollectionManager());
             ObjectContainer.AddSingleton<IUserRuleCM>(new UserRuleCollectionManager());
+            // Records the enabled rules as a checkpoint each time the settings change them.
+            ObjectContainer.AddSingleton(new RuleStateManager());
             ObjectContainer.AddSingleton<IWalletCM>(new WalletCollectionManager());
             ObjectContainer.AddSingleton<IPoolBalanceCM>(new PoolBalanceCollectionManager());
             ObjectContainer.AddSingleton<IExchangeBalanceCM>(new ExchangeBalanceCollectionManager());
@@ -186,6 +216,9 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<ICoinStatSource>(new CoinStatSource());
             ObjectContainer.AddSingleton<ICoinServicesManager>(new CoinServicesManager());
             ObjectContainer.AddSingleton<IExchangeBalanceManager>(new ExchangeBalanceManager());
+            // The pool balances read by the built-in adapters and this program's own, and the wallets' from block explorers.
+            ObjectContainer.AddSingleton<IPoolBalanceManager, IPoolBalanceCS>(new PoolBalanceManager(new PoolBalanceAdapterBase[] { new BalanceFetcher() }));
+            ObjectContainer.AddSingleton<IWalletBalanceManager, IWalletBalanceCS>(new WalletBalanceManager());
             ObjectContainer.AddSingleton<IStatisticsStore>(new StatisticsStore(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
             ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
             ObjectContainer.AddSingleton<IHashrateTrend>(new HashrateTrend());
@@ -198,9 +231,11 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IBatchCS>(new BatchCS(minerServiceFacade));
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
-            ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProvider()));
+            ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProviderImpl()));
             // The host test of the managed network scan.
             ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester());
+            // Where the hosts' network scan results go.
+            ObjectContainer.AddSingleton<INetworkScanReporter>(new NetworkScanReporter());
             ObjectContainer.AddSingleton(new UpdateLicenseManager(CheckRegClient.Check));
             ObjectContainer.AddSingleton<IRegistrationManager>(new RegistrationManager());
             ObjectContainer.AddSingleton<IActiveSettingsProvider>(new ActiveSettings(PersistentConfig<ConfigData>.Data.ProfitSwitchingSettings));
@@ -219,6 +254,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<ILicenseManager>(new LicenseManager());
             ObjectContainer.Get<IHistoryManager>().Run();
             ObjectContainer.Get<ICoinServicesManager>().Run();
+            ObjectContainer.Get<IPoolBalanceManager>().Run();
+            ObjectContainer.Get<IWalletBalanceManager>().Run();
             var updates = ObjectContainer.Get<IUpdateManager>();
             updates.CheckedRelease += (s, e) =>
             {
@@ -232,6 +269,7 @@ namespace CaldeRia.Components
                 {
                     ObjectContainer.Get<ISystemOverviewManager>().PossibleRun();
                     ObjectContainer.Get<IExchangeBalanceManager>().PossibleRun();
+                    // The hashrates the hashrate trend rules compare, while such a rule is enabled.
                     ObjectContainer.Get<IHashrateTrend>().PossibleRun();
                     // Once the main window is up, so the dialog opens on its thread.
                     if (PersistentConfig<ConfigData>.Data.CheckUpdates && (MainForm == null || MainForm.IsHandleCreated))
@@ -248,6 +286,14 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<App.Shared.ProfitSwitching.IProfitSwitchingManager>(new ProfitSwitching.ProfitSwitchingManager()).Run();
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();
+            if (IsServer())
+            {
+                // Clients connect on the /serverport= switch's port, else the default one.
+                string port = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(DistributedService.PortSwitch))?.Substring(DistributedService.PortSwitch.Length);
+                distributedService = new DistributedService(ConfigTypes);
+                ObjectContainer.AddSingleton<IDistributedService>(distributedService);
+                distributedService.Start(IPAddress.Any, port != null ? int.Parse(port) : DistributedService.DefaultPort);
+            }
         }
 
         /// <summary>
@@ -382,6 +428,7 @@ namespace CaldeRia.Components
                 MainForm.Close();
             shutdownToken.SetShutDown();
             webHost?.Stop();
+            distributedService?.Stop();
             PersistentConfig<ConfigData>.Changed -= configChanged;
             SaveConfig();
             if (IsClient())
