@@ -24,11 +24,11 @@ namespace bbttu
 		}
 
 		/// <summary>
-		/// Gets a value indicating whether the number is odd.
+		/// Gets a value indicating whether the number is even (its low bit is clear).
 		/// </summary>
 		public bool vlimw
 		{
-			get { return !this.value.IsEven; }
+			get { return this.value.IsEven; }
 		}
 
 		/// <summary>

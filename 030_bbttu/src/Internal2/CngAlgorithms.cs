@@ -9,7 +9,7 @@ namespace bbttu
 	/// <summary>
 	/// An asymmetric key and its algorithm: name, kind, size and the key in PKCS#8/X.509 form.
 	/// </summary>
-	internal interface qwuda : IDisposable
+	internal interface qwuda
 	{
 		/// <summary>Key algorithm name (e.g. "ecdsa-sha2-nistp256").</summary>
 		string khhzs { get; }
@@ -24,6 +24,16 @@ namespace bbttu
 
 		/// <summary>CSP parameters of a CryptoAPI key, null for others.</summary>
 		CspParameters kfbim();
+	}
+
+	/// <summary>
+	/// A key that signs data and verifies signatures of data with the given hash.
+	/// </summary>
+	internal interface gpzzo
+	{
+		byte[] pgwxj(byte[] data, HashingAlgorithmId hashAlgorithm);
+
+		bool tyvor(byte[] data, HashingAlgorithmId hashAlgorithm, byte[] signature);
 	}
 
 	/// <summary>

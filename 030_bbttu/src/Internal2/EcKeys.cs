@@ -152,6 +152,42 @@ namespace bbttu
 		}
 
 		/// <summary>
+		/// The key algorithm and key size of an algorithm name: "ed25519-sha512" (EdDSA, 256 bits),
+		/// "ecdsa-sha2-nistp384" or "ecdh-sha2-nistp256" (ECDSA or ECDH on a NIST curve).
+		/// </summary>
+		public static bool soptk(string name, out AsymmetricKeyAlgorithmId algorithm, out int keySize)
+		{
+			algorithm = default(AsymmetricKeyAlgorithmId);
+			keySize = 0;
+			if (name == null)
+				return false;
+			if (name.StartsWith("ed25519", StringComparison.Ordinal))
+			{
+				algorithm = AsymmetricKeyAlgorithmId.EdDsa;
+				keySize = 256;
+				return true;
+			}
+			AsymmetricKeyAlgorithmId kind;
+			if (name.StartsWith(KeyTypePrefix, StringComparison.Ordinal))
+				kind = AsymmetricKeyAlgorithmId.ECDsa;
+			else if (name.StartsWith("ecdh-sha2-", StringComparison.Ordinal))
+				kind = AsymmetricKeyAlgorithmId.ECDH;
+			else
+				return false;
+			string curve = name.Substring(name.LastIndexOf('-') + 1);
+			for (int i = 0; i < curves.GetLength(0); i++)
+			{
+				if (curves[i, 0] == curve)
+				{
+					algorithm = kind;
+					keySize = int.Parse(curve.Substring("nistp".Length), System.Globalization.CultureInfo.InvariantCulture);
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
 		/// The key algorithm of an elliptic-curve algorithm name ("ecdh-sha2-nistp256",
 		/// "ecdsa-sha2-nistp384"): the EC public key with the curve as parameters, or X25519 for curve25519.
 		/// </summary>

@@ -9,6 +9,15 @@ namespace bbttu
 	/// </summary>
 	internal static class sjeli
 	{
+		/// <summary>The two arrays joined.</summary>
+		public static byte[] mkehd(byte[] first, byte[] second)
+		{
+			byte[] result = new byte[first.Length + second.Length];
+			Buffer.BlockCopy(first, 0, result, 0, first.Length);
+			Buffer.BlockCopy(second, 0, result, first.Length, second.Length);
+			return result;
+		}
+
 		/// <summary>Returns a copy of count bytes at offset.</summary>
 		public static byte[] ymtmv(byte[] array, int offset, int count)
 		{

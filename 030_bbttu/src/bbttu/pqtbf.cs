@@ -9,7 +9,7 @@ namespace bbttu
     /// Ed25519 key holding a 32-byte seed and/or a 32-byte encoded public key. Derived data is
     /// computed lazily and checked for consistency once both keys are known.
     /// </summary>
-    internal class pqtbf : qwuda, yfjga, gpzzo
+    internal class pqtbf : qwuda, gpzzo
     {
         private class PrivateKeyData
         {
@@ -221,17 +221,17 @@ namespace bbttu
             this.publicKey = publicKey;
         }
 
-        CspParameters yfjga.kfbim()
+        CspParameters qwuda.kfbim()
         {
             return null;
         }
 
-        PublicKeyInfo yfjga.eiasw()
+        PublicKeyInfo qwuda.eiasw()
         {
             return new PublicKeyInfo(AlgorithmIdentifier.sxxjd((ObjectIdentifier)"1.3.101.112", (ObjectIdentifier)"1.3.101.112"), this.ookyg);
         }
 
-        PrivateKeyInfo yfjga.backv(bool option)
+        PrivateKeyInfo qwuda.backv(bool option)
         {
             if (this.privateKey == null)
             {

@@ -109,6 +109,15 @@ namespace Rebex.Security.Cryptography.Pkcs
 		}
 
 		/// <summary>
+		/// The 32-byte seed of an Ed25519 private key (the key holds the seed, or the seed followed by the public key).
+		/// </summary>
+		internal byte[] ixduy()
+		{
+			byte[] d = this.key.jzzcc;
+			return d.Length > 32 ? sjeli.ymtmv(d, 0, 32) : d;
+		}
+
+		/// <summary>
 		/// The raw public key given with the private key, or null.
 		/// </summary>
 		internal byte[] peith()
