@@ -8,6 +8,7 @@ using CaldeRia.App.Shared.Application.Localization;
 using CaldeRia.App.Shared.Application.License;
 using CaldeRia.App.Shared.Application.SettingsProvider;
 using CaldeRia.App.Shared.Pools;
+using CaldeRia.App.Shared.StatusProcessing;
 using CaldeRia.App.Shared.Pools.PoolRepo;
 using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.Audit;
@@ -157,10 +158,6 @@ namespace CaldeRia.Components
                 ObjectContainer.AddSingleton<ICoinServicesCS>(new ClientCoinServicesCS((IntelliComDistributedClient)ObjectContainer.Get<IDistributedClient>()));
             // The loaded miners reach their hosts and pools by id, so a command for a miner goes to the agent that runs it.
             ObjectContainer.Get<IMinerCollection>().GetAllMiners().ForEach(m => m.UpdateLinkedObjects());
-            // The loaded miners reach their hosts and pools by id, so a command for a miner goes to the agent that runs it.
-            ObjectContainer.Get<IMinerCollection>().GetAllMiners().ForEach(m => m.UpdateLinkedObjects());
-            if (context.IsClient())
-                ObjectContainer.AddSingleton<ICoinServicesCS>(new ClientCoinServicesCS((IntelliComDistributedClient)ObjectContainer.Get<IDistributedClient>()));
             ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
             ObjectContainer.AddSingleton<App.Shared.Intelligence.Notifications.INotificationChannelManager>(new NotificationChannelManager());
             return context;
@@ -224,6 +221,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IHashrateTrend>(new HashrateTrend());
             ObjectContainer.AddSingleton<IProfitCalculator>(new ProfitCalculator());
             ObjectContainer.AddSingleton<IAppSoftwareDefinitionManager>(new AppSoftwareDefinitionManager());
+            ObjectContainer.AddSingleton<IMinerStatusProcessing>(new MinerStatusProcessing());
             ObjectContainer.AddSingleton<IServiceAdapterEvents>(new ServiceAdapterEvents());
             ObjectContainer.AddSingleton<App.Shared.ProfitSwitching.IProfitProfileManager>(new App.Shared.ProfitSwitching.ProfitProfileManager());
             var minerServiceFacade = new MinerServiceFacade();
