@@ -17,12 +17,18 @@ namespace CaldeRia.Infrastructure.Components.Asic
     using System.Net;
     using System.Text;
     using System.Threading;
+#if NET
+    using CaldeRia.Infrastructure.Contracts.ASIC.AsicTuning;
+    using CaldeRia.ResourceAccess.Bos;
+    using System.Threading.Tasks;
+#endif
 
     /// <summary>
     /// Runs a batch command on each ASIC miner it is given, one after the other, through the connection abstraction:
     /// web commands over the miner's web interface (direct, or relayed for cloud-connected miners), SSH commands
     /// through the SSH manager the miner gets. The credentials come from the engine context: the command's own, else
     /// the miner's, else the defaults. Each miner gets one result, so one failing miner does not stop the others.
+    /// Braiins OS miners are controlled over their gRPC API instead, which only the agent's build carries.
     /// </summary>
     public class AsicBatchExecutor
     {
@@ -76,8 +82,17 @@ namespace CaldeRia.Infrastructure.Components.Asic
         private ResultWithCode<string> RunOne(BatchMinerCommand command, MinerBase miner)
         {
             bool isWhatsminer = (miner as ExternalMiner)?.AsicHardware == AsicHardwareType.Whatsminer;
+            bool isBos = (miner as ExternalMiner)?.AsicHardware == AsicHardwareType.BraiinsOsPlus;
             switch (command)
             {
+#if NET
+                case BatchAsicTuningCommand tuning when isBos && tuning.BosTuning != null:
+                    return RunBos(miner, tuning.Username, tuning.Password, api => RunBosTuning(api, tuning.BosTuning));
+                case BatchAmfPropertyCommand property when isBos:
+                    return RunBosProperty(miner, property);
+                case BatchRebootWebCommand reboot when isBos:
+                    return RunBos(miner, reboot.Username, reboot.Password, api => api.Reboot());
+#endif
                 case BatchSshCommand ssh:
                     return RunSsh(miner, ssh.CustomHostname, ssh.Username, ssh.Password, ssh.Commands, ssh.AsSingleCommand);
                 case BatchSshRequestFile file:
@@ -205,6 +220,58 @@ namespace CaldeRia.Infrastructure.Components.Asic
                 return new ResultWithCode<string>(status == null ? ResultCode.ConnectionFailure : ResultCode.ExecutionFailure, ex.Message);
             }
         }
+
+#if NET
+        /// <summary>
+        /// A target power is set as it is; a decrement lowers the current target, and with FallbackToPause pauses
+        /// mining when the target would drop below the miner's least.
+        /// </summary>
+        private static Task<bool> RunBosTuning(BosApi api, BosTuning tuning)
+        {
+            if (!tuning.UseDecrementPower)
+                return api.SetPowerTarget(tuning.TargetPower);
+            return tuning.FallbackToPause ? api.DecrementPowerTargetOrPause(tuning.DecrementPower) : api.DecrementPowerTarget(tuning.DecrementPower);
+        }
+
+        private ResultWithCode<string> RunBosProperty(MinerBase miner, BatchAmfPropertyCommand command)
+        {
+            switch (command.PropertyType)
+            {
+                case AntminerWebPropertyType.LedFlash:
+                    return RunBos(miner, command.Username, command.Password, api => api.LedFlash(command.Value));
+                case AntminerWebPropertyType.SleepMode:
+                    return RunBos(miner, command.Username, command.Password, api => api.SetSleepMode(command.Value));
+                case AntminerWebPropertyType.Power:
+                    // True is the normal power mode (the default target), false the low one (half of it).
+                    return RunBos(miner, command.Username, command.Password, api => command.Value ? api.ResetPowerTarget() : api.SetLowPowerMode());
+            }
+            return new ResultWithCode<string>(ResultCode.NotSupported);
+        }
+
+        /// <summary>
+        /// Logs in with the web login (the miner's API takes the same one) and runs the action with the token it
+        /// gives. No token (a refused login, or no answer to it) is an AuthFailure; a miner lost after the login a
+        /// ConnectionFailure.
+        /// </summary>
+        private ResultWithCode<string> RunBos(MinerBase miner, string username, string password, Func<BosApi, Task<bool>> action)
+        {
+            string ip = miner.GetHostname();
+            try
+            {
+                string token = new BosApi(ip, null).GetToken(_context.GetEffectiveWebUsername(username, miner), _context.GetEffectiveWebPassword(password, miner)).GetAwaiter().GetResult();
+                if (string.IsNullOrEmpty(token))
+                    return new ResultWithCode<string>(ResultCode.AuthFailure);
+                bool done = action(new BosApi(ip, token)).GetAwaiter().GetResult();
+                return new ResultWithCode<string>(done ? ResultCode.Success : ResultCode.ExecutionFailure);
+            }
+            catch (Grpc.Core.RpcException ex)
+            {
+                var code = ex.StatusCode == Grpc.Core.StatusCode.Unauthenticated ? ResultCode.AuthFailure
+                    : ex.StatusCode == Grpc.Core.StatusCode.Unavailable ? ResultCode.ConnectionFailure : ResultCode.ExecutionFailure;
+                return new ResultWithCode<string>(code, ex.Status.Detail);
+            }
+        }
+#endif
 
         /// <summary>
         /// The result code is the last stage reached (Done when every command ran) and the data the output of the
