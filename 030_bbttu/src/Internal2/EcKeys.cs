@@ -11,6 +11,22 @@ namespace bbttu
 	/// </summary>
 	internal class dsdvh : dghzq
 	{
+		/// <summary>
+		/// The EC private key structure of a raw private key on the curve of the algorithm name.
+		/// </summary>
+		public static byte[] yoktu(byte[] privateKey, string name)
+		{
+			AlgorithmIdentifier algorithm = rehyg.uvcqn(name);
+			ObjectIdentifier curve = null;
+			if (algorithm.Parameters != null)
+			{
+				tttwj oid = new tttwj();
+				iefjo.wwyqv(oid, algorithm.Parameters);
+				curve = new ObjectIdentifier(oid.Value);
+			}
+			return jurwy.nhvob(new dsdvh(privateKey, null, curve));
+		}
+
 		private tuogj version;
 		private jalbw privateKey;
 		private tttwj curve;
@@ -133,6 +149,57 @@ namespace bbttu
 					return curves[i, 1];
 			}
 			throw new CryptographicException("Unsupported elliptic curve.");
+		}
+
+		/// <summary>
+		/// The key algorithm and key size of an algorithm name: "ed25519-sha512" (EdDSA, 256 bits),
+		/// "ecdsa-sha2-nistp384" or "ecdh-sha2-nistp256" (ECDSA or ECDH on a NIST curve).
+		/// </summary>
+		public static bool soptk(string name, out AsymmetricKeyAlgorithmId algorithm, out int keySize)
+		{
+			algorithm = default(AsymmetricKeyAlgorithmId);
+			keySize = 0;
+			if (name == null)
+				return false;
+			if (name.StartsWith("ed25519", StringComparison.Ordinal))
+			{
+				algorithm = AsymmetricKeyAlgorithmId.EdDsa;
+				keySize = 256;
+				return true;
+			}
+			AsymmetricKeyAlgorithmId kind;
+			if (name.StartsWith(KeyTypePrefix, StringComparison.Ordinal))
+				kind = AsymmetricKeyAlgorithmId.ECDsa;
+			else if (name.StartsWith("ecdh-sha2-", StringComparison.Ordinal))
+				kind = AsymmetricKeyAlgorithmId.ECDH;
+			else
+				return false;
+			string curve = name.Substring(name.LastIndexOf('-') + 1);
+			for (int i = 0; i < curves.GetLength(0); i++)
+			{
+				if (curves[i, 0] == curve)
+				{
+					algorithm = kind;
+					keySize = int.Parse(curve.Substring("nistp".Length), System.Globalization.CultureInfo.InvariantCulture);
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The key algorithm of an elliptic-curve algorithm name ("ecdh-sha2-nistp256",
+		/// "ecdsa-sha2-nistp384"): the EC public key with the curve as parameters, or X25519 for curve25519.
+		/// </summary>
+		public static AlgorithmIdentifier uvcqn(string name)
+		{
+			if (name == null)
+				throw new ArgumentNullException("name");
+			int dash = name.LastIndexOf('-');
+			string curve = dash < 0 ? name : name.Substring(dash + 1);
+			if (curve == "curve25519")
+				return new AlgorithmIdentifier(new ObjectIdentifier("1.3.101.110"));
+			return AlgorithmIdentifier.sxxjd(new ObjectIdentifier(PublicKeyInfo.EcOid), new ObjectIdentifier(bbhhy(curve)));
 		}
 
 		/// <summary>The SSH curve name of an EC key's algorithm (its parameters name the curve).</summary>
