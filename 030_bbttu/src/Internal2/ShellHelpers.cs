@@ -320,6 +320,30 @@ namespace Rebex.TerminalEmulation
 	}
 
 	/// <summary>
+	/// Tells the characters that may follow a prompt it still matches: white space and the
+	/// characters of escape sequences (colours, cursor moves) the server writes after it.
+	/// </summary>
+	internal class InputCharFilter
+	{
+		private readonly EscapeSequenceStripper stripper;
+
+		public InputCharFilter(TerminalOptions options)
+		{
+			stripper = new EscapeSequenceStripper(options);
+		}
+
+		public void Reset()
+		{
+			stripper.Reset();
+		}
+
+		public bool Accept(char c)
+		{
+			return stripper.Consume(c) || char.IsWhiteSpace(c);
+		}
+	}
+
+	/// <summary>
 	/// The texts that also end a response (besides the prompt); matched at the end of the output
 	/// window, whose line breaks are removed.
 	/// </summary>
