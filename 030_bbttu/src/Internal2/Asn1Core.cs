@@ -465,6 +465,18 @@ namespace bbttu
 			this.innerType = innerType;
 		}
 
+		/// <summary>The context-specific tag (of a CHOICE, the alternative taken).</summary>
+		public int qjclj
+		{
+			get { return this.tag; }
+		}
+
+		/// <summary>The wrapped element.</summary>
+		public dghzq jfebl
+		{
+			get { return this.inner; }
+		}
+
 		public void uwbbg(txldd type, bool constructed, int index)
 		{
 			iefjo.livxh(txldd.sdwwn, type, constructed);

@@ -8,9 +8,9 @@ namespace Rebex.Security.Certificates
 	/// Represents a collection of <c>CertificateExtension</c> items.
 	/// </summary>
 	/// <seealso cref="Rebex.Security.Certificates"/>
-	public class CertificateExtensionCollection : CryptographicCollection<CertificateExtension>, ISpecialListAdder
+	public class CertificateExtensionCollection : CryptographicCollection<CertificateExtension>, bbttu.dghzq
 	{
-		internal CertificateExtensionCollection() : base(ListType.CertificateExtensions)
+		internal CertificateExtensionCollection() : base(bbttu.txldd.jjqjw)
 		{
 		}
 
@@ -23,16 +23,15 @@ namespace Rebex.Security.Certificates
 		{
 			// Extensions decoded from the DER data are appended to the collection, which starts
 			// empty.
-			CertificateExtensionUtility.AddCertificateExtensionsFromData(this, data);
+			bbttu.iefjo.wwyqv(this, data);
 		}
 
-		// ISpecialListAdder
-		ISpecialListAdder ISpecialListAdder.AddNewInstance(ListType ignored, bool ignored2, int ignored3)
+		bbttu.dghzq bbttu.dghzq.imspx(bbttu.txldd ignored, bool ignored2, int ignored3)
 		{
 			// Appends an empty extension and returns it to be filled in place. The arguments are
 			// ignored.
 			CertificateExtension ext = new CertificateExtension();
-			this.List.Add(ext);
+			this.oueph.Add(ext);
 			return ext;
 		}
 

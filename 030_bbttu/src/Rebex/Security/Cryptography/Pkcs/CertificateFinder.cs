@@ -3,6 +3,11 @@ using Rebex.Security.Certificates;
 
 namespace Rebex.Security.Cryptography.Pkcs
 {
+	public interface ICertificateFinder
+	{
+		CertificateChain Find(SubjectIdentifier subjectIdentifier, CertificateStore additionalStore);
+	}
+
 	/// <summary>
 	/// Creates <see cref="ICertificateFinder"/> implementations.
 	/// </summary>

@@ -28,11 +28,6 @@ public enum CertificateRevocationListStatus : long
     Malformed = 64L,
 }
 
-public interface ICertificateFinder
-{
-    CertificateChain Find(SubjectIdentifier subjectIdentifier, CertificateStore additionalStore);
-}
-
 public enum PrivateKeyFormat
 {
     Base64Pkcs8 = 0,

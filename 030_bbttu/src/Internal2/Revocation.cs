@@ -1,0 +1,91 @@
+using System;
+using System.Security.Cryptography;
+using bbttu;
+using Rebex.Security.Certificates;
+
+namespace Rebex.Security.Cryptography.Pkcs
+{
+	/// <summary>
+	/// A revoked certificate entry of a certificate revocation list: serial number, revocation
+	/// date and entry extensions (the reason code among them).
+	/// </summary>
+	public class RevokedCertificate : dghzq
+	{
+		private const string ReasonCodeOid = "2.5.29.21";
+
+		private tuogj serialNumber;
+		private cxizg revocationDate;
+		private CertificateExtensionCollection extensions;
+
+		internal RevokedCertificate()
+		{
+		}
+
+		/// <summary>
+		/// Gets the date the certificate was revoked.
+		/// </summary>
+		public DateTime RevocationDate
+		{
+			get { return this.revocationDate.uiaze(); }
+		}
+
+		/// <summary>
+		/// Gets the reason for revocation; <see cref="RevocationReason.Unspecified"/> when the entry gives none.
+		/// </summary>
+		public RevocationReason GetRevocationReason()
+		{
+			CertificateExtension extension = this.extensions == null ? null : this.extensions[ReasonCodeOid];
+			if (extension == null || extension.Value == null)
+				return RevocationReason.Unspecified;
+			jtruq code = new jtruq();
+			iefjo.wwyqv(code, extension.Value);
+			return (RevocationReason)code.ilwnf.GetValueOrDefault(0);
+		}
+
+		void dghzq.uwbbg(txldd type, bool constructed, int index)
+		{
+			iefjo.livxh(txldd.jjqjw, type, constructed);
+		}
+
+		dghzq dghzq.imspx(txldd type, bool constructed, int index)
+		{
+			switch (index)
+			{
+				case 0: return this.serialNumber = new tuogj();
+				case 1: return this.revocationDate = new cxizg();
+				case 2: return this.extensions = new CertificateExtensionCollection();
+				default: return null;
+			}
+		}
+
+		void dghzq.jadec(byte[] buffer, int offset, int count)
+		{
+		}
+
+		void dghzq.puphh()
+		{
+			if (this.serialNumber == null || this.revocationDate == null)
+				throw new CryptographicException("Invalid revoked certificate entry.");
+		}
+
+		void dghzq.pujiw(jurwy writer)
+		{
+			if (this.extensions != null && this.extensions.Count > 0)
+				writer.jenbj(this.serialNumber, this.revocationDate, this.extensions);
+			else
+				writer.jenbj(this.serialNumber, this.revocationDate);
+		}
+	}
+}
+
+namespace bbttu
+{
+	/// <summary>
+	/// OCSP certificate status: the choice's tag.
+	/// </summary>
+	internal enum zmuen
+	{
+		/// <summary>Good (tag 0).</summary>
+		yffxm = 0,
+	}
+}
