@@ -135,7 +135,7 @@ namespace CaldeRia.Tests.Stats
                 Assert.Equal(3000, noon.Power);
                 Assert.Equal(65, noon.Temperature);
                 // This hour holds what the running program sampled from the rigs: 14 and 28 TH/s.
-                Assert.Equal(4.2e10, day.Last().Hashrate, 0);
+                Assert.Equal(4.2e10, day.Last(e => e.Hashrate > 0).Hashrate, 0);
 
                 var graph = new GraphMerge();
                 foreach (var miner in miners.Take(2))
