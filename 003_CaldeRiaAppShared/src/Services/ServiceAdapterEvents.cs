@@ -7,6 +7,7 @@ using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.Status;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.Infrastructure.Entities.AutoDiscovery;
+using CaldeRia.App.Shared.StatusProcessing;
 using GARVARO.Infrastructure;
 using System;
 using System.Collections.Generic;
@@ -42,18 +43,13 @@ namespace CaldeRia.App.Shared.Services
             var miner = GetMiner(minerId);
             if (miner != null)
             {
-                miner.ControlState = controlState;
+                ObjectContainer.Get<IMinerStatusProcessing>().UpdateControlState(miner, controlState);
             }
         }
 
         public void UpdatedStatus(StatusUpdate statusUpdate)
         {
-            var miner = GetMiner(statusUpdate.MinerId);
-            if (miner != null)
-            {
-                miner.StatusUpdate = statusUpdate;
-                miner.LastStatusUpdateUtc = DateTime.UtcNow;
-            }
+            ObjectContainer.Get<IMinerStatusProcessing>().UpdateStatus(statusUpdate.MinerId, statusUpdate);
         }
 
         public void AsicStatus(string cloudId, string serviceStatus)

@@ -131,13 +131,7 @@ namespace CaldeRia.App.Shared.Services.Facades
             {
                 return;
             }
-            var statusUpdate = args.Message.GetContent<StatusUpdate>();
-            var miner = ObjectContainer.Get<IMinerCollection>()?.GetById(statusUpdate.MinerId);
-            if (miner != null)
-            {
-                miner.StatusUpdate = statusUpdate;
-                miner.LastStatusUpdateUtc = DateTime.UtcNow;
-            }
+            ObjectContainer.Get<IServiceAdapterEvents>()?.UpdatedStatus(args.Message.GetContent<StatusUpdate>());
         }
 
         /// <summary>
