@@ -8,7 +8,6 @@ using CaldeRia.App.Shared.Application.Localization;
 using CaldeRia.App.Shared.Application.License;
 using CaldeRia.App.Shared.Application.SettingsProvider;
 using CaldeRia.App.Shared.Pools;
-using CaldeRia.App.Shared.StatusProcessing;
 using CaldeRia.App.Shared.Pools.PoolRepo;
 using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.Audit;
@@ -221,7 +220,6 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IHashrateTrend>(new HashrateTrend());
             ObjectContainer.AddSingleton<IProfitCalculator>(new ProfitCalculator());
             ObjectContainer.AddSingleton<IAppSoftwareDefinitionManager>(new AppSoftwareDefinitionManager());
-            ObjectContainer.AddSingleton<IMinerStatusProcessing>(new MinerStatusProcessing());
             ObjectContainer.AddSingleton<IServiceAdapterEvents>(new ServiceAdapterEvents());
             ObjectContainer.AddSingleton<App.Shared.ProfitSwitching.IProfitProfileManager>(new App.Shared.ProfitSwitching.ProfitProfileManager());
             var minerServiceFacade = new MinerServiceFacade();
