@@ -126,6 +126,8 @@ namespace CaldeRia.App.Shared.Coins
 				ObjectContainer.Get<ISystemOverviewManager> ().DownloadedDetails?.Coins,
 				true
 			);
+			// Also when no service data loaded above: the lookups start from the stored coins.
+			RebuildListDictionaries ();
 			ObjectContainer.Get<ISystemOverviewManager> ().DetailsUpdated += SystemOverviewManager_DetailsUpdated;
 			ObjectContainer.Get<IApplContext> ().SettingsChanged += ApplContext_SettingsChanged;
 		}

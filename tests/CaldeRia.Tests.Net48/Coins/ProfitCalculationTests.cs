@@ -3,11 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using CaldeRia.App.Shared.Coins.CoinStatServices;
+using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.Infrastructure.Components.Currency;
+using CaldeRia.Infrastructure.Components.DynamicSource;
 using CaldeRia.Infrastructure.Mining.Currency;
 using CaldeRia.Infrastructure.Mining.SystemOverview;
 using CaldeRia.Tests.Mining;
 using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Utils;
 using Xunit;
 
 namespace CaldeRia.Tests.Coins
@@ -64,6 +67,43 @@ namespace CaldeRia.Tests.Coins
 
                 Assert.True(updated.Wait(TimeSpan.FromSeconds(20)));
                 Assert.Equal(new[] { "RVN" }, CoinProgram.Config.OnlineCoinList.Select(c => c.ShortName));
+            });
+        }
+
+        [Fact]
+        public void Refresh_SetsTheUserCoinsScriptedDifficulty_AndMarksTheOneWhoseExpressionFails()
+        {
+            server.Serve("pool.example/myc.json", "{\"network\":{\"difficulty\":7.5e9}}");
+            // No provider serves coins and no coin details have come: the refresh still reaches the user coins.
+            server.Serve("whattomine.com/coins.json", "{\"coins\":{}}");
+            string url = WebHelper.RedirectBaseUrl.TrimEnd('/') + "/pool.example/myc.json";
+
+            CoinProgram.Run(dir =>
+            {
+                // The store reads the user coins through an ObjectLoader, which keeps the first collection of the process.
+                var userCoins = new ObjectLoader<IUserCoinCM>().Get();
+                foreach (var (name, expression) in new[] { ("MYC", "(double)token[\"network\"][\"difficulty\"]"), ("BAD", "token[") })
+                {
+                    var coin = userCoins.CreateNewItem();
+                    coin.ShortName = name;
+                    coin.Algorithm = "etchash";
+                    coin.Difficulty = 1;
+                    coin.OverrideStatsDifficulty = true;
+                    coin.DynamicDifficulty = new DynamicDataSource { Url = url, Expression = expression, AdditionalExpression = "0" };
+                    userCoins.CommitItem(coin);
+                }
+                var manager = (CoinServicesManager)ObjectContainer.Get<ICoinServicesManager>();
+                var updated = new ManualResetEventSlim();
+                manager.Updated += (s, e) => updated.Set();
+
+                manager.Run();
+
+                Assert.True(updated.Wait(TimeSpan.FromSeconds(30)));
+                var coins = userCoins.GetAll();
+                Assert.Equal(7.5e9, coins.Single(c => c.ShortName == "MYC").Difficulty);
+                Assert.Equal(CoinOverrideProperties.None, coins.Single(c => c.ShortName == "MYC").FailedProperties);
+                Assert.Equal(1, coins.Single(c => c.ShortName == "BAD").Difficulty);
+                Assert.Equal(CoinOverrideProperties.Difficulty, coins.Single(c => c.ShortName == "BAD").FailedProperties);
             });
         }
     }
