@@ -63,7 +63,7 @@ namespace CaldeRia.Tests.Profit
         }
 
         [Fact]
-        public void TheStartSwitchesTwoFakeMinersToThePoolWhoseServedCoinEarnsMost_AndSavesTheRanking()
+        public void TheStartSwitchesAFakeMinerToThePoolWhoseServedCoinEarnsMost_AndSavesTheRanking()
         {
             server.Serve("api.vendor.example/prod/SystemOverview", "{}");
             server.Serve("api.vendor.example/cachedprod/SystemDetails",
@@ -73,18 +73,17 @@ namespace CaldeRia.Tests.Profit
                 "\"Expanse\":{\"id\":154,\"tag\":\"EXP\",\"algorithm\":\"etchash\",\"block_time\":15,\"block_reward\":2,\"difficulty\":1e14,\"exchange_rate\":0.0001,\"exchange_vol\":3}}}");
             server.Serve("whattomine.com/calculators.json", "{\"coins\":{}}");
 
-            int agentPort = TestTree.FreePort(), portA = TestTree.FreePort(), portB = TestTree.FreePort();
+            int agentPort = TestTree.FreePort(), portA = TestTree.FreePort();
             string agentDir = TestTree.AgentFolder(agentPort);
             string dir = Path.Combine(Path.GetTempPath(), "profit-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename),
-                "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList>" + Miner(1, portA) + Miner(2, portB) +
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList>" + Miner(1, portA) +
                 "</ExternalMinerList><HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname><IsRemoteProxy>true</IsRemoteProxy></Host></HostList></MinerSettings>" +
-                "<CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier></ConfigData>");
+                "<CollectionNextIdentifier><ExternalMinerId>2</ExternalMinerId></CollectionNextIdentifier></ConfigData>");
             string fakeMiner = Path.Combine(TestTree.Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll");
-            // Both rigs mine ETC first; rig A also lists a pool whose coin nothing knows, which is left out of the ranking.
+            // The unregistered edition runs one rig. It mines ETC first and also lists a pool whose coin nothing knows, which is left out of the ranking.
             var rigA = TestTree.Run(fakeMiner, "--port " + portA + " --pool " + Etc + ",rig.a --pool " + Exp + ",rig.a --pool " + Unknown + ",rig.a");
-            var rigB = TestTree.Run(fakeMiner, "--port " + portB + " --pool " + Etc + ",rig.b --pool " + Exp + ",rig.b");
             var agent = TestTree.Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
             ObjectContainer.Reset();
             try
@@ -125,18 +124,17 @@ namespace CaldeRia.Tests.Profit
                 Assert.True(facade.UpdateSettingsAsync(host, config.MinerSettings).Result);
                 context.StartManagers();
 
-                // The agent reports each rig's status and its API connection state.
-                var miners = ObjectContainer.Get<IMinerCollection>();
-                for (var until = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < until && !new[] { 1, 2 }.All(id => miners.GetById(id).StatusUpdate?.PoolStatusList?.Count > 0);)
+                // The agent reports the rig's status and its API connection state.
+                var miner1 = ObjectContainer.Get<IMinerCollection>().GetById(1);
+                for (var until = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < until && !(miner1.StatusUpdate?.PoolStatusList?.Count > 0);)
                     Thread.Sleep(200);
-                foreach (int id in new[] { 1, 2 })
-                    miners.GetById(id).UpdateLinkedObjects();
+                miner1.UpdateLinkedObjects();
 
                 var deadline = DateTime.UtcNow.AddSeconds(60);
-                while (DateTime.UtcNow < deadline && !(ActivePool(portA) == Exp && ActivePool(portB) == Exp))
+                while (DateTime.UtcNow < deadline && ActivePool(portA) != Exp)
                     Thread.Sleep(500);
                 Assert.Equal(Exp, ActivePool(portA));
-                Assert.Equal(Exp, ActivePool(portB));
+                Assert.True(miner1.Enabled);
 
                 var history = ObjectContainer.Get<IProfitSwitchingManager>().GetLastDecisionExternal(1).Single().ProfitDecision.PoolProfitList;
                 Assert.Equal(new[] { Exp, Etc }, history.Select(p => p.Pool.Url));
@@ -147,7 +145,7 @@ namespace CaldeRia.Tests.Profit
             {
                 ObjectContainer.Get<IApplContext>()?.Exit();
                 ObjectContainer.Reset();
-                foreach (var process in new[] { agent, rigA, rigB })
+                foreach (var process in new[] { agent, rigA })
                 {
                     process.Kill();
                     process.WaitForExit(5000);

@@ -68,8 +68,9 @@ namespace CaldeRia.Tests.Stats
         }
 
         /// <summary>
-        /// The desktop start with two fake rigs behind the agent and a third whose address answers
-        /// nothing: the history thread adds each rig's sample to the statistics store, the day's
+        /// The desktop start with a fake rig behind the agent, a second rig the unregistered edition
+        /// leaves disabled (its one licence is the first rig's) and a third whose address answers
+        /// nothing: the history thread adds the rig's sample to the statistics store, the day's
         /// hourly totals come back for the graph, the rule on the hashrate trend changes the rig whose
         /// hashrate fell, and that change and the user's disabling the third rig are audited.
         /// </summary>
@@ -81,14 +82,13 @@ namespace CaldeRia.Tests.Stats
             string dir = Path.Combine(Path.GetTempPath(), "stats-job-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename),
-                "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList>" + Miner(1, portA) + Miner(2, portB) + Miner(3, portNone) +
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList>" + Miner(1, portA) + Miner(2, portB).Replace("<EngineType>", "<Enabled>false</Enabled><EngineType>") + Miner(3, portNone) +
                 "</ExternalMinerList><HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname><IsRemoteProxy>true</IsRemoteProxy></Host></HostList></MinerSettings>" +
                 "<ExternalTemplateList><ExternalMiner><ID>1</ID><Description>Slow rigs</Description><StatusQueryInterval>7</StatusQueryInterval></ExternalMiner></ExternalTemplateList>" +
                 "<IgnoreRulesOnStartup>0</IgnoreRulesOnStartup><CollectionNextIdentifier><ExternalMinerId>4</ExternalMinerId><ExternalTemplateId>2</ExternalTemplateId></CollectionNextIdentifier></ConfigData>");
             SeedDays(dir);
             string fakeMiner = Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll");
             var rigA = Run(fakeMiner, "--port " + portA + " --ghs 14000 --pool stratum+tcp://127.0.0.1:3333,rig.a");
-            var rigB = Run(fakeMiner, "--port " + portB + " --ghs 28000 --pool stratum+tcp://127.0.0.1:3333,rig.b");
             var agent = Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
             ObjectContainer.Reset();
             Components.AppContext context = null;
@@ -98,6 +98,9 @@ namespace CaldeRia.Tests.Stats
                 var config = PersistentConfig<ConfigData>.Data;
                 config.PredefinedRuleList.Clear();
                 config.MinerSettings.GlobalMinerSettings.StatusQueryInterval = 1;
+                // The user disables the rig that answers nothing before the agent runs the rigs.
+                var miners = ObjectContainer.Get<IMinerCollection>().GetAllMiners().OrderBy(m => m.ID).ToList();
+                ObjectContainer.Get<IMinerCS>().EnableDisableConnectionAsync(new List<MinerBase> { miners[2] }, MinerCommandType.DisableConnection, new AuditUser(4, "admin", AuditSource.Application)).Wait();
                 var host = ObjectContainer.Get<IHostCM>().GetById(2);
                 host.PlainPassword = "secret";
                 var facade = ObjectContainer.Get<IMinerServiceFacade>();
@@ -116,10 +119,6 @@ namespace CaldeRia.Tests.Stats
                 rules.CommitItem(rule);
                 context.StartManagers();
 
-                // The user disables the rig that answers nothing.
-                var miners = ObjectContainer.Get<IMinerCollection>().GetAllMiners().OrderBy(m => m.ID).ToList();
-                ObjectContainer.Get<IMinerCS>().EnableDisableConnectionAsync(new List<MinerBase> { miners[2] }, MinerCommandType.DisableConnection, new AuditUser(4, "admin", AuditSource.Application)).Wait();
-
                 // The program writes no sample in its first 90 seconds, while the rigs connect.
                 var history = ObjectContainer.Get<IHistoryCS>();
                 var audit = ObjectContainer.Get<IAuditCS>();
@@ -134,8 +133,8 @@ namespace CaldeRia.Tests.Stats
                 Assert.Equal(3e10, noon.Hashrate);
                 Assert.Equal(3000, noon.Power);
                 Assert.Equal(65, noon.Temperature);
-                // This hour holds what the running program sampled from the rigs: 14 and 28 TH/s.
-                Assert.Equal(4.2e10, day.Last(e => e.Hashrate > 0).Hashrate, 0);
+                // This hour holds what the running program sampled from the rig: 14 TH/s.
+                Assert.Equal(1.4e10, day.Last(e => e.Hashrate > 0).Hashrate, 0);
 
                 var graph = new GraphMerge();
                 foreach (var miner in miners.Take(2))
@@ -143,7 +142,8 @@ namespace CaldeRia.Tests.Stats
                 var line = graph.GetHashrateForCoin("BTC");
                 Assert.Equal(1e12, line.ValueFactor);
                 Assert.Equal(30, line.Values[line.Values.Count / 2]);
-                Assert.Equal(42, line.Values.Last(), 0);
+                Assert.Equal(14, line.Values.Last(), 0);
+                Assert.True(miners[0].Enabled);
 
                 // The figures the statistics trigger compares: rig 1's hashrate five seconds ago.
                 Assert.Equal(1.4e10, MiningStats.GetKHash5s(miners[0], 5));
@@ -172,7 +172,7 @@ namespace CaldeRia.Tests.Stats
                 context?.Exit();
                 Thread.Sleep(2000);
                 ObjectContainer.Reset();
-                foreach (var process in new[] { agent, rigA, rigB })
+                foreach (var process in new[] { agent, rigA })
                 {
                     if (!process.HasExited) process.Kill();
                     process.WaitForExit(5000);
