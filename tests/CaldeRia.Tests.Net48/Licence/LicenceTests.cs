@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -10,6 +11,7 @@ using CaldeRia.App.Shared.Application.License;
 using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.App.Shared.CollectionManagers;
+using CaldeRia.App.Shared.Services.Facades;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.CheckRegService;
 using CaldeRia.Components;
@@ -17,6 +19,7 @@ using CaldeRia.Infrastructure.Cloud.License;
 using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Status;
+using CaldeRia.Infrastructure.Contracts.System;
 using GARVARO.Infrastructure;
 using Xunit;
 using static CaldeRia.Tests.TestTree;
@@ -140,6 +143,61 @@ namespace CaldeRia.Tests.Licence
                 Environment.SetEnvironmentVariable(CheckRegClient.AddressSetting, null);
                 ObjectContainer.Reset();
                 Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>
+        /// The desktop start with two enabled fake rigs behind the agent: the first status that
+        /// comes over the unregistered edition's limit disables its rig, and the other goes on.
+        /// </summary>
+        [Fact]
+        public void TheAgentsStatusOfAnExternalMinerOverTheLimitDisablesIt()
+        {
+            int agentPort = FreePort(), portA = FreePort(), portB = FreePort();
+            string agentDir = AgentFolder(agentPort);
+            string dir = Path.Combine(Path.GetTempPath(), "licence-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), TwoMiners.Replace("<Enabled>false</Enabled>", "")
+                .Replace("127.0.0.1<", "127.0.0.1:" + portA + "<").Replace("127.0.0.2<", "127.0.0.1:" + portB + "<").Replace("</Hostname>", "</Hostname><RemoteProxyHostId>2</RemoteProxyHostId><EngineType>Cgminer</EngineType>")
+                .Replace("</ExternalMinerList>", "</ExternalMinerList><HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname><IsRemoteProxy>true</IsRemoteProxy></Host></HostList>"));
+            string fakeMiner = Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll");
+            var rigA = Run(fakeMiner, "--port " + portA);
+            var rigB = Run(fakeMiner, "--port " + portB);
+            var agent = Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
+            ObjectContainer.Reset();
+            try
+            {
+                var context = Components.AppContext.Start(new StorageManager(dir, dir));
+                var config = PersistentConfig<ConfigData>.Data;
+                config.MinerSettings.GlobalMinerSettings.StatusQueryInterval = 1;
+                var miners = ObjectContainer.Get<IExternalMinerCM>();
+                Assert.True(miners.GetById(1).Enabled && miners.GetById(2).Enabled);
+                var host = ObjectContainer.Get<IHostCM>().GetById(2);
+                host.PlainPassword = "secret";
+                var facade = ObjectContainer.Get<IMinerServiceFacade>();
+                for (var until = DateTime.UtcNow.AddSeconds(30); facade.TestService(host, "secret").State == ServiceState.ServiceUnavailable && DateTime.UtcNow < until;)
+                    Thread.Sleep(500);
+                Assert.True(facade.UpdateSettingsAsync(host, config.MinerSettings).Result);
+                context.StartManagers();
+
+                for (var until = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < until && miners.GetAll().All(m => m.Enabled);)
+                    Thread.Sleep(200);
+                // Past the licence manager's 10 seconds between checks of a rig, the other still runs.
+                Thread.Sleep(11000);
+                var running = Assert.Single(miners.GetAll(), m => m.Enabled);
+                Assert.True(running.LastStatusUpdateUtc > DateTime.UtcNow.AddSeconds(-5));
+                context.Exit();
+            }
+            finally
+            {
+                ObjectContainer.Reset();
+                foreach (var process in new[] { agent, rigA, rigB })
+                {
+                    if (!process.HasExited) process.Kill();
+                    process.WaitForExit(5000);
+                }
+                Directory.Delete(dir, true);
+                Directory.Delete(agentDir, true);
             }
         }
     }
