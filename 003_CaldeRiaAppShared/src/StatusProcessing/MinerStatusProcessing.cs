@@ -9,8 +9,9 @@ namespace CaldeRia.App.Shared.StatusProcessing
 {
     /// <summary>
     /// Applies the statuses and control states the hosts send to the miners as they come, so none
-    /// waits in a queue; an external miner's status is also counted by the licence manager, which
-    /// disables the miners over the edition's limit.
+    /// waits in a queue, stamping the times the miner's API connects and disconnects; an external
+    /// miner's status is also counted by the licence manager, which disables the miners over the
+    /// edition's limit.
     /// </summary>
     public class MinerStatusProcessing : IMinerStatusProcessing
     {
@@ -24,6 +25,27 @@ namespace CaldeRia.App.Shared.StatusProcessing
 
         public void UpdateControlState(MinerBase miner, MinerControlState controlState)
         {
+            // The first Connected after a disconnect, or before any connect time, stamps the
+            // connect time and clears a managed miner's manual-stop flag.
+            if (controlState.ApiState == MinerApiState.Connected && miner.ControlState != null
+                && (miner.ControlState.ApiState == MinerApiState.Disconnected || miner.InterfaceConnectedTimeUtc == DateTime.MinValue))
+            {
+                miner.InterfaceConnectedTimeUtc = DateTime.UtcNow;
+                if (miner is ManagedMiner managed)
+                    managed.IsManualStop = false;
+            }
+            // The disconnect time is stamped on the first Disconnected after a connection;
+            // Connected sets MaxValue as the "not disconnected" marker.
+            if (controlState.ApiState == MinerApiState.Disconnected)
+            {
+                miner.InterfaceConnectedTimeUtc = DateTime.MinValue;
+                if (miner.InterfaceDisconnectedTimeUtc == DateTime.MinValue || miner.InterfaceDisconnectedTimeUtc == DateTime.MaxValue)
+                    miner.InterfaceDisconnectedTimeUtc = DateTime.UtcNow;
+            }
+            else if (controlState.ApiState == MinerApiState.Connected)
+            {
+                miner.InterfaceDisconnectedTimeUtc = DateTime.MaxValue;
+            }
             miner.ControlState = controlState;
             ControlStateUpdated?.Invoke(this, miner.ID);
         }

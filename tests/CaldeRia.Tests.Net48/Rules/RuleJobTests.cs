@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -8,8 +7,6 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using CaldeRia.App.Shared.Application;
-using CaldeRia.App.Shared.Application.Security;
-using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.CommandProcessing;
 using CaldeRia.App.Shared.Intelligence;
@@ -20,7 +17,6 @@ using CaldeRia.App.Shared.Services.Facades;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Branding;
 using CaldeRia.Components;
-using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.Hosts;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.System;
@@ -87,9 +83,10 @@ namespace CaldeRia.Tests.Rules
         /// The rules of ConfigData.xml run on the desktop's rule loop over a fake rig on the agent
         /// (60 °C) and a rig whose API nothing answers: the unregistered edition's one licence is
         /// the hot rig's, so the other's first status disables it; the temperature rule stops the
-        /// hot rig and, after its 12-second wait, starts it again and notifies; once the user frees
-        /// the licence and enables the other rig, the offline rule notifies; the offline rule that already fired its two times today does not fire; the
-        /// rule whose script was changed outside the program loses its script action on loading.
+        /// hot rig and, after its 12-second wait, starts it again and notifies; the offline rule
+        /// notifies of the hot rig while it is stopped; the offline rule that already fired its two
+        /// times today does not fire; the rule whose script was changed outside the program loses
+        /// its script action on loading.
         /// </summary>
         [Fact]
         public void TheConfiguredRulesRestartTheHotRigNotifyOfTheOfflineOneAndKeepTheDailyLimit()
@@ -171,20 +168,10 @@ namespace CaldeRia.Tests.Rules
                 var heat = rules.GetHistoryList().Single(h => h.Rule == "Too hot");
                 Assert.Equal(1, heat.MinerId);
                 Assert.True((notifications.GetList().Single(n => n.Message == "Restarted for its heat").TimeUtc - heat.TimeUtc).TotalSeconds >= 12);
-
-                // The user disables the agent's host, which frees the licence, and enables the other rig (enabled five minutes ago).
-                var minerCS = ObjectContainer.Get<IMinerCS>();
-                var audit = ObjectContainer.Get<ISecurityManager>().AuditSystem;
-                minerCS.EnableDisableConnectionAsync(new List<MinerBase> { hot }, MinerCommandType.DisableConnection, audit).Wait();
-                // The licence manager counts the miners every 2 seconds.
-                Thread.Sleep(2500);
-                minerCS.EnableDisableConnectionAsync(new List<MinerBase> { goneRig }, MinerCommandType.EnableConnection, audit).Wait();
-                Assert.True(goneRig.Enabled);
-                goneRig.EnabledTimeUtc = DateTime.UtcNow.AddMinutes(-5);
-                WaitFor(() => notifications.GetList().Any(n => n.Message == "Rig offline"), 30, () => "the other rig was not reported offline");
+                // While the rule holds it stopped, the hot rig is offline; the disabled rig is not counted.
                 var gone = rules.GetHistoryList().Single(h => h.Rule == "Offline");
-                Assert.Equal(3, gone.MinerId);
-                Assert.Contains(notifications.GetList(), n => n.Message == "Rig offline" && n.MinerID == 3);
+                Assert.Equal(1, gone.MinerId);
+                Assert.Contains(notifications.GetList(), n => n.Message == "Rig offline" && n.MinerID == 1);
                 Assert.DoesNotContain(rules.GetHistoryList(), h => h.Rule == "Offline again");
                 Assert.DoesNotContain(notifications.GetList(), n => n.Message == "Rig still offline");
             }

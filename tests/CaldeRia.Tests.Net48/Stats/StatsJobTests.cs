@@ -15,10 +15,12 @@ using CaldeRia.App.Shared.Rules.RuleAction;
 using CaldeRia.App.Shared.Rules.RuleTrigger;
 using CaldeRia.App.Shared.Services.Facades;
 using CaldeRia.App.Shared.Settings;
+using CaldeRia.App.Shared.Settings.Types;
 using CaldeRia.Components;
 using CaldeRia.Infrastructure.Contracts.Audit;
 using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.ResourceAccess.Data.Statistics;
 using GARVARO.Infrastructure;
@@ -147,6 +149,11 @@ namespace CaldeRia.Tests.Stats
 
                 // The figures the statistics trigger compares: rig 1's hashrate five seconds ago.
                 Assert.Equal(1.4e10, MiningStats.GetKHash5s(miners[0], 5));
+                // The statistics trigger on it matches the rig once its API has been connected a minute.
+                var trigger = new CheckStatisticsTrigger { OperationType = CompareOperationType.GreaterThan, Value = "10", Metric = MetricPrefix.Tera };
+                for (var until = DateTime.UtcNow.AddSeconds(60); DateTime.UtcNow < until && trigger.Check(new TriggeredMinerList { new TriggeredMiner(miners[0]) }).Count == 0;)
+                    Thread.Sleep(1000);
+                Assert.Single(trigger.Check(new TriggeredMinerList { new TriggeredMiner(miners[0]) }));
 
                 // The down rig was sampled as down, the others as up.
                 var uptime = ObjectContainer.Get<IStatisticsStore>().GetStatsHistory(new HashSet<int> { 1, 3 }, DateTime.UtcNow.AddMinutes(-5), DateTime.UtcNow.AddMinutes(1)).MinerStatsEntries;
