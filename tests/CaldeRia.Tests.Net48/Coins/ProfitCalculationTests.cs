@@ -106,5 +106,27 @@ namespace CaldeRia.Tests.Coins
                 Assert.Equal(CoinOverrideProperties.Difficulty, coins.Single(c => c.ShortName == "BAD").FailedProperties);
             });
         }
+        [Fact]
+        public void CoinCalcFactors_ADownloadOfAHigherVersionReplacesTheBuiltInOnes_AnOlderOneIsSkipped()
+        {
+            const string Sections = ",\"AlgorithmExpFactorWildcard\":[],\"CoinExpFactor\":[],\"SpecialAdjustments\":[],\"CoinSpecialAdjustments\":[],\"AlgorithmOverride\":[]}}";
+            CoinProgram.Run(dir =>
+            {
+                var overview = ObjectContainer.Get<ISystemOverviewManager>();
+                var calculator = ObjectContainer.Get<ICoinCalculator>();
+
+                // The built-in factors are version 1.
+                server.Serve("api.vendor.example/prod/SystemOverview", "{\"CoinCalc\":{\"Version\":1,\"AlgorithmExpFactor\":[{\"kawpow\":8}]" + Sections);
+                overview.UpdateNow().Wait();
+                Assert.Equal(32, calculator.GetExpFactor("kawpow", "RVN"));
+                Assert.Equal(0, calculator.GetExpFactor("etchash", "ETC"));
+
+                server.Serve("api.vendor.example/prod/SystemOverview", "{\"CoinCalc\":{\"Version\":2,\"AlgorithmExpFactor\":[{\"kawpow\":24}]" + Sections);
+                overview.UpdateNow().Wait();
+                // Looked up under another coin, past the 20-second cache of the first answer.
+                Assert.Equal(24, calculator.GetExpFactor("kawpow", "NEOX"));
+                Assert.Equal(32, calculator.GetExpFactor("etchash", "EXP"));
+            });
+        }
     }
 }
