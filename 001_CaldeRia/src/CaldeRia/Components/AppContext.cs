@@ -1,8 +1,6 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Windows.Forms;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Application.Config;
@@ -82,7 +80,7 @@ namespace CaldeRia.Components
         private readonly ShutdownToken shutdownToken = new ShutdownToken();
         private bool exited;
         private NancyHost webHost;
-        private IDistributedService distributedService;
+        private DistributedService distributedService;
 
         /// <summary> The rule triggers and actions of this program stored in the rules of the config. </summary>
         private static readonly Type[] ConfigTypes = { typeof(IdleTrigger), typeof(MinerInterfaceConnectedTrigger), typeof(OnNotificationOperationTrigger),
@@ -142,10 +140,10 @@ namespace CaldeRia.Components
                 AMClient.Init(AMClient.GetAllConfig().Find(c => c.ConfigClient.ServerName == server)
                     ?? new ConfigClientPath(server, new ConfigClient { ServerName = server }));
                 // The link to the server ("host:port"); signing in and reading its configuration follow.
-                var client = ObjectContainer.AddSingleton<IDistributedClient>(new IntelliComDistributedClient(ConfigTypes));
+                var client = new IntelliComDistributedClient(ConfigTypes);
+                ObjectContainer.AddSingleton<IDistributedClient>(client);
                 if (server.Length > 0)
-                    client.Connect(Dns.GetHostAddresses(NetHelper.RemovePortPart(server)).First(a => a.AddressFamily == AddressFamily.InterNetwork),
-                        NetHelper.GetPortPart(server) > 0 ? NetHelper.GetPortPart(server) : DistributedService.DefaultPort).Wait();
+                    client.Connect(server).Wait();
             }
 
             ObjectContainer.AddSingleton(PersistentConfig<ConfigData>.Data);
@@ -157,6 +155,8 @@ namespace CaldeRia.Components
             RegisterServices();
             if (context.IsClient())
                 ObjectContainer.AddSingleton<ICoinServicesCS>(new ClientCoinServicesCS((IntelliComDistributedClient)ObjectContainer.Get<IDistributedClient>()));
+            // The loaded miners reach their hosts and pools by id, so a command for a miner goes to the agent that runs it.
+            ObjectContainer.Get<IMinerCollection>().GetAllMiners().ForEach(m => m.UpdateLinkedObjects());
             ObjectContainer.AddSingleton<INotificationManager>(new NotificationManager());
             ObjectContainer.AddSingleton<App.Shared.Intelligence.Notifications.INotificationChannelManager>(new NotificationChannelManager());
             return context;
@@ -189,6 +189,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IUserAccountCM>(new UserAccountCollectionManager());
             ObjectContainer.AddSingleton<IUserCoinCM>(new UserCoinCollectionManager());
             ObjectContainer.AddSingleton<IUserRuleCM>(new UserRuleCollectionManager());
+            // Records the enabled rules as a checkpoint each time the settings change them.
+            ObjectContainer.AddSingleton(new RuleStateManager());
             ObjectContainer.AddSingleton<IWalletCM>(new WalletCollectionManager());
             ObjectContainer.AddSingleton<IPoolBalanceCM>(new PoolBalanceCollectionManager());
             ObjectContainer.AddSingleton<IExchangeBalanceCM>(new ExchangeBalanceCollectionManager());
@@ -215,6 +217,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IWalletBalanceManager, IWalletBalanceCS>(new WalletBalanceManager());
             ObjectContainer.AddSingleton<IStatisticsStore>(new StatisticsStore(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
             ObjectContainer.AddSingleton<IHistoryManager, IHistoryCS>(new HistoryManager());
+            ObjectContainer.AddSingleton<IHashrateTrend>(new HashrateTrend());
             ObjectContainer.AddSingleton<IProfitCalculator>(new ProfitCalculator());
             ObjectContainer.AddSingleton<IAppSoftwareDefinitionManager>(new AppSoftwareDefinitionManager());
             ObjectContainer.AddSingleton<IServiceAdapterEvents>(new ServiceAdapterEvents());
@@ -257,11 +260,13 @@ namespace CaldeRia.Components
             };
             new Thread(() =>
             {
-                // The downloaded overview and the exchange balances, each when its interval is due.
+                // The downloaded overview, the exchange balances and the hashrate trend, each when its interval is due.
                 while (!shutdownToken.IsShuttingDown)
                 {
                     ObjectContainer.Get<ISystemOverviewManager>().PossibleRun();
                     ObjectContainer.Get<IExchangeBalanceManager>().PossibleRun();
+                    // The hashrates the hashrate trend rules compare, while such a rule is enabled.
+                    ObjectContainer.Get<IHashrateTrend>().PossibleRun();
                     // Once the main window is up, so the dialog opens on its thread.
                     if (PersistentConfig<ConfigData>.Data.CheckUpdates && (MainForm == null || MainForm.IsHandleCreated))
                         updates.PossibleRun();
@@ -281,7 +286,8 @@ namespace CaldeRia.Components
             {
                 // Clients connect on the /serverport= switch's port, else the default one.
                 string port = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(DistributedService.PortSwitch))?.Substring(DistributedService.PortSwitch.Length);
-                distributedService = ObjectContainer.AddSingleton<IDistributedService>(new DistributedService(ConfigTypes));
+                distributedService = new DistributedService(ConfigTypes);
+                ObjectContainer.AddSingleton<IDistributedService>(distributedService);
                 distributedService.Start(IPAddress.Any, port != null ? int.Parse(port) : DistributedService.DefaultPort);
             }
         }
@@ -418,7 +424,7 @@ namespace CaldeRia.Components
                 MainForm.Close();
             shutdownToken.SetShutDown();
             webHost?.Stop();
-            (distributedService as DistributedService)?.Stop();
+            distributedService?.Stop();
             PersistentConfig<ConfigData>.Changed -= configChanged;
             SaveConfig();
             if (IsClient())

@@ -1,18 +1,22 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 using BriraRex.IntelliCom.Channel;
 using BriraRex.IntelliCom.Messaging;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.Application.Security;
+using CaldeRia.App.Shared.ClientServer.DtoMappers;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Components.Currency;
 using CaldeRia.Infrastructure.Contracts.System;
 using CaldeRia.Infrastructure.Dtos.ClientServices;
 using CaldeRia.Infrastructure.Entities;
+using CaldeRia.ResourceAccess.Data.Audit;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 using static CaldeRia.Infrastructure.Constants.IntelliComMinerConstants;
@@ -28,6 +32,7 @@ namespace CaldeRia.App.Shared.ClientServer.Client
     public sealed class IntelliComDistributedClient : IDistributedClient
     {
         private readonly XmlSerializer configSerializer;
+        private readonly Type[] configTypes;
         private ChannelHandler channel;
         private string lastEndpoint;
 
@@ -35,6 +40,18 @@ namespace CaldeRia.App.Shared.ClientServer.Client
         public IntelliComDistributedClient(Type[] configTypes)
         {
             configSerializer = new XmlSerializer(typeof(ConfigData), configTypes);
+            this.configTypes = configTypes;
+        }
+
+        /// <summary>
+        /// A change set as XML; its audit record, which has no constructor XML can use, travels in
+        /// the UpdateItemDto beside it.
+        /// </summary>
+        public static XmlSerializer CreateChangeSetSerializer(Type type, Type[] configTypes)
+        {
+            var overrides = new XmlAttributeOverrides();
+            overrides.Add(type, nameof(ConfigDataDto.AuditRecord), new XmlAttributes { XmlIgnore = true });
+            return new XmlSerializer(type, overrides, configTypes, null, null);
         }
 
         public ChannelTimeouts ChannelTimeouts { get; } = new ChannelTimeouts();
@@ -65,6 +82,23 @@ namespace CaldeRia.App.Shared.ClientServer.Client
                 SetState(ConnectionState.Disconnected);
                 return StatusCode.ServiceUnavailable;
             }
+        }
+
+        /// <summary> Connects to the server named "host:port" (the default port when it names none). </summary>
+        public async Task<StatusCode> Connect(string server)
+        {
+            IPAddress address;
+            try
+            {
+                address = (await Dns.GetHostAddressesAsync(NetHelper.RemovePortPart(server)).ConfigureAwait(false)).First(a => a.AddressFamily == AddressFamily.InterNetwork);
+            }
+            catch (Exception ex)
+            {
+                Logger.LogException(ex, true, "Connect to server " + server);
+                return StatusCode.ServiceUnavailable;
+            }
+            int port = NetHelper.GetPortPart(server);
+            return await Connect(address, port > 0 ? port : Server.DistributedService.DefaultPort).ConfigureAwait(false);
         }
 
         private void SetState(ConnectionState state)
@@ -121,7 +155,7 @@ namespace CaldeRia.App.Shared.ClientServer.Client
 
             var config = (ConfigData)configSerializer.Deserialize(new StringReader(xml));
             PersistentConfig<ConfigData>.Data = config;
-            ObjectContainer.AddSingleton(config);
+            ObjectContainer.AddSingleton(config, false);
             AMClient.Data?.UpdateConfigData(config);
             var settings = config.MinerSettings;
             ObjectContainer.Get<IHostCM>().UpdateCollection(settings.HostList);
@@ -136,7 +170,7 @@ namespace CaldeRia.App.Shared.ClientServer.Client
 
         public async Task<StatusCode> UpdateConfig(ConfigDataDto config)
         {
-            return Status(await Command(DistributedClientCommands.UpdateConfig, Xml(nameof(ConfigDataDto), typeof(ConfigDataDto), config)).ConfigureAwait(false));
+            return Status(await Command(DistributedClientCommands.UpdateConfig, ChangeSet(typeof(ConfigDataDto), config, config.AuditRecord)).ConfigureAwait(false));
         }
 
         /// <summary> The server's copy of the saved item comes back in the DTO's Data. </summary>
@@ -162,7 +196,7 @@ namespace CaldeRia.App.Shared.ClientServer.Client
 
         public async Task<StatusCode> UpdateMiner(ConfigMinerDto config)
         {
-            return Status(await Command(DistributedClientCommands.UpdateMiner, Xml(nameof(ConfigMinerDto), typeof(ConfigMinerDto), config)).ConfigureAwait(false));
+            return Status(await Command(DistributedClientCommands.UpdateMiner, ChangeSet(typeof(ConfigMinerDto), config, config.AuditRecord)).ConfigureAwait(false));
         }
 
         public async Task<StatusCode> UpdateMinerSortOrder(SortOrderDto sortOrder)
@@ -186,6 +220,13 @@ namespace CaldeRia.App.Shared.ClientServer.Client
         private static UpdateItemDto Xml(string name, Type type, object value)
         {
             return new UpdateItemDto { Type = name, Data = XmlHelper.SerializeToString(type, value, false, false) };
+        }
+
+        private UpdateItemDto ChangeSet(Type type, object value, AuditRecord auditRecord)
+        {
+            var writer = new StringWriter();
+            CreateChangeSetSerializer(type, configTypes).Serialize(writer, value);
+            return new UpdateItemDto { Type = type.Name, AuditRecord = AuditDtoMapper.Create(auditRecord), Data = writer.ToString() };
         }
 
         /// <summary> The server's reply, or null when there is no connection. </summary>
