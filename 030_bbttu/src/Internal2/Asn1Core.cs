@@ -45,6 +45,40 @@ namespace bbttu
 	}
 
 	/// <summary>
+	/// An ASN.1 element that is read over and not kept: the shared node of elements a structure
+	/// does not know (it writes nothing).
+	/// </summary>
+	internal sealed class iweqq : dghzq
+	{
+		public static readonly iweqq ctbzs = new iweqq();
+
+		private iweqq()
+		{
+		}
+
+		public void uwbbg(txldd type, bool constructed, int index)
+		{
+		}
+
+		public dghzq imspx(txldd type, bool constructed, int index)
+		{
+			return null;
+		}
+
+		public void jadec(byte[] buffer, int offset, int count)
+		{
+		}
+
+		public void puphh()
+		{
+		}
+
+		public void pujiw(jurwy writer)
+		{
+		}
+	}
+
+	/// <summary>
 	/// Base class of a typed ASN.1 element.
 	/// </summary>
 	internal abstract class avcdl : dghzq

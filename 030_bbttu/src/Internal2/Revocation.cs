@@ -89,3 +89,47 @@ namespace bbttu
 		yffxm = 0,
 	}
 }
+
+namespace Rebex.Security.Cryptography.Pkcs
+{
+	/// <summary>
+	/// Identifies the certificate of a signer or recipient: by issuer and serial number, by
+	/// subject key identifier, or by the originator's public key.
+	/// </summary>
+	public class SubjectIdentifier
+	{
+		internal SubjectIdentifier(vdeyu issuerAndSerialNumber)
+		{
+			Type = SubjectIdentifierType.IssuerAndSerialNumber;
+			Issuer = issuerAndSerialNumber.yguqv;
+			SerialNumber = issuerAndSerialNumber.torry;
+		}
+
+		internal SubjectIdentifier(jalbw subjectKeyIdentifier)
+		{
+			Type = SubjectIdentifierType.SubjectKeyIdentifier;
+			SubjectKeyIdentifier = subjectKeyIdentifier.jzzcc;
+		}
+
+		internal SubjectIdentifier(onwfg originatorKey)
+		{
+			Type = SubjectIdentifierType.PublicKey;
+			PublicKey = new PublicKeyInfo(originatorKey.cbpbs, originatorKey.qecix);
+		}
+
+		/// <summary>Gets the kind of identifier.</summary>
+		public SubjectIdentifierType Type { get; private set; }
+
+		/// <summary>Gets the issuer (by issuer and serial number), or null.</summary>
+		public DistinguishedName Issuer { get; private set; }
+
+		/// <summary>Gets the serial number (by issuer and serial number), or null.</summary>
+		public byte[] SerialNumber { get; private set; }
+
+		/// <summary>Gets the subject key identifier, or null.</summary>
+		public byte[] SubjectKeyIdentifier { get; private set; }
+
+		/// <summary>Gets the originator's public key, or null.</summary>
+		public PublicKeyInfo PublicKey { get; private set; }
+	}
+}
