@@ -35,144 +35,53 @@ namespace Rebex.TerminalEmulation.Providers
 
 		public abstract void Dispose();
 	}
+}
+
+namespace bbttu
+{
+	/// <summary>
+	/// A terminal font that draws its glyphs: cell width and height, and a reset of the cached
+	/// drawing state for a new device context.
+	/// </summary>
+	internal abstract class wpmmo : Rebex.TerminalEmulation.Providers.TerminalFontInternal
+	{
+		public abstract int eqnof { get; }
+
+		public abstract int lllsf { get; }
+
+		public abstract void icxue();
+
+		public sealed override int Width
+		{
+			get { return eqnof; }
+		}
+
+		public sealed override int Height
+		{
+			get { return lllsf; }
+		}
+	}
 
 	/// <summary>
-	/// Terminal font on GDI+ (System.Drawing): a monospaced font family at a size, or a DOS bitmap
-	/// font (256 glyphs of 8 pixels wide, one byte per row).
+	/// Text attributes of a cell as the glyph drawing reads them: the low two bits choose the font
+	/// style (bold 1, italic 2); underline and the other decoration bit make blanks drawn as text.
 	/// </summary>
-	internal sealed class TerminalFontNet : TerminalFontInternal
+	[Flags]
+	internal enum uauru
 	{
-		private const int DosGlyphCount = 256;
-		private const int DosGlyphWidth = 8;
+		/// <summary>Underline.</summary>
+		xntne = 4,
+		/// <summary>Underline, as one of the decorations (the same bit as xntne).</summary>
+		xlmnb = xntne,
+		/// <summary>The other decoration.</summary>
+		kswgv = 8,
+	}
 
-		private readonly Font font;
-		private readonly int width;
-		private readonly int height;
-
-		public TerminalFontNet(Font value)
-		{
-			if (value == null)
-				throw new ArgumentNullException("value");
-			this.font = value;
-			Measure(value, out this.width, out this.height);
-		}
-
-		public TerminalFontNet(TerminalFontInfo info)
-		{
-			if (info == null)
-				throw new ArgumentNullException("info");
-			this.font = new Font(info.Family, info.FontSize, info.Bold ? FontStyle.Bold : FontStyle.Regular);
-			Measure(this.font, out this.width, out this.height);
-			this.width += info.ExtraSize.Width;
-			this.height += info.ExtraSize.Height;
-		}
-
-		public TerminalFontNet(string familyName, float emSize)
-			: this(GetSupportedFamily(GetFamilyFromName(familyName)), emSize)
-		{
-		}
-
-		public TerminalFontNet(FontFamily family, float emSize)
-		{
-			this.font = new Font(GetSupportedFamily(family), emSize);
-			Measure(this.font, out this.width, out this.height);
-		}
-
-		/// <summary>
-		/// A DOS font: its length gives the glyph height; spacing adds one blank column.
-		/// </summary>
-		public TerminalFontNet(byte[] dosFont, bool spacing)
-		{
-			if (dosFont == null)
-				throw new ArgumentNullException("dosFont");
-			if (dosFont.Length == 0 || dosFont.Length % DosGlyphCount != 0)
-				throw new ArgumentException("Invalid DOS font data.", "dosFont");
-			this.height = dosFont.Length / DosGlyphCount;
-			this.width = DosGlyphWidth + (spacing ? 1 : 0);
-		}
-
-		/// <summary>
-		/// The generic monospace family at the default size of <see cref="TerminalFontInfo"/>.
-		/// </summary>
-		public static TerminalFontNet Default
-		{
-			get { return new TerminalFontNet(new TerminalFontInfo()); }
-		}
-
-		public override int Width
-		{
-			get { return this.width; }
-		}
-
-		public override int Height
-		{
-			get { return this.height; }
-		}
-
-		/// <summary>
-		/// The installed family of that name, or null.
-		/// </summary>
-		public static FontFamily GetFamilyFromName(string familyName)
-		{
-			if (string.IsNullOrEmpty(familyName))
-				return null;
-			try
-			{
-				return new FontFamily(familyName);
-			}
-			catch (ArgumentException)
-			{
-				return null;
-			}
-		}
-
-		public static bool IsSupportedFamily(string familyName)
-		{
-			return IsSupportedFamily(GetFamilyFromName(familyName));
-		}
-
-		/// <summary>
-		/// A family is supported when it has a regular style and is monospaced (a narrow and a wide
-		/// letter take the same width).
-		/// </summary>
-		public static bool IsSupportedFamily(FontFamily family)
-		{
-			if (family == null || !family.IsStyleAvailable(FontStyle.Regular))
-				return false;
-			using (Font probe = new Font(family, 10))
-			using (Bitmap bitmap = new Bitmap(1, 1))
-			using (Graphics graphics = Graphics.FromImage(bitmap))
-			{
-				SizeF narrow = graphics.MeasureString("i", probe, PointF.Empty, StringFormat.GenericTypographic);
-				SizeF wide = graphics.MeasureString("W", probe, PointF.Empty, StringFormat.GenericTypographic);
-				return Math.Abs(narrow.Width - wide.Width) < 0.5f;
-			}
-		}
-
-		public override void Dispose()
-		{
-			if (this.font != null)
-				this.font.Dispose();
-		}
-
-		private static FontFamily GetSupportedFamily(FontFamily family)
-		{
-			if (family == null)
-				throw new ArgumentException("Font family not found.", "family");
-			if (!IsSupportedFamily(family))
-				throw new ArgumentException("Unsupported font family.", "family");
-			return family;
-		}
-
-		private static void Measure(Font font, out int width, out int height)
-		{
-			using (Bitmap bitmap = new Bitmap(1, 1))
-			using (Graphics graphics = Graphics.FromImage(bitmap))
-			{
-				SizeF cell = graphics.MeasureString("W", font, PointF.Empty, StringFormat.GenericTypographic);
-				width = Math.Max(1, (int)Math.Ceiling(cell.Width));
-			}
-			height = Math.Max(1, font.Height);
-		}
+	/// <summary>
+	/// A surface that fills rectangles with a colour (ARGB).
+	/// </summary>
+	internal interface ulctt
+	{
+		void lcftw(int x, int y, int width, int height, int color);
 	}
 }

@@ -33,7 +33,7 @@ namespace bbttu
 
 		private string[] charStrings;
 
-		private agafl[] glyphBrushes;
+		private NativeBrush[] glyphBrushes;
 
 		private Bitmap glyphBitmap;
 
@@ -55,7 +55,7 @@ namespace bbttu
 
 		private byte[] byteBuffer;
 
-		private static agafl[] shadeBrushes;
+		private static NativeBrush[] shadeBrushes;
 
 		private int selectedFontAttributes;
 
@@ -99,7 +99,7 @@ namespace bbttu
 			}
 		}
 
-		private static agafl CreatePatternBrush(byte p0, byte p1)
+		private static NativeBrush CreatePatternBrush(byte p0, byte p1)
 		{
 			// Rows are two bytes apart to match word-aligned pattern rows; only the first byte of
 			// each row is set.
@@ -115,7 +115,7 @@ namespace bbttu
 					array[checked(i * 2)] = p1;
 				}
 			}
-			return new tvktp(8, 8, array);
+			return new NativePatternBrush(8, 8, array);
 		}
 
 		[SecuritySafeCritical]
@@ -133,9 +133,9 @@ namespace bbttu
 			// Height comes from the table size: 256 glyphs at 8 or 16 bytes each; width is 8, or 9
 			// when spacing is requested.
 			cellBounds = new Rectangle(0, 0, (!spacing) ? 8 : 9, checked(font.Length / 256));
-			if (mrxxd.qeokj)
+			if (NativeMethods.IsWinNT)
 			{
-				glyphBrushes = new agafl[256];
+				glyphBrushes = new NativeBrush[256];
 				// Two bytes per scan line, the word-aligned row layout of a pattern bitmap; 16
 				// rows of 2 bytes fit the 32-byte buffer.
 				byte[] array = new byte[32];
@@ -168,7 +168,7 @@ namespace bbttu
 							line++;
 						}
 					}
-					glyphBrushes[glyph] = new tvktp(cellBounds.Width, cellBounds.Height, array);
+					glyphBrushes[glyph] = new NativePatternBrush(cellBounds.Width, cellBounds.Height, array);
 					checked
 					{
 						glyph++;
@@ -337,7 +337,7 @@ namespace bbttu
 		{
 			FontFamily family = info.Family;
 			float fontSize = info.FontSize;
-			info.xycey(out var renderScale, out var wsToPx, out textOffset);
+			info.GetRecognizedVariant(out var renderScale, out var wsToPx, out textOffset);
 			bool flag = (info.Styles & Rebex.TerminalEmulation.TerminalFontStyles.Italic) != 0;
 			// Slots are indexed by the low two attribute bits: 0 regular, 1 bold, 2 italic, 3 bold
 			// italic; styles not enabled reuse another slot's Font, so the same object can appear
@@ -391,7 +391,7 @@ namespace bbttu
 					fonts[3] = fonts[0];
 				}
 			}
-			if (mrxxd.qeokj)
+			if (NativeMethods.IsWinNT)
 			{
 				fontHandles = new IntPtr[4];
 				for (int i = 0; i < 4; i++)
@@ -411,7 +411,7 @@ namespace bbttu
 			// initialisation.
 			if (shadeBrushes == null)
 			{
-				shadeBrushes = new agafl[3];
+				shadeBrushes = new NativeBrush[3];
 				// Two alternating byte patterns per brush give light, medium and dark dither for
 				// the three shade characters.
 				shadeBrushes[0] = CreatePatternBrush(238, 187);
@@ -499,18 +499,18 @@ namespace bbttu
 		{
 			if (currentTextColor != newTextColor)
 			{
-				mrxxd.SetTextColor(hObject, newTextColor);
+				NativeMethods.SetTextColor(hObject, newTextColor);
 				currentTextColor = newTextColor;
 			}
 			if (currentBackColor != newBackColor)
 			{
-				mrxxd.SetBkColor(hObject, newBackColor);
+				NativeMethods.SetBkColor(hObject, newBackColor);
 				currentBackColor = newBackColor;
 			}
 		}
 
 		[SecuritySafeCritical]
-		internal void nunkh(Graphics graphics, IntPtr hdc, char ch, int x, int y, uauru attrib, wzmda foreBrush, wzmda backBrush)
+		internal void nunkh(Graphics graphics, IntPtr hdc, char ch, int x, int y, uauru attrib, NativeSolidBrush foreBrush, NativeSolidBrush backBrush)
 		{
 			if (foreBrush == null)
 			{
@@ -564,7 +564,7 @@ namespace bbttu
 						{
 							System.Runtime.InteropServices.Marshal.WriteInt32(paletteBuffer, 8, backArgb);
 							System.Runtime.InteropServices.Marshal.WriteInt32(paletteBuffer, 12, foreArgb);
-							mrxxd.GdipSetImagePalette(nativeImage, paletteBuffer);
+							NativeMethods.GdipSetImagePalette(nativeImage, paletteBuffer);
 						}
 						else
 						{
@@ -593,30 +593,30 @@ namespace bbttu
 				if (ch != ' ')
 				{
 					string s = ((ch > 'ÿ') ? ch.ToString() : charStrings[(int)ch]);
-					graphics.DrawString(s, font, foreBrush.iuoqt, rect, StringFormat.GenericTypographic);
+					graphics.DrawString(s, font, foreBrush.ManagedBrush, rect, StringFormat.GenericTypographic);
 				}
 				return;
 			}
-			mrxxd.cjrit lpRect = checked(new mrxxd.cjrit(x, y, cellBounds.Width, cellBounds.Height));
+			NativeMethods.Rect lpRect = checked(new NativeMethods.Rect(x, y, cellBounds.Width, cellBounds.Height));
 			// Bitmap fonts draw every glyph through its pattern brush except space and full block,
 			// which are filled directly below.
 			if (isBitmapFont && ch != ' ' && ch != '█')
 			{
-				SetColors(hdc, foreBrush.xqnns, backBrush.xqnns);
-				mrxxd.FillRect(hdc, ref lpRect, glyphBrushes[(int)code].xbavf);
+				SetColors(hdc, foreBrush.ColorRef, backBrush.ColorRef);
+				NativeMethods.FillRect(hdc, ref lpRect, glyphBrushes[(int)code].Handle);
 				if ((attrib & uauru.xntne) != 0)
 				{
 					// The bitmap-font underline sits at 14/16 of the cell height, row 14 in a
 					// 16-row cell.
-					lpRect = checked(new mrxxd.cjrit(x, y + cellBounds.Height * 14 / 16, cellBounds.Width, 1));
-					mrxxd.FillRect(hdc, ref lpRect, foreBrush.xbavf);
+					lpRect = checked(new NativeMethods.Rect(x, y + cellBounds.Height * 14 / 16, cellBounds.Width, 1));
+					NativeMethods.FillRect(hdc, ref lpRect, foreBrush.Handle);
 				}
 				return;
 			}
 			switch (ch)
 			{
 			case ' ':
-				mrxxd.FillRect(hdc, ref lpRect, backBrush.xbavf);
+				NativeMethods.FillRect(hdc, ref lpRect, backBrush.Handle);
 				// A space with either of these attributes continues to the text path after filling
 				// the background, so an underline can still be drawn.
 				if ((attrib & (uauru.xlmnb | uauru.kswgv)) != 0)
@@ -629,20 +629,20 @@ namespace bbttu
 				// taller cells use the font glyph.
 				if (cellBounds.Height < 16)
 				{
-					mrxxd.FillRect(hdc, ref lpRect, backBrush.xbavf);
-					lpRect = checked(new mrxxd.cjrit(0, cellBounds.Height - 1, cellBounds.Width - 1, 1));
-					lpRect.rhqql(x, y);
-					mrxxd.FillRect(hdc, ref lpRect, foreBrush.xbavf);
+					NativeMethods.FillRect(hdc, ref lpRect, backBrush.Handle);
+					lpRect = checked(new NativeMethods.Rect(0, cellBounds.Height - 1, cellBounds.Width - 1, 1));
+					lpRect.Offset(x, y);
+					NativeMethods.FillRect(hdc, ref lpRect, foreBrush.Handle);
 					return;
 				}
 				break;
 			case '▀':
-				lpRect = checked(new mrxxd.cjrit(0, 0, cellBounds.Width, cellBounds.Height / 2));
-				lpRect.rhqql(x, y);
-				mrxxd.FillRect(hdc, ref lpRect, foreBrush.xbavf);
-				lpRect = checked(new mrxxd.cjrit(0, cellBounds.Height / 2, cellBounds.Width, cellBounds.Height - cellBounds.Height / 2));
-				lpRect.rhqql(x, y);
-				mrxxd.FillRect(hdc, ref lpRect, backBrush.xbavf);
+				lpRect = checked(new NativeMethods.Rect(0, 0, cellBounds.Width, cellBounds.Height / 2));
+				lpRect.Offset(x, y);
+				NativeMethods.FillRect(hdc, ref lpRect, foreBrush.Handle);
+				lpRect = checked(new NativeMethods.Rect(0, cellBounds.Height / 2, cellBounds.Width, cellBounds.Height - cellBounds.Height / 2));
+				lpRect.Offset(x, y);
+				NativeMethods.FillRect(hdc, ref lpRect, backBrush.Handle);
 				return;
 			case '▁':
 			case '▂':
@@ -656,16 +656,16 @@ namespace bbttu
 				// eighths left empty at the top, e.g. U+2584 leaves 4/8 unfilled.
 				int size = checked(9608 - ch);
 				size = checked(size * cellBounds.Height / 8);
-				lpRect = checked(new mrxxd.cjrit(0, 0, cellBounds.Width, size));
-				lpRect.rhqql(x, y);
-				mrxxd.FillRect(hdc, ref lpRect, backBrush.xbavf);
-				lpRect = checked(new mrxxd.cjrit(0, size, cellBounds.Width, cellBounds.Height - size));
-				lpRect.rhqql(x, y);
-				mrxxd.FillRect(hdc, ref lpRect, foreBrush.xbavf);
+				lpRect = checked(new NativeMethods.Rect(0, 0, cellBounds.Width, size));
+				lpRect.Offset(x, y);
+				NativeMethods.FillRect(hdc, ref lpRect, backBrush.Handle);
+				lpRect = checked(new NativeMethods.Rect(0, size, cellBounds.Width, cellBounds.Height - size));
+				lpRect.Offset(x, y);
+				NativeMethods.FillRect(hdc, ref lpRect, foreBrush.Handle);
 				return;
 			}
 			case '█':
-				mrxxd.FillRect(hdc, ref lpRect, foreBrush.xbavf);
+				NativeMethods.FillRect(hdc, ref lpRect, foreBrush.Handle);
 				return;
 			case '▉':
 			case '▊':
@@ -679,49 +679,49 @@ namespace bbttu
 				// code gives the eighths filled.
 				int width = checked(9616 - ch);
 				width = checked(width * cellBounds.Width / 8);
-				lpRect = checked(new mrxxd.cjrit(0, 0, width, cellBounds.Height));
-				lpRect.rhqql(x, y);
-				mrxxd.FillRect(hdc, ref lpRect, foreBrush.xbavf);
-				lpRect = checked(new mrxxd.cjrit(width, 0, cellBounds.Width - width, cellBounds.Height));
-				lpRect.rhqql(x, y);
-				mrxxd.FillRect(hdc, ref lpRect, backBrush.xbavf);
+				lpRect = checked(new NativeMethods.Rect(0, 0, width, cellBounds.Height));
+				lpRect.Offset(x, y);
+				NativeMethods.FillRect(hdc, ref lpRect, foreBrush.Handle);
+				lpRect = checked(new NativeMethods.Rect(width, 0, cellBounds.Width - width, cellBounds.Height));
+				lpRect.Offset(x, y);
+				NativeMethods.FillRect(hdc, ref lpRect, backBrush.Handle);
 				return;
 			}
 			case '▐':
-				lpRect = checked(new mrxxd.cjrit(0, 0, cellBounds.Width / 2, cellBounds.Height));
-				lpRect.rhqql(x, y);
-				mrxxd.FillRect(hdc, ref lpRect, backBrush.xbavf);
-				lpRect = checked(new mrxxd.cjrit(cellBounds.Width / 2, 0, cellBounds.Width - cellBounds.Width / 2, cellBounds.Height));
-				lpRect.rhqql(x, y);
-				mrxxd.FillRect(hdc, ref lpRect, foreBrush.xbavf);
+				lpRect = checked(new NativeMethods.Rect(0, 0, cellBounds.Width / 2, cellBounds.Height));
+				lpRect.Offset(x, y);
+				NativeMethods.FillRect(hdc, ref lpRect, backBrush.Handle);
+				lpRect = checked(new NativeMethods.Rect(cellBounds.Width / 2, 0, cellBounds.Width - cellBounds.Width / 2, cellBounds.Height));
+				lpRect.Offset(x, y);
+				NativeMethods.FillRect(hdc, ref lpRect, foreBrush.Handle);
 				return;
 			case '░':
 			case '▒':
 			case '▓':
-				SetColors(hdc, foreBrush.xqnns, backBrush.xqnns);
+				SetColors(hdc, foreBrush.ColorRef, backBrush.ColorRef);
 				// Codes U+2591 to U+2593 index the light, medium and dark shade brushes 0 to 2.
-				mrxxd.FillRect(hdc, ref lpRect, shadeBrushes[checked((byte)(ch - 9617))].xbavf);
+				NativeMethods.FillRect(hdc, ref lpRect, shadeBrushes[checked((byte)(ch - 9617))].Handle);
 				return;
 			case '▔':
 			{
 				int size = checked(1 * cellBounds.Height / 8);
-				lpRect = checked(new mrxxd.cjrit(0, 0, cellBounds.Width, size));
-				lpRect.rhqql(x, y);
-				mrxxd.FillRect(hdc, ref lpRect, foreBrush.xbavf);
-				lpRect = checked(new mrxxd.cjrit(0, size, cellBounds.Width, cellBounds.Height - size));
-				lpRect.rhqql(x, y);
-				mrxxd.FillRect(hdc, ref lpRect, backBrush.xbavf);
+				lpRect = checked(new NativeMethods.Rect(0, 0, cellBounds.Width, size));
+				lpRect.Offset(x, y);
+				NativeMethods.FillRect(hdc, ref lpRect, foreBrush.Handle);
+				lpRect = checked(new NativeMethods.Rect(0, size, cellBounds.Width, cellBounds.Height - size));
+				lpRect.Offset(x, y);
+				NativeMethods.FillRect(hdc, ref lpRect, backBrush.Handle);
 				return;
 			}
 			case '▕':
 			{
 				int width = checked(7 * cellBounds.Width / 8);
-				lpRect = checked(new mrxxd.cjrit(0, 0, width, cellBounds.Height));
-				lpRect.rhqql(x, y);
-				mrxxd.FillRect(hdc, ref lpRect, backBrush.xbavf);
-				lpRect = checked(new mrxxd.cjrit(width, 0, cellBounds.Width - width, cellBounds.Height));
-				lpRect.rhqql(x, y);
-				mrxxd.FillRect(hdc, ref lpRect, foreBrush.xbavf);
+				lpRect = checked(new NativeMethods.Rect(0, 0, width, cellBounds.Height));
+				lpRect.Offset(x, y);
+				NativeMethods.FillRect(hdc, ref lpRect, backBrush.Handle);
+				lpRect = checked(new NativeMethods.Rect(width, 0, cellBounds.Width - width, cellBounds.Height));
+				lpRect.Offset(x, y);
+				NativeMethods.FillRect(hdc, ref lpRect, foreBrush.Handle);
 				return;
 			}
 			case '▖':
@@ -743,38 +743,38 @@ namespace bbttu
 				int halfHeight = checked(cellBounds.Height / 2);
 				for (int bit = 1; bit <= 8; bit = checked(bit << 1))
 				{
-					IntPtr brush = (((quadrants & bit) == 0) ? backBrush.xbavf : foreBrush.xbavf);
+					IntPtr brush = (((quadrants & bit) == 0) ? backBrush.Handle : foreBrush.Handle);
 					switch (bit)
 					{
 					case 1:
-						lpRect = checked(new mrxxd.cjrit(0, 0, halfWidth, halfHeight));
-						lpRect.rhqql(x, y);
-						mrxxd.FillRect(hdc, ref lpRect, brush);
+						lpRect = checked(new NativeMethods.Rect(0, 0, halfWidth, halfHeight));
+						lpRect.Offset(x, y);
+						NativeMethods.FillRect(hdc, ref lpRect, brush);
 						break;
 					case 2:
-						lpRect = checked(new mrxxd.cjrit(halfWidth, 0, cellBounds.Width - halfWidth, halfHeight));
-						lpRect.rhqql(x, y);
-						mrxxd.FillRect(hdc, ref lpRect, brush);
+						lpRect = checked(new NativeMethods.Rect(halfWidth, 0, cellBounds.Width - halfWidth, halfHeight));
+						lpRect.Offset(x, y);
+						NativeMethods.FillRect(hdc, ref lpRect, brush);
 						break;
 					case 4:
-						lpRect = checked(new mrxxd.cjrit(0, halfHeight, halfWidth, cellBounds.Height - halfHeight));
-						lpRect.rhqql(x, y);
-						mrxxd.FillRect(hdc, ref lpRect, brush);
+						lpRect = checked(new NativeMethods.Rect(0, halfHeight, halfWidth, cellBounds.Height - halfHeight));
+						lpRect.Offset(x, y);
+						NativeMethods.FillRect(hdc, ref lpRect, brush);
 						break;
 					case 8:
-						lpRect = checked(new mrxxd.cjrit(halfWidth, halfHeight, cellBounds.Width - halfWidth, cellBounds.Height - halfHeight));
-						lpRect.rhqql(x, y);
-						mrxxd.FillRect(hdc, ref lpRect, brush);
+						lpRect = checked(new NativeMethods.Rect(halfWidth, halfHeight, cellBounds.Width - halfWidth, cellBounds.Height - halfHeight));
+						lpRect.Offset(x, y);
+						NativeMethods.FillRect(hdc, ref lpRect, brush);
 						break;
 					}
 				}
 				return;
 			}
 			case '■':
-				mrxxd.FillRect(hdc, ref lpRect, backBrush.xbavf);
-				lpRect = checked(new mrxxd.cjrit(cellBounds.Width / 4, cellBounds.Height / 4, cellBounds.Width / 2, cellBounds.Height / 2));
-				lpRect.rhqql(x, y);
-				mrxxd.FillRect(hdc, ref lpRect, foreBrush.xbavf);
+				NativeMethods.FillRect(hdc, ref lpRect, backBrush.Handle);
+				lpRect = checked(new NativeMethods.Rect(cellBounds.Width / 4, cellBounds.Height / 4, cellBounds.Width / 2, cellBounds.Height / 2));
+				lpRect.Offset(x, y);
+				NativeMethods.FillRect(hdc, ref lpRect, foreBrush.Handle);
 				return;
 			case '─':
 			{
@@ -787,10 +787,10 @@ namespace bbttu
 				{
 					for (int row = 0; row < 3; row++)
 					{
-						IntPtr brush = (((segmentMasks[index] & segments) == 0) ? backBrush.xbavf : foreBrush.xbavf);
-						lpRect = checked(new mrxxd.cjrit(columnEdges[column], rowEdges[row], columnEdges[column + 1] - columnEdges[column], rowEdges[row + 1] - rowEdges[row]));
-						lpRect.rhqql(x, y);
-						mrxxd.FillRect(hdc, ref lpRect, brush);
+						IntPtr brush = (((segmentMasks[index] & segments) == 0) ? backBrush.Handle : foreBrush.Handle);
+						lpRect = checked(new NativeMethods.Rect(columnEdges[column], rowEdges[row], columnEdges[column + 1] - columnEdges[column], rowEdges[row + 1] - rowEdges[row]));
+						lpRect.Offset(x, y);
+						NativeMethods.FillRect(hdc, ref lpRect, brush);
 						index++;
 					}
 				}
@@ -804,7 +804,7 @@ namespace bbttu
 				}
 				break;
 			}
-			SetColors(hdc, foreBrush.xqnns, backBrush.xqnns);
+			SetColors(hdc, foreBrush.ColorRef, backBrush.ColorRef);
 			// The text is positioned from the cell centre plus the font offset, which assumes
 			// centre-aligned text output.
 			int textX = x + textOffset.X + cellBounds.Width / 2;
@@ -818,17 +818,17 @@ namespace bbttu
 				if (selectedFontAttributes != attributes)
 				{
 					selectedFontAttributes = attributes;
-					mrxxd.SelectObject(hdc, fontHandles[style]);
+					NativeMethods.SelectObject(hdc, fontHandles[style]);
 				}
-				mrxxd.ExtTextOut(hdc, textX, textY, 6u, ref lpRect, ref ch, 1, IntPtr.Zero);
+				NativeMethods.ExtTextOut(hdc, textX, textY, 6, ref lpRect, ref ch, 1, IntPtr.Zero);
 			}
 			if ((attrib & uauru.xntne) != 0)
 			{
 				if (cellBounds.Height < 16)
 				{
-					lpRect = checked(new mrxxd.cjrit(0, cellBounds.Height - 1, cellBounds.Width, 1));
-					lpRect.rhqql(x, y);
-					mrxxd.FillRect(hdc, ref lpRect, foreBrush.xbavf);
+					lpRect = checked(new NativeMethods.Rect(0, cellBounds.Height - 1, cellBounds.Width, 1));
+					lpRect.Offset(x, y);
+					NativeMethods.FillRect(hdc, ref lpRect, foreBrush.Handle);
 				}
 				else
 				{
@@ -839,21 +839,21 @@ namespace bbttu
 					selectedFontAttributes = attributes;
 					if (selectedFontAttributes != 0)
 					{
-						mrxxd.SelectObject(hdc, fontHandles[0]);
+						NativeMethods.SelectObject(hdc, fontHandles[0]);
 					}
-					mrxxd.SetBkMode(hdc, 1);
+					NativeMethods.SetBkMode(hdc, 1);
 					ch = '_';
 					int underscoreOffset = checked(cellBounds.Width / 5);
 					checked
 					{
 						textX -= underscoreOffset;
-						mrxxd.ExtTextOut(hdc, textX, textY, 4u, ref lpRect, ref ch, 1, IntPtr.Zero);
+						NativeMethods.ExtTextOut(hdc, textX, textY, 4, ref lpRect, ref ch, 1, IntPtr.Zero);
 						textX += underscoreOffset * 2;
-						mrxxd.ExtTextOut(hdc, textX, textY, 4u, ref lpRect, ref ch, 1, IntPtr.Zero);
-						mrxxd.SetBkMode(hdc, 2);
+						NativeMethods.ExtTextOut(hdc, textX, textY, 4, ref lpRect, ref ch, 1, IntPtr.Zero);
+						NativeMethods.SetBkMode(hdc, 2);
 						if (selectedFontAttributes != 0)
 						{
-							mrxxd.SelectObject(hdc, fontHandles[style]);
+							NativeMethods.SelectObject(hdc, fontHandles[style]);
 						}
 					}
 				}
@@ -878,7 +878,7 @@ namespace bbttu
 					}
 					if (fontHandles != null && fontHandles[i] != IntPtr.Zero)
 					{
-						mrxxd.DeleteObject(fontHandles[i]);
+						NativeMethods.DeleteObject(fontHandles[i]);
 						fontHandles[i] = IntPtr.Zero;
 					}
 				}
@@ -908,21 +908,21 @@ namespace bbttu
 		/// Draws the same block and box characters into a colour buffer; returns false when the
 		/// character needs font rendering.
 		/// </summary>
-		private bool DrawSpecialCharacter(ulctt p0, char ch, int x, int y, wzmda foreBrush, wzmda backBrush)
+		private bool DrawSpecialCharacter(ulctt p0, char ch, int x, int y, NativeSolidBrush foreBrush, NativeSolidBrush backBrush)
 		{
-			int foreColor = foreBrush.aweul();
-			int backColor = backBrush.aweul();
+			int foreColor = foreBrush.mesfl.ToArgb();
+			int backColor = backBrush.mesfl.ToArgb();
 			switch (ch)
 			{
 			case ' ':
-				p0.lcftw(x, y, cellBounds.Width, cellBounds.Height, backBrush.aweul());
+				p0.lcftw(x, y, cellBounds.Width, cellBounds.Height, backBrush.mesfl.ToArgb());
 				return true;
 			case '█':
-				p0.lcftw(x, y, cellBounds.Width, cellBounds.Height, foreBrush.aweul());
+				p0.lcftw(x, y, cellBounds.Width, cellBounds.Height, foreBrush.mesfl.ToArgb());
 				return true;
 			case '▀':
-				p0.lcftw(x, y, cellBounds.Width, cellBounds.Height / 2, foreBrush.aweul());
-				p0.lcftw(x, y + cellBounds.Height / 2, cellBounds.Width, cellBounds.Height - cellBounds.Height / 2, backBrush.aweul());
+				p0.lcftw(x, y, cellBounds.Width, cellBounds.Height / 2, foreBrush.mesfl.ToArgb());
+				p0.lcftw(x, y + cellBounds.Height / 2, cellBounds.Width, cellBounds.Height - cellBounds.Height / 2, backBrush.mesfl.ToArgb());
 				return true;
 			case '▉':
 			case '▊':
@@ -934,8 +934,8 @@ namespace bbttu
 			{
 				int width = checked(9616 - ch);
 				width = checked(width * cellBounds.Width / 8);
-				p0.lcftw(x, y, width, cellBounds.Height, foreBrush.aweul());
-				p0.lcftw(x + width, y, cellBounds.Width - width, cellBounds.Height, backBrush.aweul());
+				p0.lcftw(x, y, width, cellBounds.Height, foreBrush.mesfl.ToArgb());
+				p0.lcftw(x + width, y, cellBounds.Width - width, cellBounds.Height, backBrush.mesfl.ToArgb());
 				return true;
 			}
 			case '▄':
@@ -945,43 +945,43 @@ namespace bbttu
 			{
 				int size = checked(9608 - ch);
 				size = checked(size * cellBounds.Height / 8);
-				p0.lcftw(x, y, cellBounds.Width, size, backBrush.aweul());
-				p0.lcftw(x, y + size, cellBounds.Width, cellBounds.Height - size, foreBrush.aweul());
+				p0.lcftw(x, y, cellBounds.Width, size, backBrush.mesfl.ToArgb());
+				p0.lcftw(x, y + size, cellBounds.Width, cellBounds.Height - size, foreBrush.mesfl.ToArgb());
 				return true;
 			}
 			case '▁':
 			{
 				int size = checked(9608 - ch);
 				size = checked(size * cellBounds.Height / 8);
-				p0.lcftw(x, y, cellBounds.Width, size, backBrush.aweul());
-				p0.lcftw(x, y + size, cellBounds.Width, cellBounds.Height - size, foreBrush.aweul());
+				p0.lcftw(x, y, cellBounds.Width, size, backBrush.mesfl.ToArgb());
+				p0.lcftw(x, y + size, cellBounds.Width, cellBounds.Height - size, foreBrush.mesfl.ToArgb());
 				return true;
 			}
 			case '▂':
 			{
 				int size = checked(9608 - ch);
 				size = checked(size * cellBounds.Height / 8);
-				p0.lcftw(x, y, cellBounds.Width, size, backBrush.aweul());
-				p0.lcftw(x, y + size, cellBounds.Width, cellBounds.Height - size, foreBrush.aweul());
+				p0.lcftw(x, y, cellBounds.Width, size, backBrush.mesfl.ToArgb());
+				p0.lcftw(x, y + size, cellBounds.Width, cellBounds.Height - size, foreBrush.mesfl.ToArgb());
 				return true;
 			}
 			case '▃':
 			{
 				int size = checked(9608 - ch);
 				size = checked(size * cellBounds.Height / 8);
-				p0.lcftw(x, y, cellBounds.Width, size, backBrush.aweul());
-				p0.lcftw(x, y + size, cellBounds.Width, cellBounds.Height - size, foreBrush.aweul());
+				p0.lcftw(x, y, cellBounds.Width, size, backBrush.mesfl.ToArgb());
+				p0.lcftw(x, y + size, cellBounds.Width, cellBounds.Height - size, foreBrush.mesfl.ToArgb());
 				return true;
 			}
 			case '▐':
-				p0.lcftw(x, y, cellBounds.Width / 2, cellBounds.Height, backBrush.aweul());
-				p0.lcftw(x + cellBounds.Width / 2, y, cellBounds.Width - cellBounds.Width / 2, cellBounds.Height, foreBrush.aweul());
+				p0.lcftw(x, y, cellBounds.Width / 2, cellBounds.Height, backBrush.mesfl.ToArgb());
+				p0.lcftw(x + cellBounds.Width / 2, y, cellBounds.Width - cellBounds.Width / 2, cellBounds.Height, foreBrush.mesfl.ToArgb());
 				return true;
 			case '░':
 			case '▒':
 			case '▓':
 			{
-				p0.lcftw(x, y, cellBounds.Width, cellBounds.Height, backBrush.aweul());
+				p0.lcftw(x, y, cellBounds.Width, cellBounds.Height, backBrush.mesfl.ToArgb());
 				// Shades get alpha level/4 of the foreground alpha over the background: light 1/4,
 				// medium 2/4, dark 3/4.
 				int level = checked(ch - 9616);
@@ -992,15 +992,15 @@ namespace bbttu
 			case '▔':
 			{
 				int size = checked(1 * cellBounds.Height / 8);
-				p0.lcftw(x, y, cellBounds.Width, size, foreBrush.aweul());
-				p0.lcftw(x, y + size, cellBounds.Width, cellBounds.Height - size, backBrush.aweul());
+				p0.lcftw(x, y, cellBounds.Width, size, foreBrush.mesfl.ToArgb());
+				p0.lcftw(x, y + size, cellBounds.Width, cellBounds.Height - size, backBrush.mesfl.ToArgb());
 				return true;
 			}
 			case '▕':
 			{
 				int width = checked(7 * cellBounds.Width / 8);
-				p0.lcftw(x, y, width, cellBounds.Height, backBrush.aweul());
-				p0.lcftw(x + width, y, cellBounds.Width - width, cellBounds.Height, foreBrush.aweul());
+				p0.lcftw(x, y, width, cellBounds.Height, backBrush.mesfl.ToArgb());
+				p0.lcftw(x + width, y, cellBounds.Width - width, cellBounds.Height, foreBrush.mesfl.ToArgb());
 				return true;
 			}
 			case '▖':
@@ -1039,8 +1039,8 @@ namespace bbttu
 				return true;
 			}
 			case '■':
-				p0.lcftw(x, y, cellBounds.Width, cellBounds.Height, backBrush.aweul());
-				p0.lcftw(x + cellBounds.Width / 4, y + cellBounds.Height / 4, cellBounds.Width / 2, cellBounds.Height / 2, foreBrush.aweul());
+				p0.lcftw(x, y, cellBounds.Width, cellBounds.Height, backBrush.mesfl.ToArgb());
+				p0.lcftw(x + cellBounds.Width / 4, y + cellBounds.Height / 4, cellBounds.Width / 2, cellBounds.Height / 2, foreBrush.mesfl.ToArgb());
 				return true;
 			default:
 				if (ch < '─' || ch > '\u257f') break;

@@ -19,7 +19,7 @@ namespace Rebex.TerminalEmulation {
 		}
 
 		/// <summary>
-		/// Every public constructor wraps a TerminalFontNet and funnels through here; the native
+		/// Every public constructor wraps a GDI font (nwzqo) and funnels through here; the native
 		/// font is owned and disposed by this wrapper.
 		/// </summary>
 		TerminalFont(TerminalFontInternal native) {
@@ -32,7 +32,7 @@ namespace Rebex.TerminalEmulation {
 		}
 
 		internal TerminalFont(System.Drawing.Font value)
-			: this(new TerminalFontNet(value)) {
+			: this(new bbttu.nwzqo(value)) {
 		}
 
 		/// <summary>
@@ -40,7 +40,7 @@ namespace Rebex.TerminalEmulation {
 		/// </summary>
 		/// <param name="info">Font information</param>
 		public TerminalFont(TerminalFontInfo info)
-			: this(new TerminalFontNet(info)) {
+			: this(new bbttu.nwzqo(info)) {
 		}
 
 		/// <summary>
@@ -49,7 +49,7 @@ namespace Rebex.TerminalEmulation {
 		/// <param name="familyName">Family name</param>
 		/// <param name="emSize">Font size</param>
 		public TerminalFont(string familyName, float emSize)
-			: this(new TerminalFontNet(familyName, emSize)) {
+			: this(new bbttu.nwzqo(familyName, emSize)) {
 		}
 
 		/// <summary>
@@ -58,7 +58,7 @@ namespace Rebex.TerminalEmulation {
 		/// <param name="family">Family</param>
 		/// <param name="emSize">Font size</param>
 		public TerminalFont(FontFamily family, float emSize)
-			: this(new TerminalFontNet(family, emSize)) {
+			: this(new bbttu.nwzqo(family, emSize)) {
 		}
 
 		internal static TerminalFont Default {
@@ -69,7 +69,7 @@ namespace Rebex.TerminalEmulation {
 		/// The shared default is built once per process and is never disposed here.
 		/// </summary>
 		static TerminalFont() {
-			defaultFont = new TerminalFont(TerminalFontNet.Default);
+			defaultFont = new TerminalFont(bbttu.nwzqo.opgby);
 		}
 
 		/// <summary>
@@ -93,7 +93,7 @@ namespace Rebex.TerminalEmulation {
 		public static TerminalFont FromDosFont(byte[] font) {
 			// Spacing is turned on when no value is given, which matches calling the overload
 			// below with true.
-			return new TerminalFont(new TerminalFontNet(font, true));
+			return new TerminalFont(new bbttu.nwzqo(font, true));
 		}
 
 		/// <summary>
@@ -102,7 +102,7 @@ namespace Rebex.TerminalEmulation {
 		/// <param name="font">DOS font data</param>
 		/// <param name="spacing">A value indicating whether spacing should be applied</param>
 		public static TerminalFont FromDosFont(byte[] font, bool spacing) {
-			return new TerminalFont(new TerminalFontNet(font, spacing));
+			return new TerminalFont(new bbttu.nwzqo(font, spacing));
 		}
 
 		/// <summary>
@@ -110,7 +110,7 @@ namespace Rebex.TerminalEmulation {
 		/// </summary>
 		/// <param name="familyName">Family name</param>
 		public static bool IsSupportedFamily(string familyName) {
-			return TerminalFontNet.IsSupportedFamily(familyName);
+			return bbttu.nwzqo.vmsvl(familyName);
 		}
 
 		/// <summary>
@@ -118,7 +118,7 @@ namespace Rebex.TerminalEmulation {
 		/// </summary>
 		/// <param name="family">Family</param>
 		public static bool IsSupportedFamily(FontFamily family) {
-			return TerminalFontNet.IsSupportedFamily(family);
+			return bbttu.nwzqo.znisa(family);
 		}
 
 		/// <summary>

@@ -42,7 +42,7 @@ namespace Rebex.TerminalEmulation {
 				if (value == null)
 					this.family = FontFamily.GenericMonospace;
 				else {
-					FontFamily family = TerminalFontNet.GetFamilyFromName(value);
+					FontFamily family = bbttu.nwzqo.wzhmm(value);
 					if (family == null)
 						throw new ArgumentException("Font family not found.", "value");
 					this.family = family;
