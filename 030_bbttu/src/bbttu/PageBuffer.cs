@@ -14,7 +14,7 @@ namespace bbttu
 	internal abstract class PageBuffer : udpgn
 	{
 		/// <summary>
-		/// Picks the native GDI buffer when mrxxd.qeokj is set, otherwise the managed GDI+ buffer;
+		/// Picks the native GDI buffer when NativeMethods.IsWinNT is set, otherwise the managed GDI+ buffer;
 		/// a null bitmap throws.
 		/// </summary>
 		public static PageBuffer CreateForBitmap(Bitmap bitmap)
@@ -22,7 +22,7 @@ namespace bbttu
 			if (bitmap == null)
 				throw new ArgumentNullException("bitmap");
 
-			if (mrxxd.qeokj)
+			if (NativeMethods.IsWinNT)
 			{
 				return new PageBuffer_GDI(bitmap);
 			}
@@ -41,7 +41,7 @@ namespace bbttu
 			if (graphics == null)
 				throw new ArgumentNullException("graphics");
 
-			if (mrxxd.qeokj)
+			if (NativeMethods.IsWinNT)
 			{
 				return new PageBuffer_GDI(graphics, hwnd, ownsObject);
 			}
@@ -56,7 +56,7 @@ namespace bbttu
 
 		public override oowhm eokoa(Color color)
 		{
-			return new wzmda(color);
+			return new NativeSolidBrush(color);
 		}
 
 		/// <summary>
@@ -119,16 +119,16 @@ namespace bbttu
 			mOwnsObject = ownsObject;
 			// The device context stays acquired for the buffer's lifetime and is released only on
 			// explicit dispose, so Graphics methods on mGraphics cannot be used in between.
-			mOriginalDC = mrxxd.qeokj ? mGraphics.GetHdc() : IntPtr.Zero;
-			if (mrxxd.qeokj)
-				mClip = mrxxd.CreateRectRgn(0, 0, 0, 0);
+			mOriginalDC = NativeMethods.IsWinNT ? mGraphics.GetHdc() : IntPtr.Zero;
+			if (NativeMethods.IsWinNT)
+				mClip = NativeMethods.CreateRectRgn(0, 0, 0, 0);
 
 			mHrgn2RectangleTransform = new Matrix();
 
-			mrxxd.SetTextAlign(mOriginalDC, TextAlignCenter);
+			NativeMethods.SetTextAlign(mOriginalDC, TextAlignCenter);
 
 			// set the updating of the text background (it will be filled when we draw the string)
-			mrxxd.SetBkMode(mOriginalDC, BkModeOpaque);
+			NativeMethods.SetBkMode(mOriginalDC, BkModeOpaque);
 		}
 
 		protected override void mdfec(bool explicitDisposing)
@@ -158,13 +158,13 @@ namespace bbttu
 		{
 			if (mClip != IntPtr.Zero)
 			{
-				mrxxd.DeleteObject(mClip);
+				NativeMethods.DeleteObject(mClip);
 				mClip = IntPtr.Zero;
 			}
 
 			if (mRegion != IntPtr.Zero)
 			{
-				mrxxd.DeleteObject(mRegion);
+				NativeMethods.DeleteObject(mRegion);
 				mRegion = IntPtr.Zero;
 			}
 		}
@@ -177,7 +177,7 @@ namespace bbttu
 		[SecuritySafeCritical]
 		private void FlushGDI()
 		{
-			mrxxd.GdiFlush();
+			NativeMethods.GdiFlush();
 		}
 
 		[SecuritySafeCritical]
@@ -186,14 +186,14 @@ namespace bbttu
 			// remove the old region
 			if (mRegion != IntPtr.Zero)
 			{
-				mrxxd.DeleteObject(mRegion);
+				NativeMethods.DeleteObject(mRegion);
 				mRegion = IntPtr.Zero;
 			}
 
 			// create a new region from it
 			if (!rect.IsEmpty)
 			{
-				mRegion = mrxxd.CreateRectRgn(rect.Left, rect.Top, rect.Right, rect.Bottom);
+				mRegion = NativeMethods.CreateRectRgn(rect.Left, rect.Top, rect.Right, rect.Bottom);
 			}
 			else
 			{
@@ -201,7 +201,7 @@ namespace bbttu
 			}
 
 			// now clip
-			mrxxd.SelectClipRgn(mOriginalDC, mRegion);
+			NativeMethods.SelectClipRgn(mOriginalDC, mRegion);
 		}
 
 		public override void nxeze(char chr, int x, int y, wpmmo style_, uauru properties_, oowhm background_, oowhm foreground_)
@@ -211,7 +211,7 @@ namespace bbttu
 				return;
 
 			// just render to the whole page buffer
-			((nwzqo)style_).nunkh(null, mOriginalDC, chr, x, y, properties_, (wzmda)background_, (wzmda)foreground_);
+			((nwzqo)style_).nunkh(null, mOriginalDC, chr, x, y, properties_, (NativeSolidBrush)background_, (NativeSolidBrush)foreground_);
 		}
 
 
@@ -228,11 +228,11 @@ namespace bbttu
 		[SecuritySafeCritical]
 		private void FillRectangleNative(oowhm color, int x, int y, int width, int height)
 		{
-			wzmda drawingColor = (wzmda)color;
-			mrxxd.cjrit rect = new mrxxd.cjrit(x, y, width, height);
+			NativeSolidBrush drawingColor = (NativeSolidBrush)color;
+			NativeMethods.Rect rect = new NativeMethods.Rect(x, y, width, height);
 
 			// fill the given part in the buffer
-			mrxxd.FillRect(mOriginalDC, ref rect, drawingColor.xbavf);
+			NativeMethods.FillRect(mOriginalDC, ref rect, drawingColor.Handle);
 		}
 
 		/// <summary>
@@ -255,7 +255,7 @@ namespace bbttu
 		{
 			Rectangle sourceRect = new Rectangle(srcx, srcy, w, h);
 			Rectangle destRect = new Rectangle(dstx, dsty, w, h);
-			mrxxd.cjrit pScrollRect;
+			NativeMethods.Rect pScrollRect;
 
 			// For a purely horizontal or vertical move with overlapping rectangles, the scroll
 			// area spans both, e.g. source (0,16,80,100) to dest (0,0,80,100) gives (0,0,80,116),
@@ -264,20 +264,20 @@ namespace bbttu
 			{
 				if (sourceRect.IntersectsWith(destRect))
 				{
-					pScrollRect = new mrxxd.cjrit(Rectangle.Union(destRect, sourceRect));
+					pScrollRect = new NativeMethods.Rect(Rectangle.Union(destRect, sourceRect));
 				}
 				else
 				{
-					pScrollRect = new mrxxd.cjrit(destRect);
+					pScrollRect = new NativeMethods.Rect(destRect);
 				}
 			}
 			else
 			{
-				pScrollRect = new mrxxd.cjrit(destRect);
+				pScrollRect = new NativeMethods.Rect(destRect);
 			}
 
 			// perform the scrolling (blitting)
-			mrxxd.ScrollWindowEx(mWindow, dstx - srcx, dsty - srcy, IntPtr.Zero, ref pScrollRect, mClip, IntPtr.Zero, 0);
+			NativeMethods.ScrollWindowEx(mWindow, dstx - srcx, dsty - srcy, IntPtr.Zero, ref pScrollRect, mClip, IntPtr.Zero, 0);
 
 			// get the rectangles representing the updated area
 			Region updatedRegion = Region.FromHrgn(mClip);
@@ -437,7 +437,7 @@ namespace bbttu
 				if (graphics == null)
 					graphics = mScreenGraphics;
 
-				style.nunkh(graphics, IntPtr.Zero, chr, x, y, properties_, (wzmda)background_, (wzmda)foreground_);
+				style.nunkh(graphics, IntPtr.Zero, chr, x, y, properties_, (NativeSolidBrush)background_, (NativeSolidBrush)foreground_);
 
 				if (mInternalGraphics != null)
 				{
@@ -457,7 +457,7 @@ namespace bbttu
 
 		public override void azbrv(oowhm color, int x, int y, int width, int height)
 		{
-			wzmda gdiColor = (wzmda)color;
+			NativeSolidBrush gdiColor = (NativeSolidBrush)color;
 
 			lock (mRenderingSyncManager)
 			{
@@ -466,13 +466,13 @@ namespace bbttu
 					return;
 
 				// Fills both surfaces so the offscreen copy stays in sync for later scrolls.
-				mScreenGraphics.FillRectangle(gdiColor.iuoqt, x, y, width, height);
+				mScreenGraphics.FillRectangle(gdiColor.ManagedBrush, x, y, width, height);
 				FlushGDIPlus(mScreenGraphics);
 
 				if (mInternalGraphics != null)
 				{
 					// perform the drawing into the buffer as well
-					mInternalGraphics.FillRectangle(gdiColor.iuoqt, x, y, width, height);
+					mInternalGraphics.FillRectangle(gdiColor.ManagedBrush, x, y, width, height);
 					FlushGDIPlus(mInternalGraphics);
 				}
 			}

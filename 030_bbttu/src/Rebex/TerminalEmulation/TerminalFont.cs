@@ -19,6 +19,13 @@ namespace Rebex.TerminalEmulation {
 		}
 
 		/// <summary>
+		/// The native font as the canvases draw with it.
+		/// </summary>
+		internal bbttu.wpmmo hwkii {
+			get { return this.native as bbttu.wpmmo; }
+		}
+
+		/// <summary>
 		/// Every public constructor wraps a GDI font (nwzqo) and funnels through here; the native
 		/// font is owned and disposed by this wrapper.
 		/// </summary>
