@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Pool;
+using CaldeRia.Infrastructure.Contracts.Status;
 using GARVARO.Infrastructure;
 
 namespace CaldeRia.App.Shared.Mining
@@ -58,6 +60,46 @@ namespace CaldeRia.App.Shared.Mining
             string fullWorker = GetMainPoolFullWorker(miner, fromPoolDefinition);
             int index = fullWorker.LastIndexOf('.');
             return index >= 0 ? fullWorker.Substring(index + 1) : fullWorker;
+        }
+
+        /// <summary>
+        /// The status the miner reports for the pool it is assumed to mine on, or null.
+        /// </summary>
+        public static PoolStatus GetMainPoolStatus(MinerBase miner)
+        {
+            return miner?.GetPoolStatus(miner.PrimaryAssumePool) as PoolStatus;
+        }
+
+        /// <summary>
+        /// Local time of the miner's last successful API call, or empty when it has had none.
+        /// </summary>
+        public static string GetLastSuccessfulApi(MinerBase miner)
+        {
+            if (miner == null || miner.LastApiSuccessUtc == DateTime.MinValue)
+            {
+                return string.Empty;
+            }
+            return miner.LastApiSuccessUtc.ToLocalTime().ToString();
+        }
+
+        /// <summary>
+        /// Seconds since the miner's last successful API call, or -1 when it has had none.
+        /// </summary>
+        public static int GetLastSuccessfulApiSeconds(MinerBase miner)
+        {
+            if (miner == null || miner.LastApiSuccessUtc == DateTime.MinValue)
+            {
+                return -1;
+            }
+            return (int)(DateTime.UtcNow - miner.LastApiSuccessUtc).TotalSeconds;
+        }
+
+        /// <summary>
+        /// The ASIC model the miner reports in its stats, e.g. "Antminer S9", or empty.
+        /// </summary>
+        public static string GetAsicDescription(MinerBase miner)
+        {
+            return miner?.StatusUpdate?.StatsStatus?.Type ?? string.Empty;
         }
     }
 }

@@ -230,6 +230,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
             ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProviderImpl()));
+            // The user's own progress-field lines of the miner views.
+            ObjectContainer.AddSingleton<App.Shared.Intelligence.ProgressField.IProgressFieldManager>(new App.Shared.Intelligence.ProgressField.ProgressFieldManager());
             // The host test of the managed network scan.
             ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester());
             // Where the hosts' network scan results go.
