@@ -1,9 +1,4 @@
-using CaldeRia.Infrastructure.Cloud.IntelliFlux;
 using CaldeRia.Infrastructure.Entities.AutoDiscovery;
-using CaldeRia.Infrastructure.Entities.NetworkScan;
-using CaldeRia.Infrastructure.Extensions;
-using CaldeRia.Infrastructure.Shared.Entities.NetworkScan;
-using CaldeRia.Service.Contracts.DataContracts;
 using Newtonsoft.Json.Linq;
 
 namespace CaldeRia.App.Shared.NetworkScan

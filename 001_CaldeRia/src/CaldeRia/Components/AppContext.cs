@@ -228,6 +228,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IMinerServiceFacade>(minerServiceFacade);
             ObjectContainer.AddSingleton<IBatchCS>(new BatchCS(minerServiceFacade));
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
+            ObjectContainer.AddSingleton<IHostCS>(new HostCS(minerServiceFacade, ObjectContainer.Get<ISystemServiceFacade>()));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
             ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProviderImpl()));
             // The user's own progress-field lines of the miner views.

@@ -5,6 +5,7 @@ using CaldeRia.Infrastructure.Contracts.Audit;
 using CaldeRia.Infrastructure.Contracts.Clocking;
 using CaldeRia.Infrastructure.Contracts.Hosts;
 using CaldeRia.Infrastructure.Contracts.Miner;
+using GpuClocking = CaldeRia.Infrastructure.Dtos.ClientServices.GpuClockingDto;
 
 namespace CaldeRia.App.Shared.ClientServer.Interfaces
 {

@@ -1,24 +1,16 @@
 using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.App.Shared.Services;
 using CaldeRia.App.Shared.Services.Facades;
-using CaldeRia.App.Shared.Services.Interfaces;
 using CaldeRia.Infrastructure;
 using CaldeRia.Infrastructure.Contracts.Audit;
-using CaldeRia.Infrastructure.Contracts.Cloud;
-using CaldeRia.Infrastructure.Contracts.Cloud.Account;
 using CaldeRia.Infrastructure.Contracts.Commands;
-using CaldeRia.Infrastructure.Contracts.Enum;
 using CaldeRia.Infrastructure.Contracts.Hosts;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.NetworkScan;
-using CaldeRia.Infrastructure.Contracts.Server;
 using CaldeRia.Infrastructure.Contracts.System;
-using CaldeRia.Infrastructure.Mining.Shared;
 using CaldeRia.ResourceAccess.Data.Audit;
-using CaldeRia.Service.Contracts.Models;
 using Newtonsoft.Json;
 using GARVARO.Infrastructure;
-using GARVARO.Infrastructure.Enums;
 using GARVARO.Infrastructure.Utils;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -26,11 +18,6 @@ using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.Asic;
 using CaldeRia.App.Shared.Audit;
 using CaldeRia.App.Shared.CollectionManagers;
-using CaldeRia.App.Shared.Engines;
-using CaldeRia.App.Shared.Engines.Managers;
-using CaldeRia.App.Shared.Engines.Software;
-using CaldeRia.App.Shared.HostSystem;
-using CaldeRia.App.Shared.Managed;
 using CaldeRia.App.Shared.Settings;
 
 namespace CaldeRia.App.Shared.ClientServer.Server
