@@ -10,6 +10,7 @@ using CaldeRia.App.Shared.Account;
 using CaldeRia.App.Shared.Application.Config;
 using CaldeRia.App.Shared.Application.Security;
 using CaldeRia.App.Shared.ClientServer.Client;
+using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Components;
@@ -83,6 +84,8 @@ namespace CaldeRia.App.Shared.ClientServer.Server
                     return UpdateConfig(header, message.GetContent<UpdateItemDto>(), auth);
                 case DistributedClientCommands.UpdateMiner:
                     return UpdateMiner(header, message.GetContent<UpdateItemDto>(), auth);
+                case DistributedClientCommands.Upgrade:
+                    return Task.Run(() => Upgrade(header, message.GetContent<ListIdentityDto>(), auth));
             }
             return base.OnCommand(channel, message);
         }
@@ -227,6 +230,18 @@ namespace CaldeRia.App.Shared.ClientServer.Server
             return external.Updated.Select(m => m.ID).Concat(managed.Updated.Select(m => m.ID)).Concat(external.Removed).Concat(managed.Removed)
                        .All(id => security.HasAccess(SecureFeatureType.MinerConfig, id, group))
                    && (external.Added.Count + managed.Added.Count == 0 || security.HasAccess(SecureFeatureType.AddNewMiner, group));
+        }
+
+        /// <summary> Hosts a client upgrades through HostCS: hosts are settings kept for administrators. </summary>
+        private static Message Upgrade(MessageHeader header, ListIdentityDto hosts, AuthContext auth)
+        {
+            if (!ObjectContainer.Get<ISecurityManager>().IsAdminRequest(auth.UserGroup))
+            {
+                return Message.CreateReply(header, new CommunicationResult(StatusCode.Unauthorized, UserAuthResult.RequireMorePrivileges.ToString()));
+            }
+            var hostList = ObjectContainer.Get<IHostCM>();
+            ObjectContainer.Get<IHostCS>().Upgrade(hosts.Ids.Select(hostList.GetById).Where(h => h != null).ToList(), auth.AuditUser);
+            return Message.CreateReply(header, StatusCode.Ok);
         }
 
         /// <summary> A coin changed by a client: coins are settings of the whole program, kept for administrators. </summary>
