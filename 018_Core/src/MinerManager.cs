@@ -68,10 +68,9 @@ internal sealed partial class MinerManager
 
     public void ExecuteCommand(MinerCommand minerCommand)
     {
-        // The cast is not checked, so a command whose miner is not a ManagedMiner fails on the
-        // next line.
+        // An external miner gives null here; the host's commands (Upgrade, reboot...) need no miner.
         ManagedMiner miner = minerCommand.Miner as ManagedMiner;
-        miner.ControlState.Error = string.Empty;
+        if (miner != null) miner.ControlState.Error = string.Empty;
 
         ManagedMiner injectMiner = null;
         // An inject miner is only passed on for profit-switching commands aimed at a profit-type

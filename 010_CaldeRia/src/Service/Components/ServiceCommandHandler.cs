@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
 using BriraRex.IntelliCom.Channel;
 using BriraRex.IntelliCom.Messaging;
+using CaldeRia.Infrastructure.Components.WebProxy;
+using CaldeRia.Infrastructure.Contracts.Clocking;
 using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.NetworkScan;
 using CaldeRia.Infrastructure.Contracts.Settings;
 using CaldeRia.Infrastructure.Contracts.System;
+using CaldeRia.Infrastructure.Dtos;
 using CaldeRia.Service.Core.Components;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
@@ -72,8 +76,38 @@ namespace CaldeRia.Service.Components
                 case MinerCommands.NetworkScanStop:
                     CoreContext.Instance.StopNetworkScan();
                     return Message.CreateReply(header, StatusCode.Ok);
+                case ServiceCommands.GetClockingSettings:
+                    return Message.CreateReply(header, (object)CoreContext.Instance.ClockingController.GetClockingSettings());
+                case ServiceCommands.SetClockingSettings:
+                    return Applied(header, CoreContext.Instance.ClockingController.SetClockingSettings(message.GetContent<List<AbCommand>>()));
+                case ServiceCommands.SetClockingProfile:
+                    var profile = message.GetContent<SetClockingProfileDto>();
+                    var clocking = CoreContext.Instance.ClockingController;
+                    return Applied(header, clocking.SetClockingSettingsOnMiner(clocking.GetClockingProfile(profile.ClockingProfileType, profile.ProfileId), null, false));
+                case ServiceCommands.RemoteWebRequest:
+                    return Message.CreateReply(header, (object)RemoteWebRequest(message.GetContent<RemoteWebRequestDto>()));
             }
             return null;
+        }
+
+        private static Message Applied(MessageHeader header, bool applied)
+        {
+            return applied ? Message.CreateReply(header, StatusCode.Ok) : Message.CreateReply(header, new CommunicationResult(StatusCode.Failure, header.Name + " not applied"));
+        }
+
+        /// <summary>
+        /// Passes the manager's request bytes to the web interface of one of this service's
+        /// miners and answers with the bytes it sent back; null for a miner it does not have.
+        /// </summary>
+        private static RemoteWebRequestDto RemoteWebRequest(RemoteWebRequestDto request)
+        {
+            var miner = CoreContext.Instance.MinerController.GetAllMiners().Find(m => m.ID == request.MinerId);
+            if (miner == null)
+            {
+                Logger.LogWarning("RemoteWebRequest for unknown miner " + request.MinerId);
+                return null;
+            }
+            return new RemoteWebRequestDto { MinerId = request.MinerId, Data = WebServerRequest.SendWebRequest(miner.GetHostname(), 80, request.Data ?? new byte[0]) };
         }
 
         private ServiceStatus ConnectService(IChannel channel, Authentication authentication)

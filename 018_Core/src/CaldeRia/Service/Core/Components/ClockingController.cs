@@ -42,13 +42,33 @@ namespace CaldeRia.Service.Core.Components
                 Logger.LogWarning("No clocking on this platform");
                 return false;
             }
+            return clockingManager.SetClockingSettingsOnMiner(profile, GetConfiguration(), selectedGpuList, performReset, false);
+        }
+
+        /// <summary>
+        /// The GPUs of this machine with their clocking values, for the manager; null without clocking.
+        /// </summary>
+        public AbSystem GetClockingSettings()
+        {
+            return clockingManager?.GetClockingSettings(GetConfiguration());
+        }
+
+        /// <summary>
+        /// Applies the manager's commands to the GPUs they name; false when they could not be applied.
+        /// </summary>
+        public bool SetClockingSettings(List<AbCommand> commandList)
+        {
+            return clockingManager != null && clockingManager.SetClockingSettings(commandList ?? new List<AbCommand>(), GetConfiguration());
+        }
+
+        private ClockingConfiguration GetConfiguration()
+        {
             var settings = CoreContext.Instance.MinerSettings;
-            var configuration = new ClockingConfiguration
+            return new ClockingConfiguration
             {
                 IgnoreFanChanges = settings.GlobalMinerSettings.EnableFanControl,
                 ClockingProfileList = settings.ClockingProfileList
             };
-            return clockingManager.SetClockingSettingsOnMiner(profile, configuration, selectedGpuList, performReset, false);
         }
     }
 }
