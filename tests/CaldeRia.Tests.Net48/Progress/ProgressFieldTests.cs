@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.Intelligence.ProgressField;
 using CaldeRia.App.Shared.Mining;
 using CaldeRia.App.Shared.MiningUi.Presentation;
+using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Pool;
@@ -39,9 +41,15 @@ namespace CaldeRia.Tests.Progress
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), OneRigWithCustomLines);
             ObjectContainer.Reset();
+            ConfigData shown = null;
+            CustomProgressField shownLines = null;
             try
             {
                 Components.AppContext.Start(new StorageManager(dir, dir));
+                // The miner views keep the settings of the first start in the process; the lines read here go there too.
+                shown = (ConfigData)typeof(MinerPresentation).GetField("config", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                shownLines = shown.CustomProgressField;
+                shown.CustomProgressField = ObjectContainer.Get<ConfigData>().CustomProgressField;
                 var rig = ObjectContainer.Get<IMinerCollection>().GetById(1);
                 var pool = new PoolStatus { RuntimeId = 0, Url = "stratum+tcp://pool.test:3333", State = PoolState.Enabled, Priority = 0 };
                 rig.ControlState = new MinerControlState { State = MinerState.Connected, ApiState = MinerApiState.Connected };
@@ -66,6 +74,8 @@ namespace CaldeRia.Tests.Progress
             }
             finally
             {
+                if (shown != null)
+                    shown.CustomProgressField = shownLines;
                 ObjectContainer.Reset();
                 Directory.Delete(dir, true);
             }
