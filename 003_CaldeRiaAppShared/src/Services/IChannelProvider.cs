@@ -1,4 +1,3 @@
-using CaldeRia.Infrastructure.Entities.NetworkScan;
 using CaldeRia.Service.Contracts.ServiceContracts;
 using System;
 

@@ -281,6 +281,11 @@ namespace CaldeRia.Components
             // The cloud service's address: the /proxy= switch, else the one set before the start.
             string cloudUrl = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(Constants.CommandArgs.Proxy))?.Substring(Constants.CommandArgs.Proxy.Length);
             ObjectContainer.AddSingleton<ICloudManager, ICloudCS>(new CloudManager(cloudUrl)).Run();
+            // Cloud connect: the account's hosts and miners registered in the cloud, kept in step once signed in.
+            var cloudConnect = new App.Shared.Cloud.CloudConnect.CloudChannelProvider();
+            ObjectContainer.AddSingleton<App.Shared.Services.IMultiChannelProvider>(cloudConnect);
+            ObjectContainer.AddSingleton<App.Shared.Cloud.CloudConnect.ICloudMinerManager>(new App.Shared.Cloud.CloudConnect.CloudMinerManager());
+            System.Threading.Tasks.Task.Run(cloudConnect.Connect);
             ObjectContainer.AddSingleton<App.Shared.ProfitSwitching.IProfitSwitchingManager>(new ProfitSwitching.ProfitSwitchingManager()).Run();
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();

@@ -160,7 +160,7 @@ namespace CaldeRia.App.Shared.Cloud.CloudConnect
 
 		private void ProccessDeleteQueue()
 		{
-			TimedBlocker blocker = new TimedBlocker(5000);
+			TimedBlocker blocker = new TimedBlocker(0, 5);
 			while (!ObjectContainer.Get<IShutdownToken>().IsShuttingDown)
 			{
 				try
@@ -251,7 +251,8 @@ namespace CaldeRia.App.Shared.Cloud.CloudConnect
 						Host h = hosts.CreateNewItem();
 						h.Description = hostModel.GetDescription();
 						h.Hostname = hostModel.CloudId;
-						h.ProtocolVersion = ProtocolVersion.V2;
+						// The cloud's protocol: a host counts as cloud-connected (and is matched by later syncs) only on it.
+						h.ProtocolVersion = ProtocolVersion.WebSocket;
 						hostsToAdd.Add(h);
 					}
 				}
