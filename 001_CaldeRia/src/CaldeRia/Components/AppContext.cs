@@ -228,8 +228,11 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IMinerServiceFacade>(minerServiceFacade);
             ObjectContainer.AddSingleton<IBatchCS>(new BatchCS(minerServiceFacade));
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
+            ObjectContainer.AddSingleton<IHostCS>(new HostCS(minerServiceFacade, ObjectContainer.Get<ISystemServiceFacade>()));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
             ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProviderImpl()));
+            // The user's own progress-field lines of the miner views.
+            ObjectContainer.AddSingleton<App.Shared.Intelligence.ProgressField.IProgressFieldManager>(new App.Shared.Intelligence.ProgressField.ProgressFieldManager());
             // The host test of the managed network scan.
             ObjectContainer.AddSingleton<IRemoteHostTester>(new RemoteHostTester());
             // Where the hosts' network scan results go.
@@ -281,6 +284,11 @@ namespace CaldeRia.Components
             // The cloud service's address: the /proxy= switch, else the one set before the start.
             string cloudUrl = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(Constants.CommandArgs.Proxy))?.Substring(Constants.CommandArgs.Proxy.Length);
             ObjectContainer.AddSingleton<ICloudManager, ICloudCS>(new CloudManager(cloudUrl)).Run();
+            // Cloud connect: the account's hosts and miners registered in the cloud, kept in step once signed in.
+            var cloudConnect = new App.Shared.Cloud.CloudConnect.CloudChannelProvider();
+            ObjectContainer.AddSingleton<App.Shared.Services.IMultiChannelProvider>(cloudConnect);
+            ObjectContainer.AddSingleton<App.Shared.Cloud.CloudConnect.ICloudMinerManager>(new App.Shared.Cloud.CloudConnect.CloudMinerManager());
+            System.Threading.Tasks.Task.Run(cloudConnect.Connect);
             ObjectContainer.AddSingleton<App.Shared.ProfitSwitching.IProfitSwitchingManager>(new ProfitSwitching.ProfitSwitchingManager()).Run();
             if (PersistentConfig<ConfigData>.Data.InterfaceSettings.WebServerEnabled)
                 StartWebServer();
