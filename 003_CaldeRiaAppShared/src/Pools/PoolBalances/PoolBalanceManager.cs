@@ -73,7 +73,7 @@ namespace CaldeRia.App.Shared.Pools.PoolBalances
             var shutdown = ObjectContainer.Get<IShutdownToken>();
             new Thread(() =>
             {
-                while (shutdown == null || !shutdown.IsShuttingDown)
+                while (!shutdown.IsShuttingDown)
                 {
                     if (_requestUpdated || _timedBlocker.TryPass())
                     {
@@ -81,10 +81,7 @@ namespace CaldeRia.App.Shared.Pools.PoolBalances
                         Update();
                     }
 
-                    if (shutdown == null)
-                        Thread.Sleep(1000);
-                    else
-                        shutdown.SleepSecondsObserveShutdown(1);
+                    shutdown.SleepSecondsObserveShutdown(1);
                 }
             }) { IsBackground = true, Name = "Pool balances" }.Start();
         }

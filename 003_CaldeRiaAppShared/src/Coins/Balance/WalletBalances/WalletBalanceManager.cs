@@ -59,7 +59,7 @@ namespace CaldeRia.App.Shared.Coins.Balance.WalletBalances
             var shutdown = ObjectContainer.Get<IShutdownToken>();
             new Thread(() =>
             {
-                while (shutdown == null || !shutdown.IsShuttingDown)
+                while (!shutdown.IsShuttingDown)
                 {
                     if (_requestUpdated || _timedBlocker.TryPass())
                     {
@@ -67,10 +67,7 @@ namespace CaldeRia.App.Shared.Coins.Balance.WalletBalances
                         Update();
                     }
 
-                    if (shutdown == null)
-                        Thread.Sleep(1000);
-                    else
-                        shutdown.SleepSecondsObserveShutdown(1);
+                    shutdown.SleepSecondsObserveShutdown(1);
                 }
             }) { IsBackground = true, Name = "Wallet balances" }.Start();
         }
