@@ -125,7 +125,7 @@ namespace bbttu
 	/// The NIST curves of SSH ECDSA keys: SSH names ("nistp256", or the key type
 	/// "ecdsa-sha2-nistp256") and object identifiers.
 	/// </summary>
-	internal static class rehyg
+	internal static partial class rehyg
 	{
 		private static readonly string[,] curves =
 		{

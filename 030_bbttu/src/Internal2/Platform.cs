@@ -8,7 +8,7 @@ namespace bbttu
 	/// <summary>
 	/// Platform facts.
 	/// </summary>
-	internal static class cpvbk
+	internal static partial class cpvbk
 	{
 		/// <summary>
 		/// Gets a value indicating whether the platform is a restricted one (no console colours and no

@@ -15,5 +15,10 @@ namespace Rebex.Security.Cryptography
         /// Signature generated or verified should comply to the PKCS standard. For example PKCS#7 DER structure (RFC 2315).
         /// </summary>
         Pkcs = 2,
+
+        /// <summary>
+        /// Signature of the message itself, as pure EdDSA (Ed25519) makes it (RFC 8032).
+        /// </summary>
+        PureEdDsa = 3,
     }
 }

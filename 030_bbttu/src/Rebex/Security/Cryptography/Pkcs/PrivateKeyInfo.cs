@@ -11,7 +11,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 	/// <summary>
 	/// Represents a private key (PKCS #8 PrivateKeyInfo: version, algorithm identifier and key).
 	/// </summary>
-	public class PrivateKeyInfo : dghzq
+	public partial class PrivateKeyInfo : dghzq
 	{
 		/// <summary>
 		/// Shape of encoded key data.
