@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Security.Cryptography;
+using bbttu;
 
 namespace Rebex.Internal
 {
@@ -58,7 +59,7 @@ namespace Rebex.Internal
         }
     }
 
-    [anmfb("windows")]
+    [RequiresPlatformSpecificCode("windows")]
     internal class KeyContainerCleanup : IDisposable
     {
         private readonly int providerType;
