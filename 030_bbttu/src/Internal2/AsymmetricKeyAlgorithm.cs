@@ -72,7 +72,7 @@ namespace Rebex.Security.Cryptography
 		{
 			if (privateKey == null)
 				throw new ArgumentNullException("privateKey");
-			string name = GetAlgorithmName(privateKey.KeyKind, privateKey.KeyAlgorithm, privateKey.KeyAlgorithmId, privateKey.GetPublicKey());
+			string name = GetAlgorithmName(privateKey.KeyKind, privateKey.KeyAlgorithm, privateKey.KeyAlgorithmId, privateKey.GetPublicKey);
 			this.SetKey(FindFactory(name).scizm(privateKey));
 		}
 
@@ -83,7 +83,7 @@ namespace Rebex.Security.Cryptography
 		{
 			if (publicKey == null)
 				throw new ArgumentNullException("publicKey");
-			string name = GetAlgorithmName(publicKey.KeyKind, publicKey.KeyAlgorithm, null, publicKey);
+			string name = GetAlgorithmName(publicKey.KeyKind, publicKey.KeyAlgorithm, null, () => publicKey);
 			this.SetKey(FindFactory(name).spiid(publicKey));
 		}
 
@@ -134,13 +134,20 @@ namespace Rebex.Security.Cryptography
 		}
 
 		/// <summary>
-		/// The signature algorithm of this key with the given hash (by default SHA-256, for ECDSA the
-		/// hash of the curve's size).
+		/// The signature algorithm of this key with the given hash.
 		/// </summary>
 		internal AlgorithmIdentifier cpnjs(SignatureHashAlgorithm? signatureHashAlgorithm)
 		{
 			qwuda key = this.GetKey();
-			AsymmetricKeyAlgorithmId algorithm = key.srwya;
+			return GetSignatureAlgorithm(key.srwya, key.KeySize, signatureHashAlgorithm);
+		}
+
+		/// <summary>
+		/// The signature algorithm of a key of the given algorithm and size with the given hash (by
+		/// default SHA-256, for ECDSA the hash of the curve's size).
+		/// </summary>
+		internal static AlgorithmIdentifier GetSignatureAlgorithm(AsymmetricKeyAlgorithmId algorithm, int keySize, SignatureHashAlgorithm? signatureHashAlgorithm)
+		{
 			if (algorithm == AsymmetricKeyAlgorithmId.EdDsa)
 				return new AlgorithmIdentifier(new ObjectIdentifier(ObjectIdentifiers.Ed25519));
 
@@ -148,7 +155,7 @@ namespace Rebex.Security.Cryptography
 			if (signatureHashAlgorithm.HasValue)
 				hash = signatureHashAlgorithm.Value;
 			else if (algorithm == AsymmetricKeyAlgorithmId.ECDsa)
-				hash = key.KeySize <= 256 ? SignatureHashAlgorithm.SHA256 : key.KeySize <= 384 ? SignatureHashAlgorithm.SHA384 : SignatureHashAlgorithm.SHA512;
+				hash = keySize <= 256 ? SignatureHashAlgorithm.SHA256 : keySize <= 384 ? SignatureHashAlgorithm.SHA384 : SignatureHashAlgorithm.SHA512;
 			else
 				hash = SignatureHashAlgorithm.SHA256;
 
@@ -243,14 +250,14 @@ namespace Rebex.Security.Cryptography
 		/// The name keys of the algorithm are made by: "rsa" or "dsa" and the key size,
 		/// "ecdsa-sha2-" or "ecdh-sha2-" and the curve, "ed25519-sha512".
 		/// </summary>
-		private static string GetAlgorithmName(KeyKind kind, AlgorithmIdentifier algorithm, AsymmetricKeyAlgorithmId? algorithmId, PublicKeyInfo publicKey)
+		private static string GetAlgorithmName(KeyKind kind, AlgorithmIdentifier algorithm, AsymmetricKeyAlgorithmId? algorithmId, Func<PublicKeyInfo> getPublicKey)
 		{
 			switch (kind)
 			{
 				case KeyKind.RSA:
-					return "rsa" + GetBitLength(publicKey.GetRSAParameters().Modulus);
+					return "rsa" + GetBitLength(getPublicKey().GetRSAParameters().Modulus);
 				case KeyKind.DSA:
-					return "dsa" + GetBitLength(publicKey.GetDSAParameters().P);
+					return "dsa" + GetBitLength(getPublicKey().GetDSAParameters().P);
 				case KeyKind.ECDsa:
 					return (algorithmId == AsymmetricKeyAlgorithmId.ECDH ? "ecdh-sha2-" : "ecdsa-sha2-") + rehyg.vusjt(algorithm);
 				case KeyKind.ED25519:
