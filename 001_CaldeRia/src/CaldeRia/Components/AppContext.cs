@@ -184,6 +184,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IManagedTemplateCM>(new ManagedTemplateCollectionManager());
             ObjectContainer.AddSingleton<IMinerGroupCM>(new MinerGroupCollectionManager());
             ObjectContainer.AddSingleton<ISinglePoolCM>(new SinglePoolCollectionManager());
+            ObjectContainer.AddSingleton<IAutoPoolManager>(new AutoPoolManager());
             ObjectContainer.AddSingleton<ITagCM>(new TagCollectionManager());
             ObjectContainer.AddSingleton<IAuditManager, IAuditCS>(new AuditManager(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
             ObjectContainer.AddSingleton<ITagManager>(new TagManager());
