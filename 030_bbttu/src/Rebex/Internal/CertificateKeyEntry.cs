@@ -34,12 +34,12 @@ namespace Rebex.Internal
 
 		public bool MatchesHash(byte[] hash)
 		{
-			return Utility.ByteArraysEqual(hash, hashedRawCert);
+			return bbttu.tuogj.xbtil(hash, hashedRawCert);
 		}
 
 		public bool MatchesRawData(byte[] rawCert)
 		{
-			return Utility.ByteArraysEqual(rawCert, rawCertData);
+			return bbttu.tuogj.xbtil(rawCert, rawCertData);
 		}
 
 		public byte[] GetRawCertData()

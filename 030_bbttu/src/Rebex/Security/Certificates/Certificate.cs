@@ -6,12 +6,12 @@ namespace Rebex.Security.Certificates
 	/// <summary>
 	/// Represents a collection of <c>Certificate</c> items.
 	/// </summary>
-	public class CertificateCollection : CryptographicCollection<Certificate>, ISpecialListAdder
+	public class CertificateCollection : CryptographicCollection<Certificate>, bbttu.dghzq
 	{
 		/// <summary>
 		/// Initializes a new instance. This collection has default growing properties.
 		/// </summary>
-		public CertificateCollection() : base(ListType.BPCertificates)
+		public CertificateCollection() : base(bbttu.txldd.jjqjw)
 		{
 		}
 
@@ -19,18 +19,16 @@ namespace Rebex.Security.Certificates
 		/// isSet chooses between the set and the sequence list type for certificates read from
 		/// encoded data.
 		/// </summary>
-		internal CertificateCollection(bool isSet) : base(isSet ? ListType.SetOfCertificates : ListType.SequenceOfCertificates)
+		internal CertificateCollection(bool isSet) : base(isSet ? bbttu.txldd.rbsae : bbttu.txldd.jjqjw)
 		{
 		}
 
-		// ISpecialListAdder implementation
-
-		ISpecialListAdder ISpecialListAdder.AddNewInstance(ListType ignored, bool ignored2, int ignored3)
+		bbttu.dghzq bbttu.dghzq.imspx(bbttu.txldd ignored, bool ignored2, int ignored3)
 		{
 			// Appends an empty certificate and returns it so the caller can fill it in place. The
 			// arguments are ignored.
 			Certificate cert = new Certificate();
-			this.List.Add(cert);
+			this.oueph.Add(cert);
 			return cert;
 		}
 
@@ -47,7 +45,7 @@ namespace Rebex.Security.Certificates
 
 				for (int i = 0; i < this.Count; i++)
 				{
-					if (Utility.ByteArraysEqual(certData, this[i].GetRawCertData()))
+					if (bbttu.tuogj.xbtil(certData, this[i].GetRawCertData()))
 						return true;
 				}
 

@@ -91,6 +91,7 @@ public enum SignatureValidationStatus : long
     InvalidSignature = 16L,
     InvalidKeyUsage = 32L,
     ContentTypeMismatch = 64L,
+    None = 0L,
 }
 
 public enum SubjectIdentifierType
