@@ -230,6 +230,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
             ObjectContainer.AddSingleton<IHostCS>(new HostCS(minerServiceFacade, ObjectContainer.Get<ISystemServiceFacade>()));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
+            // The debug report of a miner: the answers of its engine's API report commands.
+            ObjectContainer.AddSingleton<IApiReportFactory>(new ReportExporterFactory());
             ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProviderImpl()));
             // The user's own progress-field lines of the miner views.
             ObjectContainer.AddSingleton<App.Shared.Intelligence.ProgressField.IProgressFieldManager>(new App.Shared.Intelligence.ProgressField.ProgressFieldManager());

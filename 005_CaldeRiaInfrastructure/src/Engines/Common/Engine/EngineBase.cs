@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using CaldeRia.Infrastructure.Contracts.Miner;
 
 namespace CaldeRia.Infrastructure.Engines.Common.Engine
@@ -14,5 +15,14 @@ namespace CaldeRia.Infrastructure.Engines.Common.Engine
         public MinerEngineSettings EngineSettings { get; set; }
 
         public MinerBaseFeature Features { get; protected set; }
+
+        /// <summary>
+        /// The API commands whose answers make the miner's debug report: those the cgminer-style
+        /// API is read with.
+        /// </summary>
+        public virtual List<string> GetApiReportCommandList()
+        {
+            return new List<string> { "summary", "devs", "pools" };
+        }
     }
 }
