@@ -430,6 +430,19 @@ namespace bbttu
 		}
 
 		/// <summary>
+		/// Writes the node under the context-specific tag: implicitly, or explicitly where the node is itself
+		/// context-tagged (the alternative of a CHOICE, which an implicit tag would hide).
+		/// </summary>
+		public void pltgc(int tag, dghzq node)
+		{
+			byte[] encoded = nhvob(node);
+			if (encoded.Length > 0 && (encoded[0] & 0xC0) == 0x80)
+				WriteExplicit(tag, node);
+			else
+				pqokk(tag, node);
+		}
+
+		/// <summary>
 		/// Writes already encoded bytes.
 		/// </summary>
 		public void ofzph(byte[] data)

@@ -316,6 +316,19 @@ namespace bbttu
 		}
 
 		/// <summary>
+		/// Returns the bits as flags: the first byte in the low eight bits (its first bit as 0x80), the next
+		/// byte in the next eight, and so on.
+		/// </summary>
+		public int jmdqx()
+		{
+			byte[] value = Value;
+			int flags = 0;
+			for (int i = 0; i < value.Length && i < 4; i++)
+				flags |= value[i] << (8 * i);
+			return flags;
+		}
+
+		/// <summary>
 		/// Gets the bits (without the unused-bit count).
 		/// </summary>
 		public byte[] Value

@@ -6,14 +6,14 @@ namespace bbttu
 	/// </summary>
 	internal class IssuingDistributionPointData : dghzq
 	{
-		private xofrv distributionPoint;
+		private DistributionPointName distributionPoint;
 		private hwros onlyContainsUserCerts;
 		private hwros onlyContainsCACerts;
 		private npzam onlySomeReasons;
 		private hwros indirectCrl;
 		private hwros onlyContainsAttributeCerts;
 
-		public xofrv DistributionPoint
+		public DistributionPointName DistributionPoint
 		{
 			get {
 				return this.distributionPoint;
@@ -75,7 +75,7 @@ namespace bbttu
 			// example, 65539 fills onlySomeReasons as field 3. Any other tag returns null.
 			switch(p2) {
 				case 65536: {
-					this.distributionPoint = new xofrv();
+					this.distributionPoint = new DistributionPointName();
 					return new ldeqi(this.distributionPoint, 0);
 				}
 				case 65537: {

@@ -10,7 +10,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 	/// <summary>
 	/// Certificates and certificate revocation lists encoded as a DER SET.
 	/// </summary>
-	internal class CertificateSet : IDerObject
+	internal class CertificateSet : bbttu.dghzq
 	{
 		#region CertificateSet
 
@@ -46,46 +46,46 @@ namespace Rebex.Security.Cryptography.Pkcs
 			get { return this._certificateRevocationLists; }
 		}
 
-		void IDerObject.BeginRead(DerTag tag, bool isConstructed, int tagNumber)
+		void bbttu.dghzq.uwbbg(bbttu.txldd tag, bool isConstructed, int tagNumber)
 		{
-			DerHelper.CheckTag(DerTag.Set, tag, isConstructed);
+			bbttu.iefjo.livxh(bbttu.txldd.rbsae, tag, isConstructed);
 		}
 
-		IDerObject IDerObject.CreateChild(DerTag tag, bool isConstructed, int tagNumber)
+		bbttu.dghzq bbttu.dghzq.imspx(bbttu.txldd tag, bool isConstructed, int tagNumber)
 		{
 			switch (tagNumber)
 			{
 				case 0x10000:
-					return new TaggedCollection(this._certificates, 0, DerTag.ContextSpecific);
+					return new bbttu.uxmeo(this._certificates, 0, bbttu.txldd.jjqjw);
 
 				case 0x10001:
-					return new TaggedCollection(this._certificateRevocationLists, 1, DerTag.ContextSpecific);
+					return new bbttu.uxmeo(this._certificateRevocationLists, 1, bbttu.txldd.rbsae);
 
 				default:
 					return null;
 			}
 		}
 
-		void IDerObject.CompleteData(byte[] block, int index, int count)
+		void bbttu.dghzq.jadec(byte[] block, int index, int count)
 		{
 		}
 
-		void IDerObject.EndRead()
+		void bbttu.dghzq.puphh()
 		{
 		}
 
-		void IDerObject.Write(DerWriter writer)
+		void bbttu.dghzq.pujiw(bbttu.jurwy writer)
 		{
 			ArrayList list = new ArrayList();
 
 			// An empty collection is left out, so an empty instance writes a SET with no elements.
 			// Certificates always come before revocation lists.
 			if (this._certificates != null && this._certificates.Count > 0)
-				list.Add(new TaggedCollection(this._certificates, 0, DerTag.ContextSpecific));
+				list.Add(new bbttu.uxmeo(this._certificates, 0, bbttu.txldd.jjqjw));
 			if (this._certificateRevocationLists != null && this._certificateRevocationLists.Count > 0)
-				list.Add(new TaggedCollection(this._certificateRevocationLists, 1, DerTag.ContextSpecific));
+				list.Add(new bbttu.uxmeo(this._certificateRevocationLists, 1, bbttu.txldd.rbsae));
 
-			writer.Write(DerTag.Set, list);
+			writer.mdejv(bbttu.txldd.rbsae, list);
 		}
 		#endregion
 	}

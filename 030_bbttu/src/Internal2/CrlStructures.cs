@@ -1,0 +1,33 @@
+using System;
+
+namespace bbttu
+{
+	/// <summary>
+	/// An entry of an <see cref="EntryCollection"/>, kept as its encoding.
+	/// </summary>
+	internal class dlgao : vkcao
+	{
+	}
+
+	/// <summary>
+	/// Revocation reasons a CRL covers (ReasonFlags bits, as <see cref="npzam.jmdqx"/> gives them).
+	/// </summary>
+	[Flags]
+	internal enum hfhzh
+	{
+		/// <summary>All reasons: key compromise, CA compromise, affiliation changed, superseded, cessation of
+		/// operation, certificate hold, privilege withdrawn and AA compromise.</summary>
+		jghuf = 0x807F,
+	}
+
+	/// <summary>
+	/// A BOOLEAN under an implicit context-specific tag.
+	/// </summary>
+	internal class oflnf : uxmeo
+	{
+		public oflnf(hwros inner, int tag)
+			: base(inner, tag, txldd.zmswd)
+		{
+		}
+	}
+}
