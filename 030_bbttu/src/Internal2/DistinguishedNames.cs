@@ -217,6 +217,14 @@ namespace Rebex.Security.Certificates
 		}
 
 		/// <summary>
+		/// Returns a copy of the name.
+		/// </summary>
+		internal DistinguishedName nfjfg()
+		{
+			return new DistinguishedName(this.encoded);
+		}
+
+		/// <summary>
 		/// Returns the name as text, most significant part last (for example "CN=host, O=Org, C=US").
 		/// </summary>
 		public override string ToString()

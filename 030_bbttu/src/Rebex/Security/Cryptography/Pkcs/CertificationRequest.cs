@@ -273,11 +273,11 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (filePath == null)
 				throw new ArgumentNullException("filePath");
 
-			// The signed check runs before crzdl.tnghr is called with the path, so an unsigned
+			// The signed check runs before crzdl.wflhr is called with the path, so an unsigned
 			// request throws before the destination is opened.
 			CheckSigned();
 
-			Stream f = crzdl.tnghr(filePath);
+			Stream f = crzdl.wflhr(filePath, FileMode.Create, FileAccess.Write, FileShare.None);
 			try
 			{
 				Save(f);

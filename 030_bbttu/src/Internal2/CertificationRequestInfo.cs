@@ -1,0 +1,171 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using Rebex.Security.Certificates;
+using Rebex.Security.Cryptography.Pkcs;
+
+namespace bbttu
+{
+	/// <summary>
+	/// The to-be-signed part of a PKCS #10 request (CertificationRequestInfo): version 0, subject, public key
+	/// and attributes [0].
+	/// </summary>
+	internal class vowys : dghzq
+	{
+		private tuogj version = new tuogj(0);
+		private dtqkm subject;
+		private PublicKeyInfo publicKey;
+		private CryptographicAttributeCollection attributes = new CryptographicAttributeCollection();
+
+		/// <summary>Gets or sets the subject.</summary>
+		public DistinguishedName qqlkf
+		{
+			get { return this.subject == null ? null : this.subject.oisil; }
+			set { this.subject = new dtqkm(value); }
+		}
+
+		/// <summary>Gets or sets the public key.</summary>
+		public PublicKeyInfo mwawm
+		{
+			get { return this.publicKey; }
+			set { this.publicKey = value; }
+		}
+
+		/// <summary>Gets the attributes.</summary>
+		public CryptographicAttributeCollection duacb
+		{
+			get { return this.attributes; }
+		}
+
+		void dghzq.uwbbg(txldd type, bool constructed, int index)
+		{
+			iefjo.livxh(txldd.jjqjw, type, constructed);
+		}
+
+		dghzq dghzq.imspx(txldd type, bool constructed, int index)
+		{
+			switch (index)
+			{
+				case 0: return this.version = new tuogj();
+				case 1: return this.subject = new dtqkm();
+				case 2: return this.publicKey = new PublicKeyInfo();
+				case 0x10000:
+					this.attributes = new CryptographicAttributeCollection();
+					return new uxmeo(this.attributes, 0, txldd.rbsae);
+				default: return null;
+			}
+		}
+
+		void dghzq.jadec(byte[] buffer, int offset, int count)
+		{
+		}
+
+		void dghzq.puphh()
+		{
+			if (this.version == null || this.subject == null || this.publicKey == null)
+				throw new CryptographicException("Invalid certification request info.");
+		}
+
+		void dghzq.pujiw(jurwy writer)
+		{
+			writer.jenbj(this.version, this.subject, this.publicKey, new uxmeo(this.attributes, 0, txldd.rbsae));
+		}
+	}
+
+	/// <summary>
+	/// Base-64 text of PEM blocks.
+	/// </summary>
+	internal static class fanqg
+	{
+		/// <summary>
+		/// Writes the data as Base-64 lines of 64 characters.
+		/// </summary>
+		public static void dwedy(TextWriter writer, byte[] data)
+		{
+			string text = Convert.ToBase64String(data);
+			for (int i = 0; i < text.Length; i += 64)
+				writer.WriteLine(text.Substring(i, Math.Min(64, text.Length - i)));
+		}
+	}
+
+	/// <summary>
+	/// A stream that writes and reads through to another stream and, when leaveOpen is set, leaves it open
+	/// when closed.
+	/// </summary>
+	internal class afvny : Stream
+	{
+		private readonly Stream inner;
+		private readonly bool leaveOpen;
+
+		public afvny(Stream inner, bool leaveOpen)
+		{
+			if (inner == null)
+				throw new ArgumentNullException("inner");
+			this.inner = inner;
+			this.leaveOpen = leaveOpen;
+		}
+
+		public override bool CanRead
+		{
+			get { return this.inner.CanRead; }
+		}
+
+		public override bool CanSeek
+		{
+			get { return this.inner.CanSeek; }
+		}
+
+		public override bool CanWrite
+		{
+			get { return this.inner.CanWrite; }
+		}
+
+		public override long Length
+		{
+			get { return this.inner.Length; }
+		}
+
+		public override long Position
+		{
+			get { return this.inner.Position; }
+			set { this.inner.Position = value; }
+		}
+
+		public override void Flush()
+		{
+			this.inner.Flush();
+		}
+
+		public override int Read(byte[] buffer, int offset, int count)
+		{
+			return this.inner.Read(buffer, offset, count);
+		}
+
+		public override long Seek(long offset, SeekOrigin origin)
+		{
+			return this.inner.Seek(offset, origin);
+		}
+
+		public override void SetLength(long value)
+		{
+			this.inner.SetLength(value);
+		}
+
+		public override void Write(byte[] buffer, int offset, int count)
+		{
+			this.inner.Write(buffer, offset, count);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				if (this.leaveOpen)
+					this.inner.Flush();
+				else
+					this.inner.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+	}
+}
