@@ -468,8 +468,11 @@ namespace bbttu
 			this.encoded = null;
 			this.constructed = constructed;
 			int tag = type == txldd.sdwwn ? index & 0xFFFF : (int)type;
+			// The decoder numbers context-specific tags 1, application ones 2 and private ones 3 (in the index's
+			// upper half); their class bits are 0x80, 0x40 and 0xC0.
 			int cls = type == txldd.sdwwn ? index >> 16 : 0;
-			this.id = (cls << 6) | (constructed ? 0x20 : 0) | tag;
+			int classBits = cls == 1 ? 0x80 : cls == 2 ? 0x40 : cls == 3 ? 0xC0 : 0;
+			this.id = classBits | (constructed ? 0x20 : 0) | tag;
 			this.content = new MemoryStream();
 			this.children = constructed ? new List<vkcao>() : null;
 		}
