@@ -28,7 +28,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		private vkcao tbsRequestCache;
 		private AlgorithmIdentifier digestAlgorithm;
 		private npzam signature;
-		private vowys certificationRequestInfo;
+		private PublicKeyAndChallenge certificationRequestInfo;
 		private DistinguishedName subject;
 		private CertificateExtensionCollection extensions;
 
@@ -42,7 +42,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 			get
 			{
-				return certificationRequestInfo.mwawm;
+				return certificationRequestInfo.PublicKeyInfo;
 			}
 		}
 
@@ -122,7 +122,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 			get
 			{
-				return certificationRequestInfo.duacb;
+				return certificationRequestInfo.Attributes;
 			}
 		}
 
@@ -156,9 +156,9 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (publicKey == null)
 				throw new ArgumentNullException("publicKey");
 
-			this.certificationRequestInfo = new vowys();
-			this.certificationRequestInfo.qqlkf = subject;
-			this.certificationRequestInfo.mwawm = publicKey;
+			this.certificationRequestInfo = new PublicKeyAndChallenge();
+			this.certificationRequestInfo.Subject = subject;
+			this.certificationRequestInfo.PublicKeyInfo = publicKey;
 
 			this.subject = subject;
 			this.extensions = new CertificateExtensionCollection();
@@ -350,7 +350,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 			using (AsymmetricKeyAlgorithm algorithm = new AsymmetricKeyAlgorithm())
 			{
-				algorithm.ImportKey(this.certificationRequestInfo.mwawm);
+				algorithm.ImportKey(this.certificationRequestInfo.PublicKeyInfo);
 
 				// The signature is checked against the exact bytes that were signed or parsed, not
 				// against a re-encoding of certificationRequestInfo. Any difference in re-encoding
@@ -367,7 +367,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			// The comparison is an ordinal, case-sensitive match of the ToString forms.
 			if (subject != null)
 			{
-				if (this.certificationRequestInfo.qqlkf.ToString() != subject.ToString())
+				if (this.certificationRequestInfo.Subject.ToString() != subject.ToString())
 					return false;
 			}
 
@@ -483,11 +483,11 @@ namespace Rebex.Security.Cryptography.Pkcs
 			{
 				byte[] data = jurwy.nhvob(extensions);
 				CryptographicAttributeNode a = new CryptographicAttributeNode((ObjectIdentifier)"1.2.840.113549.1.9.14", new byte[][] { data });
-				certificationRequestInfo.duacb.Add(a);
+				certificationRequestInfo.Attributes.Add(a);
 			}
 
 			extensions.dcxwi();
-			certificationRequestInfo.duacb.dcxwi();
+			certificationRequestInfo.Attributes.dcxwi();
 
 			// To-Be-Signed request, need to cache this, because it cannot be reencoded differently (removing attributes etc.)
 
@@ -585,16 +585,16 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (this.signature == null)
 				throw new CryptographicException("Signature not found in certification request.");
 
-			this.certificationRequestInfo = new vowys();
+			this.certificationRequestInfo = new PublicKeyAndChallenge();
 			iefjo.wwyqv(this.certificationRequestInfo, this.tbsRequestCache.gvcgy);
-			this.subject = this.certificationRequestInfo.qqlkf.nfjfg();
+			this.subject = this.certificationRequestInfo.Subject.nfjfg();
 
 			#region CRI - Extensions
 
 			// If several extension request attributes are present, each one with values replaces
 			// the collection, so the last wins. Only the first value of each is read, and
 			// attributes with no values are skipped.
-			foreach (CryptographicAttributeNode node in this.certificationRequestInfo.duacb)
+			foreach (CryptographicAttributeNode node in this.certificationRequestInfo.Attributes)
 			{
 				if (node.Oid.Value != "1.2.840.113549.1.9.14")
 					continue;

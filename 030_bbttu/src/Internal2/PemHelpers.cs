@@ -1,77 +1,8 @@
 using System;
 using System.IO;
-using System.Security.Cryptography;
-using Rebex.Security.Certificates;
-using Rebex.Security.Cryptography.Pkcs;
 
 namespace bbttu
 {
-	/// <summary>
-	/// The to-be-signed part of a PKCS #10 request (CertificationRequestInfo): version 0, subject, public key
-	/// and attributes [0].
-	/// </summary>
-	internal class vowys : dghzq
-	{
-		private tuogj version = new tuogj(0);
-		private dtqkm subject;
-		private PublicKeyInfo publicKey;
-		private CryptographicAttributeCollection attributes = new CryptographicAttributeCollection();
-
-		/// <summary>Gets or sets the subject.</summary>
-		public DistinguishedName qqlkf
-		{
-			get { return this.subject == null ? null : this.subject.oisil; }
-			set { this.subject = new dtqkm(value); }
-		}
-
-		/// <summary>Gets or sets the public key.</summary>
-		public PublicKeyInfo mwawm
-		{
-			get { return this.publicKey; }
-			set { this.publicKey = value; }
-		}
-
-		/// <summary>Gets the attributes.</summary>
-		public CryptographicAttributeCollection duacb
-		{
-			get { return this.attributes; }
-		}
-
-		void dghzq.uwbbg(txldd type, bool constructed, int index)
-		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
-		}
-
-		dghzq dghzq.imspx(txldd type, bool constructed, int index)
-		{
-			switch (index)
-			{
-				case 0: return this.version = new tuogj();
-				case 1: return this.subject = new dtqkm();
-				case 2: return this.publicKey = new PublicKeyInfo();
-				case 0x10000:
-					this.attributes = new CryptographicAttributeCollection();
-					return new uxmeo(this.attributes, 0, txldd.rbsae);
-				default: return null;
-			}
-		}
-
-		void dghzq.jadec(byte[] buffer, int offset, int count)
-		{
-		}
-
-		void dghzq.puphh()
-		{
-			if (this.version == null || this.subject == null || this.publicKey == null)
-				throw new CryptographicException("Invalid certification request info.");
-		}
-
-		void dghzq.pujiw(jurwy writer)
-		{
-			writer.jenbj(this.version, this.subject, this.publicKey, new uxmeo(this.attributes, 0, txldd.rbsae));
-		}
-	}
-
 	/// <summary>
 	/// Base-64 text of PEM blocks.
 	/// </summary>
