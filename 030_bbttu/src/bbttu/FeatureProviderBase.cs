@@ -15,5 +15,10 @@ namespace bbttu
         {
             return this as TInterface;
         }
+
+        TInterface zqvrq.sljuu<TInterface>()
+        {
+            return GetFeature<TInterface>();
+        }
     }
 }

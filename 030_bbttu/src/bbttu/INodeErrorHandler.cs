@@ -1,3 +1,5 @@
+using Rebex.IO.FileSystem;
+
 namespace bbttu;
 
 /// <summary>
@@ -6,9 +8,9 @@ namespace bbttu;
 /// </summary>
 interface INodeErrorHandler
 {
-    vxzhb HandleNodeError(string callerName, IDirectoryNode path, ahmzz ex);
+    rtduw HandleNodeError(string callerName, IDirectoryNode path, FileSystemException ex);
 
-    ofwps HandleFileError(string callerName, IDirectoryNode path, ahmzz ex);
+    ofwps HandleFileError(string callerName, IDirectoryNode path, FileSystemException ex);
 
-    IDirectoryNode HandleDirectoryError(string callerName, IDirectoryNode path, ahmzz ex);
+    IDirectoryNode HandleDirectoryError(string callerName, IDirectoryNode path, FileSystemException ex);
 }
