@@ -54,8 +54,6 @@ internal sealed class MinerTreeItem
 
     private static Dictionary<MinerState, string> mStoppedStateTexts = new Dictionary<MinerState, string>()
     {
-        { MinerState.IdleMonitoring, EtConstants.MinerRunningStatusColor},
-        { MinerState.StartingMonitoring, EtConstants.MinerRunningStatusColor},
         { MinerState.RunningMonitoring, "未运行"},
         { MinerState.StoppingMonitoring, "已暂停"},
     };
