@@ -184,6 +184,7 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IManagedTemplateCM>(new ManagedTemplateCollectionManager());
             ObjectContainer.AddSingleton<IMinerGroupCM>(new MinerGroupCollectionManager());
             ObjectContainer.AddSingleton<ISinglePoolCM>(new SinglePoolCollectionManager());
+            ObjectContainer.AddSingleton<IAutoPoolManager>(new AutoPoolManager());
             ObjectContainer.AddSingleton<ITagCM>(new TagCollectionManager());
             ObjectContainer.AddSingleton<IAuditManager, IAuditCS>(new AuditManager(ObjectContainer.Get<IStorageManager>().GetLocalDataPath()));
             ObjectContainer.AddSingleton<ITagManager>(new TagManager());
@@ -230,6 +231,8 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IMinerCS>(new MinerCS(minerServiceFacade, ObjectContainer.AddSingleton<ISystemServiceFacade>(new SystemServiceFacade(minerServiceFacade))));
             ObjectContainer.AddSingleton<IHostCS>(new HostCS(minerServiceFacade, ObjectContainer.Get<ISystemServiceFacade>()));
             ObjectContainer.AddSingleton<IMinerCmdFacadeFactory>(new MinerCmdFacadeFactory());
+            // The debug report of a miner: the answers of its engine's API report commands.
+            ObjectContainer.AddSingleton<IApiReportFactory>(new ReportExporterFactory());
             ObjectContainer.AddSingleton<IScriptManagerFactory>(new ScriptManagerFactory(new ContextProviderImpl()));
             // The user's own progress-field lines of the miner views.
             ObjectContainer.AddSingleton<App.Shared.Intelligence.ProgressField.IProgressFieldManager>(new App.Shared.Intelligence.ProgressField.ProgressFieldManager());
