@@ -203,6 +203,8 @@ namespace CaldeRia.Tests.Monitor
                 Assert.Equal(3, added[0].PoolRuntimeIds[1]);
                 Assert.Equal(CoinClass.Algo, rig.PrimaryAssumeCoin.Class);
                 Assert.Equal("sha256", rig.PrimaryAssumeCoin.Algorithm);
+                // The address shown for a pool keeps its host whole.
+                Assert.Equal("other.pool.test:5555", CaldeRia.Infrastructure.Contracts.Pool.PoolBase.UrlStripProtocol(Other));
             });
         }
     }

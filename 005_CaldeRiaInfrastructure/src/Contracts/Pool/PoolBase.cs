@@ -327,7 +327,7 @@ namespace CaldeRia.Infrastructure.Contracts.Pool
             // slashes.
             if ((j = url.IndexOf("//", 0, StringComparison.Ordinal)) > 0)
             {
-                url = url.Substring(j + 3);
+                url = url.Substring(j + 2);
             }
 
             // Truncate at # if needed
