@@ -187,6 +187,51 @@ namespace Rebex.Security.Certificates
 			throw new CertificateException("The certificate has no private key.");
 		}
 
+		/// <summary>
+		/// Returns the certificate's public key.
+		/// </summary>
+		internal PublicKeyInfo pswxh()
+		{
+			CertificateStructure structure = new CertificateStructure(X509.RawData);
+			return new PublicKeyInfo(structure.KeyAlgorithm, structure.GetPublicKeyInfo());
+		}
+
+		/// <summary>
+		/// Signs the message with the certificate's private key.
+		/// </summary>
+		public byte[] SignMessage(byte[] message, SignatureParameters parameters)
+		{
+			AsymmetricKeyAlgorithm key;
+			if (this.privateKey != null)
+			{
+				key = new AsymmetricKeyAlgorithm();
+				key.ImportKey(this.privateKey);
+			}
+			else if (X509.HasPrivateKey)
+			{
+				key = AsymmetricKeyAlgorithm.CreateFrom(X509.PrivateKey, false);
+			}
+			else
+			{
+				throw new CertificateException("The certificate has no private key.");
+			}
+
+			using (key)
+				return key.SignMessage(message, parameters);
+		}
+
+		/// <summary>
+		/// Verifies the signature of the message with the certificate's public key.
+		/// </summary>
+		public bool VerifyMessage(byte[] message, byte[] signature, SignatureParameters parameters)
+		{
+			using (AsymmetricKeyAlgorithm key = new AsymmetricKeyAlgorithm())
+			{
+				key.ImportKey(pswxh());
+				return key.VerifyMessage(message, signature, parameters);
+			}
+		}
+
 		private static byte[] FromHex(string hex)
 		{
 			byte[] data = new byte[hex.Length / 2];

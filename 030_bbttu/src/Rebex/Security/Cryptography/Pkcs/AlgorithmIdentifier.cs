@@ -64,6 +64,18 @@ namespace Rebex.Security.Cryptography.Pkcs
 		}
 
 		/// <summary>
+		/// Returns the signature algorithm of the public key with the hash (by default the key's own default).
+		/// </summary>
+		internal static AlgorithmIdentifier zdyyh(PublicKeyInfo publicKey, Rebex.Security.Certificates.SignatureHashAlgorithm? signatureHashAlgorithm)
+		{
+			using (AsymmetricKeyAlgorithm key = new AsymmetricKeyAlgorithm())
+			{
+				key.ImportKey(publicKey);
+				return key.cpnjs(signatureHashAlgorithm);
+			}
+		}
+
+		/// <summary>
 		/// Returns the hash algorithm of a signature algorithm (or of a hash algorithm);
 		/// throws for an unknown one when required, else returns 0.
 		/// </summary>
