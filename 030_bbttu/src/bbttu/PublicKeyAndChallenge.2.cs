@@ -1,9 +1,6 @@
 #nullable enable
 using System.Security.Cryptography;
-using Rebex.IO.Asn1;
 using Rebex.Security.Certificates;
-using Rebex.IO;
-using Rebex.Serialization.Asn1;
 using Rebex.Security.Cryptography;
 using Rebex;
 using Rebex.Security.Cryptography.Pkcs;

@@ -7,14 +7,14 @@ namespace bbttu
 	/// Holds the version, subject, key info and an optional set of attributes. Decoding requires
 	/// the first three.
 	/// </summary>
-	internal class PublicKeyAndChallenge : dghzq
+	internal class vowys : dghzq
 	{
 		private tuogj version;
 		private dtqkm subject;
 		private PublicKeyInfo publicKeyInfo;
 		private CryptographicAttributeCollection attributes = new CryptographicAttributeCollection();
 
-		internal PublicKeyAndChallenge()
+		internal vowys()
 		{
 			// Starts at version 0, so a request built in code can be written without setting a
 			// version.

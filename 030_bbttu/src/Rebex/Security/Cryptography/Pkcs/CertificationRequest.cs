@@ -28,7 +28,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		private vkcao tbsRequestCache;
 		private AlgorithmIdentifier digestAlgorithm;
 		private npzam signature;
-		private PublicKeyAndChallenge certificationRequestInfo;
+		private vowys certificationRequestInfo;
 		private DistinguishedName subject;
 		private CertificateExtensionCollection extensions;
 
@@ -156,7 +156,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (publicKey == null)
 				throw new ArgumentNullException("publicKey");
 
-			this.certificationRequestInfo = new PublicKeyAndChallenge();
+			this.certificationRequestInfo = new vowys();
 			this.certificationRequestInfo.Subject = subject;
 			this.certificationRequestInfo.PublicKeyInfo = publicKey;
 
@@ -585,7 +585,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (this.signature == null)
 				throw new CryptographicException("Signature not found in certification request.");
 
-			this.certificationRequestInfo = new PublicKeyAndChallenge();
+			this.certificationRequestInfo = new vowys();
 			iefjo.wwyqv(this.certificationRequestInfo, this.tbsRequestCache.gvcgy);
 			this.subject = this.certificationRequestInfo.Subject.nfjfg();
 

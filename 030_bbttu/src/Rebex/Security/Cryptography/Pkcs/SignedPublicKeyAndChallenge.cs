@@ -1,11 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Security.Cryptography;
-using Rebex.Security.Cryptography.Asn1;
 using Rebex.Security.Cryptography;
-using Rebex.IO.Asn1;
 using Rebex.Security.Certificates;
-using Rebex.Serialization.Asn1;
 using Rebex.Security.Cryptography.Pkcs;
 
 namespace Rebex.Security.Cryptography.Pkcs
