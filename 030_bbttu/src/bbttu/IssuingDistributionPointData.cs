@@ -88,7 +88,7 @@ namespace bbttu
 				}
 				case 65539: {
 					this.onlySomeReasons = new npzam();
-					return new ldeqi(this.onlySomeReasons, 3);
+					return new uxmeo(this.onlySomeReasons, 3, txldd.nucjc);
 				}
 				case 65540: {
 					this.indirectCrl = new hwros();
@@ -110,8 +110,11 @@ namespace bbttu
 		{
 		}
 
-		void dghzq.pujiw(jurwy p0)
+		void dghzq.pujiw(jurwy writer)
 		{
+			// The fields go inside the SEQUENCE that uwbbg checks for when reading.
+			System.IO.MemoryStream content = new System.IO.MemoryStream();
+			jurwy p0 = new jurwy(content);
 			// Only fields that are present are written, in order 0 to 5, with the same numbers
 			// used when reading.
 			if(this.distributionPoint != null) {
@@ -132,6 +135,7 @@ namespace bbttu
 			if(this.onlyContainsAttributeCerts != null) {
 				p0.pltgc(5, this.onlyContainsAttributeCerts);
 			}
+			writer.WriteRaw(0x30, content.ToArray());
 		}
 	}
 }
