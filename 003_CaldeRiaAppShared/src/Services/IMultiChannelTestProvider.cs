@@ -1,5 +1,4 @@
 using CaldeRia.Infrastructure.Entities;
-using CaldeRia.Infrastructure.Entities.NetworkScan;
 using CaldeRia.Service.Contracts.ServiceContracts;
 
 namespace CaldeRia.App.Shared.Services
