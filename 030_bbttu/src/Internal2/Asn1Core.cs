@@ -325,6 +325,15 @@ namespace bbttu
 		}
 
 		/// <summary>
+		/// Writes a primitive element of the given type whose content is the whole stream.
+		/// </summary>
+		public void iirdr(txldd type, MemoryStream content)
+		{
+			WriteHeader((int)type, (int)content.Length);
+			content.WriteTo(output);
+		}
+
+		/// <summary>
 		/// Writes an element with the given identifier byte and content.
 		/// </summary>
 		internal void WriteRaw(int id, byte[] content)

@@ -1,6 +1,7 @@
 using System;
 using System.Security.Cryptography;
 using bbttu;
+using Rebex.Internal;
 
 namespace Rebex.Security.Cryptography.Pkcs
 {
@@ -117,6 +118,130 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (required)
 				throw new CryptographicException(string.Format("Unsupported signature algorithm '{0}'.", this.Oid));
 			return 0;
+		}
+
+		/// <summary>
+		/// Returns the symmetric cipher this identifier names, with the key size it names and the IV of
+		/// its parameters (for RC2 the version gives the effective key size).
+		/// </summary>
+		internal SymmetricKeyAlgorithm ntapn()
+		{
+			SymmetricKeyAlgorithmId id;
+			int keySize;
+			switch (this.Oid == null ? null : this.Oid.Value)
+			{
+				case ObjectIdentifiers.Aes128Cbc:
+					id = SymmetricKeyAlgorithmId.AES;
+					keySize = 128;
+					break;
+				case ObjectIdentifiers.Aes192Cbc:
+					id = SymmetricKeyAlgorithmId.AES;
+					keySize = 192;
+					break;
+				case ObjectIdentifiers.Aes256Cbc:
+					id = SymmetricKeyAlgorithmId.AES;
+					keySize = 256;
+					break;
+				case ObjectIdentifiers.TripleDesCbc:
+					id = SymmetricKeyAlgorithmId.TripleDES;
+					keySize = 192;
+					break;
+				case ObjectIdentifiers.DesCbc:
+					id = SymmetricKeyAlgorithmId.DES;
+					keySize = 64;
+					break;
+				case ObjectIdentifiers.Rc2Cbc:
+					id = SymmetricKeyAlgorithmId.ArcTwo;
+					keySize = 0;
+					break;
+				default:
+					throw new CryptographicException(string.Format("Unsupported encryption algorithm '{0}'.", this.Oid));
+			}
+
+			byte[] parameters = this.Parameters;
+			if (parameters == null)
+				throw new CryptographicException("Encryption algorithm parameters not found.");
+
+			byte[] iv;
+			if (id == SymmetricKeyAlgorithmId.ArcTwo)
+			{
+				Rc2Parameters rc2 = new Rc2Parameters();
+				iefjo.wwyqv(rc2, parameters);
+				iv = rc2.Iv.jzzcc;
+				int version = rc2.Version.gyktw();
+				switch (version)
+				{
+					case 160: keySize = 40; break;
+					case 120: keySize = 64; break;
+					case 58: keySize = 128; break;
+					default:
+						if (version < 256)
+							throw new CryptographicException("Unsupported RC2 parameter version.");
+						keySize = version;
+						break;
+				}
+			}
+			else
+			{
+				iv = jalbw.ogtmp(parameters).jzzcc;
+			}
+
+			SymmetricKeyAlgorithm algorithm = new SymmetricKeyAlgorithm(id);
+			try
+			{
+				algorithm.KeySize = keySize;
+				algorithm.IV = iv;
+			}
+			catch
+			{
+				algorithm.Dispose();
+				throw;
+			}
+			return algorithm;
+		}
+
+		/// <summary>
+		/// RC2-CBC parameters: SEQUENCE { version INTEGER, iv OCTET STRING }.
+		/// </summary>
+		private sealed class Rc2Parameters : dghzq
+		{
+			public tuogj Version;
+			public jalbw Iv;
+
+			public void uwbbg(txldd type, bool constructed, int index)
+			{
+				iefjo.livxh(txldd.jjqjw, type, constructed);
+			}
+
+			public dghzq imspx(txldd type, bool constructed, int index)
+			{
+				switch (index)
+				{
+					case 0:
+						this.Version = new tuogj();
+						return this.Version;
+					case 1:
+						this.Iv = new jalbw();
+						return this.Iv;
+					default:
+						return null;
+				}
+			}
+
+			public void jadec(byte[] buffer, int offset, int count)
+			{
+			}
+
+			public void puphh()
+			{
+				if (this.Version == null || this.Iv == null)
+					throw new CryptographicException("Invalid RC2 parameters.");
+			}
+
+			public void pujiw(jurwy writer)
+			{
+				writer.jenbj(this.Version, this.Iv);
+			}
 		}
 
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
