@@ -64,10 +64,11 @@ namespace CaldeRia.Tests.Monitor
         /// The desktop start with two fake rigs behind the agent: rig 1 lists the main pool, which
         /// is off, and the user's backup pool, which it mines on; rig 2 mines on a pool nobody
         /// defined. The miner views show the backup pool by its name with its coin, and the other
-        /// pool by its host, which is now an auto pool.
+        /// pool by its host, which is now an auto pool. Then rig 2 stops answering: it is counted
+        /// and shown as offline, while rig 1's hashrate and temperature stay in the texts and tiles.
         /// </summary>
         [Fact]
-        public void TheMinerViewsShowThePoolEachFakeRigMinesOnAndItsCoin()
+        public void TheMinerViewsShowThePoolEachFakeRigMinesOnAndItsCoin_AndARigThatStopsAnsweringAsOffline()
         {
             int agentPort = FreePort(), portA = FreePort(), portB = FreePort();
             string agentDir = AgentFolder(agentPort);
@@ -110,6 +111,47 @@ namespace CaldeRia.Tests.Monitor
                 Assert.Equal("other.pool.test", MinerPresentation.GetPoolDescription(two, false));
                 // The main pool rig 1 lists is nobody's either.
                 Assert.Equal(new[] { Main, Other }, ObjectContainer.Get<IAutoPoolManager>().GetAutoPoolListCopy().Select(p => p.Url).OrderBy(u => u));
+
+                // Rig 2 stops answering: the agent reports its API disconnected, and the time is kept.
+                DateTime stopped = DateTime.UtcNow;
+                rigB.Kill();
+                rigB.WaitForExit(5000);
+                for (var until = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < until && two.IsRunningState;)
+                    Thread.Sleep(500);
+                Assert.Equal(MinerApiState.Disconnected, two.ControlState.ApiState);
+                Assert.InRange(two.InterfaceDisconnectedTimeUtc, stopped, DateTime.UtcNow);
+                Assert.Equal(DateTime.MaxValue, one.InterfaceDisconnectedTimeUtc);
+                // Rig 1's texts: its 14 TH/s and its board's 60 degrees; rig 2 has no temperature left.
+                var shownOne = new MinerPresentation(one, null);
+                Assert.StartsWith("<b>14.00TH</b>", shownOne.GetSpeed().CombinedDisplay);
+                Assert.Equal("60 °C", shownOne.GetTemperature(true));
+                Assert.Contains("\n60 °C\n", shownOne.GetControlState());
+                var shownTwo = new MinerPresentation(two, null);
+                Assert.Equal(string.Empty, shownTwo.GetTemperature(true));
+                Assert.Empty(shownTwo.GetSpeed().CombinedDisplay);
+
+                // The dashboard: one rig of two running, its hashrate and temperature under its algorithm and coin.
+                var dashboard = new DashboardPresentation(null);
+                Assert.Equal(1, dashboard.RunningCount);
+                Assert.Equal(2, dashboard.TotalCount);
+                var algorithm = Assert.Single(dashboard.TopAlgs);
+                Assert.Equal("sha256", algorithm.CoinAlgorithm);
+                Assert.Equal(1.4e13, algorithm.HashRate5s);
+                Assert.Equal(60, algorithm.Temperature);
+                Assert.Equal("BTC", Assert.Single(dashboard.TopCoins).Coin.ShortName);
+                // The main window's dashboard, loaded as the window shows it, fills its tiles the same way.
+                var control = (System.ComponentModel.Component)Activator.CreateInstance(typeof(Components.AppContext).Assembly.GetType("DashboardControl"));
+                control.GetType().BaseType.GetMethod("OnLoad", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
+                Func<string, string> tile = name =>
+                {
+                    object panel = control.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+                    return (string)panel.GetType().GetProperty("Text").GetValue(panel);
+                };
+                for (var until = DateTime.UtcNow.AddSeconds(10); DateTime.UtcNow < until && tile("minerTile") != "1 / 2";)
+                    Thread.Sleep(200);
+                Assert.Equal("1 / 2", tile("minerTile"));
+                Assert.Equal("0 GPU   0 PGA   1 ASIC", tile("statusTile"));
+                control.Dispose();
             }
             finally
             {
