@@ -7,6 +7,7 @@ using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.CommandProcessing;
 using CaldeRia.App.Shared.Intelligence;
+using CaldeRia.App.Shared.MiningUi.Presentation;
 using CaldeRia.App.Shared.Notifications;
 using CaldeRia.App.Shared.Services.Facades;
 using CaldeRia.App.Shared.Settings;
@@ -140,7 +141,8 @@ namespace CaldeRia.Components.InterfaceProviders
                 MinerType = miner.Type == CaldeRia.Infrastructure.Contracts.Miner.MinerType.External ? "External" : "Managed",
                 Enabled = miner.Enabled,
                 IsRunning = miner.IsRunningState,
-                Pool = miner.StatusUpdate?.PoolStatusList?.FirstOrDefault()?.Url,
+                // The pool the miner is taken to mine on, as the miner views show it.
+                Pool = MinerPresentation.GetPoolDescription(miner, false),
                 UpdatedUtc = miner.LastStatusUpdateUtc
             };
         }
