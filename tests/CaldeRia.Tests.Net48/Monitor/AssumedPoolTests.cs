@@ -151,7 +151,6 @@ namespace CaldeRia.Tests.Monitor
                     Thread.Sleep(200);
                 Assert.Equal("1 / 2", tile("minerTile"));
                 Assert.Equal("0 GPU   0 PGA   1 ASIC", tile("statusTile"));
-                control.Dispose();
             }
             finally
             {
