@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 
 using CaldeRia.Infrastructure;
-using CaldeRia.Infrastructure.Engines.Bitcoin;
 using CaldeRia.Infrastructure.Intelligence;
 using CaldeRia.Infrastructure.Mining.OnlineServices;
 using CaldeRia.Infrastructure.Mining.Pools;

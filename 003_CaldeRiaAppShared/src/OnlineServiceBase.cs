@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Intelligence;
+using CaldeRia.Infrastructure.Mining.Currency;
 using CaldeRia.Infrastructure.Mining.OnlineServices;
 using CaldeRia.Infrastructure.Mining.Pools;
 
@@ -48,11 +49,12 @@ public abstract class OnlineServiceBase : IOnlineServiceAdapter
     }
 
     /// <summary>
-    /// Only services that report the user's own earnings give more than 0.
+    /// Only services that report the user's own earnings give a figure; the others give none
+    /// (CoinCalculator.NoValue), so a pool's revenue comes from its coin's figures.
     /// </summary>
     public virtual double GetMyRevenuePerDay(MinerBase miner, string algorithm, double hashRate)
     {
-        return 0;
+        return CoinCalculator.NoValue;
     }
 
     public virtual List<MiningRegion> GetRegions()

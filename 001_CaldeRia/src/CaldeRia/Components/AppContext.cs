@@ -206,11 +206,13 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<ISoftwareModelManager>(new SoftwareModelManager(ObjectContainer.Get<IStorageManager>().GetStoragePath()));
             ObjectContainer.AddSingleton<IAlgorithmManager>(new AlgorithmManager());
             ObjectContainer.AddSingleton(new CoinAdjustments());
-            ObjectContainer.AddSingleton<IOnlineServiceSource>(new OnlineServiceSource(new List<IOnlineServiceAdapter>()));
-            ObjectContainer.AddSingleton<ICoinCalculator>(new CoinCalculator());
             ObjectContainer.AddSingleton<IExchangeCM>(new ExchangeCollectionManager());
             ObjectContainer.AddSingleton<ICoinSettingsProvider>(new CoinSettingsProvider());
             ObjectContainer.AddSingleton<ICoinStore>(new CoinStore());
+            // The online profitability services; a pool of a service's type gets its revenue from that service, else from its coin's figures.
+            ObjectContainer.AddSingleton<App.Shared.OnlineServices.IOnlineServiceManager>(new App.Shared.OnlineServices.OnlineServiceManager());
+            ObjectContainer.AddSingleton<IOnlineServiceSource>(new OnlineServiceSource(App.Shared.OnlineServices.OnlineServiceManager.CreateServices(ObjectContainer.Get<ICoinStore>())));
+            ObjectContainer.AddSingleton<ICoinCalculator>(new CoinCalculator());
             ObjectContainer.AddSingleton<ICoinStatSource>(new CoinStatSource());
             ObjectContainer.AddSingleton<ICoinServicesManager>(new CoinServicesManager());
             ObjectContainer.AddSingleton<IExchangeBalanceManager>(new ExchangeBalanceManager());
