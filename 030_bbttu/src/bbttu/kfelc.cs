@@ -356,10 +356,11 @@ namespace bbttu
 				{
 					throw new ArgumentNullException("parameters");
 				}
+				var dh = (ECDiffieHellmanCng)this.dh;
 				// The default id clears the hash algorithm. Otherwise the enum member's name is
 				// used as the CNG algorithm name.
-				this.dh.HashAlgorithm = ((parameters.HashAlgorithm == default(HashingAlgorithmId)) ? null : new CngAlgorithm(parameters.HashAlgorithm.ToString()));
-				this.dh.HmacKey = parameters.HmacKey;
+				dh.HashAlgorithm = ((parameters.HashAlgorithm == default(HashingAlgorithmId)) ? null : new CngAlgorithm(parameters.HashAlgorithm.ToString()));
+				dh.HmacKey = parameters.HmacKey;
 				var keyDerivationFunction = parameters.KeyDerivationFunction;
 				// Only "HASH" and "HMAC" are accepted, compared case-sensitively. On any other
 				// value HashAlgorithm and HmacKey have already been set when the exception is
@@ -372,18 +373,18 @@ namespace bbttu
 					{
 						throw new NotSupportedException("Key derivation function not supported.");
 					}
-					this.dh.KeyDerivationFunction = ECDiffieHellmanKeyDerivationFunction.Hmac;
+					dh.KeyDerivationFunction = ECDiffieHellmanKeyDerivationFunction.Hmac;
 				}
 				else
 				{
-					this.dh.KeyDerivationFunction = ECDiffieHellmanKeyDerivationFunction.Hash;
+					dh.KeyDerivationFunction = ECDiffieHellmanKeyDerivationFunction.Hash;
 				}
 				// Every setting is reassigned on each call because they persist on the shared ECDH
 				// object between derivations.
-				this.dh.Label = parameters.itzjn;
-				this.dh.SecretAppend = parameters.SecretAppend;
-				this.dh.SecretPrepend = parameters.SecretPrepend;
-				return this.dh.DeriveKeyMaterial(this.otherPublicKey);
+				dh.Label = parameters.itzjn;
+				dh.SecretAppend = parameters.SecretAppend;
+				dh.SecretPrepend = parameters.SecretPrepend;
+				return dh.DeriveKeyMaterial(this.otherPublicKey);
 			}
 
 			/// <summary>
@@ -400,7 +401,9 @@ namespace bbttu
 				}
 			}
 
-			private readonly ECDiffieHellmanCng dh;
+			// Held under its base type: a runtime without ECDiffieHellmanCng (Mono) can still load
+			// this class, for instance when a container scans every loaded type.
+			private readonly ECDiffieHellman dh;
 
 			private readonly CngKey otherPublicKey;
 		}
