@@ -99,6 +99,8 @@ namespace CaldeRia.Tests.Monitor
                 for (var until = DateTime.UtcNow.AddSeconds(30); facade.TestService(host, "secret").State == ServiceState.ServiceUnavailable && DateTime.UtcNow < until;)
                     Thread.Sleep(500);
                 Assert.True(facade.UpdateSettingsAsync(host, config.MinerSettings).Result);
+                // The agent waited for its settings; now it runs.
+                Assert.Equal(ServiceState.Running, host.ServiceStatus.State);
 
                 var miners = ObjectContainer.Get<IMinerCollection>();
                 MinerBase one = miners.GetById(1), two = miners.GetById(2);

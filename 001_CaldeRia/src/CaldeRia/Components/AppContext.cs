@@ -286,6 +286,10 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
             ObjectContainer.AddSingleton<IRuleCS>(new RuleCS(ObjectContainer.Get<IRuleManager>()));
             speedHistory.Start(shutdownToken);
+            // Each host gets the settings of its miners, so its service runs and watches them and sends their statuses.
+            var minerSettings = PersistentConfig<ConfigData>.Data.MinerSettings;
+            if (!IsClient())
+                new List<Infrastructure.Contracts.Hosts.Host>(minerSettings.HostList).ForEach(host => ObjectContainer.Get<IMinerServiceFacade>().UpdateSettingsAsync(host, minerSettings).FireAndForget("Settings of " + host.Hostname));
             // The cloud service's address: the /proxy= switch, else the one set before the start.
             string cloudUrl = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(Constants.CommandArgs.Proxy))?.Substring(Constants.CommandArgs.Proxy.Length);
             ObjectContainer.AddSingleton<ICloudManager, ICloudCS>(new CloudManager(cloudUrl)).Run();

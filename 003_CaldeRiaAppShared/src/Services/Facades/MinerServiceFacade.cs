@@ -37,6 +37,7 @@ namespace CaldeRia.App.Shared.Services.Facades
     {
         private readonly ConcurrentDictionary<string, ChannelHandler> channels = new ConcurrentDictionary<string, ChannelHandler>();
         private readonly MessageSerializer serializer = new MessageSerializer();
+        private readonly System.Threading.SemaphoreSlim connecting = new System.Threading.SemaphoreSlim(1, 1);
 
         static MinerServiceFacade()
         {
@@ -76,8 +77,14 @@ namespace CaldeRia.App.Shared.Services.Facades
                 return channel;
             }
 
+            // One connection a host: a caller that waited takes the channel the one before it opened.
+            await connecting.WaitAsync().ConfigureAwait(false);
             try
             {
+                if (channels.TryGetValue(endpoint, out channel) && channel.Transport != null)
+                {
+                    return channel;
+                }
                 channel = await Open(endpoint, serializer).ConfigureAwait(false);
                 var status = await channel.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = host.PlainPassword ?? string.Empty })).ConfigureAwait(false);
                 host.ServiceStatus = status;
@@ -96,6 +103,10 @@ namespace CaldeRia.App.Shared.Services.Facades
                 Logger.LogException(ex, true, "MinerServiceFacade " + endpoint);
                 channel?.Close();
                 return null;
+            }
+            finally
+            {
+                connecting.Release();
             }
         }
 
@@ -189,9 +200,18 @@ namespace CaldeRia.App.Shared.Services.Facades
             return Send(host, MinerCommands.BatchMinerCommand, command);
         }
 
-        public Task<bool> UpdateSettingsAsync(Host host, MinerSettings settings)
+        /// <summary>
+        /// The host gets the miners it runs or watches (FilterForHost); a service that waited for its
+        /// settings runs once it has them.
+        /// </summary>
+        public async Task<bool> UpdateSettingsAsync(Host host, MinerSettings settings)
         {
-            return Send(host, MinerCommands.UpdateSettings, settings);
+            bool sent = await Send(host, MinerCommands.UpdateSettings, settings.FilterForHost(host)).ConfigureAwait(false);
+            if (sent && host.ServiceStatus?.State == ServiceState.WaitingSettings)
+            {
+                host.ServiceStatus.State = ServiceState.Running;
+            }
+            return sent;
         }
 
         public bool StartNetworkScan(Host host, NetworkScanStart scan)
