@@ -11,9 +11,10 @@ namespace CaldeRia.App.Shared.Services.Facades
 {
     /// <summary>
     /// The system side of a host's service (status, log, files, screen, clocking, uploads, web
-    /// requests to its miners), on the host channels of the miner service facade.
+    /// requests to its miners), on the host channels of the miner service facade; the integrated
+    /// service is the local host's.
     /// </summary>
-    public class SystemServiceFacade : ISystemServiceFacade
+    public class SystemServiceFacade : ISystemServiceFacade, IIntegratedServiceFacade
     {
         private readonly MinerServiceFacade link;
 
@@ -40,6 +41,11 @@ namespace CaldeRia.App.Shared.Services.Facades
         public Task<ServiceLog> GetServiceLogAsync(Host host)
         {
             return link.CommandReplyAsync<ServiceLog>(host, ServiceCommands.GetServiceLog);
+        }
+
+        public SystemStatus GetLocalSystemStatus()
+        {
+            return GetSystemStatus(Host.HostLocal);
         }
 
         public SystemStatus GetSystemStatus(Host host)
