@@ -171,6 +171,64 @@ namespace CaldeRia.Tests.Monitor
             }
         }
 
+        /// <summary>
+        /// The desktop as its user starts it, with a rig under the agent in its config and no call
+        /// of the test's own: the start sends the agent the rig, and the rig's status comes back.
+        /// </summary>
+        [Fact]
+        public void TheStartSendsTheAgentItsRigsAndTheirStatusesComeBack()
+        {
+            int agentPort = FreePort(), port = FreePort();
+            string agentDir = AgentFolder(agentPort);
+            string dir = Path.Combine(Path.GetTempPath(), "monitor-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), Config(Miner(1, port),
+                "<HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname><IsRemoteProxy>true</IsRemoteProxy><EncryptedPassword>" +
+                GARVARO.Infrastructure.Crypto.SimpleAES.Encrypt("secret") + "</EncryptedPassword></Host></HostList>"));
+            var rig = Run(Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll"), "--port " + port + " --pool " + Backup + ",rig.a");
+            var agent = Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
+            ObjectContainer.Reset();
+            Components.AppContext context = null;
+            try
+            {
+                for (var until = DateTime.UtcNow.AddSeconds(30); !Answers(agentPort) && DateTime.UtcNow < until;)
+                    Thread.Sleep(500);
+                context = Components.AppContext.Start(new StorageManager(dir, dir));
+                context.StartManagers();
+                MinerBase one = ObjectContainer.Get<IMinerCollection>().GetById(1);
+                for (var until = DateTime.UtcNow.AddSeconds(60); DateTime.UtcNow < until && one.PrimaryAssumePool == null;)
+                    Thread.Sleep(500);
+                Assert.Equal("Backup pool", MinerPresentation.GetPoolDescription(one, false));
+                Assert.Equal(ServiceState.Running, ObjectContainer.Get<IHostCM>().GetById(2).ServiceStatus.State);
+            }
+            finally
+            {
+                context?.Exit();
+                Thread.Sleep(2000);
+                ObjectContainer.Reset();
+                foreach (var process in new[] { agent, rig })
+                {
+                    if (!process.HasExited) process.Kill();
+                    process.WaitForExit(5000);
+                }
+                Directory.Delete(dir, true);
+                Directory.Delete(agentDir, true);
+            }
+        }
+
+        private static bool Answers(int port)
+        {
+            try
+            {
+                using (new TcpClient("127.0.0.1", port))
+                    return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
         private static PoolStatus Pool(int id, string url, string user, bool started, int priority, string algorithm = null)
         {
             return new PoolStatus { RuntimeId = id, Url = url, User = user, State = started ? PoolState.Enabled : PoolState.Disabled, Priority = priority, CoinAlgorithm = algorithm };
