@@ -173,10 +173,11 @@ namespace CaldeRia.Tests.Monitor
 
         /// <summary>
         /// The desktop as its user starts it, with a rig under the agent in its config and no call
-        /// of the test's own: the start sends the agent the rig, and the rig's status comes back.
+        /// of the test's own, the agent coming up after it: the start sends the agent the rig once
+        /// it answers, and the rig's status comes back.
         /// </summary>
         [Fact]
-        public void TheStartSendsTheAgentItsRigsAndTheirStatusesComeBack()
+        public void TheStartSendsTheAgentItsRigsOnceItAnswersAndTheirStatusesComeBack()
         {
             int agentPort = FreePort(), port = FreePort();
             string agentDir = AgentFolder(agentPort);
@@ -186,17 +187,16 @@ namespace CaldeRia.Tests.Monitor
                 "<HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname><IsRemoteProxy>true</IsRemoteProxy><EncryptedPassword>" +
                 GARVARO.Infrastructure.Crypto.SimpleAES.Encrypt("secret") + "</EncryptedPassword></Host></HostList>"));
             var rig = Run(Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll"), "--port " + port + " --pool " + Backup + ",rig.a");
-            var agent = Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
+            System.Diagnostics.Process agent = null;
             ObjectContainer.Reset();
             Components.AppContext context = null;
             try
             {
-                for (var until = DateTime.UtcNow.AddSeconds(30); !Answers(agentPort) && DateTime.UtcNow < until;)
-                    Thread.Sleep(500);
                 context = Components.AppContext.Start(new StorageManager(dir, dir));
                 context.StartManagers();
+                agent = Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
                 MinerBase one = ObjectContainer.Get<IMinerCollection>().GetById(1);
-                for (var until = DateTime.UtcNow.AddSeconds(60); DateTime.UtcNow < until && one.PrimaryAssumePool == null;)
+                for (var until = DateTime.UtcNow.AddSeconds(90); DateTime.UtcNow < until && one.PrimaryAssumePool == null;)
                     Thread.Sleep(500);
                 Assert.Equal("Backup pool", MinerPresentation.GetPoolDescription(one, false));
                 Assert.Equal(ServiceState.Running, ObjectContainer.Get<IHostCM>().GetById(2).ServiceStatus.State);
@@ -208,24 +208,12 @@ namespace CaldeRia.Tests.Monitor
                 ObjectContainer.Reset();
                 foreach (var process in new[] { agent, rig })
                 {
+                    if (process == null) continue;
                     if (!process.HasExited) process.Kill();
                     process.WaitForExit(5000);
                 }
                 Directory.Delete(dir, true);
                 Directory.Delete(agentDir, true);
-            }
-        }
-
-        private static bool Answers(int port)
-        {
-            try
-            {
-                using (new TcpClient("127.0.0.1", port))
-                    return true;
-            }
-            catch (SocketException)
-            {
-                return false;
             }
         }
 

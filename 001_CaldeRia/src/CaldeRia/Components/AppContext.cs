@@ -286,10 +286,26 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IRuleManager>(new RuleManager()).Run();
             ObjectContainer.AddSingleton<IRuleCS>(new RuleCS(ObjectContainer.Get<IRuleManager>()));
             speedHistory.Start(shutdownToken);
-            // Each host gets the settings of its miners, so its service runs and watches them and sends their statuses.
-            var minerSettings = PersistentConfig<ConfigData>.Data.MinerSettings;
+            // The host of each miner, while its service is not running, gets the settings of its miners, at once and then
+            // every 30 seconds, so it runs and watches them and sends their statuses (again after it restarts).
             if (!IsClient())
-                new List<Infrastructure.Contracts.Hosts.Host>(minerSettings.HostList).ForEach(host => ObjectContainer.Get<IMinerServiceFacade>().UpdateSettingsAsync(host, minerSettings).FireAndForget("Settings of " + host.Hostname));
+                new Thread(() =>
+                {
+                    while (!shutdownToken.IsShuttingDown)
+                    {
+                        try
+                        {
+                            foreach (var host in System.Linq.Enumerable.Distinct(ObjectContainer.Get<IMinerCollection>().GetAllMiners().ConvertAll(MinerServiceFacade.GetHost)))
+                                if (host.ServiceStatus?.State != Infrastructure.Contracts.System.ServiceState.Running)
+                                    ObjectContainer.Get<IMinerServiceFacade>().UpdateSettingsAsync(host, PersistentConfig<ConfigData>.Data.MinerSettings).Wait();
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.LogException(ex, true, "Hosts");
+                        }
+                        shutdownToken.SleepSecondsObserveShutdown(30);
+                    }
+                }) { IsBackground = true, Name = "Hosts" }.Start();
             // The cloud service's address: the /proxy= switch, else the one set before the start.
             string cloudUrl = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith(Constants.CommandArgs.Proxy))?.Substring(Constants.CommandArgs.Proxy.Length);
             ObjectContainer.AddSingleton<ICloudManager, ICloudCS>(new CloudManager(cloudUrl)).Run();

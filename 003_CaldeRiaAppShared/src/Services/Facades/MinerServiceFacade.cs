@@ -95,6 +95,8 @@ namespace CaldeRia.App.Shared.Services.Facades
                     return null;
                 }
                 channel.OnEvent += OnEvent;
+                // A lost connection leaves the host's service unreachable until it connects again.
+                channel.OnClose += (s, c) => host.ServiceStatus = new ServiceStatus(ServiceState.ServiceUnavailable);
                 channels[endpoint] = channel;
                 return channel;
             }
@@ -108,6 +110,15 @@ namespace CaldeRia.App.Shared.Services.Facades
             {
                 connecting.Release();
             }
+        }
+
+        /// <summary>
+        /// The host whose service runs or watches the miner: its agent, a managed miner's host, else
+        /// the local one.
+        /// </summary>
+        public static Host GetHost(MinerBase miner)
+        {
+            return miner.HasRemoteProxy ? miner.RemoteProxyHost : (miner as ManagedMiner)?.Host ?? Host.HostLocal;
         }
 
         /// <summary>
@@ -266,7 +277,7 @@ namespace CaldeRia.App.Shared.Services.Facades
         /// </summary>
         public void RunMinerCommand(MinerBase miner, MinerCommand minerCommand, AuditUser user, bool useAsync = true)
         {
-            Host host = miner.HasRemoteProxy ? miner.RemoteProxyHost : (miner as ManagedMiner)?.Host ?? Host.HostLocal;
+            Host host = GetHost(miner);
             minerCommand.MinerId = miner.ID;
             minerCommand.MinerType = miner.Type;
 
