@@ -15,23 +15,12 @@ namespace CaldeRia.Tests.Export
 {
     public class ReportExportTests
     {
-        /// <summary> A data folder whose settings hold one external rig under the agent at the port given. </summary>
-        private static string DataFolder(int agentPort, int minerPort)
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "report-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList><ExternalMiner><ID>1</ID><Description>Rig 1</Description><Hostname>127.0.0.1:" + minerPort +
-                "</Hostname><RemoteProxyHostId>2</RemoteProxyHostId><EngineType>Cgminer</EngineType></ExternalMiner></ExternalMinerList><HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort +
-                "</Hostname><IsRemoteProxy>true</IsRemoteProxy></Host></HostList></MinerSettings><CollectionNextIdentifier><ExternalMinerId>2</ExternalMinerId></CollectionNextIdentifier></ConfigData>");
-            return dir;
-        }
-
         [Fact]
         public void TheDebugReportOfARigUnderTheAgentHoldsTheAnswerOfEachReportCommandInTheDataFolder()
         {
             int agentPort = FreePort(), minerPort = FreePort();
             string agentDir = AgentFolder(agentPort);
-            string dir = DataFolder(agentPort, minerPort);
+            string dir = OneRigUnderAgentFolder(agentPort, minerPort);
             var rig = Run(Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll"), "--port " + minerPort + " --ghs 14000 --pool stratum+tcp://pool.test:3333,worker1");
             var agent = Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
             ObjectContainer.Reset();
@@ -40,12 +29,8 @@ namespace CaldeRia.Tests.Export
                 Components.AppContext.Start(new StorageManager(dir, dir));
                 var host = ObjectContainer.Get<IHostCM>().GetById(2);
                 host.PlainPassword = "secret";
-                var facade = ObjectContainer.Get<IMinerServiceFacade>();
                 var settings = PersistentConfig<ConfigData>.Data.MinerSettings;
-                bool pushed = facade.UpdateSettingsAsync(host, settings).Result;
-                for (var until = DateTime.UtcNow.AddSeconds(30); !pushed && DateTime.UtcNow < until; pushed = facade.UpdateSettingsAsync(host, settings).Result)
-                    Thread.Sleep(500);
-                Assert.True(pushed);
+                Assert.True(PushSettings(host, settings));
 
                 ObjectContainer.Get<IApiReportFactory>().Create(null).GenerateAndOpen(ObjectContainer.Get<IMinerCollection>().GetById(1));
                 string file = Path.Combine(dir, "DebugMinerStatus.txt");
@@ -75,7 +60,7 @@ namespace CaldeRia.Tests.Export
         [Fact]
         public void ARigWhoseAgentDoesNotAnswerGetsNoReportAndNoFile()
         {
-            string dir = DataFolder(FreePort(), FreePort());
+            string dir = OneRigUnderAgentFolder(FreePort(), FreePort());
             ObjectContainer.Reset();
             try
             {

@@ -60,11 +60,7 @@ namespace CaldeRia.Tests.Link
                 host.PlainPassword = "secret";
                 var settings = PersistentConfig<ConfigData>.Data.MinerSettings;
                 settings.ClockingProfileList.Add(new ClockingProfile { ID = 5, Description = "Low power", CommandList = new List<AbCommand> { new AbCommand { GpuId = 1, Type = AbSettingsType.PowerLimitPercentage, Value = 80 } } });
-                var facade = ObjectContainer.Get<IMinerServiceFacade>();
-                bool pushed = facade.UpdateSettingsAsync(host, settings).Result;
-                for (var until = DateTime.UtcNow.AddSeconds(30); !pushed && DateTime.UtcNow < until; pushed = facade.UpdateSettingsAsync(host, settings).Result)
-                    Thread.Sleep(500);
-                Assert.True(pushed);
+                Assert.True(PushSettings(host, settings));
                 run(host, dir);
             }
             finally

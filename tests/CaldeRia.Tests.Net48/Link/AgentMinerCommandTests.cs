@@ -24,11 +24,7 @@ namespace CaldeRia.Tests.Link
         {
             int agentPort = FreePort(), minerPort = FreePort();
             string agentDir = AgentFolder(agentPort);
-            string dir = Path.Combine(Path.GetTempPath(), "link-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList><ExternalMiner><ID>1</ID><Description>Rig 1</Description><Hostname>127.0.0.1:" + minerPort +
-                "</Hostname><RemoteProxyHostId>2</RemoteProxyHostId><EngineType>Cgminer</EngineType></ExternalMiner></ExternalMinerList><HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort +
-                "</Hostname><IsRemoteProxy>true</IsRemoteProxy></Host></HostList></MinerSettings><CollectionNextIdentifier><ExternalMinerId>2</ExternalMinerId></CollectionNextIdentifier></ConfigData>");
+            string dir = OneRigUnderAgentFolder(agentPort, minerPort);
             var rig = Run(Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll"), "--port " + minerPort + " --ghs 14000");
             var agent = Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
             ObjectContainer.Reset();
@@ -37,12 +33,8 @@ namespace CaldeRia.Tests.Link
                 Components.AppContext.Start(new StorageManager(dir, dir));
                 var host = ObjectContainer.Get<IHostCM>().GetById(2);
                 host.PlainPassword = "secret";
-                var facade = ObjectContainer.Get<IMinerServiceFacade>();
                 var settings = PersistentConfig<ConfigData>.Data.MinerSettings;
-                bool pushed = facade.UpdateSettingsAsync(host, settings).Result;
-                for (var until = DateTime.UtcNow.AddSeconds(30); !pushed && DateTime.UtcNow < until; pushed = facade.UpdateSettingsAsync(host, settings).Result)
-                    Thread.Sleep(500);
-                Assert.True(pushed);
+                Assert.True(PushSettings(host, settings));
 
                 var answers = new System.Collections.Concurrent.BlockingCollection<ExecuteApiResponseMessage>();
                 ObjectContainer.Get<IServiceAdapterEvents>().ExecuteApiResponseEvent += (s, e) => answers.Add(e);

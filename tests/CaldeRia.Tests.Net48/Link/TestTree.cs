@@ -50,5 +50,26 @@ namespace CaldeRia.Tests
             File.WriteAllText(Path.Combine(dir, "appsettings.xml"), "<ServiceConfig><Port>" + port + "</Port><Password>" + password + "</Password><LogLevel>Standard</LogLevel></ServiceConfig>");
             return dir;
         }
+
+        /// <summary> A data folder whose settings hold one external rig under the agent at the port given. </summary>
+        public static string OneRigUnderAgentFolder(int agentPort, int minerPort)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "link-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, CaldeRia.App.Shared.Application.Constants.ConfigFilename), "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList><ExternalMiner><ID>1</ID><Description>Rig 1</Description><Hostname>127.0.0.1:" + minerPort +
+                "</Hostname><RemoteProxyHostId>2</RemoteProxyHostId><EngineType>Cgminer</EngineType></ExternalMiner></ExternalMinerList><HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort +
+                "</Hostname><IsRemoteProxy>true</IsRemoteProxy></Host></HostList></MinerSettings><CollectionNextIdentifier><ExternalMinerId>2</ExternalMinerId></CollectionNextIdentifier></ConfigData>");
+            return dir;
+        }
+
+        /// <summary> Sends the host the settings through the desktop's facade, again until the agent is up (30 seconds at most). </summary>
+        public static bool PushSettings(CaldeRia.Infrastructure.Contracts.Hosts.Host host, CaldeRia.Infrastructure.Contracts.Settings.MinerSettings settings)
+        {
+            var facade = GARVARO.Infrastructure.ObjectContainer.Get<CaldeRia.App.Shared.Services.Facades.IMinerServiceFacade>();
+            bool pushed = facade.UpdateSettingsAsync(host, settings).Result;
+            for (var until = DateTime.UtcNow.AddSeconds(30); !pushed && DateTime.UtcNow < until; pushed = facade.UpdateSettingsAsync(host, settings).Result)
+                System.Threading.Thread.Sleep(500);
+            return pushed;
+        }
     }
 }
