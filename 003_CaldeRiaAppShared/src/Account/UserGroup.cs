@@ -28,6 +28,8 @@ namespace CaldeRia.App.Shared.Account
 
         public PrivilegeMode Mode { get; set; }
 
+        public bool IsAdmin => this.Mode == PrivilegeMode.Admin;
+
         public PrivilegeSet PoolSet { get; set; }
 
         public List<int> SelectedMinerList { get; set; } = new List<int>();

@@ -172,17 +172,17 @@ namespace CaldeRia.Components
                     MinerBase miner = AppContext.Instance.MinerService.GetMiner(minerId);
                     if (miner != null)
                     {
-                        text = text.Replace(StringLookup.cxm(-1533277923), miner.GetDescription());
-                        text = text.Replace(StringLookup.cxm(-1533277937), miner.ID.ToString());
-                        text = text.Replace(StringLookup.cxm(-1533277953), miner.GetHostname());
+                        text = text.Replace(StringLookup.Get(-1533277923), miner.GetDescription());
+                        text = text.Replace(StringLookup.Get(-1533277937), miner.ID.ToString());
+                        text = text.Replace(StringLookup.Get(-1533277953), miner.GetHostname());
                         MinerGroup group = AppContext.Instance.MinerGroupService.GetMinerGroup(miner.GroupID);
                         if (group != null)
                         {
-                            text = text.Replace(StringLookup.cxm(-1533277969), group.GetDescription());
+                            text = text.Replace(StringLookup.Get(-1533277969), group.GetDescription());
                         }
                     }
                 }
-                text = text.Replace(StringLookup.cxm(-1533278016), notificationId.ToString());
+                text = text.Replace(StringLookup.Get(-1533278016), notificationId.ToString());
             }
             return text;
         }
@@ -265,7 +265,7 @@ namespace CaldeRia.Components
         {
             // A null group or an admin group acts on every notification. Any other group only acts
             // on the entries its filter lets through.
-            if (userGroup == null || userGroup.Mode == PrivilegeMode.Admin)
+            if (userGroup == null || userGroup.IsAdmin)
             {
                 AcknowledgeList(GetNotifications());
                 return;
@@ -326,7 +326,7 @@ namespace CaldeRia.Components
 
         public void ClearForUser(UserGroup userGroup)
         {
-            if (userGroup == null || userGroup.Mode == PrivilegeMode.Admin)
+            if (userGroup == null || userGroup.IsAdmin)
             {
                 HashSet<int> minerIds = CollectMinerIds(PersistentConfig<ConfigData>.Data.NotificationList);
                 PersistentConfig<ConfigData>.Data.NotificationList.Clear();
@@ -363,7 +363,7 @@ namespace CaldeRia.Components
                 MinerBase miner = AppContext.Instance.MinerService.GetMiner(notification.MinerID);
                 if (miner != null)
                 {
-                    subject = miner.GetDescription() + StringLookup.cxm(-1533208009) + subject;
+                    subject = miner.GetDescription() + StringLookup.Get(-1533208009) + subject;
                 }
             }
             return subject;
@@ -379,27 +379,27 @@ namespace CaldeRia.Components
             }
 
             string messageSubject = GetSubject(notification);
-            await AppContext.Instance.CaldeRiaCloudService.SendMessageAsync(MessageType.Mail, address, notification.Message, messageSubject, null, null);
+            await AppContext.Instance.CaldeRiaCloudService.SendMessageAsync(MessageType.TypeEmail, address, notification.Message, messageSubject, null, null);
         }
 
         private async Task SendSmsAsync(Notification notification)
         {
             string to = PersistentConfig<ConfigData>.Data.NotificationSettings.SmsToNumber;
-            string message = GetSubject(notification) + StringLookup.cxm(-1533194333) + notification.Message;
-            await AppContext.Instance.CaldeRiaCloudService.SendMessageAsync(MessageType.Sms, to, message, null, null, null);
+            string message = GetSubject(notification) + StringLookup.Get(-1533194333) + notification.Message;
+            await AppContext.Instance.CaldeRiaCloudService.SendMessageAsync(MessageType.TypeSms, to, message, null, null, null);
         }
 
         private async Task SendTelegramAsync(Notification notification)
         {
-            string message = GetSubject(notification) + StringLookup.cxm(-1533194333) + notification.Message;
-            await AppContext.Instance.CaldeRiaCloudService.SendMessageAsync(MessageType.Telegram, null, message, null, null, null);
+            string message = GetSubject(notification) + StringLookup.Get(-1533194333) + notification.Message;
+            await AppContext.Instance.CaldeRiaCloudService.SendMessageAsync(MessageType.TypeTelegram, null, message, null, null, null);
         }
 
         private async Task SendWebhookAsync(Notification notification)
         {
             string url = PersistentConfig<ConfigData>.Data.NotificationSettings.WebhooksUrl;
             string method = PersistentConfig<ConfigData>.Data.NotificationSettings.WebhooksMethod;
-            string body = GetSubject(notification) + StringLookup.cxm(-1533194333) + notification.Message;
+            string body = GetSubject(notification) + StringLookup.Get(-1533194333) + notification.Message;
             // A per-alert method takes over the URL as well, and the body too when one is given. A
             // per-alert URL without a method is ignored.
             if (!string.IsNullOrEmpty(notification.WebhookMethod))
@@ -416,7 +416,7 @@ namespace CaldeRia.Components
             // filled in when the alert was stored.
             url = ApplyPlaceholders(url, notification.MinerID, notification.ID);
             body = ApplyPlaceholders(body, notification.MinerID, notification.ID);
-            await AppContext.Instance.CaldeRiaCloudService.SendMessageAsync(MessageType.Webhook, url, body, null, method, null);
+            await AppContext.Instance.CaldeRiaCloudService.SendMessageAsync(MessageType.TypeWebhook, url, body, null, method, null);
         }
 
         private void UpdateLastNotificationId(Notification notification)
