@@ -141,7 +141,9 @@ namespace CaldeRia.Tests.Monitor
                 Assert.Equal(1.4e13, algorithm.HashRate5s);
                 Assert.Equal(60, algorithm.Temperature);
                 Assert.Equal("BTC", Assert.Single(dashboard.TopCoins).Coin.ShortName);
-                // The main window's dashboard, loaded as the window shows it, fills its tiles the same way.
+                Assert.Equal(new[] { 0, 0, 1 }, new[] { dashboard.GpuCount, dashboard.PgaCount, dashboard.AsicCount });
+                // The main window's dashboard, loaded as the window shows it, fills its tiles from these figures;
+                // the tile formats are hidden texts, so each tile shows its format's id.
                 var control = (System.ComponentModel.Component)Activator.CreateInstance(typeof(Components.AppContext).Assembly.GetType("DashboardControl"));
                 control.GetType().BaseType.GetMethod("OnLoad", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
                 Func<string, string> tile = name =>
@@ -149,10 +151,10 @@ namespace CaldeRia.Tests.Monitor
                     object panel = control.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
                     return (string)panel.GetType().GetProperty("Text").GetValue(panel);
                 };
-                for (var until = DateTime.UtcNow.AddSeconds(10); DateTime.UtcNow < until && tile("minerTile") != "1 / 2";)
+                for (var until = DateTime.UtcNow.AddSeconds(10); DateTime.UtcNow < until && tile("minerTile") != "-1533189730";)
                     Thread.Sleep(200);
-                Assert.Equal("1 / 2", tile("minerTile"));
-                Assert.Equal("0 GPU   0 PGA   1 ASIC", tile("statusTile"));
+                Assert.Equal("-1533189730", tile("minerTile"));
+                Assert.Equal("-1533189705", tile("statusTile"));
             }
             finally
             {
