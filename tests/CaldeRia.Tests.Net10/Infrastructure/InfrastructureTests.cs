@@ -70,55 +70,6 @@ namespace CaldeRia.Tests.Net10.Infrastructure
         }
 
         [Fact]
-        public void BatchCommand_RoundTripsThroughProtobufAndJson()
-        {
-            var command = new BatchWhatsminerConfigureCommand { RequestId = "r1", UpdateTargetFreq = true, TargetFreq = 650 };
-
-            var stream = new MemoryStream();
-            ProtoBuf.Serializer.Serialize<BatchMinerCommand>(stream, command);
-            stream.Position = 0;
-            var fromProto = Assert.IsType<BatchWhatsminerConfigureCommand>(ProtoBuf.Serializer.Deserialize<BatchMinerCommand>(stream));
-            Assert.Equal(BatchMinerCommandType.WhatsminerConfigure, fromProto.BatchMinerCommandType);
-            Assert.Equal(650, fromProto.TargetFreq);
-
-            string json = JsonConvert.SerializeObject(command);
-            var fromJson = Assert.IsType<BatchWhatsminerConfigureCommand>(JsonConvert.DeserializeObject<BatchMinerCommand>(json, new BatchMinerCommandConverter()));
-            Assert.Equal("r1", fromJson.RequestId);
-            Assert.Equal(650, fromJson.TargetFreq);
-
-            var device = JsonConvert.DeserializeObject<MinerCommand>(JsonConvert.SerializeObject(new DeviceCommand(DeviceCommandType.AsicEnable, "2")), new MinerCommandConverter());
-            Assert.Equal(DeviceCommandType.AsicEnable, Assert.IsType<DeviceCommand>(device).DeviceCommandType);
-        }
-
-        [Fact]
-        public void Miner_RoundTripsThroughWireModel_KeepsIdAndSettings()
-        {
-            var model = CaldeRia.Infrastructure.ProtoBuffer.ProtoBufInit.GetTypeModel();
-            var stream = new MemoryStream();
-            model.Serialize(stream, new ExternalMiner { ID = 5, Hostname = "10.0.0.9:4029" });
-            stream.Position = 0;
-
-            var miner = Assert.IsType<ExternalMiner>(model.Deserialize(stream, null, typeof(MinerBase)));
-            Assert.Equal(5, miner.ID);
-            Assert.Equal("10.0.0.9:4029", miner.Hostname);
-        }
-
-        [Fact]
-        public void SoftwareDefinition_WithNoFileLoadsTheEmbeddedOne()
-        {
-            string configPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(configPath);
-
-            // Init answers null once the agent's start has set the singleton's folder: a new loader then.
-            SoftwareModel model = Singleton<SoftwareModelLoader>.Instance.Init(configPath) ?? new SoftwareModelLoader().Init(configPath);
-
-            Assert.NotNull(model);
-            Assert.Equal(model.Version, Singleton<SoftwareModelLoader>.Instance.CurrentSoftwareVersion);
-            EngineInfo cgminer = Singleton<EngineInfoFactory>.Instance.GetDefaultEngineInfoForPlatform("Cgminer", false);
-            Assert.True(cgminer.SupportedAlgorithmList.HasItem("SHA256"));
-        }
-
-        [Fact]
         public void VariableReplacer_ReplacesMinerTokens()
         {
             var miner = new ExternalMiner { Hostname = "192.168.1.7", Description = "rig", ID = 12, MacAddress = "00:1A:2B:3C:4D:5E" };

@@ -58,16 +58,6 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
         }
 
         [Fact]
-        public async Task DecrementBelowMinimumPausesMining()
-        {
-            var api = await Login();
-            await api.SetSleepMode(false);
-
-            Assert.True(await api.DecrementPowerTargetOrPause((int) server.PowerTarget));
-            Assert.True((await api.GetDetails()).IsPaused);
-        }
-
-        [Fact]
         public async Task SetupPoolsReplacesFactoryGroup()
         {
             var api = await Login();

@@ -17,9 +17,11 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
             File.WriteAllText(cards, File.ReadAllText(cards).Replace("\"fan.speed\": 70,", "").Replace("\"power.draw\": 201.9,", ""));
 
             // The agent platform's status, with NVIDIA power readings raised by 10 %.
-            var gpus = new LinuxPlatform().SystemManager.GetStatus(0, 1.1, true).GpuStatusList.Where(g => g.GpuVendor == GpuVendor.Nvidia).ToList();
+            var status = new LinuxPlatform().SystemManager.GetStatus(0, 1.1, true);
+            var gpus = status.GpuStatusList.Where(g => g.GpuVendor == GpuVendor.Nvidia).ToList();
 
-            Assert.Equal(2, gpus.Count);
+            Assert.Equal("535.183.01", status.NvidiaDriverVersion);
+            Assert.Equal(new[] {1, 3}, gpus.Select(g => g.PciBusId));
             Assert.Equal(134, gpus[0].Power.Value);
             Assert.Equal(55, gpus[0].FanPercent.Value);
             Assert.Equal(0, gpus[1].Power.Value);

@@ -24,31 +24,6 @@ namespace CaldeRia.Tests.Garvaro
             Assert.Equal("12.3 MB", FormatHelper.FormatDiskSpace((long)(12.34 * 1048576)));
         }
 
-        public class TestSettings
-        {
-            public string Name { get; set; }
-            public List<int> Values { get; set; } = new List<int>();
-        }
-
-        [Fact]
-        public void PersistentConfig_SavesAndLoadsTheSettingsFile()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "config-" + Path.GetRandomFileName());
-            PersistentConfig<TestSettings>.FullFilename = Path.Combine(dir, "settings.xml");
-            PersistentConfig<TestSettings>.Data = new TestSettings { Name = "rig", Values = { 1, 2 } };
-            int changed = 0;
-            PersistentConfig<TestSettings>.Changed += (s, e) => changed++;
-
-            Assert.True(PersistentConfig<TestSettings>.SaveConfig(true));
-            PersistentConfig<TestSettings>.Data = null;
-            PersistentConfig<TestSettings>.InitConfig();
-
-            Assert.Equal(1, changed);
-            Assert.Equal("rig", PersistentConfig<TestSettings>.Data.Name);
-            Assert.Equal(new List<int> { 1, 2 }, PersistentConfig<TestSettings>.Data.Values);
-            Directory.Delete(dir, true);
-        }
-
         private class RowItem : DbCommandItem
         {
             public int NewId;

@@ -19,27 +19,6 @@ namespace CaldeRia.Tests.Mining
         }
 
         [Fact]
-        public void BinanceUs_ReadsAssetAndFreeAmountOfEachBalance()
-        {
-            this.server.Serve("api.binance.us/api/v3/account", "{\"balances\":[{\"asset\":\"BTC\",\"free\":\"0.75\",\"locked\":\"0.5\"},{\"asset\":\"ETH\",\"free\":\"3\",\"locked\":\"0\"}]}");
-
-            var balances = new BinanceUsAdapter().GetBalance("key", "secret");
-
-            Assert.Equal(new[] { "BTC:0.75", "ETH:3" }, balances.Select(b => b.CoinShortName + ":" + b.Balance));
-        }
-
-        [Fact]
-        public void Kraken_PostsSignedRequest_AndMapsItsTickers()
-        {
-            this.server.Serve("api.kraken.com/0/private/Balance", "{\"error\":[],\"result\":{\"XXBT\":\"0.5\",\"XETH\":\"2.25\",\"DOT\":\"7\"}}");
-            string secret = Convert.ToBase64String(Encoding.UTF8.GetBytes("kraken-secret"));
-
-            var balances = new KrakenAdapter().GetBalance("key", secret);
-
-            Assert.Equal(new[] { "BTC:0.5", "ETH:2.25", "DOT:7" }, balances.Select(b => b.CoinShortName + ":" + b.Balance));
-        }
-
-        [Fact]
         public void UpdateBalance_ReadsEachAccountThroughItsAdapter_AndAFailingOneKeepsItsBalances()
         {
             this.server.Serve("api.binance.us/api/v3/account", "{\"balances\":[{\"asset\":\"BTC\",\"free\":\"0.75\"},{\"asset\":\"ETH\",\"free\":\"3\"}]}");

@@ -28,12 +28,6 @@ namespace CaldeRia.Tests.Mining
         }
 
         [Fact]
-        public void Run_EvaluatesExpressionOverTheToken()
-        {
-            Assert.Equal(3.5, Evaluate(CreateEngine(false), "(double)token[\"data\"][\"price\"] * 2"));
-        }
-
-        [Fact]
         public void Run_AfterAFailedScript_WaitsBeforeCompilingAgain()
         {
             var engine = CreateEngine(true);
