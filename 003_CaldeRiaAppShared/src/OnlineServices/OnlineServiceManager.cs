@@ -1,3 +1,4 @@
+using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.ProfitSwitching;
 using CaldeRia.App.Shared.ProfitSwitching.Profile;
 using CaldeRia.Infrastructure.Components.Currency;
@@ -59,7 +60,29 @@ namespace CaldeRia.App.Shared.OnlineServices
 
         public double GetEffectiveBtcPerMhsPerDay(OnlineServiceEntry entry, bool zeroIfHighVolatility = true) => throw new NotSupportedException();
 
-        public List<SinglePool> GetAllEnabledPools(bool requireEnabledForProfitSwitching, SwitchingProfile switchingProfile, bool includeUserDefinedOnlineServices = true) => throw new NotSupportedException();
+        /// <summary>
+        /// The program's pools; with requireEnabledForProfitSwitching those the switching profile
+        /// lets profit switching use: its custom pool (a group's pools by priority) in place of the
+        /// pools of its enabled online services. Pools of user defined services count unless left out.
+        /// </summary>
+        public List<SinglePool> GetAllEnabledPools(bool requireEnabledForProfitSwitching, SwitchingProfile switchingProfile, bool includeUserDefinedOnlineServices = true)
+        {
+            ISinglePoolCM singlePools = ObjectContainer.Get<ISinglePoolCM>();
+            List<SinglePool> pools = singlePools.GetAll().FindAll(p => includeUserDefinedOnlineServices || p.OnlineServiceType != OnlineServiceType.Custom);
+            if (!requireEnabledForProfitSwitching)
+            {
+                return pools;
+            }
+            var enabled = new List<SinglePool>();
+            if (switchingProfile.UseCustom)
+            {
+                PoolBase custom = switchingProfile.CustomPoolType == PoolType.Group ? ObjectContainer.Get<IGroupPoolCM>().GetById(switchingProfile.CustomPoolId) : (PoolBase)singlePools.GetById(switchingProfile.CustomPoolId);
+                enabled.AddRange(custom?.GetAllPoolsByPriority() ?? new List<SinglePool>());
+            }
+            enabled.AddRange(pools.FindAll(p => !enabled.Contains(p) && (p.OnlineServiceType == OnlineServiceType.Custom
+                || (!switchingProfile.UseCustom && p.OnlineServiceType != OnlineServiceType.None && switchingProfile.EnabledPools.HasFlag(p.OnlineServiceType)))));
+            return enabled;
+        }
 
         public PoolService FindByUrl(string url, string coinAlgorithm, OnlineServiceType serviceType) => throw new NotSupportedException();
 

@@ -40,6 +40,11 @@ namespace CaldeRia.Tests.Bench
             return script;
         }
 
+        private static string Pool(int id, string coin, string algorithm)
+        {
+            return "<SinglePool><ID>" + id + "</ID><Url>stratum+tcp://127.0.0.1:3333</Url><WorkerName>rig</WorkerName><CoinRef><Class>PreDefined</Class><ShortName>" + coin + "</ShortName><Algorithm>" + algorithm + "</Algorithm></CoinRef></SinglePool>";
+        }
+
         private static T Take<T>(BlockingCollection<T> items, int seconds)
         {
             T item;
@@ -62,7 +67,9 @@ namespace CaldeRia.Tests.Bench
                 string script = MinerScript(dir);
                 File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ManagedMinerList><ManagedMiner><ID>1</ID><Description>Rig</Description><HostId>2</HostId>" +
                     "<EngineSettings><Type>Cgminer</Type><Algorithm>sha256</Algorithm><AutoDownload>false</AutoDownload><EnginePath>" + script + "</EnginePath></EngineSettings></ManagedMiner></ManagedMinerList>" +
-                    "<HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname></Host></HostList></MinerSettings>" +
+                    "<HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname></Host></HostList>" +
+                    "<SinglePoolList>" + Pool(5, "BTC", "sha256") + Pool(6, "LTC", "scrypt") + "</SinglePoolList><GroupPoolList><GroupPool><ID>1</ID><Type>Group</Type><PoolMapList>" +
+                    "<PoolMapping><PoolId>5</PoolId></PoolMapping><PoolMapping><PoolId>6</PoolId></PoolMapping></PoolMapList></GroupPool></GroupPoolList></MinerSettings>" +
                     "<CollectionNextIdentifier><ManagedMinerId>2</ManagedMinerId></CollectionNextIdentifier></ConfigData>");
                 Components.AppContext.Start(new StorageManager(dir, dir));
                 var host = ObjectContainer.Get<IHostCM>().GetById(2);
@@ -98,21 +105,28 @@ namespace CaldeRia.Tests.Bench
                 commands.DiagnosticsGpu(commands.ById(1));
                 Take(gpuReport, 30);
 
-                // A benchmark of the two algorithms the profile's engines mine: sha256 on the custom
-                // pool is measured at the fake miner's 500 GH/s, scrypt has no pool and is left out.
+                // The profile switches to its group of a BTC and an LTC pool: in the default and the
+                // AllProfit mode sha256 and scrypt are listed on them, x11 (no pool) is not; sha256
+                // is measured at the fake miner's 500 GH/s.
                 var profile = new ProfitProfile { ID = 1, Description = "Bench" };
                 profile.ProfitEngineList.Add(new ProfitEngineSettings { EngineType = "Cgminer", Enabled = true, AutoDownload = false, EnginePath = script, CommandLineParams = "--ghs 500" });
-                profile.AlgorithmSettingsList.Add(new AlgorithmSettings("sha256"));
-                profile.AlgorithmSettingsList.Add(new AlgorithmSettings("scrypt"));
-                var pool = new SinglePool { ID = 5, Description = "Custom", Coin = new Coin { Algorithm = "sha256" } };
+                profile.ProfitEngineList.Add(new ProfitEngineSettings { EngineType = "Sgminer", Enabled = true });
+                foreach (string algorithm in new[] { "sha256", "scrypt", "x11" })
+                    profile.AlgorithmSettingsList.Add(new AlgorithmSettings(algorithm));
+                profile.SwitchingProfile = new SwitchingProfile { UseCustom = true, CustomPoolType = PoolType.Group, CustomPoolId = 1 };
                 var manager = new BenchmarkManager(miner);
-                var list = manager.GetBenchmarkList(profile, false, false, BenchmarkPoolMode.SingleCustom, pool);
-                Assert.True(list.Single(e => e.GetAlgorithm() == "scrypt").IsMissingPool);
+                foreach (var mode in new[] { BenchmarkPoolMode.AllEnabledProfit, BenchmarkPoolMode.AllProfit })
+                {
+                    var entries = manager.GetBenchmarkList(profile, false, false, mode, null);
+                    Assert.Equal(3, entries.Count(e => e.CanShow && (e.GetAlgorithm() == "sha256" || e.GetAlgorithm() == "scrypt")));
+                    Assert.True(entries.Single(e => e.GetAlgorithm() == "x11").IsMissingPool);
+                }
+                var list = manager.GetBenchmarkList(profile, false, false, BenchmarkPoolMode.AllEnabledProfit, null);
                 var results = new BlockingCollection<HashRateUpdate>();
                 var completed = new ManualResetEventSlim();
                 manager.HashRateUpdated += (s, e) => results.Add(e);
                 manager.Completed += (s, e) => completed.Set();
-                manager.Start(profile, BenchmarkDuration.Immediate, null, list.FindAll(e => e.CanShow), false, null, false, BenchmarkPoolMode.SingleCustom, pool);
+                manager.Start(profile, BenchmarkDuration.Immediate, null, list.FindAll(e => e.GetAlgorithm() == "sha256"), false, null, false, BenchmarkPoolMode.AllEnabledProfit, null);
                 Assert.True(completed.Wait(TimeSpan.FromSeconds(90)));
                 var result = results.Last();
                 Assert.Equal("sha256", result.Algorithm);

@@ -15,6 +15,7 @@ using CaldeRia.Infrastructure.Contracts.Messages;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Pool;
 using CaldeRia.Infrastructure.Contracts.Settings;
+using CaldeRia.Infrastructure.Intelligence;
 using GARVARO.Infrastructure;
 using Xunit;
 
@@ -27,7 +28,8 @@ namespace CaldeRia.Tests.Bench
         public BenchmarkRuleTests()
         {
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ManagedMinerList><ManagedMiner><ID>1</ID></ManagedMiner></ManagedMinerList></MinerSettings></ConfigData>");
+            File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ManagedMinerList><ManagedMiner><ID>1</ID></ManagedMiner></ManagedMinerList>" +
+                "<SinglePoolList>" + Pool(5, "BTC", "sha256", "None", "") + Pool(6, "LTC", "scrypt", "Zpool", "") + Pool(7, "DASH", "x11", "NiceHash", "rig") + "</SinglePoolList></MinerSettings></ConfigData>");
             ObjectContainer.Reset();
             Components.AppContext.Start(new StorageManager(dir, dir));
         }
@@ -36,6 +38,12 @@ namespace CaldeRia.Tests.Bench
         {
             ObjectContainer.Reset();
             Directory.Delete(dir, true);
+        }
+
+        private static string Pool(int id, string coin, string algorithm, string service, string worker)
+        {
+            return "<SinglePool><ID>" + id + "</ID><Url>stratum+tcp://127.0.0.1:3333</Url><WorkerName>" + worker + "</WorkerName><IsPredefined>" + (service != "None").ToString().ToLowerInvariant() +
+                "</IsPredefined><OnlineServiceType>" + service + "</OnlineServiceType><CoinRef><Class>PreDefined</Class><ShortName>" + coin + "</ShortName><Algorithm>" + algorithm + "</Algorithm></CoinRef></SinglePool>";
         }
 
         /// <summary>
@@ -81,6 +89,29 @@ namespace CaldeRia.Tests.Bench
             Assert.True(Entry(online, "scrypt", "Sgminer").IsMissingPool);
             Assert.True(Entry(online, "x11", "Sgminer").AlgorithmDisabled);
             Assert.False(Entry(online, "x11", "Sgminer").CanShow);
+            manager.Dispose();
+        }
+
+        /// <summary>
+        /// The default mode takes the pools the profile switches to: those of its enabled services
+        /// (a user's own pool is none of them), or its custom pool in their place; the AllProfit
+        /// mode takes every pool but a predefined one of a service not enabled that has no worker.
+        /// </summary>
+        [Fact]
+        public void TheBenchmarkPoolsAreThoseTheProfileSwitchesToOrAllButPredefinedOnesOfServicesNotEnabled()
+        {
+            var profile = Profile();
+            var manager = new BenchmarkManager(new ManagedMiner { ID = 1 });
+            Func<BenchmarkPoolMode, string> pooled = mode => string.Join(" ", manager.GetBenchmarkList(profile, false, false, mode, null)
+                .Where(e => !e.IsMissingPool).Select(e => e.GetAlgorithm()).Distinct().OrderBy(a => a));
+
+            profile.SwitchingProfile.EnabledPools = OnlineServiceType.Zpool;
+            Assert.Equal("scrypt", pooled(BenchmarkPoolMode.AllEnabledProfit));
+            profile.SwitchingProfile.UseCustom = true;
+            profile.SwitchingProfile.CustomPoolId = 5;
+            Assert.Equal("sha256", pooled(BenchmarkPoolMode.AllEnabledProfit));
+            profile.SwitchingProfile.EnabledPools = OnlineServiceType.None;
+            Assert.Equal("sha256 x11", pooled(BenchmarkPoolMode.AllProfit));
             manager.Dispose();
         }
 
