@@ -51,11 +51,13 @@ namespace CaldeRia.ResourceAccess.Data.Statistics
                 connection = new DatabaseConnection(folder, DatabaseFilename, null);
                 connection.ExecuteCommand("CREATE TABLE IF NOT EXISTS Stats (MinerId INTEGER, Ts INTEGER, Hashrate REAL, Temp INTEGER, ExtraTemp INTEGER, Profit REAL, Revenue REAL, Power INTEGER, Up REAL, Software TEXT, Pool TEXT, Coin TEXT)");
                 connection.ExecuteCommand("CREATE INDEX IF NOT EXISTS StatsMinerTs ON Stats (MinerId, Ts)");
+                connection.ExecuteCommand("CREATE TEMP TABLE IF NOT EXISTS StatsMerge AS SELECT * FROM Stats WHERE 0");
             }
         }
 
         /// <summary>
-        /// Samples are stored as taken; a new interval only changes the slots of new samples.
+        /// New samples go into slots of the new interval, and the stored ones of the miners are
+        /// folded into them.
         /// </summary>
         public Task ReInitializeStoreAsync(TimestampHelper helper, List<int> minerIds)
         {
@@ -63,14 +65,47 @@ namespace CaldeRia.ResourceAccess.Data.Statistics
             {
                 timestampHelper = helper;
             }
-            return Task.FromResult(0);
+            return Task.Run(() => Merge(minerIds, helper));
         }
 
         /// <summary>
-        /// Nothing is left to merge: samples are written whole in AddDone.
+        /// Folds the samples the miners left in slots that are over (several a slot while the
+        /// program ran) into one row a slot.
         /// </summary>
         public void ContinueMerge(List<int> minerIds)
         {
+            Merge(minerIds, timestampHelper);
+        }
+
+        /// <summary>
+        /// One row for each miner and finished slot of the helper's interval: the samples' average
+        /// hashrate, profit, revenue, power and share up, their highest temperatures, and the
+        /// greatest software, pool and coin name.
+        /// </summary>
+        private void Merge(List<int> minerIds, TimestampHelper helper)
+        {
+            var fold = new CommandContext { SqlCommand = "INSERT INTO StatsMerge SELECT MinerId, Ts - Ts % @interval, AVG(Hashrate), MAX(Temp), MAX(ExtraTemp), AVG(Profit), AVG(Revenue), CAST(ROUND(AVG(Power)) AS INTEGER), AVG(Up), MAX(Software), MAX(Pool), MAX(Coin) FROM Stats WHERE MinerId = @minerId AND Ts < @before GROUP BY Ts - Ts % @interval" };
+            var remove = new CommandContext { SqlCommand = "DELETE FROM Stats WHERE MinerId = @minerId AND Ts < @before" };
+            string before = helper.GetSlot(DateTime.UtcNow).ToString(CultureInfo.InvariantCulture);
+            foreach (int minerId in minerIds ?? new List<int>())
+            {
+                var values = new StringPairList();
+                values.Add("@minerId", minerId.ToString(CultureInfo.InvariantCulture));
+                values.Add("@before", before);
+                remove.Items.Add(new DbCommandItem(values));
+                values = new StringPairList();
+                values.Add("@interval", helper.TimestampInterval.ToString(CultureInfo.InvariantCulture));
+                values.Add("@minerId", minerId.ToString(CultureInfo.InvariantCulture));
+                values.Add("@before", before);
+                fold.Items.Add(new DbCommandItem(values));
+            }
+            lock (sync)
+            {
+                if (connection != null && fold.Items.Count > 0)
+                {
+                    connection.ExecuteCommands(new List<CommandContext> { new CommandContext { SqlCommand = "DELETE FROM StatsMerge" }, fold, remove, new CommandContext { SqlCommand = "INSERT INTO Stats SELECT * FROM StatsMerge" } });
+                }
+            }
         }
 
         public TimestampHelper GetTimestampHelper()
