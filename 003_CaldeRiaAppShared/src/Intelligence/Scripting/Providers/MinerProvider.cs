@@ -130,10 +130,10 @@ namespace CaldeRia.App.Shared.Intelligence.Scripting.Providers
             return ((MinerBase)miner).StatusUpdate?.FirmwareStatus?.ProfileWrapper?.ProfileQueryStringName;
         }
 
-        /// <summary> The program has no reader of autotune files. </summary>
+        /// <summary> The profiles of an autotune file (JSON), with the power each draws on the hardware. </summary>
         public List<AutotuneInfo> LoadAutotuneProfiles(KnownHardware hardware, string fileContent)
         {
-            throw new NotSupportedException("Autotune profiles can't be read here.");
+            return new AutotuneProfiles().Load(hardware, fileContent);
         }
 
         public string GetParentMinerGroupName(IMinerBase miner)
