@@ -71,7 +71,7 @@ namespace CaldeRia.Service.Core.Components
                     {
                         // A batch command's miners are the listed ones this service has; each gets a result.
                         var miners = GetAllMiners().FindAll(miner => batchCommand.MinerList != null && batchCommand.MinerList.Contains(miner.ID));
-                        core.MinerServiceCallback.ReportBatchResult(new AsicBatchExecutor(ObjectContainer.Get<IEngineContext>()).Run(batchCommand, miners));
+                        core.MinerServiceCallback.ReportBatchResult(new AsicBatchExecutor(ObjectContainer.Get<IEngineContext>(), miner => CaldeRia.ResourceAccess.SecureShell.ConnectionAbstractionFactorySsh.Create(miner)).Run(batchCommand, miners));
                         continue;
                     }
                     if (minerCommand == null)
