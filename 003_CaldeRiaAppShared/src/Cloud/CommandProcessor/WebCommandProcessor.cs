@@ -101,10 +101,26 @@ namespace CaldeRia.App.Shared.Cloud.CommandProcessor
                     {
                         NotificationsCommands(command.CommandType, command.ParametersObject as WebNotificationParam, userGroup);
                     }
-                    // The branches for the Miners, Templates, Rules, Notifications and Other classifications
-                    // called the other half of this class, which is not in the tree (item updates through
-                    // model reconstructors that are missing too); no pulled command is classified Templates,
-                    // Rules or Other, and Notifications is the value of Custom above.
+                    else if (commandType == WebCommandTypeClassification.Miners)
+                    {
+                        newId = MinersCommands(command, userGroup);
+                    }
+                    else if (commandType == WebCommandTypeClassification.Templates)
+                    {
+                        newId = TemplatesCommands(command, userGroup);
+                    }
+                    else if (commandType == WebCommandTypeClassification.Rules)
+                    {
+                        newId = RulesCommands(command, userGroup);
+                    }
+                    else if (commandType == WebCommandTypeClassification.Notifications)
+                    {
+                        newId = NotificationsCommands(command, userGroup);
+                    }
+                    else if (commandType == WebCommandTypeClassification.Other)
+                    {
+                        newId = OtherCommands(command, userGroup);
+                    }
                     else if (commandType == WebCommandTypeClassification.CustomTrigger)
                     {
                         CustomTriggersCommands(command.CommandType, command.ParametersObject as IdIntNameModel, userGroup);
@@ -412,8 +428,28 @@ namespace CaldeRia.App.Shared.Cloud.CommandProcessor
             }
         }
 
-        // ModelReconstruct (an item saved from a web model through IReconstructor) served only the
-        // missing half of this class and read a miner group model that is not in the tree either.
+        private T ModelReconstruct<T>(IReconstructor<T> model, ICollectionManager<T> collectionManager) where T : class, IConfigurable<T>
+        {
+            T output = default(T);
+            if (model.ID > 0 || (model is MinerGroupModelProvider && model.ID == 0)) // miner group 0 is accepted even if it doesn't exist
+            {
+                output = collectionManager.GetById(model.ID.Value);
+            }
+            if (output == null)
+            {
+                output = collectionManager.CreateNewItem();
+            }
+            else
+            {
+                output = output.Clone();
+            }
+
+            model.ReconstructTo(ref output);
+            collectionManager.SaveItem(output);
+            ObjectContainer.Get<IApplContext>().SaveForceUiThread();
+
+            return output;
+        }
 
         private void ModelRemove<T>(string id, ICollectionManager<T> collectionManager) where T : class, IConfigurable<T>
         {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CaldeRia.App.Shared.Account;
 using CaldeRia.App.Shared.Application.Security;
+using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Mining;
 using CaldeRia.App.Shared.MiningUi.Presentation;
@@ -12,7 +13,8 @@ using GARVARO.Infrastructure;
 namespace CaldeRia.App.Shared.WebModels
 {
     /// <summary>
-    /// The miner list of the cloud upload, by miner group, of the miners the user group sees.
+    /// The miner list of the cloud upload, by miner group, of the miners the user group sees, and
+    /// the rules a remote command may run on them.
     /// </summary>
     public class IndexModelProvider : IndexModel
     {
@@ -45,6 +47,13 @@ namespace CaldeRia.App.Shared.WebModels
                     group.MinerList.Add(ToModel(miner, userGroup));
                 GroupList.Add(group);
                 GroupSortList.Add(byGroup.Key);
+            }
+            // The rules a remote command may run on miners (RuleExecute names one of these).
+            if (!justMachineState)
+            {
+                foreach (var rule in ObjectContainer.Get<IRuleCS>().GetManualTriggerRules())
+                    ManualActionList.Add(new ManualActionModel { ID = rule.ID, Name = rule.GetDescription() });
+                CanManualAction = ManualActionList.Count > 0;
             }
         }
 
