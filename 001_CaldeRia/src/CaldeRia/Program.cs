@@ -17,6 +17,12 @@ namespace CaldeRia
             Application.SetCompatibleTextRenderingDefault(false);
 
             var context = Components.AppContext.Start(StorageManager.CreateDefault());
+            // A client goes on once signed in to its server; Cancel ends the program.
+            if (!context.SignIn())
+            {
+                context.Exit();
+                return;
+            }
             using (var trayForm = new TrayForm())
             using (var mainForm = new MainForm())
             {

@@ -163,6 +163,18 @@ namespace CaldeRia.Components
             return context;
         }
 
+        /// <summary>
+        /// A client signs in to its server through the sign-in dialog, before the main window, which then shows
+        /// the server's configuration; false when the user cancels.
+        /// </summary>
+        public bool SignIn()
+        {
+            if (!IsClient())
+                return true;
+            using (var dialog = new SignInDialog(ObjectContainer.Get<IDistributedClient>()))
+                return dialog.ShowDialog() == DialogResult.OK;
+        }
+
         /// <summary> The collection managers over the lists of the configuration, and the services built on them. </summary>
         private static void RegisterServices()
         {
