@@ -26,7 +26,7 @@ namespace CaldeRia.Tests.ClientServer
 {
     public class ClientServerTests
     {
-        private const string ServerConfig =
+        internal const string ServerConfig =
             "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList>" +
             "<ExternalMiner><ID>1</ID><Description>Rig A</Description><Hostname>127.0.0.1</Hostname></ExternalMiner>" +
             "<ExternalMiner><ID>2</ID><Description>Rig B</Description><Hostname>127.0.0.2</Hostname></ExternalMiner>" +
@@ -40,10 +40,10 @@ namespace CaldeRia.Tests.ClientServer
             "</UserGroupList></SecuritySettings></ConfigData>";
 
         /// <summary> The desktop program started as its user starts it, in server mode, with its folders in dir. </summary>
-        private static Process StartServer(string dir, int port)
+        private static Process StartServer(string dir, int port, string config)
         {
             Directory.CreateDirectory(Path.Combine(dir, "config", "CaldeRia"));
-            File.WriteAllText(Path.Combine(dir, "config", "CaldeRia", Constants.ConfigFilename), ServerConfig);
+            File.WriteAllText(Path.Combine(dir, "config", "CaldeRia", Constants.ConfigFilename), config);
             File.WriteAllText(Path.Combine(dir, "config", "CaldeRia", Constants.ConfigGlobalFilename), "<ConfigGlobal><ApplicationMode>Server</ApplicationMode></ConfigGlobal>");
             var start = new ProcessStartInfo("mono", "\"" + Path.Combine(Root(), "001_CaldeRia", "bin", "Debug", "net48", "CaldeRia.exe") + "\" /serverport=" + port) { UseShellExecute = false };
             start.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(dir, "config");
@@ -68,7 +68,7 @@ namespace CaldeRia.Tests.ClientServer
         /// The server program in a second process and the client program's start here, which connects to the server its
         /// settings name; test gets the client and the server's folder; the server ends afterwards.
         /// </summary>
-        private static void WithServerAndClient(Action<IDistributedClient, string> test)
+        internal static void WithServerAndClient(Action<IDistributedClient, string> test, string config = ServerConfig)
         {
             int port = FreePort();
             string dir = Path.Combine(Path.GetTempPath(), "cs-" + Guid.NewGuid().ToString("N"));
@@ -77,7 +77,7 @@ namespace CaldeRia.Tests.ClientServer
             File.WriteAllText(Path.Combine(clientDir, Constants.ConfigGlobalFilename),
                 "<ConfigGlobal><ApplicationMode>Client</ApplicationMode><LastServer>127.0.0.1:" + port + "</LastServer></ConfigGlobal>");
             ObjectContainer.Reset();
-            var server = StartServer(dir, port);
+            var server = StartServer(dir, port, config);
             try
             {
                 Components.AppContext.Start(new StorageManager(clientDir, clientDir));
@@ -95,7 +95,7 @@ namespace CaldeRia.Tests.ClientServer
             }
         }
 
-        private static ConfigData ServerFile(string dir)
+        internal static ConfigData ServerFile(string dir)
         {
             return PersistentConfig<ConfigData>.LoadConfig(Path.Combine(dir, "config", "CaldeRia", Constants.ConfigFilename)).Config;
         }
