@@ -12,9 +12,12 @@ namespace FakeMiner
 {
     /// <summary>
     /// Usage: FakeMiner [--port 4028] [--ghs 14000] [--pool url,user]... (--help prints this and ends)
-    /// Commands: version, summary, pools, devs, stats, config, switchpool|n, addpool|url,user,pass,
-    /// enablepool|n, disablepool|n, removepool|n, quit; several joined with '+'. Either JSON
-    /// {"command":"x","parameter":"y"} or plain text "x|y".
+    /// Commands: version, summary, pools, devs, stats, config, switchpool|n, poolpriority|n,m,...,
+    /// addpool|url,user,pass, enablepool|n, disablepool|n, removepool|n, quit; several joined with
+    /// '+'. Either JSON {"command":"x","parameter":"y"} or plain text "x|y".
+    /// The pools are listed and numbered in their priority order: as a cgminer-style miner does,
+    /// switchpool makes the pool the first by priority, and poolpriority puts the pools named
+    /// first in that order, the rest after them; the first enabled pool is then mined on.
     /// </summary>
     public static class Program
     {
@@ -158,11 +161,15 @@ namespace FakeMiner
                 case "switchpool":
                     return WithPool(parameter, i =>
                     {
-                        Pools[_activePool].Accepted += AcceptedSoFar();
-                        _activeSince = DateTime.UtcNow;
-                        _activePool = i;
                         Pools[i].Enabled = true;
+                        Prioritize(new[] { Pools[i] });
                     }, "Switching to pool");
+                case "poolpriority":
+                    string[] order = (parameter ?? string.Empty).Split(',');
+                    if (order.Any(n => !int.TryParse(n, out int k) || k < 0 || k >= Pools.Count))
+                        return Reply("E", 26, "Invalid pool id " + parameter, null, null);
+                    Prioritize(order.Select(n => Pools[int.Parse(n)]).Distinct().ToList());
+                    return Reply("S", 67, "Changed pool priorities", null, null);
                 case "enablepool":
                     return WithPool(parameter, i => Pools[i].Enabled = true, "Enabling pool");
                 case "disablepool":
@@ -185,6 +192,23 @@ namespace FakeMiner
                 default:
                     return Reply("E", 14, "Invalid command", null, null);
             }
+        }
+
+        /// <summary>
+        /// Puts the pools first in this order and has the first enabled one mined on.
+        /// </summary>
+        private static void Prioritize(IList<Pool> first)
+        {
+            Pool active = Pools[_activePool];
+            Pools.RemoveAll(first.Contains);
+            Pools.InsertRange(0, first);
+            int next = Math.Max(0, Pools.FindIndex(p => p.Enabled));
+            if (Pools[next] != active)
+            {
+                active.Accepted += AcceptedSoFar();
+                _activeSince = DateTime.UtcNow;
+            }
+            _activePool = next;
         }
 
         /// <summary>
