@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using CaldeRia.App.Shared.Application;
 using CaldeRia.App.Shared.CollectionManagers;
@@ -19,13 +23,13 @@ namespace CaldeRia.Tests.Link
 {
     public class AgentMinerCommandTests
     {
-        [Fact]
-        public void AnApiCommandForAMinerOfTheAgentAsLoadedReachesItsApiThroughTheAgentAndTheAnswerComesBack()
+        /// <summary> Starts a fake miner with these arguments under the agent and the desktop with it as its rig; the test gets the miner's port. </summary>
+        private static void WithRigUnderAgent(string rigArguments, Action<int> test)
         {
             int agentPort = FreePort(), minerPort = FreePort();
             string agentDir = AgentFolder(agentPort);
             string dir = OneRigUnderAgentFolder(agentPort, minerPort);
-            var rig = Run(Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll"), "--port " + minerPort + " --ghs 14000");
+            var rig = Run(Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll"), "--port " + minerPort + " " + rigArguments);
             var agent = Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
             ObjectContainer.Reset();
             try
@@ -34,17 +38,9 @@ namespace CaldeRia.Tests.Link
                 var host = ObjectContainer.Get<IHostCM>().GetById(2);
                 host.PlainPassword = "secret";
                 var settings = PersistentConfig<ConfigData>.Data.MinerSettings;
+                settings.GlobalMinerSettings.StatusQueryInterval = 1;
                 Assert.True(PushSettings(host, settings));
-
-                var answers = new System.Collections.Concurrent.BlockingCollection<ExecuteApiResponseMessage>();
-                ObjectContainer.Get<IServiceAdapterEvents>().ExecuteApiResponseEvent += (s, e) => answers.Add(e);
-                var commands = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(false);
-                commands.ApiCommand(commands.ById(1), "{\"command\":\"summary\"}", null);
-
-                ExecuteApiResponseMessage answer;
-                Assert.True(answers.TryTake(out answer, TimeSpan.FromSeconds(30)), "no API answer");
-                Assert.Equal(1, answer.MinerId);
-                Assert.Equal(14000000.0, (double)JObject.Parse(answer.Response)["SUMMARY"][0]["MHS 5s"]);
+                test(minerPort);
             }
             finally
             {
@@ -57,6 +53,56 @@ namespace CaldeRia.Tests.Link
                 Directory.Delete(dir, true);
                 Directory.Delete(agentDir, true);
             }
+        }
+
+        /// <summary> The fake miner's pools, as its API lists them: URL and status. </summary>
+        private static string[] Pools(int port)
+        {
+            using (var client = new TcpClient("127.0.0.1", port))
+            {
+                var stream = client.GetStream();
+                byte[] request = Encoding.ASCII.GetBytes("{\"command\":\"pools\"}");
+                stream.Write(request, 0, request.Length);
+                return JObject.Parse(new StreamReader(stream).ReadToEnd().TrimEnd('\0'))["POOLS"].Select(p => (string)p["URL"] + " " + (string)p["Status"]).ToArray();
+            }
+        }
+
+        [Fact]
+        public void AnApiCommandForAMinerOfTheAgentAsLoadedReachesItsApiThroughTheAgentAndTheAnswerComesBack()
+        {
+            WithRigUnderAgent("--ghs 14000", minerPort =>
+            {
+                var answers = new System.Collections.Concurrent.BlockingCollection<ExecuteApiResponseMessage>();
+                ObjectContainer.Get<IServiceAdapterEvents>().ExecuteApiResponseEvent += (s, e) => answers.Add(e);
+                var commands = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(false);
+                commands.ApiCommand(commands.ById(1), "{\"command\":\"summary\"}", null);
+
+                ExecuteApiResponseMessage answer;
+                Assert.True(answers.TryTake(out answer, TimeSpan.FromSeconds(30)), "no API answer");
+                Assert.Equal(1, answer.MinerId);
+                Assert.Equal(14000000.0, (double)JObject.Parse(answer.Response)["SUMMARY"][0]["MHS 5s"]);
+            });
+        }
+
+        [Fact]
+        public void APoolCommandReachesTheRigsApiThroughTheAgentByThePoolsPlaceInItsList_AndAnUnknownPoolChangesNothing()
+        {
+            WithRigUnderAgent("--pool stratum+tcp://127.0.0.1:3333,rig.a --pool stratum+tcp://127.0.0.1:4444,rig.a --pool stratum+tcp://127.0.0.1:5555,rig.a", minerPort =>
+            {
+                var miner = ObjectContainer.Get<IMinerCollection>().GetById(1);
+                for (var until = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < until && !(miner.StatusUpdate?.PoolStatusList?.Count == 3);)
+                    Thread.Sleep(200);
+
+                // Sent one after the other: a pool the rig does not list, then its third pool to the top.
+                var commands = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(false, false);
+                commands.PoolDisable(commands.ById(1), new List<int> { 7 });
+                commands.PoolPrioritize(commands.ById(1), new List<int> { 2 });
+
+                string[] expected = { "stratum+tcp://127.0.0.1:5555 Alive", "stratum+tcp://127.0.0.1:3333 Alive", "stratum+tcp://127.0.0.1:4444 Alive" };
+                for (var until = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < until && !Pools(minerPort).SequenceEqual(expected);)
+                    Thread.Sleep(200);
+                Assert.Equal(expected, Pools(minerPort));
+            });
         }
     }
 }

@@ -7,6 +7,7 @@ using CaldeRia.Infrastructure.Components.Asic;
 using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.Messages;
 using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Contracts.Status;
 using CaldeRia.Infrastructure.Engines.Common;
 using CaldeRia.Service.Core.Miner.Controller;
 using GARVARO.Infrastructure;
@@ -94,8 +95,13 @@ namespace CaldeRia.Service.Core.Components
                     Logger.LogMessage("Command " + minerCommand.MinerCommandType + " for " + minerCommand.Miner);
                     if (minerCommand.MinerCommandType == MinerCommandType.ApiCommand)
                     {
-                        // The request passes to the miner's API as it is; the answer goes back to the manager.
-                        core.MinerServiceCallback.GeneralMessage(new ExecuteApiResponseMessage { MinerId = minerCommand.MinerId, MinerType = minerCommand.Miner.Type, ConnectionId = minerCommand.ConnectionId, Response = core.GetStatusMonitor().ExecuteRequest(minerCommand.Miner, minerCommand.Parameter, null) });
+                        // The request, with its parameters after the API's '|', passes to the miner's API; the answer goes back to the manager.
+                        core.MinerServiceCallback.GeneralMessage(new ExecuteApiResponseMessage { MinerId = minerCommand.MinerId, MinerType = minerCommand.Miner.Type, ConnectionId = minerCommand.ConnectionId, Response = core.GetStatusMonitor().ExecuteRequest(minerCommand.Miner, string.IsNullOrEmpty(minerCommand.Parameter2) ? minerCommand.Parameter : minerCommand.Parameter + "|" + minerCommand.Parameter2, null) });
+                        continue;
+                    }
+                    if (minerCommand.MinerCommandType == MinerCommandType.PoolCommand && minerCommand.Miner.Type == MinerType.External)
+                    {
+                        RunPoolCommand((PoolCommand)minerCommand);
                         continue;
                     }
                     minerManager.ExecuteCommand(minerCommand);
@@ -105,6 +111,57 @@ namespace CaldeRia.Service.Core.Components
                 {
                     Logger.LogException(ex, false, "MinerController.RunCommands");
                 }
+            }
+        }
+
+        /// <summary>
+        /// Runs a pool command on an external miner through its API's pool words (cgminer's), by
+        /// the pool's index in the pool list the miner last reported (its runtime id); a configured
+        /// pool to add or switch to is found there by its URL, added first when it is missing. A
+        /// pool the miner does not list, or a configured pool unknown here, changes nothing.
+        /// </summary>
+        private void RunPoolCommand(PoolCommand command)
+        {
+            var miner = command.Miner;
+            var listed = miner.StatusUpdate?.PoolStatusList ?? new List<PoolStatus>();
+            var pool = listed.Find(p => p.RuntimeId == command.PoolId);
+            var configured = core.MinerSettings.SinglePoolList.Find(p => p.ID == command.PoolId);
+            var requests = new List<string>();
+            switch (command.PoolCommandType)
+            {
+                case PoolCommandType.EnablePool:
+                case PoolCommandType.DisablePool:
+                case PoolCommandType.RemovePool:
+                case PoolCommandType.PrioritizePool:
+                    if (pool != null)
+                    {
+                        string word = command.PoolCommandType == PoolCommandType.EnablePool ? "enablepool" : command.PoolCommandType == PoolCommandType.DisablePool ? "disablepool" : command.PoolCommandType == PoolCommandType.RemovePool ? "removepool" : "poolpriority";
+                        requests.Add(word + "|" + pool.RuntimeId);
+                    }
+                    break;
+                case PoolCommandType.AddPool:
+                case PoolCommandType.SwitchToSingle:
+                    if (configured != null)
+                    {
+                        var same = listed.Find(p => string.Equals(p.Url, configured.Url, StringComparison.OrdinalIgnoreCase));
+                        if (same == null || command.PoolCommandType == PoolCommandType.AddPool)
+                        {
+                            requests.Add("addpool|" + configured.Url + "," + configured.GetEffectiveWorkerName(miner) + "," + configured.PlainWorkerPassword);
+                        }
+                        if (command.PoolCommandType == PoolCommandType.SwitchToSingle)
+                        {
+                            requests.Add("switchpool|" + (same?.RuntimeId ?? listed.Count));
+                        }
+                    }
+                    break;
+            }
+            if (requests.Count == 0)
+            {
+                Logger.LogWarning("Pool command " + command.PoolCommandType + " for pool " + command.PoolId + " of " + miner + " not run: no such pool, or no API word for it");
+            }
+            foreach (string request in requests)
+            {
+                Logger.LogMessage("Pool command " + request + " for " + miner + ": " + core.GetStatusMonitor().ExecuteRequest(miner, request, null));
             }
         }
     }
