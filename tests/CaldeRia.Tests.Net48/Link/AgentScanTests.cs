@@ -18,7 +18,7 @@ namespace CaldeRia.Tests.Link
     public class AgentScanTests
     {
         [Fact]
-        public void AScanStartedOnTheAgentReportsTheMinerAnsweringInItsRangeToTheDesktop()
+        public void AScanStartedOnTheAgentReportsTheMinerAnsweringInItsRangeWithItsWorkerToTheDesktop()
         {
             int agentPort = FreePort(), minerPort = FreePort();
             string agentDir = AgentFolder(agentPort);
@@ -26,7 +26,7 @@ namespace CaldeRia.Tests.Link
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename), "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort +
                 "</Hostname><IsRemoteProxy>true</IsRemoteProxy></Host></HostList></MinerSettings></ConfigData>");
-            var rig = Run(Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll"), "--port " + minerPort + " --ghs 14000");
+            var rig = Run(Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll"), "--port " + minerPort + " --ghs 14000 --pool stratum+tcp://127.0.0.1:3333,rig.scan");
             var agent = Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
             ObjectContainer.Reset();
             try
@@ -49,6 +49,7 @@ namespace CaldeRia.Tests.Link
                     Thread.Sleep(200);
                 Assert.Equal(100, report.PercentCompleted);
                 Assert.Equal(new[] { "127.0.0.1:" + minerPort }, report.Miners.Select(m => m.Address));
+                Assert.Equal("rig.scan", report.Miners[0].WorkerName);
             }
             finally
             {

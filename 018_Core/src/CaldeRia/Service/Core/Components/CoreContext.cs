@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using CaldeRia.Branding;
 using CaldeRia.Infrastructure.Components.ApiSocket;
@@ -11,11 +12,13 @@ using CaldeRia.Infrastructure.Contracts.Status.System;
 using CaldeRia.Infrastructure.Entities;
 using CaldeRia.Infrastructure.Entities.Engines;
 using CaldeRia.Infrastructure.Engines.Common;
+using CaldeRia.Infrastructure.Engines.Common.Api;
 using CaldeRia.Infrastructure.Engines.SoftwareDefs;
 using CaldeRia.ResourceAccess;
 using CaldeRia.Service.Core.Settings;
 using CaldeRia.Service.Platform;
 using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.Network;
 using GARVARO.Infrastructure.Utils;
 
 namespace CaldeRia.Service.Core.Components
@@ -308,9 +311,10 @@ namespace CaldeRia.Service.Core.Components
                     }
                     if (statusMonitor.ScanMinerWithHardware(hostAndPort[0], Convert.ToInt32(hostAndPort[1]), settings.EngineType, settings.AsicHardware) != null)
                     {
+                        var found = ReadFoundMiner(address, settings);
                         lock (result)
                         {
-                            result.Result.Add(new ScannedNetworkMiner { Address = address });
+                            result.Result.Add(found);
                         }
                     }
                 });
@@ -322,6 +326,25 @@ namespace CaldeRia.Service.Core.Components
                 result.PercentCompleted = 100;
                 MinerServiceCallback.ReportNetworkScanResult(result);
             }) { Name = "NetworkScan", IsBackground = true }.Start();
+        }
+
+        /// <summary>
+        /// A miner a scan found, with what its API's status gives (device counts, description, the
+        /// worker of its first pool) and its MAC address from this machine's ARP cache.
+        /// </summary>
+        private static ScannedNetworkMiner ReadFoundMiner(string address, ScanSettings settings)
+        {
+            var miner = new ExternalMiner { Hostname = address, EngineType = settings.EngineType };
+            var status = new CaldeRia.Infrastructure.Contracts.Status.StatusUpdate(0);
+            ApiProcessorFactory.GetController(settings.EngineType, settings.AsicHardware).ProcessMiner(miner, status);
+            Singleton<ArpCacheManager>.Instance.PossibleRun();
+            return new ScannedNetworkMiner
+            {
+                Address = address,
+                ConfigStatus = status.ConfigStatus ?? new CaldeRia.Infrastructure.Contracts.Status.ConfigStatus(),
+                WorkerName = status.PoolStatusList?.OrderBy(p => p.Priority).FirstOrDefault()?.User,
+                MacAddress = Singleton<ArpCacheManager>.Instance.GetMacForIp(NetHelper.RemovePortPart(address))
+            };
         }
 
         public void StopNetworkScan()
