@@ -60,6 +60,12 @@ namespace CaldeRia.App.Shared.Services.Facades
                 address = (await Dns.GetHostAddressesAsync(hostname).ConfigureAwait(false)).First(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork);
             }
             var channel = new ChannelHandler(ChannelHelper.GetNextChannelId(), endpoint, serializer, new ChannelTimeouts());
+            // The service pings a channel it has heard nothing from for a while and closes it when the ping goes unanswered.
+            channel.OnCommand += (s, e) =>
+            {
+                if (e.Message.Header.Name == Message.PingCommand)
+                    _ = e.Channel.TrySendMessageAsync(Message.CreateReply(e.Message.Header, StatusCode.Ok));
+            };
             _ = channel.TransportConnected(await new TcpFactory(address, NetHelper.GetPortPart(endpoint)).Connect().ConfigureAwait(false));
             return channel;
         }
