@@ -203,6 +203,8 @@ namespace CaldeRia.App.Shared.Application.License
 
         public bool CheckMinerLimitExceeded(int addManagedCount, int addExternalCount, bool forceDisable, bool showWarningDialog = true)
         {
+            // Counted now, as a miner just disabled or enabled leaves the timer's count behind.
+            CountMiners();
             if (forceDisable)
                 DisableMostMiners();
 
@@ -219,7 +221,8 @@ namespace CaldeRia.App.Shared.Application.License
 
         public bool CanAddMoreExternalMiners()
         {
-            // True when one more miner fits, e.g. 9 effective enabled with a limit of 10.
+            // True when one more miner fits, e.g. 9 effective enabled with a limit of 10, counted now.
+            CountMiners();
             return (currentMinerCount.TotalEffectiveEnabled + 1) <=  GetMinerLimit();
         }
 
