@@ -141,13 +141,80 @@ namespace CaldeRia.Tests.Web
             }
         }
 
+        private static (int Status, string Body, string Location) Enable(string web, int id, bool enabled)
+        {
+            return Send("POST", web + "/api/get_miner?k=k1&u=1&id=" + id, null, "enabled=" + enabled.ToString().ToLowerInvariant());
+        }
+
+        private static (int Running, int Total) Counts(string web)
+        {
+            var summary = JObject.Parse(Send("GET", web + "/api/get_summary?k=k1&u=1", null).Body);
+            return ((int)summary["RunningCount"], (int)summary["TotalCount"]);
+        }
+
+        /// <summary>
+        /// Two rigs under the agent at the unregistered edition's limit of one: the web enables a
+        /// miner through the licence manager, the summary counts enabled miners, pool changes and
+        /// deploys want their rights.
+        /// </summary>
+        [Fact]
+        public void AtTheLimitTheWebRefusesASecondRigKeepsOneEnabledCountsItAndAppliesTheGroupsRights()
+        {
+            int agentPort = FreePort(), webPort = FreePort(), portA = FreePort(), portB = FreePort();
+            string agentDir = AgentFolder(agentPort), fakeMiner = Path.Combine(Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll");
+            var processes = new[] { Run(fakeMiner, "--port " + portA), Run(fakeMiner, "--port " + portB), Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console") };
+            string rig = "<RemoteProxyHostId>2</RemoteProxyHostId><EngineType>Cgminer</EngineType></ExternalMiner>";
+            try
+            {
+                WithProgram("<MinerSettings><ExternalMinerList><ExternalMiner><ID>1</ID><Description>Rig A</Description><Hostname>127.0.0.1:" + portA + "</Hostname>" + rig +
+                    "<ExternalMiner><ID>2</ID><Description>Rig B</Description><Hostname>127.0.0.1:" + portB + "</Hostname><Enabled>false</Enabled>" + rig + "</ExternalMinerList>" +
+                    "<HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname><IsRemoteProxy>true</IsRemoteProxy><EncryptedPassword>" + SimpleAES.Encrypt("secret") + "</EncryptedPassword></Host></HostList>" +
+                    "<GlobalMinerSettings><StatusQueryInterval>1</StatusQueryInterval></GlobalMinerSettings></MinerSettings><CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier>" +
+                    "<SecuritySettings><UserAccountList><UserAccount><ID>1</ID><Username>alice</Username><UserGroupID>0</UserGroupID></UserAccount><UserAccount><ID>5</ID><Username>bob</Username><UserGroupID>3</UserGroupID></UserAccount></UserAccountList>" +
+                    "<UserGroupList><UserGroup><ID>3</ID><Name>Operators</Name><Mode>FullMiner</Mode></UserGroup></UserGroupList></SecuritySettings>" +
+                    "<InterfaceSettings><WebServerPort>" + webPort + "</WebServerPort><WebServerEnabled>true</WebServerEnabled><ApiEnabled>true</ApiEnabled><ApiKeyEnabled>true</ApiKeyEnabled><ApiKey>k1</ApiKey></InterfaceSettings>", dir =>
+                {
+                    string web = "http://127.0.0.1:" + webPort;
+                    WaitRunning(web + "/api/get_miner?k=k1&u=1&id=1", true);
+
+                    // The second rig is refused; then one rig freed, the other takes its place at once.
+                    Assert.Equal(403, Enable(web, 2, true).Status);
+                    Assert.Equal((1, 1), Counts(web));
+                    Assert.Equal(200, Enable(web, 1, false).Status);
+                    // Rig A still runs on the agent, disabled: it is not counted.
+                    Assert.Equal((0, 0), Counts(web));
+                    Assert.Equal(200, Enable(web, 2, true).Status);
+                    Assert.Equal(403, Enable(web, 1, true).Status);
+                    Assert.Equal(new[] { 2 }, JArray.Parse(Send("GET", web + "/api/get_miners?k=k1&u=1", null).Body).Where(m => (bool)m["Enabled"]).Select(m => (int)m["ID"]));
+
+                    // Pools and deploys: refused to a group without the rights, done for an administrator.
+                    string pool = "{\"Url\":\"stratum+tcp://127.0.0.1:3333\"}";
+                    Assert.Equal(403, Send("POST", web + "/api/get_single_pool_list?k=k1&u=5", null, pool, "application/json").Status);
+                    Assert.Equal(200, Send("POST", web + "/api/get_single_pool_list?k=k1&u=1", null, pool, "application/json").Status);
+                    Assert.Equal(403, Send("DELETE", web + "/api/get_single_pool?k=k1&u=5&id=1", null).Status);
+                    Assert.Equal(200, Send("DELETE", web + "/api/get_single_pool?k=k1&u=1&id=1", null).Status);
+                    Assert.Equal(403, Send("GET", web + "/api/deploy_miner?k=k1&u=5&template=1&host=2", null).Status);
+                });
+            }
+            finally
+            {
+                foreach (var process in processes)
+                {
+                    process.Kill();
+                    process.WaitForExit(5000);
+                }
+                Directory.Delete(agentDir, true);
+            }
+        }
+
         [Fact]
         public void SignInsAndKeysTheSettingsRefuseGetNoDataUnknownIdsAreNotFoundAndTheLicenceRefusesAStartOverItsLimit()
         {
             int webPort = FreePort();
             WithProgram("<MinerSettings><ExternalMinerList>" +
                 "<ExternalMiner><ID>1</ID><Description>Rig A</Description><Hostname>127.0.0.1:" + FreePort() + "</Hostname></ExternalMiner>" +
-                "<ExternalMiner><ID>2</ID><Description>Rig B</Description><Hostname>127.0.0.1:" + FreePort() + "</Hostname></ExternalMiner></ExternalMinerList></MinerSettings>" +
+                "<ExternalMiner><ID>2</ID><Description>Rig B</Description><Hostname>127.0.0.1:" + FreePort() + "</Hostname></ExternalMiner></ExternalMinerList>" +
+                "<ManagedMinerList><ManagedMiner><ID>7</ID><Description>Managed</Description><HostId>4</HostId></ManagedMiner></ManagedMinerList><HostList><Host><ID>4</ID><Enabled>false</Enabled></Host></HostList></MinerSettings>" +
                 "<CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier>" +
                 "<SecuritySettings><UserAccountList><UserAccount><ID>5</ID><Username>bob</Username><UserGroupID>3</UserGroupID></UserAccount></UserAccountList>" +
                 "<UserGroupList><UserGroup><ID>3</ID><Name>Rig A only</Name><Mode>FullMiner</Mode><Set>Specify</Set><SelectedMinerList><int>1</int></SelectedMinerList></UserGroup></UserGroupList></SecuritySettings>" +
@@ -161,7 +228,7 @@ namespace CaldeRia.Tests.Web
                 Assert.Equal("/?status=failure", Send("POST", web + "/", session, "username=op&password=wrong").Location);
                 Assert.Equal(303, Send("GET", web + "/api/get_miners", session).Status);
                 Assert.Equal("/monitor", Send("POST", web + "/", session, "username=op&password=pw").Location);
-                Assert.Equal(2, JArray.Parse(Send("GET", web + "/api/get_miners", session).Body).Count);
+                Assert.Equal(3, JArray.Parse(Send("GET", web + "/api/get_miners", session).Body).Count);
 
                 // The API wants its key; a user it names sees the miners of the user's group only.
                 Assert.Equal(303, Send("GET", web + "/api/get_miners?k=bad", null).Status);
@@ -172,8 +239,9 @@ namespace CaldeRia.Tests.Web
                 Assert.Equal(404, Send("DELETE", web + "/api/get_single_pool?id=9", session).Status);
                 Assert.Equal(400, Send("POST", web + "/api/get_single_pool_list", session, "{\"WorkerName\":\"rig\"}", "application/json").Status);
                 Assert.Equal(404, Send("POST", web + "/api/set_miner_stop?id=9", session).Status);
-                // Two miners are over the unregistered edition's limit of one: no miner is started.
+                // Two miners are over the unregistered edition's limit of one: no miner is started, nor a managed one enabled.
                 Assert.Equal(403, Send("DELETE", web + "/api/set_miner_stop?id=1", session).Status);
+                Assert.Equal(403, Send("POST", web + "/api/get_miner?id=7", session, "enabled=true").Status);
             });
         }
     }

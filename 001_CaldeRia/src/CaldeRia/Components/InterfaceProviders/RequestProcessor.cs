@@ -233,7 +233,7 @@ namespace CaldeRia.Components.InterfaceProviders
                 return Json(new DashboardModel
                 {
                     TotalCount = miners.Count(m => m.Enabled || countDisabled),
-                    RunningCount = miners.Count(m => m.IsRunningState),
+                    RunningCount = miners.Count(m => (m.Enabled || countDisabled) && m.IsRunningState),
                     DashboardBalance = new App.Shared.MiningUi.Presentation.DashboardPresentation(group).GetBalance()
                 });
             });
@@ -253,7 +253,10 @@ namespace CaldeRia.Components.InterfaceProviders
             });
         }
 
-        /// <summary> Enables or disables a miner (form field enabled). </summary>
+        /// <summary>
+        /// Enables or disables a miner (form field enabled) through the program's miner commands (a
+        /// managed one by its host), which ask the licence manager before enabling; a refused change gets 403.
+        /// </summary>
         public object PostMiner(dynamic parameters)
         {
             return Process(group =>
@@ -262,10 +265,14 @@ namespace CaldeRia.Components.InterfaceProviders
                 if (miner == null)
                     return HttpStatusCode.NotFound;
                 bool enabled;
-                if (bool.TryParse((string)request.Form["enabled"], out enabled))
+                if (bool.TryParse((string)request.Form["enabled"], out enabled) && enabled != miner.Enabled)
                 {
-                    miner.Enabled = enabled;
-                    AppContext.Instance.SaveConfig();
+                    MinerCommandType command = miner is ExternalMiner
+                        ? (enabled ? MinerCommandType.EnableConnection : MinerCommandType.DisableConnection)
+                        : (enabled ? MinerCommandType.StartConnection : MinerCommandType.StopConnection);
+                    ObjectContainer.Get<IMinerCS>().EnableDisableConnectionAsync(new List<MinerBase> { miner }, command, GetAuditUser()).Wait();
+                    if (miner.Enabled != enabled)
+                        return HttpStatusCode.Forbidden;
                 }
                 return Json(ToModel(miner));
             });
@@ -336,6 +343,13 @@ namespace CaldeRia.Components.InterfaceProviders
 
         private static ISinglePoolCM SinglePools => ObjectContainer.Get<ISinglePoolCM>();
 
+        /// <summary> The group may change pools, and the pool (a new one: id 0) is one of its set. </summary>
+        private static bool MayChangePool(UserGroup group, int id)
+        {
+            var security = ObjectContainer.Get<ISecurityManager>();
+            return security.HasAccess(SecureFeatureType.PoolOperation, group) && (id == 0 || security.HasAccess(SecureFeatureType.PoolOperation, id, group));
+        }
+
         private static PoolModel ToModel(SinglePool pool)
         {
             return new PoolModel { ID = pool.ID, Name = pool.Url, Description = pool.Description, CanRemove = pool.CanRemove() };
@@ -363,6 +377,8 @@ namespace CaldeRia.Components.InterfaceProviders
             {
                 if (model == null || string.IsNullOrEmpty(model.Url))
                     return HttpStatusCode.BadRequest;
+                if (!MayChangePool(group, model.ID))
+                    return HttpStatusCode.Forbidden;
                 SinglePool pool = model.ID == 0 ? SinglePools.CreateNewItem() : SinglePools.GetById(model.ID)?.Clone();
                 if (pool == null)
                     return HttpStatusCode.NotFound;
@@ -388,6 +404,8 @@ namespace CaldeRia.Components.InterfaceProviders
                 int id = GetInt(parameters, "id");
                 if (SinglePools.GetById(id) == null)
                     return HttpStatusCode.NotFound;
+                if (!MayChangePool(group, id))
+                    return HttpStatusCode.Forbidden;
                 SinglePools.RemoveAndCommit(id);
                 AppContext.Instance.SaveConfig();
                 return HttpStatusCode.OK;
@@ -430,11 +448,13 @@ namespace CaldeRia.Components.InterfaceProviders
             });
         }
 
-        /// <summary> A new managed miner from the template on the host, sent to the host and started. </summary>
+        /// <summary> A new managed miner from the template on the host, sent to the host and started; for a group that may add miners. </summary>
         public object DeployMiner(dynamic parameters)
         {
             return Process(group =>
             {
+                if (!ObjectContainer.Get<ISecurityManager>().HasAccess(SecureFeatureType.AddNewMiner, group))
+                    return HttpStatusCode.Forbidden;
                 ManagedMiner template = ObjectContainer.Get<IManagedTemplateCM>().GetById(GetInt(parameters, "template"));
                 Host host = ObjectContainer.Get<IHostCM>().GetById(GetInt(parameters, "host"));
                 if (template == null || host == null)
