@@ -30,7 +30,7 @@ namespace CaldeRia.Tests.Profit
     [Collection(WebStandInCollection.Name)]
     public class ProfitSwitchingJobTests
     {
-        private const string Etc = "stratum+tcp://127.0.0.1:3333", Exp = "stratum+tcp://127.0.0.1:4444", Unknown = "stratum+tcp://127.0.0.1:5555";
+        private const string Etc = "stratum+tcp://127.0.0.1:3333", Exp = "stratum+tcp://127.0.0.1:4444", Unknown = "stratum+tcp://127.0.0.1:5555", Myc = "stratum+tcp://127.0.0.1:6666";
 
         private readonly WebStandInServer server;
 
@@ -79,11 +79,12 @@ namespace CaldeRia.Tests.Profit
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, Constants.ConfigFilename),
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?><ConfigData><MinerSettings><ExternalMinerList>" + Miner(1, portA) +
-                "</ExternalMinerList><HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname><IsRemoteProxy>true</IsRemoteProxy></Host></HostList></MinerSettings>" +
-                "<CollectionNextIdentifier><ExternalMinerId>2</ExternalMinerId></CollectionNextIdentifier></ConfigData>");
+                "</ExternalMinerList><SinglePoolList><SinglePool><ID>1</ID><Url>" + Myc + "</Url><CoinRef><Class>CoinUser</Class><ShortName>MYC</ShortName><Algorithm>etchash</Algorithm></CoinRef></SinglePool></SinglePoolList><HostList><Host><ID>2</ID><Description>Agent</Description><Hostname>127.0.0.1:" + agentPort + "</Hostname><IsRemoteProxy>true</IsRemoteProxy></Host></HostList></MinerSettings>" +
+                "<CollectionNextIdentifier><ExternalMinerId>2</ExternalMinerId><SinglePoolId>2</SinglePoolId></CollectionNextIdentifier></ConfigData>");
             string fakeMiner = Path.Combine(TestTree.Root(), "stubs", "FakeMiner", "bin", "Debug", "net10.0", "FakeMiner.dll");
-            // The unregistered edition runs one rig. It mines ETC first and also lists a pool whose coin nothing knows, which is left out of the ranking.
-            var rigA = TestTree.Run(fakeMiner, "--port " + portA + " --pool " + Etc + ",rig.a --pool " + Exp + ",rig.a --pool " + Unknown + ",rig.a");
+            // The unregistered edition runs one rig. It mines ETC first and also lists a pool whose coin nothing knows, which is left out of the ranking,
+            // and a pool of the settings whose coin is a user coin made after it, ranked by the user coin's figures.
+            var rigA = TestTree.Run(fakeMiner, "--port " + portA + " --pool " + Etc + ",rig.a --pool " + Exp + ",rig.a --pool " + Unknown + ",rig.a --pool " + Myc + ",rig.a");
             var agent = TestTree.Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
             ObjectContainer.Reset();
             try
@@ -112,6 +113,16 @@ namespace CaldeRia.Tests.Profit
                     singlePool.Coin = coins.GetCoinByName(pool.Item2, "etchash");
                     pools.CommitItem(singlePool);
                 }
+                // The store reads the user coins through an ObjectLoader, which keeps the first collection of the process.
+                var userCoins = new ObjectLoader<IUserCoinCM>().Get();
+                var myc = userCoins.CreateNewItem();
+                myc.ShortName = "MYC";
+                myc.Algorithm = "etchash";
+                myc.Difficulty = 1e15;
+                myc.Reward = 2;
+                myc.ValueInBtc = true;
+                myc.ValueBtc = 0.0005;
+                userCoins.CommitItem(myc);
                 foreach (var miner in config.MinerSettings.ExternalMinerList)
                     miner.ProfitProfileId = profile.ID;
 
@@ -137,8 +148,8 @@ namespace CaldeRia.Tests.Profit
                 Assert.True(miner1.Enabled);
 
                 var history = ObjectContainer.Get<IProfitSwitchingManager>().GetLastDecisionExternal(1).Single().ProfitDecision.PoolProfitList;
-                Assert.Equal(new[] { Exp, Etc }, history.Select(p => p.Pool.Url));
-                Assert.True(history[0].Profit > history[1].Profit);
+                Assert.Equal(new[] { Exp, Myc, Etc }, history.Select(p => p.Pool.Url));
+                Assert.True(history[0].Profit > history[1].Profit && history[1].Profit > history[2].Profit);
                 Assert.True(File.Exists(Path.Combine(dir, "ProfitHistory.db")));
             }
             finally

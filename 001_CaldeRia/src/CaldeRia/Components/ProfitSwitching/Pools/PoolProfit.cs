@@ -37,7 +37,8 @@ namespace CaldeRia.Components.ProfitSwitching.Pools
             var coin = Pool?.Coin;
             if (coin == null)
                 return false;
-            var stats = ObjectContainer.Get<ICoinStore>().GetStats(coin);
+            // The store's coin: the pool's may be a copy of a user coin made after it, with no figures.
+            var stats = ObjectContainer.Get<ICoinStore>().GetStats(coin, true);
             var settings = algorithmSettingsList.Find(a => a.Algorithm == coin.Algorithm);
             if (stats == null || settings == null || settings.HashrateValue <= 0)
                 return false;
