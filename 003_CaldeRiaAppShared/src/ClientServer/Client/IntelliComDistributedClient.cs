@@ -70,6 +70,12 @@ namespace CaldeRia.App.Shared.ClientServer.Client
             try
             {
                 var connected = new ChannelHandler(ChannelHelper.GetNextChannelId(), lastEndpoint, new MessageSerializer(), ChannelTimeouts);
+                // The server pings a channel it has heard nothing from for a while and closes it when the ping goes unanswered.
+                connected.OnCommand += (s, e) =>
+                {
+                    if (e.Message.Header.Name == Message.PingCommand)
+                        _ = e.Channel.TrySendMessageAsync(Message.CreateReply(e.Message.Header, StatusCode.Ok));
+                };
                 _ = connected.TransportConnected(await new TcpFactory(address, port).Connect().ConfigureAwait(false));
                 connected.OnClose += (s, c) => SetState(ConnectionState.Disconnected);
                 channel = connected;
