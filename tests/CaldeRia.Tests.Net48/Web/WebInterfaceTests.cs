@@ -186,6 +186,8 @@ namespace CaldeRia.Tests.Web
                     Assert.Equal(200, Enable(web, 2, true).Status);
                     Assert.Equal(403, Enable(web, 1, true).Status);
                     Assert.Equal(new[] { 2 }, JArray.Parse(Send("GET", web + "/api/get_miners?k=k1&u=1", null).Body).Where(m => (bool)m["Enabled"]).Select(m => (int)m["ID"]));
+                    // The saved change reaches the agent, which watches Rig B from then on.
+                    WaitRunning(web + "/api/get_miner?k=k1&u=1&id=2", true);
 
                     // Pools and deploys: refused to a group without the rights, done for an administrator.
                     string pool = "{\"Url\":\"stratum+tcp://127.0.0.1:3333\"}";

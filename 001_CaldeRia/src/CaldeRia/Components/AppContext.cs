@@ -299,16 +299,21 @@ namespace CaldeRia.Components
             ObjectContainer.AddSingleton<IRuleCS>(new RuleCS(ObjectContainer.Get<IRuleManager>()));
             speedHistory.Start(shutdownToken);
             // The host of each miner, while its service is not running, gets the settings of its miners, at once and then
-            // every 30 seconds, so it runs and watches them and sends their statuses (again after it restarts).
+            // every 30 seconds, so it runs and watches them and sends their statuses (again after it restarts); after the
+            // settings were saved, every host gets them on the next round.
+            bool settingsSaved = false;
+            SettingsChanged += (s, e) => settingsSaved = true;
             if (!IsClient())
                 new Thread(() =>
                 {
                     while (!shutdownToken.IsShuttingDown)
                     {
+                        bool resend = settingsSaved;
+                        settingsSaved = false;
                         try
                         {
                             foreach (var host in System.Linq.Enumerable.Distinct(ObjectContainer.Get<IMinerCollection>().GetAllMiners().ConvertAll(MinerServiceFacade.GetHost)))
-                                if (host.ServiceStatus?.State != Infrastructure.Contracts.System.ServiceState.Running)
+                                if (resend || host.ServiceStatus?.State != Infrastructure.Contracts.System.ServiceState.Running)
                                     ObjectContainer.Get<IMinerServiceFacade>().UpdateSettingsAsync(host, PersistentConfig<ConfigData>.Data.MinerSettings).Wait();
                         }
                         catch (Exception ex)
