@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -87,6 +88,8 @@ namespace CaldeRia.Tests.Profit
             var rigA = TestTree.Run(fakeMiner, "--port " + portA + " --pool " + Etc + ",rig.a --pool " + Exp + ",rig.a --pool " + Unknown + ",rig.a --pool " + Myc + ",rig.a");
             var agent = TestTree.Run(Path.Combine(agentDir, "CaldeRia.RemoteAgent.dll"), "--console");
             ObjectContainer.Reset();
+            // The store reads the user coins through an ObjectLoader, which keeps the first collection of the process: this program's is taken.
+            typeof(ObjectLoader<IUserCoinCM>).GetField("objInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             try
             {
                 var context = Components.AppContext.Start(new StorageManager(dir, dir));
@@ -113,8 +116,7 @@ namespace CaldeRia.Tests.Profit
                     singlePool.Coin = coins.GetCoinByName(pool.Item2, "etchash");
                     pools.CommitItem(singlePool);
                 }
-                // The store reads the user coins through an ObjectLoader, which keeps the first collection of the process.
-                var userCoins = new ObjectLoader<IUserCoinCM>().Get();
+                var userCoins = ObjectContainer.Get<IUserCoinCM>();
                 var myc = userCoins.CreateNewItem();
                 myc.ShortName = "MYC";
                 myc.Algorithm = "etchash";
