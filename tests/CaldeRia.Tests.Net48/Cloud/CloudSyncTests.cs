@@ -28,7 +28,7 @@ namespace CaldeRia.Tests.Cloud
             "<ExternalMiner><ID>1</ID><Description>Rig A</Description><Hostname>127.0.0.1</Hostname></ExternalMiner>" +
             "<ExternalMiner><ID>2</ID><Description>Rig B</Description><Hostname>127.0.0.2</Hostname></ExternalMiner>" +
             "</ExternalMinerList></MinerSettings><CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier>" +
-            "<UserRuleList><UserRule><ID>7</ID><Description>night</Description><Enabled>true</Enabled></UserRule></UserRuleList></ConfigData>";
+            "<UserRuleList><UserRule><ID>7</ID><Description>night</Description><Enabled>true</Enabled><TriggerManual>true</TriggerManual></UserRule></UserRuleList></ConfigData>";
 
         private readonly CloudApiServer server;
 
@@ -37,7 +37,8 @@ namespace CaldeRia.Tests.Cloud
             this.server = server;
         }
 
-        private static void WithProgram(Action<Components.AppContext> test)
+        /// <summary> The program started on the two miners and the rule, signed in to the cloud stand-in; its first sync comes ten seconds after the start. </summary>
+        private void WithProgram(Action<ConfigData, string> test)
         {
             string dir = Path.Combine(Path.GetTempPath(), "cloud-sync-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -46,7 +47,13 @@ namespace CaldeRia.Tests.Cloud
             var context = Components.AppContext.Start(new StorageManager(dir, dir));
             try
             {
-                test(context);
+                var config = ObjectContainer.Get<ConfigData>();
+                config.RegistrationSettings.Email = CloudApiServer.Email;
+                config.InterfaceSettings.CloudPlainPassword = CloudApiServer.Password;
+                config.InterfaceSettings.CloudState = CloudState.EnableAll;
+                ClientServerConstants.CloudBaseUrl = this.server.BaseUrl;
+                context.StartManagers();
+                test(config, dir);
             }
             finally
             {
@@ -74,16 +81,8 @@ namespace CaldeRia.Tests.Cloud
         [Fact]
         public void StartedProgram_RunsTheCommandsQueuedInTheCloud_AndUploadsItsState()
         {
-            WithProgram(context =>
+            WithProgram((config, dir) =>
             {
-                var config = ObjectContainer.Get<ConfigData>();
-                config.RegistrationSettings.Email = CloudApiServer.Email;
-                config.InterfaceSettings.CloudPlainPassword = CloudApiServer.Password;
-                config.InterfaceSettings.CloudState = CloudState.EnableAll;
-                ClientServerConstants.CloudBaseUrl = this.server.BaseUrl;
-                // The cloud manager's first sync comes ten seconds after the start.
-                context.StartManagers();
-
                 using (WebClient portal = Portal())
                 {
                     // The last one names a sub-account the program does not have: it is skipped.
@@ -98,7 +97,9 @@ namespace CaldeRia.Tests.Cloud
                     var miners = ObjectContainer.Get<IMinerCollection>();
                     JObject upload = null;
                     var sw = Stopwatch.StartNew();
-                    while (sw.Elapsed < TimeSpan.FromSeconds(40) && (upload?["state"] == null || upload["config"] == null))
+                    // The stand-in keeps what an earlier program uploaded: this one's state is there once it was sent.
+                    var started = DateTime.UtcNow;
+                    while (sw.Elapsed < TimeSpan.FromSeconds(40) && (config.InterfaceSettings.CloudLastSendSuccessUtc < started || upload?["state"] == null || upload["config"] == null))
                     {
                         Thread.Sleep(500);
                         try
@@ -120,7 +121,49 @@ namespace CaldeRia.Tests.Cloud
                     Assert.Equal(2, (int)upload["state"]["MinerCount"]);
                     Assert.Contains("Rig B", upload["state"]["IndexModel"].ToString());
                     Assert.NotNull(upload["config"]);
-                    Assert.True(config.InterfaceSettings.CloudLastSendSuccessUtc > DateTime.UtcNow.AddMinutes(-1), "last send");
+                    Assert.True(config.InterfaceSettings.CloudLastSendSuccessUtc > started, "last send");
+                }
+            });
+        }
+
+        [Fact]
+        public void StartedProgram_AppliesTheMinerAndRuleChangesQueuedInTheCloud_SavesAndUploadsThem()
+        {
+            WithProgram((config, dir) =>
+            {
+                using (WebClient portal = Portal())
+                {
+                    // The last one names a miner the program does not have: it changes nothing.
+                    portal.UploadString("/portal/commands", JsonConvert.SerializeObject(new[]
+                    {
+                        Command(WebCommandType.ExternalMinerUpdate, new { id = 2, description = "Rig B (rack 4)", hostname = "127.0.0.2" }),
+                        Command(WebCommandType.RuleUpdate, new { id = 7, description = "night shift", enabled = false }),
+                        Command(WebCommandType.ExternalMinerRemove, new { id = "99" })
+                    }));
+
+                    JObject state = null;
+                    var sw = Stopwatch.StartNew();
+                    while (sw.Elapsed < TimeSpan.FromSeconds(40) && !(state?["IndexModel"]?.ToString().Contains("night shift") ?? false))
+                    {
+                        Thread.Sleep(500);
+                        try
+                        {
+                            state = (JObject)JObject.Parse(portal.DownloadString("/portal/state"))["state"];
+                        }
+                        catch (WebException)
+                        {
+                            // nothing uploaded yet
+                        }
+                    }
+
+                    Assert.Equal(2, (int)state["MinerCount"]);
+                    Assert.Contains("Rig B (rack 4)", state["IndexModel"]["GroupList"].ToString());
+                    Assert.Equal("night shift", (string)state["IndexModel"]["ManualActionList"][0]["Name"]);
+                    string saved = File.ReadAllText(Path.Combine(dir, Constants.ConfigFilename));
+                    Assert.Contains("<Description>Rig B (rack 4)</Description>", saved);
+                    Assert.Contains("<Description>Rig A</Description>", saved);
+                    Assert.Contains("<Description>night shift</Description>", saved);
+                    Assert.False(config.UserRuleList.Find(r => r.ID == 7).Enabled);
                 }
             });
         }
