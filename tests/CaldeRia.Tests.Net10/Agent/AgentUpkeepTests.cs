@@ -34,15 +34,7 @@ namespace CaldeRia.Tests.Agent
     [Collection("Agent core")]
     public class AgentUpkeepTests
     {
-        private static string Stub(string name)
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "CaldeRia.sln")))
-            {
-                dir = dir.Parent;
-            }
-            return Path.Combine(dir.FullName, "stubs", name);
-        }
+        private static string Stub(string name) => Path.Combine(Root(), "stubs", name);
 
         private static T Wait<T>(BlockingCollection<T> items, Func<T, bool> isIt, string what)
         {

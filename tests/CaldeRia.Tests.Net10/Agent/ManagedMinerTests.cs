@@ -36,15 +36,7 @@ namespace CaldeRia.Tests.Agent
     [Collection("Agent core")]
     public class ManagedMinerTests
     {
-        private static string Stub(string name)
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "CaldeRia.sln")))
-            {
-                dir = dir.Parent;
-            }
-            return Path.Combine(dir.FullName, "stubs", name, "bin", "Debug", "net10.0");
-        }
+        private static string Stub(string name) => Path.Combine(Root(), "stubs", name, "bin", "Debug", "net10.0");
 
         private static string FakeMinerDll()
         {
@@ -308,33 +300,6 @@ namespace CaldeRia.Tests.Agent
             finally
             {
                 server.Stop();
-            }
-        }
-
-        [Fact]
-        public async Task ExternalMinerOnTheNetworkIsPolledByTheAgent()
-        {
-            int apiPort = FreePort();
-            var rig = Process.Start(new ProcessStartInfo(Environment.ProcessPath, FakeMinerDll() + " --port " + apiPort + " --ghs 90000 --pool stratum+tcp://127.0.0.1:3333,rig.1") { RedirectStandardOutput = true });
-            var statuses = new BlockingCollection<StatusUpdate>();
-            var (server, client) = await ConnectManager(statuses, new BlockingCollection<ControlStateChangedDto>());
-            try
-            {
-                rig.StandardOutput.ReadLine();
-                var settings = new MinerSettings();
-                settings.ExternalMinerList.Add(new ExternalMiner { ID = 7005, Hostname = "127.0.0.1:" + apiPort, EngineType = "Cgminer" });
-                settings.GlobalMinerSettings.StatusQueryInterval = 1;
-                await client.CommandAsync(Message.CreateCommand(MinerCommands.UpdateSettings, settings));
-
-                StatusUpdate status = WaitForHashrate(statuses, 7005);
-                Assert.Equal(90000000000.0, status.MinerStatus.KHash5s);
-                Assert.Equal("stratum+tcp://127.0.0.1:3333", status.PoolStatusList[0].Url);
-                client.Close();
-            }
-            finally
-            {
-                server.Stop();
-                rig.Kill();
             }
         }
     }

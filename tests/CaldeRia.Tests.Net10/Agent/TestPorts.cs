@@ -1,12 +1,22 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 
 namespace CaldeRia.Tests
 {
-    /// <summary> A free port on this machine for a server a test starts. </summary>
+    /// <summary> A free port on this machine for a server a test starts, and the project's folder. </summary>
     public static class TestPorts
     {
+        /// <summary> The project's root folder, which holds the solution and stubs/. </summary>
+        public static string Root()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "CaldeRia.sln")))
+                dir = dir.Parent;
+            return dir.FullName;
+        }
+
         public static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);

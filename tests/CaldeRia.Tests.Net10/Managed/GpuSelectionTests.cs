@@ -34,10 +34,7 @@ namespace CaldeRia.Tests.Managed
         [Fact]
         public async Task TheSelectedGpusAreOnTheMinersCommandLine()
         {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "CaldeRia.sln")))
-                dir = dir.Parent;
-            string tools = Path.Combine(dir.FullName, "stubs", "gpu-tools");
+            string tools = Path.Combine(Root(), "stubs", "gpu-tools");
             string path = Environment.GetEnvironmentVariable("PATH");
             if (!path.StartsWith(tools))
                 Environment.SetEnvironmentVariable("PATH", tools + ":" + path);

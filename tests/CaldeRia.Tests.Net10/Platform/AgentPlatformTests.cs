@@ -30,16 +30,6 @@ namespace CaldeRia.Tests.Platform
     [Collection("Agent core")]
     public class AgentPlatformTests
     {
-        private static string Root()
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "CaldeRia.sln")))
-            {
-                dir = dir.Parent;
-            }
-            return dir.FullName;
-        }
-
         private static string ThisRun(string log, int port)
         {
             return log.Substring(log.LastIndexOf("Listening for incoming connections on " + port + "."));
