@@ -112,8 +112,6 @@ namespace CaldeRia.Tests.Licence
 
                 // Over the limit (enabled in the settings), its next status disables it and starts are refused.
                 rigB.Enabled = true;
-                // The licence manager counts the miners every 2 seconds.
-                Thread.Sleep(2500);
                 Assert.False(minerCS.ExecuteMinerActionAsync(new List<MinerBase> { rigA }, MinerCommandType.StartCommand, audit).Result);
                 Assert.True(licence.ProcessExternalMinerStatus((ExternalMiner)rigB, new StatusUpdate(2)));
                 Assert.False(rigB.Enabled);
