@@ -67,7 +67,7 @@ namespace CaldeRia.Tests.Agent
                 else if (args.Message.Header.Name == MinerCallbackEvents.GeneralMessage)
                     messages.Add(args.Message.GetContent<GeneralMessageDto>().Message);
             };
-            _ = client.TransportConnected(await new TcpFactory(IPAddress.Loopback, port).Connect());
+            _ = client.TransportConnected(await Transport(port));
             await client.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = "secret" }));
 
             var settings = new MinerSettings();

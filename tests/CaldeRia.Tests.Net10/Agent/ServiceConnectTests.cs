@@ -33,7 +33,7 @@ namespace CaldeRia.Tests.Agent
             {
                 var serializer = new MessageSerializer();
                 var client = new ChannelHandler(ChannelHelper.GetNextChannelId(), "agent", serializer, new ChannelTimeouts());
-                _ = client.TransportConnected(await new TcpFactory(IPAddress.Loopback, port).Connect());
+                _ = client.TransportConnected(await Transport(port));
 
                 var refused = await client.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = "wrong" }));
                 Assert.Equal(ServiceState.AuthFailed, refused.State);

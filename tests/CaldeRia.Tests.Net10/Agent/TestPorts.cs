@@ -2,10 +2,13 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
+using BriraRex.IntelliCom.Channel;
+using Xunit;
 
 namespace CaldeRia.Tests
 {
-    /// <summary> A free port on this machine for a server a test starts, and the project's folder. </summary>
+    /// <summary> A free port on this machine for a server a test starts, a link to it, and the project's folder. </summary>
     public static class TestPorts
     {
         /// <summary> The project's root folder, which holds the solution and stubs/. </summary>
@@ -44,6 +47,19 @@ namespace CaldeRia.Tests
                 {
                 }
             }
+        }
+
+        /// <summary> A link to the server on this port, made again until the server listens. </summary>
+        public static async Task<ITransport> Transport(int port)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(30);
+            ITransport transport;
+            while ((transport = await new TcpFactory(IPAddress.Loopback, port).Connect()) == null)
+            {
+                Assert.True(DateTime.UtcNow < deadline, "nothing listens on port " + port);
+                await Task.Delay(100);
+            }
+            return transport;
         }
     }
 }

@@ -65,7 +65,7 @@ namespace CaldeRia.Tests.Batch
             };
             try
             {
-                _ = client.TransportConnected(await new TcpFactory(IPAddress.Loopback, port).Connect());
+                _ = client.TransportConnected(await Transport(port));
                 await client.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = "secret" }));
                 await client.CommandAsync(Message.CreateCommand(MinerCommands.UpdateSettings, settings));
                 var command = new BatchAsicTuningCommand { BosTuning = new BosTuning { TargetPower = 2200 }, RequestId = "bos-1", MinerList = new List<int> { 1000000061, 1000000062 } };

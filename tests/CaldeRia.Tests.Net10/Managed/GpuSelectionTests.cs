@@ -49,7 +49,7 @@ namespace CaldeRia.Tests.Managed
             var client = new ChannelHandler(ChannelHelper.GetNextChannelId(), "agent", new MessageSerializer(), new ChannelTimeouts());
             try
             {
-                _ = client.TransportConnected(await new TcpFactory(IPAddress.Loopback, port).Connect());
+                _ = client.TransportConnected(await Transport(port));
                 await client.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = "secret" }));
                 var engine = new MinerEngineSettings { Type = "Sgminer", Algorithm = "x11", AutoDownload = false, EnginePath = script };
                 var selected = new ManagedMiner { ID = 7601, CommandLineParams = "-I 20", EngineSettings = engine, GpuSelectionType = MinerGpuSelectionType.SelectedList };

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using BriraRex.IntelliCom.Channel;
@@ -61,13 +60,10 @@ namespace CaldeRia.Tests.Platform
             var agent = Process.Start(start);
             try
             {
-                while (!agent.StandardOutput.ReadLine().Contains("Listening"))
-                {
-                }
                 _ = agent.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
                 ProtoBufferSerializer.SetRuntimeTypeModel(ProtoBufInit.GetTypeModel());
                 var client = new ChannelHandler(ChannelHelper.GetNextChannelId(), "agent", new MessageSerializer(), new ChannelTimeouts());
-                _ = client.TransportConnected(await new TcpFactory(IPAddress.Loopback, port).Connect());
+                _ = client.TransportConnected(await Transport(port));
                 await client.CommandReplyAsync<ServiceStatus>(Message.CreateCommand(MinerCommands.ConnectService, new Authentication { Password = "secret" }));
                 var settings = new MinerSettings();
                 var miners = new[] { new ManagedMiner { ID = 7301 }, new ManagedMiner { ID = 7302 } };
