@@ -40,8 +40,8 @@ namespace CaldeRia.Tests.Profit
             this.server = server;
         }
 
-        /// <summary> The pool the fake miner mines on now, from its own API. </summary>
-        private static string ActivePool(int port)
+        /// <summary> The fake miner's pools in its priority order, from its own API. </summary>
+        private static string[] PoolOrder(int port)
         {
             using (var client = new TcpClient("127.0.0.1", port))
             {
@@ -53,7 +53,7 @@ namespace CaldeRia.Tests.Profit
                 int read;
                 while ((read = stream.Read(buffer, 0, buffer.Length)) > 0)
                     reply.Append(Encoding.ASCII.GetString(buffer, 0, read));
-                return (string)JObject.Parse(reply.ToString().TrimEnd('\0'))["POOLS"].First(p => (bool)p["Stratum Active"])["URL"];
+                return JObject.Parse(reply.ToString().TrimEnd('\0'))["POOLS"].OrderBy(p => (int)p["Priority"]).Select(p => (string)p["URL"]).ToArray();
             }
         }
 
@@ -64,7 +64,7 @@ namespace CaldeRia.Tests.Profit
         }
 
         [Fact]
-        public void TheStartSwitchesAFakeMinerToThePoolWhoseServedCoinEarnsMost_AndSavesTheRanking()
+        public void TheStartGivesAFakeMinerItsPoolsInTheOrderTheirServedCoinsEarn_AndSavesTheRanking()
         {
             server.Serve("api.vendor.example/prod/SystemOverview", "{}");
             server.Serve("api.vendor.example/cachedprod/SystemDetails",
@@ -143,10 +143,12 @@ namespace CaldeRia.Tests.Profit
                     Thread.Sleep(200);
                 miner1.UpdateLinkedObjects();
 
+                // The rig gets the ranked pools in that order, the unranked one after them.
+                var ranked = new[] { Exp, Myc, Etc, Unknown };
                 var deadline = DateTime.UtcNow.AddSeconds(60);
-                while (DateTime.UtcNow < deadline && ActivePool(portA) != Exp)
+                while (DateTime.UtcNow < deadline && !PoolOrder(portA).SequenceEqual(ranked))
                     Thread.Sleep(500);
-                Assert.Equal(Exp, ActivePool(portA));
+                Assert.Equal(ranked, PoolOrder(portA));
                 Assert.True(miner1.Enabled);
 
                 var history = ObjectContainer.Get<IProfitSwitchingManager>().GetLastDecisionExternal(1).Single().ProfitDecision.PoolProfitList;

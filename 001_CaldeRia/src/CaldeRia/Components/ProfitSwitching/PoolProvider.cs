@@ -53,20 +53,25 @@ namespace CaldeRia.Components.Intelligence.Providers
         {
             int runtimeId;
             if (pool != null && pool.PoolRuntimeIds.TryGetValue(miner.ID, out runtimeId))
-            {
-                var facade = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(false, true, false, false, ObjectContainer.Get<ISecurityManager>()?.AuditSystem);
-                facade.ApiCommand(facade.ByMiner(miner), "switchpool|" + runtimeId, null);
-            }
+                ApiRequest(miner, "switchpool|" + runtimeId);
         }
 
         /// <summary>
-        /// Gives the miner the pools in this order: the first one is switched to; the order below
-        /// it stays the miner's own, which its API keeps as failover.
+        /// Gives the miner the pools in this order in one API request (cgminer's poolpriority), by
+        /// their runtime ids for it; a pool without one is left out, and the miner's other pools
+        /// follow the given ones.
         /// </summary>
         public void SetPriority(MinerBase miner, List<ISinglePool> pools)
         {
-            if (pools.Count > 0)
-                Prioritize(miner, pools[0]);
+            var runtimeIds = pools.Where(p => p.PoolRuntimeIds.ContainsKey(miner.ID)).Select(p => p.PoolRuntimeIds[miner.ID]).ToList();
+            if (runtimeIds.Count > 0)
+                ApiRequest(miner, "poolpriority|" + string.Join(",", runtimeIds));
+        }
+
+        private static void ApiRequest(MinerBase miner, string request)
+        {
+            var facade = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(false, true, false, false, ObjectContainer.Get<ISecurityManager>()?.AuditSystem);
+            facade.ApiCommand(facade.ByMiner(miner), request, null);
         }
     }
 }
