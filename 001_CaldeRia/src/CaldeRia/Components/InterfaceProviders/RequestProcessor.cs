@@ -104,7 +104,13 @@ namespace CaldeRia.Components.InterfaceProviders
             return new AuditUser(account?.ID ?? 0, account?.Username ?? string.Empty, AuditSource.Api);
         }
 
-        /// <summary> Runs the command on the requested miner through the program's miner commands; a start the licence refuses gets 403. </summary>
+        /// <summary> The group may operate the miner: the MinerOperation permission the web models give its commands and pool changes by. </summary>
+        private static bool MayOperate(MinerBase miner, UserGroup group)
+        {
+            return ObjectContainer.Get<ISecurityManager>().HasAccess(SecureFeatureType.MinerOperation, miner.ID, group);
+        }
+
+        /// <summary> Runs the command on the requested miner through the program's miner commands; a group that may not operate it, or a start the licence refuses, gets 403. </summary>
         private object MinerAction(dynamic parameters, MinerCommandType command)
         {
             return Process(group =>
@@ -112,6 +118,8 @@ namespace CaldeRia.Components.InterfaceProviders
                 MinerBase miner = GetRequestedMiner(parameters, group);
                 if (miner == null)
                     return HttpStatusCode.NotFound;
+                if (!MayOperate(miner, group))
+                    return HttpStatusCode.Forbidden;
                 bool done = ObjectContainer.Get<IMinerCS>().ExecuteMinerActionAsync(new List<MinerBase> { miner }, command, GetAuditUser()).Result;
                 return done ? HttpStatusCode.OK : HttpStatusCode.Forbidden;
             });
@@ -255,7 +263,8 @@ namespace CaldeRia.Components.InterfaceProviders
 
         /// <summary>
         /// Enables or disables a miner (form field enabled) through the program's miner commands (a
-        /// managed one by its host), which ask the licence manager before enabling; a refused change gets 403.
+        /// managed one by its host), which ask the licence manager before enabling; a refused change, or a group
+        /// that may not operate the miner, gets 403.
         /// </summary>
         public object PostMiner(dynamic parameters)
         {
@@ -264,6 +273,8 @@ namespace CaldeRia.Components.InterfaceProviders
                 MinerBase miner = GetRequestedMiner(parameters, group);
                 if (miner == null)
                     return HttpStatusCode.NotFound;
+                if (!MayOperate(miner, group))
+                    return HttpStatusCode.Forbidden;
                 bool enabled;
                 if (bool.TryParse((string)request.Form["enabled"], out enabled) && enabled != miner.Enabled)
                 {
@@ -319,7 +330,7 @@ namespace CaldeRia.Components.InterfaceProviders
             });
         }
 
-        /// <summary> Enables, disables, prioritizes or removes (form field action) a pool the miner reported. </summary>
+        /// <summary> Enables, disables, prioritizes or removes (form field action) a pool the miner reported; for a group that may operate the miner. </summary>
         public object PostMinerPool(dynamic parameters)
         {
             return Process(group =>
@@ -328,6 +339,8 @@ namespace CaldeRia.Components.InterfaceProviders
                 var pools = new List<int> { GetInt(parameters, "pool") };
                 if (miner?.StatusUpdate?.PoolStatusList?.Find(p => p.RuntimeId == pools[0]) == null)
                     return HttpStatusCode.NotFound;
+                if (!MayOperate(miner, group))
+                    return HttpStatusCode.Forbidden;
                 IMinerCmdFacade commands = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(false, true, true, false, GetAuditUser());
                 switch (((string)request.Form["action"] ?? string.Empty).ToLowerInvariant())
                 {
@@ -438,13 +451,13 @@ namespace CaldeRia.Components.InterfaceProviders
             return Process(group => Json(PersistentConfig<ConfigData>.Data.ManagedTemplateList.Select(t => new IdNameModel(t.ID.ToString(), t.GetDescription())).ToList()));
         }
 
-        /// <summary> Sends the managed miner's settings to its host again and restarts it. </summary>
+        /// <summary> Sends the managed miner's settings to its host again and restarts it; for a group that may operate it. </summary>
         public object RedeployMiner(dynamic parameters)
         {
             return Process(group =>
             {
                 var miner = GetRequestedMiner(parameters, group) as ManagedMiner;
-                return miner == null ? HttpStatusCode.NotFound : Deploy(miner, MinerCommandType.RestartCommand);
+                return miner == null ? HttpStatusCode.NotFound : MayOperate(miner, group) ? Deploy(miner, MinerCommandType.RestartCommand) : HttpStatusCode.Forbidden;
             });
         }
 
