@@ -6,6 +6,7 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using CaldeRia.App.Shared.Application;
+using CaldeRia.App.Shared.ClientServer.Interfaces;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.Components;
 using GARVARO.Infrastructure;
@@ -210,7 +211,7 @@ namespace CaldeRia.Tests.Web
         }
 
         [Fact]
-        public void SignInsAndKeysTheSettingsRefuseGetNoDataUnknownIdsAreNotFoundAndTheLicenceRefusesAStartOverItsLimit()
+        public void SignInsAndKeysTheSettingsRefuseGetNoDataUnknownIdsAreNotFoundAndTheLicenceOrAViewersRightsRefuseAMinerCommand()
         {
             int webPort = FreePort();
             WithProgram("<MinerSettings><ExternalMinerList>" +
@@ -218,8 +219,9 @@ namespace CaldeRia.Tests.Web
                 "<ExternalMiner><ID>2</ID><Description>Rig B</Description><Hostname>127.0.0.1:" + FreePort() + "</Hostname></ExternalMiner></ExternalMinerList>" +
                 "<ManagedMinerList><ManagedMiner><ID>7</ID><Description>Managed</Description><HostId>4</HostId></ManagedMiner></ManagedMinerList><HostList><Host><ID>4</ID><Enabled>false</Enabled></Host></HostList></MinerSettings>" +
                 "<CollectionNextIdentifier><ExternalMinerId>3</ExternalMinerId></CollectionNextIdentifier>" +
-                "<SecuritySettings><UserAccountList><UserAccount><ID>5</ID><Username>bob</Username><UserGroupID>3</UserGroupID></UserAccount></UserAccountList>" +
-                "<UserGroupList><UserGroup><ID>3</ID><Name>Rig A only</Name><Mode>FullMiner</Mode><Set>Specify</Set><SelectedMinerList><int>1</int></SelectedMinerList></UserGroup></UserGroupList></SecuritySettings>" +
+                "<SecuritySettings><UserAccountList><UserAccount><ID>5</ID><Username>bob</Username><UserGroupID>3</UserGroupID></UserAccount><UserAccount><ID>6</ID><Username>vic</Username><UserGroupID>4</UserGroupID></UserAccount></UserAccountList>" +
+                "<UserGroupList><UserGroup><ID>3</ID><Name>Rig A only</Name><Mode>FullMiner</Mode><Set>Specify</Set><SelectedMinerList><int>1</int></SelectedMinerList></UserGroup>" +
+                "<UserGroup><ID>4</ID><Name>Viewers</Name><Mode>ViewOnly</Mode><Set>Specify</Set><SelectedMinerList><int>1</int></SelectedMinerList></UserGroup></UserGroupList></SecuritySettings>" +
                 "<InterfaceSettings><WebServerPort>" + webPort + "</WebServerPort><WebServerEnabled>true</WebServerEnabled><WebAuthentication>true</WebAuthentication>" +
                 "<WebUsername>op</WebUsername><WebPassword>" + SimpleAES.Encrypt("pw") + "</WebPassword><ApiEnabled>true</ApiEnabled><ApiKeyEnabled>true</ApiKeyEnabled><ApiKey>k1</ApiKey></InterfaceSettings>", dir =>
             {
@@ -244,6 +246,9 @@ namespace CaldeRia.Tests.Web
                 // Two miners are over the unregistered edition's limit of one: no miner is started, nor a managed one enabled.
                 Assert.Equal(403, Send("DELETE", web + "/api/set_miner_stop?id=1", session).Status);
                 Assert.Equal(403, Send("POST", web + "/api/get_miner?id=7", session, "enabled=true").Status);
+                // A viewer of Rig A may not stop it: no command is run for it.
+                Assert.Equal(403, Send("POST", web + "/api/set_miner_stop?k=k1&u=6&id=1", null).Status);
+                Assert.Empty(ObjectContainer.Get<IAuditCS>().GetAuditByMiner(1).Result);
             });
         }
     }
