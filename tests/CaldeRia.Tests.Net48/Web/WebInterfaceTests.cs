@@ -80,7 +80,7 @@ namespace CaldeRia.Tests.Web
         }
 
         [Fact]
-        public void AUserOfTheConfigSignsInAddsPoolsAndDeploysStopsAndRestartsAMinerOnTheAgent()
+        public void AUserOfTheConfigSignsInAddsPoolsAndDeploysStopsAndStartsAgainAMinerOnTheAgent()
         {
             int agentPort = FreePort(), webPort = FreePort();
             string agentDir = AgentFolder(agentPort);
@@ -122,10 +122,11 @@ namespace CaldeRia.Tests.Web
                     string miner = web + "/api/get_miner" + api + "&id=" + (int)JObject.Parse(deployed.Body)["ID"];
                     WaitRunning(miner, true);
 
-                    // The web session stops it, the API restarts it.
+                    // The web session stops it; a stopped miner offers no restart, the API starts it again.
                     Assert.Equal(200, Send("POST", web + "/api/set_miner_stop?id=" + (int)JObject.Parse(deployed.Body)["ID"], session).Status);
                     WaitRunning(miner, false);
-                    Assert.Equal(200, Send("POST", web + "/api/set_miner_restart" + api + "&id=" + (int)JObject.Parse(deployed.Body)["ID"], null).Status);
+                    Assert.Equal(403, Send("POST", web + "/api/set_miner_restart" + api + "&id=" + (int)JObject.Parse(deployed.Body)["ID"], null).Status);
+                    Assert.Equal(200, Send("DELETE", web + "/api/set_miner_stop" + api + "&id=" + (int)JObject.Parse(deployed.Body)["ID"], null).Status);
                     WaitRunning(miner, true);
 
                     Assert.Equal("/", Send("GET", web + "/logout", session).Location);
@@ -246,8 +247,8 @@ namespace CaldeRia.Tests.Web
                 // Two miners are over the unregistered edition's limit of one: no miner is started, nor a managed one enabled.
                 Assert.Equal(403, Send("DELETE", web + "/api/set_miner_stop?id=1", session).Status);
                 Assert.Equal(403, Send("POST", web + "/api/get_miner?id=7", session, "enabled=true").Status);
-                // A viewer of Rig A may not stop it: no command is run for it.
-                Assert.Equal(403, Send("POST", web + "/api/set_miner_stop?k=k1&u=6&id=1", null).Status);
+                // A viewer of Rig A may not disable it: no command is run for it.
+                Assert.Equal(403, Send("POST", web + "/api/get_miner?k=k1&u=6&id=1", null, "enabled=false").Status);
                 Assert.Empty(ObjectContainer.Get<IAuditCS>().GetAuditByMiner(1).Result);
             });
         }

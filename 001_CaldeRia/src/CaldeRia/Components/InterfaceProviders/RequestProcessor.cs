@@ -110,7 +110,10 @@ namespace CaldeRia.Components.InterfaceProviders
             return ObjectContainer.Get<ISecurityManager>().HasAccess(SecureFeatureType.MinerOperation, miner.ID, group);
         }
 
-        /// <summary> Runs the command on the requested miner through the program's miner commands; a group that may not operate it, or a start the licence refuses, gets 403. </summary>
+        /// <summary>
+        /// Runs the command on the requested miner through the program's miner commands; a group that may not operate it,
+        /// a command the miner does not offer now (its enabled features, as the web models give it), or a start the licence refuses, gets 403.
+        /// </summary>
         private object MinerAction(dynamic parameters, MinerCommandType command)
         {
             return Process(group =>
@@ -118,7 +121,7 @@ namespace CaldeRia.Components.InterfaceProviders
                 MinerBase miner = GetRequestedMiner(parameters, group);
                 if (miner == null)
                     return HttpStatusCode.NotFound;
-                if (!MayOperate(miner, group))
+                if (!MayOperate(miner, group) || !miner.GetEnabledFeatures().Feature.HasFlag(command))
                     return HttpStatusCode.Forbidden;
                 bool done = ObjectContainer.Get<IMinerCS>().ExecuteMinerActionAsync(new List<MinerBase> { miner }, command, GetAuditUser()).Result;
                 return done ? HttpStatusCode.OK : HttpStatusCode.Forbidden;
