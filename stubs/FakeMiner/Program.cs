@@ -13,7 +13,8 @@ namespace FakeMiner
     /// <summary>
     /// Usage: FakeMiner [--port 4028] [--ghs 14000] [--pool url,user]... (--help prints this and ends)
     /// Commands: version, summary, pools, devs, stats, config, switchpool|n, poolpriority|n,m,...,
-    /// addpool|url,user,pass, enablepool|n, disablepool|n, removepool|n, quit; several joined with
+    /// addpool|url,user,pass, enablepool|n, disablepool|n, removepool|n, restart (its uptime and
+    /// share counters start again), quit; several joined with
     /// '+'. Either JSON {"command":"x","parameter":"y"} or plain text "x|y".
     /// The pools are listed and numbered in their priority order: as a cgminer-style miner does,
     /// switchpool makes the pool the first by priority, and poolpriority puts the pools named
@@ -29,7 +30,7 @@ namespace FakeMiner
             public long Accepted;
         }
 
-        private static readonly DateTime Started = DateTime.UtcNow;
+        private static DateTime Started = DateTime.UtcNow;
         private static readonly List<Pool> Pools = new List<Pool>();
         private static int _activePool;
         private static double _ghs = 14000;
@@ -186,6 +187,10 @@ namespace FakeMiner
                         return Reply("E", 52, "Invalid addpool details '" + parameter + "'", null, null);
                     Pools.Add(new Pool { Url = parts[0], User = parts[1] });
                     return Reply("S", 55, "Added pool " + (Pools.Count - 1) + ": '" + parts[0] + "'", null, null);
+                case "restart":
+                    Started = _activeSince = DateTime.UtcNow;
+                    Pools.ForEach(p => p.Accepted = 0);
+                    return Reply("S", 0, "RESTART", null, null);
                 case "quit":
                     quit = true;
                     return Reply("S", 23, "BYE", null, null);
