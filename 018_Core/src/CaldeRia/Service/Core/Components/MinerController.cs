@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using CaldeRia.Infrastructure.Components.Asic;
 using CaldeRia.Infrastructure.Contracts.Commands;
+using CaldeRia.Infrastructure.Contracts.Commands.Batch;
 using CaldeRia.Infrastructure.Contracts.Messages;
 using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Contracts.Status;
@@ -102,6 +103,25 @@ namespace CaldeRia.Service.Core.Components
                     if (minerCommand.MinerCommandType == MinerCommandType.PoolCommand && minerCommand.Miner.Type == MinerType.External)
                     {
                         RunPoolCommand((PoolCommand)minerCommand);
+                        continue;
+                    }
+                    if (minerCommand.Miner.Type == MinerType.External && minerCommand.MinerCommandType != MinerCommandType.Upgrade)
+                    {
+                        // The miner manager serves managed miners and the host (an upgrade naming an external miner is the host's):
+                        // an external miner restarts through its API, and is rebooted as a batch's rig (the executor logs its
+                        // answer, NotSupported for a rig it can't reboot).
+                        if (minerCommand.MinerCommandType == MinerCommandType.Restart)
+                        {
+                            Logger.LogMessage("Restart of " + minerCommand.Miner + ": " + core.GetStatusMonitor().ExecuteRequest(minerCommand.Miner, "restart", null));
+                        }
+                        else if (minerCommand.MinerCommandType == MinerCommandType.Reboot)
+                        {
+                            new AsicBatchExecutor(ObjectContainer.Get<IEngineContext>(), miner => CaldeRia.ResourceAccess.SecureShell.ConnectionAbstractionFactorySsh.Create(miner)).Run(new BatchRebootWebCommand(), new List<MinerBase> { minerCommand.Miner });
+                        }
+                        else
+                        {
+                            Logger.LogWarning("Command " + minerCommand.MinerCommandType + " for external miner " + minerCommand.Miner + " is not run by this service");
+                        }
                         continue;
                     }
                     minerManager.ExecuteCommand(minerCommand);
