@@ -55,16 +55,28 @@ namespace CaldeRia.Tests.Link
             }
         }
 
-        /// <summary> The fake miner's pools, as its API lists them: URL and status. </summary>
-        private static string[] Pools(int port)
+        /// <summary> The fake miner's answer to an API command. </summary>
+        private static JObject Api(int port, string command)
         {
             using (var client = new TcpClient("127.0.0.1", port))
             {
                 var stream = client.GetStream();
-                byte[] request = Encoding.ASCII.GetBytes("{\"command\":\"pools\"}");
+                byte[] request = Encoding.ASCII.GetBytes("{\"command\":\"" + command + "\"}");
                 stream.Write(request, 0, request.Length);
-                return JObject.Parse(new StreamReader(stream).ReadToEnd().TrimEnd('\0'))["POOLS"].Select(p => (string)p["URL"] + " " + (string)p["Status"]).ToArray();
+                return JObject.Parse(new StreamReader(stream).ReadToEnd().TrimEnd('\0'));
             }
+        }
+
+        /// <summary> The fake miner's pools, as its API lists them: URL and status. </summary>
+        private static string[] Pools(int port)
+        {
+            return Api(port, "pools")["POOLS"].Select(p => (string)p["URL"] + " " + (string)p["Status"]).ToArray();
+        }
+
+        /// <summary> The fake miner's uptime in seconds, from its summary. </summary>
+        private static long Uptime(int port)
+        {
+            return (long)Api(port, "summary")["SUMMARY"][0]["Elapsed"];
         }
 
         [Fact]
@@ -102,6 +114,23 @@ namespace CaldeRia.Tests.Link
                 for (var until = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < until && !Pools(minerPort).SequenceEqual(expected);)
                     Thread.Sleep(200);
                 Assert.Equal(expected, Pools(minerPort));
+            });
+        }
+
+        [Fact]
+        public void ARestartOfAnExternalRigSentAsTheDesktopSendsItRestartsItsMinerThroughTheAgent()
+        {
+            WithRigUnderAgent("", minerPort =>
+            {
+                while (Uptime(minerPort) < 2)
+                    Thread.Sleep(200);
+                long before = Uptime(minerPort);
+                var commands = ObjectContainer.Get<IMinerCmdFacadeFactory>().Create(false, false);
+                commands.Restart(commands.ById(1));
+
+                for (var until = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < until && Uptime(minerPort) >= before;)
+                    Thread.Sleep(200);
+                Assert.True(Uptime(minerPort) < before, "the rig's uptime did not start again");
             });
         }
     }
