@@ -12,7 +12,7 @@ namespace FakeMiner
 {
     /// <summary>
     /// Usage: FakeMiner [--port 4028] [--ghs 14000] [--pool url,user]... (--help prints this and ends)
-    /// Commands: version, summary, pools, devs, stats, config, switchpool|n, poolpriority|n,m,...,
+    /// Commands: version, summary, pools, devs, stats, config, privileged, switchpool|n, poolpriority|n,m,...,
     /// addpool|url,user,pass, enablepool|n, disablepool|n, removepool|n, restart (its uptime and
     /// share counters start again), quit; several joined with
     /// '+'. Either JSON {"command":"x","parameter":"y"} or plain text "x|y".
@@ -187,6 +187,8 @@ namespace FakeMiner
                         return Reply("E", 52, "Invalid addpool details '" + parameter + "'", null, null);
                     Pools.Add(new Pool { Url = parts[0], User = parts[1] });
                     return Reply("S", 55, "Added pool " + (Pools.Count - 1) + ": '" + parts[0] + "'", null, null);
+                case "privileged":
+                    return Reply("S", 46, "Privileged access OK", null, null);
                 case "restart":
                     Started = _activeSince = DateTime.UtcNow;
                     Pools.ForEach(p => p.Accepted = 0);

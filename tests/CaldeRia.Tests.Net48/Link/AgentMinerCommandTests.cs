@@ -13,6 +13,7 @@ using CaldeRia.App.Shared.Services;
 using CaldeRia.App.Shared.Services.Facades;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components;
+using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.Messages;
 using GARVARO.Infrastructure;
 using Newtonsoft.Json.Linq;
@@ -122,6 +123,11 @@ namespace CaldeRia.Tests.Link
         {
             WithRigUnderAgent("", minerPort =>
             {
+                // Its privileged API lets the desktop offer the restart.
+                var rig = ObjectContainer.Get<IMinerCollection>().GetById(1);
+                for (var until = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < until && !rig.GetEnabledFeatures().Feature.HasFlag(MinerCommandType.Restart);)
+                    Thread.Sleep(200);
+                Assert.True(rig.GetEnabledFeatures().Feature.HasFlag(MinerCommandType.Restart));
                 while (Uptime(minerPort) < 2)
                     Thread.Sleep(200);
                 long before = Uptime(minerPort);

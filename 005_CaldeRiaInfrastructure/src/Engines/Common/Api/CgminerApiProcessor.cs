@@ -10,7 +10,7 @@ using Newtonsoft.Json.Linq;
 namespace CaldeRia.Infrastructure.Engines.Common.Api
 {
     /// <summary>
-    /// The cgminer-style API: JSON commands over a TCP socket (summary, pools, devs, quit), read
+    /// The cgminer-style API: JSON commands over a TCP socket (summary, pools, devs, privileged, quit), read
     /// into the simple API model and from there into the status update.
     /// </summary>
     public class CgminerApiProcessor : IApiProcessor
@@ -77,6 +77,8 @@ namespace CaldeRia.Infrastructure.Engines.Common.Api
 
             var manager = ObjectContainer.Get<IEngineContext>().CreateApiIntegrationManager(api, miner);
             manager.UpdateStatus(ref status);
+            // The API answers its privileged command with success when it lets this client change the miner (restart, pools).
+            status.Privileged = (string)First(Query(miner, "privileged"), "STATUS")?["STATUS"] == "S";
             miner.SetControlApiState(MinerApiState.Connected);
             miner.LastApiSuccessUtc = DateTime.UtcNow;
         }
