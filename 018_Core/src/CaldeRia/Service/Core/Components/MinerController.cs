@@ -73,7 +73,7 @@ namespace CaldeRia.Service.Core.Components
                     {
                         // A batch command's miners are the listed ones this service has; each gets a result.
                         var miners = GetAllMiners().FindAll(miner => batchCommand.MinerList != null && batchCommand.MinerList.Contains(miner.ID));
-                        core.MinerServiceCallback.ReportBatchResult(new AsicBatchExecutor(ObjectContainer.Get<IEngineContext>(), miner => CaldeRia.ResourceAccess.SecureShell.ConnectionAbstractionFactorySsh.Create(miner)).Run(batchCommand, miners));
+                        core.MinerServiceCallback.ReportBatchResult(BatchExecutor().Run(batchCommand, miners));
                         continue;
                     }
                     if (minerCommand == null)
@@ -116,7 +116,7 @@ namespace CaldeRia.Service.Core.Components
                         }
                         else if (minerCommand.MinerCommandType == MinerCommandType.Reboot)
                         {
-                            new AsicBatchExecutor(ObjectContainer.Get<IEngineContext>(), miner => CaldeRia.ResourceAccess.SecureShell.ConnectionAbstractionFactorySsh.Create(miner)).Run(new BatchRebootWebCommand(), new List<MinerBase> { minerCommand.Miner });
+                            BatchExecutor().Run(new BatchRebootWebCommand(), new List<MinerBase> { minerCommand.Miner });
                         }
                         else
                         {
@@ -183,6 +183,12 @@ namespace CaldeRia.Service.Core.Components
             {
                 Logger.LogMessage("Pool command " + request + " for " + miner + ": " + core.GetStatusMonitor().ExecuteRequest(miner, request, null));
             }
+        }
+
+        /// <summary> The batch executor for rigs of this service, over SSH where a command needs it. </summary>
+        private static AsicBatchExecutor BatchExecutor()
+        {
+            return new AsicBatchExecutor(ObjectContainer.Get<IEngineContext>(), miner => CaldeRia.ResourceAccess.SecureShell.ConnectionAbstractionFactorySsh.Create(miner));
         }
     }
 }
