@@ -157,12 +157,12 @@ namespace CaldeRia.Components
         {
             List<MinerBase> minerList = new List<MinerBase>(AppContext.Current.DetectedMinerCollection.GetValueListClone().Cast<MinerBase>().ToList());
             minerList.AddRange(AppContext.Current.ManagedMinerCollection.GetValueListClone().Cast<MinerBase>().ToList());
-            // A miner without a description sorts before the other miner.
+            // A miner without a description sorts before a miner with one.
             minerList.Sort((one, two) =>
             {
                 if (one.GetDescription() != null)
                     return one.GetDescription().CompareTo(two.GetDescription());
-                else return -1;
+                else return two.GetDescription() == null ? 0 : -1;
             }
             );
             return minerList;
@@ -204,7 +204,7 @@ namespace CaldeRia.Components
                 }
                 // The first connection is logged above as an initial state, so the switch message
                 // is skipped for it to avoid a duplicate log line.
-                if (!gotInitialApiState && minerBase.ControlState.ApiState != minerControlState.ApiState)
+                if (!gotInitialApiState && minerBase.ControlState != null && minerBase.ControlState.ApiState != minerControlState.ApiState)
                 {
                     Logger.LogMessage(minerBase.ToString() + " switched from " + minerBase.ControlState.ApiState.ToString() + " to " + minerControlState.ApiState.ToString());
                 }
