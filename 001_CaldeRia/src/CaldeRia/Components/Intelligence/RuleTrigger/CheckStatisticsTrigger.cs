@@ -86,12 +86,13 @@ namespace CaldeRia.Components.Intelligence.RuleTrigger
                         {
                             int trueTimespan = GetSecondsAgo(PropertyTimeType);
                             int compTimespan = GetSecondsAgo(ComparePropertyTimeType);
+                            var connectSeconds = miner.SecondsSinceInterfaceConnect() == -1 ? miner.StatusUpdate.MinerStatus.SecondsSinceStart : miner.SecondsSinceInterfaceConnect();
                             // The requested time window must lie within both the kept history and
-                            // the time since connecting; otherwise the value would come from
-                            // before the data began.
-                            if (trueTimespan <= AppContext.Default.KHashTimespanRealthSeconds() && trueTimespan <= miner.SecondsSinceInterfaceConnect())
+                            // the time since connecting (or since start, with no connect time);
+                            // otherwise the value would come from before the data began.
+                            if (trueTimespan <= AppContext.Default.KHashTimespanRealthSeconds() && trueTimespan <= connectSeconds)
                             {
-                                if (!CompareProperty || (compTimespan <= AppContext.Default.KHashTimespanRealthSeconds() && compTimespan <= miner.SecondsSinceInterfaceConnect()))
+                                if (!CompareProperty || (compTimespan <= AppContext.Default.KHashTimespanRealthSeconds() && compTimespan <= connectSeconds))
                                 {
                                     double propValue = GetPropertyValue(miner, PropertyType, PropertyTimeType);
                                     double compValue = GetCompareValue(miner);
