@@ -29,7 +29,7 @@ namespace CaldeRia.Components.InterfaceProviders
                 foreach (char c in Environment.MachineName)
                     s += Convert.ToInt32(c);
                 byte salt = Convert.ToByte(s % 256);
-                string pass = "PASSPHRASE_PLACEHOLDER" + Environment.MachineName;
+                string pass = Convert.ToBase64String(new Nancy.Cryptography.RandomKeyGenerator().GetBytes(32)) + Environment.MachineName;
 
                 var cryptCfg = new Nancy.Cryptography.CryptographyConfiguration(
                     new Nancy.Cryptography.RijndaelEncryptionProvider(new Nancy.Cryptography.PassphraseKeyGenerator(pass, new byte[] { (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, salt }, 10000)),
