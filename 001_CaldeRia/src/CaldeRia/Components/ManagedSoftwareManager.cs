@@ -62,12 +62,11 @@ namespace CaldeRia.Components
             {
                 bool cuda10 = info.Contains("CUDA 10");
                 bool cuda8 = info.Contains("CUDA 8");
-                bool cuda5 = info.Contains("CUDA 5.0");
-                bool cuda50 = info.Contains("CUDA 5.0");
+                bool cuda5 = info.Contains("CUDA 5");
                 bool ocl = info.Contains("OpenCL");
-                if (cuda10 && cuda5 && cuda50)
+                if (cuda10 && cuda5)
                     return LocalizedResources.LoadImage38();
-                else if (cuda5 && cuda50)
+                else if (cuda5)
                     return LocalizedResources.LoadImage41();
                 else if (ocl)
                     return LocalizedResources.LoadImage39();
