@@ -25,6 +25,7 @@ namespace CaldeRia.Components
     {
         private int lastNotificationId;
         private EventHandler notificationsChanged;
+        private readonly object notificationLock = new object();
 
         public NotificationManager()
         {
@@ -67,24 +68,37 @@ namespace CaldeRia.Components
             // A copy is returned, so callers can enumerate it while the stored list changes. The
             // Notification objects are still shared, so acknowledging through them changes the
             // stored entries.
-            return new List<Notification>(PersistentConfig<ConfigData>.Data.NotificationList);
+            lock (notificationLock)
+            {
+                return new List<Notification>(PersistentConfig<ConfigData>.Data.NotificationList);
+            }
         }
 
         public bool HasNotifications()
         {
             // True when any entry is still unacknowledged, whatever its type.
-            return PersistentConfig<ConfigData>.Data.NotificationList.Find((Notification n) => { return !n.IsAcknowledged; }) != null;
+            lock (notificationLock)
+            {
+                return PersistentConfig<ConfigData>.Data.NotificationList.Find((Notification n) => { return !n.IsAcknowledged; }) != null;
+            }
         }
 
         public bool HasUnacknowledgedWarnings()
         {
-            return PersistentConfig<ConfigData>.Data.NotificationList.Find((Notification n) =>
-                !n.IsAcknowledged && n.Type == NotificationType.Warning) != null;
+            lock (notificationLock)
+            {
+                return PersistentConfig<ConfigData>.Data.NotificationList.Find((Notification n) =>
+                    !n.IsAcknowledged && n.Type == NotificationType.Warning) != null;
+            }
         }
 
         public List<Notification> GetSortedNotifications()
         {
-            List<Notification> sorted = new List<Notification>(PersistentConfig<ConfigData>.Data.NotificationList);
+            List<Notification> sorted;
+            lock (notificationLock)
+            {
+                sorted = new List<Notification>(PersistentConfig<ConfigData>.Data.NotificationList);
+            }
             // Sorted newest first. The stored list itself stays in insertion order, which the trim
             // in AddNotification depends on.
             sorted.Sort(
@@ -109,7 +123,11 @@ namespace CaldeRia.Components
             // entry get one.
             if (source.NotifyOnce)
             {
-                List<Notification> existing = PersistentConfig<ConfigData>.Data.NotificationList.Where((Notification n) => n.Source == source.Source && !n.IsAcknowledged).ToList();
+                List<Notification> existing;
+                lock (notificationLock)
+                {
+                    existing = PersistentConfig<ConfigData>.Data.NotificationList.Where((Notification n) => n.Source == source.Source && !n.IsAcknowledged).ToList();
+                }
                 if (source.AddEachMiner && existing.Count > 0)
                 {
                     List<int> newMinerIds = new List<int>();
@@ -194,17 +212,20 @@ namespace CaldeRia.Components
             // IDs come from a counter seeded in the constructor with the highest stored ID, so a
             // new alert gets a number above every kept one, and trimming the history never reuses
             // an ID.
-            added.ID = ++lastNotificationId;
+            added.ID = Interlocked.Increment(ref lastNotificationId);
             // Placeholders are filled in before storing, so the kept text already holds the miner
             // details and this entry's own ID, which is why the ID is assigned first.
             added.Message = ApplyPlaceholders(added.Message, added.MinerID, added.ID);
-            PersistentConfig<ConfigData>.Data.NotificationList.Add(added);
-            // The history is capped at 2000 entries. Entries are appended, so index 0 is the
-            // oldest one, and only one is dropped because each add pushes the count over by at
-            // most one.
-            if (PersistentConfig<ConfigData>.Data.NotificationList.Count > 2000)
+            lock (notificationLock)
             {
-                PersistentConfig<ConfigData>.Data.NotificationList.RemoveAt(0);
+                PersistentConfig<ConfigData>.Data.NotificationList.Add(added);
+                // The history is capped at 2000 entries. Entries are appended, so index 0 is the
+                // oldest one, and only one is dropped because each add pushes the count over by at
+                // most one.
+                if (PersistentConfig<ConfigData>.Data.NotificationList.Count > 2000)
+                {
+                    PersistentConfig<ConfigData>.Data.NotificationList.RemoveAt(0);
+                }
             }
 
             if (added.CanSendMail())
@@ -284,7 +305,11 @@ namespace CaldeRia.Components
 
         public void AcknowledgeById(int notificationId)
         {
-            Notification found = PersistentConfig<ConfigData>.Data.NotificationList.Find((Notification n) => { return n.ID == notificationId; });
+            Notification found;
+            lock (notificationLock)
+            {
+                found = PersistentConfig<ConfigData>.Data.NotificationList.Find((Notification n) => { return n.ID == notificationId; });
+            }
             if (found != null)
             {
                 AcknowledgeList(new List<Notification>() { found });
@@ -314,11 +339,18 @@ namespace CaldeRia.Components
 
         public void ClearById(int notificationId)
         {
-            Notification found = PersistentConfig<ConfigData>.Data.NotificationList.Find((Notification n) => n.ID == notificationId);
+            Notification found;
+            lock (notificationLock)
+            {
+                found = PersistentConfig<ConfigData>.Data.NotificationList.Find((Notification n) => n.ID == notificationId);
+                if (found != null)
+                {
+                    PersistentConfig<ConfigData>.Data.NotificationList.Remove(found);
+                }
+            }
             if (found != null)
             {
                 HashSet<int> minerIds = new HashSet<int> { found.MinerID };
-                PersistentConfig<ConfigData>.Data.NotificationList.Remove(found);
                 RaiseNotificationsChanged();
                 AppContext.Instance.EventTriggerService.Trigger(EventTriggerType.NotificationClear, minerIds);
             }
@@ -328,8 +360,12 @@ namespace CaldeRia.Components
         {
             if (userGroup == null || userGroup.IsAdmin)
             {
-                HashSet<int> minerIds = CollectMinerIds(PersistentConfig<ConfigData>.Data.NotificationList);
-                PersistentConfig<ConfigData>.Data.NotificationList.Clear();
+                HashSet<int> minerIds;
+                lock (notificationLock)
+                {
+                    minerIds = CollectMinerIds(PersistentConfig<ConfigData>.Data.NotificationList);
+                    PersistentConfig<ConfigData>.Data.NotificationList.Clear();
+                }
                 RaiseNotificationsChanged();
                 AppContext.Instance.EventTriggerService.Trigger(EventTriggerType.NotificationClear, minerIds);
             }
@@ -340,7 +376,10 @@ namespace CaldeRia.Components
                 // Removal goes by miner ID, so it also removes entries the filter left out when
                 // they share a miner ID with a filtered entry. That includes MinerID 0 alerts if
                 // any filtered entry has ID 0.
-                PersistentConfig<ConfigData>.Data.NotificationList.RemoveAll((n) => minerIds.Contains(n.MinerID));
+                lock (notificationLock)
+                {
+                    PersistentConfig<ConfigData>.Data.NotificationList.RemoveAll((n) => minerIds.Contains(n.MinerID));
+                }
                 RaiseNotificationsChanged();
                 AppContext.Instance.EventTriggerService.Trigger(EventTriggerType.NotificationClear, minerIds);
             }
