@@ -68,7 +68,7 @@ namespace CaldeRia.Entities.WebModels
                         try
                         {
                             minerModel = new MinerModel();
-                            minerModel.Populate(item2.ID);
+                            minerModel.Populate(item2.ID, filterUserGroup);
                             groupModel.MinerList.Add(minerModel);
                         }
                         catch (Exception ex)
