@@ -379,13 +379,12 @@ internal sealed class CoinProfitCalculator
 				{
 					dualProfit = multiPoolService.GetEstimatedEarnings(minerBase, dualOverride.Algorithm, this.GetSecondHashRate5s(minerBase));
 				}
-				// The primary and dual estimates are added before the -1 check, so a -1 from only
-				// one of them changes the sum and is not caught by it. The method then falls
-				// through to the coin-stats path only when the total is exactly -1.
-				double profit = multiPoolService.GetEstimatedEarnings(minerBase, coinOverride.Algorithm, this.GetHashRate5s(minerBase)) + dualProfit;
-				if (profit != -1.0)
+				// The primary and dual estimates are each checked for -1 before they are added, so
+				// a -1 from either of them makes the method fall through to the coin-stats path.
+				double profit = multiPoolService.GetEstimatedEarnings(minerBase, coinOverride.Algorithm, this.GetHashRate5s(minerBase));
+				if (profit != -1.0 && dualProfit != -1.0)
 				{
-					return profit;
+					return profit + dualProfit;
 				}
 			}
 		}
