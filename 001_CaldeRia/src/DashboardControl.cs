@@ -432,6 +432,7 @@ internal sealed class DashboardControl : UserControl
 							{
 								this.fiveMinuteIntervalLink.Visible = true;
 								this.hourIntervalLink.Visible = true;
+								this.dayIntervalLink.Visible = true;
 							}
 							System.Windows.Forms.DataVisualization.Charting.Series series = this.chartView.gtj(miner);
 							// A copy of the sample list is walked so that changes made to the
@@ -446,10 +447,10 @@ internal sealed class DashboardControl : UserControl
 										string deviceKey = miner.ToString() + StringLookup.cxm(-1533196888) + deviceTemp.Key;
 										// A device already in the set is always drawn again, so
 										// its series keeps a point for every sample. A new device
-										// is added while the count is at most MaxDevices, which
-										// lets the set reach MaxDevices + 1 entries; the outer
+										// is added only while the count is below MaxDevices, so
+										// the set holds at most MaxDevices entries; the outer
 										// check then stops further samples from being examined.
-										if (chartedDevices.Count <= PersistentConfig<ConfigData>.Data.ChartSettings.MaxDevices || chartedDevices.Contains(deviceKey))
+										if (chartedDevices.Count < PersistentConfig<ConfigData>.Data.ChartSettings.MaxDevices || chartedDevices.Contains(deviceKey))
 										{
 											this.chartView.gtl(miner, deviceTemp.Key).Points.AddY(deviceTemp.Value);
 											chartedDevices.Add(deviceKey);
