@@ -64,7 +64,7 @@ internal sealed class ReportExporter : IApiReport
             {
                 message += "\r\n\r\nStatusUpdate:\r\n\r\n" + XmlHelper.SerializeToString(typeof(StatusUpdate), manualMiner.StatusUpdate);
             }
-            message += "\r\n\r\nStatusUpdate:\r\n\r\n" + XmlHelper.SerializeToString(typeof(ManagedMiner), manualMiner);
+            message += "\r\n\r\nManagedMiner:\r\n\r\n" + XmlHelper.SerializeToString(typeof(ManagedMiner), manualMiner);
         }
         return message;
     }
