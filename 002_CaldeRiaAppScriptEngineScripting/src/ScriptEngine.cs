@@ -91,7 +91,6 @@ namespace CaldeRia.App.ScriptEngine.Scripting
                 {
                     if (!this.isLoaded)
                     {
-                        this.isLoaded = true;
                         this.preUsingList = new StringBuilder();
                         foreach (string currentUsingpreUsingList in this.usingList)
                         {
@@ -105,6 +104,7 @@ namespace CaldeRia.App.ScriptEngine.Scripting
                         }
 
                         this.safeAssemblyList = safeAssemblies.ToArray();
+                        this.isLoaded = true;
                     }
                 }
             }
@@ -133,6 +133,7 @@ namespace CaldeRia.App.ScriptEngine.Scripting
             {
                 if (this.data.GetLastLoaded() == DateTime.MinValue || (DateTime.UtcNow - this.data.GetLastLoaded()).TotalSeconds > 10)
                 {
+                    T instance;
                     lock (safeAssemblyReferenceLock)
                     {
                         if (scriptCode != this.data.GetScriptCode())
@@ -140,9 +141,11 @@ namespace CaldeRia.App.ScriptEngine.Scripting
                             this.data.SetInstance(this.Load(scriptCode));
                             this.data.SetScriptCode(scriptCode);
                         }
+
+                        instance = this.data.GetInstance();
                     }
 
-                    action.Invoke(this.data.GetInstance());
+                    action.Invoke(instance);
                 }
             }
             catch (Exception ex)
