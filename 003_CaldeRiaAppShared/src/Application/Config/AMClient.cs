@@ -72,7 +72,7 @@ namespace CaldeRia.App.Shared.Application.Config
             if (Data != null)
             {
                 Data.LogLevel = logLevel;
-                SaveConfig(false);
+                Save();
             }
         }
     }
