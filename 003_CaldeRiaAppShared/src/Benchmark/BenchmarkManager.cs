@@ -401,10 +401,12 @@ namespace CaldeRia.App.Shared.Benchmark
 
                 StartBenchAndWaitResult(benchmarkCommand);
 
-                // Unlike the single-algo path, a timeout here does not clear benchmarkHashRate, so
-                // the dual result reports whatever the last event held, possibly from the previous
-                // entry.
-                this.benchmarkCompleted.WaitOne((this.maxTime + 50) * 1000);
+                // As in the single-algo path, a timeout resets benchmarkHashRate to an empty
+                // HashRate, so a stale or partial figure is never reported for this entry.
+                if (!this.benchmarkCompleted.WaitOne((this.maxTime + 50) * 1000))
+                {
+                    this.benchmarkHashRate = new HashRate();
+                }
                 
                 this.benchmarkCompleted.Reset();
                 
