@@ -288,7 +288,8 @@ namespace CaldeRia.App.Shared.Cloud
                     {
                         _alertSettingsPending = false;
                         Logger.LogMessage("Cloud: Send Config Upload");
-                        SendConfigNotifications();
+                        if (!SendConfigNotifications())
+                            _alertSettingsPending = true;
                     }
                 }
             }
