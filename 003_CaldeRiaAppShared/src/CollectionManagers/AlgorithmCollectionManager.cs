@@ -63,8 +63,8 @@ namespace CaldeRia.App.Shared.CollectionManagers
     private void AddNewAlgorithmsToExistingUsers()
     {
       var skunk = CollectionManager<AlgorithmInfo>.configData.MinerSettings.AlgorithmList.Find(match => match.Algorithm == "SkunkV2");
-      // Runs only when SkunkV2 exists and is not user-defined, and then expects X16Rv2 and minepi
-      // to exist too.
+      // Runs only when SkunkV2 exists and is not user-defined; X16Rv2 and minepi are handled
+      // only when present.
       if (skunk != null && !skunk.IsUserDefined)
       {
         var x16RV2 = CollectionManager<AlgorithmInfo>.configData.MinerSettings.AlgorithmList.Find(match => match.Algorithm == "X16Rv2");
@@ -81,20 +81,20 @@ namespace CaldeRia.App.Shared.CollectionManagers
           skunk.IsUserDefined = true;
         }
 
-        if (x16RV2.Name == "X16Rv2")
+        if (x16RV2?.Name == "X16Rv2")
         {
           CollectionManager<AlgorithmInfo>.configData.MinerSettings.AlgorithmList.Remove(x16RV2);
         }
-        else
+        else if (x16RV2 != null)
         {
           x16RV2.IsUserDefined = true;
         }
 
-        if (pHI.Name == "minepi")
+        if (pHI?.Name == "minepi")
         {
           CollectionManager<AlgorithmInfo>.configData.MinerSettings.AlgorithmList.Remove(pHI);
         }
-        else
+        else if (pHI != null)
         {
           pHI.IsUserDefined = true;
         }
