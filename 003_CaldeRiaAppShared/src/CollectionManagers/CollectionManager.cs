@@ -536,10 +536,11 @@ namespace CaldeRia.App.Shared.CollectionManagers
             foreach (var item in items)
             {
                 allIds.Add(item.ID);
-                // Changed outside the lock and not atomically, unlike GetNextID.
-                if (item.ID > highestID)
+                // Changed outside the lock but atomically, so a concurrent GetNextID is not lost.
+                int current;
+                while (item.ID > (current = Volatile.Read(ref highestID)) &&
+                       Interlocked.CompareExchange(ref highestID, item.ID, current) != current)
                 {
-                    highestID = item.ID;
                 }
             }
 
