@@ -25,6 +25,7 @@ namespace CaldeRia.App.Shared.Intelligence.History
     public class HistoryManager : IHistoryManager, IHistoryCS
     {
         private Dictionary<int, MinerHistoryBuffer> m_minerHistoryBuffers = new Dictionary<int, MinerHistoryBuffer>();
+        private readonly object m_historyLock = new object();
         private ProfitCalculator m_profitCalculator = new ProfitCalculator();
         private ConfigData m_settings;
         private IStatisticsStore m_statisticsStore;
@@ -193,9 +194,9 @@ namespace CaldeRia.App.Shared.Intelligence.History
                             }
                         }
 
-                        // pair is used without a null check here, unlike the buffer path further
-                        // down.
-                        m_statisticsStore.Add(minerId,
+                        // Without a profit pair an empty sample is written, as in the no-status
+                        // case below.
+                        m_statisticsStore.Add(minerId, pair == null ? new InputStatsSample() :
                                               new InputStatsSample
                                               {
                                                   Hashrate = minerStatus.KHash5s,
@@ -219,10 +220,14 @@ namespace CaldeRia.App.Shared.Intelligence.History
                     }
                 }
 
-                if (!m_minerHistoryBuffers.TryGetValue(minerId, out var minerHistoryDic))
+                MinerHistoryBuffer minerHistoryDic;
+                lock (m_historyLock)
                 {
-                    minerHistoryDic = new MinerHistoryBuffer(defaultHistoryAverage);
-                    m_minerHistoryBuffers.Add(minerId, minerHistoryDic);
+                    if (!m_minerHistoryBuffers.TryGetValue(minerId, out minerHistoryDic))
+                    {
+                        minerHistoryDic = new MinerHistoryBuffer(defaultHistoryAverage);
+                        m_minerHistoryBuffers.Add(minerId, minerHistoryDic);
+                    }
                 }
 
                 item = new HistoryItem(timestamp);
@@ -243,15 +248,14 @@ namespace CaldeRia.App.Shared.Intelligence.History
                         item.PowerUsage = pair.PowerUsage;
                     }
                     item.ExtraTemperature = miner.GetAvgPicTemperature();
-                    // Each valid status drops all older buffered items, so the buffer grows only
-                    // while status updates are missing or invalid. Other readers of the buffer
-                    // depend on that shape.
-                    minerHistoryDic.Clear();
                 }
 
                 // An item is added for every miner on every tick, even disabled ones. For those it
                 // holds only the timestamp, which shows the gap in recent history.
-                minerHistoryDic.AddHistoryItem(item);
+                lock (m_historyLock)
+                {
+                    minerHistoryDic.AddHistoryItem(item);
+                }
             }
 
             // Auto-clean and AddDone run only on ticks that wrote samples, so each batch of Add
@@ -265,13 +269,16 @@ namespace CaldeRia.App.Shared.Intelligence.History
 
         public Task<List<HistoryItem>> GetHistoryForMiner(int minerId, int lastMinutes)
         {
-            if (m_minerHistoryBuffers.TryGetValue(minerId, out var minerHistoryDic))
+            lock (m_historyLock)
             {
-                // Returns null, not a partial list, when the buffer does not yet cover the
-                // requested minutes.
-                if (minerHistoryDic.Available(lastMinutes))
+                if (m_minerHistoryBuffers.TryGetValue(minerId, out var minerHistoryDic))
                 {
-                    return Task.FromResult(minerHistoryDic.GetInRange(lastMinutes));
+                    // Returns null, not a partial list, when the buffer does not yet cover the
+                    // requested minutes.
+                    if (minerHistoryDic.Available(lastMinutes))
+                    {
+                        return Task.FromResult(minerHistoryDic.GetInRange(lastMinutes));
+                    }
                 }
             }
             return Task.FromResult((List<HistoryItem>)null);
@@ -279,9 +286,12 @@ namespace CaldeRia.App.Shared.Intelligence.History
 
         public HistoryItem GetSnapshotForMiner(int minerId, int secondsAgo)
         {
-            if (m_minerHistoryBuffers.TryGetValue(minerId, out var minerHistoryDic))
+            lock (m_historyLock)
             {
-                return minerHistoryDic.GetSnapshot(secondsAgo);
+                if (m_minerHistoryBuffers.TryGetValue(minerId, out var minerHistoryDic))
+                {
+                    return minerHistoryDic.GetSnapshot(secondsAgo);
+                }
             }
 
             return null;
