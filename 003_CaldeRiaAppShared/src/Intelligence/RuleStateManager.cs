@@ -162,7 +162,8 @@ namespace CaldeRia.App.Shared.Intelligence
                 this.ruleIdHashSet = compRuleIdHashSet;
                 this.preRuleIdHashSet = compPreRuleIdHashSet;
 
-                var aCP = new RuleCheckpoint(++checkpoints.CurrentPoint, compPreRuleIdHashSet, compRuleIdHashSet);
+                checkpoints.CurrentPoint = checkpoints.CheckpointList.Select(d => d.ID).DefaultIfEmpty(checkpoints.CurrentPoint).Max() + 1;
+                var aCP = new RuleCheckpoint(checkpoints.CurrentPoint, compPreRuleIdHashSet, compRuleIdHashSet);
                 checkpoints.CheckpointList.Add(aCP);
 
                 Logger.LogMessage("New rule checkpoint: " + checkpoints.CurrentPoint + ", time: " + aCP.TimeUtc.ToLocalTime().ToString());
@@ -187,7 +188,7 @@ namespace CaldeRia.App.Shared.Intelligence
                 {
                     Logger.LogMessage("Restoring checkpoint ID: " + theCheckpoint.ID + ", time: " + theCheckpoint.TimeUtc.ToLocalTime().ToString());
                     // CurrentPoint now refers to the restored checkpoint, and a later settings
-                    // change takes the next ID after it.
+                    // change takes the next unused ID.
                     this.checkpoints.CurrentPoint = id;
 
                     var preRuleList = new List<UserRule>(configData.PredefinedRuleList);
