@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 internal sealed class LengthPrefixedReader : BinaryBufferBase
 {
+    private readonly long _maxLength;
+
     public LengthPrefixedReader(byte[] buffer, long max)
         : base(buffer, max)
     {
-
+        _maxLength = max;
     }
 
     public byte[] ReadFrame(AbstractStream stream, ICryptoSource cryptoSource)
@@ -15,6 +18,8 @@ internal sealed class LengthPrefixedReader : BinaryBufferBase
 
         ReadTwoStage(stream, sizeT, 0, sizeT.Length);
         var uncompressedLength = BinaryBufferBase.ReadInt32(DecompressPayload(sizeT, false), 0);
+        if (uncompressedLength < 0 || uncompressedLength > _maxLength)
+            throw new InvalidDataException("Frame length is out of range.");
         var length = BinaryBufferBase.GetMaximumOutputSize(uncompressedLength);
         var buffer = new byte[length];
 
@@ -49,5 +54,7 @@ internal sealed class LengthPrefixedReader : BinaryBufferBase
             offset += read;
             remaining -= read;
         }
+        if (remaining > 0)
+            throw new EndOfStreamException();
     }
 }
