@@ -140,10 +140,9 @@ internal sealed class MinerPoolBlocker
                         // window, so the pool currently chosen for this miner is blocked.
                         if (acceptedNow == acceptedPrevious) //no increase
                         {
-                            // Holds the result of the last blocking attempt only, so an earlier
-                            // true can be overwritten by a later miner whose pool was already
-                            // blocked.
-                            found = IgnoreCurrentMiningPool(mc, "no accepted increase (prev:" + acceptedNow + ",now:" + acceptedPrevious + ") in " + mc.StatusUpdate.MinerStatus.SecondsSinceStart);
+                            // Stays true once any miner's pool was newly blocked, even if a later
+                            // miner's pool was already blocked.
+                            found |= IgnoreCurrentMiningPool(mc, "no accepted increase (prev:" + acceptedNow + ",now:" + acceptedPrevious + ") in " + mc.StatusUpdate.MinerStatus.SecondsSinceStart);
                         }
                     }
                 }
@@ -202,9 +201,12 @@ internal sealed class MinerPoolBlocker
             // see new blocks.
             failedMiningPoolDict.AddOrUpdate(managedMiner.ID, new List<PoolEntry>() { new PoolEntry(poolSimpleUrlLower) }, (key, list) =>
                 {
-                    var found = list.Find(x => x.GetUrl() == poolSimpleUrlLower);
-                    if (found == null) list.Add(new PoolEntry(poolSimpleUrlLower));
-                    else found.Touch(); //refresh it
+                    lock (list)
+                    {
+                        var found = list.Find(x => x.GetUrl() == poolSimpleUrlLower);
+                        if (found == null) list.Add(new PoolEntry(poolSimpleUrlLower));
+                        else found.Touch(); //refresh it
+                    }
                     return list;
                 }
             );
@@ -222,7 +224,11 @@ internal sealed class MinerPoolBlocker
         bool isIgnored = failedMiningPoolDict.TryGetValue(managedMiner.ID, out list);
         if (isIgnored)
         {
-            PoolEntry found = list.Find(x => x.GetUrl() == poolToCheckLower);
+            PoolEntry found;
+            lock (list)
+            {
+                found = list.Find(x => x.GetUrl() == poolToCheckLower);
+            }
             if (found != null)
             {
                 return found.IsActive();
@@ -242,7 +248,10 @@ internal sealed class MinerPoolBlocker
                 Logger.LogMessage(mc + " clearing ignore failed mining pools");
                 // Lists are emptied rather than removed, so later AddOrUpdate calls reuse the same
                 // list instance.
-                list.Clear();
+                lock (list)
+                {
+                    list.Clear();
+                }
             }
         }
 
@@ -298,11 +307,14 @@ internal sealed class MinerPoolBlocker
                 List<PoolEntry> failedList;
                 if (failedMiningPoolDict.TryGetValue(mc.ID, out failedList))
                 {
-                    foreach (PoolEntry ignoredMiningPool in failedList)
+                    lock (failedList)
                     {
-                        if (ignoredMiningPool.IsActive())
+                        foreach (PoolEntry ignoredMiningPool in failedList)
                         {
-                            names.Add(ignoredMiningPool.GetUrl());
+                            if (ignoredMiningPool.IsActive())
+                            {
+                                names.Add(ignoredMiningPool.GetUrl());
+                            }
                         }
                     }
                 }
