@@ -295,7 +295,7 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
                     model.Voltage = this.m_DeviceStatus.Voltage;
                     model.Frequency = this.m_DeviceStatus.Frequency;
                     model.Additional = this.m_DeviceStatus.Additional;
-                    model.AsicFanList = this.GetAsicFanList();
+                    model.AsicFanList = this.m_StatsStatus != null ? this.GetAsicFanList() : new List<int>();
                 }
             }
 
@@ -332,7 +332,7 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
                 voltage = global::CaldeRia.Localization.Loc.GetStringColonSpace(global::CaldeRia.Localization.LocStr.Voltage) + SafeConvert.ToInt32(gpuVoltage * 1000).ToString() + "mV";
             }
 
-            return global::CaldeRia.Localization.Loc.GetStringColonSpace(global::CaldeRia.Localization.LocStr.ParamCore) + this.GetCoreClock() + "MHz" + global::CaldeRia.Localization.Loc.GetStringColonSpace(global::CaldeRia.Localization.LocStr.ParamMemory) + this.GetMemoryClock() + "MHz" + voltage;
+            return global::CaldeRia.Localization.Loc.GetStringColonSpace(global::CaldeRia.Localization.LocStr.ParamCore) + this.GetCoreClock() + "MHz " + global::CaldeRia.Localization.Loc.GetStringColonSpace(global::CaldeRia.Localization.LocStr.ParamMemory) + this.GetMemoryClock() + "MHz" + (voltage.Length > 0 ? " " + voltage : string.Empty);
         }
 
         /// <summary>
@@ -781,16 +781,16 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
                     string voltage = string.Empty;
                     if (this.m_DeviceStatus.Voltage > 0)
                     {
-                        voltage = ", " + global::CaldeRia.Localization.Loc.GetStringColonSpace(global::CaldeRia.Localization.LocStr.ParamVoltage) + Math.Round(this.m_DeviceStatus.Voltage, 2) + "mV)";
+                        voltage = " (" + global::CaldeRia.Localization.Loc.GetStringColonSpace(global::CaldeRia.Localization.LocStr.ParamVoltage) + Math.Round(this.m_DeviceStatus.Voltage, 2) + "mV)";
                     }
 
                     if (this.m_DeviceStatus.Frequency > 0)
                     {
-                        result += global::CaldeRia.Localization.Loc.GetStringColonSpace(global::CaldeRia.Localization.LocStr.ParamFrequency) + Math.Round(this.m_DeviceStatus.Frequency, 2) + "MHz (" + voltage + "<br />";
+                        result += global::CaldeRia.Localization.Loc.GetStringColonSpace(global::CaldeRia.Localization.LocStr.ParamFrequency) + Math.Round(this.m_DeviceStatus.Frequency, 2) + "MHz" + voltage + "<br />";
                     }
                     else if (this.m_StatsStatus.Frequency > 0)
                     {
-                        result += global::CaldeRia.Localization.Loc.GetStringColonSpace(global::CaldeRia.Localization.LocStr.ParamFrequency) + this.m_StatsStatus.Frequency + "MHz (" + voltage + "<br />";
+                        result += global::CaldeRia.Localization.Loc.GetStringColonSpace(global::CaldeRia.Localization.LocStr.ParamFrequency) + this.m_StatsStatus.Frequency + "MHz" + voltage + "<br />";
                     }
                     result += this.m_DeviceStatus.Additional;
                 }
