@@ -49,7 +49,7 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
 		static IMinerGroupManager minerGroupManager = ObjectContainer.Get<IMinerGroupManager>();
 		static ICoinStore coinStore = ObjectContainer.Get<ICoinStore>();
 		static ConfigData configData = ObjectContainer.Get<ConfigData>();
-		static LazyCacheDict<int, List<int?>> computedCustomExpressionsCache = new LazyCacheDict<int, List<int?>>(TimeSpan.FromSeconds(20));
+		static LazyCacheDict<string, List<int?>> computedCustomExpressionsByListCache = new LazyCacheDict<string, List<int?>>(TimeSpan.FromSeconds(20));
 
 
 		/// <summary>
@@ -227,10 +227,10 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
 
 					if (customExpressions?.Count > 0)
 					{
-						// Results are cached per miner ID for 20 seconds and shared by all
-						// instances. A different expression list therefore shows old values until
-						// the entry expires.
-						minerData.CustomExpressions = computedCustomExpressionsCache.Get(miner.ID, () => ComputeCustomExpressions(miner));
+						// Results are cached per miner ID and expression list for 20 seconds and
+						// shared by all instances that use the same expressions.
+						var expressionsKey = miner.ID + "|" + string.Join("\u0001", customExpressions.Select(e => (e.IsString ? "s:" : "n:") + e.Expression));
+						minerData.CustomExpressions = computedCustomExpressionsByListCache.Get(expressionsKey, () => ComputeCustomExpressions(miner));
 					}
 				}
 
