@@ -104,13 +104,14 @@ namespace CaldeRia.App.Shared.Pools
                     break;
                 }
                 copy.Remove(r.Pool);
+                urlHash.Remove(GetPoolHashKey(r.Pool));
                 doCleanup = true;
             }
 
             if (doCleanup)
             {
-                // The list is replaced only if something was removed; urlHash keeps the removed
-                // URLs, so Add ignores them later.
+                // The list is replaced only if something was removed; the removed URLs are dropped
+                // from urlHash, so Add accepts them later.
                 data.AutoPoolList = copy;
             }
         }
