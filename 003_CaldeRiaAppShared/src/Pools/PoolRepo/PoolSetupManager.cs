@@ -138,10 +138,10 @@ namespace CaldeRia.App.Shared.Pools.PoolRepo
             {
                 startProfile = cmProfileList.GetAll().Find(d => d.PredefinedType == ProfitProfilePredefinedType.Amd);
             }
-            else if (hardware.Cpu)
+            else if (hardware.Cpu && canFallbackToCpu)
             {
-                // The CPU profile is looked up whenever a CPU is detected and no GPU is, even when
-                // canFallbackToCpu is false.
+                // The CPU profile is looked up only when a CPU is detected, no GPU is, and
+                // canFallbackToCpu is true.
                 startProfile = cmProfileList.GetAll().Find(d => d.PredefinedType == ProfitProfilePredefinedType.IntelCPU);
             }
 
