@@ -59,7 +59,7 @@ namespace CaldeRia.Tests.Lang
         {
             // Not English: the rules notify with their own texts, read from the English
             // resources as no translation of them exists.
-            Assert.Equal(new[] { LStrings.MinerIsOffline, LStrings.MinerWasRestarted }, StartWithEnglishRules("de"));
+            Assert.Equal(new[] { LStrings.MinerIsOffline, LStrings.RuleDeviceTemperatureNotification }, StartWithEnglishRules("de"));
             Assert.Equal("Miner is offline", LStrings.MinerIsOffline);
 
             Assert.Equal(new[] { LStrings.RuleOfflineDetectionNotification, LStrings.RuleDeviceTemperatureNotification }, StartWithEnglishRules("en"));

@@ -50,7 +50,7 @@ namespace CaldeRia.App.Shared.Rules.Predefined
 
         private void Init(bool isInit)
         {
-            Localize(LStrings.DeviceTemperatureDetectionRule, LStrings.Always, LStrings.RuleDeviceTemperatureNotification, Loc.GetString(LStrings.MinerWasRestarted), isInit);
+            Localize(LStrings.DeviceTemperatureDetectionRule, LStrings.Always, LStrings.RuleDeviceTemperatureNotification, Loc.GetString(LStrings.RuleDeviceTemperatureNotification), isInit);
         }
     }
 }
