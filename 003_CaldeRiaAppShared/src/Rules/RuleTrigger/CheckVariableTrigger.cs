@@ -105,9 +105,9 @@ namespace CaldeRia.App.Shared.Rules.RuleTrigger
                 {
                     if (IsGlobalScope)
                     {
-                        // The first reading after an empty stored value only records it; a change
-                        // is detected from the second check on.
-                        if (!string.IsNullOrEmpty(GlobalLastValue) && GlobalLastValue != lastValue)
+                        // The first reading only records the value; a change is detected from the
+                        // second check on. An unset value is stored as empty.
+                        if (GlobalLastValue != null && GlobalLastValue != (lastValue ?? string.Empty))
                         {
                             isChanged = true;
                         }
@@ -119,7 +119,7 @@ namespace CaldeRia.App.Shared.Rules.RuleTrigger
 
                         // Global tracking is shared by all miners, so it is updated once per miner
                         // but each read sees the same value.
-                        GlobalLastValue = lastValue;
+                        GlobalLastValue = lastValue ?? string.Empty;
                     }
                     else
                     {
