@@ -53,7 +53,7 @@ namespace CaldeRia.App.Shared.Rules.RuleTrigger
                 Percent.ToString() + "%" :
                 NumberFormatHelper.FormatHashRate(Value, Metric);
 
-            var hrSource = (HashrateSource == HashrateSource.Ideal ? Loc.GetStringColonSpace("DES:DEV_HASHRATE_DIFF") + Loc.GetString("LBL:DEV_HASHRATE_ACTUAL") : Loc.GetString("LBL:DEV_HASHRATE_IDEAL"));
+            var hrSource = (HashrateSource == HashrateSource.Actual ? Loc.GetStringColonSpace("DES:DEV_HASHRATE_DIFF") + Loc.GetString("LBL:DEV_HASHRATE_ACTUAL") : Loc.GetString("LBL:DEV_HASHRATE_IDEAL"));
 
             return hrSource + ", " + opDescription + percent;
         }
