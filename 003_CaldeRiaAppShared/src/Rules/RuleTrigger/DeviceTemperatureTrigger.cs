@@ -161,7 +161,7 @@ namespace CaldeRia.App.Shared.Rules.RuleTrigger
                         {
                             if (miner.StatusUpdate?.DeviceStatusList?.Count > selectIndex)
                             {
-                                triggeredMiner.AddMessage(miner.GetEffectiveDeviceName(miner.StatusUpdate?.DeviceStatusList[selectIndex]) + " - " + Loc.GetStringColonSpace("LC_DEVICE") + Loc.GetStringParam("LC_DEGREES_N_C", selectTemp));
+                                triggeredMiner.AddMessage(miner.GetEffectiveDeviceName(miner.StatusUpdate?.DeviceStatusList[selectIndex]) + " - " + Loc.GetStringColonSpace(Source == DeviceTemperatureSource.Device ? "LC_DEVICE" : Source == DeviceTemperatureSource.Chip ? "LC_CHIP" : Source == DeviceTemperatureSource.Memory ? "LC_MEMORY" : "LC_HOTSPOT") + Loc.GetStringParam("LC_DEGREES_N_C", selectTemp));
                             }
                         }
                             
