@@ -454,7 +454,7 @@ namespace CaldeRia.App.Shared.Rules
         /// </summary>
         public override void OnLoaded()
         {
-            if (this.IsUserDefinied && this.Checksum != null && this.GetScriptChecksum() != this.Checksum)
+            if ((this.TriggerList.Any(trigger => trigger is ScriptTrigger) || this.ActionList.Any(action => action is ScriptAction)) && this.GetScriptChecksum() != this.Checksum)
             {
                 Logger.LogWarning("Automation scripting in rule was tampered with and was removed!: " + this.Description);
                 this.TriggerList.RemoveAll(trigger => trigger is ScriptTrigger);
