@@ -72,7 +72,7 @@ namespace CaldeRia.App.Shared.Services
                 {
                     requestId = Guid.NewGuid().ToString();
                 }
-                this.resultReporterDictionary.TryAdd(requestId, new PendingReport(resultReporter));
+                this.resultReporterDictionary[requestId] = new PendingReport(resultReporter);
             }
             return requestId;
         }
