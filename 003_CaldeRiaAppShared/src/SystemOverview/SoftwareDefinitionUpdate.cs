@@ -155,9 +155,18 @@ namespace CaldeRia.App.Shared.SystemOverview
                 try
                 {
                     string unzippedSoftware = CompressHelper.Unzip(software);
-                    UpdateSoftware(unzippedSoftware);
+                    bool changedSoftware = UpdateSoftware(unzippedSoftware);
 
                     TriggerUpdate();
+
+                    if (changedSoftware)
+                    {
+                        softwareUpdated?.Invoke(this, EventArgs.Empty);
+
+                        // we installed new version, no more need to check it
+                        HasDefinition = false;
+                        ObjectContainer.Get<IApplContext>().SaveForceUiThread();
+                    }
                 }
                 catch (Exception ex)
                 {
