@@ -31,7 +31,9 @@ internal static class XxteaCipher
         ToUInt32Array(data, offset, length, block, 0);
         // Always four words, so a key shorter than 16 bytes leaves its upper words zero.
         uint[] keyWords = new uint[4];
-        ToUInt32Array(key, 0, key.Length, keyWords, 0);
+        byte[] paddedKey = new byte[16];
+        Array.Copy(key, paddedKey, key.Length);
+        ToUInt32Array(paddedKey, 0, paddedKey.Length, keyWords, 0);
         EncryptBlock(block, keyWords);
         ToByteArray(block, 0, block.Length, data, offset);
     }
