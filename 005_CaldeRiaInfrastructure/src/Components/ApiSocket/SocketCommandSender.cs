@@ -164,7 +164,7 @@ namespace CaldeRia.Infrastructure.Components.ApiSocket
 
                 if (_useHttp)
                 {
-                    using (var client2 = ConnectionAbstractionFactory.CreateWebBasic(miner, 5000, null))
+                    using (var client2 = ConnectionAbstractionFactory.CreateWebBasic(miner, timeoutSeconds * 1000, null))
                     {
                         // Data is appended as the URL path, so it is expected to start with "/",
                         // for example "/summary".
