@@ -30,9 +30,9 @@ namespace CaldeRia.Infrastructure.Components.Asic.Firmware
         freq = Freq;
 
       var result = 0D;
-      // Chips must not be null. Empty segments are dropped, so they do not count toward the
+      // A null Chips is treated as empty. Empty segments are dropped, so they do not count toward the
       // average.
-      var chips = Chips.Split(new []{':'}, StringSplitOptions.RemoveEmptyEntries);
+      var chips = (Chips ?? string.Empty).Split(new []{':'}, StringSplitOptions.RemoveEmptyEntries);
 
       if (chips.Length > 0)
       {
