@@ -66,7 +66,7 @@ namespace CaldeRia.Infrastructure.Components
     /// </summary>
     public static void CopyFromPrimitiveList<T>(List<T> fromList, List<T> toList) where T : struct
     {
-      if (fromList == null || toList == null)
+      if (fromList == null || toList == null || fromList == toList)
         return;
 
       toList.Clear();
