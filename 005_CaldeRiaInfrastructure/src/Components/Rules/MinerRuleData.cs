@@ -110,13 +110,14 @@ namespace CaldeRia.Infrastructure.Components.Rules
         }
 
         /// <summary>
-        /// The name is used as given, with no case folding. A mixed-case or padded name will not
-        /// match a stored key.
+        /// The name is folded the same way as in SetValue, so a mixed-case or padded name matches
+        /// its stored key.
         /// </summary>
         public void RemoveVariable(string variableName)
         {
             lock (lockObj)
             {
+                variableName = GetEffectiveVariableName(variableName);
                 if (Variables.ContainsKey(variableName))
                 {
                     string value;
@@ -145,20 +146,23 @@ namespace CaldeRia.Infrastructure.Components.Rules
         }
 
         /// <summary>
-        /// Reading and writing happen under separate locks, so two concurrent changes can lose an
-        /// update. A missing or non-numeric value starts from 0, so the first increment stores "1".
+        /// Reading and writing happen under one re-entrant lock, so concurrent changes are not
+        /// lost. A missing or non-numeric value starts from 0, so the first increment stores "1".
         /// </summary>
         public void ChangeByOne(string variableName, int change)
         {
-            string variableValue = GetValue(variableName);
-            long value = change;
-            long tmpValue;
-            if (long.TryParse(variableValue, out tmpValue))
+            lock (lockObj)
             {
-                value = tmpValue + change;
-            }
+                string variableValue = GetValue(variableName);
+                long value = change;
+                long tmpValue;
+                if (long.TryParse(variableValue, out tmpValue))
+                {
+                    value = tmpValue + change;
+                }
 
-            SetValue(variableName, value.ToString());
+                SetValue(variableName, value.ToString());
+            }
         }
 
         /// <summary>
