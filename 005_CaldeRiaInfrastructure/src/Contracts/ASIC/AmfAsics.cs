@@ -204,7 +204,7 @@ namespace CaldeRia.Infrastructure.Contracts.ASIC
             {KnownHardware.AntminerL3p, AmfType.AntminerL3p},
             {KnownHardware.AntminerL3pp, AmfType.AntminerL3p},
             {KnownHardware.AntminerS17, AmfType.AntminerS17},
-            {KnownHardware.AntminerS17Pro, AmfType.AntminerS17},
+            {KnownHardware.AntminerS17Pro, AmfType.AntminerS17p},
             {KnownHardware.AntminerS17p, AmfType.AntminerS17p},
             {KnownHardware.AntminerT17, AmfType.AntminerT17},
             {KnownHardware.AntminerT17p, AmfType.AntminerT17p},
