@@ -105,7 +105,7 @@ namespace CaldeRia.Infrastructure.Contracts.Clocking
         }
 
         /// <summary>
-        /// Force is not copied, so a cloned fan curve command always has Force false. The curve is
+        /// Force is copied along with the other base settings. The curve is
         /// copied through CloneHelper into the list the initializer already created.
         /// </summary>
         public override object Clone()
@@ -116,7 +116,8 @@ namespace CaldeRia.Infrastructure.Contracts.Clocking
                 Type = Type,
                 Value = Value,
                 SetDefault = SetDefault,
-                Auto = Auto
+                Auto = Auto,
+                Force = Force
             };
 
             CloneHelper.CopyFromBasicList(FanCurve, res.FanCurve);
