@@ -34,8 +34,9 @@ namespace CaldeRia.Infrastructure.Contracts.Clocking
                 foreach (string ignoreString in _ignoreList)
                 {
                     // Entries are trimmed only here, so "a, b" still matches "b"; an entry of only
-                    // spaces trims to empty and matches every name.
-                    if (gpuName.Contains(ignoreString.Trim()))
+                    // spaces trims to empty and is skipped.
+                    string trimmedIgnore = ignoreString.Trim();
+                    if (trimmedIgnore.Length > 0 && gpuName.Contains(trimmedIgnore))
                     {
                         ignoreMatch = true;
                         break;
