@@ -344,8 +344,8 @@ namespace CaldeRia.Infrastructure.Contracts.Commands.Batch
             // A new list is built so the copy and the source never share one list; adding or
             // removing parameters on either leaves the other unchanged. The constructor always
             // creates a list, but a null set here (for example by deserialization of a message
-            // without field 19) would make this constructor throw.
-            to.UpdateParamList = new List<AmfParamType>(from.UpdateParamList);
+            // without field 19) is kept as null in the copy.
+            to.UpdateParamList = from.UpdateParamList == null ? null : new List<AmfParamType>(from.UpdateParamList);
             to.CoolingMode = from.CoolingMode;
             to.TargetTemp = from.TargetTemp;
             to.AutoswitchProfiles = from.AutoswitchProfiles;
