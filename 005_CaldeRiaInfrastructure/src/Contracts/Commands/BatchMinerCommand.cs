@@ -97,6 +97,8 @@ namespace CaldeRia.Infrastructure.Contracts.Commands {
             to.RequestId = from.RequestId;
             // The id and host name lists go through CloneHelper with the target's existing lists,
             // rather than sharing the source's list objects.
+            if (to.MinerList == null && from.MinerList != null) to.MinerList = new List<int>();
+            if (to.HostnameList == null && from.HostnameList != null) to.HostnameList = new List<string>();
             CloneHelper.CopyFromPrimitiveList(from.MinerList, to.MinerList);
             CloneHelper.CopyFromBasicList(from.HostnameList, to.HostnameList);
             to.WaitTimePerMiner = from.WaitTimePerMiner;
