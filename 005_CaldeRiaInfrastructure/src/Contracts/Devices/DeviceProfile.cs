@@ -228,12 +228,11 @@ namespace CaldeRia.Infrastructure.Contracts.Devices
 		}
 
 		/// <summary>
-		/// The hash comes from the base type, not from ID, so equal profiles need not share a hash
-		/// code.
+		/// The hash comes from ID, matching Equals, so equal profiles share a hash code.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return this.ID.GetHashCode();
 		}
 	}
 }
