@@ -345,7 +345,7 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
         {
             // Restart and pool commands need an idle, connected, classic miner whose last status
             // reports privileged access.
-            if (!ControlState.PendingCommand && 
+            if (ControlState != null && !ControlState.PendingCommand && 
                 ControlState.ApiState == MinerApiState.Connected &&
                 IsClassic &&
                 (StatusUpdate?.Privileged ?? false))
