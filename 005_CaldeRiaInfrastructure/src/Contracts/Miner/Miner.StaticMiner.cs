@@ -560,6 +560,8 @@ namespace CaldeRia.Infrastructure.Contracts.Miner
             target.CustomPoolWallet = source.CustomPoolWallet;
             target.GpuSelectionType = source.GpuSelectionType;
             CloneHelper.CopyFromPrimitiveList(source.GpuSelectionList, target.GpuSelectionList);
+            target.UseGpuMapping = source.UseGpuMapping;
+            CloneHelper.CopyFromPrimitiveList(source.GpuOrderList, target.GpuOrderList);
             target.IsGenericWithMonitoring = source.IsGenericWithMonitoring;
             target.RunAsAdmin = source.RunAsAdmin;
             target.ExpectedDeviceCount = source.ExpectedDeviceCount;
