@@ -233,7 +233,7 @@ namespace CaldeRia.Infrastructure.Contracts.Pool
 
                         // Pools with no coin or with an unknown "-" algorithm are skipped, so they
                         // never overwrite a known algorithm.
-                        if (pool.Coin != null && pool.Coin.Algorithm != "-")
+                        if (algorithm == "-" && pool.Coin != null && pool.Coin.Algorithm != "-")
                         {
                             algorithm = pool.Coin.Algorithm;
                             return;
