@@ -48,6 +48,16 @@ namespace CaldeRia.Infrastructure.Contracts.Pool
             return other.Type == Type && other.ID == ID;
         }
 
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as PoolRef);
+        }
+
+        public override int GetHashCode()
+        {
+            return GetHashCode(this);
+        }
+
         /// <summary>
         /// Equality is by Type and ID only. Two distinct instances with the same pair are equal,
         /// and two nulls are equal.
