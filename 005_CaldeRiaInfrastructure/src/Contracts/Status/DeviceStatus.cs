@@ -89,7 +89,7 @@ namespace CaldeRia.Infrastructure.Contracts.Status
         /// <summary>
         ///   <para>Indicates that the device has average hash.</para>
         /// </summary>
-        [ProtoMember(13)]
+        [ProtoMember(13, IsRequired = true)]
         public bool HasAvgHash { get; set; }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace CaldeRia.Infrastructure.Contracts.Status
         /// <summary>
         ///   <para>Mining software device id.</para>
         /// </summary>
-        [ProtoMember(24)]
+        [ProtoMember(24, IsRequired = true)]
         public int MiningSoftwareDeviceId { get; set; } = -1;
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace CaldeRia.Infrastructure.Contracts.Status
         /// <summary>
         ///   <para>BUS ID in the operating system.</para>
         /// </summary>
-        [ProtoMember(26)]
+        [ProtoMember(26, IsRequired = true)]
         public int PciBusId { get; set; } = -1;
 
         /// <summary>
@@ -215,7 +215,7 @@ namespace CaldeRia.Infrastructure.Contracts.Status
         /// <summary>
         ///   <para>True if the device supports share statistics.</para>
         /// </summary>
-        [ProtoMember(36)]
+        [ProtoMember(36, IsRequired = true)]
         public bool SupportShareStats { get; set; }
 
         /// <summary>
