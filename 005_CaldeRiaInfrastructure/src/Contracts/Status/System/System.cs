@@ -285,14 +285,14 @@ namespace CaldeRia.Infrastructure.Contracts.Status.System
 	public class SensorValues
 	{
 		[DataMember]
-		[ProtoMember(1)]
+		[ProtoMember(1, IsRequired = true)]
 		public double Value { get; set; }
 
 		/// <summary>
 		/// Max value for example fan speed can vary from 1000 - 3000.
 		/// </summary>
 		[DataMember]
-		[ProtoMember(2)]
+		[ProtoMember(2, IsRequired = true)]
 		public double Max { get; set; }
 
 		/// <summary>
