@@ -16,7 +16,7 @@ namespace CaldeRia.Infrastructure.Entities.Engines.CudaMiner
         public const int DefaultApiPort = 4068;
         /// <summary>
         /// NeoScrypt has a name here but is not in SupportedAlgorithms, so it can be translated yet
-        /// is not advertised. Nist5 maps to "skein", so both directions of lookup use that name.
+        /// is not advertised. Nist5 maps to "nist5", so both directions of lookup use that name.
         /// </summary>
         private static Dictionary<CoinAlgorithm, string> _algorithmKernelEffectiveNames = new Dictionary<CoinAlgorithm, string>
             {
@@ -27,7 +27,7 @@ namespace CaldeRia.Infrastructure.Entities.Engines.CudaMiner
                 ,{ CoinAlgorithm.X13, "x13" }
                 ,{ CoinAlgorithm.X15, "x15" }
                 ,{ CoinAlgorithm.Groestl, "groestl" }
-                ,{ CoinAlgorithm.Nist5, "skein" }
+                ,{ CoinAlgorithm.Nist5, "nist5" }
                 ,{ CoinAlgorithm.Lyra2REv2, "lyra2v2" }
                 ,{ CoinAlgorithm.Qubit, "qubit" }
                 ,{ CoinAlgorithm.Quark, "quark" }
