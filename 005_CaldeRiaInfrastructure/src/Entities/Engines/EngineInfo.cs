@@ -71,7 +71,7 @@ namespace CaldeRia.Infrastructure.Entities.Engines
 		public string ZipPassword { get; set; }
 
 		[XmlIgnore]
-		public string Description => Name + (!string.IsNullOrEmpty(Version) && !IsUserCustomized ? " (" + Version : string.Empty);
+		public string Description => Name + (!string.IsNullOrEmpty(Version) && !IsUserCustomized ? " (" + Version + ")" : string.Empty);
 
 		[XmlIgnore]
 		public AlgorithmList SupportedAlgorithmList { get; set; }
