@@ -60,9 +60,8 @@ namespace CaldeRia.Infrastructure.Entities.Engines
             var name = this.Version ?? string.Empty;
             if (!string.IsNullOrEmpty(this.ComputeVersion))
             {
-                // The label always reads CUDA, even for OpenCL compute versions, and it ends with
-                // a closing quote that has no opening one.
-                name += " CUDA-" + this.ComputeVersion + "\"";
+                // The label always reads CUDA, even for OpenCL compute versions.
+                name += " CUDA-" + this.ComputeVersion;
             }
             return name;
         }
