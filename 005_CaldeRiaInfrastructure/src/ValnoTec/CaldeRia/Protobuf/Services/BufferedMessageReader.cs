@@ -70,10 +70,15 @@ namespace ValnoTec.CaldeRia.Protobuf.Services
         {
             int size = count ?? buffer.Length - offset;
             int readLength;
-            // Reads until the stream returns 0, so a short stream leaves the tail of the buffer as
-            // zeros rather than throwing.
-            while ((readLength = stream.Read(buffer, offset, size)) > 0)
+            // Reads until the requested count has arrived; a stream that ends first throws rather
+            // than leaving zeros in the tail of the buffer.
+            while (size > 0)
             {
+                readLength = stream.Read(buffer, offset, size);
+                if (readLength <= 0)
+                {
+                    throw new EndOfStreamException("Stream ended before the whole message was read.");
+                }
                 offset += readLength;
                 size -= readLength;
             }
