@@ -29,7 +29,9 @@ internal static class XxteaCipher {
         ToUInt32Array(data, offset, count, words, 0);
 
         var keyWords = new uint[WordSize];
-        ToUInt32Array(key, 0, key.Length, keyWords, 0);
+        var paddedKey = new byte[16];
+        Buffer.BlockCopy(key, 0, paddedKey, 0, key.Length);
+        ToUInt32Array(paddedKey, 0, paddedKey.Length, keyWords, 0);
 
         EncryptWords(words, keyWords);
         ToByteArray(words, 0, words.Length, data, offset);
