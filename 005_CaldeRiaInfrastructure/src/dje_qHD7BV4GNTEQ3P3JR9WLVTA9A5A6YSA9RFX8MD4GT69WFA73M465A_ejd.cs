@@ -71,7 +71,7 @@ internal sealed partial class dje_qHD7BV4GNTEQ3P3JR9WLVTA9A5A6YSA9RFX8MD4GT69WFA
                 // target's signature exactly.
                 for (var i = 0 ; i < argumentTypes.Length ; i++)
                 {
-                    il.Emit(System.Reflection.Emit.OpCodes.Ldarg, i);
+                    il.Emit(System.Reflection.Emit.OpCodes.Ldarg, (short)i);
                 }
 
                 System.Reflection.ConstructorInfo constructor = target as System.Reflection.ConstructorInfo;
