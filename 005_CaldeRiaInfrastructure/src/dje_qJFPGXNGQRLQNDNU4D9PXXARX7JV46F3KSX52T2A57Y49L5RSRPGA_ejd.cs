@@ -180,14 +180,11 @@ internal sealed partial class dje_qJFPGXNGQRLQNDNU4D9PXXARX7JV46F3KSX52T2A57Y49L
         dictionary.Add(source.aag.amz(), new fs(source.aag, new fz(csp)));
         dictionary.Add(source.aaa.amz(), new fs(source.aaa, new fz(cvz)));
         dictionary.Add(source.ade.amz(), new fs(source.ade, new fz(cts)));
-        dictionary.Add(source.zf.amz(), new fs(source.acj, new fz(dep)));
+        dictionary.Add(source.zf.amz(), new fs(source.zf, new fz(dep)));
         dictionary.Add(source.afk.amz(), new fs(source.afk, new fz(ctp)));
         dictionary.Add(source.abs.amz(), new fs(source.abs, new fz(ctf)));
         dictionary.Add(source.adp.amz(), new fs(source.adp, new fz(dbe)));
         dictionary.Add(source.aaq.amz(), new fs(source.aaq, new fz(dcq)));
-        // acj is registered under its own identifier here, independently of any other line that
-        // references source.acj. Removing or reordering this line has no effect on those other
-        // entries, since keys, not positions, decide lookup.
         dictionary.Add(source.acj.amz(), new fs(source.acj, new fz(ctw)));
         dictionary.Add(source.acr.amz(), new fs(source.acr, new fz(cry)));
         dictionary.Add(source.agl.amz(), new fs(source.agl, new fz(cxe)));
