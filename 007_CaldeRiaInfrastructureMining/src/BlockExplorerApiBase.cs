@@ -76,18 +76,17 @@ internal sealed class ScrapingBalanceExplorer : BlockExplorerApiBase
                 // Search order: the configured key as written, then ignoring case, then "balance"
                 // ignoring case. With no key set, the first two searches both look for "balance".
                 int balancePos = retVal.IndexOf(balanceKey ?? "balance");
+                int keyLength = (balanceKey ?? "balance").Length;
                 if (balancePos == -1) balancePos = retVal.IndexOf(balanceKey ?? "balance",
                    StringComparison.OrdinalIgnoreCase);
-                if (balancePos == -1) balancePos = retVal.IndexOf("balance",
-                   StringComparison.OrdinalIgnoreCase);
+                if (balancePos == -1) { balancePos = retVal.IndexOf("balance",
+                   StringComparison.OrdinalIgnoreCase); keyLength = "balance".Length; }
 
                 // A match at index 0 is treated as not found, as is -1.
                 if (balancePos > 0)
                 {
-                    // Skips seven characters, the length of "balance", whatever key matched. For
-                    // "Amount" (six letters) this also skips the next character, for example a
-                    // closing quote.
-                    retVal = retVal.Substring(balancePos + 7);
+                    // Skips the length of the key that matched.
+                    retVal = retVal.Substring(balancePos + keyLength);
                     // The value ends at the first separator. An endPos of 0, meaning nothing
                     // before the separator, is treated as no value.
                     int endPos = retVal.IndexOfAny(new char[] { ',', '\r', '\n', '}', ']' });
