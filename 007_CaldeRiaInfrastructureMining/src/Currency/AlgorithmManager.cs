@@ -31,7 +31,7 @@ namespace CaldeRia.Infrastructure.Mining.Currency
 
         /// <summary>
         /// Returned for any name not found, so callers never get null; it is one shared instance
-        /// that CopyFromStatic may modify.
+        /// that is never modified.
         /// </summary>
         private static readonly AlgorithmInfo UnknowAlgorithm = new AlgorithmInfo( "unknownAlg", string.Concat(Loc.GetString("unknownAlg"), @" (", Loc.GetString("unknownAlgM"), @")" ),
                                                                      0d, MetricPrefix.None, true, 0 );
@@ -175,6 +175,8 @@ namespace CaldeRia.Infrastructure.Mining.Currency
         public AlgorithmInfo GetCombinedAlgorithmInfo( string algorithm, bool useTransaction = true )
         {
             AlgorithmInfo retValue = GetUserDefinedAlgoInfo( algorithm, useTransaction );
+            if( ReferenceEquals( retValue, UnknowAlgorithm ) )
+                return GetStaticAlgorithmInfo( algorithm );
 
             // Built-in entries are refreshed from the static catalogue on every lookup, so
             // catalogue changes override stored name and defaults.
