@@ -120,15 +120,18 @@ namespace CaldeRia.Infrastructure.Mining.Currency
         {
             var provider = PerformanceEnum<CoinStatProvider>.GetString( ( int ) stats.SourceProviderType );
             double retValue = 1.0d;
-            // Process provider based specific
-            if( _coinSpecialAdjustments.TryGetValue( provider, out var listAdjust ) && !string.IsNullOrEmpty( stats.ShortName ) && listAdjust.TryGetValue( stats.ShortName, out var spValue ) )
+            lock( _locker )
             {
-                retValue = spValue;
-            }
-            else if( _specialAdjustments.TryGetValue( provider, out var addjustments ) && addjustments.TryGetValue( stats.Algorithm, out var algoAdjustment ) )
-            {
-                // Opening for some default special pricing for the provider.
-                retValue = algoAdjustment;
+                // Process provider based specific
+                if( _coinSpecialAdjustments.TryGetValue( provider, out var listAdjust ) && !string.IsNullOrEmpty( stats.ShortName ) && listAdjust.TryGetValue( stats.ShortName, out var spValue ) )
+                {
+                    retValue = spValue;
+                }
+                else if( _specialAdjustments.TryGetValue( provider, out var addjustments ) && addjustments.TryGetValue( stats.Algorithm, out var algoAdjustment ) )
+                {
+                    // Opening for some default special pricing for the provider.
+                    retValue = algoAdjustment;
+                }
             }
             return retValue;
         }
@@ -165,24 +168,27 @@ namespace CaldeRia.Infrastructure.Mining.Currency
             // Normalize and calculate ExpFactor
             algorithmRealName = ( algorithmRealName ?? string.Empty ).ToLowerInvariant( );
 
-            if( coinName != null && _coinExpFactor.TryGetValue( coinName, out double factor ) )
+            lock( _locker )
             {
-                return factor;
-            }
-
-            if( algorithm != null && _algorithmExpFactor.TryGetValue( algorithm, out factor ) )
-            {
-                return factor;
-            }
-
-            // Runs without the lock, and the first match in dictionary enumeration order wins when
-            // several signatures match.
-            foreach( var factorPair in _exactAlgorithmExpFactor )
-            {
-                var expSignature = factorPair.Key;
-                if( algorithmRealName.Contains( expSignature ) )
+                if( coinName != null && _coinExpFactor.TryGetValue( coinName, out double factor ) )
                 {
-                    return factorPair.Value;
+                    return factor;
+                }
+
+                if( algorithm != null && _algorithmExpFactor.TryGetValue( algorithm, out factor ) )
+                {
+                    return factor;
+                }
+
+                // Runs under the lock, and the first match in dictionary enumeration order wins when
+                // several signatures match.
+                foreach( var factorPair in _exactAlgorithmExpFactor )
+                {
+                    var expSignature = factorPair.Key;
+                    if( algorithmRealName.Contains( expSignature ) )
+                    {
+                        return factorPair.Value;
+                    }
                 }
             }
 
