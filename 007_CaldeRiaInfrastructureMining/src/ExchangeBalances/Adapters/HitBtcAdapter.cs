@@ -18,11 +18,14 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
 
         public override List<BalanceEntry> GetBalance(string apiKey, string apiSecret)
         {
-            var httpClient = ConnectionAbstractionFactory.CreateWebFull(0, true, false);
-            // This exchange authenticates with HTTP Basic auth built from the key and secret, so
-            // no request signing or nonce is needed.
-            httpClient.Headers.Add(HttpRequestHeader.Authorization, NetHelper.GetHttpBasicAuthValue(apiKey,apiSecret));
-            string data = httpClient.DownloadString(AppConstants.AppInfo.HITBTC_API_URL_BALANCES);
+            string data;
+            using (var httpClient = ConnectionAbstractionFactory.CreateWebFull(0, true, false))
+            {
+                // This exchange authenticates with HTTP Basic auth built from the key and secret, so
+                // no request signing or nonce is needed.
+                httpClient.Headers.Add(HttpRequestHeader.Authorization, NetHelper.GetHttpBasicAuthValue(apiKey,apiSecret));
+                data = httpClient.DownloadString(AppConstants.AppInfo.HITBTC_API_URL_BALANCES);
+            }
             
             //process data
             return ParseApi(data);
