@@ -88,7 +88,7 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
             {"XETH","ETH"},
             {"XLTC","LTC"},
             {"SCP","SCC"},
-            {"ZEC","EC"},
+            {"XZEC","ZEC"},
             {"XXRP","XRP"}
 
         };
