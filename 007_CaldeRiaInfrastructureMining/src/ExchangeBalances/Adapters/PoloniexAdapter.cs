@@ -31,10 +31,10 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
 
         public override List<BalanceEntry> GetBalance(string apiKey, string apiSecret)
         {
-            // The seconds timestamp is followed by "&command=" so the nonce lands at the end of
+            // The seconds timestamp is sent as the nonce parameter at the end of
             // the post body.
-            string nonce = Helper.ConvertToUnixTimestamp(DateTime.UtcNow).ToString() + @"&command=";
-            string post = @"command=returnCompleteBalances&" + nonce;
+            string nonce = Helper.ConvertToUnixTimestamp(DateTime.UtcNow).ToString();
+            string post = @"command=returnCompleteBalances&nonce=" + nonce;
 
             // The signature covers exactly the post bytes sent below, so post must not change
             // after this line.
@@ -56,13 +56,15 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
 
             var entries = new List<BalanceEntry>();
             dynamic json = JObject.Parse(apiData);
-            // Every top-level property of the reply is taken as a coin whose value must convert to
-            // double; any other property makes the cast throw.
+            // Every top-level property of the reply is taken as a coin; an object value gives its
+            // available amount, otherwise the value must convert to double.
             foreach (var entryExchangeToken in json)
             {
                 BalanceEntry be = new BalanceEntry();
                 be.CoinShortName = entryExchangeToken.Name;
-                be.Balance = (double)entryExchangeToken.Value;
+                be.Balance = entryExchangeToken.Value is JObject
+                    ? (double)entryExchangeToken.Value["available"]
+                    : (double)entryExchangeToken.Value;
                 entries.Add(be);
             }
             return entries;
