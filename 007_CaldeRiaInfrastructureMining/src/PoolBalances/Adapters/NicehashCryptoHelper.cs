@@ -84,9 +84,11 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
         {
             var enc = Encoding.Default;
             var baText2 = enc.GetBytes(message);
-            var hmac = new HMACSHA256(enc.GetBytes(key));
-            var baHashedText = hmac.ComputeHash(baText2);
-            return string.Join(string.Empty, baHashedText.ToList().Select(_ => _.ToString("x2")).ToArray());
+            using (var hmac = new HMACSHA256(enc.GetBytes(key)))
+            {
+                var baHashedText = hmac.ComputeHash(baText2);
+                return string.Join(string.Empty, baHashedText.ToList().Select(_ => _.ToString("x2")).ToArray());
+            }
         }
 
         public string Get(string url)
@@ -96,22 +98,24 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
 
         public string Get(string url, bool auth, string time)
         {
-            var client = new WebClient();
-            if (auth)
+            using (var client = new WebClient())
             {
-                // A fresh GUID gives each request its own nonce. The caller's time is signed and
-                // sent unchanged as X-Time.
-                var nonce = Guid.NewGuid().ToString();
-                var signature = getSignature(apiSecret, apiKey, time, nonce, orgId, "GET",
-                    getPath(url), getQuery(url), null);
-                client.Headers.Add("X-Time", time);
-                client.Headers.Add("X-Nonce", nonce);
-                client.Headers.Add("X-Auth", apiKey + ":" + signature);
-                client.Headers.Add("X-Organization-Id", orgId);
-            }
+                if (auth)
+                {
+                    // A fresh GUID gives each request its own nonce. The caller's time is signed and
+                    // sent unchanged as X-Time.
+                    var nonce = Guid.NewGuid().ToString();
+                    var signature = getSignature(apiSecret, apiKey, time, nonce, orgId, "GET",
+                        getPath(url), getQuery(url), null);
+                    client.Headers.Add("X-Time", time);
+                    client.Headers.Add("X-Nonce", nonce);
+                    client.Headers.Add("X-Auth", apiKey + ":" + signature);
+                    client.Headers.Add("X-Organization-Id", orgId);
+                }
 
-            // Only the url argument is signed; urlRoot is prepended just for the download.
-            return client.DownloadString(urlRoot + url);
+                // Only the url argument is signed; urlRoot is prepended just for the download.
+                return client.DownloadString(urlRoot + url);
+            }
         }
     }
 }
