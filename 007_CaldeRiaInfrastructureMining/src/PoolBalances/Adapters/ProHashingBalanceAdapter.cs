@@ -32,9 +32,9 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
         {
             var ret = new List<BalanceUserStats>();
 
-            // Only the user name is checked here, so an entry with an API key but no user name
+            // An entry with neither a user name nor an API key
             // gets an empty list.
-            if (!string.IsNullOrEmpty(poolBalanceUser.User))
+            if (!string.IsNullOrEmpty(poolBalanceUser.User) || !string.IsNullOrEmpty(poolBalanceUser.ApiKey))
             {
                 var json = BalanceAdapterHelper.GetJson(url,referer);
 
