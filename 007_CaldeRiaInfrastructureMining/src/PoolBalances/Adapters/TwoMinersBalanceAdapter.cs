@@ -42,7 +42,7 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
                 {
                     // Coins listed here report amounts in units of 1e9, the rest in 1e8. For
                     // example, a raw balance of 250000000 becomes 2.5 under the 1e8 factor.
-                    double factor = defaultCoinShortName == "btg" || defaultCoinShortName == "rvn" || defaultCoinShortName == "zec" || defaultCoinShortName == EmbeddedStringResolver.LookupString(1883058295) ? 1000000000.0d : 100000000.0d;
+                    double factor = string.Equals(defaultCoinShortName, "btg", StringComparison.OrdinalIgnoreCase) || string.Equals(defaultCoinShortName, "rvn", StringComparison.OrdinalIgnoreCase) || string.Equals(defaultCoinShortName, "zec", StringComparison.OrdinalIgnoreCase) || defaultCoinShortName == EmbeddedStringResolver.LookupString(1883058295) ? 1000000000.0d : 100000000.0d;
                     // This override runs after the default choice, so the 1e12 factor wins for
                     // this coin.
                     if(defaultCoinShortName == EmbeddedStringResolver.LookupString(1883059926))
