@@ -45,7 +45,7 @@ sealed class TransactionSumBalanceApi : BlockExplorerApiBase
                 // 0 is returned.
                 if (balance.Count > 0)
                 {
-                    website = WebHelper.SafePostJson("https://blockchain.info/balance?cors=1", String.Format("{{\"addresses\":[\"{0}\"]}}", String.Join(",", balance), walletId), true);
+                    website = WebHelper.SafePostJson("https://blockchain.info/balance?cors=1", String.Format("{{\"addresses\":[\"{1}\"]}}", String.Join(",", balance), walletId), true);
                     jsonData = JObject.Parse(website);
                     foreach (var item in jsonData)
                     {
