@@ -266,6 +266,11 @@ namespace CaldeRia.ResourceAccess
 
                     foreach (AbGpu gpu in clockingSettings.GpuList)
                     {
+                        if (!IsGpuSelectedForApply(selectedGpuList, gpu.ID))
+                        {
+                            continue;
+                        }
+
                         var foundMappingList = FindMapping(group, gpu);
                         if (foundMappingList.Count > 0)
                         {
