@@ -37,11 +37,10 @@ namespace CaldeRia.ResourceAccess.SecureShell
                 {
                     connection.Result = ResultCode.SendingCommands;
                     string[] commandsSplit;
-                    // As a single command, "&& " joins are replaced by spaces and the whole text
-                    // is sent in one go.
+                    // As a single command, the whole text, "&& " joins included, is sent in one go.
                     if (asSingleCommand)
                     {
-                        commandsSplit = new[] { commands.Replace("&& ", " ") };
+                        commandsSplit = new[] { commands };
                     }
                     else
                     {
