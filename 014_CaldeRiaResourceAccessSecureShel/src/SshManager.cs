@@ -91,8 +91,14 @@ namespace CaldeRia.ResourceAccess.SecureShell
         {
             try
             {
-                _ssh.Disconnect();
-                _ssh.Dispose();
+                try
+                {
+                    _ssh.Disconnect();
+                }
+                finally
+                {
+                    _ssh?.Dispose();
+                }
             }
             catch (Exception exc)
             {
