@@ -87,8 +87,10 @@ namespace CaldeRia.ResourceAccess.SystemMonitor
             DateTime dtStartTime = DateTime.UtcNow;
             try
             {
-                ManagementObject mo = new ManagementObject(@"Win32_OperatingSystem=@");
-                dtStartTime = ManagementDateTimeConverter.ToDateTime(mo["LastBootUpTime"].ToString());
+                using (ManagementObject mo = new ManagementObject(@"Win32_OperatingSystem=@"))
+                {
+                    dtStartTime = ManagementDateTimeConverter.ToDateTime(mo["LastBootUpTime"].ToString());
+                }
             }
             catch
             {
@@ -117,8 +119,10 @@ namespace CaldeRia.ResourceAccess.SystemMonitor
         {
             try
             {
-                RegistryKey regKey = Registry.LocalMachine.OpenSubKey(path);
-                return regKey == null ? string.Empty : (string)regKey.GetValue(key);
+                using (RegistryKey regKey = Registry.LocalMachine.OpenSubKey(path))
+                {
+                    return regKey == null ? string.Empty : (string)regKey.GetValue(key);
+                }
             }
             catch
             {
