@@ -63,12 +63,11 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux
           int result1 = 0;
           int result2 = 0;
           string consoleOutput1 = ProcessHelper.GetConsoleOutput("cat", CommandBuilder.SysRoot + "/sys/class/hwmon/hwmon*/temp*_input", null);
-          int.TryParse(consoleOutput1?.Trim(), out result1);
+          int.TryParse(consoleOutput1?.Split(new char[2]{ '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault()?.Trim(), out result1);
           string consoleOutput2 = ProcessHelper.GetConsoleOutput("cat", CommandBuilder.SysRoot + "/sys/class/hwmon/hwmon*/temp*_max", null);
           int.TryParse(consoleOutput2?.Trim(), out result2);
-          // Only the first value from the combined output can parse, so this takes the larger of
-          // one input and one max reading, e.g. 52000 and 100000 give 100.
-          int result3 = result1 > result2 ? result1 : result2;
+          // The first input reading is used; the max reading is a threshold, not a temperature.
+          int result3 = result1;
           if (result3 > 0)
             cpuStatus.CoreTempList.Add(new SensorValues((double) (result3 / 1000)));
         }
@@ -435,7 +434,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux
           char[] separator = new char[2]{ ' ', '\t' };
           string[] strArray = str.Split(separator, StringSplitOptions.RemoveEmptyEntries);
           if (strArray.Length >= 3)
-            return new CpuAvgLoad(SafeConvert.ToInt32(double.Parse(strArray[0]) * 100.0), uptimeSeconds >= 300 ? SafeConvert.ToInt32(double.Parse(strArray[1]) * 100.0) : -1, uptimeSeconds >= 900 ? SafeConvert.ToInt32(double.Parse(strArray[2]) * 100.0) : -1);
+            return new CpuAvgLoad(SafeConvert.ToInt32(double.Parse(strArray[0], CultureInfo.InvariantCulture) * 100.0), uptimeSeconds >= 300 ? SafeConvert.ToInt32(double.Parse(strArray[1], CultureInfo.InvariantCulture) * 100.0) : -1, uptimeSeconds >= 900 ? SafeConvert.ToInt32(double.Parse(strArray[2], CultureInfo.InvariantCulture) * 100.0) : -1);
         }
       }
       catch (Exception ex)
