@@ -177,9 +177,9 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux
 
         private DateTime GetStartupTimestampUtc()
         {
-            // Environment.TickCount is a signed 32-bit millisecond count that wraps after about
-            // 24.9 days, so the estimated boot time drifts after long uptimes.
-            return DateTime.UtcNow - TimeSpan.FromMilliseconds(Environment.TickCount);
+            // Environment.TickCount64 is a 64-bit millisecond count since boot, so the estimated
+            // boot time stays valid after long uptimes.
+            return DateTime.UtcNow - TimeSpan.FromMilliseconds(Environment.TickCount64);
         }
 
         private string GetOsVersion()
