@@ -67,9 +67,8 @@ internal sealed class GpuInfoReader2
                 {
                     if (info.StartsWith("junction:", StringComparison.InvariantCultureIgnoreCase))
                     {
-                        // Substring(5) skips five characters, so the stored name keeps part of the
-                        // nine-character "junction:" prefix.
-                        amdGpuInfo.SetName(info.Substring(5).Trim());
+                        // The substring skips the whole nine-character "junction:" prefix.
+                        amdGpuInfo.SetName(info.Substring("junction:".Length).Trim());
                         // The device id is the hex text between the first two colons of that name;
                         // the Safe helpers are relied on to handle a name lacking them.
                         var pciId = StringHelper.SafeGetMiddlePart(amdGpuInfo.GetName(), ":", ":", StringComparison.Ordinal).Trim();
