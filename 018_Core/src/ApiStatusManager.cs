@@ -236,8 +236,9 @@ internal sealed class ApiStatusManager : IApiIntegrationManager
 				{
 					// Share counts per side come from the API's first primary and first dual pool,
 					// replacing the miner-wide totals set earlier.
-					primaryPools[0].Accepted = firstPrimaryPool.Accepted;
-					primaryPools[0].Rejected = firstPrimaryPool.Rejected;
+					var topPrimaryPool = primaryPools.OrderBy(x => x.Priority).First();
+					topPrimaryPool.Accepted = firstPrimaryPool.Accepted;
+					topPrimaryPool.Rejected = firstPrimaryPool.Rejected;
 				}
 			}
 			if (dualPools.Count > 0)
@@ -245,8 +246,9 @@ internal sealed class ApiStatusManager : IApiIntegrationManager
 				var firstDualPool = apiIntegration.GetFirstDualPool();
 				if (firstDualPool != null)
 				{
-					dualPools[0].Accepted = firstDualPool.Accepted;
-					dualPools[0].Rejected = firstDualPool.Rejected;
+					var topDualPool = dualPools.OrderBy(x => x.Priority).First();
+					topDualPool.Accepted = firstDualPool.Accepted;
+					topDualPool.Rejected = firstDualPool.Rejected;
 				}
 			}
 			// Output order is all primaries then all dual pools, not priority order.
