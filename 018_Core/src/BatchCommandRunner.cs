@@ -95,7 +95,10 @@ internal sealed class BatchCommandRunner
                 }
                 else
                 {
-                    result = System.Diagnostics.Process.Start(batchInfo).Id;
+                    using (System.Diagnostics.Process batchProcess = System.Diagnostics.Process.Start(batchInfo))
+                    {
+                        result = batchProcess.Id;
+                    }
                 }
                 // A result of zero or less counts as not completed; a timeout is only logged, and
                 // the batch process is left running.
