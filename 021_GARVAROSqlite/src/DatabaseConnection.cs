@@ -44,9 +44,9 @@ namespace GARVARO.Sqlite
             }
             catch (Exception ex)
             {
-                // Failures are only logged, so _connection may stay null and later calls on it
-                // will then throw.
+                // Failures are logged and then passed on to the caller.
                 Infrastructure.Logger.LogException(ex);
+                throw;
             }
         }
 
@@ -153,8 +153,11 @@ namespace GARVARO.Sqlite
                     // written, before the next row changes last_insert_rowid.
                     if (command.IsInsert)
                     {
-                        int id = Convert.ToInt32(new SQLiteCommand("SELECT last_insert_rowid()", _connection).ExecuteScalar());
-                        dbCommand.Update(id);
+                        using (var idCmd = new SQLiteCommand("SELECT last_insert_rowid()", _connection))
+                        {
+                            int id = Convert.ToInt32(idCmd.ExecuteScalar());
+                            dbCommand.Update(id);
+                        }
                     }
 
                 }
