@@ -235,11 +235,13 @@ namespace CaldeRia.App.Coins.Images
             // over a stored one.
             if (missingFilePath != null && System.IO.File.Exists(missingFilePath))
             {
-                img = ((Bitmap)Image.FromFile(missingFilePath)).ResizeBitmap( 48, 48);
+                using (var srcImg = (Bitmap)Image.FromFile(missingFilePath))
+                    img = srcImg.ResizeBitmap( 48, 48);
             }
             else if (coinFilePath != null && System.IO.File.Exists(coinFilePath))
             {
-                img = ((Bitmap)Image.FromFile(coinFilePath)).ResizeBitmap(48, 48);
+                using (var srcImg = (Bitmap)Image.FromFile(coinFilePath))
+                    img = srcImg.ResizeBitmap(48, 48);
             }
 
             return img;
@@ -251,6 +253,9 @@ namespace CaldeRia.App.Coins.Images
             if (coinFilePath == null)
                 throw new ArgumentException("Coin image file name must refer to a file inside the storage folder.", nameof(shortName));
             System.IO.File.WriteAllBytes(coinFilePath, bytes);
+            Bitmap removedImg;
+            coinImgCache.TryRemove(shortName, out removedImg);
+            coinImgSmallCache.TryRemove(shortName, out removedImg);
         }
 
         private static string GetPngPathInFolder(string folder, string shortName)
