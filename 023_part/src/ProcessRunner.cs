@@ -153,7 +153,7 @@ public sealed class ProcessRunner
 
     public void QueueLine(string data)
     {
-        QueueInput(data + Environment.NewLine);
+        QueueInput(data);
     }
 
     private async void ConsumeErrorOutput()
@@ -187,12 +187,16 @@ public sealed class ProcessRunner
         var sb = new StringBuilder();
 
         var buffer = new char[1024];
-        // HasExited is checked before each read here, unlike the error loop.
-        while (!_process.HasExited)
+        // Reads until the stream ends, so output written just before exit is still delivered.
+        while (true)
         {
             sb.Clear();
 
             var readCount = await _process.StandardOutput.ReadAsync(buffer, 0, buffer.Length);
+            if (readCount == 0)
+            {
+                break;
+            }
             sb.Append(new string(buffer, 0, readCount));
 
             OnErrorReceived(sb.ToString());
@@ -206,13 +210,21 @@ public sealed class ProcessRunner
         {
             Thread.Sleep(1);
 
-            if (_stdInString != null)
+            string pending;
+            lock (_stdInQueueLock)
             {
-                await _process.StandardInput.WriteLineAsync(_stdInString);
+                pending = _stdInString;
+            }
+            if (pending != null)
+            {
+                await _process.StandardInput.WriteLineAsync(pending);
                 await _process.StandardInput.FlushAsync();
                 lock (_stdInQueueLock)
                 {
-                    _stdInString = null;
+                    if (ReferenceEquals(_stdInString, pending))
+                    {
+                        _stdInString = null;
+                    }
                 }
             }
         }
