@@ -120,12 +120,15 @@ namespace BriraRex.IntelliCom.Channel
 
         /// <summary>
         /// Random.Next excludes the upper bound, so the defaults give 5000 to 24999 ms; Min greater
-        /// than Max throws ArgumentOutOfRangeException. The shared Random instance is not
+        /// than Max throws ArgumentOutOfRangeException. Access to the shared Random instance is
         /// synchronised across threads.
         /// </summary>
         public int GetReconnectTimeout()
         {
-            return rnd.Next(ReconnectTimeMin, ReconnectTimeMax);
+            lock (rnd)
+            {
+                return rnd.Next(ReconnectTimeMin, ReconnectTimeMax);
+            }
         }
     }
 }
