@@ -44,9 +44,10 @@ namespace BriraRex.IntelliCom.Channel
         /// </summary>
         public async Task<ITransport> Connect()
         {
+            TcpClient client = null;
             try
             {
-                var client = new TcpClient();
+                client = new TcpClient();
                 // Send and receive timeouts apply to synchronous socket calls only, not to the
                 // async stream reads and writes used by TcpTransport.
                 client.ReceiveTimeout = 120000; // 2 min
@@ -59,6 +60,10 @@ namespace BriraRex.IntelliCom.Channel
             {
                 // Only SocketException is caught; other failures propagate to the caller.
                 Logger.LogWarning("Failed to connect to " + Endpoint + ", error: " + ex.SocketErrorCode.ToString());
+                if (client != null)
+                {
+                    ((IDisposable)client).Dispose();
+                }
             }
             return null;
         }
