@@ -50,7 +50,15 @@ namespace BriraRex.IntelliCom.Channel
 #endif
                 // No cancellation token, so the connect attempt runs until it succeeds or the
                 // socket fails.
-                await client.ConnectAsync(new Uri(Endpoint), CancellationToken.None).ConfigureAwait(false);
+                try
+                {
+                    await client.ConnectAsync(new Uri(Endpoint), CancellationToken.None).ConfigureAwait(false);
+                }
+                catch
+                {
+                    client.Dispose();
+                    throw;
+                }
                 return new WebsocketTransport(client);
             } catch (WebSocketException ex)
             {
