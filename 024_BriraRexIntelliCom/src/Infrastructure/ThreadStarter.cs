@@ -65,8 +65,9 @@ namespace BriraRex.IntelliCom.Infrastructure
             }
             catch
             {
-                // A failed start is swallowed, leaving IsAlive false.
+                // A failed start leaves IsAlive false and is passed on to the caller.
                 _thread = null;
+                throw;
             }
             finally
             {
@@ -76,6 +77,7 @@ namespace BriraRex.IntelliCom.Infrastructure
 
         public void Stop(Action stopAction)
         {
+            Thread thread;
             lock (_lock)
             {
                 // A second Stop while one is in progress, or a Stop with no thread, returns at
@@ -86,6 +88,7 @@ namespace BriraRex.IntelliCom.Infrastructure
                 }
 
                 ShouldStop = true;
+                thread = _thread;
             }
 
             if (stopAction != null)
@@ -95,8 +98,14 @@ namespace BriraRex.IntelliCom.Infrastructure
                 stopAction();
             }
 
-            _thread.Join();
-            _thread = null;
+            thread.Join();
+            lock (_lock)
+            {
+                if (_thread == thread)
+                {
+                    _thread = null;
+                }
+            }
 
             // Reset last so a later Start and Stop cycle works again.
             ShouldStop = false;
