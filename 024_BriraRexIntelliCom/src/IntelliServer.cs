@@ -65,6 +65,7 @@ namespace BriraRex.IntelliCom
         /// </summary>
         private TcpListener _socket;
         private bool _disposed;
+        private readonly object _channelsLock = new object();
 
         /// <summary>
         /// Create new TCP server.
@@ -225,8 +226,12 @@ namespace BriraRex.IntelliCom
             // Close(id) reached while closing, for example through OnChannelClosed, then finds
             // nothing to remove and does not close a channel a second time. Clients accepted
             // meanwhile go into the new dictionary and stay open.
-            var tmp = Channels;
-            Channels = new ConcurrentDictionary<int, ChannelHandler>();
+            ConcurrentDictionary<int, ChannelHandler> tmp;
+            lock (_channelsLock)
+            {
+                tmp = Channels;
+                Channels = new ConcurrentDictionary<int, ChannelHandler>();
+            }
             foreach (var channel in tmp.Values)
             {
                 CloseChannel(channel);
@@ -394,8 +399,18 @@ namespace BriraRex.IntelliCom
             // The loop ends once Stop has cleared _socket. This is checked only between accepts.
             while (_socket != null)
             {
-                var client = await _socket.AcceptTcpClientAsync().ConfigureAwait(false);
-                NewClient(client);
+                try
+                {
+                    var client = await _socket.AcceptTcpClientAsync().ConfigureAwait(false);
+                    NewClient(client);
+                }
+                catch (Exception ex)
+                {
+                    if (_socket != null)
+                    {
+                        Logger.LogException(ex, true, "Exception accepting client", false, true);
+                    }
+                }
             }
 
             Logger.LogInfo("IntelliCom server stopped listening for new incoming connections.", null);
@@ -410,7 +425,10 @@ namespace BriraRex.IntelliCom
             Logger.LogMessage($"Client {stream.Client.RemoteEndPoint} open as channel ID {channel.Id}");
             // The channel is registered before its handlers are attached. Replies are sent by
             // channel ID through GetChannel, so an unregistered channel could not be answered.
-            Channels.TryAdd(channel.Id, channel);
+            lock (_channelsLock)
+            {
+                Channels.TryAdd(channel.Id, channel);
+            }
 
             channel.OnClose += OnChannelClosed;
             channel.OnCommand += OnChannelCommand;
@@ -421,11 +439,11 @@ namespace BriraRex.IntelliCom
             ChannelConnected?.Invoke(this, channel);
         }
 
-        private void OnChannelEvent(object sender, MessageEventArgs args)
+        private async void OnChannelEvent(object sender, MessageEventArgs args)
         {
             try
             {
-                OnEvent(args.Channel, args.Message);
+                await OnEvent(args.Channel, args.Message).ConfigureAwait(false);
             }
             catch (Exception ex)
             {
