@@ -82,7 +82,8 @@ namespace GARVARO.Infrastructure.Buffers
         {
             lock (m_SynchObj)
             {
-                // Adding to a set makes a repeated release of the same id harmless.
+                // Adding to a set makes a repeated release of a still free id harmless; an id given out
+                // again must not be released by its earlier owner.
                 m_FreeAllocations.Add(allocationId);
             }
         }

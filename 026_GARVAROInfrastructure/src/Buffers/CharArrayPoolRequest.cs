@@ -28,6 +28,7 @@ namespace GARVARO.Infrastructure.Buffers
             if(doRelease)
             {
                 m_Pool.Release(m_AllocationId);
+                m_AllocationId = CharArrayPool.NotAllocated;
             }
         }
     }
