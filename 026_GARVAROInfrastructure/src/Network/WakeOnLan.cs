@@ -33,6 +33,7 @@ namespace GARVARO.Infrastructure.Network
         /// </summary>
         public void Wake(string macAddress, string broadcastIp)
         {
+            BroadcastClient client = null;
             try
             {
                 if (string.IsNullOrEmpty(macAddress))
@@ -53,7 +54,7 @@ namespace GARVARO.Infrastructure.Network
 
                 Logger.LogMessage("Sending WakeOnLan packet to mac:" + macAddress + " bip:" + broadcastIp);
 
-                BroadcastClient client = new BroadcastClient();
+                client = new BroadcastClient();
                 // Connects to the given broadcast address on a fixed port; a malformed broadcastIp
                 // throws and is logged below.
                 client.Connect(IPAddress.Parse(broadcastIp), 12287);
@@ -90,6 +91,13 @@ namespace GARVARO.Infrastructure.Network
             catch (Exception ex)
             {
                 Logger.LogException(ex, true, "Sending to mac:" + macAddress);
+            }
+            finally
+            {
+                if (client != null)
+                {
+                    client.Close();
+                }
             }
         }
     }
