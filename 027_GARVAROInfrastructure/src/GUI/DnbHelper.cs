@@ -34,10 +34,10 @@ namespace GARVARO.Infrastructure.GUI
             var imageAspect = (float)image.Width / image.Height;
             var panelAspect = (float)panel.Width / panel.Height;
 
-            // A narrower image than the panel is scaled to the panel width and centred vertically;
+            // A wider image than the panel is scaled to the panel width and centred vertically;
             // otherwise it is scaled to the height and centred horizontally. E.g. a 100x200 image
             // in a 300x300 panel becomes 150x300 at x = 75.
-            if (imageAspect < panelAspect)
+            if (imageAspect > panelAspect)
                 expandFirst = true;
 
             if (expandFirst)
