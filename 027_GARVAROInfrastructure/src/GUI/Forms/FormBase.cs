@@ -177,10 +177,10 @@ namespace GARVARO.Infrastructure.GUI.Forms
             // A custom location is clamped at the left, top and bottom edges; the right edge is
             // not checked.
             Location = customLocation;
-            if (Location.X < 0)
+            if (Location.X < GetScreenWorkingArea().Left)
                 Location = new Point(GetScreenWorkingArea().Left, Location.Y);
 
-            if (Location.Y < 0)
+            if (Location.Y < GetScreenWorkingArea().Top)
                 Location = new Point(Location.X, GetScreenWorkingArea().Top);
 
             // For a form taller than the area this puts Location.Y above the top.
