@@ -72,6 +72,7 @@ namespace GARVARO.Infrastructure.ServiceModel
             R _result = default(R);
             bool bSuccess = false;
             bool bFaulted = false;
+            bool bBusinessFault = false;
             try
             {
 
@@ -102,10 +103,11 @@ namespace GARVARO.Infrastructure.ServiceModel
             }
             catch (Exception e)
             {
+                bBusinessFault = e is FaultException;
                 exceptionHandled = HandleServiceException(e);
-                if (enableExceptions && !exceptionHandled) throw e;
+                if (enableExceptions && (!exceptionHandled || bBusinessFault)) throw e;
 
-                if(!exceptionHandled && !(e is EndpointNotFoundException)) Logger.LogException(e, false, ". " + serverName);
+                if((!exceptionHandled || bBusinessFault) && !(e is EndpointNotFoundException)) Logger.LogException(e, false, ". " + serverName);
             }
 
             if (bFaulted)
@@ -117,7 +119,7 @@ namespace GARVARO.Infrastructure.ServiceModel
             }
 
             //if we bifurcated out early try a new connection
-            if (!bSuccess && exceptionHandled)
+            if (!bSuccess && exceptionHandled && !bBusinessFault)
             {
                 try
                 {
