@@ -414,13 +414,13 @@ namespace BclCrypto
             }
             finally
             {
-                // Pins are released even when the native call fails. The MAC context handle is not
-                // released in this block.
+                // Pins are released even when the native call fails.
                 inputHandle.abyyz();
                 outputHandle.abyyz();
                 nonceHandle.abyyz();
                 tagHandle.abyyz();
                 authDataHandle.abyyz();
+                macContextHandle.abyyz();
             }
 
             return result;
