@@ -106,7 +106,7 @@ namespace Rebex.Drawing
             }
             if (selector == null)
             {
-                throw new ArgumentNullException("source");
+                throw new ArgumentNullException("selector");
             }
             // Both null checks take effect only on the first MoveNext.
             foreach (TSource item in source)
