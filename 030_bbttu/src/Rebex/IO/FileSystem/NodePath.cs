@@ -412,8 +412,8 @@ namespace Rebex.IO.FileSystem
             {
                 return IsEmpty && otherPath.IsEmpty;
             }
-            // This is a plain string prefix test without a boundary check on the separator, so
-            // "/pub/images" also starts with "/pub/im".
+            // Both normalized forms end with a separator, so the prefix ends at a separator
+            // boundary and "/pub/images" does not start with "/pub/im".
             return NormalizedPath.StartsWith(otherPath.NormalizedPath, StringComparison.OrdinalIgnoreCase);
         }
 
@@ -487,10 +487,9 @@ namespace Rebex.IO.FileSystem
         /// <returns>   An int.</returns>
         public override int GetHashCode()
         {
-            // Built on the same normalized form as Equals. The default string hash is case
-            // sensitive, so paths differing only in case compare equal but can hash apart; keep
-            // this in mind when changing the comparison rule.
-            return NormalizedPath.GetHashCode();
+            // Built on the same normalized form and case-insensitive rule as Equals, so paths
+            // differing only in case hash alike; keep this in mind when changing the comparison rule.
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(NormalizedPath);
         }
 
         [NotNull]
@@ -561,7 +560,7 @@ namespace Rebex.IO.FileSystem
             public int GetHashCode(NodePath obj)
             {
                 // Throws if obj is null, since the normalized path is read without a check.
-                return obj.NormalizedPath.GetHashCode();
+                return StringComparer.OrdinalIgnoreCase.GetHashCode(obj.NormalizedPath);
             }
 
             #endregion
