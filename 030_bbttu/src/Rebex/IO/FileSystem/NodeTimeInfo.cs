@@ -115,10 +115,9 @@ namespace Rebex.IO.FileSystem
             switch (value.Kind)
             {
                 case DateTimeKind.Unspecified:
-                    // Rebuilding from its parts keeps the clock reading but drops everything below
-                    // whole seconds. 10:15:30.750 Unspecified becomes 10:15:30 Utc, while Local
-                    // and Utc inputs keep their fractions.
-                    return new DateTime(value.Year, value.Month, value.Day, value.Hour, value.Minute, value.Second, DateTimeKind.Utc);
+                    // Only the kind changes; the clock reading and its fractions of a second are
+                    // kept. 10:15:30.750 Unspecified becomes 10:15:30.750 Utc.
+                    return DateTime.SpecifyKind(value, DateTimeKind.Utc);
                 default:
                     return value.Kind == DateTimeKind.Local ? value.ToUniversalTime() : value;
             }
