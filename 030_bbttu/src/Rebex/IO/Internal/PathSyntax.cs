@@ -151,7 +151,7 @@ namespace Rebex.IO.Internal {
 				}
 				else if (part == "..") {
 					// In a rooted path, requiring i > 1 keeps ".." from removing the root.
-					if (i > 1) {
+					if (i > (performCleanup ? 1 : 0)) {
 						parts.RemoveRange(i - 1, 2);
 						i -= 2;
 					}
@@ -167,7 +167,7 @@ namespace Rebex.IO.Internal {
 			// Only the root is left, such as the empty root of "/". The extra empty part makes the
 			// join produce "/" instead of "".
 			if (parts.Count == 1 && performCleanup) {
-				parts.Insert(0, "");
+				parts.Add("");
 			}
 			return string.Join(DirectorySeparatorChar.ToString(), parts.ToArray());
 		}
