@@ -981,10 +981,10 @@ namespace Rebex.TerminalEmulation
 				case (char)0x08: return true;
 				case (char)0x09: return true;
 				case (char)0x0A: return true;
-				// Vertical tab and form feed count as non-control here. They stay buffered and
-				// advance cursorPosition like printable characters.
-				case (char)0x0B: return false;
-				case (char)0x0C: return false;
+				// Vertical tab and form feed count as control characters here. They flush the
+				// buffer and let the console apply their cursor effect.
+				case (char)0x0B: return true;
+				case (char)0x0C: return true;
 				case (char)0x0D: return true;
 				case (char)0x7f: return true;
 				default: return false;
