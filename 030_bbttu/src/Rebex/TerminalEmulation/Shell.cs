@@ -1103,7 +1103,8 @@ namespace Rebex.TerminalEmulation
 							if (!_echoEnabled ||
 									_isCmdShell ||
 									echoEolDuplicates != 0 ||
-									_stringBuilder[echoIndex + _customPrompt.Length] != '$')
+									(echoIndex + _customPrompt.Length < _stringBuilder.Length &&
+									_stringBuilder[echoIndex + _customPrompt.Length] != '$'))
 							{
 								break;
 							}
