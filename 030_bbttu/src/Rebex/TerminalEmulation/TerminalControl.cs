@@ -696,6 +696,11 @@ namespace Rebex.TerminalEmulation
 			{
 				solidBrush.Dispose();
 			}
+			if (cursorBlinkTimer != null)
+			{
+				cursorBlinkTimer.Dispose();
+			}
+			StopMouseSelection();
 			activeCanvasHandle = IntPtr.Zero;
 			terminalArea.DisposeManagedResources();
 
@@ -770,6 +775,7 @@ namespace Rebex.TerminalEmulation
 				if (handle != IntPtr.Zero && activeCanvasHandle != handle && !RecreatingHandle)
 				{
 					canvasUpdating = true;
+					canvas = null;
 					terminalArea.ResetCanvas(CreateCanvas());
 					activeCanvasHandle = Handle;
 					canvasUpdating = false;
@@ -836,6 +842,7 @@ namespace Rebex.TerminalEmulation
 			Region toPaint = terminalBounds.Clone();
 			toPaint.Intersect(updateRegion);
 			updateRegion.Exclude(terminalBounds);
+			terminalBounds.Dispose();
 
 			Graphics g = e.Graphics;
 			if (!updateRegion.IsEmpty(g))
@@ -861,6 +868,9 @@ namespace Rebex.TerminalEmulation
 
 			if (toPaint.IsEmpty(g))
 			{
+				toPaint.Dispose();
+				updateRegion.Dispose();
+				updateRegion = null;
 				return;
 			}
 
@@ -885,6 +895,7 @@ namespace Rebex.TerminalEmulation
 			{
 				if (mainCanvas != null)
 					((IDisposable)mainCanvas).Dispose();
+				toPaint.Dispose();
 			}
 		}
 
