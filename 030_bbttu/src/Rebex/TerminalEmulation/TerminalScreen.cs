@@ -178,7 +178,7 @@ namespace Rebex.TerminalEmulation
         /// </summary>
         public void Clear()
         {
-            Clear(false);
+            Clear(true);
         }
 
         /// <summary>
