@@ -46,6 +46,8 @@ namespace bbttu
                 {
                     algorithm.afjuf(true);
                 }
+
+                return true;
             }
             catch
             {
