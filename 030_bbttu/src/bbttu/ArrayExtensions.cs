@@ -65,18 +65,18 @@ namespace bbttu
             if (values == null) throw new ArgumentNullException("values");
             // An empty values list is rejected rather than returning -1.
             if (values.Length == 0) throw new ArgumentException("At least one argument is required.", "values");
-            // Values are tried in the order given, so the result is the match of the first value
-            // that occurs anywhere in the range, not the lowest index. For array {b, a} and values
-            // (a, b) this returns 1, not 0.
+            // Every value is tried, so the result is the lowest index in the range at which any
+            // value occurs. For array {b, a} and values (a, b) this returns 0.
+            int result = -1;
             foreach (T v in values)
             {
                 // An invalid startIndex or count makes Array.IndexOf throw
                 // ArgumentOutOfRangeException, and it only does so once the loop reaches this
                 // call.
                 int i = System.Array.IndexOf(array, v, startIndex, count);
-                if (i >= 0) return i;
+                if (i >= 0 && (result < 0 || i < result)) result = i;
             }
-            return -1;
+            return result;
         }
     }
 }
