@@ -66,7 +66,7 @@ namespace bbttu
                 zegqj.fqxbx(value.dzdmz(nbqrx, byteArrayBoxMemory.eyfuw(), byteArrayBoxMemory.kcuuz, mkapi.mnlvd,
                     omlsq, GetIVLength(), byteArrayBoxMemory2.eyfuw(), byteArrayBoxMemory2.kcuuz, out var bytesWritten, 0U));
                 if (array != output)
-                    array.CopyTo(output, outputOffset);
+                    System.Buffer.BlockCopy(array, offset, output, outputOffset, bytesWritten);
 
                 return bytesWritten;
             }
