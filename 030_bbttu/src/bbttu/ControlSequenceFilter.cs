@@ -299,6 +299,7 @@ namespace bbttu
 			if (c == '\x0018' || c == '\x001a')
 			{
 				this.state = ControlSequenceFilter.State.Normal;
+				this.sequence.Length = 0;
 				return true;
 			}
 			if (c == '\x001b')
@@ -359,7 +360,7 @@ namespace bbttu
 					if (c == 'm')
 					{
 						// SGR 10 turns control display off, while 11 and 12 turn it on.
-						string[] parameters = this.sequence.ToString().Split(new char[]
+						string[] parameters = this.sequence.ToString(0, this.sequence.Length - 1).Split(new char[]
 						{
 							';'
 						});
