@@ -445,7 +445,7 @@ namespace bbttu {
 		private byte[] GetArray(out int offset) {
 			bool copy = view.gutqy;
 			byte[] array = copy ? view.miubr() : view.lnuqj;
-			offset = copy ? 0 : position + view.mlcbp;
+			offset = copy ? position : position + view.mlcbp;
 			return array;
 		}
 		public string ReadStringDirect() {
