@@ -109,7 +109,7 @@ namespace bbttu
 
         /// <summary>
         /// Only a double quote, a comma or a backslash triggers quoting. The value is wrapped
-        /// unchanged, so a,b becomes "a,b".
+        /// with inner double quotes and backslashes escaped, so a,b becomes "a,b".
         /// </summary>
         private static string QuoteIfNeeded(string value)
         {
@@ -127,7 +127,7 @@ namespace bbttu
             }
             if (flag)
             {
-                return "\"" + value + "\"";
+                return "\"" + value.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
             }
             return value;
         }
