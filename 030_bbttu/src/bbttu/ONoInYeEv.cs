@@ -141,7 +141,7 @@ namespace bbttu
 			// LastIndex is the view's final offset; count 0 gives -1, so ReadByteAt rejects every
 			// index.
 			LastIndex = count - 1;
-			if (LastIndex >= chunkedMemoryStream.Length)
+			if (startIndex + LastIndex >= chunkedMemoryStream.Length)
 			{
 				throw new ArgumentOutOfRangeException("count");
 			}
