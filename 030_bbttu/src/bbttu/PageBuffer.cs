@@ -408,12 +408,10 @@ namespace bbttu
 			if (!explicitDisposing)
 				return;
 
-			if (!mOwnsGraphicsObject)
-				return;
-
 			lock (mRenderingSyncManager)
 			{
-				mScreenGraphics.Dispose();
+				if (mOwnsGraphicsObject)
+					mScreenGraphics.Dispose();
 
 				if (mBuffer != null)
 				{
