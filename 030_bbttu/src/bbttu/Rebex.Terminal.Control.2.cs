@@ -443,8 +443,8 @@ internal class geath {
     /// </summary>
     /// <returns></returns>
     bool IsAreaValid() {
-        // The second operand compares the area with itself, so this check always returns true.
-        return consoleArea.Contains(eventArea) || eventArea.Equals(eventArea);
+        // The event area must lie inside the console area or be equal to it.
+        return consoleArea.Contains(eventArea) || eventArea.Equals(consoleArea);
     }
 
     /// <summary>
@@ -729,8 +729,8 @@ internal class akzuk {
                     throw new Rebex.TerminalEmulation.TerminalException(Rebex.TerminalEmulation.TerminalExceptionStatus.UnclassifiableError, "Text must not be null or empty.");
                 break;
             case uwgdd.fwbfj:
-                // A regex with an empty pattern text is rejected.
-                if (scriptEvent.onvps == null || scriptEvent.onvps.ToString().Length == 0)
+                // A regex with an empty pattern text, or one that matches the empty string, is rejected.
+                if (scriptEvent.onvps == null || scriptEvent.onvps.ToString().Length == 0 || scriptEvent.onvps.IsMatch(string.Empty))
                     throw new Rebex.TerminalEmulation.TerminalException(Rebex.TerminalEmulation.TerminalExceptionStatus.UnclassifiableError, "Regex must not be null or match empty string.");
                 break;
             case uwgdd.psdas:
