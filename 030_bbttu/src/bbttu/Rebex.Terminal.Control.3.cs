@@ -32,7 +32,10 @@ namespace bbttu
 		{
 			get
 			{
-				return writtenText.ToString();
+				lock (syncRoot)
+				{
+					return writtenText.ToString();
+				}
 			}
 		}
 
@@ -78,7 +81,10 @@ namespace bbttu
 
 		public void ebxky()
 		{
-			wtpgn();
+			lock (syncRoot)
+			{
+				wtpgn();
+			}
 		}
 
 		protected override void kiiks()
