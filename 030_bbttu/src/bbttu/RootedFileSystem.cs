@@ -45,8 +45,8 @@ namespace bbttu
 
 				// A server named "?" is rejected, so a long-path prefix is not taken for a server
 				// name. A server with nothing after it is rejected as well.
-				if ((uncServer == string.Empty)
-				 || (uncServer == "?")
+				if ((uncServer == "\\\\")
+				 || (uncServer == "\\\\?")
 				 || (basePath == string.Empty))
 					throw new ArgumentException("Invalid UNC path.", "basePath");
 			}
@@ -292,9 +292,8 @@ namespace bbttu
 
 		public PathMapping CreatePathMapping(string path)
 		{
-			// rootPath is used without uncServer, so mappings made under a UNC base are missing
-			// the server part.
-			return new PathMapping(path, rootPath, baseInfo);
+			// uncServer is prepended to rootPath, as in MapPath.
+			return new PathMapping(path, uncServer + rootPath, baseInfo);
 		}
 
 
