@@ -428,7 +428,7 @@ namespace bbttu
 				offset += width;
 			}
 
-			if (height > copyRows && historySize > 0)
+			if (height > copyRows)
 			{
 				for (var row = copyRows; row < height; row++)
 				{
@@ -439,7 +439,7 @@ namespace bbttu
 					// Rows gained while the alternate buffer is active add empty history lines.
 					// This keeps the main-screen rows stored at the front of history aligned with
 					// the grown screen.
-					if (activeBuffer != wludh.dtzwp)
+					if (activeBuffer != wludh.dtzwp || historySize <= 0)
 					{
 						continue;
 					}
@@ -1635,7 +1635,7 @@ namespace bbttu
 			lock (syncRoot)
 			{
 				var start = row * columns + column;
-				var count = columns - column;
+				var count = Math.Min(length, columns - column);
 				for (var i = 0; i < count; i++)
 				{
 					output.Append(cells[start + i].Character);
@@ -2528,13 +2528,15 @@ namespace bbttu
 									var scale = 0.01f * cellHeight;
 									var cursorX = x * cellWidth;
 									var cursorY = row * cellHeight;
+									var cursorForeBrush = GetBrush(target, cursorFore);
+									var cursorBackBrush = GetBrush(target, cursorBack);
 									if (cursorStyle == CursorStyle.Underline)
 									{
 										var lineTop = (int)(scale * 80f);
 										var lineGap = (int)(scale * 5f);
 										var lineHeight = Math.Max(1, cellHeight - lineTop - lineGap);
 										cursorCanvas.ouxxw(new Rectangle(cursorX, cursorY + lineTop, cellWidth, lineHeight));
-										cursorCanvas.nxeze(character, x * cellWidth, row * cellHeight, metrics, flags, GetBrush(target, cursorFore), GetBrush(target, cursorBack));
+										cursorCanvas.nxeze(character, x * cellWidth, row * cellHeight, metrics, flags, cursorForeBrush, cursorBackBrush);
 										cursorCanvas.ouxxw(Rectangle.Empty);
 									}
 									else if (cursorStyle == CursorStyle.Beam)
@@ -2543,8 +2545,16 @@ namespace bbttu
 										var beamGap = (int)(scale * 80f);
 										var beamWidth = Math.Max(1, cellWidth - beamLeft - beamGap);
 										cursorCanvas.ouxxw(new Rectangle(cursorX + beamLeft, cursorY + 1, beamWidth, cellHeight - 1));
-										cursorCanvas.nxeze(character, x * cellWidth, row * cellHeight, metrics, flags, GetBrush(target, cursorFore), GetBrush(target, cursorBack));
+										cursorCanvas.nxeze(character, x * cellWidth, row * cellHeight, metrics, flags, cursorForeBrush, cursorBackBrush);
 										cursorCanvas.ouxxw(Rectangle.Empty);
+									}
+									if (cursorFore >= 16 && cursorFore < palette.itpri)
+									{
+										cursorForeBrush.Dispose();
+									}
+									if (cursorBack >= 16 && cursorBack < palette.itpri)
+									{
+										cursorBackBrush.Dispose();
 									}
 								}
 								x++;
