@@ -191,7 +191,7 @@ namespace bbttu
 			{
 				this = default(KeyReader);
 				data = srcData;
-				bitLength = srcData.tbbfx << 8;
+				bitLength = srcData.tbbfx << 3;
 				offset = srcData.mlcbp;
 			}
 		}
@@ -272,7 +272,7 @@ namespace bbttu
 				return;
 			}
 			jaimz<byte> tail = data.ovner(data.tbbfx - remainder, remainder);
-			tail.prgdw(qtshy.iflyh(buffer));
+			tail.prgdw(qtshy.srmpd(buffer, bufferLength, remainder));
 			// When p3 is set, the tail is zero-padded to a full block, because the rest of the
 			// buffer is clear. It is processed as a full block, with the bit at 2^128 set.
 			if (p3)
