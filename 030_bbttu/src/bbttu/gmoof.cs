@@ -155,7 +155,7 @@ namespace bbttu
 
             var bytesCopy = bytePool.zpvfs(byteCount);
             if (copy)
-                Buffer.BlockCopy(elements, elementsOffset, bytesCopy, 0, byteCount);
+                Buffer.BlockCopy(elements, elementsOffset << 3, bytesCopy, 0, byteCount);
 
             return new RentedByteArray
                 { Items = bytesCopy, Pool = bytePool };
