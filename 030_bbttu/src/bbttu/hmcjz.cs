@@ -73,9 +73,9 @@ namespace bbttu
 
 		public System.Threading.Tasks.Task<T> ofedb<T>(int length, Func<jaimz<byte>, T> parser)
 		{
-			// No continuation option is given, so the parse runs even if the wait faulted or was
-			// cancelled and reads whatever is buffered.
-			return vfuwb(length).ContinueWith(task => veuuf(length, parser));
+			// A fault or cancellation of the wait is rethrown before parsing, so the parse only
+			// runs once the bytes are buffered.
+			return vfuwb(length).ContinueWith(task => { task.GetAwaiter().GetResult(); return veuuf(length, parser); });
 		}
 
 		public T veuuf<T>(int length, Func<jaimz<byte>, T> parser)
@@ -92,7 +92,7 @@ namespace bbttu
 
 		public Task<byte[]> vxvjs(int length)
 		{
-			return vfuwb(length).ContinueWith(task => yycok(length));
+			return vfuwb(length).ContinueWith(task => { task.GetAwaiter().GetResult(); return yycok(length); });
 		}
 
 		public byte[] yycok(int length)
