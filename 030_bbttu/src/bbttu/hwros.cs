@@ -48,9 +48,9 @@ namespace bbttu
 			if (data == null || data.Length != 1)
 				return false;
 
-			// Only exactly 0xff reads as true. Any other byte, such as 0x01, reads as false.
+			// Any nonzero byte, such as 0xff or 0x01, reads as true. Only 0x00 reads as false.
 			// Missing or multi-byte data also reads as false.
-			return data[0] == 0xff;
+			return data[0] != 0x00;
 		}
 
 		public static hwros roqbe(byte[] data)
