@@ -88,7 +88,7 @@ namespace bbttu
 			},
 			{
 				pcwpp.lgfad,
-				pcwpp.aectu
+				pcwpp.ijlib
 			},
 			{
 				pcwpp.jinsk,
@@ -100,11 +100,11 @@ namespace bbttu
 			},
 			{
 				pcwpp.ijlib,
-				pcwpp.aectu
+				pcwpp.ijlib
 			},
 			{
 				pcwpp.aectu,
-				pcwpp.aectu
+				pcwpp.ijlib
 			},
 			{
 				pcwpp.hqccf,
