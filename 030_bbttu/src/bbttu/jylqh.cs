@@ -227,6 +227,8 @@ namespace bbttu
 				throw ylckd.tlzld(zfngl.cjjlk);
 			}
 			// Each time is set only when its own flag is present in ripxw.
+			try
+			{
 			if ((item.ripxw & (ghlhe.bwxck | ghlhe.xzlxr | ghlhe.eslgx)) != ((ghlhe)0L))
 			{
 				if ((item.ripxw & ghlhe.eslgx) != ((ghlhe)0L))
@@ -241,6 +243,11 @@ namespace bbttu
 				{
 					target.CreationTime = item.fvdys;
 				}
+			}
+			}
+			catch (Exception exception)
+			{
+				throw TranslateException(exception);
 			}
 			if ((item.ripxw & ghlhe.znwcw) != ((ghlhe)0L))
 			{
@@ -452,9 +459,10 @@ namespace bbttu
 				{
 					return null;
 				}
-				// Re-reads the entry from disk; an entry removed since listing comes back as null,
-				// which ends the enumeration early.
-				return jylqh.oabjm(name);
+				// Re-reads the entry from disk; an entry removed since listing comes back as null
+				// and is skipped.
+				item = jylqh.oabjm(name);
+				return (item != null) ? item : this.qvkzd();
 			}
 
 			public void bkblf(fdtbe item)
@@ -489,9 +497,15 @@ namespace bbttu
 				{
 					// Flush(true) also writes the operating-system buffers to the disk before the
 					// stream is closed.
-					this.stream.Flush(true);
-					this.stream.Close();
-					this.stream = null;
+					try
+					{
+						this.stream.Flush(true);
+					}
+					finally
+					{
+						this.stream.Close();
+						this.stream = null;
+					}
 				}
 			}
 
