@@ -132,9 +132,9 @@ namespace bbttu
 				// The peer's encoded public key is turned into an ECC public blob sized by this
 				// key's byteKeySize. It is imported into the same provider as this key.
 				var cngKey = CngKey.Import(jmwtb.zentm(otherPublicKey, pcwpp.hqccf, this.byteKeySize, false), CngKeyBlobFormat.EccPublicBlob, this.key.Provider);
-				// The deriver holds both the ECDH object and the imported peer key, and disposes
-				// both when it is disposed.
-				return new CngKeyMaterialDeriver(ecdiffieHellmanCng, cngKey);
+				// The deriver holds its own ECDH object over this key and the imported peer key,
+				// and disposes both when it is disposed.
+				return new CngKeyMaterialDeriver(new ECDiffieHellmanCng(this.key), cngKey);
 			}
 			throw new CryptographicException("Not supported for this key algorithm.");
 		}
