@@ -33,7 +33,7 @@ namespace bbttu
 			{
 				var expected = current;
 				current = System.Threading.Interlocked.CompareExchange(ref currentValue, newValue, expected);
-				if (System.Object.Equals(current, expected))
+				if (System.Object.ReferenceEquals(current, expected))
 				{
 					// assignment happened
 					break;
