@@ -144,7 +144,7 @@ namespace bbttu
 			{
 				streamPosition += result;
 			}
-			else
+			else if (count > 0)
 			{
 				// EOF
 				knownLength = streamPosition;
