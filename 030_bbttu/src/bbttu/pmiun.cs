@@ -52,17 +52,23 @@ namespace bbttu {
 				// filled with 0xFF, hence groupSize + 4.
 				writer.vstuy(255, groupSize + 4);
 			} else {
-				writer.sgyap(parameters.Seed.Length);
+				writer.jbhuf(parameters.Seed.Length);
 				writer.jbhuf(groupSize);
+				writer.sgyap(parameters.Counter);
 				writer.wspsm(parameters.Seed);
 			}
 			writer.wspsm(parameters.Q);
 			writer.wspsm(parameters.P);
 			writer.wspsm(parameters.G);
 			if (includePrivate) {
-				// This skips keyLength bytes where the public value would sit, keeping the public
-				// and private layouts aligned.
-				writer.mxggh(keyLength);
+				// This writes the public value before the private one, keeping the public
+				// and private layouts aligned. A private key may lack Y; its keyLength bytes are
+				// then left zero.
+				if (parameters.Y != null) {
+					writer.wspsm(parameters.Y);
+				} else {
+					writer.mxggh(keyLength);
+				}
 				writer.wspsm(parameters.X);
 				return blob;
 			}
