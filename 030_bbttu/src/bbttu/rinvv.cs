@@ -33,7 +33,10 @@ namespace bbttu
 		public void owsoe()
 		{
 			// Resetting both counters drops any unread data without clearing the array.
-			this.readPosition = this.available = 0;
+			lock (this.syncRoot)
+			{
+				this.readPosition = this.available = 0;
+			}
 		}
 
 		// Properties
