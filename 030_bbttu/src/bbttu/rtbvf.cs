@@ -128,6 +128,7 @@ namespace bbttu
 				// Attaching a channel discards state from any previous session while holding the
 				// same lock as the readers.
 				this.receivedCount = 0;
+				this.hasPutBackData = false;
 				this.pendingText.Length = 0;
 				this.pendingPosition = 0;
 				this.channel = shellChannel;
@@ -556,7 +557,7 @@ namespace bbttu
 				// sendStream also serves as the send lock. It is separate from syncRoot, so sends,
 				// resize, break and keep-alive never wait behind a blocking Receive.
 				Monitor.Enter(this.sendStream, ref flag);
-				if (this.options.FunctionKeysMode == FunctionKeysMode.Pick)
+				if (this.options != null && this.options.FunctionKeysMode == FunctionKeysMode.Pick)
 				{
 					this.sendStream.SetLength(0L);
 					byte[] array = new byte[4];
@@ -580,7 +581,7 @@ namespace bbttu
 					shellChannel.Send(this.sendStream.GetBuffer(), 0, (int)this.sendStream.Length);
 					return;
 				}
-				byte[] bytes = this.options.Encoding.GetBytes(data);
+				byte[] bytes = this.encoding.GetBytes(data);
 				shellChannel.Send(bytes, 0, bytes.Length);
 			}
 			finally
