@@ -325,10 +325,9 @@ namespace bbttu
                             {
                                 if (gkwns.gduso != expectedSequence)
                                 {
-                                    // Sequence arithmetic is on int, so after the byte wraps to 0
-                                    // a repeat of packet 255 is compared with -1 and does not
-                                    // match.
-                                    if (gkwns.gduso != expectedSequence - 1)
+                                    // The previous number is taken as a byte, so after the byte
+                                    // wraps to 0 a repeat of packet 255 is still matched.
+                                    if (gkwns.gduso != (byte)(expectedSequence - 1))
                                     {
                                         if (gkwns.gduso == 0 && eotReceived) // The next header follows the EOT.
                                         {
