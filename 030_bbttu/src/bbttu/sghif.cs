@@ -592,7 +592,7 @@ namespace bbttu
 				int dataOutLength;
 
 				// Null output buffer first to learn the output length, then the real call; the
-				// second call's reported length is not used to trim the array.
+				// second call's reported length is used to trim the array.
 				zegqj.fqxbx(cryptMethod(
 					keyHandle, data, data.Length, paddingInfo, null, 0,
 					null, 0, out dataOutLength, dwFlags));
@@ -603,6 +603,7 @@ namespace bbttu
 					keyHandle, data, data.Length, paddingInfo, null, 0,
 					output, dataOutLength, out dataOutLength, dwFlags));
 
+				Array.Resize(ref output, dataOutLength);
 				return output;
 			}
 		}
