@@ -177,8 +177,8 @@ namespace bbttu
 		}
 		
 		/// <summary>
-		/// The converter is not part of the cache key, so a later call with the same ids and size
-		/// returns the first cached converter.
+		/// The converter is not part of the cache key; a later call with the same ids and size but
+		/// a different converter gets a new, uncached instance with its own converter.
 		/// </summary>
 		private static tungv GetOrCreate(string privateBlobId, string publicBlobId, satbl keySize, tmnfg keyConverter, string suffix = null)
 		{
@@ -189,11 +189,15 @@ namespace bbttu
 				suffix
 			);
 			// Two threads may both build an instance here; GetOrAdd keeps only the first one
-			// stored, so all callers share a single instance.
+			// stored, so callers with the same converter share a single instance.
 			if (cache.TryGetValue(c, out tungv value) == false)
 			{
 				value = new tungv(keySize, privateBlobId, publicBlobId, keyConverter);
 				value = cache.GetOrAdd(c, value);
+			}
+			if (!Equals(value.urzjz, keyConverter))
+			{
+				value = new tungv(keySize, privateBlobId, publicBlobId, keyConverter);
 			}
 			return value;
 		}
@@ -222,8 +226,8 @@ namespace bbttu
 		}
 		
 		/// <summary>
-		/// Parts are joined without a separator and null parts are skipped, so different part lists
-		/// can produce the same key text.
+		/// Each part is followed by a separator and a null part adds only the separator, so a null
+		/// part and an empty part produce the same key text.
 		/// </summary>
 		private static string BuildKey(params object[] parts)
 		{
@@ -235,6 +239,7 @@ namespace bbttu
 				{
 					wgnub.utttu(stringBuilder, obj);
 				}
+				stringBuilder.Append('\0');
 			}
 			return stringBuilder.ToString();
 		}
