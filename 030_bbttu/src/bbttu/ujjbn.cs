@@ -524,6 +524,8 @@ namespace bbttu
                 int available = uekht.bqakk(1);
                 if (available < 0)
                 {
+                    // A failed poll ends the state machine.
+                    bzrow = upvtk.rtedj.paktb;
                     return -1;
                 }
                 if (available == 0)
