@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -16,14 +17,15 @@ namespace bbttu
 		/// <param name="data">Data.</param>
 		public static async Task bebyh( this mjxjm channel, jaimz<byte> data )
 		{
-			// The loop ends only once the whole buffer is filled; a read returning 0 leaves
-			// remaining unchanged, so a channel that keeps returning 0 keeps the loop going
-			// without end.
+			// The loop ends only once the whole buffer is filled; a read returning 0 means the
+			// channel has ended, so an end-of-stream error is thrown.
 			var remaining = data.ozxfu;
 			while ( remaining > 0 ) {
 				// Each read targets the unfilled tail: with a length of 10 and 4 bytes still
 				// missing, the slice starts at offset 6.
 				var received = await channel.dahbr( (ArraySegment<byte>)data.lblgx( data.ozxfu - remaining ) ).ConfigureAwait( false );
+				if ( received == 0 )
+					throw new EndOfStreamException();
 				// A read may return fewer bytes than requested, so the remainder is tracked and
 				// the loop issues further reads.
 				remaining -= received;
