@@ -104,6 +104,10 @@ namespace bbttu
 			// When neither flag is set, a parameters-only blob is written; its header is a
 			// different struct and starts with the total blob length.
 			bool parametersOnly = !includePrivateKey && !includePublicKey;
+			if (includePrivateKey)
+			{
+				includePublicKey = true;
+			}
 			if (includePublicKey && (parameters.Y == null || parameters.Y.Length == 0))
 			{
 				throw new CryptographicException("Invalid Diffie-Hellman parameters.");
