@@ -246,7 +246,7 @@ namespace bbttu
 			// segment to end on a block boundary.
 			if (!(fillsBlock || p3))
 			{
-				data.prgdw(qtshy.qmfwq(buffer, bufferLength));
+				data.prgdw(qtshy.srmpd(buffer, bufferLength, data.tbbfx));
 				bufferLength += data.tbbfx;
 				return;
 			}
