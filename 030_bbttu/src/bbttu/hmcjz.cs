@@ -130,7 +130,7 @@ namespace bbttu
 			// inside the task.
 			if (Enum.GetUnderlyingType(typeof(T)) == typeof(byte))
 			{
-				return vfuwb(1).ContinueWith(task => vanqs<T>());
+				return vfuwb(1).ContinueWith(task => { task.GetAwaiter().GetResult(); return vanqs<T>(); });
 			}
 			else
 			{
@@ -140,7 +140,7 @@ namespace bbttu
 
 		public Task<ushort> tnpqf()
 		{
-			return vfuwb(2).ContinueWith(task => avpkk());
+			return vfuwb(2).ContinueWith(task => { task.GetAwaiter().GetResult(); return avpkk(); });
 		}
 
 		public ushort avpkk()
@@ -153,7 +153,7 @@ namespace bbttu
 
 		public Task<byte> rkzqf()
 		{
-			return vfuwb(1).ContinueWith(task => qqeoh());
+			return vfuwb(1).ContinueWith(task => { task.GetAwaiter().GetResult(); return qqeoh(); });
 		}
 
 		public byte qqeoh()
