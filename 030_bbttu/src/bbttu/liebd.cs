@@ -53,7 +53,7 @@ namespace bbttu
 			while (true)
 			{
 				var original = System.Threading.Interlocked.CompareExchange(ref currentValue, newValue, expected);
-				return System.Object.Equals(expected, original);
+				return System.Object.ReferenceEquals(expected, original);
 			}
 		}
 
@@ -70,7 +70,7 @@ namespace bbttu
 					return false;
 
 				var original = System.Threading.Interlocked.CompareExchange(ref currentValue, newValue, expected);
-				return System.Object.Equals(expected, original);
+				return System.Object.ReferenceEquals(expected, original);
 			}
 		}
 
