@@ -40,7 +40,9 @@ namespace bbttu
 
 			while (gzslf.Count < length)
 			{
-				await gzslf.WriteAsync(new jspxh<byte>(sourceChannel.dahbr)).ConfigureAwait(false);
+				// A read of 0 bytes means the channel has ended, so the bytes never come.
+				if (await gzslf.WriteAsync(new jspxh<byte>(sourceChannel.dahbr)).ConfigureAwait(false) == 0)
+					throw new System.IO.EndOfStreamException();
 			}
 		}
 
