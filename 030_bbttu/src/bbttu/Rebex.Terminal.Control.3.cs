@@ -24,7 +24,10 @@ namespace bbttu
 		{
 			get
 			{
-				return currentLine.ToString();
+				lock (syncRoot)
+				{
+					return currentLine.ToString();
+				}
 			}
 		}
 
