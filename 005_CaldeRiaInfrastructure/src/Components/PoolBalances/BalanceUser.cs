@@ -62,8 +62,7 @@ namespace CaldeRia.Infrastructure.Components.PoolBalances
         }
 
         /// <summary>
-        /// Equality covers all four fields. GetHashCode keeps the reference-based hash, so equal
-        /// instances can hash differently.
+        /// Equality covers all four fields, and so does the hash, so equal instances hash alike.
         /// </summary>
         public override bool Equals(object other)
         {
@@ -74,7 +73,7 @@ namespace CaldeRia.Infrastructure.Components.PoolBalances
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (Label?.GetHashCode() ?? 0) ^ (User?.GetHashCode() ?? 0) ^ (ApiKey?.GetHashCode() ?? 0) ^ (ApiKey2?.GetHashCode() ?? 0);
         }
 
         #endregion
