@@ -135,7 +135,7 @@ namespace CaldeRia.Infrastructure.Components.PoolBalances
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (Description?.GetHashCode() ?? 0) ^ ProviderType.GetHashCode() ^ PoolId;
         }
 
         /// <summary>
