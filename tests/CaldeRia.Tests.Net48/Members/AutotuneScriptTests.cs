@@ -39,6 +39,8 @@ namespace CaldeRia.Tests.Members
                 Assert.Equal(1000, profile.Power);
                 Assert.Equal(0, Assert.Single(miners.LoadAutotuneProfiles(KnownHardware.AntminerS9, file)).Power);
                 Assert.Empty(miners.LoadAutotuneProfiles(KnownHardware.AntminerS17, "[1]"));
+                // A chain with its own frequency but no chip list loads, with the 500 W of a chain.
+                Assert.Equal(500, Assert.Single(miners.LoadAutotuneProfiles(KnownHardware.AntminerS17, "{\"mid\":{\"Hashrate\":50,\"Volt\":1900,\"Freq\":700,\"Chains\":[{\"Freq\":650}]}}")).Power);
             }
             finally
             {
