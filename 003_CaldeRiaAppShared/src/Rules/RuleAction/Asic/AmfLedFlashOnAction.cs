@@ -47,8 +47,8 @@ namespace CaldeRia.App.Shared.Rules.RuleAction.Asic
             };
             ObjectContainer.Get<IBatchCS>().RunCommand(inputList.ToMinerList(), command, auditUser, null);
 
-            // Returns false after the command has been sent.
-            return (false);
+            // Returns true after the command has been sent.
+            return (true);
         }
 
         /// <returns>True if the current settings can be modified in the GUI.</returns>
