@@ -90,7 +90,7 @@ namespace CaldeRia.App.Shared.Rules.RuleAction.Asic
             TuningCommand.Hardware = Infrastructure.Contracts.Settings.AntminerHardware.AsicAmf;
             ObjectContainer.Get<IBatchCS>().RunCommand(inputList.ToMinerList(), TuningCommand, auditUser, null);
 
-            return (false);
+            return (true);
         }
 
         /// <summary>
