@@ -62,7 +62,7 @@ namespace CaldeRia.App.Shared.Rules.RuleAction.Asic
             // using the wait times.
             miners.RunCommand(list, command, auditUser, null);
 
-            return (false);
+            return (true);
         }
     }
 }
