@@ -4,6 +4,7 @@ using System.Linq;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.App.Shared.Settings;
 using CaldeRia.Infrastructure.Contracts.MinerGroup;
+using CaldeRia.Infrastructure.Contracts.Settings;
 using GARVARO.Infrastructure;
 using Xunit;
 
@@ -47,6 +48,31 @@ namespace CaldeRia.Tests.App
             {
                 ObjectContainer.Reset();
                 File.Delete(file);
+            }
+        }
+
+        /// <summary>
+        /// Settings with the built-in SkunkV2 entry but neither X16Rv2 nor minepi: the algorithm
+        /// manager is created and drops the built-in entry.
+        /// </summary>
+        [Fact]
+        public void AlgorithmsLoadWhenOnlyTheBuiltInSkunkEntryIsLeft()
+        {
+            ObjectContainer.Reset();
+            var config = new ConfigData();
+            config.MinerSettings.AlgorithmList.Clear();
+            config.MinerSettings.AlgorithmList.Add(new AlgorithmInfo { ID = 1, Algorithm = "SkunkV2", Name = "SkunkV2" });
+            config.MinerSettings.AlgorithmList.Add(new AlgorithmInfo { ID = 2, Algorithm = "scrypt", Name = "Scrypt", IsUserDefined = true });
+            ObjectContainer.AddSingleton(config);
+            try
+            {
+                var algorithms = new AlgorithmCollectionManager();
+
+                Assert.Equal(new[] { "scrypt" }, algorithms.GetAll().Select(a => a.Algorithm));
+            }
+            finally
+            {
+                ObjectContainer.Reset();
             }
         }
     }
