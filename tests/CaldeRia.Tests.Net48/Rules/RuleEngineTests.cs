@@ -165,5 +165,51 @@ namespace CaldeRia.Tests.Rules
                 Assert.Equal(2, history[199].MinerCount);
             });
         }
+
+        /// <summary>
+        /// A change recorded after going back to an older checkpoint gets an id of its own, not the
+        /// id of the checkpoint that followed the one gone back to.
+        /// </summary>
+        [Fact]
+        public void ACheckpointRecordedAfterGoingBackTakesAnUnusedId()
+        {
+            InContext((context, config) =>
+            {
+                var rules = ObjectContainer.Get<IUserRuleCM>();
+                var rule = rules.CreateNewItem();
+                rule.Description = "Hot";
+                rules.CommitItem(rule);
+                var checkpoints = ObjectContainer.Get<RuleStateManager>();
+                context.TriggerChangeHint();
+                int enabled = checkpoints.GetCheckpoints().Last().ID;
+                for (int i = 0; i < 2; i++)
+                {
+                    var disabled = rules.GetById(rule.ID).Clone();
+                    disabled.Enabled = false;
+                    rules.CommitItem(disabled);
+                    context.TriggerChangeHint();
+                    checkpoints.RestorePoint(enabled);
+                }
+
+                Assert.Equal(new[] { enabled, enabled + 1, enabled + 2 }, checkpoints.GetCheckpoints().Select(c => c.ID).Skip(checkpoints.GetCheckpoints().Count - 3));
+            });
+        }
+
+        /// <summary>
+        /// A global variable watched for changes that goes from unset to a value fires the rule on
+        /// the next check.
+        /// </summary>
+        [Fact]
+        public void AGlobalChangeTriggerFiresWhenAnUnsetVariableGetsAValue()
+        {
+            InContext((context, config) =>
+            {
+                var rule = new UserRule { ApplyAll = true, TriggerList = new List<RuleTriggerBase> { new CheckVariableTrigger { Name = "mode", IsGlobalScope = true, TriggerOnChange = true } } };
+
+                Assert.Empty(rule.CheckTriggers());
+                config.GlobalRuleData.SetValue("mode", "eco");
+                Assert.Equal(2, rule.CheckTriggers().Count);
+            });
+        }
     }
 }
