@@ -43,7 +43,7 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
             var hmacSHA512Bytes = HmacHelper.HashSHA512(Encoding.UTF8.GetBytes(@"/0/private/Balance").Concat(hash256bytes).ToArray(), Convert.FromBase64String(apiSecret));
             var sign = Convert.ToBase64String(hmacSHA512Bytes);
 
-            var web = ConnectionAbstractionFactory.CreateWebFull();
+            using var web = ConnectionAbstractionFactory.CreateWebFull();
             web.Headers.Add("API-Key", apiKey);
             web.Headers.Add("API-Sign", sign);
             web.Headers.Add("Referer", "");
