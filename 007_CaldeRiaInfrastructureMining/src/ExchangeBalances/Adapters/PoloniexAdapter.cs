@@ -40,7 +40,7 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
             // after this line.
             var sign = HmacHelper.HashSHA512(post, apiSecret);
 
-            var web = ConnectionAbstractionFactory.CreateWebFull();
+            using var web = ConnectionAbstractionFactory.CreateWebFull();
             web.Headers.Add("key", apiKey);
             web.Headers.Add("Referer", "");
             web.Headers.Add("Sign", sign);
