@@ -41,7 +41,7 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
 
         public override List<BalanceEntry> GetBalance(string apiKey, string apiSecret)
         {
-            var web = ConnectionAbstractionFactory.CreateWebFull();
+            using var web = ConnectionAbstractionFactory.CreateWebFull();
             string authHeader = @"Mtokn " + apiKey;
             web.Headers.Add(HttpRequestHeader.Authorization, authHeader);
             string apiData = web.DownloadString("https://app.stex.com/api2/ticker");
