@@ -46,7 +46,7 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
             string signature = HmacHelper.HashSHA256("timestamp=" + postData, apiSecret);
 
 
-            IWebClientFull wc = ConnectionAbstractionFactory.CreateWebFull();
+            using IWebClientFull wc = ConnectionAbstractionFactory.CreateWebFull();
             wc.Headers.Add("X-MBX-APIKEY", apiKey);
             wc.Headers.Add("User-Agent", Statics.USER_AGENT);
 
