@@ -67,7 +67,7 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
             var signature = HmacHelper.HashSHA384(payloadAsBase64, apiSecret);
 
 
-            IWebClientFull wc = ConnectionAbstractionFactory.CreateWebFull();
+            using IWebClientFull wc = ConnectionAbstractionFactory.CreateWebFull();
             wc.Headers.Add("X-BFX-APIKEY", apiKey);
             wc.Headers.Add("X-BFX-PAYLOAD", payloadAsBase64);
             wc.Headers.Add("X-BFX-SIGNATURE", signature);
