@@ -44,7 +44,7 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
             // upper-cased, so the URL must not change after this line.
             string signature = HmacHelper.HashSHA512(method, apiSecret).ToUpper();
 
-            IWebClientFull wc = ConnectionAbstractionFactory.CreateWebFull();
+            using IWebClientFull wc = ConnectionAbstractionFactory.CreateWebFull();
             wc.Headers.Add("apisign", signature);
 
             string res = wc.DownloadString(method);
