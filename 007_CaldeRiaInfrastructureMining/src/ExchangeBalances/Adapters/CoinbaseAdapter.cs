@@ -58,7 +58,7 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
                 string signingInfo = nonce.ToString() + @"GET/v2/accounts" + $"?starting_after={pageId}";
                 string signature = HmacHelper.HashSHA256(signingInfo, apiSecret);
 
-                IWebClientFull loader = ConnectionAbstractionFactory.CreateWebFull();
+                using IWebClientFull loader = ConnectionAbstractionFactory.CreateWebFull();
                 loader.Headers.Add(@"CB-ACCESS-KEY", apiKey); // API key header
                 loader.Headers.Add(@"CB-ACCESS-TIMESTAMP", nonce.ToString()); // timestamp header
                 loader.Headers.Add(@"CB-ACCESS-SIGN", signature); // signature
