@@ -30,7 +30,7 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
             // sent Base64 encoded.
             string signed = Convert.ToBase64String(HmacHelper.HashSHA512(Encoding.UTF8.GetBytes(relativeUrl + nonce), apiSecretDecoded));
 
-            var httpClient = ConnectionAbstractionFactory.CreateWebFull(0, true, false);
+            using var httpClient = ConnectionAbstractionFactory.CreateWebFull(0, true, false);
             httpClient.Headers.Add("X-CREX24-API-KEY", apiKey);
             httpClient.Headers.Add("X-CREX24-API-NONCE", nonce);
             httpClient.Headers.Add("X-CREX24-API-SIGN", signed);
