@@ -167,7 +167,8 @@ public sealed class ProcessRunner
             buffer = new char[1024];
 
             // A zero count means the stream has ended, and subscribers then receive an empty
-            // string. The exit check comes after each read, so at least one read always happens.
+            // string. The loop ends only then, so output written just before exit is still
+            // delivered.
             var readCount = await _process.StandardError.ReadAsync(buffer, 0, buffer.Length);
             sb.Append(new string(buffer, 0, readCount));
 
@@ -176,7 +177,7 @@ public sealed class ProcessRunner
             Thread.Sleep(1);
             buffer = null;
 
-            if (_process.HasExited)
+            if (readCount == 0)
             {
                 break;
             }
