@@ -24,7 +24,7 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
                 // treated as a public address for the older stats endpoint.
                 if (poolBalanceUser.User.Contains("-"))
                 {
-                    WebClient wc = new WebClient();
+                    using WebClient wc = new WebClient();
                     // The server's clock is fetched first and passed into the signed request, so
                     // the signature carries the service's time rather than the local one.
                     string timeStr = wc.DownloadString("https://api2.nicehash.com/api/v2/time");
