@@ -68,5 +68,28 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
             Assert.Equal(AbSettingsType.MemoryClockBoost, command.Type);
             Assert.Equal(400, command.Value);
         }
+
+        [Fact]
+        public void GroupProfileAppliesOnlyToTheSelectedCards()
+        {
+            var config = new ClockingConfiguration();
+            config.ClockingProfileList.Add(new ClockingProfile
+            {
+                ID = 7,
+                CommandList = new List<AbCommand> {new AbCommand {Type = AbSettingsType.CoreClockBoost, Value = 100}}
+            });
+            var group = new ClockingGroup
+            {
+                MappingList = new List<ClockingMapping>
+                {
+                    new ClockingMapping {MappingType = ClockingMappingType.AnyTokenFound, Expression = "NVIDIA", ClockingProfileId = 7}
+                }
+            };
+            var manager = new RecordingClockingManager();
+
+            Assert.True(manager.SetClockingSettingsOnMiner(group, config, new List<int> {1}, false, false));
+
+            Assert.Equal(1, Assert.Single(manager.Applied).GpuId);
+        }
     }
 }
