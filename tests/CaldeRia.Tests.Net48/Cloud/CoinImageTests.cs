@@ -87,6 +87,21 @@ namespace CaldeRia.Tests.Cloud
         }
 
         [Fact]
+        public void ANewLogoForACoinReplacesTheCachedOne()
+        {
+            WithStorage((dir, images) =>
+            {
+                Coin coin = NewCoin("NEW");
+                images.StoreImageBase64ToDisk(Png(48, Color.Red), "NEW");
+                Assert.Equal(Color.Red.ToArgb(), ((Bitmap)images.GetCoinImage(coin)).GetPixel(24, 24).ToArgb());
+
+                images.StoreImageBase64ToDisk(Png(48, Color.Blue), "NEW");
+
+                Assert.Equal(Color.Blue.ToArgb(), ((Bitmap)images.GetCoinImage(coin)).GetPixel(24, 24).ToArgb());
+            });
+        }
+
+        [Fact]
         public void NamesOutsideTheStorageFolderAndBadData_AreRefusedWithoutThrowing()
         {
             WithStorage((dir, images) =>
