@@ -4,6 +4,7 @@ using System.Text;
 using CaldeRia.App.Shared.Coins.Balance.ExchangeBalances;
 using CaldeRia.App.Shared.CollectionManagers;
 using CaldeRia.Infrastructure.Mining.ExchangeBalances;
+using CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters;
 using CaldeRia.Tests.Mining;
 using GARVARO.Infrastructure;
 using Xunit;
@@ -60,6 +61,15 @@ namespace CaldeRia.Tests.Coins
                 manager.PossibleRun();
                 Assert.Equal(1, updates);
             });
+        }
+
+        [Fact]
+        public void CompleteBalancesAndZcashAreReadFromTheExchangeReplies()
+        {
+            var poloniex = new PoloniexAdapter().ParseApi("{\"BTC\":{\"available\":\"0.25\",\"onOrders\":\"0.5\",\"btcValue\":\"0.75\"}}");
+            var kraken = new KrakenAdapter().ParseApi("{\"error\":[],\"result\":{\"XZEC\":\"2\"}}");
+
+            Assert.Equal(new[] { "BTC:0.25", "ZEC:2" }, poloniex.Concat(kraken).Select(b => b.CoinShortName + ":" + b.Balance));
         }
     }
 }
