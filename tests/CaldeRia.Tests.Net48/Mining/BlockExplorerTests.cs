@@ -35,5 +35,15 @@ namespace CaldeRia.Tests.Mining
 
             Assert.Equal(12.5, balance);
         }
+
+        [Fact]
+        public void TestExplorer_ValueExplorerReadsATextReply()
+        {
+            this.server.Serve("xenq.outerorbit.info/api", "Id=addr3,Value=12.5,Fee=0.1");
+
+            double balance = BlockExplorers.TestExplorer("https://xenq.outerorbit.info/api?Action=XEN-GetBalance&Address=[ADDRESS]", "addr3", ExplorerBalanceUnit.Standard, null);
+
+            Assert.Equal(12.5, balance);
+        }
     }
 }
