@@ -1,6 +1,8 @@
+using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.ServiceModel;
 using System.Text;
 using System.Threading.Tasks;
 using CaldeRia.Infrastructure.Components;
@@ -11,6 +13,7 @@ using CaldeRia.Infrastructure.Contracts.Miner;
 using CaldeRia.Infrastructure.Entities.Engines;
 using CaldeRia.Infrastructure.JsonConverters;
 using GARVARO.Infrastructure;
+using GARVARO.Infrastructure.ServiceModel;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -77,6 +80,22 @@ namespace CaldeRia.Tests.Net10.Infrastructure
             string result = Singleton<VariableReplacer>.Instance.ForMiner("%Name%-%MinerId%-%MyHostnameD0%-%MyHostnameD1C%-%MyAddress5%", miner);
 
             Assert.Equal("rig-12-7-001-5E", result);
+        }
+
+        private class Provider : ChannelProviderBase
+        {
+            public Provider() : base(1000, "host") { }
+
+            public int Request(Func<IDisposable, int> call) => MakeServiceRequest(call, true);
+        }
+
+        [Fact]
+        public void ChannelProvider_ServiceFault_IsPassedOn_WithoutRunningTheCallAgain()
+        {
+            var calls = 0;
+
+            Assert.Throws<FaultException>(() => new Provider().Request(c => { calls++; throw new FaultException("rejected"); }));
+            Assert.Equal(1, calls);
         }
     }
 }
