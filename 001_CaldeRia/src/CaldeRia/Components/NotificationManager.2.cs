@@ -52,7 +52,10 @@ namespace CaldeRia.Components
         public void Clear(List<Notification> notificationList, UserGroup userGroup = null)
         {
             HashSet<int> minerIds = CollectMinerIds(notificationList);
-            PersistentConfig<ConfigData>.Data.NotificationList.RemoveAll(n => notificationList.Contains(n));
+            lock (notificationLock)
+            {
+                PersistentConfig<ConfigData>.Data.NotificationList.RemoveAll(n => notificationList.Contains(n));
+            }
             RaiseNotificationsChanged();
             AppContext.Instance.EventTriggerService.Trigger(EventTriggerType.NotificationClear, minerIds);
         }
