@@ -181,5 +181,26 @@ namespace CaldeRia.Tests.Notify
                 }
             }
         }
+
+        /// <summary> Rules publish from worker threads at once: every notification is kept, each with an id of its own. </summary>
+        [Fact]
+        public void NotificationsPublishedFromSeveralThreadsAtOnceAreAllKeptWithIdsOfTheirOwn()
+        {
+            WithProgram(string.Format(TwoMiners, ""), context =>
+            {
+                var notifications = ObjectContainer.Get<INotificationManager>();
+                var threads = Enumerable.Range(0, 8).Select(t => new Thread(() =>
+                {
+                    for (int i = 0; i < 200; i++)
+                        notifications.Add(new Notification(NotificationType.Info, "rig check", "rig note " + t + "/" + i, false));
+                })).ToList();
+                threads.ForEach(t => t.Start());
+                threads.ForEach(t => t.Join());
+
+                var kept = notifications.GetList();
+                Assert.Equal(1600, kept.Count);
+                Assert.Equal(1600, kept.Select(n => n.ID).Distinct().Count());
+            });
+        }
     }
 }
