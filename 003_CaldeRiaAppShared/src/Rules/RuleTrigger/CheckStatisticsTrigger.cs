@@ -135,20 +135,22 @@ namespace CaldeRia.App.Shared.Rules.RuleTrigger
                 int secondsAgo = GetSecondsAgo(PropertyTimeType);
                 int compareSecondsAgo = GetSecondsAgo(ComparePropertyTimeType);
 
-                // A reading older than the application's uptime or the miner's connection time
-                // would not exist yet, so the miner is skipped.
+                // A reading older than the application's uptime or the miner's connection time (or
+                // its time since start, with no connect time) would not exist yet, so the miner is
+                // skipped.
+                int connectSeconds = miner.SecondsSinceInterfaceConnect() == -1 ? miner.StatusUpdate.MinerStatus.SecondsSinceStart : miner.SecondsSinceInterfaceConnect();
                 if (secondsAgo > applContext.SecondsSinceStart())
                 {
                     continue;
                 }
-                if (secondsAgo > miner.SecondsSinceInterfaceConnect())
+                if (secondsAgo > connectSeconds)
                 {
                     continue;
                 }
 
                 // The compared reading must also lie within both uptimes, but this is only checked
                 // when comparing against another property.
-                if (CompareProperty && !(compareSecondsAgo <= applContext.SecondsSinceStart() && compareSecondsAgo <= miner.SecondsSinceInterfaceConnect()))
+                if (CompareProperty && !(compareSecondsAgo <= applContext.SecondsSinceStart() && compareSecondsAgo <= connectSeconds))
                 {
                     continue;
                 }
