@@ -25,7 +25,7 @@ namespace CaldeRia.App.Shared.OnlineServices
         /// </summary>
         public static List<IOnlineServiceAdapter> CreateServices(ICoinStore coinStore)
         {
-            return new List<IOnlineServiceAdapter> { new CurrentStatsService(), new HashrateStatsService(), new OnlineServiceStatsProvider2(coinStore) };
+            return new List<IOnlineServiceAdapter> { new CurrentStatsService(), new HashrateStatsService(), new BothMinerStatsService(coinStore) };
         }
 
         /// <summary>

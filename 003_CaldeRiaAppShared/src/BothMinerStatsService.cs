@@ -14,13 +14,13 @@ using GARVARO.Infrastructure.Web;
 /// Entries are built only for algorithms the coin store recognises; anything else in the service
 /// response is dropped.
 /// </summary>
-internal sealed class OnlineServiceStatsProvider2 : OnlineServiceBase
+internal sealed class BothMinerStatsService : OnlineServiceBase
 {
     private LazyCache<List<OnlineServiceEntry>> LazyServiceStats;
 
     private ICoinStore CoinStore;
     private Dictionary<MiningRegion, string> RegionReplacements;
-    public OnlineServiceStatsProvider2(
+    public BothMinerStatsService(
         ICoinStore coinStore) : base(OnlineServiceType.BothMiner, null, null)
     {
         // Stats stay cached for fifteen minutes, so the service is fetched at most once per
