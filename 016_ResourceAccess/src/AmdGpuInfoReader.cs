@@ -9,7 +9,7 @@ using CaldeRia.ResourceAccess.Gpu.Shared;
 using GARVARO.Infrastructure;
 using GARVARO.Infrastructure.Utils;
 
-internal sealed class GpuInfoReader2
+internal sealed class AmdGpuInfoReader
 {
     private readonly IProcessHelper _processHelper;
     private readonly IDirectoryHelper _directoryHelper;
@@ -17,7 +17,7 @@ internal sealed class GpuInfoReader2
     private static bool _calledOnce;
     private bool _triedOnReboot;
 
-    public GpuInfoReader2(IProcessHelper processHelper, IDirectoryHelper directoryHelper, IFileHelper fileHelper)
+    public AmdGpuInfoReader(IProcessHelper processHelper, IDirectoryHelper directoryHelper, IFileHelper fileHelper)
     {
         _processHelper = processHelper;
         _directoryHelper = directoryHelper;

@@ -6,11 +6,11 @@ using GARVARO.Infrastructure.Utils;
 /// Reads a card's timing table through the command runner it is given. One instance holds no state
 /// apart from that runner.
 /// </summary>
-internal sealed class GpuInfoReader
+internal sealed class GpuTimingReader
 {
-    private GpuInfoReader2 _smiProvider;
+    private AmdGpuInfoReader _smiProvider;
 
-    public GpuInfoReader(GpuInfoReader2 smiProvider)
+    public GpuTimingReader(AmdGpuInfoReader smiProvider)
     {
         _smiProvider = smiProvider;
     }

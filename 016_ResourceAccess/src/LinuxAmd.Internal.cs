@@ -14,7 +14,7 @@ internal sealed class GpuClockTuner
     private readonly IProcessHelper _processHelper;
     private readonly IDirectoryHelper _directoryHelper;
     private readonly IFileHelper _fileHelper;
-    private GpuInfoReader2 _gpuInfoReader;
+    private AmdGpuInfoReader _gpuInfoReader;
 
     private OverclockController _overclockController;
 
@@ -30,7 +30,7 @@ internal sealed class GpuClockTuner
         _fileHelper = fileHelper;
         // The reader and the overclock controller share the same helpers, so a test double passed
         // in here reaches every command and file call.
-        _gpuInfoReader = new GpuInfoReader2(processHelper, directoryHelper, fileHelper);
+        _gpuInfoReader = new AmdGpuInfoReader(processHelper, directoryHelper, fileHelper);
         _overclockController = new OverclockController(_gpuInfoReader, processHelper);
     }
 

@@ -9,20 +9,20 @@ using GARVARO.Infrastructure.Utils;
 /// </summary>
 internal sealed class OverclockController
 {
-    private GpuInfoReader2 _smiProvider;
+    private AmdGpuInfoReader _smiProvider;
     private IProcessHelper _processHelper;
 
     public OverclockController()
     {
         _processHelper = new ProcessHelper();
-        _smiProvider = new GpuInfoReader2(
+        _smiProvider = new AmdGpuInfoReader(
             _processHelper, 
             new DirectoryHelper(), 
             new FileHelper()
         );
     }
 
-    public OverclockController(GpuInfoReader2 smiProvider, IProcessHelper processHelper)
+    public OverclockController(AmdGpuInfoReader smiProvider, IProcessHelper processHelper)
     {
         _smiProvider = smiProvider;
         _processHelper = processHelper;
@@ -55,7 +55,7 @@ internal sealed class OverclockController
 
             if (preference == ApplyMode.AmdUtil || preference == ApplyMode.AmdGpuMonitor)
             {
-                var helper = new GpuInfoReader(_smiProvider);
+                var helper = new GpuTimingReader(_smiProvider);
                 var gpuInfo = helper.ReadTimings(globalIndex, false);
                 if (gpuInfo != null)
                 {
@@ -337,7 +337,7 @@ internal sealed class OverclockController
         {
             try
             {
-                var helper = new GpuInfoReader(_smiProvider);
+                var helper = new GpuTimingReader(_smiProvider);
                 var timings = helper.ReadTimings(globalIndex, true);
                 if (timings != null)
                 {

@@ -17,9 +17,9 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux
   {
     private int _errorCount;
     private static List<GpuStatus> ? _prevResult;
-    private List<GpuInfoReader2.GpuDeviceInfo> ? _amdData;
+    private List<AmdGpuInfoReader.GpuDeviceInfo> ? _amdData;
     private int _amdReadingError;
-    private readonly GpuInfoReader2 _amdHelper = new GpuInfoReader2(new ProcessHelper(), new DirectoryHelper(), new FileHelper());
+    private readonly AmdGpuInfoReader _amdHelper = new AmdGpuInfoReader(new ProcessHelper(), new DirectoryHelper(), new FileHelper());
     private readonly OverclockController _overclockController = new OverclockController();
     private readonly ConcurrentDictionary<int, string> _amdNames = new ConcurrentDictionary<int, string>();
 
@@ -117,7 +117,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux
             this._amdData = this._amdHelper.QueryGpus(0);
             if (this._amdData != null)
             {
-              foreach (GpuInfoReader2.GpuDeviceInfo device in this._amdData)
+              foreach (AmdGpuInfoReader.GpuDeviceInfo device in this._amdData)
               {
                 DeviceSettings deviceSettings = CodeTable.Find(device.GetPciId(), device.GetMemoryMb(), device.GetUtilizationPercent());
                 this._amdNames.TryAdd(device.GetDeviceId(), deviceSettings.GetLabel());
@@ -128,17 +128,17 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux
           {
             // An empty list here, unlike null, stops the device query from running again on later
             // calls.
-            this._amdData = new List<GpuInfoReader2.GpuDeviceInfo>();
+            this._amdData = new List<AmdGpuInfoReader.GpuDeviceInfo>();
           }
         }
         if (gpuStatusList.Count == 0)
         {
-          List<GpuInfoReader2.GpuDeviceInfo> amdData = this._amdData;
+          List<AmdGpuInfoReader.GpuDeviceInfo> amdData = this._amdData;
           // Once the device list is cached and not empty, the card readings are built from it on
           // every call.
           if ((amdData != null ? (amdData.Count > 0 ? 1 : 0) : 0) != 0)
           {
-            foreach (GpuInfoReader2.GpuDeviceInfo device in this._amdData)
+            foreach (AmdGpuInfoReader.GpuDeviceInfo device in this._amdData)
             {
               GpuStatus gpuStatus = new GpuStatus();
               gpuStatus.GpuVendor = GpuVendor.AMD;
@@ -206,7 +206,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux
           {
           }
         }
-        List<GpuInfoReader2.GpuDeviceInfo> amdData1 = this._amdData;
+        List<AmdGpuInfoReader.GpuDeviceInfo> amdData1 = this._amdData;
         if ((amdData1 != null ? (amdData1.Count > 0 ? 1 : 0) : 0) != 0)
         {
           foreach (GpuStatus gpuStatus in gpuStatusList)
@@ -214,7 +214,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux
             GpuStatus gpu1 = gpuStatus;
             // AMD cards are matched to a cached device by sequence against the global id, so this
             // enrichment relies on AMD cards being listed first, from 0.
-            GpuInfoReader2.GpuDeviceInfo device = this._amdData.Find(d => d.GetSequence() == gpu1.GlobalDeviceId);
+            AmdGpuInfoReader.GpuDeviceInfo device = this._amdData.Find(d => d.GetSequence() == gpu1.GlobalDeviceId);
             if (device != null)
             {
               string ? name;

@@ -4,9 +4,9 @@ using GARVARO.Infrastructure.GUI.Dialogs;
 /// <summary>
 /// Page for editing user rules; behaviour comes from EditablePage.
 /// </summary>
-internal class UserRuleList2 : EditablePage<UserRule>
+internal class UserRuleEditPage : EditablePage<UserRule>
 {
-    public UserRuleList2()
+    public UserRuleEditPage()
     {
     }
 }
