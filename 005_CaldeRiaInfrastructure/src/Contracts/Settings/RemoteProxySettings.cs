@@ -1,3 +1,4 @@
+using CaldeRia.Infrastructure.Entities;
 using ProtoBuf;
 using System;
 using System.Runtime.Serialization;
@@ -16,7 +17,7 @@ namespace CaldeRia.Infrastructure.Contracts.Settings
         {
             // New instances default to port 17795. Deserialized data replaces this value only when
             // the port is present in the data.
-            WebPort = 17795;
+            WebPort = CommonConstants.RemoteWebProxy.Port;
         }
 
         [DataMember]

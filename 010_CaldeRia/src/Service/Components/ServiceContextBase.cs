@@ -101,7 +101,7 @@ namespace CaldeRia.Service.Components
             // The port comes from the config file if one exists, and a positive command-line port
             // wins over it. With no config file and no port argument, it is 9630. With a config
             // Port of 0 and no argument, it is 0.
-            Port = 9630;
+            Port = CommonConstants.Service.DefaultPort;
 
 
             if (serviceConfig != null)
