@@ -15,8 +15,7 @@ namespace CaldeRia.ResourceAccess.SecureShell
         /// </summary>
         public ISshManager Create(ServerLogin serverLogin)
         {
-            var res = new SshManager(serverLogin);
-            return res;
+            return new SshManager(serverLogin);
         }
     }
 }

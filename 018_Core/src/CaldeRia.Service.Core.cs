@@ -69,8 +69,7 @@ internal sealed class MinerEngineSetup : IEngineSetup
 
 	private string GetRootDataFolder()
 	{
-		string result = CoreContext.GetRootDataFolder();
-		return result;
+		return CoreContext.GetRootDataFolder();
 	}
 
 	private string GetZipFilePath() => Path.Combine(GetRootDataFolder(), EffectiveEngineInfo.GetEffectiveZipFilename());

@@ -164,8 +164,7 @@ namespace BriraRex.Json
 				ContractResolver = new CamelCasePropertyNamesContractResolver(),
 				NullValueHandling = NullValueHandling.Ignore
 			};
-			string result = JsonConvert.SerializeObject(value, settings);
-			return result;
+			return JsonConvert.SerializeObject(value, settings);
 		}
 
 		public static string SafeSerializeJson(object value)

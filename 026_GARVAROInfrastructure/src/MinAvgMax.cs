@@ -112,14 +112,12 @@ namespace GARVARO.Infrastructure
         public int GetMinIndex()
         {
             // Returns the first position holding the minimum, or -1 when there are no samples.
-            int minIndex = _samples.FindIndex(v => v == Min);
-            return minIndex;
+            return _samples.FindIndex(v => v == Min);
         }
 
         public int GetMaxIndex()
         {
-            int maxIndex = _samples.FindIndex(v => v == Max);
-            return maxIndex;
+            return _samples.FindIndex(v => v == Max);
         }
     }
 }

@@ -61,8 +61,7 @@ namespace GARVARO.Infrastructure
         }
         public static string GetString(int enumInt)
         {
-            var returned = list[enumInt];
-            return returned;
+            return list[enumInt];
         }
     }
 }

@@ -38,9 +38,7 @@ namespace CaldeRia.App.Shared.CollectionManagers
 
         public override RuleGroup CreateNewItem()
         {
-            var item = base.CreateNewItem();
-
-            return item;
+            return base.CreateNewItem();
         }
     }
 }

@@ -40,8 +40,7 @@ namespace CaldeRia.Infrastructure.Cloud.Client
                 authHeader = new AuthenticationHeaderValue("Basic", userInfoBytes);
             }
 
-            var client = CreateForJson(authHeader);
-            return client;
+            return CreateForJson(authHeader);
 
         }
 
@@ -57,8 +56,7 @@ namespace CaldeRia.Infrastructure.Cloud.Client
                 authHeader = new AuthenticationHeaderValue("Bearer", bearer);
             }
 
-            var client = CreateForJson(authHeader);
-            return client;
+            return CreateForJson(authHeader);
         }
 
     }

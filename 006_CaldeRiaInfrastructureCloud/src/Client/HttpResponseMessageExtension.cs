@@ -15,9 +15,7 @@ namespace CaldeRia.Infrastructure.Cloud.Client
             var body0 = await response.ReadBody();
             if (!String.IsNullOrEmpty(body0))
             {
-                var retValue = JsonConvert.DeserializeObject<T>(body0);
-
-                return retValue;
+                return JsonConvert.DeserializeObject<T>(body0);
             }
 
             return default(T);

@@ -247,8 +247,7 @@ namespace CaldeRia.Infrastructure.Mining.Currency
             {
                 if (_useCoinDisplayPrice)
                 {
-                    double price = stats.GetPriceForDisplay();
-                    return price;
+                    return stats.GetPriceForDisplay();
                 }
                 else
                 {

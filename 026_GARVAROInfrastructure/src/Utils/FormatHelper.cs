@@ -149,9 +149,7 @@ namespace GARVARO.Infrastructure.Utils
 				decs = 2;
 			}
 
-			string result = string.Format("{0:0." + new string('0', decs) + "} " + dimension, f);
-			
-			return result;
+			return string.Format("{0:0." + new string('0', decs) + "} " + dimension, f);
 		}
 
 		public static string FormatDoubleNonScientific(double value)

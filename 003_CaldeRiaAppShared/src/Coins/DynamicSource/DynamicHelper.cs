@@ -24,9 +24,7 @@ namespace CaldeRia.App.Shared.Coins.DynamicSource
             // An unknown coin name gives 0, not an error, so expressions still produce a number.
             if (coin == null)
                 return 0;
-            var result = coinCalculator.ConvertCoinValueToBtc(coin, 1);
-
-            return result;
+            return coinCalculator.ConvertCoinValueToBtc(coin, 1);
         }
     }
 }

@@ -70,8 +70,7 @@ namespace CaldeRia.Infrastructure.Mining.PoolBalances.Adapters
             // Only a non-blank response is parsed; a malformed body makes JToken.Parse throw.
             if (!string.IsNullOrWhiteSpace(response))
             {
-                JToken jsonResult = JToken.Parse(response);
-                return jsonResult;
+                return JToken.Parse(response);
             }
 
             return null;
