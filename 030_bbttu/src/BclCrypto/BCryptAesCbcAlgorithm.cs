@@ -1,11 +1,9 @@
 using System.Security.Cryptography;
 using bbttu;
-using ruszt = bbttu.BCryptSymmetricAlgorithm;
-using pgxrq = bbttu.BCryptSymmetricAlgorithmDescriptor;
 
 namespace BclCrypto
 {
-    internal class BCryptAesCbcAlgorithm : ruszt
+    internal class BCryptAesCbcAlgorithm : BCryptSymmetricAlgorithm
     {
         /// <summary>
         /// Default AES algorithm in CBC chaining mode.
@@ -18,7 +16,7 @@ namespace BclCrypto
         /// <summary>
         /// Lets a caller supply its own algorithm descriptor instead of the CBC default.
         /// </summary>
-        internal BCryptAesCbcAlgorithm(pgxrq bCryptSymmetricAlgorithmDescriptor)
+        internal BCryptAesCbcAlgorithm(BCryptSymmetricAlgorithmDescriptor bCryptSymmetricAlgorithmDescriptor)
             : base(bCryptSymmetricAlgorithmDescriptor)
         {
         }

@@ -1,11 +1,9 @@
 using System.Security.Cryptography;
 using bbttu;
-using ruszt = bbttu.BCryptSymmetricAlgorithm;
-using pgxrq = bbttu.BCryptSymmetricAlgorithmDescriptor;
 
 namespace BclCrypto
 {
-    internal class BCryptAesEcbAlgorithm : ruszt
+    internal class BCryptAesEcbAlgorithm : BCryptSymmetricAlgorithm
     {
         /// <summary>
         /// Default AES algorithm in ECB chaining mode.
@@ -15,7 +13,7 @@ namespace BclCrypto
         {
         }
 
-        internal BCryptAesEcbAlgorithm(pgxrq bCryptSymmetricAlgorithmDescriptor)
+        internal BCryptAesEcbAlgorithm(BCryptSymmetricAlgorithmDescriptor bCryptSymmetricAlgorithmDescriptor)
             : base(bCryptSymmetricAlgorithmDescriptor)
         {
         }

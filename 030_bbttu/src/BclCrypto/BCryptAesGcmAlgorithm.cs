@@ -3,16 +3,14 @@ using System.Security;
 using System.Security.Cryptography;
 using bbttu;
 using Rebex;
-using ruszt = bbttu.BCryptSymmetricAlgorithm;
-using pgxrq = bbttu.BCryptSymmetricAlgorithmDescriptor;
-using barhq = Rebex.Security.Cryptography.Implementation.BCryptTransformParams;
+using Rebex.Security.Cryptography.Implementation;
 
 namespace BclCrypto
 {
     /// <summary>
     /// AuthenticatedSymmetricAlgorithm implementation based on BCryptXXX API.
     /// </summary>
-    internal class BCryptAesGcmAlgorithm : ruszt, vsazg
+    internal class BCryptAesGcmAlgorithm : BCryptSymmetricAlgorithm, vsazg
     {
         /// <summary>
         /// GCM here accepts only a 12 byte nonce; see the nonce check below.
@@ -27,7 +25,7 @@ namespace BclCrypto
         /// Initializes a new instance of the <see cref="BCryptAesGcmAlgorithm"/> class.
         /// </summary>
         public BCryptAesGcmAlgorithm()
-            : base(pgxrq.FindDescriptor(ooipp.nfcli, "ChainingModeGCM"))
+            : base(BCryptSymmetricAlgorithmDescriptor.FindDescriptor(ooipp.nfcli, "ChainingModeGCM"))
         {
             // Sets the tag to null and the preferred tag size to 16, so a new instance always
             // starts from the same state whichever constructor is used.
@@ -38,7 +36,7 @@ namespace BclCrypto
         /// Initializes a new instance of the <see cref="BCryptAesGcmAlgorithm"/> class.
         /// </summary>
         /// <param name="descriptor">The descriptor.</param>
-        public BCryptAesGcmAlgorithm(pgxrq descriptor)
+        public BCryptAesGcmAlgorithm(BCryptSymmetricAlgorithmDescriptor descriptor)
             : base(descriptor)
         {
             InitializeDefaults();
@@ -238,7 +236,7 @@ namespace BclCrypto
         private ytagh CreateTransform(azwxy operation, byte[] key, byte[] iv, int tagSize, byte[] tag, byte[] authenticatedData)
         {
             // The 16 passed here is the AES block size in bytes.
-            BCryptAesGcmTransformParams transformParams = new BCryptAesGcmTransformParams(new barhq(grios.AlgorithmProvider,
+            BCryptAesGcmTransformParams transformParams = new BCryptAesGcmTransformParams(new BCryptTransformParams(grios.AlgorithmProvider,
                                                 operation,
                                                 key,
                                                 key.Length,

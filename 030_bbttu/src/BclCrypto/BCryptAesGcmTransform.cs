@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Security;
 using System.Security.Cryptography;
 using bbttu;
-using barhq = Rebex.Security.Cryptography.Implementation.BCryptTransformParams;
+using Rebex.Security.Cryptography.Implementation;
 
 namespace BclCrypto
 {
@@ -61,7 +61,7 @@ namespace BclCrypto
         /// <param name="bCryptAesGcmTransformParams">The b crypt aes GCM transform parameters.</param>
         /// <exception cref="ArgumentNullException">bCryptAesGcmTransformParams</exception>
         public BCryptAesGcmTransform(BCryptAesGcmTransformParams bCryptAesGcmTransformParams)
-            : base((barhq)bCryptAesGcmTransformParams)
+            : base((BCryptTransformParams)bCryptAesGcmTransformParams)
         {
             if (bCryptAesGcmTransformParams == null)
             {

@@ -1,5 +1,5 @@
 using bbttu;
-using barhq = Rebex.Security.Cryptography.Implementation.BCryptTransformParams;
+using Rebex.Security.Cryptography.Implementation;
 
 namespace BclCrypto
 {
@@ -11,7 +11,7 @@ namespace BclCrypto
         /// <summary>
         /// The transform parameters.
         /// </summary>
-        private barhq transformParams;
+        private BCryptTransformParams transformParams;
 
         /// <summary>
         /// The size of the tag.
@@ -36,7 +36,7 @@ namespace BclCrypto
         /// <param name="preferredAuthTagSize">Preferred size of the authentication tag.</param>
         /// <param name="associatedData">The associated data.</param>
         /// <exception cref="System.ArgumentNullException">bCryptTransformParams</exception>
-        public BCryptAesGcmTransformParams(barhq bCryptTransformParams, byte[] authTag, int preferredAuthTagSize, byte[] associatedData)
+        public BCryptAesGcmTransformParams(BCryptTransformParams bCryptTransformParams, byte[] authTag, int preferredAuthTagSize, byte[] associatedData)
         {
             if (bCryptTransformParams == null)
             {
@@ -58,7 +58,7 @@ namespace BclCrypto
         /// <value>
         /// The b crypt transform parameters.
         /// </value>
-        public barhq TransformParams
+        public BCryptTransformParams TransformParams
         {
             get
             {
@@ -135,7 +135,7 @@ namespace BclCrypto
         /// <returns>
         /// The result of the conversion.
         /// </returns>
-        public static implicit operator barhq(BCryptAesGcmTransformParams aesGcm)
+        public static implicit operator BCryptTransformParams(BCryptAesGcmTransformParams aesGcm)
         {
             // Throws NullReferenceException when the argument is null.
             return aesGcm.TransformParams;

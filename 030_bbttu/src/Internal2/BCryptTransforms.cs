@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Security;
 using System.Security.Cryptography;
-using barhq = Rebex.Security.Cryptography.Implementation.BCryptTransformParams;
+using Rebex.Security.Cryptography.Implementation;
 
 namespace bbttu
 {
@@ -48,7 +48,7 @@ namespace bbttu
 		private readonly int blockSize;
 		private bool disposed;
 
-		protected ytagh(barhq parameters)
+		protected ytagh(BCryptTransformParams parameters)
 		{
 			if (parameters == null)
 				throw new ArgumentNullException("parameters");

@@ -1,6 +1,6 @@
 using System.Security.Cryptography;
 using Rebex.Security.Cryptography;
-using barhq = Rebex.Security.Cryptography.Implementation.BCryptTransformParams;
+using Rebex.Security.Cryptography.Implementation;
 
 namespace bbttu
 {
@@ -128,7 +128,7 @@ namespace bbttu
         internal virtual ICryptoTransform CreateTransform(azwxy direction, byte[] rgbKey, byte[] rgbIV)
         {
             // rgbKey must not be null, since its Length is read here.
-            var transformParams = new barhq(descriptor.AlgorithmProvider, direction, rgbKey, rgbKey.Length, rgbIV, descriptor.BlockLength);
+            var transformParams = new BCryptTransformParams(descriptor.AlgorithmProvider, direction, rgbKey, rgbKey.Length, rgbIV, descriptor.BlockLength);
             // Any direction other than azwxy.wjlga uses the biurr operation.
             return direction != azwxy.wjlga ? new BCryptSymmetricTransform<zegqj.biurr>(transformParams) : new BCryptSymmetricTransform<zegqj.hclwm>(transformParams);
         }

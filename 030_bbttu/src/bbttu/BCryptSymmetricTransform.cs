@@ -2,14 +2,14 @@ using System.Runtime;
 using System.Runtime.CompilerServices;
 using System.Security;
 using System.Security.Cryptography;
-using barhq = Rebex.Security.Cryptography.Implementation.BCryptTransformParams;
+using Rebex.Security.Cryptography.Implementation;
 
 namespace bbttu
 {
     [SecuritySafeCritical]
     internal class BCryptSymmetricTransform<TOperation> : ytagh where TOperation : struct, zegqj.zjvif
     {
-        public BCryptSymmetricTransform(barhq bCryptTransformParams)
+        public BCryptSymmetricTransform(BCryptTransformParams bCryptTransformParams)
             : base(bCryptTransformParams)
         {
         }

@@ -1,7 +1,6 @@
 using System.Security.Cryptography;
 using Rebex.Security.Cryptography;
-using yssfw = Rebex.Security.Cryptography.Implementation.BCryptManagedBuffer;
-using gwssz = Rebex.Security.Cryptography.Implementation.BCryptManagedBufferDesc;
+using Rebex.Security.Cryptography.Implementation;
 
 namespace bbttu
 {
@@ -102,14 +101,14 @@ namespace bbttu
             byte[] result;
             try
             {
-                System.Collections.Generic.List<yssfw> list = new System.Collections.Generic.List<yssfw>();
+                System.Collections.Generic.List<BCryptManagedBuffer> list = new System.Collections.Generic.List<BCryptManagedBuffer>();
                 AddHashAlgorithm(parameters, list);
                 AddSecretPrepend(parameters, list);
                 AddSecretAppend(parameters, list);
                 // An empty HMAC key is treated as absent and no key attribute is added.
                 if (parameters.HmacKey != null && parameters.HmacKey.Length != 0)
                 {
-                    yssfw item = new yssfw(zegqj.gesrw.siuzr, parameters.HmacKey);
+                    BCryptManagedBuffer item = new BCryptManagedBuffer(zegqj.gesrw.siuzr, parameters.HmacKey);
                     list.Add(item);
                 }
                 result = DeriveKey(list, secret, "HMAC");
@@ -137,10 +136,10 @@ namespace bbttu
             byte[] result;
             try
             {
-                System.Collections.Generic.List<yssfw> list = new System.Collections.Generic.List<yssfw>();
-                yssfw item = new yssfw(zegqj.gesrw.ezgdb, parameters.itzjn);
-                yssfw item2 = new yssfw(zegqj.gesrw.vvklv, parameters.lxnqj);
-                list.AddRange(new yssfw[2]
+                System.Collections.Generic.List<BCryptManagedBuffer> list = new System.Collections.Generic.List<BCryptManagedBuffer>();
+                BCryptManagedBuffer item = new BCryptManagedBuffer(zegqj.gesrw.ezgdb, parameters.itzjn);
+                BCryptManagedBuffer item2 = new BCryptManagedBuffer(zegqj.gesrw.vvklv, parameters.lxnqj);
+                list.AddRange(new BCryptManagedBuffer[2]
                 {
                     item,
                     item2
@@ -148,7 +147,7 @@ namespace bbttu
                 // Zero leaves this attribute out, so the default applies.
                 if (parameters.qfuvp != 0)
                 {
-                    yssfw item3 = new yssfw(zegqj.gesrw.zbgjm, (object)parameters.qfuvp);
+                    BCryptManagedBuffer item3 = new BCryptManagedBuffer(zegqj.gesrw.zbgjm, (object)parameters.qfuvp);
                     list.Add(item3);
                 }
                 // The hash algorithm is added last; the order of the attributes does not otherwise
@@ -163,13 +162,13 @@ namespace bbttu
             return result;
         }
 
-        private static byte[] DeriveKey(System.Collections.Generic.List<yssfw> items, zegqj.xevvy secret, string function)
+        private static byte[] DeriveKey(System.Collections.Generic.List<BCryptManagedBuffer> items, zegqj.xevvy secret, string function)
         {
-            gwssz attributes = ((items != null) ? new gwssz(items) : null);
+            BCryptManagedBufferDesc attributes = ((items != null) ? new BCryptManagedBufferDesc(items) : null);
             byte[] result;
             try
             {
-                zegqj.lcqod parameterList = (attributes != null) ? attributes.ToNative() : gwssz.Empty;
+                zegqj.lcqod parameterList = (attributes != null) ? attributes.ToNative() : BCryptManagedBufferDesc.Empty;
                 // The first call passes a null buffer to learn the output size; the second fills a
                 // buffer of exactly that size and then reports the length written.
                 CheckStatus(zegqj.BCryptDeriveKey(secret, function, ref parameterList, null, 0u, out var pcbDerivedKey, 0u));
@@ -191,7 +190,7 @@ namespace bbttu
             byte[] result;
             try
             {
-                System.Collections.Generic.List<yssfw> list = new System.Collections.Generic.List<yssfw>();
+                System.Collections.Generic.List<BCryptManagedBuffer> list = new System.Collections.Generic.List<BCryptManagedBuffer>();
                 AddHashAlgorithm(parameters, list);
                 AddSecretPrepend(parameters, list);
                 AddSecretAppend(parameters, list);
@@ -204,32 +203,32 @@ namespace bbttu
             return result;
         }
 
-        private static void AddSecretAppend(KeyDerivationParameters parameters, System.Collections.Generic.List<yssfw> list)
+        private static void AddSecretAppend(KeyDerivationParameters parameters, System.Collections.Generic.List<BCryptManagedBuffer> list)
         {
             if (parameters.SecretAppend != null && parameters.SecretAppend.Length != 0)
             {
-                yssfw item = new yssfw(zegqj.gesrw.ghydh, parameters.SecretAppend);
+                BCryptManagedBuffer item = new BCryptManagedBuffer(zegqj.gesrw.ghydh, parameters.SecretAppend);
                 list.Add(item);
             }
         }
 
-        private static void AddSecretPrepend(KeyDerivationParameters parameters, System.Collections.Generic.List<yssfw> list)
+        private static void AddSecretPrepend(KeyDerivationParameters parameters, System.Collections.Generic.List<BCryptManagedBuffer> list)
         {
             if (parameters.SecretPrepend != null && parameters.SecretPrepend.Length != 0)
             {
-                yssfw item = new yssfw(zegqj.gesrw.dmrlt, parameters.SecretPrepend);
+                BCryptManagedBuffer item = new BCryptManagedBuffer(zegqj.gesrw.dmrlt, parameters.SecretPrepend);
                 list.Add(item);
             }
         }
 
-        private static void AddHashAlgorithm(KeyDerivationParameters parameters, System.Collections.Generic.List<yssfw> list)
+        private static void AddHashAlgorithm(KeyDerivationParameters parameters, System.Collections.Generic.List<BCryptManagedBuffer> list)
         {
             // A zero value adds no hash attribute, so the CNG default for the function applies.
             if (parameters.HashAlgorithm != 0)
             {
                 // The enum name is passed as the algorithm identifier string, so enum member names
                 // must match CNG algorithm names.
-                yssfw item = new yssfw(zegqj.gesrw.qsekg, parameters.HashAlgorithm.ToString());
+                BCryptManagedBuffer item = new BCryptManagedBuffer(zegqj.gesrw.qsekg, parameters.HashAlgorithm.ToString());
                 list.Add(item);
             }
         }
