@@ -7,14 +7,14 @@ namespace bbttu
 	/// Holds the version, subject, key info and an optional set of attributes. Decoding requires
 	/// the first three.
 	/// </summary>
-	internal class vowys : dghzq
+	internal class CertificationRequestInfo : dghzq
 	{
 		private tuogj version;
 		private dtqkm subject;
 		private PublicKeyInfo publicKeyInfo;
 		private CryptographicAttributeCollection attributes = new CryptographicAttributeCollection();
 
-		internal vowys()
+		internal CertificationRequestInfo()
 		{
 			// Starts at version 0, so a request built in code can be written without setting a
 			// version.

@@ -6,7 +6,7 @@ namespace bbttu
     /// </summary>
     internal class DistributionPointName : dghzq
     {
-        private hvvgk fullName;
+        private AlternativeNameCollection fullName;
         private vkcao relativeName;
 
         public string Url
@@ -30,7 +30,7 @@ namespace bbttu
             {
                 // Clears the relative name so that encoding writes the new full name.
                 this.relativeName = null;
-                this.fullName = new hvvgk();
+                this.fullName = new AlternativeNameCollection();
                 fullName.qcjct(value, jkigh.yuuoc);
             }
         }
@@ -96,7 +96,7 @@ namespace bbttu
             switch (p2)
             {
                 case 0x10000:
-                    this.current = fullName = new hvvgk();
+                    this.current = fullName = new AlternativeNameCollection();
                     p0 = txldd.jjqjw;
                     break;
                 case 0x10001:

@@ -11,7 +11,7 @@ namespace bbttu
 	{
 		private const int DefaultVersion = 0;
 		private tuogj version;
-		private iqjzv requestorName;
+		private AlternativeName requestorName;
 		private OcspRequestList requestList;
 		private OcspExtensionCollection extensions;
 		public OcspRequestList RequestList
@@ -39,7 +39,7 @@ namespace bbttu
  		internal OcspTbsRequest()
 		{
  		}
-		public OcspTbsRequest(iqjzv requestorName, ghntw[] certIds, params OcspExtension[] extensions)
+		public OcspTbsRequest(AlternativeName requestorName, ghntw[] certIds, params OcspExtension[] extensions)
 		{
 			this.requestorName = requestorName;
 			this.requestList = new OcspRequestList();
@@ -72,7 +72,7 @@ namespace bbttu
 					this.version = new tuogj();
 					return new ldeqi(this.version, 0);
 				case 65537:
-					this.requestorName = new iqjzv();
+					this.requestorName = new AlternativeName();
 					return new ldeqi(this.requestorName, 1);
 				case 65538:
 					this.extensions = new OcspExtensionCollection();

@@ -8,11 +8,11 @@ namespace bbttu
     /// </summary>
     internal class nhddv : dghzq
     {
-        private vdeyu issuerAndSerial;
+        private IssuerAndSerialNumber issuerAndSerial;
 
         private jalbw keyIdentifier;
 
-        private onwfg originatorKey;
+        private OriginatorPublicKey originatorKey;
 
         private dghzq current;
 
@@ -56,7 +56,7 @@ namespace bbttu
                     current = iweqq.ctbzs;
                     break;
                 case 0:
-                    issuerAndSerial = new vdeyu();
+                    issuerAndSerial = new IssuerAndSerialNumber();
                     current = issuerAndSerial;
                     break;
                 case 65536:
@@ -64,7 +64,7 @@ namespace bbttu
                     current = new uxmeo(keyIdentifier, 0, txldd.xwouo);
                     break;
                 case 65537:
-                    originatorKey = new onwfg();
+                    originatorKey = new OriginatorPublicKey();
                     current = new uxmeo(originatorKey, 1, txldd.jjqjw);
                     break;
             }

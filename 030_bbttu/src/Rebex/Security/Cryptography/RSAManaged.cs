@@ -149,7 +149,7 @@ namespace Rebex.Security.Cryptography
 		/// </summary>
 		private static byte[] EncodeDigest(byte[] hash, HashAlgorithmName hashAlgorithm, int length)
 		{
-			byte[] digestInfo = jurwy.nhvob(new abrbe(new ObjectIdentifier(GetHashOid(hashAlgorithm)), hash));
+			byte[] digestInfo = jurwy.nhvob(new DigestInfo(new ObjectIdentifier(GetHashOid(hashAlgorithm)), hash));
 			if (digestInfo.Length + 11 > length)
 				throw new CryptographicException("The key is too short for the hash.");
 			byte[] encoded = new byte[length];

@@ -12,7 +12,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		private vkcao tbsData;
 		private AlgorithmIdentifier signatureAlgorithm;
 		private npzam signature;
-		private ealim tbsCertList;
+		private CertificateRevocationListNode tbsCertList;
 
 		internal CertificateRevocationList()
 		{
@@ -23,7 +23,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		internal void tjfsp()
 		{
-			ealim list = new ealim();
+			CertificateRevocationListNode list = new CertificateRevocationListNode();
 			iefjo.wwyqv(list, this.tbsData.gvcgy);
 			this.tbsCertList = list;
 		}

@@ -28,7 +28,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		private vkcao tbsRequestCache;
 		private AlgorithmIdentifier digestAlgorithm;
 		private npzam signature;
-		private vowys certificationRequestInfo;
+		private CertificationRequestInfo certificationRequestInfo;
 		private DistinguishedName subject;
 		private CertificateExtensionCollection extensions;
 
@@ -93,7 +93,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (subjectAlternativeNameExt == null)
 				return null;
 
-			hvvgk val = new hvvgk();
+			AlternativeNameCollection val = new AlternativeNameCollection();
 			iefjo.wwyqv(val, subjectAlternativeNameExt.Value);
 
 			System.Collections.ArrayList cns = new System.Collections.ArrayList();
@@ -156,7 +156,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (publicKey == null)
 				throw new ArgumentNullException("publicKey");
 
-			this.certificationRequestInfo = new vowys();
+			this.certificationRequestInfo = new CertificationRequestInfo();
 			this.certificationRequestInfo.Subject = subject;
 			this.certificationRequestInfo.PublicKeyInfo = publicKey;
 
@@ -585,7 +585,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (this.signature == null)
 				throw new CryptographicException("Signature not found in certification request.");
 
-			this.certificationRequestInfo = new vowys();
+			this.certificationRequestInfo = new CertificationRequestInfo();
 			iefjo.wwyqv(this.certificationRequestInfo, this.tbsRequestCache.gvcgy);
 			this.subject = this.certificationRequestInfo.Subject.nfjfg();
 

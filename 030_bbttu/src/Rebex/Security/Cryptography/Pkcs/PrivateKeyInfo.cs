@@ -45,7 +45,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new CryptographicException("Invalid RSA parameters.");
 			this.version = new tuogj(0);
 			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(PublicKeyInfo.RsaOid), new hxirp().okcwh());
-			this.key = new jalbw(jurwy.nhvob(new wojir(parameters)), false);
+			this.key = new jalbw(jurwy.nhvob(new RsaPrivateKeyNode(parameters)), false);
 		}
 
 		/// <summary>
@@ -56,7 +56,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (parameters.P == null || parameters.Q == null || parameters.G == null || parameters.X == null)
 				throw new CryptographicException("Invalid DSA parameters.");
 			this.version = new tuogj(0);
-			byte[] dssParms = jurwy.nhvob(new mmnlh(new tuogj(parameters.P, false), new tuogj(parameters.Q, false), new tuogj(parameters.G, false)));
+			byte[] dssParms = jurwy.nhvob(new DssParms(new tuogj(parameters.P, false), new tuogj(parameters.Q, false), new tuogj(parameters.G, false)));
 			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(PublicKeyInfo.DsaOid), dssParms);
 			this.key = new jalbw(jurwy.nhvob(new tuogj(parameters.X, false)), false);
 		}
@@ -166,7 +166,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 			if (KeyKind != KeyKind.RSA)
 				throw new CryptographicException("Not an RSA key.");
-			wojir rsa = new wojir();
+			RsaPrivateKeyNode rsa = new RsaPrivateKeyNode();
 			iefjo.wwyqv(rsa, this.key.jzzcc);
 			return rsa.arlpr();
 		}
@@ -178,7 +178,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 			if (KeyKind != KeyKind.DSA)
 				throw new CryptographicException("Not a DSA key.");
-			DSAParameters parameters = mmnlh.uyqiw(this.algorithm.Parameters);
+			DSAParameters parameters = DssParms.uyqiw(this.algorithm.Parameters);
 			tuogj x = new tuogj();
 			iefjo.wwyqv(x, this.key.jzzcc);
 			parameters.X = tuogj.tnnrn(x.jzzcc);

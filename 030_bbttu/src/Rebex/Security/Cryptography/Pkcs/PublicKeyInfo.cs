@@ -35,7 +35,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (parameters.Modulus == null || parameters.Exponent == null)
 				throw new CryptographicException("Invalid RSA parameters.");
 			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(RsaOid), new hxirp().okcwh());
-			this.key = new npzam(jurwy.nhvob(new dwycp(parameters)), 0);
+			this.key = new npzam(jurwy.nhvob(new RsaPublicKeyNode(parameters)), 0);
 		}
 
 		/// <summary>
@@ -45,7 +45,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 			if (parameters.P == null || parameters.Q == null || parameters.G == null || parameters.Y == null)
 				throw new CryptographicException("Invalid DSA parameters.");
-			byte[] dssParms = jurwy.nhvob(new mmnlh(new tuogj(parameters.P, false), new tuogj(parameters.Q, false), new tuogj(parameters.G, false)));
+			byte[] dssParms = jurwy.nhvob(new DssParms(new tuogj(parameters.P, false), new tuogj(parameters.Q, false), new tuogj(parameters.G, false)));
 			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(DsaOid), dssParms);
 			this.key = new npzam(jurwy.nhvob(new tuogj(parameters.Y, false)), 0);
 		}
@@ -120,7 +120,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 			if (KeyKind != KeyKind.RSA)
 				throw new CryptographicException("Not an RSA key.");
-			dwycp rsa = new dwycp();
+			RsaPublicKeyNode rsa = new RsaPublicKeyNode();
 			iefjo.wwyqv(rsa, ToBytes());
 			return rsa.crczv();
 		}
@@ -132,7 +132,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 			if (KeyKind != KeyKind.DSA)
 				throw new CryptographicException("Not a DSA key.");
-			DSAParameters parameters = mmnlh.uyqiw(this.algorithm.Parameters);
+			DSAParameters parameters = DssParms.uyqiw(this.algorithm.Parameters);
 			tuogj y = new tuogj();
 			iefjo.wwyqv(y, ToBytes());
 			parameters.Y = tuogj.tnnrn(y.jzzcc);

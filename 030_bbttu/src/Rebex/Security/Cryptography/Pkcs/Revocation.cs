@@ -98,7 +98,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 	/// </summary>
 	public class SubjectIdentifier
 	{
-		internal SubjectIdentifier(vdeyu issuerAndSerialNumber)
+		internal SubjectIdentifier(IssuerAndSerialNumber issuerAndSerialNumber)
 		{
 			Type = SubjectIdentifierType.IssuerAndSerialNumber;
 			Issuer = issuerAndSerialNumber.yguqv;
@@ -111,7 +111,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			SubjectKeyIdentifier = subjectKeyIdentifier.jzzcc;
 		}
 
-		internal SubjectIdentifier(onwfg originatorKey)
+		internal SubjectIdentifier(OriginatorPublicKey originatorKey)
 		{
 			Type = SubjectIdentifierType.PublicKey;
 			PublicKey = new PublicKeyInfo(originatorKey.cbpbs, originatorKey.qecix);

@@ -11,32 +11,32 @@ namespace bbttu
 	/// This is a list of alternative names. Each item records its kind, and the getters filter by
 	/// that kind.
 	/// </summary>
-	internal class hvvgk : CryptographicCollection<iqjzv>, dghzq
+	internal class AlternativeNameCollection : CryptographicCollection<AlternativeName>, dghzq
 	{
-		internal hvvgk() : base(txldd.jjqjw)
+		internal AlternativeNameCollection() : base(txldd.jjqjw)
 		{
 		}
 
 		dghzq dghzq.imspx(txldd type, bool constructed, int tag)
 		{
-			iqjzv item = new iqjzv();
+			AlternativeName item = new AlternativeName();
 			this.oueph.Add(item);
 			return item;
 		}
 
 		public void sqdhn(ObjectIdentifier type, dghzq value)
 		{
-			base.Add(new iqjzv(type, value));
+			base.Add(new AlternativeName(type, value));
 		}
 
 		public void qcjct(string name, jkigh kind)
 		{
-			base.Add(new iqjzv(name, kind));
+			base.Add(new AlternativeName(name, kind));
 		}
 
 		public void ppsfk(IPAddress address)
 		{
-			base.Add(new iqjzv(address));
+			base.Add(new AlternativeName(address));
 		}
 
 		/// <summary>
@@ -46,12 +46,12 @@ namespace bbttu
 		public string[] dqtva(jkigh kind)
 		{
 			List<string> list = new List<string>();
-			IEnumerator<iqjzv> enumerator = this.GetEnumerator();
+			IEnumerator<AlternativeName> enumerator = this.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
-					iqjzv current = enumerator.Current;
+					AlternativeName current = enumerator.Current;
 					if (current.saxhx == kind)
 					{
 						list.Add(((kzbzb)current.zrurx).qdgzt);
@@ -74,12 +74,12 @@ namespace bbttu
 		public DistinguishedName[] owlrt()
 		{
 			List<DistinguishedName> list = new List<DistinguishedName>();
-			IEnumerator<iqjzv> enumerator = this.GetEnumerator();
+			IEnumerator<AlternativeName> enumerator = this.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
-					iqjzv current = enumerator.Current;
+					AlternativeName current = enumerator.Current;
 					if (current.saxhx == jkigh.ieeuo)
 					{
 						list.Add(((dtqkm)current.zrurx).oisil);
@@ -103,12 +103,12 @@ namespace bbttu
 		public IPAddress[] frhuh()
 		{
 			List<IPAddress> list = new List<IPAddress>();
-			IEnumerator<iqjzv> enumerator = this.GetEnumerator();
+			IEnumerator<AlternativeName> enumerator = this.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
-					iqjzv current = enumerator.Current;
+					AlternativeName current = enumerator.Current;
 					if (current.saxhx == jkigh.kzaeq)
 					{
 						byte[] addressBytes = ((jalbw)current.zrurx).jzzcc;

@@ -3,15 +3,15 @@ namespace bbttu
     /// <summary>
     /// RSA public key holding the modulus followed by the public exponent.
     /// </summary>
-    internal class dwycp: dghzq
+    internal class RsaPublicKeyNode: dghzq
     {
         private bool exponentRead;
         private readonly tuogj modulus = new tuogj();
         private readonly tuogj exponent = new tuogj();
-        public dwycp()
+        public RsaPublicKeyNode()
         {
         }
-        public dwycp(System.Security.Cryptography.RSAParameters rp)
+        public RsaPublicKeyNode(System.Security.Cryptography.RSAParameters rp)
         {
             modulus = new tuogj(rp.Modulus, false);
             exponent = new tuogj(rp.Exponent, false);

@@ -7,7 +7,7 @@ namespace bbttu
     /// Parameters of a PBES2 scheme: a key derivation algorithm and an encryption algorithm, each
     /// an AlgorithmIdentifier.
     /// </summary>
-    internal class znurh: dghzq
+    internal class Pbes2Parameters: dghzq
     {
         private Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier keyDerivationAlgorithm;
         private Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier encryptionAlgorithm;
@@ -25,10 +25,10 @@ namespace bbttu
                 return encryptionAlgorithm;
             }
         }
-        public znurh()
+        public Pbes2Parameters()
         {
         }
-        public znurh(Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier keyDerivationAlgorithm, Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier encryptionAlgorithm)
+        public Pbes2Parameters(Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier keyDerivationAlgorithm, Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier encryptionAlgorithm)
         {
             this.keyDerivationAlgorithm = keyDerivationAlgorithm;
             this.encryptionAlgorithm = encryptionAlgorithm;

@@ -10,7 +10,7 @@ namespace bbttu
     /// Certificate revocation list - an Asn1 item
     /// 
     /// </summary>
-    internal class ealim : dghzq
+    internal class CertificateRevocationListNode : dghzq
     {
         #region Constructors
         /// <summary>
@@ -18,7 +18,7 @@ namespace bbttu
         /// </summary>
         /// <param name="authority">The authority certificate containing the Subject field.</param>
         /// <param name="signatureAlgorithm">The signature algorithm to sign the certificate revocation list with.</param>
-        internal ealim(Rebex.Security.Certificates.Certificate authority, AlgorithmIdentifier signatureAlgorithm, DateTime thisUpdate, DateTime nextUpdate)
+        internal CertificateRevocationListNode(Rebex.Security.Certificates.Certificate authority, AlgorithmIdentifier signatureAlgorithm, DateTime thisUpdate, DateTime nextUpdate)
         {
             this.version = new tuogj(1);
             this.signatureAlgorithm = signatureAlgorithm;
@@ -26,7 +26,7 @@ namespace bbttu
             this.thisUpdate = new cxizg(thisUpdate);
             this.nextUpdate = new cxizg(nextUpdate);
         }
-        internal ealim() { }
+        internal CertificateRevocationListNode() { }
         #endregion
 
         #region Properties

@@ -6,7 +6,7 @@ namespace bbttu
     /// <summary>
     /// Originator public key as an algorithm followed by the key bits.
     /// </summary>
-    internal class onwfg : dghzq
+    internal class OriginatorPublicKey : dghzq
     {
         private AlgorithmIdentifier algorithm;
 
@@ -64,7 +64,7 @@ namespace bbttu
             writer.mdejv(txldd.jjqjw, new dghzq[2] { algorithm, publicKey });
         }
 
-        public onwfg()
+        public OriginatorPublicKey()
         {
         }
     }

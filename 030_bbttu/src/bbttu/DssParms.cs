@@ -3,7 +3,7 @@ namespace bbttu
     /// <summary>
     /// Represents the X.509 Dss-Parms message.
     /// </summary>
-    internal class mmnlh : dghzq
+    internal class DssParms : dghzq
     {
         /// <summary>
         /// Set only when a third element is reached, so puphh rejects input with fewer than three.
@@ -15,13 +15,13 @@ namespace bbttu
         readonly tuogj generator = new tuogj();
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="mmnlh"/> class.
+        /// Initializes a new instance of the <see cref="DssParms"/> class.
         /// </summary>
-        internal mmnlh()
+        internal DssParms()
         {
         }
 
-        internal mmnlh(tuogj p, tuogj q, tuogj g)
+        internal DssParms(tuogj p, tuogj q, tuogj g)
         {
             // Replaces the empty objects created by the field initializers.
             this.prime = p;
@@ -96,7 +96,7 @@ namespace bbttu
         /// </summary>
         internal static System.Security.Cryptography.DSAParameters uyqiw(byte[] data)
         {
-            mmnlh dssParms = new mmnlh();
+            DssParms dssParms = new DssParms();
 
             // Parse errors, including the missing-generator check in puphh, propagate to the
             // caller.

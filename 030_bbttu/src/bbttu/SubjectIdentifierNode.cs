@@ -6,19 +6,19 @@ namespace bbttu
     /// Holds one subject identifier, either an issuer name with serial number or a key identifier,
     /// along with the element used to encode or decode it.
     /// </summary>
-    internal class lvnxw
+    internal class SubjectIdentifierNode
     {
-        private vdeyu issuerAndSerial;
+        private IssuerAndSerialNumber issuerAndSerial;
         private jalbw keyIdentifier;
         private dghzq element;
 
-        public lvnxw(vdeyu issuerAndSerialNumber)
+        public SubjectIdentifierNode(IssuerAndSerialNumber issuerAndSerialNumber)
         {
             issuerAndSerial = issuerAndSerialNumber;
             element = new uxmeo(issuerAndSerial, 0, txldd.jjqjw);
         }
 
-        public lvnxw(jalbw subjectKeyIdentifier)
+        public SubjectIdentifierNode(jalbw subjectKeyIdentifier)
         {
             keyIdentifier = subjectKeyIdentifier;
             element = new uxmeo(keyIdentifier, 2, txldd.xwouo);
@@ -46,7 +46,7 @@ namespace bbttu
         /// Only 65536 and 65538 get an empty value to fill in, matching the two constructors above;
         /// any other position falls back to iweqq.ctbzs.
         /// </summary>
-        public lvnxw(int position)
+        public SubjectIdentifierNode(int position)
         {
             switch (position)
             {
@@ -54,7 +54,7 @@ namespace bbttu
                     element = iweqq.ctbzs;
                     break;
                 case 65536:
-                    issuerAndSerial = new vdeyu();
+                    issuerAndSerial = new IssuerAndSerialNumber();
                     element = new uxmeo(issuerAndSerial, 0, txldd.jjqjw);
                     break;
                 case 65538:

@@ -6,17 +6,17 @@ namespace bbttu
     /// <summary>
     /// Issuer name followed by serial number, read and written in that order.
     /// </summary>
-    internal class vdeyu : dghzq
+    internal class IssuerAndSerialNumber : dghzq
     {
         private dtqkm issuerName;
 
         private tuogj serial;
 
-        public vdeyu()
+        public IssuerAndSerialNumber()
         {
         }
 
-        public vdeyu(DistinguishedName dn, byte[] serialNumber)
+        public IssuerAndSerialNumber(DistinguishedName dn, byte[] serialNumber)
         {
             issuerName = new dtqkm(dn);
             serial = new tuogj(serialNumber);

@@ -4,7 +4,7 @@ namespace bbttu
     /// DigestInfo record that pairs a digest algorithm identifier with the digest bytes. After
     /// parsing, puphh guarantees both fields are set.
     /// </summary>
-    internal class abrbe : dghzq
+    internal class DigestInfo : dghzq
     {
         private Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier digestAlgorithm;
         private jalbw digestValue;
@@ -13,11 +13,11 @@ namespace bbttu
         /// Parsing constructor. Both fields stay null until the parser reaches them, so yihce and
         /// dertl cannot be read before then.
         /// </summary>
-        public abrbe()
+        public DigestInfo()
         {
         }
 
-        public abrbe(Rebex.Security.Cryptography.ObjectIdentifier algorithm, byte[] digest)
+        public DigestInfo(Rebex.Security.Cryptography.ObjectIdentifier algorithm, byte[] digest)
         {
             this.digestAlgorithm = new Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier(algorithm, new hxirp().okcwh());
             this.digestValue = new jalbw(digest, false);

@@ -5,7 +5,7 @@ namespace bbttu
     /// RSA private key with nine fixed fields: version, modulus, public exponent, private exponent,
     /// two primes, two CRT exponents and coefficient. Other prime infos are optional.
     /// </summary>
-    internal class wojir: dghzq
+    internal class RsaPrivateKeyNode: dghzq
     {
         private readonly tuogj version;
         private readonly tuogj modulus;
@@ -18,7 +18,7 @@ namespace bbttu
         private readonly tuogj coefficient;
         private vkcao otherPrimeInfos;
         private bool coefficientRead;
-        public wojir()
+        public RsaPrivateKeyNode()
         {
             version = new tuogj();
             modulus = new tuogj();
@@ -30,7 +30,7 @@ namespace bbttu
             exponent2 = new tuogj();
             coefficient = new tuogj();
         }
-        public wojir(System.Security.Cryptography.RSAParameters rp)
+        public RsaPrivateKeyNode(System.Security.Cryptography.RSAParameters rp)
         {
             version = new tuogj(0);
             modulus = new tuogj(rp.Modulus, false);
@@ -58,7 +58,7 @@ namespace bbttu
             }
             coefficient = new tuogj(rp.InverseQ, false);
         }
-        internal wojir(System.IO.BinaryReader publicKey, System.IO.BinaryReader privateKey)
+        internal RsaPrivateKeyNode(System.IO.BinaryReader publicKey, System.IO.BinaryReader privateKey)
         {
             byte[] algorithmName = PrivateKeyInfo.tgwdi(publicKey);
             // Public data must start with the exact name "ssh-rsa". In this data the exponent

@@ -4,7 +4,7 @@ using Rebex;
 
 namespace bbttu
 {
-	internal class iqjzv : dghzq
+	internal class AlternativeName : dghzq
 	{
 		private jkigh kind;
 		private dghzq value;
@@ -22,21 +22,21 @@ namespace bbttu
 				return this.kind;
 			}
 		}
-		public iqjzv()
+		public AlternativeName()
 		{
 		}
-		public iqjzv(Rebex.Security.Cryptography.ObjectIdentifier type, dghzq value)
+		public AlternativeName(Rebex.Security.Cryptography.ObjectIdentifier type, dghzq value)
 		{
 			this.kind = jkigh.irzue;
 			this.value = new zaguo(type, value);
 		}
-		public iqjzv(string name, jkigh kind)
+		public AlternativeName(string name, jkigh kind)
 		{
 			this.kind = kind;
 			// Text names are stored as ASCII under type fkdqe.
 			this.value = new kzbzb(txldd.fkdqe, EncodingTools.ASCII, name);
 		}
-		public iqjzv(IPAddress address)
+		public AlternativeName(IPAddress address)
 		{
 			this.kind = jkigh.kzaeq;
 			this.value = new jalbw(address.GetAddressBytes());
