@@ -34,12 +34,12 @@ namespace bbttu
 		{
 			this.kind = kind;
 			// Text names are stored as ASCII under type fkdqe.
-			this.value = new kzbzb(txldd.fkdqe, EncodingTools.ASCII, name);
+			this.value = new CcpString(txldd.fkdqe, EncodingTools.ASCII, name);
 		}
 		public AlternativeName(IPAddress address)
 		{
 			this.kind = jkigh.kzaeq;
-			this.value = new jalbw(address.GetAddressBytes());
+			this.value = new CcpByteArray(address.GetAddressBytes());
 		}
 		public void uwbbg(txldd type, bool constructed, int tag)
 		{
@@ -56,7 +56,7 @@ namespace bbttu
 			case jkigh.frmks:
 			case jkigh.izgnp:
 			case jkigh.yuuoc:
-				this.value = new kzbzb();
+				this.value = new CcpString();
 				type = txldd.fkdqe;
 				break;
 			case jkigh.ieeuo:
@@ -64,7 +64,7 @@ namespace bbttu
 				type = txldd.jjqjw;
 				break;
 			case jkigh.kzaeq:
-				this.value = new jalbw();
+				this.value = new CcpByteArray();
 				type = txldd.xwouo;
 				break;
 			// Kinds not listed above are kept as raw bytes in vkcao.

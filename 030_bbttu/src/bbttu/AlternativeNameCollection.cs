@@ -54,7 +54,7 @@ namespace bbttu
 					AlternativeName current = enumerator.Current;
 					if (current.saxhx == kind)
 					{
-						list.Add(((kzbzb)current.zrurx).qdgzt);
+						list.Add(((CcpString)current.zrurx).qdgzt);
 					}
 				}
 			}
@@ -111,7 +111,7 @@ namespace bbttu
 					AlternativeName current = enumerator.Current;
 					if (current.saxhx == jkigh.kzaeq)
 					{
-						byte[] addressBytes = ((jalbw)current.zrurx).jzzcc;
+						byte[] addressBytes = ((CcpByteArray)current.zrurx).jzzcc;
 						switch (addressBytes.Length)
 						{
 						case 4:

@@ -11,7 +11,7 @@ namespace bbttu
 	/// <summary>
 	/// ASN.1 INTEGER element.
 	/// </summary>
-	internal class tuogj : lqvcm
+	internal class tuogj : CcpElement
 	{
 		public tuogj()
 		{
@@ -134,7 +134,7 @@ namespace bbttu
 	/// <summary>
 	/// ASN.1 OBJECT IDENTIFIER element.
 	/// </summary>
-	internal class tttwj : lqvcm
+	internal class tttwj : CcpElement
 	{
 		private string oid;
 
@@ -269,7 +269,7 @@ namespace bbttu
 	/// <summary>
 	/// ASN.1 BIT STRING element.
 	/// </summary>
-	internal class npzam : lqvcm
+	internal class npzam : CcpElement
 	{
 		public npzam()
 		{
@@ -348,7 +348,7 @@ namespace bbttu
 	/// <summary>
 	/// ASN.1 time element (UTCTime or GeneralizedTime).
 	/// </summary>
-	internal class cxizg : lqvcm
+	internal class cxizg : CcpElement
 	{
 		private DateTime value;
 

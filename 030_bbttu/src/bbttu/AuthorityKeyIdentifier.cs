@@ -8,11 +8,11 @@ namespace bbttu
     /// </summary>
     internal class AuthorityKeyIdentifier : dghzq
     {
-        jalbw keyId;
+        CcpByteArray keyId;
 
         public AuthorityKeyIdentifier(byte[] ski)
         {
-            keyId = new jalbw(ski);
+            keyId = new CcpByteArray(ski);
         }
 
         public byte[] KeyIdentifier
@@ -38,7 +38,7 @@ namespace bbttu
             // Only the element reported at index 65536 is read. Every other element gets null.
             if (index == 65536)
             {
-                keyId = new jalbw();
+                keyId = new CcpByteArray();
                 return new uxmeo(keyId, 0, txldd.xwouo);
             }
             return null;

@@ -2,7 +2,7 @@ namespace bbttu
 {
     internal class BasicConstraints : dghzq
     {
-        hwros certificateAuthority;
+        CcpBoolean certificateAuthority;
         tuogj pathLength;
 
         public bool IsCertificateAuthority
@@ -36,7 +36,7 @@ namespace bbttu
             switch (index)
             {
                 case 0:
-                    return certificateAuthority = new hwros();
+                    return certificateAuthority = new CcpBoolean();
                 case 1:
                     return pathLength = new tuogj();
                 default:

@@ -25,7 +25,7 @@ namespace bbttu
 	/// </summary>
 	internal class oflnf : uxmeo
 	{
-		public oflnf(hwros inner, int tag)
+		public oflnf(CcpBoolean inner, int tag)
 			: base(inner, tag, txldd.zmswd)
 		{
 		}

@@ -7,7 +7,7 @@ namespace bbttu
     internal class DigestInfo : dghzq
     {
         private Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier digestAlgorithm;
-        private jalbw digestValue;
+        private CcpByteArray digestValue;
 
         /// <summary>
         /// Parsing constructor. Both fields stay null until the parser reaches them, so yihce and
@@ -19,8 +19,8 @@ namespace bbttu
 
         public DigestInfo(Rebex.Security.Cryptography.ObjectIdentifier algorithm, byte[] digest)
         {
-            this.digestAlgorithm = new Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier(algorithm, new hxirp().okcwh());
-            this.digestValue = new jalbw(digest, false);
+            this.digestAlgorithm = new Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier(algorithm, new CcpNull().okcwh());
+            this.digestValue = new CcpByteArray(digest, false);
         }
 
         public Rebex.Security.Cryptography.ObjectIdentifier yihce
@@ -51,7 +51,7 @@ namespace bbttu
                     return this.digestAlgorithm;
 
                 case 1:
-                    this.digestValue = new jalbw();
+                    this.digestValue = new CcpByteArray();
                     return this.digestValue;
 
                 default:

@@ -86,7 +86,7 @@ namespace bbttu
             else
             {
                 // A null text value falls back to hex as well.
-                string symbol = kzbzb.jonkk(attribute.okjkk).qdgzt;
+                string symbol = CcpString.jonkk(attribute.okjkk).qdgzt;
                 if (symbol == null)
                 {
                     AppendHex(attribute, stringBuilder);

@@ -28,7 +28,7 @@ namespace bbttu
 		}
 
 		private tuogj version;
-		private jalbw privateKey;
+		private CcpByteArray privateKey;
 		private tttwj curve;
 		private npzam publicKey;
 
@@ -41,7 +41,7 @@ namespace bbttu
 			if (privateKey == null)
 				throw new ArgumentNullException("privateKey");
 			this.version = new tuogj(1);
-			this.privateKey = new jalbw(privateKey, true);
+			this.privateKey = new CcpByteArray(privateKey, true);
 			if (curve != null)
 				this.curve = new tttwj(curve);
 			if (publicKey != null)
@@ -49,7 +49,7 @@ namespace bbttu
 		}
 
 		/// <summary>The private value.</summary>
-		public jalbw duggw
+		public CcpByteArray duggw
 		{
 			get { return this.privateKey; }
 		}
@@ -85,7 +85,7 @@ namespace bbttu
 					this.version = new tuogj();
 					return this.version;
 				case 1:
-					this.privateKey = new jalbw();
+					this.privateKey = new CcpByteArray();
 					return this.privateKey;
 				case 0x10000:
 					this.curve = new tttwj();

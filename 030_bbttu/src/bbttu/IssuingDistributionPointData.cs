@@ -7,11 +7,11 @@ namespace bbttu
 	internal class IssuingDistributionPointData : dghzq
 	{
 		private DistributionPointName distributionPoint;
-		private hwros onlyContainsUserCerts;
-		private hwros onlyContainsCACerts;
+		private CcpBoolean onlyContainsUserCerts;
+		private CcpBoolean onlyContainsCACerts;
 		private npzam onlySomeReasons;
-		private hwros indirectCrl;
-		private hwros onlyContainsAttributeCerts;
+		private CcpBoolean indirectCrl;
+		private CcpBoolean onlyContainsAttributeCerts;
 
 		public DistributionPointName DistributionPoint
 		{
@@ -26,7 +26,7 @@ namespace bbttu
 		public bool OnlyContainsUserCertificates
 		{
 			get {
-				hwros flag = this.onlyContainsUserCerts;
+				CcpBoolean flag = this.onlyContainsUserCerts;
 				return flag != null && flag.ffbjz();
 			}
 		}
@@ -34,7 +34,7 @@ namespace bbttu
 		public bool OnlyContainsCACertificates
 		{
 			get {
-				hwros flag = this.onlyContainsCACerts;
+				CcpBoolean flag = this.onlyContainsCACerts;
 				return flag != null && flag.ffbjz();
 			}
 		}
@@ -42,7 +42,7 @@ namespace bbttu
 		public bool IndirectCrl
 		{
 			get {
-				hwros flag = this.indirectCrl;
+				CcpBoolean flag = this.indirectCrl;
 				return flag != null && flag.ffbjz();
 			}
 		}
@@ -50,7 +50,7 @@ namespace bbttu
 		public bool OnlyContainsAttributeCertificates
 		{
 			get {
-				hwros flag = this.onlyContainsAttributeCerts;
+				CcpBoolean flag = this.onlyContainsAttributeCerts;
 				return flag != null && flag.ffbjz();
 			}
 		}
@@ -79,11 +79,11 @@ namespace bbttu
 					return new ldeqi(this.distributionPoint, 0);
 				}
 				case 65537: {
-					this.onlyContainsUserCerts = new hwros();
+					this.onlyContainsUserCerts = new CcpBoolean();
 					return new oflnf(this.onlyContainsUserCerts, 1);
 				}
 				case 65538: {
-					this.onlyContainsCACerts = new hwros();
+					this.onlyContainsCACerts = new CcpBoolean();
 					return new oflnf(this.onlyContainsCACerts, 2);
 				}
 				case 65539: {
@@ -91,11 +91,11 @@ namespace bbttu
 					return new uxmeo(this.onlySomeReasons, 3, txldd.nucjc);
 				}
 				case 65540: {
-					this.indirectCrl = new hwros();
+					this.indirectCrl = new CcpBoolean();
 					return new oflnf(this.indirectCrl, 4);
 				}
 				case 65541: {
-					this.onlyContainsAttributeCerts = new hwros();
+					this.onlyContainsAttributeCerts = new CcpBoolean();
 					return new oflnf(this.onlyContainsAttributeCerts, 5);
 				}
 			}

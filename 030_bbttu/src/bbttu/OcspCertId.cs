@@ -9,8 +9,8 @@ namespace bbttu
 	internal class ghntw : dghzq
 	{
 		private AlgorithmIdentifier hashAlgorithm;
-		private jalbw issuerNameHash;
-		private jalbw issuerKeyHash;
+		private CcpByteArray issuerNameHash;
+		private CcpByteArray issuerKeyHash;
 		private tuogj serialNumber;
 
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
@@ -23,8 +23,8 @@ namespace bbttu
 			switch (index)
 			{
 				case 0: return this.hashAlgorithm = new AlgorithmIdentifier();
-				case 1: return this.issuerNameHash = new jalbw();
-				case 2: return this.issuerKeyHash = new jalbw();
+				case 1: return this.issuerNameHash = new CcpByteArray();
+				case 2: return this.issuerKeyHash = new CcpByteArray();
 				case 3: return this.serialNumber = new tuogj();
 				default: return null;
 			}

@@ -4,7 +4,7 @@ namespace bbttu
 {
 	/// <summary>
 	/// Holds one of three choices, built with tags 0, 1 or 2. Only tag 1 carries an
-	/// OcspRevokedInfo; the other two carry an empty hxirp.
+	/// OcspRevokedInfo; the other two carry an empty CcpNull.
 	/// </summary>
 	internal class OcspCertStatus : dghzq
 	{
@@ -46,17 +46,17 @@ namespace bbttu
 			switch (p2)
 			{
 			case 65536:
-				return new OcspCertStatus(new hxirp(), 0, txldd.ptcpf);
+				return new OcspCertStatus(new CcpNull(), 0, txldd.ptcpf);
 			case 65537:
 				return new OcspCertStatus(new OcspRevokedInfo(), 1, txldd.jjqjw);
 			case 65538:
-				return new OcspCertStatus(new hxirp(), 2, txldd.ptcpf);
+				return new OcspCertStatus(new CcpNull(), 2, txldd.ptcpf);
 			}
 			return null;
 		}
 		public static OcspCertStatus CreateGood()
 		{
-			return new OcspCertStatus(new hxirp(), 0, txldd.ptcpf);
+			return new OcspCertStatus(new CcpNull(), 0, txldd.ptcpf);
 		}
 		public static OcspCertStatus CreateRevoked(Rebex.Security.Cryptography.Pkcs.RevocationReason p0, DateTime p1)
 		{
@@ -64,7 +64,7 @@ namespace bbttu
 		}
 		public static OcspCertStatus CreateUnknown()
 		{
-			return new OcspCertStatus(new hxirp(), 2, txldd.ptcpf);
+			return new OcspCertStatus(new CcpNull(), 2, txldd.ptcpf);
 		}
 		void dghzq.uwbbg(txldd p0, bool p1, int p2)
 		{

@@ -15,8 +15,8 @@ namespace bbttu
  		public static OcspExtension CreateNonce(byte[] p0)
 		{
 			// This literal equals NonceOid, so change both together. The nonce bytes are wrapped
-			// by jalbw before storing.
-			return new OcspExtension("1.3.6.1.5.5.7.48.1.2", false, new jalbw(p0).okcwh());
+			// by CcpByteArray before storing.
+			return new OcspExtension("1.3.6.1.5.5.7.48.1.2", false, new CcpByteArray(p0).okcwh());
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace bbttu
 	{
 		private dtqkm  name;
 
-		private jalbw  keyHash;
+		private CcpByteArray  keyHash;
 
 		internal OcspResponderId()
 		{
@@ -19,7 +19,7 @@ namespace bbttu
  		}
 		public OcspResponderId(byte[] keyHashSha1)
 		{
-  			this.keyHash = new jalbw(keyHashSha1);
+  			this.keyHash = new CcpByteArray(keyHashSha1);
  		}
 		public static dghzq CreateChoice(txldd  p0, bool  p1, int  p2)
 		{
@@ -30,7 +30,7 @@ namespace bbttu
 				{
 					return null;
 				}
-				return new jalbw();
+				return new CcpByteArray();
 			}
 			else
 			{

@@ -11,7 +11,7 @@ namespace bbttu
 	{
 		private cxizg                           revocationTime;
 		private Rebex.Security.Cryptography.Pkcs.RevocationReason                    revocationReason;
-		private jtruq                            reasonCode;
+		private CcpUChar                            reasonCode;
 
 		public DateTime RevocationTime
 		{
@@ -40,7 +40,7 @@ namespace bbttu
 			// comes back as the field's default value.
 			if (revocationReason != Rebex.Security.Cryptography.Pkcs.RevocationReason.Unspecified)
 			{
-				this.reasonCode = new jtruq((int)revocationReason);
+				this.reasonCode = new CcpUChar((int)revocationReason);
 			}
 		}
 		void dghzq.uwbbg(txldd p0, bool p1, int p2)
@@ -60,7 +60,7 @@ namespace bbttu
 			{
 				return null;
 			}
-			this.reasonCode = new jtruq();
+			this.reasonCode = new CcpUChar();
 			return new ldeqi(this.reasonCode, 0);
 		}
 		void dghzq.puphh()

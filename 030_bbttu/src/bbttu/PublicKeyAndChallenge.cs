@@ -14,7 +14,7 @@ namespace bbttu
     {
         private PublicKeyInfo? publicKey;
 
-        private kzbzb? challenge;
+        private CcpString? challenge;
 
         internal PublicKeyAndChallenge ()
         {
@@ -53,7 +53,7 @@ namespace bbttu
                 publicKey = new PublicKeyInfo ();
                 return publicKey;
             case 1:
-                challenge = new kzbzb ();
+                challenge = new CcpString ();
                 return challenge;
             default:
                 return null;

@@ -5,12 +5,12 @@ namespace bbttu
     internal class Rc2Parameters : dghzq
     {
         private readonly tuogj version;
-        private readonly jalbw iv;
+        private readonly CcpByteArray iv;
 
         public Rc2Parameters()
         {
             this.version = new tuogj();
-            this.iv = new jalbw();
+            this.iv = new CcpByteArray();
         }
 
         public int EffectiveKeyBits

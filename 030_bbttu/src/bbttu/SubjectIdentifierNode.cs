@@ -9,7 +9,7 @@ namespace bbttu
     internal class SubjectIdentifierNode
     {
         private IssuerAndSerialNumber issuerAndSerial;
-        private jalbw keyIdentifier;
+        private CcpByteArray keyIdentifier;
         private dghzq element;
 
         public SubjectIdentifierNode(IssuerAndSerialNumber issuerAndSerialNumber)
@@ -18,7 +18,7 @@ namespace bbttu
             element = new uxmeo(issuerAndSerial, 0, txldd.jjqjw);
         }
 
-        public SubjectIdentifierNode(jalbw subjectKeyIdentifier)
+        public SubjectIdentifierNode(CcpByteArray subjectKeyIdentifier)
         {
             keyIdentifier = subjectKeyIdentifier;
             element = new uxmeo(keyIdentifier, 2, txldd.xwouo);
@@ -58,7 +58,7 @@ namespace bbttu
                     element = new uxmeo(issuerAndSerial, 0, txldd.jjqjw);
                     break;
                 case 65538:
-                    keyIdentifier = new jalbw();
+                    keyIdentifier = new CcpByteArray();
                     element = new uxmeo(keyIdentifier, 2, txldd.xwouo);
                     break;
             }

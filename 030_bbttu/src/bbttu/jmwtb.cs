@@ -234,7 +234,7 @@ namespace bbttu
 
 		public static byte[] owsld(byte[] privateKey, byte[] publicKey, pcwpp type, int keySize)
 		{
-			byte[] bytes = jalbw.ogtmp(privateKey).jzzcc;
+			byte[] bytes = CcpByteArray.ogtmp(privateKey).jzzcc;
 			privateKey = bytes;
 			byte[] zeros = new byte[keySize];
 			if (publicKey == null)
@@ -288,7 +288,7 @@ namespace bbttu
 			reader.jsyvv(size, jmwtb.unexpectedBlobData);
 			privateKey = new byte[size];
 			reader.tvtiz(privateKey, 0, size);
-			privateKey = new jalbw(privateKey).okcwh();
+			privateKey = new CcpByteArray(privateKey).okcwh();
 		}
 
 		public static byte[] cuody(byte[] keyData, pcwpp type, int keySize)

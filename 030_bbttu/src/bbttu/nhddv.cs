@@ -10,7 +10,7 @@ namespace bbttu
     {
         private IssuerAndSerialNumber issuerAndSerial;
 
-        private jalbw keyIdentifier;
+        private CcpByteArray keyIdentifier;
 
         private OriginatorPublicKey originatorKey;
 
@@ -60,7 +60,7 @@ namespace bbttu
                     current = issuerAndSerial;
                     break;
                 case 65536:
-                    keyIdentifier = new jalbw();
+                    keyIdentifier = new CcpByteArray();
                     current = new uxmeo(keyIdentifier, 0, txldd.xwouo);
                     break;
                 case 65537:

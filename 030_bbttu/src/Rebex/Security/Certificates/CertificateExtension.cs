@@ -11,8 +11,8 @@ namespace Rebex.Security.Certificates
 	public class CertificateExtension : dghzq
 	{
 		private tttwj oid;
-		private hwros critical;
-		private jalbw value;
+		private CcpBoolean critical;
+		private CcpByteArray value;
 
 		/// <summary>
 		/// Leaves the extension empty; the decoder fills it.
@@ -31,8 +31,8 @@ namespace Rebex.Security.Certificates
 			if (value == null)
 				throw new ArgumentNullException("value");
 			this.oid = new tttwj(oid.Value);
-			this.critical = critical ? new hwros(true) : null;
-			this.value = new jalbw(value);
+			this.critical = critical ? new CcpBoolean(true) : null;
+			this.value = new CcpByteArray(value);
 		}
 
 		/// <summary>
@@ -74,12 +74,12 @@ namespace Rebex.Security.Certificates
 			// critical is optional (DEFAULT FALSE), so the value is told apart by its type
 			if (type == txldd.zmswd)
 			{
-				this.critical = new hwros();
+				this.critical = new CcpBoolean();
 				return this.critical;
 			}
 			if (type == txldd.xwouo)
 			{
-				this.value = new jalbw();
+				this.value = new CcpByteArray();
 				return this.value;
 			}
 			return null;

@@ -174,7 +174,7 @@ namespace Rebex.Security.Cryptography
 						case SignatureHashAlgorithm.SHA512: oid = ObjectIdentifiers.Sha512WithRsa; break;
 					}
 					if (oid != null)
-						return new AlgorithmIdentifier(new ObjectIdentifier(oid), new hxirp().okcwh());
+						return new AlgorithmIdentifier(new ObjectIdentifier(oid), new CcpNull().okcwh());
 					break;
 				case AsymmetricKeyAlgorithmId.DSA:
 					switch (hash)

@@ -183,7 +183,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			}
 			else
 			{
-				iv = jalbw.ogtmp(parameters).jzzcc;
+				iv = CcpByteArray.ogtmp(parameters).jzzcc;
 			}
 
 			SymmetricKeyAlgorithm algorithm = new SymmetricKeyAlgorithm(id);
@@ -206,7 +206,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		private sealed class Rc2Parameters : dghzq
 		{
 			public tuogj Version;
-			public jalbw Iv;
+			public CcpByteArray Iv;
 
 			public void uwbbg(txldd type, bool constructed, int index)
 			{
@@ -221,7 +221,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 						this.Version = new tuogj();
 						return this.Version;
 					case 1:
-						this.Iv = new jalbw();
+						this.Iv = new CcpByteArray();
 						return this.Iv;
 					default:
 						return null;

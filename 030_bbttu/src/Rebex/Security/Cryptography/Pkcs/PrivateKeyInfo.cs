@@ -26,7 +26,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 		private tuogj version;
 		private AlgorithmIdentifier algorithm;
-		private jalbw key;
+		private CcpByteArray key;
 		private byte[] publicKey;
 
 		/// <summary>
@@ -44,8 +44,8 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (parameters.Modulus == null || parameters.Exponent == null || parameters.D == null || parameters.P == null || parameters.Q == null)
 				throw new CryptographicException("Invalid RSA parameters.");
 			this.version = new tuogj(0);
-			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(PublicKeyInfo.RsaOid), new hxirp().okcwh());
-			this.key = new jalbw(jurwy.nhvob(new RsaPrivateKeyNode(parameters)), false);
+			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(PublicKeyInfo.RsaOid), new CcpNull().okcwh());
+			this.key = new CcpByteArray(jurwy.nhvob(new RsaPrivateKeyNode(parameters)), false);
 		}
 
 		/// <summary>
@@ -58,7 +58,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			this.version = new tuogj(0);
 			byte[] dssParms = jurwy.nhvob(new DssParms(new tuogj(parameters.P, false), new tuogj(parameters.Q, false), new tuogj(parameters.G, false)));
 			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(PublicKeyInfo.DsaOid), dssParms);
-			this.key = new jalbw(jurwy.nhvob(new tuogj(parameters.X, false)), false);
+			this.key = new CcpByteArray(jurwy.nhvob(new tuogj(parameters.X, false)), false);
 		}
 
 		/// <summary>
@@ -73,7 +73,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new ArgumentNullException("privateKey");
 			this.version = new tuogj(0);
 			this.algorithm = algorithm;
-			this.key = new jalbw(privateKey, true);
+			this.key = new CcpByteArray(privateKey, true);
 			this.publicKey = publicKey;
 		}
 
@@ -88,7 +88,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new CryptographicException("Curve of the EC key is not given.");
 			this.version = new tuogj(0);
 			this.algorithm = AlgorithmIdentifier.sxxjd(new ObjectIdentifier(PublicKeyInfo.EcOid), new ObjectIdentifier(key.Curve));
-			this.key = new jalbw(jurwy.nhvob(key), false);
+			this.key = new CcpByteArray(jurwy.nhvob(key), false);
 			this.publicKey = key.PublicKey;
 		}
 
@@ -259,7 +259,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 					this.algorithm = new AlgorithmIdentifier();
 					return this.algorithm;
 				case 2:
-					this.key = new jalbw();
+					this.key = new CcpByteArray();
 					return this.key;
 				default:
 					// Attributes are not kept.

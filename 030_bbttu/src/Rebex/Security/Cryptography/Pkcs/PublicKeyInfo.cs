@@ -34,7 +34,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 			if (parameters.Modulus == null || parameters.Exponent == null)
 				throw new CryptographicException("Invalid RSA parameters.");
-			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(RsaOid), new hxirp().okcwh());
+			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(RsaOid), new CcpNull().okcwh());
 			this.key = new npzam(jurwy.nhvob(new RsaPublicKeyNode(parameters)), 0);
 		}
 

@@ -37,7 +37,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			CertificateExtension extension = this.extensions == null ? null : this.extensions[ReasonCodeOid];
 			if (extension == null || extension.Value == null)
 				return RevocationReason.Unspecified;
-			jtruq code = new jtruq();
+			CcpUChar code = new CcpUChar();
 			iefjo.wwyqv(code, extension.Value);
 			return (RevocationReason)code.ilwnf.GetValueOrDefault(0);
 		}
@@ -105,7 +105,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			SerialNumber = issuerAndSerialNumber.torry;
 		}
 
-		internal SubjectIdentifier(jalbw subjectKeyIdentifier)
+		internal SubjectIdentifier(CcpByteArray subjectKeyIdentifier)
 		{
 			Type = SubjectIdentifierType.SubjectKeyIdentifier;
 			SubjectKeyIdentifier = subjectKeyIdentifier.jzzcc;

@@ -7,7 +7,7 @@ namespace bbttu
 	/// Represents a byte channel wrapper for pre-buffered data.
 	/// Once the supplied data is gone, reading is redirected to the underlying channel.
 	/// </summary>
-	internal class xsmnv : unnbc, juuai, uabmv, System.IDisposable, bgooz, mjxjm {
+	internal class PrebufferedChannel : unnbc, juuai, uabmv, System.IDisposable, bgooz, mjxjm {
 		private readonly unnbc inner;
 		private System.ArraySegment<byte> prebuffered;
 
@@ -16,7 +16,7 @@ namespace bbttu
 		/// </summary>
 		/// <param name="inner"></param>
 		/// <param name="prebuffered"></param>
-		public xsmnv( unnbc inner, System.ArraySegment<byte> prebuffered ) {
+		public PrebufferedChannel( unnbc inner, System.ArraySegment<byte> prebuffered ) {
 			this.inner = inner;
 			this.prebuffered = prebuffered;
 		}

@@ -5,19 +5,19 @@ namespace bbttu
 	/// <summary>
 	/// CCP ByteArray element.
 	/// </summary>
-	internal class jalbw : lqvcm
+	internal class CcpByteArray : CcpElement
 	{
 		/// <summary>
 		/// Content stays null until data is added.
 		/// </summary>
-		internal jalbw()
+		internal CcpByteArray()
 		{
 		}
 
 		/// <summary>
 		/// Creates new CCP Bytearray element from specified data.
 		/// </summary>
-		public jalbw(byte[] data)
+		public CcpByteArray(byte[] data)
 			: this(data, true)
 		{
 		}
@@ -25,7 +25,7 @@ namespace bbttu
 		/// <summary>
 		/// Creates new CCP Bytearray element from specified data.
 		/// </summary>
-		public jalbw(byte[] data, int offset, int count)
+		public CcpByteArray(byte[] data, int offset, int count)
 			: this(CopyData(data, offset, count), true)
 		{
 		}
@@ -33,7 +33,7 @@ namespace bbttu
 		/// <summary>
 		/// Creates new CCP ByteArray element from specified array.
 		/// </summary>
-		public jalbw(byte[] data, bool clone)
+		public CcpByteArray(byte[] data, bool clone)
 			: base(txldd.xwouo, (clone ? CopyData(data, 0, data.Length) : data))
 		{
 		}
@@ -58,10 +58,10 @@ namespace bbttu
 			base.uwbbg(type, hasPadding, length);
 		}
 
-		public static jalbw ogtmp(byte[] data)
+		public static CcpByteArray ogtmp(byte[] data)
 		{
 			// Starts with null content. xkdkz is given the whole array.
-			jalbw element = new jalbw();
+			CcpByteArray element = new CcpByteArray();
 			iefjo.xkdkz(element, data, 0, data.Length);
 			return element;
 		}

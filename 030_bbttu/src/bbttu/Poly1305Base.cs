@@ -4,7 +4,7 @@ namespace bbttu {
 	/// <summary>
 	/// Base class for Poly1305-MAC.
 	/// </summary>
-	internal abstract class fkhnd : System.Security.Cryptography.KeyedHashAlgorithm, Rebex.Security.Cryptography.IHashTransform, IDisposable {
+	internal abstract class Poly1305Base : System.Security.Cryptography.KeyedHashAlgorithm, Rebex.Security.Cryptography.IHashTransform, IDisposable {
 		/// <summary>
 		/// Size of the key in bytes.
 		/// </summary>
@@ -87,9 +87,9 @@ namespace bbttu {
 		protected abstract void gjswq(jaimz<byte> p0);
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="fkhnd" /> class.
+		/// Initializes a new instance of the <see cref="Poly1305Base" /> class.
 		/// </summary>
-		protected fkhnd() {
+		protected Poly1305Base() {
 			this.disposed = false;
 		}
 
@@ -162,9 +162,9 @@ namespace bbttu {
 		/// Creates a default implementation.
 		/// </summary>
 		/// <param name="p0">Key.</param>
-		public static fkhnd bqoqn(jaimz<byte> p0) {
-			// Always returns a new fxykh built from the given key.
-			return new fxykh(p0);
+		public static Poly1305Base bqoqn(jaimz<byte> p0) {
+			// Always returns a new Poly1305 built from the given key.
+			return new Poly1305(p0);
 		}
 
 		/// <summary>

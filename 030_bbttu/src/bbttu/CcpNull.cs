@@ -3,12 +3,12 @@ namespace bbttu
 	/// <summary>
 	/// CCP Null element.
 	/// </summary>
-	internal class hxirp : lqvcm
+	internal class CcpNull : CcpElement
 	{
 		/// <summary>
 		/// The content is a zero-length array, so the encoded length is always 0.
 		/// </summary>
-		public hxirp()
+		public CcpNull()
 			: base(txldd.ptcpf, new byte[0])
 		{
 		}

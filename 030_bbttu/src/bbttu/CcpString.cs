@@ -7,7 +7,7 @@ namespace bbttu
 	/// <summary>
 	/// CCP String element.
 	/// </summary>
-	internal class kzbzb : lqvcm
+	internal class CcpString : CcpElement
 	{
 		/// <summary>
 		/// Null for element types with no matching encoding; then puphh leaves stringValue unset.
@@ -20,7 +20,7 @@ namespace bbttu
 		/// </summary>
 		/// <param name="type">CCP element type.</param>
 		/// <param name="data">CCP element data.</param>
-		public kzbzb(txldd type, byte[] data)
+		public CcpString(txldd type, byte[] data)
 			: base(type, data)
 		{
 		}
@@ -31,14 +31,14 @@ namespace bbttu
 		/// <param name="type">CCP element type.</param>
 		/// <param name="enc">Encoding to use.</param>
 		/// <param name="value">CCP element data.</param>
-		public kzbzb(txldd type, Encoding enc, string value)
+		public CcpString(txldd type, Encoding enc, string value)
 			: base(type, enc.GetBytes(value))
 		{
 			this.encoding = enc;
 			this.stringValue = value;
 		}
 
-		public kzbzb()
+		public CcpString()
 		{
 		}
 
@@ -114,9 +114,9 @@ namespace bbttu
 			return this.stringValue;
 		}
 
-		public static kzbzb jonkk(byte[] data)
+		public static CcpString jonkk(byte[] data)
 		{
-			kzbzb element = new kzbzb();
+			CcpString element = new CcpString();
 			iefjo.xkdkz(element, data, 0, data.Length);
 			return element;
 		}

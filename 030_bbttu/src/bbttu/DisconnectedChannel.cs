@@ -6,14 +6,14 @@ namespace bbttu
 	/// <summary>
 	/// Channel that is always disconnected and rejects any attempt to send or receive data.
 	/// </summary>
-	internal class bsizl : unnbc, juuai, uabmv, IDisposable, bgooz, mjxjm
+	internal class DisconnectedChannel : unnbc, juuai, uabmv, IDisposable, bgooz, mjxjm
 	{
 		public const string dsrzd = "Attempt to call Send/Receive method on the instance of the AlwaysDisconnectedChannel rejected.";
 
 		/// <summary>
 		/// Private, so hwvsi is the only instance.
 		/// </summary>
-		private bsizl()
+		private DisconnectedChannel()
 		{
 		}
 
@@ -46,6 +46,6 @@ namespace bbttu
 			return rglfm.txcgt;
 		}
 
-		public static unnbc hwvsi = new bsizl();
+		public static unnbc hwvsi = new DisconnectedChannel();
 	}
 }

@@ -4,7 +4,7 @@ namespace bbttu {
 	/// <summary>
 	/// Derives key bytes by iterated hashing of a password and a salt.
 	/// </summary>
-	internal class agcfn : System.Security.Cryptography.DeriveBytes {
+	internal class IteratedHashDeriveBytes : System.Security.Cryptography.DeriveBytes {
 		/// <summary>
 		/// Hash transform.
 		/// </summary>
@@ -63,24 +63,24 @@ namespace bbttu {
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="agcfn"/> using the specified algorithm, string password, salt and iterations.
+		/// Initializes a new instance of the <see cref="IteratedHashDeriveBytes"/> using the specified algorithm, string password, salt and iterations.
 		/// </summary>
 		/// <param name="alg">A hashing algorithm.</param>
 		/// <param name="password">A string password.</param>
 		/// <param name="salt">A salt.</param>
 		/// <param name="iterations">The number of iterations used.</param>
-		public agcfn(Rebex.Security.Cryptography.HashingAlgorithmId alg, string password, byte[] salt, int iterations)
+		public IteratedHashDeriveBytes(Rebex.Security.Cryptography.HashingAlgorithmId alg, string password, byte[] salt, int iterations)
             : this(alg, GetPasswordBytes(password), salt, iterations) {
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="agcfn" /> using the specified algorithm, byte array password, salt and iterations.
+		/// Initializes a new instance of the <see cref="IteratedHashDeriveBytes" /> using the specified algorithm, byte array password, salt and iterations.
 		/// </summary>
 		/// <param name="alg">A hashing algorithm.</param>
 		/// <param name="password">A byte array password.</param>
 		/// <param name="salt">A salt.</param>
 		/// <param name="iterations">The number of iterations used.</param> 
-		public agcfn(Rebex.Security.Cryptography.HashingAlgorithmId alg, byte[] password, byte[] salt, int iterations) {
+		public IteratedHashDeriveBytes(Rebex.Security.Cryptography.HashingAlgorithmId alg, byte[] password, byte[] salt, int iterations) {
 			if (password == null) {
 				throw new System.ArgumentNullException("password");
 			}

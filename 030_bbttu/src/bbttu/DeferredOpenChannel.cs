@@ -7,7 +7,7 @@ namespace bbttu
 	/// Represents a byte channel with a deferred-open.
 	/// The channel is opened upon first access.
 	/// </summary>
-	internal class grcrd : unnbc, juuai, uabmv, System.IDisposable, bgooz, mjxjm {
+	internal class DeferredOpenChannel : unnbc, juuai, uabmv, System.IDisposable, bgooz, mjxjm {
 		private readonly qqdxo behavior;
 		/// <summary>
 		/// Lazy with default settings is thread-safe, so the factory runs at most once even with
@@ -19,7 +19,7 @@ namespace bbttu
 		/// Initializes the deferred open channel.
 		/// </summary>
 		/// <param name="createChannelFunc">A callback that will open the channel on first access.</param>
-		public grcrd( System.Func<unnbc> createChannelFunc )
+		public DeferredOpenChannel( System.Func<unnbc> createChannelFunc )
 			: this( createChannelFunc, qqdxo.bcctp ) {
 		}
 
@@ -28,7 +28,7 @@ namespace bbttu
 		/// </summary>
 		/// <param name="createChannelFunc">A callback that will open the channel on first access.</param>
 		/// <param name="behavior">The channel behavior.</param>
-		public grcrd( System.Func<unnbc> createChannelFunc, qqdxo behavior ) {
+		public DeferredOpenChannel( System.Func<unnbc> createChannelFunc, qqdxo behavior ) {
 			if ( createChannelFunc == null )
 				throw new ArgumentNullException( nameof( createChannelFunc ) );
 

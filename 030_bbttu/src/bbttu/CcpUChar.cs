@@ -5,7 +5,7 @@ namespace bbttu
 	/// <summary>
 	/// CCP UChar element.
 	/// </summary>
-	internal class jtruq : lqvcm
+	internal class CcpUChar : CcpElement
 	{
 		/// <summary>
 		/// Gets the value of the element, or null if the data is not a single byte.
@@ -26,14 +26,14 @@ namespace bbttu
 		/// <summary>
 		/// Content stays null, so ilwnf returns null until data is added.
 		/// </summary>
-		internal jtruq()
+		internal CcpUChar()
 		{
 		}
 
 		/// <summary>
 		/// Creates new CCP UChar element with specified value.
 		/// </summary>
-		public jtruq(int value)
+		public CcpUChar(int value)
 			: this(new byte[] { (byte)value }, false)
 		{
 			// The chained constructor has already stored (byte)value. This check only decides
@@ -45,7 +45,7 @@ namespace bbttu
 		/// <summary>
 		/// Creates new CCP UChar element from specified array.
 		/// </summary>
-		public jtruq(byte[] data)
+		public CcpUChar(byte[] data)
 			: this(data, true)
 		{
 		}
@@ -53,8 +53,8 @@ namespace bbttu
 		/// <summary>
 		/// Creates new CCP UChar element from specified array.
 		/// </summary>
-		public jtruq(byte[] data, bool clone)
-			: base(txldd.pumdc, (clone ? jtruq.CloneData(data) : data))
+		public CcpUChar(byte[] data, bool clone)
+			: base(txldd.pumdc, (clone ? CcpUChar.CloneData(data) : data))
 		{
 		}
 
@@ -73,9 +73,9 @@ namespace bbttu
 			base.uwbbg(type, hasPadding, length);
 		}
 
-		public static jtruq dhcak(byte[] data)
+		public static CcpUChar dhcak(byte[] data)
 		{
-			jtruq element = new jtruq();
+			CcpUChar element = new CcpUChar();
 			iefjo.xkdkz(element, data, 0, data.Length);
 			return element;
 		}

@@ -5,19 +5,19 @@ namespace bbttu
 	/// <summary>
 	/// CCP Boolean element.
 	/// </summary>
-	internal class hwros : lqvcm
+	internal class CcpBoolean : CcpElement
 	{
 		/// <summary>
 		/// Has no content until data is added, so ffbjz returns false.
 		/// </summary>
-		public hwros()
+		public CcpBoolean()
 		{
 		}
 
 		/// <summary>
 		/// Creates new CCP boolean element from specified value.
 		/// </summary>
-		public hwros(bool value)
+		public CcpBoolean(bool value)
 			: base(txldd.zmswd, ToBytes(value))
 		{
 		}
@@ -53,9 +53,9 @@ namespace bbttu
 			return data[0] != 0x00;
 		}
 
-		public static hwros roqbe(byte[] data)
+		public static CcpBoolean roqbe(byte[] data)
 		{
-			hwros element = new hwros();
+			CcpBoolean element = new CcpBoolean();
 			iefjo.xkdkz(element, data, 0, data.Length);
 			return element;
 		}

@@ -5,8 +5,8 @@ using System.Security;
 
 namespace bbttu
 {
-	// bbttu.fxykh
-	internal class fxykh : fkhnd
+	// bbttu.Poly1305
+	internal class Poly1305 : Poly1305Base
 	{
 		[StructLayout(LayoutKind.Explicit, Pack = 1, Size = 16)]
 		private struct TagBlock
@@ -196,7 +196,7 @@ namespace bbttu
 			}
 		}
 
-		public fxykh(jaimz<byte> key)
+		public Poly1305(jaimz<byte> key)
 		{
 			SetKey(key);
 		}

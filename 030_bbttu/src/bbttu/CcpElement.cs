@@ -6,12 +6,12 @@ namespace bbttu
 	/// <summary>
 	/// Base class for CCP element.
 	/// </summary>
-	internal abstract class lqvcm : avcdl
+	internal abstract class CcpElement : avcdl
 	{
 		private byte[] content;
 		private int written;
 
-		protected lqvcm()
+		protected CcpElement()
 			: base((txldd)0)
 		{
 		}
@@ -21,7 +21,7 @@ namespace bbttu
 		/// </summary>
 		/// <param name="type">CCP element type.</param>
 		/// <param name="data">CCP element data.</param>
-		protected lqvcm(txldd type, byte[] data)
+		protected CcpElement(txldd type, byte[] data)
 			: base(type)
 		{
 			this.content = data;
