@@ -229,7 +229,7 @@ namespace bbttu
                 {
                     LittleEndianWriter.WriteUInt32(laneIndexSlice, (System.UInt32) i);
                     var firstBlock = blocks[i * memoryLaneLength];
-                    var firstBlockBytes = gmoof.hfzbb(firstBlock, true);
+                    var firstBlockBytes = PooledArrays.hfzbb(firstBlock, true);
                     try
                     {
                         HashVariableLength(seed, qtshy.srmpd<byte>(firstBlockBytes.cusjn, 0, BlockSize));
@@ -255,7 +255,7 @@ namespace bbttu
                 {
                     LittleEndianWriter.WriteUInt32(laneIndexSlice, (System.UInt32) i);
                     var secondBlock = blocks[i * memoryLaneLength + 1];
-                    var secondBlockBytes = gmoof.hfzbb(secondBlock, true);
+                    var secondBlockBytes = PooledArrays.hfzbb(secondBlock, true);
                     try
                     {
                         HashVariableLength(seed, qtshy.srmpd<byte>(secondBlockBytes.cusjn, 0, BlockSize));
@@ -390,7 +390,7 @@ namespace bbttu
                     }
                 }
 
-                var finalBlockBytes = gmoof.hfzbb(qtshy.wtdov<System.UInt64>(finalBlock, 0, QwordsInBlock), true);
+                var finalBlockBytes = PooledArrays.hfzbb(qtshy.wtdov<System.UInt64>(finalBlock, 0, QwordsInBlock), true);
                 try
                 {
                     // The 1024-byte combined block is stretched or compressed to exactly the

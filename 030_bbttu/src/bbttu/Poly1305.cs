@@ -359,7 +359,7 @@ namespace bbttu
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
 		private void ProcessBlocks(jaimz<byte> p0, bool p1)
 		{
-			mxsyh words = gmoof.xwqth(p0.lnuqj, p0.mlcbp, p0.ozxfu, true);
+			mxsyh words = PooledArrays.xwqth(p0.lnuqj, p0.mlcbp, p0.ozxfu, true);
 			try
 			{
 				ulong[] values = words.rmmbz;

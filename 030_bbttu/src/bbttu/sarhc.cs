@@ -571,7 +571,7 @@ namespace bbttu
             byte[] buffer = new byte[pendingBytes];
             // The buffer is filled with CP/M EOF bytes (0x1A), so pending bytes are written out as
             // that value.
-            tggfp.hzfsd(buffer, 0, pendingBytes, CpmEof);
+            ByteArrayUtil.hzfsd(buffer, 0, pendingBytes, CpmEof);
             clqlm.Write(buffer, 0, pendingBytes);
         }
 

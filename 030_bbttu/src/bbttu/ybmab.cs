@@ -76,8 +76,8 @@ namespace bbttu
 			}
 			int tailInputOffset = inputOffset + wordBytes;
 			int tailOutputOffset = outputOffset + wordBytes;
-			efpks inputHandle = gmoof.aydyf(input, inputOffset, wordBytes, true);
-			efpks outputHandle = gmoof.aydyf(output, outputOffset, wordBytes, false);
+			efpks inputHandle = PooledArrays.aydyf(input, inputOffset, wordBytes, true);
+			efpks outputHandle = PooledArrays.aydyf(output, outputOffset, wordBytes, false);
 			try
 			{
 				uint[] inWords = inputHandle.hgciv;

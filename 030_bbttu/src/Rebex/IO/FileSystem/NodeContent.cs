@@ -48,10 +48,10 @@ namespace Rebex.IO.FileSystem
 		{
 			if (stream == null) throw new ArgumentNullException("stream");
 
-			// Read-only content wraps the stream in ooyzy over gcoxv and passes the ownership flag
+			// Read-only content wraps the stream in StreamWrapper over gcoxv and passes the ownership flag
 			// along; the other modes use the stream as given. baseStream always keeps the
 			// unwrapped stream, which kicwu returns.
-			this.stream = createMode == ContentMode.ReadOnly ? new bbttu.ooyzy(new bbttu.gcoxv(stream, isStreamOwner), true) : stream;
+			this.stream = createMode == ContentMode.ReadOnly ? new bbttu.StreamWrapper(new bbttu.gcoxv(stream, isStreamOwner), true) : stream;
 			baseStream = stream;
 			contentMode = createMode;
 			disposed = false;

@@ -6,7 +6,7 @@ namespace bbttu
 	/// <summary>
 	/// Provides helper methods for batch operation steps and path processing.
 	/// </summary>
-	internal static class nhvbv
+	internal static class BatchOperationHelpers
 	{
 		/// <summary>
 		/// Converts <see cref="qqape"/> to <see cref="TraversingState"/>.

@@ -8,18 +8,18 @@ namespace bbttu
 	/// Represents a file system item inside of the <see cref="LocalItem.GetItemsForFileSet"/>
 	/// function.
 	/// </summary>
-	internal class uprny : FileSystemItem
+	internal class FileSetItem : FileSystemItem
 	{
 		/// <summary>
 		/// The name and path are copied once at construction, so later changes to item are not
 		/// reflected.
 		/// </summary>
-		public uprny(LocalItem item)
+		public FileSetItem(LocalItem item)
 			: this(item, item.Name, item.FullPath)
 		{
 		}
 
-		public uprny(FileSystemItem inner, string name, string path)
+		public FileSetItem(FileSystemItem inner, string name, string path)
 		{
 			innerItem = inner;
 			itemName = name;
@@ -31,11 +31,11 @@ namespace bbttu
 		/// </summary>
 		/// <param name="path">Path for which item should be created.</param>
 		/// <returns>Item created form the specified path.</returns>
-		public static uprny bowhf(string path)
+		public static FileSetItem bowhf(string path)
 		{
 			// The wrapped item is a kiopb built from the path alone, so pgwcw is true for the
 			// result.
-			return new uprny(kiopb.knnuq(path, path), path, path);
+			return new FileSetItem(kiopb.knnuq(path, path), path, path);
 		}
 
 		/// <summary>

@@ -16,7 +16,7 @@ namespace bbttu
     /// Shared error and exception messages for the terminal component; only constants and one
     /// format provider, and it is never instantiated.
     /// </summary>
-    internal class oxldp
+    internal class TerminalMessages
     {
         public const string dznqr = "The terminal is already bound to a channel.";
         public const string xwaha = "Connection closed.";
@@ -91,7 +91,7 @@ namespace bbttu
         /// <summary>
         /// The private constructor prevents instances, since the class only holds constants.
         /// </summary>
-        private oxldp()
+        private TerminalMessages()
         {
         }
     }

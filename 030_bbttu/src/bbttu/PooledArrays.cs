@@ -5,7 +5,7 @@ namespace bbttu
     /// <summary>
     /// Memory pooled arrays support.
     /// </summary>
-    internal static class gmoof
+    internal static class PooledArrays
     {
         /// <summary>
         /// The minimum array size = a power of 2.
@@ -28,7 +28,7 @@ namespace bbttu
         private static readonly qlpdc<ulong> uint64Pool;
         private static readonly qlpdc<uint> uint32Pool;
 
-        static gmoof()
+        static PooledArrays()
         {
             // The three pools are built once, the first time the class is used, and are shared by
             // every caller.

@@ -5,7 +5,7 @@ using System.Security;
 
 namespace bbttu
 {
-	internal static class ubngc
+	internal static class AssemblyCache
 	{
 		private static System.Collections.Generic.Dictionary<string, System.Reflection.Assembly> loadedAssemblies =
 			new System.Collections.Generic.Dictionary<string, System.Reflection.Assembly>();

@@ -14,7 +14,7 @@ namespace bbttu
 	/// Circular byte buffer of fixed capacity. Data starts at readPosition and runs for available
 	/// bytes, wrapping past the end of the array. All reads and writes lock syncRoot.
 	/// </summary>
-	internal class rinvv
+	internal class ByteRingBuffer
 	{
 		// Fields
 		private readonly byte[] data;
@@ -24,7 +24,7 @@ namespace bbttu
 		private readonly object syncRoot = new object();
 
 		// Methods
-		public rinvv(int capacity)
+		public ByteRingBuffer(int capacity)
 		{
 			this.data = new byte[capacity];
 			this.capacity = capacity;

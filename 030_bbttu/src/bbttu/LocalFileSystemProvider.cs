@@ -17,18 +17,18 @@ namespace bbttu
 	/// Local-disk file system for the transfer component: every System.IO failure is passed through
 	/// TranslateException so callers see the component's own errors.
 	/// </summary>
-	internal class jylqh : ylckd
+	internal class LocalFileSystemProvider : ylckd
 	{
 		// Fields
 		private readonly FileShare fileShare;
 
 		// Methods
-		public jylqh()
+		public LocalFileSystemProvider()
 			: this(FileShare.Read)
 		{
 		}
 
-		public jylqh(FileShare share)
+		public LocalFileSystemProvider(FileShare share)
 		{
 			// Only the read, write and delete sharing bits are kept, so any other FileShare flags
 			// passed in are dropped before the value reaches File.Open.
@@ -453,7 +453,7 @@ namespace bbttu
 				}
 				catch (Exception exception)
 				{
-					throw jylqh.TranslateException(exception);
+					throw LocalFileSystemProvider.TranslateException(exception);
 				}
 				if (name == null)
 				{
@@ -461,7 +461,7 @@ namespace bbttu
 				}
 				// Re-reads the entry from disk; an entry removed since listing comes back as null
 				// and is skipped.
-				item = jylqh.oabjm(name);
+				item = LocalFileSystemProvider.oabjm(name);
 				return (item != null) ? item : this.qvkzd();
 			}
 
@@ -479,7 +479,7 @@ namespace bbttu
 			}
 		}
 
-		private class LocalFileStream : ttiiw
+		private class LocalFileStream : RandomAccessFile
 		{
 			// Fields
 			private System.IO.FileStream stream;
@@ -564,7 +564,7 @@ namespace bbttu
 				}
 				catch (Exception exception)
 				{
-					throw jylqh.TranslateException(exception);
+					throw LocalFileSystemProvider.TranslateException(exception);
 				}
 			}
 

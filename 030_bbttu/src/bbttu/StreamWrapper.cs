@@ -7,7 +7,7 @@ namespace bbttu
 	/// <summary>
 	/// Wrap a <see cref="Stream"/> instance to extend its behavior.
 	/// </summary>
-	internal class ooyzy : zbfqi
+	internal class StreamWrapper : zbfqi
 	{
 		#region Constructors and destructor
 
@@ -16,7 +16,7 @@ namespace bbttu
 		/// </summary>
 		/// <param name="innerStream">The source <see cref="Stream"/> object. Must be valid.</param>
 		/// <param name="ownInnerStream">A value that determines whether this instance will dispose the source stream when it is disposed itself.</param>
-		public ooyzy(Stream innerStream, bool ownInnerStream)
+		public StreamWrapper(Stream innerStream, bool ownInnerStream)
 		{
 			// A null source is rejected here, so every later member can use sourceStream without a
 			// null check.

@@ -13,7 +13,7 @@ namespace bbttu
 	/// This class is the basic accessor for local file system files.
 	/// </para>
 	/// </remarks>
-	internal abstract class ttiiw : leqgv, egdpm
+	internal abstract class RandomAccessFile : leqgv, egdpm
 	{
 		//
 		// abstract methods to be implemented by the accessor
@@ -141,10 +141,10 @@ namespace bbttu
 		#region Constructors and destructor
 
 		/// <summary>
-		/// Initializes a new instance of <see cref="ttiiw"/> with specified access mode.
+		/// Initializes a new instance of <see cref="RandomAccessFile"/> with specified access mode.
 		/// </summary>
 		/// <param name="accessMode">File access mode.</param>
-		protected ttiiw(ubgrp accessMode)
+		protected RandomAccessFile(ubgrp accessMode)
 		{
 			// This is the only assignment of the access mode. Every later access check reads this
 			// value, so the mode cannot widen or narrow over the object's life.

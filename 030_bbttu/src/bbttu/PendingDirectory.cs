@@ -9,7 +9,7 @@ namespace bbttu
 	/// A convenient struct representing a directory which need to be enumerated 
 	/// in the <see cref="LocalItem.GetItemsForFileSet"/> method.
 	/// </summary>
-	internal class rpwbj
+	internal class PendingDirectory
 	{
 		/// <summary>
 		/// Error terminator.
@@ -24,7 +24,7 @@ namespace bbttu
 		/// <summary>
 		/// A file system item representing this path.
 		/// </summary>
-		public uprny Item
+		public FileSetItem Item
 		{
 			get { return pathItem; }
 		}
@@ -105,11 +105,11 @@ namespace bbttu
 		/// Initialize a fileSet that would be used, the path of item as 
 		/// a default recusrion zero reference path and the zero reference path.
 		/// </summary>
-		/// <param name="item"><see cref="uprny"/> object representing this enumeration state.</param>
+		/// <param name="item"><see cref="FileSetItem"/> object representing this enumeration state.</param>
 		/// <param name="fileSet">File set which matches for the current item and
 		/// may be enumerated from.</param>
 		/// <param name="markedPath">String used for circular paths checking.</param>
-		public rpwbj(uprny item, zipto fileSet, string markedPath)
+		public PendingDirectory(FileSetItem item, zipto fileSet, string markedPath)
 		{
 			// markedPath may be null here, in which case ogdtm fills it from the first link. Both
 			// kowak and hkphd need it to be non-null.
@@ -139,7 +139,7 @@ namespace bbttu
 		/// the item's path.
 		/// </summary>
 		/// <param name="item">Item used for updating.</param>
-		public void ogdtm(uprny item)
+		public void ogdtm(FileSetItem item)
 		{
 			pathItem = item;
 			if (item.IsLink)
@@ -206,7 +206,7 @@ namespace bbttu
 
 		#region Utilities
 		/// <summary>
-		/// Returns a string that represents the underlying path <see cref="uprny"/> object.
+		/// Returns a string that represents the underlying path <see cref="FileSetItem"/> object.
 		/// </summary>
 		/// <returns>The path of <see cref="Item"/>.</returns>
 		public override string ToString()
@@ -218,7 +218,7 @@ namespace bbttu
 
 		#region Private fields
 		private zipto pathFileSet;
-		private uprny pathItem;
+		private FileSetItem pathItem;
 		private string optimizedPath;
 		private string loopCheckPath;
 		#endregion

@@ -8,7 +8,7 @@ namespace bbttu
 	/// <summary>
 	/// Provides extra methods for byte channels.
 	/// </summary>
-	internal static class urzvg
+	internal static class ByteChannelExtensions
 	{
 		/// <summary>
 		/// Reads until the specified buffer is filled.

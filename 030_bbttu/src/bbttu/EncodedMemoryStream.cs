@@ -15,13 +15,13 @@ namespace bbttu
 	/// Memory stream that carries a text encoding chosen by the caller; the stream itself never
 	/// uses it.
 	/// </summary>
-	internal class pwfzn : MemoryStream
+	internal class EncodedMemoryStream : MemoryStream
 	{
 		// Fields
 		private Encoding encoding;
 
 		// Methods
-		public pwfzn(Encoding encoding)
+		public EncodedMemoryStream(Encoding encoding)
 		{
 			this.encoding = encoding;
 		}

@@ -12,7 +12,7 @@ namespace bbttu
 	/// <para>Any invalid characters in the encoded data are ignored, just like the
 	/// <see cref="Convert.FromBase64CharArray"/> method does.</para>
 	/// </remarks>
-	internal class iulhh : zbfqi
+	internal class Base64DecodingStream : zbfqi
 	{
 		private readonly Stream innerStream;
 		private readonly bool ownsInnerStream;
@@ -28,7 +28,7 @@ namespace bbttu
 		/// createException may be null; then the FormatException from decoding is rethrown
 		/// unchanged.
 		/// </summary>
-		public iulhh(Stream inner, bool ownsInner, Func<FormatException, Exception> createException)
+		public Base64DecodingStream(Stream inner, bool ownsInner, Func<FormatException, Exception> createException)
 		{
 			if (inner == null)
 				throw new ArgumentNullException("inner");

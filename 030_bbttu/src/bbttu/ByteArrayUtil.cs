@@ -3,7 +3,7 @@ namespace bbttu
 	/// <summary>
 	/// Byte array helpers.
 	/// </summary>
-	internal static class tggfp
+	internal static class ByteArrayUtil
 	{
 		/// <summary>Sets count bytes from offset to the value.</summary>
 		public static void hzfsd(byte[] buffer, int offset, int count, byte value)

@@ -7,7 +7,7 @@ namespace bbttu
 	/// A stream which converts regular binary data into encoded Base64 data.
 	/// </summary>
 	/// <remarks>ASCII encoding is used to write the Base64 characters to the inner stream.</remarks>
-	internal class zpwyg : zbfqi
+	internal class Base64EncodingStream : zbfqi
 	{
 		/// <summary>
 		/// Base64 lines are wrapped every 76 characters.
@@ -25,11 +25,11 @@ namespace bbttu
 		private int bufferedCount;
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="zpwyg" /> class.
+		/// Initializes a new instance of the <see cref="Base64EncodingStream" /> class.
 		/// </summary>
 		/// <param name="inner">The inner stream to be wrapped.</param>
 		/// <exception cref="ArgumentNullException">Inner stream cannot be <c>null</c>.</exception>
-		public zpwyg(Stream inner)
+		public Base64EncodingStream(Stream inner)
 		{
 			if (inner == null)
 				throw new ArgumentNullException("inner");
