@@ -200,7 +200,7 @@ namespace bbttu
 	internal static class srnem
 	{
 		/// <summary>Diffie-Hellman key blobs.</summary>
-		public static readonly zlsfm ibhtq = new zlsfm();
+		public static readonly DiffieHellmanPrimitives ibhtq = new DiffieHellmanPrimitives();
 
 		/// <summary>RSA key blobs.</summary>
 		public static readonly RsaKeyBlobTranslator cndln = new RsaKeyBlobTranslator();

@@ -87,7 +87,7 @@ namespace bbttu
 	/// <summary>A receiver event, with the target the host sets for a new file.</summary>
 	internal sealed class midrt
 	{
-		public midrt(oyjmy kind, qtwsv packet, string fileName, long? fileLength, DateTime? modified, wfwac action, long fileBytes, long totalBytes, int fileCount)
+		public midrt(oyjmy kind, YmodemPackets packet, string fileName, long? fileLength, DateTime? modified, wfwac action, long fileBytes, long totalBytes, int fileCount)
 		{
 			Kind = kind;
 			FileName = fileName;

@@ -21,9 +21,9 @@ namespace bbttu {
 			return this.WriteKeyBlob(ref parameters, false);
 		}
 		private byte[] WriteKeyBlob(ref System.Security.Cryptography.DSAParameters parameters, bool includePrivate) {
-			tsabb.zfbkj(ref parameters, includePrivate);
+			DsaPrimitives.zfbkj(ref parameters, includePrivate);
 			if (includePrivate) {
-				tsabb.wtsih(ref parameters);
+				DsaPrimitives.wtsih(ref parameters);
 			}
 			int groupSize = parameters.Q.Length;
 			int keyLength = parameters.P.Length;
@@ -82,7 +82,7 @@ namespace bbttu {
 			System.Security.Cryptography.DSAParameters parameters;
 			parameters = new System.Security.Cryptography.DSAParameters();
 			bugib reader = new bugib(keyBlob);
-			tsabb.uzkwl(reader, includePrivate);
+			DsaPrimitives.uzkwl(reader, includePrivate);
 			int keyLength = reader.svehu();
 			// These two header fields are read only to advance the reader and are not stored.
 			reader.svehu();

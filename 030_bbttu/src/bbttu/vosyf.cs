@@ -23,9 +23,9 @@ namespace bbttu {
 			return this.WriteKeyBlob(ref parameters, false);
 		}
 		private byte[] WriteKeyBlob(ref System.Security.Cryptography.DSAParameters parameters, bool includePrivate) {
-			tsabb.zfbkj(ref parameters, includePrivate);
+			DsaPrimitives.zfbkj(ref parameters, includePrivate);
 			if (includePrivate) {
-				tsabb.wtsih(ref parameters);
+				DsaPrimitives.wtsih(ref parameters);
 			}
 			int keyLength = parameters.P.Length;
 			// The header struct is followed by P, G and the public or private value, each sized to
@@ -67,7 +67,7 @@ namespace bbttu {
 			System.Security.Cryptography.DSAParameters parameters;
 			parameters = new System.Security.Cryptography.DSAParameters();
 			bugib reader = new bugib(keyBlob);
-			tsabb.uzkwl(reader, includePrivate);
+			DsaPrimitives.uzkwl(reader, includePrivate);
 			// Read order mirrors WriteKeyBlob: length, counter, 20-byte seed, 20-byte Q, then P,
 			// G, Y of keyLength each and, for private blobs, a 20-byte X.
 			int keyLength = reader.svehu();

@@ -281,7 +281,7 @@ namespace Rebex.Security.Cryptography
 		/// </summary>
 		private static jfjxq FindFactory(string algorithmName)
 		{
-			jfjxq factory = pqtbf.ajxzb(algorithmName)
+			jfjxq factory = Ed25519Key.ajxzb(algorithmName)
 				?? zxfvi.hxgaz(algorithmName)
 				?? faduv.voebo(algorithmName)
 				?? jbvwt.bziwd(algorithmName);

@@ -21,14 +21,14 @@ namespace Rebex.TerminalEmulation
 	/// </summary>
 	internal sealed class FileTransferProtocolEngine : FileTransferEngine, iswiy
 	{
-		private readonly sarhc receiver;
+		private readonly YmodemReceiver receiver;
 		private readonly IFileTransferCallbacks callbacks;
 		private readonly FileTransferInfo info = new FileTransferInfo();
 
 		public FileTransferProtocolEngine(TransferProtocolSettings settings, FileTransferSender sender, FileTransferReceiver receiver, IFileTransferCallbacks callbacks, Action<LogLevel, string> log, bool streaming, bool receiving)
 		{
 			this.callbacks = callbacks;
-			this.receiver = new sarhc(settings.ChannelType, sender, receiver, this, log, streaming, settings.TimeoutDriven);
+			this.receiver = new YmodemReceiver(settings.ChannelType, sender, receiver, this, log, streaming, settings.TimeoutDriven);
 		}
 
 		public override bool IsFinished => receiver.ynpqk;
@@ -106,14 +106,14 @@ namespace Rebex.TerminalEmulation
 	/// </summary>
 	internal sealed class BlockSenderEngine : BlockProtocolEngine, qpbue
 	{
-		private readonly ujjbn sender;
+		private readonly YmodemSender sender;
 		private readonly IFileSendingHandler handler;
 		private FileSendingInfo info = new FileSendingInfo();
 
 		public BlockSenderEngine(TransferProtocolSettings settings, FileTransferSender sender, FileTransferReceiver receiver, IFileSendingHandler handler, Action<LogLevel, string> log, bool oneKilobyte, bool streaming)
 		{
 			this.handler = handler;
-			this.sender = new ujjbn(settings.ChannelType, sender, receiver, this, log, oneKilobyte, settings.TimeoutDriven);
+			this.sender = new YmodemSender(settings.ChannelType, sender, receiver, this, log, oneKilobyte, settings.TimeoutDriven);
 		}
 
 		public override bool IsFinished => sender.ynpqk;

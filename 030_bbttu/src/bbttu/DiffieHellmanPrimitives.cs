@@ -11,7 +11,7 @@ namespace bbttu
 	/// Provides primitives for Diffie-Hellman key exchange algorithm.
 	/// </summary>
 	/// <exclude/>
-	internal class zlsfm:tmnfg,whmtk,oxewz
+	internal class DiffieHellmanPrimitives:tmnfg,whmtk,oxewz
 	{
 		/// <summary>
 		/// Error message: Expected BCRYPT_DH_KEYBLOB with private key.

@@ -2,7 +2,7 @@ using System;
 
 namespace bbttu
 {
-  internal class vamhw : bbmki, Rebex.ILogWriter, uafvt
+  internal class ObjectLogWriter : bbmki, Rebex.ILogWriter, uafvt
   {
     private readonly System.Type objectType;
     private readonly int objectId;
@@ -50,11 +50,11 @@ namespace bbttu
     /// This is used only for the shared empty instance, which has no writer and drops every
     /// message.
     /// </summary>
-    private vamhw()
+    private ObjectLogWriter()
     {
     }
 
-    public vamhw( System.Type objectType, int? objectId, Rebex.ILogWriter logger = null )
+    public ObjectLogWriter( System.Type objectType, int? objectId, Rebex.ILogWriter logger = null )
     {
       this.tnflv = logger;
       this.objectType = objectType;
@@ -166,16 +166,16 @@ namespace bbttu
       return new PrefixedWriter( this, type ?? objectType, id ?? objectId, null, false );
     }
 
-    private static readonly vamhw empty = new vamhw();
+    private static readonly ObjectLogWriter empty = new ObjectLogWriter();
 
     /// <summary>
     /// Implements logical scope for activities without binary data.
     /// </summary>
     private class HiddenDataScope : System.IDisposable
     {
-      private readonly vamhw owner;
+      private readonly ObjectLogWriter owner;
 
-      public HiddenDataScope( vamhw owner )
+      public HiddenDataScope( ObjectLogWriter owner )
       {
         // Scopes do not nest. A second scope while data is hidden throws.
         if ( owner.hideData )
@@ -196,13 +196,13 @@ namespace bbttu
     /// </summary>
     private class PrefixedWriter : bbmki, Rebex.ILogWriter, uafvt
     {
-      private readonly vamhw holder;
+      private readonly ObjectLogWriter holder;
       private readonly System.Type type;
       private readonly int id;
       private readonly string prefix;
       private readonly bool infoToDebug;
 
-      public PrefixedWriter( vamhw holder, System.Type type, int id, string prefix, bool infoToDebug )
+      public PrefixedWriter( ObjectLogWriter holder, System.Type type, int id, string prefix, bool infoToDebug )
       {
         this.holder = holder;
         this.type = type;

@@ -5,7 +5,7 @@ namespace bbttu
     /// Sends a YMODEM batch as a state machine. Each ddgbd call advances one step and returns 1 on
     /// progress, 0 when its time budget runs out, or -1 when the connection fails.
     /// </summary>
-    internal class ujjbn : upvtk
+    internal class YmodemSender : YmodemProcess
     {
         /// <summary>
         /// This is the limit on consecutive unanswered start requests or data packets. retryCount
@@ -47,7 +47,7 @@ namespace bbttu
         private long fileBytesSent;
         private long totalBytesSent;
         private int filesSent;
-        public ujjbn(wpmgc channelType, ilvhu sender, kbroj receiver, qpbue notifier, Action<Rebex.LogLevel, string> log, bool use1K, bool timeoutDriven) : base(channelType, sender, receiver, log, timeoutDriven)
+        public YmodemSender(wpmgc channelType, ilvhu sender, kbroj receiver, qpbue notifier, Action<Rebex.LogLevel, string> log, bool use1K, bool timeoutDriven) : base(channelType, sender, receiver, log, timeoutDriven)
         {
             this.afvrt = notifier;
             this.use1K = use1K;
@@ -71,7 +71,7 @@ namespace bbttu
             // Environment.TickCount wraps, but int subtraction in unchecked arithmetic still gives
             // the elapsed time.
             int lastActivity = Environment.TickCount;
-            while (aygtm == false && bzrow != upvtk.rtedj.paktb)
+            while (aygtm == false && bzrow != YmodemProcess.rtedj.paktb)
             {
                 zwane = Environment.TickCount;
                 // Each step gets a 1000 ms budget, and WaitForData recomputes what is left from
@@ -100,7 +100,7 @@ namespace bbttu
             {
                 switch (bzrow)
                 {
-                    case upvtk.rtedj.hyhjn:
+                    case YmodemProcess.rtedj.hyhjn:
                         {
                             int result = ReadStartRequest(ref timeout, out bool resend);
                             if (result < 0)
@@ -197,10 +197,10 @@ namespace bbttu
                             // Data blocks count from 1, and the header is block 0.
                             blockNumber = 1;
                             gkwns.ohxfq(xdono);
-                            bzrow = upvtk.rtedj.wyquu;
-                            goto case upvtk.rtedj.wyquu;
+                            bzrow = YmodemProcess.rtedj.wyquu;
+                            goto case YmodemProcess.rtedj.wyquu;
                         }
-                    case upvtk.rtedj.wyquu:
+                    case YmodemProcess.rtedj.wyquu:
                         {
                             // This keeps a byte that follows the ACK, so a start request arriving
                             // in the same read is not lost.
@@ -211,7 +211,7 @@ namespace bbttu
                                 // reports haisw, unless cqfhe is set.
                                 if (clqlm == null)
                                 {
-                                    bzrow = upvtk.rtedj.paktb;
+                                    bzrow = YmodemProcess.rtedj.paktb;
                                     if (cqfhe == false)
                                     {
                                         Notify(CreateEventArgs(oyjmy.haisw, ngcxp.ncbpd));
@@ -247,7 +247,7 @@ namespace bbttu
                             }
                             if (clqlm == null)
                             {
-                                bzrow = upvtk.rtedj.paktb;
+                                bzrow = YmodemProcess.rtedj.paktb;
                                 if (cqfhe == false)
                                 {
                                     Notify(CreateEventArgs(oyjmy.haisw, ngcxp.ncbpd));
@@ -257,11 +257,11 @@ namespace bbttu
                             {
                                 // After acknowledging a header, the receiver sends another start
                                 // request before data.
-                                bzrow = upvtk.rtedj.czqlb;
+                                bzrow = YmodemProcess.rtedj.czqlb;
                             }
                             return 1;
                         }
-                    case upvtk.rtedj.czqlb:
+                    case YmodemProcess.rtedj.czqlb:
                         {
                             int result = ReadStartRequest(ref timeout, out bool resend);
                             if (result < 0)
@@ -288,15 +288,15 @@ namespace bbttu
                                         throw new Rebex.TerminalEmulation.TerminalException(Rebex.TerminalEmulation.TerminalExceptionStatus.ProcessingError, lvfcm.rrtbw("Receiver didn’t ACKed the Ymodem packet for {0} consecutive attempts.", MaxRetryCount));
                                     }
                                     gkwns.ohxfq(xdono);
-                                    bzrow = upvtk.rtedj.wyquu;
+                                    bzrow = YmodemProcess.rtedj.wyquu;
                                 }
                                 continue;
                             }
                             retryCount = 0;
-                            bzrow = upvtk.rtedj.lyrpc;
+                            bzrow = YmodemProcess.rtedj.lyrpc;
                             return 1;
                         }
-                    case upvtk.rtedj.lyrpc:
+                    case YmodemProcess.rtedj.lyrpc:
                         {
                             int sent = gkwns.clwlu(clqlm, this.blockNumber++, use1K, out endOfFile);
                             fileBytesSent += sent;
@@ -312,7 +312,7 @@ namespace bbttu
                                     gkwns.tcjkk();
                                     gkwns.ohxfq(xdono);
                                     eotSent = true;
-                                    bzrow = upvtk.rtedj.oivgp;
+                                    bzrow = YmodemProcess.rtedj.oivgp;
                                     return 1;
                                 }
                             }
@@ -322,7 +322,7 @@ namespace bbttu
                                 iowjg();
                             }
                             gkwns.ohxfq(xdono);
-                            bzrow = upvtk.rtedj.oivgp;
+                            bzrow = YmodemProcess.rtedj.oivgp;
                             // Progress is reported after every block. nlhdm sets cqfhe, so one
                             // more block is sent and then EOT.
                             ywyrf args = CreateEventArgs(oyjmy.fcdou, ngcxp.oeioi);
@@ -338,7 +338,7 @@ namespace bbttu
                                     throw new InvalidOperationException("Invalid action.");
                             }
                         }
-                    case upvtk.rtedj.oivgp:
+                    case YmodemProcess.rtedj.oivgp:
                         {
                             // The following byte is kept only after EOT, because the next start
                             // request may arrive with its ACK.
@@ -383,7 +383,7 @@ namespace bbttu
                                 // A file is counted only after its EOT is acknowledged.
                                 this.filesSent++;
                                 eotSent = false;
-                                bzrow = upvtk.rtedj.hyhjn;
+                                bzrow = YmodemProcess.rtedj.hyhjn;
                                 if (cqfhe == true)
                                 {
                                     return 1;
@@ -401,10 +401,10 @@ namespace bbttu
                                         throw new InvalidOperationException("Invalid action.");
                                 }
                             }
-                            bzrow = upvtk.rtedj.lyrpc;
+                            bzrow = YmodemProcess.rtedj.lyrpc;
                             return 1;
                         }
-                    case upvtk.rtedj.paktb:
+                    case YmodemProcess.rtedj.paktb:
                         return 1;
                     default:
                         throw new InvalidOperationException("Invalid state.");
@@ -525,7 +525,7 @@ namespace bbttu
                 if (available < 0)
                 {
                     // A failed poll ends the state machine.
-                    bzrow = upvtk.rtedj.paktb;
+                    bzrow = YmodemProcess.rtedj.paktb;
                     return -1;
                 }
                 if (available == 0)
@@ -612,7 +612,7 @@ namespace bbttu
             if (available < 0)
             {
                 // A failed poll ends the state machine.
-                bzrow = upvtk.rtedj.paktb;
+                bzrow = YmodemProcess.rtedj.paktb;
                 return -1;
             }
             if (available == 0)

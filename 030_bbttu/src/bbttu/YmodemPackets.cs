@@ -10,7 +10,7 @@ namespace bbttu
 	/// CRC-16, EOT, CAN) from the bytes read, and builds the packets to send (header block 0,
 	/// data blocks, EOT).
 	/// </summary>
-	internal sealed class qtwsv
+	internal sealed class YmodemPackets
 	{
 		private const byte SOH = 0x01;
 		private const byte STX = 0x02;

@@ -7,7 +7,7 @@ namespace bbttu
     /// <summary>
     /// YMODEM receive process.
     /// </summary>
-    internal class sarhc : upvtk
+    internal class YmodemReceiver : YmodemProcess
     {
         /// <summary>
         /// Caps start requests only while no file has been received yet; later batch headers are
@@ -59,7 +59,7 @@ namespace bbttu
         private long totalBytes;
         private int fileCount;
 
-        public sarhc(
+        public YmodemReceiver(
             wpmgc channelType,
             ilvhu sender,
             kbroj receiver,
@@ -561,7 +561,7 @@ namespace bbttu
             return result;
         }
 
-        private midrt CreateEventArgs(oyjmy kind, qtwsv packet, wfwac action)
+        private midrt CreateEventArgs(oyjmy kind, YmodemPackets packet, wfwac action)
         {
             return new midrt(kind, packet, fileName, fileLength, fileModified, action, fileBytes, totalBytes, fileCount);
         }

@@ -9,7 +9,7 @@ namespace bbttu
     /// Ed25519 key holding a 32-byte seed and/or a 32-byte encoded public key. Derived data is
     /// computed lazily and checked for consistency once both keys are known.
     /// </summary>
-    internal class pqtbf : qwuda, gpzzo
+    internal class Ed25519Key : qwuda, gpzzo
     {
         private class PrivateKeyData
         {
@@ -49,7 +49,7 @@ namespace bbttu
             public SecretData(byte[] secret)
             {
                 this.Secret = secret;
-                this.Hash = pqtbf.Sha512(secret, 0, 32);
+                this.Hash = Ed25519Key.Sha512(secret, 0, 32);
             }
         }
 
@@ -81,11 +81,11 @@ namespace bbttu
             public override bool Equals(object obj)
             {
                 ExtendedPoint other = (ExtendedPoint)obj;
-                if (pqtbf.Mod(this.X * other.Z - other.X * this.Z) != 0)
+                if (Ed25519Key.Mod(this.X * other.Z - other.X * this.Z) != 0)
                 {
                     return false;
                 }
-                if (pqtbf.Mod(this.Y * other.Z - other.Y * this.Z) != 0)
+                if (Ed25519Key.Mod(this.Y * other.Z - other.Y * this.Z) != 0)
                 {
                     return false;
                 }
@@ -120,18 +120,18 @@ namespace bbttu
             {
                 // Both the seed and the public key are passed, so a mismatch is detected when the
                 // derived data is first built.
-                return new pqtbf(privateKey.ixduy(), privateKey.peith());
+                return new Ed25519Key(privateKey.ixduy(), privateKey.peith());
             }
 
             public qwuda spiid(PublicKeyInfo publicKey)
             {
-                return new pqtbf(null, publicKey.ToBytes());
+                return new Ed25519Key(null, publicKey.ToBytes());
             }
 
             public qwuda ebkvx()
             {
                 // A fresh key is a random 32-byte seed, and its public key is derived on demand.
-                return new pqtbf(CryptoHelper.mohcr(32), null);
+                return new Ed25519Key(CryptoHelper.mohcr(32), null);
             }
         }
 
@@ -203,7 +203,7 @@ namespace bbttu
         /// <summary>
         /// At least one key is required, and each given key must be exactly 32 bytes.
         /// </summary>
-        public pqtbf(byte[] privateKey, byte[] publicKey)
+        public Ed25519Key(byte[] privateKey, byte[] publicKey)
         {
             if (privateKey == null && publicKey == null)
             {
@@ -259,18 +259,18 @@ namespace bbttu
                         // scalar.
                         Buffer.BlockCopy(hash, 32, array, 0, 32);
                         Buffer.BlockCopy(data, 0, array, 32, data.Length);
-                        hfcvk r = pqtbf.HashToScalar(array);
+                        hfcvk r = Ed25519Key.HashToScalar(array);
                         // R = r*B, encoded as 32 bytes, becomes the first half of the signature.
-                        byte[] encodedR = pqtbf.EncodePoint(pqtbf.MultiplyPoint(r, pqtbf.BasePoint));
+                        byte[] encodedR = Ed25519Key.EncodePoint(Ed25519Key.MultiplyPoint(r, Ed25519Key.BasePoint));
                         array = new byte[encodedR.Length + publicKey.Length + data.Length];
                         encodedR.CopyTo(array, 0);
                         // The hash input is R || A || message, with A at offset 32 because R is
                         // always 32 bytes.
                         publicKey.CopyTo(array, 32);
                         Buffer.BlockCopy(data, 0, array, 64, data.Length);
-                        hfcvk k = pqtbf.HashToScalar(array);
+                        hfcvk k = Ed25519Key.HashToScalar(array);
                         // S = (r + k*a) mod L. It is written after R as 32 little-endian bytes.
-                        hfcvk s = (r + k * scalar).uiotj(pqtbf.GroupOrder);
+                        hfcvk s = (r + k * scalar).uiotj(Ed25519Key.GroupOrder);
                         byte[] signature = new byte[64];
                         encodedR.CopyTo(signature, 0);
                         ghloh.qoids(s, signature, 32);
@@ -296,11 +296,11 @@ namespace bbttu
                         byte[] publicKey = this.ookyg;
                         ExtendedPoint publicPoint = this.GetPublicPoint();
                         ExtendedPoint pointR;
-                        bool decoded = pqtbf.TryDecodePoint(signature, 0, out pointR);
-                        hfcvk s = pqtbf.DecodeNumber(signature, 32, 32);
+                        bool decoded = Ed25519Key.TryDecodePoint(signature, 0, out pointR);
+                        hfcvk s = Ed25519Key.DecodeNumber(signature, 32, 32);
                         // Rejecting S >= L stops a second valid signature being formed by adding L
                         // to S.
-                        if (!decoded || s < (hfcvk)0 || s >= pqtbf.GroupOrder)
+                        if (!decoded || s < (hfcvk)0 || s >= Ed25519Key.GroupOrder)
                         {
                             return false;
                         }
@@ -312,11 +312,11 @@ namespace bbttu
                             Buffer.BlockCopy(signature, 0, array, 0, 32);
                             Buffer.BlockCopy(publicKey, 0, array, 32, 32);
                             Buffer.BlockCopy(data, 0, array, 64, data.Length);
-                            hfcvk k = pqtbf.HashToScalar(array);
+                            hfcvk k = Ed25519Key.HashToScalar(array);
                             // The signature is valid when S*B equals R + k*A.
-                            ExtendedPoint left = pqtbf.MultiplyPoint(s, pqtbf.BasePoint);
-                            ExtendedPoint product = pqtbf.MultiplyPoint(k, publicPoint);
-                            ExtendedPoint right = pqtbf.AddPoints(pointR, product);
+                            ExtendedPoint left = Ed25519Key.MultiplyPoint(s, Ed25519Key.BasePoint);
+                            ExtendedPoint product = Ed25519Key.MultiplyPoint(k, publicPoint);
+                            ExtendedPoint right = Ed25519Key.AddPoints(pointR, product);
                             return left.Equals(right);
                         }
                     }
@@ -342,7 +342,7 @@ namespace bbttu
                 return;
             }
             ExtendedPoint point;
-            if (pqtbf.TryDecodePoint(encoded, 0, out point))
+            if (Ed25519Key.TryDecodePoint(encoded, 0, out point))
             {
                 this.publicKeyData = new PublicKeyData(point);
             }
@@ -374,9 +374,9 @@ namespace bbttu
                 throw new CryptographicException("Private key is required.");
             }
             SecretData secret = new SecretData(this.privateKey);
-            hfcvk s = pqtbf.GetSecretScalar(secret);
-            ExtendedPoint A = pqtbf.MultiplyPoint(s, pqtbf.BasePoint);
-            byte[] pubKey = pqtbf.EncodePoint(A);
+            hfcvk s = Ed25519Key.GetSecretScalar(secret);
+            ExtendedPoint A = Ed25519Key.MultiplyPoint(s, Ed25519Key.BasePoint);
+            byte[] pubKey = Ed25519Key.EncodePoint(A);
             this.privateKeyData = new PrivateKeyData(s, secret.Hash, A, pubKey);
             this.CheckKeyPair();
         }
@@ -399,7 +399,7 @@ namespace bbttu
 
         private static hfcvk Mod(hfcvk value)
         {
-            return value.uiotj(pqtbf.FieldPrime);
+            return value.uiotj(Ed25519Key.FieldPrime);
         }
 
         /// <summary>
@@ -407,12 +407,12 @@ namespace bbttu
         /// </summary>
         private static hfcvk Invert(hfcvk value)
         {
-            return value.hrgyb(pqtbf.FieldPrime - 2, pqtbf.FieldPrime);
+            return value.hrgyb(Ed25519Key.FieldPrime - 2, Ed25519Key.FieldPrime);
         }
 
         private static byte[] Sha512(byte[] data)
         {
-            return pqtbf.Sha512(data, 0, data.Length);
+            return Ed25519Key.Sha512(data, 0, data.Length);
         }
 
         private static byte[] Sha512(byte[] data, int offset, int count)
@@ -422,12 +422,12 @@ namespace bbttu
 
         private static hfcvk DecodeNumber(byte[] data)
         {
-            return pqtbf.DecodeNumber(data, 0, data.Length, null);
+            return Ed25519Key.DecodeNumber(data, 0, data.Length, null);
         }
 
         private static hfcvk DecodeNumber(byte[] data, int offset, int count)
         {
-            return pqtbf.DecodeNumber(data, offset, count, null);
+            return Ed25519Key.DecodeNumber(data, offset, count, null);
         }
 
         /// <summary>
@@ -453,7 +453,7 @@ namespace bbttu
         /// </summary>
         private static hfcvk HashToScalar(byte[] data)
         {
-            return pqtbf.DecodeNumber(pqtbf.Sha512(data)).uiotj(pqtbf.GroupOrder);
+            return Ed25519Key.DecodeNumber(Ed25519Key.Sha512(data)).uiotj(Ed25519Key.GroupOrder);
         }
 
         /// <summary>
@@ -470,10 +470,10 @@ namespace bbttu
             hfcvk y2 = q.Y;
             hfcvk z2 = q.Z;
             hfcvk t2 = q.T;
-            hfcvk a = pqtbf.Mod((y1 - x1) * (y2 - x2));
-            hfcvk b = pqtbf.Mod((y1 + x1) * (y2 + x2));
-            hfcvk c = pqtbf.Mod(t1 * 2 * pqtbf.CurveD * t2);
-            hfcvk d = pqtbf.Mod(z1 * 2 * z2);
+            hfcvk a = Ed25519Key.Mod((y1 - x1) * (y2 - x2));
+            hfcvk b = Ed25519Key.Mod((y1 + x1) * (y2 + x2));
+            hfcvk c = Ed25519Key.Mod(t1 * 2 * Ed25519Key.CurveD * t2);
+            hfcvk d = Ed25519Key.Mod(z1 * 2 * z2);
             hfcvk e = b - a;
             hfcvk f = d - c;
             hfcvk g = d + c;
@@ -490,15 +490,15 @@ namespace bbttu
             hfcvk x = p.X;
             hfcvk y = p.Y;
             hfcvk z = p.Z;
-            hfcvk left = pqtbf.Mod(x * x);
-            hfcvk right = pqtbf.Mod(y * y);
-            hfcvk right2 = pqtbf.Mod(2 * z * z);
-            hfcvk right3 = pqtbf.Mod(x + y);
+            hfcvk left = Ed25519Key.Mod(x * x);
+            hfcvk right = Ed25519Key.Mod(y * y);
+            hfcvk right2 = Ed25519Key.Mod(2 * z * z);
+            hfcvk right3 = Ed25519Key.Mod(x + y);
             hfcvk sum = left + right;
-            hfcvk e = sum - pqtbf.Mod(right3 * right3);
+            hfcvk e = sum - Ed25519Key.Mod(right3 * right3);
             hfcvk difference = left - right;
             hfcvk right4 = right2 + difference;
-            return new ExtendedPoint(pqtbf.Mod(e * right4), pqtbf.Mod(difference * sum), pqtbf.Mod(right4 * difference), pqtbf.Mod(e * sum));
+            return new ExtendedPoint(Ed25519Key.Mod(e * right4), Ed25519Key.Mod(difference * sum), Ed25519Key.Mod(right4 * difference), Ed25519Key.Mod(e * sum));
         }
 
         /// <summary>
@@ -512,9 +512,9 @@ namespace bbttu
             {
                 if (ghloh.nwsdz(scalar))
                 {
-                    result = pqtbf.AddPoints(result, point);
+                    result = Ed25519Key.AddPoints(result, point);
                 }
-                point = pqtbf.DoublePoint(point);
+                point = Ed25519Key.DoublePoint(point);
                 scalar >>= 1;
             }
             return result;
@@ -523,7 +523,7 @@ namespace bbttu
         private static hfcvk RecoverX(hfcvk y, bool negative)
         {
             hfcvk result;
-            if (!pqtbf.TryRecoverX(y, negative, out result))
+            if (!Ed25519Key.TryRecoverX(y, negative, out result))
             {
                 throw new CryptographicException("Cannot decode X-coordinate.");
             }
@@ -537,11 +537,11 @@ namespace bbttu
         private static bool TryRecoverX(hfcvk y, bool negative, out hfcvk x)
         {
             x = 0;
-            if (y >= pqtbf.FieldPrime)
+            if (y >= Ed25519Key.FieldPrime)
             {
                 return false;
             }
-            hfcvk xx = (y * y - 1) * pqtbf.Invert(pqtbf.CurveD * y * y + 1);
+            hfcvk xx = (y * y - 1) * Ed25519Key.Invert(Ed25519Key.CurveD * y * y + 1);
             // x = 0 has no odd form, so a sign bit set with a zero x is rejected.
             if (xx == 0)
             {
@@ -551,18 +551,18 @@ namespace bbttu
                 }
                 return true;
             }
-            hfcvk candidate = xx.hrgyb((pqtbf.FieldPrime + 3) / 8, pqtbf.FieldPrime);
-            if (pqtbf.Mod(candidate * candidate - xx) != 0)
+            hfcvk candidate = xx.hrgyb((Ed25519Key.FieldPrime + 3) / 8, Ed25519Key.FieldPrime);
+            if (Ed25519Key.Mod(candidate * candidate - xx) != 0)
             {
-                candidate = pqtbf.Mod(candidate * pqtbf.SqrtMinusOne);
+                candidate = Ed25519Key.Mod(candidate * Ed25519Key.SqrtMinusOne);
             }
-            if (pqtbf.Mod(candidate * candidate - xx) != 0)
+            if (Ed25519Key.Mod(candidate * candidate - xx) != 0)
             {
                 return false;
             }
             if (ghloh.nwsdz(candidate) != negative)
             {
-                candidate = pqtbf.FieldPrime - candidate;
+                candidate = Ed25519Key.FieldPrime - candidate;
             }
             x = candidate;
             return true;
@@ -574,9 +574,9 @@ namespace bbttu
         /// </summary>
         private static byte[] EncodePoint(ExtendedPoint point)
         {
-            hfcvk zInverse = pqtbf.Invert(point.Z);
-            hfcvk x = pqtbf.Mod(point.X * zInverse);
-            hfcvk y = pqtbf.Mod(point.Y * zInverse);
+            hfcvk zInverse = Ed25519Key.Invert(point.Z);
+            hfcvk x = Ed25519Key.Mod(point.X * zInverse);
+            hfcvk y = Ed25519Key.Mod(point.Y * zInverse);
             byte[] array = new byte[32];
             ghloh.nuujo(y, array);
             if (ghloh.nwsdz(x))
@@ -599,16 +599,16 @@ namespace bbttu
                 throw new CryptographicException("Invalid data.");
             }
             bool negative = false;
-            hfcvk y = pqtbf.DecodeNumber(data, offset, 32, delegate(byte[] bytes)
+            hfcvk y = Ed25519Key.DecodeNumber(data, offset, 32, delegate(byte[] bytes)
             {
                 // The top bit carries the sign of x and is cleared before y is read.
                 negative = (bytes[31] & 128) == 128;
                 bytes[31] &= 127;
             });
             hfcvk x;
-            if (pqtbf.TryRecoverX(y, negative, out x) && pqtbf.IsOnCurve(x, y))
+            if (Ed25519Key.TryRecoverX(y, negative, out x) && Ed25519Key.IsOnCurve(x, y))
             {
-                point = new ExtendedPoint(x, y, 1, pqtbf.Mod(x * y));
+                point = new ExtendedPoint(x, y, 1, Ed25519Key.Mod(x * y));
                 return true;
             }
             point = ExtendedPoint.Identity;
@@ -619,13 +619,13 @@ namespace bbttu
         {
             hfcvk xx = x * x;
             hfcvk yy = y * y;
-            return pqtbf.Mod(yy - xx - 1 - pqtbf.CurveD * xx * yy) == 0;
+            return Ed25519Key.Mod(yy - xx - 1 - Ed25519Key.CurveD * xx * yy) == 0;
         }
 
         private static hfcvk GetSecretScalar(SecretData secret)
         {
             byte[] hash = secret.Hash;
-            return pqtbf.DecodeNumber(hash, 0, 32, delegate(byte[] bytes)
+            return Ed25519Key.DecodeNumber(hash, 0, 32, delegate(byte[] bytes)
             {
                 // Clamping: clear the top bit, set bit 254, and clear the low three bits, so the
                 // scalar is a multiple of the cofactor 8.
@@ -658,22 +658,22 @@ namespace bbttu
             return null;
         }
 
-        static pqtbf()
+        static Ed25519Key()
         {
             // Field prime p = 2^255 - 19, assuming hrpzg is 2.
             hfcvk prime = ghloh.dwoxn(hfcvk.hrpzg, 255) - 19;
-            pqtbf.FieldPrime = prime;
+            Ed25519Key.FieldPrime = prime;
             // d = -121665/121666 mod p.
-            pqtbf.CurveD = pqtbf.Mod((-121665) * pqtbf.Invert(121666));
+            Ed25519Key.CurveD = Ed25519Key.Mod((-121665) * Ed25519Key.Invert(121666));
             // Group order L = 2^252 + 27742317777372353535851937790883648493.
-            pqtbf.GroupOrder = ghloh.dwoxn(hfcvk.hrpzg, 252) + ghloh.bwixl("27742317777372353535851937790883648493");
+            Ed25519Key.GroupOrder = ghloh.dwoxn(hfcvk.hrpzg, 252) + ghloh.bwixl("27742317777372353535851937790883648493");
             // 2^((p-1)/4) is a square root of -1 mod p, and TryRecoverX needs it.
-            pqtbf.SqrtMinusOne = hfcvk.hrpzg.hrgyb((pqtbf.FieldPrime - 1) / 4, pqtbf.FieldPrime);
+            Ed25519Key.SqrtMinusOne = hfcvk.hrpzg.hrgyb((Ed25519Key.FieldPrime - 1) / 4, Ed25519Key.FieldPrime);
             // Base point y = 4/5 with even x. SqrtMinusOne must be set first because RecoverX uses
             // it.
-            pqtbf.BaseY = pqtbf.Mod(4 * pqtbf.Invert(5));
-            pqtbf.BaseX = pqtbf.RecoverX(pqtbf.BaseY, false);
-            pqtbf.BasePoint = new ExtendedPoint(pqtbf.BaseX, pqtbf.BaseY, 1, pqtbf.Mod(pqtbf.BaseX * pqtbf.BaseY));
+            Ed25519Key.BaseY = Ed25519Key.Mod(4 * Ed25519Key.Invert(5));
+            Ed25519Key.BaseX = Ed25519Key.RecoverX(Ed25519Key.BaseY, false);
+            Ed25519Key.BasePoint = new ExtendedPoint(Ed25519Key.BaseX, Ed25519Key.BaseY, 1, Ed25519Key.Mod(Ed25519Key.BaseX * Ed25519Key.BaseY));
         }
     }
 }

@@ -8,12 +8,12 @@ namespace bbttu
     /// <summary>
     /// YMODEM generic process.
     /// </summary>
-    internal abstract class upvtk : ypmae
+    internal abstract class YmodemProcess : ypmae
     {
         private readonly object syncRoot;
 
         protected readonly wpmgc brkrc;
-        protected readonly qtwsv gkwns;
+        protected readonly YmodemPackets gkwns;
         protected readonly bssuy xdono;
         protected readonly kbroj uekht;
         protected readonly bool hyfug;
@@ -50,11 +50,11 @@ namespace bbttu
             }
         }
 
-        public upvtk(wpmgc channelType, ilvhu sender, kbroj receiver, Action<LogLevel, string> log, bool timeoutDriven)
+        public YmodemProcess(wpmgc channelType, ilvhu sender, kbroj receiver, Action<LogLevel, string> log, bool timeoutDriven)
         {
             syncRoot = new object();
 
-            gkwns = new qtwsv();
+            gkwns = new YmodemPackets();
 
             brkrc = channelType;
             xdono = new bssuy(sender);

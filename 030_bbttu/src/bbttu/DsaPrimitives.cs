@@ -5,7 +5,7 @@ namespace bbttu
 	/// <summary>
 	/// Provides primitives for DSA signature algorithm.
 	/// </summary>
-	internal static class tsabb
+	internal static class DsaPrimitives
 	{
 		public const byte utjei = 255;
 
