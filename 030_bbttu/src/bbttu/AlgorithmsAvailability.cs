@@ -16,12 +16,12 @@ namespace bbttu
         private const string NotFoundStatusCode = "C0000225";
 
         /// <summary>
-        /// Returns null when fzrue.leosl finds no descriptor for the "dh" name with this key size,
+        /// Returns null when PublicKeyAlgorithmDescriptor.leosl finds no descriptor for the "dh" name with this key size,
         /// because of the null-conditional call.
         /// </summary>
         public static tzayd CreateDhAlgorithm(int keySize)
         {
-            return (tzayd)fzrue
+            return (tzayd)PublicKeyAlgorithmDescriptor
                 .leosl(lvfcm.sxrxy("dh", keySize.ToString()))
                 ?.kzbif();
         }
@@ -32,7 +32,7 @@ namespace bbttu
         /// </summary>
         public static bool IsDhSupported(int keySize)
         {
-            return satbl.usmhr(keySize) && dhAvailability.Invoke();
+            return CngKeySize.usmhr(keySize) && dhAvailability.Invoke();
         }
 
         private static readonly System.Func<bool> dhAvailability =
@@ -113,7 +113,7 @@ namespace bbttu
             try
             {
                 if (cpvbk.rjwoa) return false;
-                var algDescr = fzrue.leosl("ecdsa-sha2-brainpoolp256r1");
+                var algDescr = PublicKeyAlgorithmDescriptor.leosl("ecdsa-sha2-brainpoolp256r1");
                 if (algDescr == null)
                     return false;
 

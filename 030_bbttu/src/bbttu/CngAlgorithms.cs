@@ -146,9 +146,9 @@ namespace bbttu
 	/// <summary>
 	/// CNG elliptic-curve Diffie-Hellman key.
 	/// </summary>
-	internal class iduyd : sghif
+	internal class iduyd : CngSecretAgreement
 	{
-		public iduyd(fzrue algorithmDescriptor) : base(algorithmDescriptor) { }
+		public iduyd(PublicKeyAlgorithmDescriptor algorithmDescriptor) : base(algorithmDescriptor) { }
 
 		/// <summary>Agreement keys do not sign.</summary>
 		public override bool phczx(xvmkt parameters) => false;
@@ -162,7 +162,7 @@ namespace bbttu
 	/// </summary>
 	internal class lpfqi : mgllw
 	{
-		public lpfqi(fzrue algorithmDescriptor) : base(algorithmDescriptor) { }
+		public lpfqi(PublicKeyAlgorithmDescriptor algorithmDescriptor) : base(algorithmDescriptor) { }
 
 		public override bool phczx(xvmkt parameters) => parameters.eswht == qmnhn.ddagc;
 	}
@@ -172,7 +172,7 @@ namespace bbttu
 	/// </summary>
 	internal class vlcbl : mgllw
 	{
-		public vlcbl(fzrue algorithmDescriptor) : base(algorithmDescriptor) { }
+		public vlcbl(PublicKeyAlgorithmDescriptor algorithmDescriptor) : base(algorithmDescriptor) { }
 
 		public override bool phczx(xvmkt parameters) => parameters.eswht == qmnhn.ddagc;
 	}
@@ -180,9 +180,9 @@ namespace bbttu
 	/// <summary>
 	/// CNG Diffie-Hellman key.
 	/// </summary>
-	internal class tzayd : sghif
+	internal class tzayd : CngSecretAgreement
 	{
-		public tzayd(fzrue algorithmDescriptor) : base(algorithmDescriptor) { }
+		public tzayd(PublicKeyAlgorithmDescriptor algorithmDescriptor) : base(algorithmDescriptor) { }
 
 		/// <summary>Agreement keys do not sign.</summary>
 		public override bool phczx(xvmkt parameters) => false;

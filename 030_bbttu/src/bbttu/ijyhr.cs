@@ -4,7 +4,7 @@ namespace bbttu {
     [SecuritySafeCritical]
     internal class ijyhr : mgllw, vxdnj {
 
-        public ijyhr(fzrue algorithmDescriptor) : base(algorithmDescriptor) { }
+        public ijyhr(PublicKeyAlgorithmDescriptor algorithmDescriptor) : base(algorithmDescriptor) { }
 
         public virtual byte[] swavc(byte[] p0, ulokb p1) {
             sebmc();

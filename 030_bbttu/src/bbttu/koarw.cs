@@ -1,8 +1,8 @@
 namespace bbttu {
 	internal class koarw : tmnfg, whmtk, oxewz {
-		private readonly rsngu complexName;
-		private readonly satbl keySize;
-		public koarw(rsngu complexName, satbl keySize) {
+		private readonly SecretAgreementAlgorithmInfo complexName;
+		private readonly CngKeySize keySize;
+		public koarw(SecretAgreementAlgorithmInfo complexName, CngKeySize keySize) {
 			if (complexName == null) {
 				throw new System.ArgumentNullException("complexName");
 			}

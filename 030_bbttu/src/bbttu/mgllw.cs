@@ -3,10 +3,10 @@ namespace bbttu
     using System.Security;
 
     [SecuritySafeCritical]
-    internal abstract class mgllw : sghif,
+    internal abstract class mgllw : CngSecretAgreement,
                                              pchgr
     {
-        protected mgllw(fzrue algorithmDescriptor) : base(algorithmDescriptor) { }
+        protected mgllw(PublicKeyAlgorithmDescriptor algorithmDescriptor) : base(algorithmDescriptor) { }
 
         public virtual byte[] jphwn(byte[] p0, xvmkt p1)
         {

@@ -54,7 +54,7 @@ namespace Rebex.Security.Cryptography
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static qwuda WrapCngKey(AsymmetricAlgorithm algorithm, bool ownsAlgorithm)
 		{
-			return kfelc.ezvno(algorithm, ownsAlgorithm);
+			return CngEcKey.ezvno(algorithm, ownsAlgorithm);
 		}
 
 		/// <summary>
@@ -282,8 +282,8 @@ namespace Rebex.Security.Cryptography
 		private static jfjxq FindFactory(string algorithmName)
 		{
 			jfjxq factory = Ed25519Key.ajxzb(algorithmName)
-				?? zxfvi.hxgaz(algorithmName)
-				?? faduv.voebo(algorithmName)
+				?? CngKeyFactory.hxgaz(algorithmName)
+				?? EcAlgorithmEntry.voebo(algorithmName)
 				?? jbvwt.bziwd(algorithmName);
 			if (factory == null)
 				throw new CryptographicException("Unsupported key algorithm '" + algorithmName + "'.");

@@ -6,10 +6,10 @@ namespace bbttu
 	/// <summary>
 	/// Provides initialization information about secret agreement algorithm implementation.
 	/// </summary>
-	internal class rsngu
+	internal class SecretAgreementAlgorithmInfo
 	{
 		/// <summary>
-		/// Initializes a new instance of the <see cref="rsngu"/> class.
+		/// Initializes a new instance of the <see cref="SecretAgreementAlgorithmInfo"/> class.
 		/// </summary>
 		/// <param name="name">Name of the algorithm.</param>
 		/// <param name="algorithmTag">Tag of the algorithm.</param>
@@ -25,7 +25,7 @@ namespace bbttu
 		/// Value of <paramref name="asymmetricKeyAlgorithmId"/> is not defined in <see cref="AsymmetricKeyAlgorithmId"/>
 		/// enumeration.
 		/// </exception>
-		public rsngu(string name, pcwpp algorithmTag, ooipp bCryptAlgorithmName, AsymmetricKeyAlgorithmId asymmetricKeyAlgorithmId)
+		public SecretAgreementAlgorithmInfo(string name, pcwpp algorithmTag, ooipp bCryptAlgorithmName, AsymmetricKeyAlgorithmId asymmetricKeyAlgorithmId)
 		{
 			// The CNG name is checked before the display name, so a null CNG name is reported as
 			// ArgumentNullException even when the name is also missing.
@@ -93,7 +93,7 @@ namespace bbttu
 		public AsymmetricKeyAlgorithmId uikca => AsymmetricKeyAlgorithmId;
 
 		/// <summary>
-		/// Gets a <see cref="string"/> that represents this <see cref="rsngu"/>.
+		/// Gets a <see cref="string"/> that represents this <see cref="SecretAgreementAlgorithmInfo"/>.
 		/// </summary>
 		public override string ToString()
 		{

@@ -8,33 +8,33 @@ namespace bbttu
 	/// Describes the CNG key BLOB identifiers and the key converter for an asymmetric key of a given size.
 	/// </summary>
 	/// <exclude/>
-	internal class tungv
+	internal class CngKeyBlobInfo
 	{
 		/// <summary>
 		/// Instances are shared by every caller with the same cache key; all setters are private,
 		/// so a cached entry is not changed after construction.
 		/// </summary>
-		private static readonly ConcurrentDictionary<string, tungv> cache = new ConcurrentDictionary<string, tungv>();
+		private static readonly ConcurrentDictionary<string, CngKeyBlobInfo> cache = new ConcurrentDictionary<string, CngKeyBlobInfo>();
 
-		private static irbty<tungv> factories;
+		private static irbty<CngKeyBlobInfo> factories;
 
 		private string importPrivateBlobId;
 
 		private string importPublicBlobId;
 
-		static tungv()
+		static CngKeyBlobInfo()
 		{
 			// Each entry yields a creator only when its name test passes and null otherwise, so a
 			// name is handled by the RSA, DSA or DH path according to those tests.
-			factories = dujqb.nvbeg<tungv>(new Func<string, Func<string, tungv>>[]
+			factories = dujqb.nvbeg<CngKeyBlobInfo>(new Func<string, Func<string, CngKeyBlobInfo>>[]
 			{
-				name => BclCrypto.BclCryptoAlgorithmTypeHelper.IsRsa(name) ? new Func<string, tungv>(CreateRsaFromName) : null,
-				name => BclCrypto.BclCryptoAlgorithmTypeHelper.IsDsa(name) ? new Func<string, tungv>(CreateDsaFromName) : null,
-				name => BclCrypto.BclCryptoAlgorithmTypeHelper.IsDh(name) ? new Func<string, tungv>(CreateDhFromName) : null
+				name => BclCrypto.BclCryptoAlgorithmTypeHelper.IsRsa(name) ? new Func<string, CngKeyBlobInfo>(CreateRsaFromName) : null,
+				name => BclCrypto.BclCryptoAlgorithmTypeHelper.IsDsa(name) ? new Func<string, CngKeyBlobInfo>(CreateDsaFromName) : null,
+				name => BclCrypto.BclCryptoAlgorithmTypeHelper.IsDh(name) ? new Func<string, CngKeyBlobInfo>(CreateDhFromName) : null
 			});
 		}
 
-		private tungv(satbl keySize, string bCryptPrivateBlobId, string bCryptPublicBlobId, tmnfg keyConverter)
+		private CngKeyBlobInfo(CngKeySize keySize, string bCryptPrivateBlobId, string bCryptPublicBlobId, tmnfg keyConverter)
 		{
 			if (keySize == null)
 			{
@@ -48,7 +48,7 @@ namespace bbttu
 			urzjz = keyConverter;
 		}
 		
-		public satbl ameds
+		public CngKeySize ameds
 		{
 			get;
 			private set;
@@ -93,19 +93,19 @@ namespace bbttu
 			return lvfcm.rrtbw("KeySize: {0}, ExportBCryptPublicKeyBlobId: {1}, ExportBCryptPrivateKeyBlobId: {2}, ImportBCryptPrivateKeyBlobId: {3}, ImportBCryptPublicKeyBlobId: {4}", new object[] { ameds, llnnw, xncie, xfjep, bdblq });
 		}
 		
-		public static tungv xqldy(rsngu curve, satbl keySize)
+		public static CngKeyBlobInfo xqldy(SecretAgreementAlgorithmInfo curve, CngKeySize keySize)
 		{
 			// The curve's pldrm is appended to the cache key, so two curves of the same size get
 			// separate entries.
 			return GetOrCreate("ECCPRIVATEBLOB", "ECCPUBLICBLOB", keySize, new koarw(curve, keySize), curve.pldrm);
 		}
 		
-		public static tungv zidei(rsngu curve, satbl keySize)
+		public static CngKeyBlobInfo zidei(SecretAgreementAlgorithmInfo curve, CngKeySize keySize)
 		{
 			return GetOrCreate("DHPRIVATEBLOB", "DHPUBLICBLOB", keySize, srnem.ibhtq, curve.pldrm);
 		}
 		
-		public static tungv zmmwf(satbl keySize)
+		public static CngKeyBlobInfo zmmwf(CngKeySize keySize)
 		{
 			// RSA exports the full private blob but imports the plain private blob. The public id
 			// is the same for both directions.
@@ -119,57 +119,57 @@ namespace bbttu
 			);
 		}
 
-		public static tungv wwdgf(satbl keySize)
+		public static CngKeyBlobInfo wwdgf(CngKeySize keySize)
 		{
 			return GetOrCreate(
 				"DSAPRIVATEBLOB",
 				"DSAPUBLICBLOB",
 				keySize,
-				keySize <= satbl.uddwi ? srnem.ltbky : (tmnfg)srnem.tffnn
+				keySize <= CngKeySize.uddwi ? srnem.ltbky : (tmnfg)srnem.tffnn
 			);
 		}
 		
-		public static tungv wltny(satbl keySize, string privateBlobId, string publicBlobId)
+		public static CngKeyBlobInfo wltny(CngKeySize keySize, string privateBlobId, string publicBlobId)
 		{
 			return umeox(keySize, privateBlobId, publicBlobId, null);
 		}
 		
-		public static tungv umeox(satbl keySize, string privateBlobId, string publicBlobId, tmnfg keyConverter)
+		public static CngKeyBlobInfo umeox(CngKeySize keySize, string privateBlobId, string publicBlobId, tmnfg keyConverter)
 		{
 			return GetOrCreate(privateBlobId, publicBlobId, keySize, keyConverter);
 		}
 		
-		public static tungv gfydh(string name)
+		public static CngKeyBlobInfo gfydh(string name)
 		{
 			return factories.zzjhs(name)(name);
 		}
 
-		private static tungv CreateRsaFromName(string name)
+		private static CngKeyBlobInfo CreateRsaFromName(string name)
 		{
-			if (satbl.afylh(name) is satbl keySize)
+			if (CngKeySize.afylh(name) is CngKeySize keySize)
 			{
 				return zmmwf(keySize);
 			}
 			return null;
 		}
 
-		private static tungv CreateDhFromName(string name)
+		private static CngKeyBlobInfo CreateDhFromName(string name)
 		{
-			if (satbl.afylh(name) is satbl keySize)
+			if (CngKeySize.afylh(name) is CngKeySize keySize)
 			{
 				return CreateDh(keySize);
 			}
 			return null;
 		}
 
-		private static tungv CreateDh(satbl keySize)
+		private static CngKeyBlobInfo CreateDh(CngKeySize keySize)
 		{
 			return GetOrCreate("DHPRIVATEBLOB", "DHPUBLICBLOB", keySize, srnem.ibhtq);
 		}
 		
-		private static tungv CreateDsaFromName(string name)
+		private static CngKeyBlobInfo CreateDsaFromName(string name)
 		{
-			if (satbl.afylh(name) is satbl keySize)
+			if (CngKeySize.afylh(name) is CngKeySize keySize)
 			{
 				return wwdgf(keySize);
 			}
@@ -180,7 +180,7 @@ namespace bbttu
 		/// The converter is not part of the cache key; a later call with the same ids and size but
 		/// a different converter gets a new, uncached instance with its own converter.
 		/// </summary>
-		private static tungv GetOrCreate(string privateBlobId, string publicBlobId, satbl keySize, tmnfg keyConverter, string suffix = null)
+		private static CngKeyBlobInfo GetOrCreate(string privateBlobId, string publicBlobId, CngKeySize keySize, tmnfg keyConverter, string suffix = null)
 		{
 			string c = BuildKey(
 				privateBlobId,
@@ -190,19 +190,19 @@ namespace bbttu
 			);
 			// Two threads may both build an instance here; GetOrAdd keeps only the first one
 			// stored, so callers with the same converter share a single instance.
-			if (cache.TryGetValue(c, out tungv value) == false)
+			if (cache.TryGetValue(c, out CngKeyBlobInfo value) == false)
 			{
-				value = new tungv(keySize, privateBlobId, publicBlobId, keyConverter);
+				value = new CngKeyBlobInfo(keySize, privateBlobId, publicBlobId, keyConverter);
 				value = cache.GetOrAdd(c, value);
 			}
 			if (!Equals(value.urzjz, keyConverter))
 			{
-				value = new tungv(keySize, privateBlobId, publicBlobId, keyConverter);
+				value = new CngKeyBlobInfo(keySize, privateBlobId, publicBlobId, keyConverter);
 			}
 			return value;
 		}
 		
-		private static tungv GetOrCreateWithImportIds(string exportPrivateBlobId, string exportPublicBlobId, string importPrivateBlobId, string importPublicBlobId, satbl keySize, tmnfg keyConverter)
+		private static CngKeyBlobInfo GetOrCreateWithImportIds(string exportPrivateBlobId, string exportPublicBlobId, string importPrivateBlobId, string importPublicBlobId, CngKeySize keySize, tmnfg keyConverter)
 		{
 			// The import ids are passed public before private, unlike the export ids; this order
 			// only affects the key text.
@@ -213,9 +213,9 @@ namespace bbttu
 				importPrivateBlobId,
 				keySize.euomz
 			);
-			if (cache.TryGetValue(text, out tungv value) == false)
+			if (cache.TryGetValue(text, out CngKeyBlobInfo value) == false)
 			{
-				value = new tungv(keySize, exportPrivateBlobId, exportPublicBlobId, keyConverter)
+				value = new CngKeyBlobInfo(keySize, exportPrivateBlobId, exportPublicBlobId, keyConverter)
 				{
 					xfjep = importPrivateBlobId,
 					bdblq = importPublicBlobId

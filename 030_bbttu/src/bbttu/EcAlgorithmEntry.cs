@@ -5,11 +5,11 @@ using Rebex;
 namespace bbttu
 {
 	/// <summary>
-	/// Describes one EC algorithm and curve pair and hands key creation and import to kfelc.
+	/// Describes one EC algorithm and curve pair and hands key creation and import to CngEcKey.
 	/// </summary>
-	internal class faduv : jfjxq
+	internal class EcAlgorithmEntry : jfjxq
 	{
-		private faduv(AsymmetricKeyAlgorithmId algorithmId, string curve, int byteKeySize)
+		private EcAlgorithmEntry(AsymmetricKeyAlgorithmId algorithmId, string curve, int byteKeySize)
 		{
 			this.algorithmId = algorithmId;
 			this.curve = curve;
@@ -28,7 +28,7 @@ namespace bbttu
 			string text;
 			int num;
 			int num2;
-			flag = !faduv.ParseAlgorithm(algorithmName, out asymmetricKeyAlgorithmId, out text, out num, out num2);
+			flag = !EcAlgorithmEntry.ParseAlgorithm(algorithmName, out asymmetricKeyAlgorithmId, out text, out num, out num2);
 			if (flag)
 			{
 				return null;
@@ -37,7 +37,7 @@ namespace bbttu
 			{
 				return null;
 			}
-			// Limited to the three curves kfelc.xwjcu can map, so ebkvx never returns null for a
+			// Limited to the three curves CngEcKey.xwjcu can map, so ebkvx never returns null for a
 			// factory built here.
 			flag = (text != "1.2.840.10045.3.1.7" && text != "1.3.132.0.34" && text != "1.3.132.0.35");
 			if (flag)
@@ -45,22 +45,22 @@ namespace bbttu
 				return null;
 			}
 			// num2 is the byte key size, needed later to import public keys.
-			return new faduv(asymmetricKeyAlgorithmId, text, num2);
+			return new EcAlgorithmEntry(asymmetricKeyAlgorithmId, text, num2);
 		}
 
 		qwuda jfjxq.ebkvx()
 		{
-			return kfelc.xwjcu(this.algorithmId, this.curve);
+			return CngEcKey.xwjcu(this.algorithmId, this.curve);
 		}
 
 		qwuda jfjxq.scizm(PrivateKeyInfo privateKey)
 		{
-			return kfelc.hxlsb(this.algorithmId, privateKey);
+			return CngEcKey.hxlsb(this.algorithmId, privateKey);
 		}
 
 		qwuda jfjxq.spiid(PublicKeyInfo publicKey)
 		{
-			return kfelc.ilxlu(this.algorithmId, this.byteKeySize, publicKey);
+			return CngEcKey.ilxlu(this.algorithmId, this.byteKeySize, publicKey);
 		}
 
 		private static bool ParseAlgorithm(string algorithmName, out AsymmetricKeyAlgorithmId algorithmId, out string curve, out int keySize, out int byteKeySize)

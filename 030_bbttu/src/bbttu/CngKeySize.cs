@@ -8,9 +8,9 @@ using System.Security.Cryptography;
 namespace bbttu
 {
 	/// <summary>
-	/// Contains stock key sizes supported by the <see cref="T:bbttu.tungv" /> class.
+	/// Contains stock key sizes supported by the <see cref="T:bbttu.CngKeyBlobInfo" /> class.
 	/// </summary>
-	internal class satbl : IComparable<satbl>, IComparable
+	internal class CngKeySize : IComparable<CngKeySize>, IComparable
 	{
 		public const int mvncj = 255;
 
@@ -40,38 +40,38 @@ namespace bbttu
 		/// Stock sizes. afylh always builds new instances, so comparisons must use euomz or the
 		/// ordering operators, not reference equality.
 		/// </summary>
-		private static readonly satbl size255;
-		private static readonly satbl size256;
-		private static readonly satbl size384;
-		private static readonly satbl size512;
-		private static readonly satbl size521;
-		private static readonly satbl size1024;
-		private static readonly satbl size2048;
-		private static readonly satbl size3072;
-		private static readonly satbl size4096;
-		private static readonly satbl size8192;
-		private static readonly satbl size16384;
+		private static readonly CngKeySize size255;
+		private static readonly CngKeySize size256;
+		private static readonly CngKeySize size384;
+		private static readonly CngKeySize size512;
+		private static readonly CngKeySize size521;
+		private static readonly CngKeySize size1024;
+		private static readonly CngKeySize size2048;
+		private static readonly CngKeySize size3072;
+		private static readonly CngKeySize size4096;
+		private static readonly CngKeySize size8192;
+		private static readonly CngKeySize size16384;
 
-		private static irbty<satbl> factories;
+		private static irbty<CngKeySize> factories;
 
-		static satbl()
+		static CngKeySize()
 		{
-			size255 = new satbl(255);
-			size256 = new satbl(256);
-			size384 = new satbl(384);
-			size512 = new satbl(512);
-			size521 = new satbl(521);
-			size1024 = new satbl(1024);
-			size2048 = new satbl(2048);
-			size3072 = new satbl(3072);
-			size4096 = new satbl(4096);
-			size8192 = new satbl(8192);
-			size16384 = new satbl(16384);
+			size255 = new CngKeySize(255);
+			size256 = new CngKeySize(256);
+			size384 = new CngKeySize(384);
+			size512 = new CngKeySize(512);
+			size521 = new CngKeySize(521);
+			size1024 = new CngKeySize(1024);
+			size2048 = new CngKeySize(2048);
+			size3072 = new CngKeySize(3072);
+			size4096 = new CngKeySize(4096);
+			size8192 = new CngKeySize(8192);
+			size16384 = new CngKeySize(16384);
 
 			RegisterFactories();
 		}
 
-		public satbl(int sizeInBits)
+		public CngKeySize(int sizeInBits)
 		{
 			if (sizeInBits < 0)
 			{
@@ -87,34 +87,34 @@ namespace bbttu
 
 		public int mheqj { get; private set; }
 
-		public static satbl ejutt => size256;
+		public static CngKeySize ejutt => size256;
 
-		public static satbl xvwsz => size384;
+		public static CngKeySize xvwsz => size384;
 
-		public static satbl zodpw => size512;
+		public static CngKeySize zodpw => size512;
 
-		public static satbl hjrbh => size521;
+		public static CngKeySize hjrbh => size521;
 
-		public static satbl uddwi => size1024;
+		public static CngKeySize uddwi => size1024;
 
-		public static satbl maioi => size2048;
+		public static CngKeySize maioi => size2048;
 
-		public static satbl euapu => size4096;
+		public static CngKeySize euapu => size4096;
 
-		public static satbl jaasm => size8192;
+		public static CngKeySize jaasm => size8192;
 
-		public static satbl gxtjy => size16384;
+		public static CngKeySize gxtjy => size16384;
 
-		public static satbl qqyqr => size255;
+		public static CngKeySize qqyqr => size255;
 
-		public static satbl dqcio => size3072;
+		public static CngKeySize dqcio => size3072;
 
-		public static satbl afylh(string name)
+		public static CngKeySize afylh(string name)
 		{
 			return factories.zzjhs(name)(name);
 		}
 
-		public int CompareTo(satbl other)
+		public int CompareTo(CngKeySize other)
 		{
 			// Without an == overload this is reference equality; equal sizes in distinct instances
 			// still reach the euomz comparison.
@@ -127,33 +127,33 @@ namespace bbttu
 		{
 			if (obj == null) return 1;
 			if (this == obj) return 0;
-			if (obj is satbl == false)
+			if (obj is CngKeySize == false)
 			{
 				throw new ArgumentException(TypeMismatchMessage);
 			}
-			return CompareTo((satbl)obj);
+			return CompareTo((CngKeySize)obj);
 		}
 
-		public static bool operator <(satbl left, satbl right)
+		public static bool operator <(CngKeySize left, CngKeySize right)
 		{
-			// Comparer<satbl>.Default treats null as smaller than any instance and two nulls as
+			// Comparer<CngKeySize>.Default treats null as smaller than any instance and two nulls as
 			// equal, so these operators do not throw on null.
-			return Comparer<satbl>.Default.Compare(left, right) < 0;
+			return Comparer<CngKeySize>.Default.Compare(left, right) < 0;
 		}
 
-		public static bool operator >(satbl left, satbl right)
+		public static bool operator >(CngKeySize left, CngKeySize right)
 		{
-			return Comparer<satbl>.Default.Compare(left, right) > 0;
+			return Comparer<CngKeySize>.Default.Compare(left, right) > 0;
 		}
 
-		public static bool operator <=(satbl left, satbl right)
+		public static bool operator <=(CngKeySize left, CngKeySize right)
 		{
-			return Comparer<satbl>.Default.Compare(left, right) <= 0;
+			return Comparer<CngKeySize>.Default.Compare(left, right) <= 0;
 		}
 
-		public static bool operator >=(satbl left, satbl right)
+		public static bool operator >=(CngKeySize left, CngKeySize right)
 		{
-			return Comparer<satbl>.Default.Compare(left, right) >= 0;
+			return Comparer<CngKeySize>.Default.Compare(left, right) >= 0;
 		}
 
 		public override string ToString()
@@ -163,14 +163,14 @@ namespace bbttu
 		
 		private static void RegisterFactories()
 		{
-			Func<Func<string, string>, Func<int, bool>, string, satbl> func = otjxd.jivht<Func<string, Tuple<bool, int?>>, Func<string, string>, Func<int, bool>, string, satbl>(
+			Func<Func<string, string>, Func<int, bool>, string, CngKeySize> func = otjxd.jivht<Func<string, Tuple<bool, int?>>, Func<string, string>, Func<int, bool>, string, CngKeySize>(
 				ParseKeySize,
 				TryParseInt
 			);
-			Func<string, satbl> rsaFactory = otjxd.lyknx<Func<int, bool>, string, satbl>(otjxd.hxmqj<Func<string, string>, Func<int, bool>, string, satbl>(func, StripRsaPrefix), IsValidRsaSize);
-			Func<string, satbl> dsaFactory = otjxd.lyknx<Func<int, bool>, string, satbl>(otjxd.hxmqj<Func<string, string>, Func<int, bool>, string, satbl>(func, StripDsaPrefix), IsValidDsaSize);
-			Func<string, satbl> dhFactory = otjxd.lyknx<Func<int, bool>, string, satbl>(otjxd.hxmqj<Func<string, string>, Func<int, bool>, string, satbl>(func, StripDhPrefix), usmhr);
-			factories = dujqb.nvbeg<satbl>(new Func<string, Func<string, satbl>>[]
+			Func<string, CngKeySize> rsaFactory = otjxd.lyknx<Func<int, bool>, string, CngKeySize>(otjxd.hxmqj<Func<string, string>, Func<int, bool>, string, CngKeySize>(func, StripRsaPrefix), IsValidRsaSize);
+			Func<string, CngKeySize> dsaFactory = otjxd.lyknx<Func<int, bool>, string, CngKeySize>(otjxd.hxmqj<Func<string, string>, Func<int, bool>, string, CngKeySize>(func, StripDsaPrefix), IsValidDsaSize);
+			Func<string, CngKeySize> dhFactory = otjxd.lyknx<Func<int, bool>, string, CngKeySize>(otjxd.hxmqj<Func<string, string>, Func<int, bool>, string, CngKeySize>(func, StripDhPrefix), usmhr);
+			factories = dujqb.nvbeg<CngKeySize>(new Func<string, Func<string, CngKeySize>>[]
 			{
 				name => BclCrypto.BclCryptoAlgorithmTypeHelper.IsRsa(name) ? rsaFactory : null,
 				name => BclCrypto.BclCryptoAlgorithmTypeHelper.IsDsa(name) ? dsaFactory : null,
@@ -178,7 +178,7 @@ namespace bbttu
 			});
 		}
 
-		private static satbl ParseKeySize(Func<string, Tuple<bool, int?>> parse, Func<string, string> stripPrefix, Func<int, bool> isValid, string name)
+		private static CngKeySize ParseKeySize(Func<string, Tuple<bool, int?>> parse, Func<string, string> stripPrefix, Func<int, bool> isValid, string name)
 		{
 			string text = stripPrefix(name);
 			Tuple<bool, int?> tuple = parse(text);
@@ -186,7 +186,7 @@ namespace bbttu
 			// rejected before the range check.
 			if (!tuple.Item1 || !tuple.Item2.HasValue) return null;
 			int size = tuple.Item2.Value;
-			return isValid(size) ? new satbl(size) : null;
+			return isValid(size) ? new CngKeySize(size) : null;
 		}
 
 		private static string StripRsaPrefix(string name)

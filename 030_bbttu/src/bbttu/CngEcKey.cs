@@ -11,29 +11,29 @@ namespace bbttu
 	/// Wraps either an ECDsaCng or an ECDiffieHellmanCng. The algorithm id, curve OID and byte key
 	/// size are fixed at construction from the CNG key's algorithm name.
 	/// </summary>
-	internal class kfelc : uzsps, rwxji
+	internal class CngEcKey : uzsps, rwxji
 	{
 		/// <summary>
 		/// Returns null for any algorithm that is neither ECDsaCng nor ECDiffieHellmanCng, so
 		/// callers must check the result.
 		/// </summary>
-		public static kfelc ezvno(AsymmetricAlgorithm crypto, bool ownsAlgorithm)
+		public static CngEcKey ezvno(AsymmetricAlgorithm crypto, bool ownsAlgorithm)
 		{
 			// Handle regular ECDSA and ECDH
 			var ecdsa = crypto as ECDsaCng;
 			if (ecdsa != null)
 			{
-				return new kfelc(ecdsa, ownsAlgorithm);
+				return new CngEcKey(ecdsa, ownsAlgorithm);
 			}
 			if (crypto is ECDiffieHellmanCng)
 			{
-				return new kfelc((ECDiffieHellmanCng)crypto, ownsAlgorithm);
+				return new CngEcKey((ECDiffieHellmanCng)crypto, ownsAlgorithm);
 			}
 
 			return null;
 		}
 
-		private kfelc(ECDsaCng ecdsa, bool ownsAlgorithm)
+		private CngEcKey(ECDsaCng ecdsa, bool ownsAlgorithm)
 			: base(ecdsa, ownsAlgorithm)
 		{
 			this.algorithmId = AsymmetricKeyAlgorithmId.ECDsa;
@@ -44,7 +44,7 @@ namespace bbttu
 			ParseAlgorithm(algorithm.Algorithm, out this.keyAlgorithm, out this.curveOid, out this.byteKeySize);
 		}
 
-		private kfelc(ECDiffieHellmanCng ecdh, bool ownsAlgorithm)
+		private CngEcKey(ECDiffieHellmanCng ecdh, bool ownsAlgorithm)
 			: base(ecdh, ownsAlgorithm)
 		{
 			this.algorithmId = AsymmetricKeyAlgorithmId.ECDH;
@@ -217,7 +217,7 @@ namespace bbttu
 		/// Only the P-256, P-384 and P-521 OIDs are mapped. An unknown curve returns null, while an
 		/// unknown algorithm id throws.
 		/// </summary>
-		public static kfelc xwjcu(AsymmetricKeyAlgorithmId algorithmId, string curveOid)
+		public static CngEcKey xwjcu(AsymmetricKeyAlgorithmId algorithmId, string curveOid)
 		{
 			string curveName;
 			if (curveOid == "1.2.840.10045.3.1.7")
@@ -240,12 +240,12 @@ namespace bbttu
 			if (flag)
 			{
 				// Produces CNG names such as "ECDSA_P256".
-				return new kfelc(new ECDsaCng(kfelc.CreateKey("ECDSA_" + curveName)), true);
+				return new CngEcKey(new ECDsaCng(CngEcKey.CreateKey("ECDSA_" + curveName)), true);
 			}
 			flag = (algorithmId == AsymmetricKeyAlgorithmId.ECDH);
 			if (flag)
 			{
-				return new kfelc(new ECDiffieHellmanCng(kfelc.CreateKey("ECDH_" + curveName)), true);
+				return new CngEcKey(new ECDiffieHellmanCng(CngEcKey.CreateKey("ECDH_" + curveName)), true);
 			}
 			throw new CryptographicException("Unsupported key algorithm.");
 		}
@@ -260,38 +260,38 @@ namespace bbttu
 			return CngKey.Create(new CngAlgorithm(algorithmName), null, cngKeyCreationParameters);
 		}
 
-		public static kfelc hxlsb(AsymmetricKeyAlgorithmId algorithmId, PrivateKeyInfo privateKey)
+		public static CngEcKey hxlsb(AsymmetricKeyAlgorithmId algorithmId, PrivateKeyInfo privateKey)
 		{
 			switch (algorithmId)
 			{
 			case AsymmetricKeyAlgorithmId.ECDsa:
 			{
-				var ecdsaCng = new ECDsaCng(kfelc.ImportPrivateKey(privateKey, pcwpp.sgwcn));
-				return new kfelc(ecdsaCng, true);
+				var ecdsaCng = new ECDsaCng(CngEcKey.ImportPrivateKey(privateKey, pcwpp.sgwcn));
+				return new CngEcKey(ecdsaCng, true);
 			}
 			case AsymmetricKeyAlgorithmId.ECDH:
 			{
-				var ecdiffieHellmanCng = new ECDiffieHellmanCng(kfelc.ImportPrivateKey(privateKey, pcwpp.hqccf));
-				return new kfelc(ecdiffieHellmanCng, true);
+				var ecdiffieHellmanCng = new ECDiffieHellmanCng(CngEcKey.ImportPrivateKey(privateKey, pcwpp.hqccf));
+				return new CngEcKey(ecdiffieHellmanCng, true);
 			}
 			default:
 				return null;
 			}
 		}
 
-		public static kfelc ilxlu(AsymmetricKeyAlgorithmId algorithmId, int byteKeySize, PublicKeyInfo publicKey)
+		public static CngEcKey ilxlu(AsymmetricKeyAlgorithmId algorithmId, int byteKeySize, PublicKeyInfo publicKey)
 		{
 			switch (algorithmId)
 			{
 			case AsymmetricKeyAlgorithmId.ECDsa:
 			{
-				var ecdsaCng = new ECDsaCng(kfelc.ImportPublicKey(publicKey, pcwpp.sgwcn, byteKeySize));
-				return new kfelc(ecdsaCng, true);
+				var ecdsaCng = new ECDsaCng(CngEcKey.ImportPublicKey(publicKey, pcwpp.sgwcn, byteKeySize));
+				return new CngEcKey(ecdsaCng, true);
 			}
 			case AsymmetricKeyAlgorithmId.ECDH:
 			{
-				var ecdiffieHellmanCng = new ECDiffieHellmanCng(kfelc.ImportPublicKey(publicKey, pcwpp.hqccf, byteKeySize));
-				return new kfelc(ecdiffieHellmanCng, true);
+				var ecdiffieHellmanCng = new ECDiffieHellmanCng(CngEcKey.ImportPublicKey(publicKey, pcwpp.hqccf, byteKeySize));
+				return new CngEcKey(ecdiffieHellmanCng, true);
 			}
 			default:
 				return null;

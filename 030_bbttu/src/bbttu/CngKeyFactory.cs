@@ -5,11 +5,11 @@ namespace bbttu
 	/// <summary>
 	/// Generating and parsing asymmetric keys stored in the PKCS#8 PrivateKeyInfo ASN.1 structure.
 	/// </summary>
-	internal class zxfvi : jfjxq
+	internal class CngKeyFactory : jfjxq
 	{
-		private readonly fzrue keyDescriptor;
+		private readonly PublicKeyAlgorithmDescriptor keyDescriptor;
 		
-		private zxfvi(fzrue descriptor)
+		private CngKeyFactory(PublicKeyAlgorithmDescriptor descriptor)
 		{
 			keyDescriptor = descriptor;
 		}
@@ -18,9 +18,9 @@ namespace bbttu
 		{
 			// Returns null unless oxxhc gives a nonzero value for the name and a descriptor is
 			// found for it.
-			if (sghif.oxxhc(name) != 0 && fzrue.leosl(name) is fzrue found)
+			if (CngSecretAgreement.oxxhc(name) != 0 && PublicKeyAlgorithmDescriptor.leosl(name) is PublicKeyAlgorithmDescriptor found)
 			{
-				return new zxfvi(found);
+				return new CngKeyFactory(found);
 			}
 			return null;
 		}
@@ -29,21 +29,21 @@ namespace bbttu
 		{
 			// Each call creates a fresh key from the descriptor, so nothing is shared between
 			// results.
-			sghif key = keyDescriptor.kzbif();
+			CngSecretAgreement key = keyDescriptor.kzbif();
 			key.ulhtu(privateKeyInfo);
 			return key;
 		}
 		
 		qwuda jfjxq.spiid(PublicKeyInfo publicKeyInfo)
 		{
-			sghif key = keyDescriptor.kzbif();
+			CngSecretAgreement key = keyDescriptor.kzbif();
 			key.tjgii(publicKeyInfo);
 			return key;
 		}
 		
 		qwuda jfjxq.ebkvx()
 		{
-			sghif key = keyDescriptor.kzbif();
+			CngSecretAgreement key = keyDescriptor.kzbif();
 			key.eiasw();
 			return key;
 		}

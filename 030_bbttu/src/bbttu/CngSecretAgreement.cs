@@ -10,7 +10,7 @@ namespace bbttu
 	/// A base class providing CNG based implementation of secret agreement algorithms.
 	/// </summary>
 	[SecuritySafeCritical]
-	internal abstract class sghif : IDisposable, qwuda
+	internal abstract class CngSecretAgreement : IDisposable, qwuda
 	{
 		/// <summary>
 		/// NTSTATUS values that verification maps to a plain false result instead of an exception.
@@ -41,7 +41,7 @@ namespace bbttu
 		private bool hasPrivateKey;
 		private bool hasKey;
 		private byte[] rawKeyData;
-		private fzrue algorithmDescriptor;
+		private PublicKeyAlgorithmDescriptor algorithmDescriptor;
 		private readonly tmnfg keyFormatter;
 
 		/// <summary>
@@ -62,16 +62,16 @@ namespace bbttu
 
 		/// <summary>
 		/// Initializes a new instance of the
-		/// <see cref="sghif"/> class.
+		/// <see cref="CngSecretAgreement"/> class.
 		/// </summary>
 		/// <param name="algorithmDescriptor">
-		/// An <see cref="fzrue" /> instance that
+		/// An <see cref="PublicKeyAlgorithmDescriptor" /> instance that
 		/// describes the secret agreement algorithm to be implemented by this instance.
 		/// </param>
 		/// <exception cref="ArgumentNullException">
 		/// <paramref name="algorithmDescriptor"/> is <b>null</b>.
 		/// </exception>
-		protected sghif(fzrue algorithmDescriptor)
+		protected CngSecretAgreement(PublicKeyAlgorithmDescriptor algorithmDescriptor)
 		{
 			if (algorithmDescriptor == null)
 				throw new ArgumentNullException(nameof(algorithmDescriptor));
@@ -89,7 +89,7 @@ namespace bbttu
 		/// <summary>
 		/// Gets the algorithm descriptor.
 		/// </summary>
-		public fzrue qxmts
+		public PublicKeyAlgorithmDescriptor qxmts
 		{
 			get
 			{
@@ -414,7 +414,7 @@ namespace bbttu
 				var returnValue = zegqj.BCryptVerifySignature(
 					keyHandle, paddingInfo.PaddingInfoPointer, hash, hash.Length, signature, signature.Length, paddingInfo.Flags);
 				// A bad signature or malformed input returns false; any other failure status is
-				// passed to fzrue's error check and may throw.
+				// passed to PublicKeyAlgorithmDescriptor's error check and may throw.
 				switch (returnValue)
 				{
 					case StatusInvalidSignature:
@@ -760,7 +760,7 @@ namespace bbttu
 				return unkor.itiyz;
 
 			string name = key.AlgorithmName;
-			fzrue descriptor = fzrue.leosl(name);
+			PublicKeyAlgorithmDescriptor descriptor = PublicKeyAlgorithmDescriptor.leosl(name);
 			if (descriptor == null || !descriptor.dxupj)
 				return unkor.itiyz;
 
@@ -778,7 +778,7 @@ namespace bbttu
 		private static bool IsKeyDerivationSupported()
 		{
 			// The probe uses one fixed curve; its result applies to every "ecdh-" algorithm.
-			fzrue descriptor = fzrue.leosl("ecdh-sha2-nistp256");
+			PublicKeyAlgorithmDescriptor descriptor = PublicKeyAlgorithmDescriptor.leosl("ecdh-sha2-nistp256");
 			if (descriptor == null || !descriptor.dxupj)
 				return false;
 
