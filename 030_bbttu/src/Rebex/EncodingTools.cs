@@ -6,7 +6,7 @@ namespace bbttu
 	/// <summary>
 	/// Argument exception factory.
 	/// </summary>
-	internal static class vcgfs
+	internal static class ArgumentExceptionFactory
 	{
 		public static ArgumentOutOfRangeException gestj(string paramName, object actualValue, string message)
 		{

@@ -39,7 +39,7 @@ namespace bbttu
 			// The chained constructor has already stored (byte)value. This check only decides
 			// whether the object is returned, so 256 throws.
 			if (value < 0 || value > 255)
-				throw vcgfs.gestj("value", value, "Value must be in range of 0-255.");
+				throw ArgumentExceptionFactory.gestj("value", value, "Value must be in range of 0-255.");
 		}
 
 		/// <summary>

@@ -9,7 +9,7 @@ namespace bbttu
 	/// </summary>
 	internal interface rtduw
 	{
-		eeseo wfeft { get; }
+		NodePathData wfeft { get; }
 
 		void xaqlh(NodeContent content);
 	}

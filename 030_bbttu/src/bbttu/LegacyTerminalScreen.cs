@@ -1565,7 +1565,7 @@ namespace bbttu
 						tabStops.Clear();
 						return;
 					default:
-						throw vcgfs.gestj("feature", feature, "Argument is out of range of valid values.");
+						throw ArgumentExceptionFactory.gestj("feature", feature, "Argument is out of range of valid values.");
 				}
 			}
 		}
@@ -1591,7 +1591,7 @@ namespace bbttu
 					WriteScreenArea(0, 0, columns, rows);
 					return;
 				}
-				throw vcgfs.gestj("feature", feature, "Argument is out of range of valid values.");
+				throw ArgumentExceptionFactory.gestj("feature", feature, "Argument is out of range of valid values.");
 			}
 		}
 
@@ -2899,7 +2899,7 @@ namespace bbttu
 				{
 					if (buffer != qzosy.vaeom)
 					{
-						throw vcgfs.gestj(nameof(buffer), buffer, "Argument is out of range of valid values.");
+						throw ArgumentExceptionFactory.gestj(nameof(buffer), buffer, "Argument is out of range of valid values.");
 					}
 					source = alternateCells;
 				}
@@ -2927,7 +2927,7 @@ namespace bbttu
 					}
 					throw new NotSupportedException("Image saving is not supported on this platform.");
 				}
-				throw vcgfs.gestj(nameof(format), format, "Unknown capture format.");
+				throw ArgumentExceptionFactory.gestj(nameof(format), format, "Unknown capture format.");
 			}
 		}
 

@@ -1,6 +1,6 @@
 namespace bbttu
 {
-  internal static class cqwib
+  internal static class LogExtensions
   {
     /// <summary>
     /// True when a message at this level would be written. A lower Level means more verbose output.

@@ -169,9 +169,9 @@ namespace bbttu
 		}
 
 		/// <summary>
-		/// This delegates to GetExtension through an explicit conversion of eeseo to string.
+		/// This delegates to GetExtension through an explicit conversion of NodePathData to string.
 		/// </summary>
-		public static string GetPathExtension(eeseo path)
+		public static string GetPathExtension(NodePathData path)
 		{
 			return GetExtension((string)path);
 		}
@@ -551,7 +551,7 @@ namespace bbttu
 		/// <param name="path">Relative path.</param>
 		/// <param name="rootPath">Root to work with.(eg. "C:")</param>
 		/// <returns>Absolute path (if possible).</returns>
-		public static eeseo ToAbsolutePath(this string path, eeseo rootPath)
+		public static NodePathData ToAbsolutePath(this string path, NodePathData rootPath)
 		{
 			if (null == path)
 			{
@@ -568,12 +568,12 @@ namespace bbttu
 			if ((path == string.Empty && null != rootPath) || (path.Length == 1 && path.First() == '/'))
 			{
 				// Returns name of current root.
-				return (eeseo)rootPath.OriginalPath;
+				return (NodePathData)rootPath.OriginalPath;
 			}
 
 			// Any path containing ':' is taken as already absolute and returned unchanged.
 			// Otherwise the leading slashes are removed before the path is joined to the root.
-			return (eeseo)(path.IsRootName() ? path : rootPath.Combine(path.TrimLeadingSlash()).OriginalPath);
+			return (NodePathData)(path.IsRootName() ? path : rootPath.Combine(path.TrimLeadingSlash()).OriginalPath);
 		}
 
 		/// <summary>
@@ -625,7 +625,7 @@ namespace bbttu
 		/// Create stream from name/path
 		/// </summary>
 		/// <returns>Memor stream.</returns>
-		public static Stream ToPathStream(this eeseo path)
+		public static Stream ToPathStream(this NodePathData path)
 		{
 			return ToStream((string)path);
 		}

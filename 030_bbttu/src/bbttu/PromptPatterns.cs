@@ -6,15 +6,15 @@ using System.Text.RegularExpressions;
 
 namespace bbttu
 {
-	internal static class pgtzt
+	internal static class PromptPatterns
 	{
 		private static readonly System.Text.RegularExpressions.Regex promptRegex;
 		
-		static pgtzt()
+		static PromptPatterns()
 		{
 			// Matches user@host:path$ and user@host path$ (also # or >, with an optional space).
 			// VAR captures the middle part that varies, such as the path.
-			pgtzt.promptRegex = new System.Text.RegularExpressions.Regex(BuildAlternation(new System.Collections.Generic.List<string>
+			PromptPatterns.promptRegex = new System.Text.RegularExpressions.Regex(BuildAlternation(new System.Collections.Generic.List<string>
 			{
 				"[^@]+@[^:]+:(?<VAR>.*)[$#>] ?",
 				"[^@]+@[^ ]+\\ (?<VAR>.*)[$#>] ?"
@@ -39,7 +39,7 @@ namespace bbttu
 
 		public static string zkupf(string text)
 		{
-			System.Text.RegularExpressions.Match match = pgtzt.promptRegex.Match(text);
+			System.Text.RegularExpressions.Match match = PromptPatterns.promptRegex.Match(text);
 			System.Text.RegularExpressions.Group group = match.Groups["VAR"];
 			if (match.Success)
 			{

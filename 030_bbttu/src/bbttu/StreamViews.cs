@@ -108,7 +108,7 @@ namespace bbttu
 			}
 			set
 			{
-				CheckBounds(value, () => vcgfs.gestj("value", value, "Argument is out of range of valid values."));
+				CheckBounds(value, () => ArgumentExceptionFactory.gestj("value", value, "Argument is out of range of valid values."));
 				// Reached only for Unbounded views or in-range values, so out-of-range positions
 				// are clamped to 0 or ViewLength.
 				if (value < 0)

@@ -10,7 +10,7 @@ namespace Rebex.TerminalEmulation
 	/// </summary>
 	public class ScriptMatch
 	{
-		private readonly bbttu.xglxx matchedEvents;
+		private readonly bbttu.ScriptMatchInfoCollection matchedEvents;
 
 		private bool success;
 
@@ -127,7 +127,7 @@ namespace Rebex.TerminalEmulation
 		{
 			// MatchedEvents hands out this collection itself. Its IsReadOnly is false, so callers
 			// can add, remove or clear entries through it.
-			this.matchedEvents = new bbttu.xglxx();
+			this.matchedEvents = new bbttu.ScriptMatchInfoCollection();
 		}
 
 		/// <summary>

@@ -65,7 +65,7 @@ namespace Rebex.IO.FileSystem
 
         /// <summary>   The invalid file name chars. </summary>
         [NotNull]
-        private static readonly char[] invalidFileNameChars = eeseo.ReservedChars;
+        private static readonly char[] invalidFileNameChars = NodePathData.ReservedChars;
 
         /// <summary>   Represents an empty path. </summary>
         /// <remarks>
@@ -78,7 +78,7 @@ namespace Rebex.IO.FileSystem
 
         /// <summary>   The parsed path data. </summary>
         [NotNull, ItemNotNull]
-        private eeseo pathData;
+        private NodePathData pathData;
 
         /// <summary>    Initializes a new instance of <see cref="NodePath"/> using the specified path.</summary>
         /// <exception cref="ArgumentNullException">    Thrown when the <paramref name="stringPath"/> is <see
@@ -106,13 +106,13 @@ namespace Rebex.IO.FileSystem
             {
                 // The empty path keeps a shared parsed value instead of parsing, so every empty
                 // path reports IsEmpty as true and has a PathPartsCount of zero.
-                PathData        =  eeseo.Empty;
+                PathData        =  NodePathData.Empty;
             }
         }
 
         /// <summary>   Initializes a new instance of the <see cref="NodePath"/> class. </summary>
         /// <param name="absolutePath"> The absolute path. </param>
-        internal NodePath([NotNull] eeseo absolutePath)
+        internal NodePath([NotNull] NodePathData absolutePath)
         {
             // This constructor skips parsing and validation entirely, so callers must pass already
             // parsed data; only null is checked.
@@ -250,7 +250,7 @@ namespace Rebex.IO.FileSystem
         }
 
         [NotNull, ItemNotNull]
-        private eeseo PathData
+        private NodePathData PathData
         {
             get => pathData;
             set => pathData = value;
@@ -493,7 +493,7 @@ namespace Rebex.IO.FileSystem
         }
 
         [NotNull]
-        internal eeseo GetPathData()
+        internal NodePathData GetPathData()
         {
             return PathData;
         }
@@ -513,7 +513,7 @@ namespace Rebex.IO.FileSystem
             {
                 // Every parsed path is given the same fixed root name, which lets two parsed paths
                 // share a root.
-                PathData = eeseo.CreateFromString(PathRootName, path);
+                PathData = NodePathData.CreateFromString(PathRootName, path);
             }
             catch (NodePathException)
             {

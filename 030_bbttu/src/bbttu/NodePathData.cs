@@ -11,14 +11,14 @@ namespace bbttu;
 /// Path value whose equality and hash ignore case and use only NormalizedPath. An exactly empty
 /// string gives the Empty state, null throws, and any other input must pass validation.
 /// </summary>
-internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerable
+internal sealed class NodePathData : IEquatable<NodePathData>, IEnumerable<string>, IEnumerable
 {
-	private sealed class PathComparer : IEqualityComparer<eeseo>
+	private sealed class PathComparer : IEqualityComparer<NodePathData>
 	{
-		public bool Equals(eeseo firstPath, eeseo secondPath)
+		public bool Equals(NodePathData firstPath, NodePathData secondPath)
 		{
-			eeseo obj = firstPath;
-			eeseo obj2 = secondPath;
+			NodePathData obj = firstPath;
+			NodePathData obj2 = secondPath;
 			object obj3 = obj;
 			object obj4 = obj2;
 			// The same reference, including two nulls, is equal. Otherwise both must be non-null
@@ -42,7 +42,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 			return true;
 		}
 
-		public int GetHashCode(eeseo obj)
+		public int GetHashCode(NodePathData obj)
 		{
 			if (obj.NormalizedPath != null)
 			{
@@ -78,9 +78,9 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 
 	private readonly NodePath nodePath;
 
-	private static readonly IEqualityComparer<eeseo> comparer = new PathComparer();
+	private static readonly IEqualityComparer<NodePathData> comparer = new PathComparer();
 
-	public static eeseo Empty = new eeseo(string.Empty);
+	public static NodePathData Empty = new NodePathData(string.Empty);
 
 	public string Name
 	{
@@ -126,13 +126,13 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		}
 	}
 
-	public eeseo DriveRoot
+	public NodePathData DriveRoot
 	{
 		get
 		{
 			if (!IsEmpty)
 			{
-				return (eeseo)(Drive + ":").EnsureTrailingSlash();
+				return (NodePathData)(Drive + ":").EnsureTrailingSlash();
 			}
 			return Empty;
 		}
@@ -142,13 +142,13 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 
 	public IEnumerable<string> Parts => partsProvider();
 
-	public eeseo Parent
+	public NodePathData Parent
 	{
 		get
 		{
 			if (!IsEmpty)
 			{
-				return (!NormalizedPath.IsRootPath()) ? ((eeseo)NormalizedPath.GetParentPath()) : Empty;
+				return (!NormalizedPath.IsRootPath()) ? ((NodePathData)NormalizedPath.GetParentPath()) : Empty;
 			}
 			return Empty;
 		}
@@ -166,7 +166,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		}
 	}
 
-	public static IEqualityComparer<eeseo> Comparer => comparer;
+	public static IEqualityComparer<NodePathData> Comparer => comparer;
 
 	public bool IsEmpty { get; private set; }
 
@@ -192,7 +192,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 
 	public string this[int index] => Parts.ElementAt(index);
 
-	public eeseo(string stringPath)
+	public NodePathData(string stringPath)
 	{
 		if (stringPath == null)
 		{
@@ -240,7 +240,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		return Parts.GetEnumerator();
 	}
 
-	public bool Equals(eeseo other)
+	public bool Equals(NodePathData other)
 	{
 		return (other != null && other.NormalizedPath.Equals(NormalizedPath, StringComparison.OrdinalIgnoreCase)) ? true : false;
 	}
@@ -254,7 +254,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		return 0;
 	}
 
-	public eeseo GetSubPath(int subPathIndex)
+	public NodePathData GetSubPath(int subPathIndex)
 	{
 		if (IsEmpty && subPathIndex == 0)
 		{
@@ -271,7 +271,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 			return this;
 		}
 		// Example: with parts a, b and c, index 1 rebuilds a path from the first two parts.
-		return (eeseo)PathHelper.Combine(Enumerable.Take(Parts, subPathIndex + 1).ToArray());
+		return (NodePathData)PathHelper.Combine(Enumerable.Take(Parts, subPathIndex + 1).ToArray());
 	}
 
 	public override bool Equals(object obj)
@@ -280,7 +280,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		{
 			if ((object)this != obj)
 			{
-				return obj.GetType() == GetType() && Equals((eeseo)obj);
+				return obj.GetType() == GetType() && Equals((NodePathData)obj);
 			}
 			return true;
 		}
@@ -294,7 +294,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		return StringComparer.OrdinalIgnoreCase.GetHashCode(NormalizedPath);
 	}
 
-	public eeseo Combine(string pathPart)
+	public NodePathData Combine(string pathPart)
 	{
 		// An Empty path returns itself unchanged, and pathPart is not checked.
 		if (!IsEmpty)
@@ -303,12 +303,12 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 			{
 				throw new ArgumentException("pathPart");
 			}
-			return (eeseo)PathHelper.Combine(new string[2] { NormalizedPath, pathPart });
+			return (NodePathData)PathHelper.Combine(new string[2] { NormalizedPath, pathPart });
 		}
 		return this;
 	}
 
-	public eeseo AddExtension(string extension)
+	public NodePathData AddExtension(string extension)
 	{
 		if (!IsEmpty)
 		{
@@ -339,17 +339,17 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		return this;
 	}
 
-	public eeseo ChangeExtension(string extension)
+	public NodePathData ChangeExtension(string extension)
 	{
 		// An Empty path comes back unchanged, and a root still throws in AddExtension.
 		return RemoveExtension().AddExtension(extension);
 	}
 
-	public eeseo RemoveExtension()
+	public NodePathData RemoveExtension()
 	{
 		if (HasExtension && !NormalizedPath.IsRootPath())
 		{
-			return (eeseo)PathHelper.Combine(new string[1] { NormalizedPath.GetParentPath().EnsureTrailingSlash() + NormalizedPath.GetNameWithoutExtension() });
+			return (NodePathData)PathHelper.Combine(new string[1] { NormalizedPath.GetParentPath().EnsureTrailingSlash() + NormalizedPath.GetNameWithoutExtension() });
 		}
 		return this;
 	}
@@ -364,7 +364,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		return "/" + originalPath.ToRelativePath();
 	}
 
-	public bool StartsWith(eeseo otherPath)
+	public bool StartsWith(NodePathData otherPath)
 	{
 		if (otherPath == null)
 		{
@@ -382,13 +382,13 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		return false;
 	}
 
-	public static bool operator ==(eeseo left, eeseo right)
+	public static bool operator ==(NodePathData left, NodePathData right)
 	{
 		// object.Equals handles nulls and then calls the overridden Equals.
 		return object.Equals(left, right);
 	}
 
-	public static bool operator !=(eeseo left, eeseo right)
+	public static bool operator !=(NodePathData left, NodePathData right)
 	{
 		return !object.Equals(left, right);
 	}
@@ -398,30 +398,30 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		return OriginalPath;
 	}
 
-	public static explicit operator string(eeseo path)
+	public static explicit operator string(NodePathData path)
 	{
 		return path.OriginalPath;
 	}
 
-	public static implicit operator eeseo(string path)
+	public static implicit operator NodePathData(string path)
 	{
 		// This throws for null or invalid strings, just like the constructor.
-		return new eeseo(path);
+		return new NodePathData(path);
 	}
 
-	public static eeseo FromParts(params string[] parts)
+	public static NodePathData FromParts(params string[] parts)
 	{
-		return (eeseo)PathHelper.Combine(parts);
+		return (NodePathData)PathHelper.Combine(parts);
 	}
 
-	public static eeseo CreateFrom(eeseo basePath, params string[] parts)
+	public static NodePathData CreateFrom(NodePathData basePath, params string[] parts)
 	{
-		return (eeseo)PathHelper.Combine(oehsz.cnbgc(parts, basePath.OriginalPath).ToArray());
+		return (NodePathData)PathHelper.Combine(oehsz.cnbgc(parts, basePath.OriginalPath).ToArray());
 	}
 
-	public static eeseo CreateFromString(string basePath, params string[] parts)
+	public static NodePathData CreateFromString(string basePath, params string[] parts)
 	{
-		return (eeseo)PathHelper.CombineAbsolute(oehsz.cnbgc(parts, basePath).ToArray());
+		return (NodePathData)PathHelper.CombineAbsolute(oehsz.cnbgc(parts, basePath).ToArray());
 	}
 
 	public NodePath ToNodePath()
@@ -429,7 +429,7 @@ internal sealed class eeseo : IEquatable<eeseo>, IEnumerable<string>, IEnumerabl
 		return nodePath;
 	}
 
-	public static bool IsNullOrEmpty(eeseo path)
+	public static bool IsNullOrEmpty(NodePathData path)
 	{
 		if (!(path == null))
 		{

@@ -8,7 +8,7 @@ namespace bbttu
 	/// Backed by a list in insertion order. Add does not check for duplicates, so callers test
 	/// Contains first.
 	/// </summary>
-	internal class xglxx : System.Collections.Generic.ICollection<Rebex.TerminalEmulation.ScriptMatchInfo>, System.Collections.Generic.IEnumerable<Rebex.TerminalEmulation.ScriptMatchInfo>, System.Collections.IEnumerable
+	internal class ScriptMatchInfoCollection : System.Collections.Generic.ICollection<Rebex.TerminalEmulation.ScriptMatchInfo>, System.Collections.Generic.IEnumerable<Rebex.TerminalEmulation.ScriptMatchInfo>, System.Collections.IEnumerable
 	{
 		private readonly System.Collections.Generic.List<Rebex.TerminalEmulation.ScriptMatchInfo> items;
 
@@ -28,7 +28,7 @@ namespace bbttu
 			}
 		}
 
-		internal xglxx()
+		internal ScriptMatchInfoCollection()
 		{
 			this.items = new System.Collections.Generic.List<Rebex.TerminalEmulation.ScriptMatchInfo>();
 		}
