@@ -5,13 +5,13 @@ using bbttu;
 
 namespace bbttu
 {
-	internal class nwzqo : wpmmo
+	internal class GdiGlyphFont : wpmmo
 	{
 		private Rectangle cellBounds;
 
 		private readonly bool isUndisposable;
 
-		private static readonly nwzqo defaultInstance;
+		private static readonly GdiGlyphFont defaultInstance;
 
 		private static byte[] quadrantMasks;
 
@@ -81,7 +81,7 @@ namespace bbttu
 			}
 		}
 
-		internal static nwzqo opgby => defaultInstance;
+		internal static GdiGlyphFont opgby => defaultInstance;
 
 		internal Font zmhdk
 		{
@@ -119,7 +119,7 @@ namespace bbttu
 		}
 
 		[SecuritySafeCritical]
-		internal nwzqo(byte[] font, bool spacing)
+		internal GdiGlyphFont(byte[] font, bool spacing)
 		{
 			if (font == null)
 			{
@@ -255,7 +255,7 @@ namespace bbttu
 			byteBuffer = new byte[1];
 		}
 
-		private nwzqo(bool undisposable)
+		private GdiGlyphFont(bool undisposable)
 		{
 			isUndisposable = undisposable;
 		}
@@ -296,12 +296,12 @@ namespace bbttu
 			return family.IsStyleAvailable(FontStyle.Regular);
 		}
 
-		internal nwzqo(Font font)
+		internal GdiGlyphFont(Font font)
 		{
 			InitializeFonts(new Rebex.TerminalEmulation.TerminalFontInfo(font.FontFamily, font.Size));
 		}
 
-		public nwzqo(string familyName, float emSize)
+		public GdiGlyphFont(string familyName, float emSize)
 		{
 			FontFamily family = wzhmm(familyName);
 			if (family == null)
@@ -315,7 +315,7 @@ namespace bbttu
 			InitializeFonts(new Rebex.TerminalEmulation.TerminalFontInfo(family, emSize));
 		}
 
-		public nwzqo(FontFamily family, float emSize)
+		public GdiGlyphFont(FontFamily family, float emSize)
 		{
 			if (!znisa(family))
 			{
@@ -324,7 +324,7 @@ namespace bbttu
 			InitializeFonts(new Rebex.TerminalEmulation.TerminalFontInfo(family, emSize));
 		}
 
-		public nwzqo(Rebex.TerminalEmulation.TerminalFontInfo info)
+		public GdiGlyphFont(Rebex.TerminalEmulation.TerminalFontInfo info)
 		{
 			if (info == null)
 			{
@@ -487,9 +487,9 @@ namespace bbttu
 		{
 			checked
 			{
-				nwzqo nwzqo = this;
+				GdiGlyphFont GdiGlyphFont = this;
 				int num = (currentTextColor = -1);
-				nwzqo.selectedFontAttributes = num;
+				GdiGlyphFont.selectedFontAttributes = num;
 				currentBackColor = -1;
 			}
 		}
@@ -1076,14 +1076,14 @@ namespace bbttu
 			}
 		}
 
-		~nwzqo()
+		~GdiGlyphFont()
 		{
 			ReleaseResources(canFreeManagedObjects: false);
 		}
 
-		static nwzqo()
+		static GdiGlyphFont()
 		{
-			defaultInstance = new nwzqo(undisposable: true);
+			defaultInstance = new GdiGlyphFont(undisposable: true);
 			// Index 0 is U+2596; each entry holds the quadrant bits described in nunkh.
 			quadrantMasks = new byte[10] { 4, 8, 1, 13, 9, 7, 11, 2, 6, 14 };
 			boxDrawingMasks = new byte[128]

@@ -22,7 +22,7 @@ internal class geath {
     /// <summary> 
     /// reference to virtual console
     /// </summary>
-    pqwok VirtualConsole { get { return info.ogziq; } }
+    LegacyTerminalConsole VirtualConsole { get { return info.ogziq; } }
 
     geath first; // Local copy of first operation
     public geath cever {
@@ -518,7 +518,7 @@ internal class akzuk {
 
     private System.Text.RegularExpressions.Regex prompt;
 
-    private pqwok console; // reference to terminal console
+    private LegacyTerminalConsole console; // reference to terminal console
 
     private int elapsed;
     private int lastChange;
@@ -538,13 +538,13 @@ internal class akzuk {
 
     public System.Text.RegularExpressions.Regex vbbvs { get { return prompt; } private set { prompt = value; } } // prompt regex
 
-    public pqwok ogziq { get { return console; } private set { console = value; } }
+    public LegacyTerminalConsole ogziq { get { return console; } private set { console = value; } }
 
     public int pkjts { get { return elapsed; } set { elapsed = value; } }
 
     public int abcbj { get { return lastChange; } set { lastChange = value; } }
 
-    public akzuk(Rebex.TerminalEmulation.ScriptEvent events, System.Text.RegularExpressions.Regex prompt, pqwok console) {
+    public akzuk(Rebex.TerminalEmulation.ScriptEvent events, System.Text.RegularExpressions.Regex prompt, LegacyTerminalConsole console) {
         this.vbbvs = prompt;
         this.ogziq = console;
 

@@ -4,7 +4,7 @@ namespace bbttu
 	/// Keeps a cached copy of the console's current row and the characters written since the last
 	/// clear, both guarded by the console's own lock.
 	/// </summary>
-	internal class pqwok : qzvqh, qdjnk
+	internal class LegacyTerminalConsole : qzvqh, qdjnk
 	{
 		private bool isWriting;
 
@@ -50,7 +50,7 @@ namespace bbttu
 			}
 		}
 
-		public pqwok(xnvhd console) : base(console)
+		public LegacyTerminalConsole(xnvhd console) : base(console)
 		{
 			writtenText = new System.Text.StringBuilder();
 			currentLine = new System.Text.StringBuilder();

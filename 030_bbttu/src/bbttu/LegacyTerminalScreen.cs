@@ -13,7 +13,7 @@ namespace bbttu
 	/// <summary>
 	/// Implements internal terminal with .NET graphics stuff.
 	/// </summary>
-	internal class fjbhr : xnvhd, qdjnk
+	internal class LegacyTerminalScreen : xnvhd, qdjnk
 	{
 		private const TextSelectionMode NoSelection = (TextSelectionMode)(-1);
 		private const TextSelectionMode LinearSelection = 0;
@@ -228,7 +228,7 @@ namespace bbttu
 		/// <summary>
 		/// Creates a terminal.
 		/// </summary>
-		public fjbhr(udpgn canvas, IScreen screen, ivtwd window, int width, int height, mmwcj font)
+		public LegacyTerminalScreen(udpgn canvas, IScreen screen, ivtwd window, int width, int height, mmwcj font)
 		{
 			cpvbk.ztoka();
 			this.font = font;

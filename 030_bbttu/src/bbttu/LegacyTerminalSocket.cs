@@ -7,7 +7,7 @@ using System.Threading;
 
 namespace bbttu
 {
-	internal class rtbvf : ilvhu, kbroj, rtvjq, iecao
+	internal class LegacyTerminalSocket : ilvhu, kbroj, rtvjq, iecao
 	{
 		private readonly object syncRoot;
 		private readonly byte[] receiveBuffer;
@@ -108,7 +108,7 @@ namespace bbttu
 			}
 		}
 
-		public rtbvf()
+		public LegacyTerminalSocket()
 		{
 			this.syncRoot = new object();
 			this.receiveBuffer = new byte[32768];

@@ -211,7 +211,7 @@ namespace bbttu
 				return;
 
 			// just render to the whole page buffer
-			((nwzqo)style_).nunkh(null, mOriginalDC, chr, x, y, properties_, (NativeSolidBrush)background_, (NativeSolidBrush)foreground_);
+			((GdiGlyphFont)style_).nunkh(null, mOriginalDC, chr, x, y, properties_, (NativeSolidBrush)background_, (NativeSolidBrush)foreground_);
 		}
 
 
@@ -429,7 +429,7 @@ namespace bbttu
 				if (mDisposed)
 					return;
 
-				nwzqo style = (nwzqo)style_;
+				GdiGlyphFont style = (GdiGlyphFont)style_;
 				// Without an offscreen bitmap, glyphs are drawn straight onto the screen.
 				Graphics graphics = mInternalGraphics;
 				if (graphics == null)

@@ -13,7 +13,7 @@ namespace bbttu
     internal static class TerminalImageCapture
     {
         [SecuritySafeCritical]
-        private static Bitmap RenderBitmap(this fjbhr terminal, mmwcj font)
+        private static Bitmap RenderBitmap(this LegacyTerminalScreen terminal, mmwcj font)
         {
             // Holding the terminal lock keeps the screen size and contents stable while the bitmap
             // is sized and drawn.
@@ -31,7 +31,7 @@ namespace bbttu
         }
 
         [SecuritySafeCritical]
-        public static void Save(this fjbhr terminal, Stream output, ImageFormat format, TerminalCaptureOptions options, mmwcj font)
+        public static void Save(this LegacyTerminalScreen terminal, Stream output, ImageFormat format, TerminalCaptureOptions options, mmwcj font)
         {
             // The cursor flag is changed under the same lock, so other users of the terminal never
             // see the temporary value.

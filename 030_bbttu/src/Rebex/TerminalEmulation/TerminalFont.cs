@@ -26,7 +26,7 @@ namespace Rebex.TerminalEmulation {
 		}
 
 		/// <summary>
-		/// Every public constructor wraps a GDI font (nwzqo) and funnels through here; the native
+		/// Every public constructor wraps a GDI font (GdiGlyphFont) and funnels through here; the native
 		/// font is owned and disposed by this wrapper.
 		/// </summary>
 		TerminalFont(TerminalFontInternal native) {
@@ -39,7 +39,7 @@ namespace Rebex.TerminalEmulation {
 		}
 
 		internal TerminalFont(System.Drawing.Font value)
-			: this(new bbttu.nwzqo(value)) {
+			: this(new bbttu.GdiGlyphFont(value)) {
 		}
 
 		/// <summary>
@@ -47,7 +47,7 @@ namespace Rebex.TerminalEmulation {
 		/// </summary>
 		/// <param name="info">Font information</param>
 		public TerminalFont(TerminalFontInfo info)
-			: this(new bbttu.nwzqo(info)) {
+			: this(new bbttu.GdiGlyphFont(info)) {
 		}
 
 		/// <summary>
@@ -56,7 +56,7 @@ namespace Rebex.TerminalEmulation {
 		/// <param name="familyName">Family name</param>
 		/// <param name="emSize">Font size</param>
 		public TerminalFont(string familyName, float emSize)
-			: this(new bbttu.nwzqo(familyName, emSize)) {
+			: this(new bbttu.GdiGlyphFont(familyName, emSize)) {
 		}
 
 		/// <summary>
@@ -65,7 +65,7 @@ namespace Rebex.TerminalEmulation {
 		/// <param name="family">Family</param>
 		/// <param name="emSize">Font size</param>
 		public TerminalFont(FontFamily family, float emSize)
-			: this(new bbttu.nwzqo(family, emSize)) {
+			: this(new bbttu.GdiGlyphFont(family, emSize)) {
 		}
 
 		internal static TerminalFont Default {
@@ -76,7 +76,7 @@ namespace Rebex.TerminalEmulation {
 		/// The shared default is built once per process and is never disposed here.
 		/// </summary>
 		static TerminalFont() {
-			defaultFont = new TerminalFont(bbttu.nwzqo.opgby);
+			defaultFont = new TerminalFont(bbttu.GdiGlyphFont.opgby);
 		}
 
 		/// <summary>
@@ -100,7 +100,7 @@ namespace Rebex.TerminalEmulation {
 		public static TerminalFont FromDosFont(byte[] font) {
 			// Spacing is turned on when no value is given, which matches calling the overload
 			// below with true.
-			return new TerminalFont(new bbttu.nwzqo(font, true));
+			return new TerminalFont(new bbttu.GdiGlyphFont(font, true));
 		}
 
 		/// <summary>
@@ -109,7 +109,7 @@ namespace Rebex.TerminalEmulation {
 		/// <param name="font">DOS font data</param>
 		/// <param name="spacing">A value indicating whether spacing should be applied</param>
 		public static TerminalFont FromDosFont(byte[] font, bool spacing) {
-			return new TerminalFont(new bbttu.nwzqo(font, spacing));
+			return new TerminalFont(new bbttu.GdiGlyphFont(font, spacing));
 		}
 
 		/// <summary>
@@ -117,7 +117,7 @@ namespace Rebex.TerminalEmulation {
 		/// </summary>
 		/// <param name="familyName">Family name</param>
 		public static bool IsSupportedFamily(string familyName) {
-			return bbttu.nwzqo.vmsvl(familyName);
+			return bbttu.GdiGlyphFont.vmsvl(familyName);
 		}
 
 		/// <summary>
@@ -125,7 +125,7 @@ namespace Rebex.TerminalEmulation {
 		/// </summary>
 		/// <param name="family">Family</param>
 		public static bool IsSupportedFamily(FontFamily family) {
-			return bbttu.nwzqo.znisa(family);
+			return bbttu.GdiGlyphFont.znisa(family);
 		}
 
 		/// <summary>

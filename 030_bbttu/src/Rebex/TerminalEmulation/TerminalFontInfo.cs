@@ -42,7 +42,7 @@ namespace Rebex.TerminalEmulation {
 				if (value == null)
 					this.family = FontFamily.GenericMonospace;
 				else {
-					FontFamily family = bbttu.nwzqo.wzhmm(value);
+					FontFamily family = bbttu.GdiGlyphFont.wzhmm(value);
 					if (family == null)
 						throw new ArgumentException("Font family not found.", "value");
 					this.family = family;
