@@ -43,7 +43,7 @@ namespace bbttu
 		}
 		public void uwbbg(txldd type, bool constructed, int tag)
 		{
-			iefjo.livxh((txldd)(-1), type, constructed);
+			DerDecoder.livxh((txldd)(-1), type, constructed);
 			// The context tag arrives offset by 65536, and subtracting it yields the name kind.
 			// For example, tag 65538 gives kind 2.
 			this.kind = (jkigh)(tag - 65536);
@@ -92,7 +92,7 @@ namespace bbttu
 		{
 			this.value.puphh();
 		}
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			// The value is written under a tag equal to the stored kind, mirroring the subtraction
 			// in uwbbg.

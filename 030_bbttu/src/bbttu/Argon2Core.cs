@@ -156,7 +156,7 @@ namespace bbttu
                 rjzzk.uevgd<System.UInt64>(zeroBlock);
             }
 
-            var hashState = acajh.oxwed(jaimz<byte>.ytorw, PrehashDigestLength);
+            var hashState = Blake2bCore.oxwed(jaimz<byte>.ytorw, PrehashDigestLength);
             try
             {
                 // 2. Initial hashing
@@ -164,59 +164,59 @@ namespace bbttu
 
                 // p: Degree of parallelism
                 LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) argon2Configuration.DegreeOfParallelism);
-                acajh.lsjug(ref hashState, numberBytes);
+                Blake2bCore.lsjug(ref hashState, numberBytes);
 
                 // Tau: the number of bytes of the hash outputHash
                 LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) outputHash.tbbfx);
-                acajh.lsjug(ref hashState, numberBytes);
+                Blake2bCore.lsjug(ref hashState, numberBytes);
 
                 // m: the amount of memory (in kilobytes) to use. 
                 LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) argon2Configuration.MemorySizeInKB);
-                acajh.lsjug(ref hashState, numberBytes);
+                Blake2bCore.lsjug(ref hashState, numberBytes);
 
                 // t: the number of passes to compute
                 LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) argon2Configuration.Iterations);
-                acajh.lsjug(ref hashState, numberBytes);
+                Blake2bCore.lsjug(ref hashState, numberBytes);
 
                 // v: version number
                 LittleEndianWriter.WriteUInt32(numberBytes, Version);
-                acajh.lsjug(ref hashState, numberBytes);
+                Blake2bCore.lsjug(ref hashState, numberBytes);
 
                 // Argon2 type
                 LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) argon2Configuration.Type);
-                acajh.lsjug(ref hashState, numberBytes);
+                Blake2bCore.lsjug(ref hashState, numberBytes);
 
                 // Password length (in bytes) 
                 LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) password.tbbfx);
-                acajh.lsjug(ref hashState, numberBytes);
+                Blake2bCore.lsjug(ref hashState, numberBytes);
 
                 // Password
-                acajh.lsjug(ref hashState, password);
+                Blake2bCore.lsjug(ref hashState, password);
 
                 // Nonce length (in bytes)
                 LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) salt.tbbfx);
-                acajh.lsjug(ref hashState, numberBytes);
+                Blake2bCore.lsjug(ref hashState, numberBytes);
 
                 // Nonce 
-                acajh.lsjug(ref hashState, salt);
+                Blake2bCore.lsjug(ref hashState, salt);
 
                 // Key length (in bytes)
                 LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) secret.tbbfx);
-                acajh.lsjug(ref hashState, numberBytes);
+                Blake2bCore.lsjug(ref hashState, numberBytes);
 
                 // Key
-                acajh.lsjug(ref hashState, secret);
+                Blake2bCore.lsjug(ref hashState, secret);
 
                 // Associated data length (in bytes) 
                 LittleEndianWriter.WriteUInt32(numberBytes, (System.UInt32) associatedData.tbbfx);
-                acajh.lsjug(ref hashState, numberBytes);
+                Blake2bCore.lsjug(ref hashState, numberBytes);
 
                 // associated data
-                acajh.lsjug(ref hashState, associatedData);
+                Blake2bCore.lsjug(ref hashState, associatedData);
 
                 // The 64-byte H0 digest fills the front of the 72-byte seed. Bytes 64..67 then
                 // receive the block index and bytes 68..71 the lane index.
-                acajh.ijadv(ref hashState, seed.ovner(0, PrehashDigestLength));
+                Blake2bCore.ijadv(ref hashState, seed.ovner(0, PrehashDigestLength));
 
                 // 3. Filling first blocks 
                 var blockIndexBytes = BlockIndexZero.yhthe;
@@ -1005,12 +1005,12 @@ namespace bbttu
 
             if (output.tbbfx <= PrehashDigestLength)
             {
-                var shortState = acajh.oxwed(jaimz<byte>.ytorw, output.tbbfx);
+                var shortState = Blake2bCore.oxwed(jaimz<byte>.ytorw, output.tbbfx);
                 try
                 {
-                    acajh.lsjug(ref shortState, lengthBytes);
-                    acajh.lsjug(ref shortState, input);
-                    acajh.ijadv(ref shortState, output);
+                    Blake2bCore.lsjug(ref shortState, lengthBytes);
+                    Blake2bCore.lsjug(ref shortState, input);
+                    Blake2bCore.ijadv(ref shortState, output);
                 }
                 finally
                 {
@@ -1027,12 +1027,12 @@ namespace bbttu
             var currentOutput = output.ovner(0, PrehashDigestLength);
             var currentInput = input;
 
-            var state = acajh.oxwed(jaimz<byte>.ytorw, PrehashDigestLength);
+            var state = Blake2bCore.oxwed(jaimz<byte>.ytorw, PrehashDigestLength);
             try
             {
-                acajh.lsjug(ref state, lengthBytes);
-                acajh.lsjug(ref state, currentInput);
-                acajh.ijadv(ref state, currentOutput);
+                Blake2bCore.lsjug(ref state, lengthBytes);
+                Blake2bCore.lsjug(ref state, currentInput);
+                Blake2bCore.ijadv(ref state, currentOutput);
                 currentInput = currentOutput;
 
                 // Each step writes 64 bytes, and the next step overwrites its second half. Every
@@ -1042,7 +1042,7 @@ namespace bbttu
 
                 for (int round = 1, offset = PrehashDigestLength; round < rounds; round++, offset += 32)
                 {
-                    acajh.gntyr(currentInput, jaimz<byte>.ytorw, currentOutput);
+                    Blake2bCore.gntyr(currentInput, jaimz<byte>.ytorw, currentOutput);
                     currentInput = currentOutput;
 
                     var length = System.Math.Min(PrehashDigestLength, output.tbbfx - offset);
@@ -1058,7 +1058,7 @@ namespace bbttu
 
             // The last digest is written after the length buffer and state are released. It runs
             // even when the loop body never ran, as with a 65 to 96 byte output.
-            acajh.gntyr(currentInput, jaimz<byte>.ytorw, currentOutput);
+            Blake2bCore.gntyr(currentInput, jaimz<byte>.ytorw, currentOutput);
         }
 
         /// <summary>

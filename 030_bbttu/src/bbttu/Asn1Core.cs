@@ -41,7 +41,7 @@ namespace bbttu
 		dghzq imspx(txldd type, bool constructed, int index);
 		void jadec(byte[] buffer, int offset, int count);
 		void puphh();
-		void pujiw(jurwy writer);
+		void pujiw(DerEncoder writer);
 	}
 
 	/// <summary>
@@ -73,7 +73,7 @@ namespace bbttu
 		{
 		}
 
-		public void pujiw(jurwy writer)
+		public void pujiw(DerEncoder writer)
 		{
 		}
 	}
@@ -117,13 +117,13 @@ namespace bbttu
 		/// </summary>
 		public abstract int amyes { get; }
 
-		public abstract void pujiw(jurwy writer);
+		public abstract void pujiw(DerEncoder writer);
 	}
 
 	/// <summary>
 	/// DER decoder.
 	/// </summary>
-	internal static class iefjo
+	internal static class DerDecoder
 	{
 		/// <summary>
 		/// Checks the element type: -1 accepts any type, -4 any string type.
@@ -279,12 +279,12 @@ namespace bbttu
 	/// <summary>
 	/// DER encoder.
 	/// </summary>
-	internal class jurwy
+	internal class DerEncoder
 	{
 		private readonly Stream output;
 		private int depth;
 
-		public jurwy(Stream output)
+		public DerEncoder(Stream output)
 		{
 			if (output == null)
 				throw new ArgumentNullException("output");
@@ -297,7 +297,7 @@ namespace bbttu
 		public static byte[] nhvob(dghzq node)
 		{
 			MemoryStream ms = new MemoryStream();
-			jurwy writer = new jurwy(ms);
+			DerEncoder writer = new DerEncoder(ms);
 			node.pujiw(writer);
 			return ms.ToArray();
 		}
@@ -408,7 +408,7 @@ namespace bbttu
 		private void WriteConstructed(int id, dghzq[] nodes)
 		{
 			MemoryStream content = new MemoryStream();
-			jurwy inner = new jurwy(content);
+			DerEncoder inner = new DerEncoder(content);
 			foreach (dghzq node in nodes)
 			{
 				if (node != null)
@@ -464,12 +464,12 @@ namespace bbttu
 	/// <summary>
 	/// Explicitly tagged element: [tag] { inner }.
 	/// </summary>
-	internal class ldeqi : dghzq
+	internal class ExplicitlyTaggedElement : dghzq
 	{
 		private readonly dghzq inner;
 		private readonly int tag;
 
-		public ldeqi(dghzq inner, int tag)
+		public ExplicitlyTaggedElement(dghzq inner, int tag)
 		{
 			if (inner == null)
 				throw new ArgumentNullException("inner");
@@ -479,7 +479,7 @@ namespace bbttu
 
 		public void uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.sdwwn, type, constructed);
+			DerDecoder.livxh(txldd.sdwwn, type, constructed);
 		}
 
 		public dghzq imspx(txldd type, bool constructed, int index)
@@ -497,7 +497,7 @@ namespace bbttu
 		{
 		}
 
-		public void pujiw(jurwy writer)
+		public void pujiw(DerEncoder writer)
 		{
 			writer.WriteExplicit(this.tag, this.inner);
 		}
@@ -506,13 +506,13 @@ namespace bbttu
 	/// <summary>
 	/// Implicitly tagged element: the inner element's header replaced by [tag].
 	/// </summary>
-	internal class uxmeo : dghzq
+	internal class ImplicitlyTaggedElement : dghzq
 	{
 		private readonly dghzq inner;
 		private readonly int tag;
 		private readonly txldd innerType;
 
-		public uxmeo(dghzq inner, int tag, txldd innerType)
+		public ImplicitlyTaggedElement(dghzq inner, int tag, txldd innerType)
 		{
 			if (inner == null)
 				throw new ArgumentNullException("inner");
@@ -535,7 +535,7 @@ namespace bbttu
 
 		public void uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.sdwwn, type, constructed);
+			DerDecoder.livxh(txldd.sdwwn, type, constructed);
 			this.inner.uwbbg(this.innerType, constructed, index);
 		}
 
@@ -554,7 +554,7 @@ namespace bbttu
 			this.inner.puphh();
 		}
 
-		public void pujiw(jurwy writer)
+		public void pujiw(DerEncoder writer)
 		{
 			writer.pqokk(this.tag, this.inner);
 		}

@@ -11,18 +11,18 @@ namespace bbttu
 	/// <summary>
 	/// ASN.1 INTEGER element.
 	/// </summary>
-	internal class tuogj : CcpElement
+	internal class Asn1Integer : CcpElement
 	{
-		public tuogj()
+		public Asn1Integer()
 		{
 		}
 
-		public tuogj(int value)
+		public Asn1Integer(int value)
 			: base(txldd.sfufm, FromInt(value))
 		{
 		}
 
-		public tuogj(byte[] value)
+		public Asn1Integer(byte[] value)
 			: this(value, true)
 		{
 		}
@@ -30,7 +30,7 @@ namespace bbttu
 		/// <summary>
 		/// Creates an INTEGER from big-endian bytes; unsigned bytes get a leading zero where the top bit is set.
 		/// </summary>
-		public tuogj(byte[] value, bool signed)
+		public Asn1Integer(byte[] value, bool signed)
 			: base(txldd.sfufm, signed ? (byte[])value.Clone() : FromUnsigned(value))
 		{
 		}
@@ -60,7 +60,7 @@ namespace bbttu
 
 		public override void uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.sfufm, type, constructed);
+			DerDecoder.livxh(txldd.sfufm, type, constructed);
 			base.uwbbg(type, constructed, index);
 		}
 
@@ -134,28 +134,28 @@ namespace bbttu
 	/// <summary>
 	/// ASN.1 OBJECT IDENTIFIER element.
 	/// </summary>
-	internal class tttwj : CcpElement
+	internal class Asn1ObjectIdentifier : CcpElement
 	{
 		private string oid;
 
-		public tttwj()
+		public Asn1ObjectIdentifier()
 		{
 		}
 
-		public tttwj(string oid)
+		public Asn1ObjectIdentifier(string oid)
 			: base(txldd.qrigz, wcdbv(oid))
 		{
 			this.oid = oid;
 		}
 
-		public tttwj(ObjectIdentifier oid)
+		public Asn1ObjectIdentifier(ObjectIdentifier oid)
 			: this(oid.Value)
 		{
 		}
 
 		public override void uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.qrigz, type, constructed);
+			DerDecoder.livxh(txldd.qrigz, type, constructed);
 			base.uwbbg(type, constructed, index);
 		}
 
@@ -254,11 +254,11 @@ namespace bbttu
 		/// <summary>
 		/// Decodes an OBJECT IDENTIFIER from its content bytes.
 		/// </summary>
-		public static tttwj pkcww(byte[] content)
+		public static Asn1ObjectIdentifier pkcww(byte[] content)
 		{
 			if (content == null)
 				throw new ArgumentNullException("content");
-			tttwj element = new tttwj();
+			Asn1ObjectIdentifier element = new Asn1ObjectIdentifier();
 			element.uwbbg(txldd.qrigz, false, 0);
 			element.jadec(content, 0, content.Length);
 			element.puphh();
@@ -269,16 +269,16 @@ namespace bbttu
 	/// <summary>
 	/// ASN.1 BIT STRING element.
 	/// </summary>
-	internal class npzam : CcpElement
+	internal class Asn1BitString : CcpElement
 	{
-		public npzam()
+		public Asn1BitString()
 		{
 		}
 
 		/// <summary>
 		/// Creates a BIT STRING from the bytes and the number of unused bits in the last byte.
 		/// </summary>
-		public npzam(byte[] value, int unusedBits)
+		public Asn1BitString(byte[] value, int unusedBits)
 			: base(txldd.nucjc, Encode(value, unusedBits))
 		{
 		}
@@ -295,7 +295,7 @@ namespace bbttu
 
 		public override void uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.nucjc, type, constructed);
+			DerDecoder.livxh(txldd.nucjc, type, constructed);
 			base.uwbbg(type, constructed, index);
 		}
 
@@ -348,23 +348,23 @@ namespace bbttu
 	/// <summary>
 	/// ASN.1 time element (UTCTime or GeneralizedTime).
 	/// </summary>
-	internal class cxizg : CcpElement
+	internal class Asn1Time : CcpElement
 	{
 		private DateTime value;
 
-		public cxizg()
+		public Asn1Time()
 		{
 		}
 
 		/// <summary>
 		/// Creates a time element; years 1950-2049 are written as UTCTime, others as GeneralizedTime.
 		/// </summary>
-		public cxizg(DateTime value)
+		public Asn1Time(DateTime value)
 			: this(value, (value.ToUniversalTime().Year >= 1950 && value.ToUniversalTime().Year < 2050) ? txldd.xzzbx : txldd.thyhs)
 		{
 		}
 
-		public cxizg(DateTime value, txldd type)
+		public Asn1Time(DateTime value, txldd type)
 			: base(type, Encode(value, type))
 		{
 			this.value = value.ToUniversalTime();
@@ -379,7 +379,7 @@ namespace bbttu
 		public override void uwbbg(txldd type, bool constructed, int index)
 		{
 			if (type != txldd.xzzbx)
-				iefjo.livxh(txldd.thyhs, type, constructed);
+				DerDecoder.livxh(txldd.thyhs, type, constructed);
 			base.uwbbg(type, constructed, index);
 		}
 
@@ -449,7 +449,7 @@ namespace bbttu
 			get
 			{
 				if (this.encoded == null && this.content != null)
-					this.encoded = jurwy.nhvob(this);
+					this.encoded = DerEncoder.nhvob(this);
 				return this.encoded;
 			}
 		}
@@ -493,7 +493,7 @@ namespace bbttu
 		{
 		}
 
-		public void pujiw(jurwy writer)
+		public void pujiw(DerEncoder writer)
 		{
 			if (this.encoded != null)
 			{
@@ -505,7 +505,7 @@ namespace bbttu
 			if (this.constructed)
 			{
 				MemoryStream ms = new MemoryStream();
-				jurwy inner = new jurwy(ms);
+				DerEncoder inner = new DerEncoder(ms);
 				foreach (vkcao child in this.children)
 					child.pujiw(inner);
 				writer.WriteRaw(this.id, ms.ToArray());

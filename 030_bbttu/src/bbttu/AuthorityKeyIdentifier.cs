@@ -30,7 +30,7 @@ namespace bbttu
         [SuppressMessage("Maintainability", "RECS0154:Parameter is never used", Justification = "ASN.1 parser specifics")]
         void dghzq.uwbbg(txldd tag, bool constructed, int index)
         {
-            iefjo.livxh(txldd.jjqjw, tag, constructed);
+            DerDecoder.livxh(txldd.jjqjw, tag, constructed);
         }
 
         dghzq dghzq.imspx(txldd tag, bool constructed, int index)
@@ -39,7 +39,7 @@ namespace bbttu
             if (index == 65536)
             {
                 keyId = new CcpByteArray();
-                return new uxmeo(keyId, 0, txldd.xwouo);
+                return new ImplicitlyTaggedElement(keyId, 0, txldd.xwouo);
             }
             return null;
         }
@@ -52,11 +52,11 @@ namespace bbttu
         {
         }
 
-        void dghzq.pujiw(jurwy writer)
+        void dghzq.pujiw(DerEncoder writer)
         {
-            // The write uses the same uxmeo wrapper, 0 and xwouo tag as the parse in imspx, so
+            // The write uses the same ImplicitlyTaggedElement wrapper, 0 and xwouo tag as the parse in imspx, so
             // written data parses back the same way.
-            writer.jenbj(new dghzq[] { new uxmeo(keyId, 0, txldd.xwouo) });
+            writer.jenbj(new dghzq[] { new ImplicitlyTaggedElement(keyId, 0, txldd.xwouo) });
         }
     }
 }

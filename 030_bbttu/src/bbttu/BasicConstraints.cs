@@ -3,7 +3,7 @@ namespace bbttu
     internal class BasicConstraints : dghzq
     {
         CcpBoolean certificateAuthority;
-        tuogj pathLength;
+        Asn1Integer pathLength;
 
         public bool IsCertificateAuthority
         {
@@ -26,7 +26,7 @@ namespace bbttu
 
         void dghzq.uwbbg(txldd tag, bool constructed, int index)
         {
-            iefjo.livxh(txldd.jjqjw, tag, constructed);
+            DerDecoder.livxh(txldd.jjqjw, tag, constructed);
         }
 
         dghzq dghzq.imspx(txldd tag, bool constructed, int index)
@@ -38,7 +38,7 @@ namespace bbttu
                 case 0:
                     return certificateAuthority = new CcpBoolean();
                 case 1:
-                    return pathLength = new tuogj();
+                    return pathLength = new Asn1Integer();
                 default:
                     return null;
             }
@@ -52,7 +52,7 @@ namespace bbttu
         {
         }
 
-        void dghzq.pujiw(jurwy writer)
+        void dghzq.pujiw(DerEncoder writer)
         {
             writer.jenbj(new dghzq[] { certificateAuthority, pathLength });
         }

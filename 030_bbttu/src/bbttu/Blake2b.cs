@@ -5,7 +5,7 @@ namespace bbttu
 	/// <summary>
 	/// BLAKE2b hash core (RFC 7693).
 	/// </summary>
-	internal static class acajh
+	internal static class Blake2bCore
 	{
 		private const int BlockSize = 128;
 

@@ -11,26 +11,26 @@ internal class Blake2b256 : KeyedHashAlgorithm
     private const int HashSizeInBits = 256;
     private const int HashSizeInBytes = 32;
     private readonly byte[] keyBytes;
-    private acajh.afkgb state;
+    private Blake2bCore.afkgb state;
 
     public Blake2b256(byte[] key)
     {
-        keyBytes = key ?? acajh.wlonh;
+        keyBytes = key ?? Blake2bCore.wlonh;
         ResetState();
     }
 
-    public Blake2b256() : this(acajh.wlonh)
+    public Blake2b256() : this(Blake2bCore.wlonh)
     {
     }
 
     public override int HashSize => HashSizeInBits;
 
-    protected override void HashCore(byte[] array, int ibStart, int cbSize) => acajh.lsjug(ref state, qtshy.srmpd(array, ibStart, cbSize));
+    protected override void HashCore(byte[] array, int ibStart, int cbSize) => Blake2bCore.lsjug(ref state, qtshy.srmpd(array, ibStart, cbSize));
 
     protected override byte[] HashFinal()
     {
         byte[] result = new byte[HashSizeInBytes];
-        acajh.ijadv(ref state, (jaimz<byte>)result);
+        Blake2bCore.ijadv(ref state, (jaimz<byte>)result);
         return result;
     }
 
@@ -52,6 +52,6 @@ internal class Blake2b256 : KeyedHashAlgorithm
     private void ResetState()
     {
         state.rkvow();
-        state = acajh.oxwed((jaimz<byte>)keyBytes, HashSizeInBytes);
+        state = Blake2bCore.oxwed((jaimz<byte>)keyBytes, HashSizeInBytes);
     }
 }

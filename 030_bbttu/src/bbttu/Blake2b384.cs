@@ -11,15 +11,15 @@ internal class Blake2b384 : KeyedHashAlgorithm
     private const int HashSizeInBits = 384;
     private const int HashSizeInBytes = 48;
     private readonly byte[] keyBytes;
-    private acajh.afkgb state;
+    private Blake2bCore.afkgb state;
 
     public Blake2b384(byte[] key)
     {
-        keyBytes = key ?? acajh.wlonh;
+        keyBytes = key ?? Blake2bCore.wlonh;
         ResetState();
     }
 
-    public Blake2b384() : this(acajh.wlonh)
+    public Blake2b384() : this(Blake2bCore.wlonh)
     {
     }
 
@@ -28,12 +28,12 @@ internal class Blake2b384 : KeyedHashAlgorithm
     /// <summary>
     /// Each chunk is folded into the running state; the digest is only produced in HashFinal.
     /// </summary>
-    protected override void HashCore(byte[] array, int ibStart, int cbSize) => acajh.lsjug(ref state, qtshy.srmpd(array, ibStart, cbSize));
+    protected override void HashCore(byte[] array, int ibStart, int cbSize) => Blake2bCore.lsjug(ref state, qtshy.srmpd(array, ibStart, cbSize));
 
     protected override byte[] HashFinal()
     {
         byte[] result = new byte[HashSizeInBytes];
-        acajh.ijadv(ref state, (jaimz<byte>)result);
+        Blake2bCore.ijadv(ref state, (jaimz<byte>)result);
         return result;
     }
 
@@ -51,6 +51,6 @@ internal class Blake2b384 : KeyedHashAlgorithm
     private void ResetState()
     {
         state.rkvow();
-        state = acajh.oxwed((jaimz<byte>)keyBytes, HashSizeInBytes);
+        state = Blake2bCore.oxwed((jaimz<byte>)keyBytes, HashSizeInBytes);
     }
 }

@@ -11,21 +11,21 @@ internal class Blake2b512 : KeyedHashAlgorithm
     private const int HashSizeInBits = 512;
     private const int HashSizeInBytes = 64;
     private readonly byte[] keyBytes;
-    private acajh.afkgb state;
+    private Blake2bCore.afkgb state;
 
     public Blake2b512(byte[] key)
     {
-        keyBytes = key ?? acajh.wlonh;
+        keyBytes = key ?? Blake2bCore.wlonh;
         ResetState();
     }
 
-    public Blake2b512() : this(acajh.wlonh)
+    public Blake2b512() : this(Blake2bCore.wlonh)
     {
     }
 
     public override int HashSize => HashSizeInBits;
 
-    protected override void HashCore(byte[] array, int ibStart, int cbSize) => acajh.lsjug(ref state, qtshy.srmpd(array, ibStart, cbSize));
+    protected override void HashCore(byte[] array, int ibStart, int cbSize) => Blake2bCore.lsjug(ref state, qtshy.srmpd(array, ibStart, cbSize));
 
     /// <summary>
     /// The output length passed to the core when the state is built must match this buffer, 64
@@ -34,7 +34,7 @@ internal class Blake2b512 : KeyedHashAlgorithm
     protected override byte[] HashFinal()
     {
         byte[] result = new byte[HashSizeInBytes];
-        acajh.ijadv(ref state, (jaimz<byte>)result);
+        Blake2bCore.ijadv(ref state, (jaimz<byte>)result);
         return result;
     }
 
@@ -52,6 +52,6 @@ internal class Blake2b512 : KeyedHashAlgorithm
     private void ResetState()
     {
         state.rkvow();
-        state = acajh.oxwed((jaimz<byte>)keyBytes, HashSizeInBytes);
+        state = Blake2bCore.oxwed((jaimz<byte>)keyBytes, HashSizeInBytes);
     }
 }

@@ -9,7 +9,7 @@ namespace bbttu
 	/// The Blowfish block cipher (64-bit blocks, keys of 32 to 448 bits). Its initial P-array and
 	/// S-boxes are the hexadecimal digits of the fractional part of pi, computed once.
 	/// </summary>
-	internal sealed class ygfcq : IBlockCipher
+	internal sealed class BlowfishCore : IBlockCipher
 	{
 		private const int Rounds = 16;
 
@@ -18,7 +18,7 @@ namespace bbttu
 		private readonly uint[] p = new uint[Rounds + 2];
 		private readonly uint[] s = new uint[4 * 256];
 
-		public ygfcq(byte[] key)
+		public BlowfishCore(byte[] key)
 		{
 			if (key == null)
 				throw new ArgumentNullException("key");

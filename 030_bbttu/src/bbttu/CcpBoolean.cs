@@ -35,7 +35,7 @@ namespace bbttu
 
 		public override void uwbbg(txldd type, bool hasPadding, int length)
 		{
-			iefjo.livxh(txldd.zmswd, type, hasPadding);
+			DerDecoder.livxh(txldd.zmswd, type, hasPadding);
 			base.uwbbg(type, hasPadding, length);
 		}
 
@@ -56,7 +56,7 @@ namespace bbttu
 		public static CcpBoolean roqbe(byte[] data)
 		{
 			CcpBoolean element = new CcpBoolean();
-			iefjo.xkdkz(element, data, 0, data.Length);
+			DerDecoder.xkdkz(element, data, 0, data.Length);
 			return element;
 		}
 	}

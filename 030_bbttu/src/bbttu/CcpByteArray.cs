@@ -54,7 +54,7 @@ namespace bbttu
 
 		public override void uwbbg(txldd type, bool hasPadding, int length)
 		{
-			iefjo.livxh(txldd.xwouo, type, hasPadding);
+			DerDecoder.livxh(txldd.xwouo, type, hasPadding);
 			base.uwbbg(type, hasPadding, length);
 		}
 
@@ -62,7 +62,7 @@ namespace bbttu
 		{
 			// Starts with null content. xkdkz is given the whole array.
 			CcpByteArray element = new CcpByteArray();
-			iefjo.xkdkz(element, data, 0, data.Length);
+			DerDecoder.xkdkz(element, data, 0, data.Length);
 			return element;
 		}
 	}

@@ -131,7 +131,7 @@ namespace bbttu
 		/// <summary>
 		/// Encodes data element to be inserted into packet.
 		/// </summary>
-		public override void pujiw(jurwy writer)
+		public override void pujiw(DerEncoder writer)
 		{
 			// Writes the array as it is. Its length matches written only after puphh, or when it
 			// was built from a full array.
@@ -143,7 +143,7 @@ namespace bbttu
 		/// </summary>
 		public byte[] okcwh()
 		{
-			return jurwy.nhvob(this);
+			return DerEncoder.nhvob(this);
 		}
 	}
 }

@@ -15,7 +15,7 @@ namespace bbttu
 
 		public override void uwbbg(txldd type, bool hasPadding, int length)
 		{
-			iefjo.livxh(txldd.ptcpf, type, hasPadding);
+			DerDecoder.livxh(txldd.ptcpf, type, hasPadding);
 
 			base.uwbbg(type, hasPadding, length);
 		}

@@ -49,7 +49,7 @@ namespace bbttu
 		{
 			// Runs before the encoding is chosen, so a rejected type leaves the current encoding
 			// unchanged.
-			iefjo.livxh((txldd)(-4), type, hasPadding);
+			DerDecoder.livxh((txldd)(-4), type, hasPadding);
 
 			switch (type)
 			{
@@ -117,7 +117,7 @@ namespace bbttu
 		public static CcpString jonkk(byte[] data)
 		{
 			CcpString element = new CcpString();
-			iefjo.xkdkz(element, data, 0, data.Length);
+			DerDecoder.xkdkz(element, data, 0, data.Length);
 			return element;
 		}
 	}

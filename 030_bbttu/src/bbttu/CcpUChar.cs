@@ -69,14 +69,14 @@ namespace bbttu
 
 		public override void uwbbg(txldd type, bool hasPadding, int length)
 		{
-			iefjo.livxh(txldd.pumdc, type, hasPadding);
+			DerDecoder.livxh(txldd.pumdc, type, hasPadding);
 			base.uwbbg(type, hasPadding, length);
 		}
 
 		public static CcpUChar dhcak(byte[] data)
 		{
 			CcpUChar element = new CcpUChar();
-			iefjo.xkdkz(element, data, 0, data.Length);
+			DerDecoder.xkdkz(element, data, 0, data.Length);
 			return element;
 		}
 	}

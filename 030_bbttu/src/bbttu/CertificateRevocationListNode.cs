@@ -20,11 +20,11 @@ namespace bbttu
         /// <param name="signatureAlgorithm">The signature algorithm to sign the certificate revocation list with.</param>
         internal CertificateRevocationListNode(Rebex.Security.Certificates.Certificate authority, AlgorithmIdentifier signatureAlgorithm, DateTime thisUpdate, DateTime nextUpdate)
         {
-            this.version = new tuogj(1);
+            this.version = new Asn1Integer(1);
             this.signatureAlgorithm = signatureAlgorithm;
             this.issuer = new dtqkm(authority.GetSubject());
-            this.thisUpdate = new cxizg(thisUpdate);
-            this.nextUpdate = new cxizg(nextUpdate);
+            this.thisUpdate = new Asn1Time(thisUpdate);
+            this.nextUpdate = new Asn1Time(nextUpdate);
         }
         internal CertificateRevocationListNode() { }
         #endregion
@@ -59,18 +59,18 @@ namespace bbttu
 
         #region ASN.1 Backend
 
-        private tuogj version;
+        private Asn1Integer version;
         private AlgorithmIdentifier signatureAlgorithm;
         private dtqkm issuer;
-        private cxizg thisUpdate;
-        private cxizg nextUpdate;
+        private Asn1Time thisUpdate;
+        private Asn1Time nextUpdate;
         private int indexOffset;
         private RevokedCertificateCollection revokedCertificates = new RevokedCertificateCollection();
         private Rebex.Security.Certificates.CertificateExtensionCollection extensions = new Rebex.Security.Certificates.CertificateExtensionCollection();
 
         void dghzq.uwbbg(txldd tag, bool constructed, int index)
         {
-            iefjo.livxh(txldd.jjqjw, tag, constructed);
+            DerDecoder.livxh(txldd.jjqjw, tag, constructed);
             
             // Reset so that a reused instance maps element positions from the start again.
             this.indexOffset = 0;
@@ -83,7 +83,7 @@ namespace bbttu
             if (index >= 65536)
             {
                 if (index == 65536)
-                    return new ldeqi(this.extensions, 0);
+                    return new ExplicitlyTaggedElement(this.extensions, 0);
             }
 
             // indexOffset counts the optional elements already read (version, next update), so
@@ -95,21 +95,21 @@ namespace bbttu
                     // it is the signature algorithm.
                     if (this.indexOffset == 0 && tag == txldd.sfufm)
                     {
-                        this.version = new tuogj();
+                        this.version = new Asn1Integer();
                         this.indexOffset = 1;
                         return this.version;
                     }
                     this.signatureAlgorithm = new AlgorithmIdentifier();
                     return this.signatureAlgorithm;
                 case 1: return this.issuer = new dtqkm();
-                case 2: return this.thisUpdate = new cxizg();
+                case 2: return this.thisUpdate = new Asn1Time();
                 case 3:
                     // Either time tag here is the next update. Reading it shifts the offset, so
                     // the following element is tested against case 3 again for the revoked list.
                     if (tag == txldd.xzzbx || tag == txldd.thyhs)
                         if (this.nextUpdate == null)
                         {
-                            this.nextUpdate = new cxizg();
+                            this.nextUpdate = new Asn1Time();
                             ++this.indexOffset;
                             return this.nextUpdate;
                         }
@@ -134,7 +134,7 @@ namespace bbttu
                 throw new CryptographicException("Update time not found in certificate.");
         }
 
-        void dghzq.pujiw(jurwy writer)
+        void dghzq.pujiw(DerEncoder writer)
         {
             // Elements are written in the order they are read back. Absent or empty optional parts
             // are left out.
@@ -149,7 +149,7 @@ namespace bbttu
             if (this.revokedCertificates.Count > 0)
                 items.Add(this.revokedCertificates);
             if (this.extensions.Count > 0)
-                items.Add(new ldeqi(this.extensions, 0));
+                items.Add(new ExplicitlyTaggedElement(this.extensions, 0));
             writer.mdejv(txldd.jjqjw, items);
         }
         #endregion

@@ -10,7 +10,7 @@ namespace bbttu
     {
         vkcao tbsData;
         AlgorithmIdentifier signatureAlgorithm;
-        npzam signature;
+        Asn1BitString signature;
         dtfzm tbsCertificate;
         bool isNotCertificate;
 
@@ -34,14 +34,14 @@ namespace bbttu
             // The exact signed bytes are kept. Hashing, verifying and writing then reuse them
             // rather than re-encoding.
             tbsData = new vkcao(tbs);
-            signature = new npzam(sig, 0);
+            signature = new Asn1BitString(sig, 0);
         }
 
         internal byte[] EncodeTbsCertificate()
         {
             using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
             {
-                jurwy writer = new jurwy(ms);
+                DerEncoder writer = new DerEncoder(ms);
                 writer.nwsnd();
                 writer.dgtym(tbsCertificate);
                 writer.rmfjf();
@@ -53,7 +53,7 @@ namespace bbttu
 
         public CertificateStructure(byte[] data)
         {
-            iefjo.wwyqv(this, data);
+            DerDecoder.wwyqv(this, data);
         }
 
         private CertificateStructure()
@@ -70,7 +70,7 @@ namespace bbttu
 
             try
             {
-                iefjo.wwyqv(instance, der);
+                DerDecoder.wwyqv(instance, der);
                 return instance;
             }
             catch (CryptographicException)
@@ -157,7 +157,7 @@ namespace bbttu
 
         void dghzq.uwbbg(txldd tag, bool constructed, int index)
         {
-            iefjo.livxh(txldd.jjqjw, tag, constructed);
+            DerDecoder.livxh(txldd.jjqjw, tag, constructed);
         }
 
         dghzq dghzq.imspx(txldd tag, bool constructed, int index)
@@ -176,7 +176,7 @@ namespace bbttu
                 case 1:
                     return signatureAlgorithm = new AlgorithmIdentifier();
                 case 2:
-                    return signature = new npzam();
+                    return signature = new Asn1BitString();
             }
             return null;
         }
@@ -200,17 +200,17 @@ namespace bbttu
             // The TBS part is parsed from its raw bytes only after the outer structure is
             // complete.
             tbsCertificate = new dtfzm();
-            iefjo.wwyqv(tbsCertificate, tbsData.gvcgy);
+            DerDecoder.wwyqv(tbsCertificate, tbsData.gvcgy);
 
             // The outer signature algorithm must encode to exactly the same bytes as the one
             // inside the TBS part. Any difference throws.
-            byte[] outerAlgorithm = jurwy.nhvob(signatureAlgorithm);
-            byte[] innerAlgorithm = jurwy.nhvob(tbsCertificate.nqwbm);
-            if (!tuogj.xbtil(outerAlgorithm, innerAlgorithm))
+            byte[] outerAlgorithm = DerEncoder.nhvob(signatureAlgorithm);
+            byte[] innerAlgorithm = DerEncoder.nhvob(tbsCertificate.nqwbm);
+            if (!Asn1Integer.xbtil(outerAlgorithm, innerAlgorithm))
                 throw new CryptographicException("Signature algorithms do not match.");
         }
 
-        void dghzq.pujiw(jurwy writer)
+        void dghzq.pujiw(DerEncoder writer)
         {
             // The order TBS, algorithm, signature matches the indices used in imspx.
             writer.jenbj(new dghzq[] { tbsData, signatureAlgorithm, signature });

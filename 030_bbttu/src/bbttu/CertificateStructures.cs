@@ -28,8 +28,8 @@ namespace bbttu
 	/// </summary>
 	internal class dtfzm : dghzq
 	{
-		private tuogj version;
-		private tuogj serialNumber;
+		private Asn1Integer version;
+		private Asn1Integer serialNumber;
 		private AlgorithmIdentifier signatureAlgorithm;
 		private dtqkm issuer;
 		private Validity validity;
@@ -46,8 +46,8 @@ namespace bbttu
 		/// </summary>
 		public dtfzm(DistinguishedName issuer, byte[] serialNumber, DistinguishedName subject, PublicKeyInfo publicKey, AlgorithmIdentifier signatureAlgorithm, Validity validity)
 		{
-			this.version = new tuogj(2);
-			this.serialNumber = new tuogj(serialNumber, false);
+			this.version = new Asn1Integer(2);
+			this.serialNumber = new Asn1Integer(serialNumber, false);
 			this.signatureAlgorithm = signatureAlgorithm;
 			this.issuer = new dtqkm(issuer);
 			this.validity = validity;
@@ -107,16 +107,16 @@ namespace bbttu
 
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
+			DerDecoder.livxh(txldd.jjqjw, type, constructed);
 		}
 
 		dghzq dghzq.imspx(txldd type, bool constructed, int index)
 		{
 			switch (index)
 			{
-				case 0x10000: this.version = new tuogj(); return new ldeqi(this.version, 0);
-				case 0x10003: this.extensions = new CertificateExtensionCollection(); return new ldeqi(this.extensions, 3);
-				case 0: return this.serialNumber = new tuogj();
+				case 0x10000: this.version = new Asn1Integer(); return new ExplicitlyTaggedElement(this.version, 0);
+				case 0x10003: this.extensions = new CertificateExtensionCollection(); return new ExplicitlyTaggedElement(this.extensions, 3);
+				case 0: return this.serialNumber = new Asn1Integer();
 				case 1: return this.signatureAlgorithm = new AlgorithmIdentifier();
 				case 2: return this.issuer = new dtqkm();
 				case 3: return this.validity = new Validity();
@@ -137,17 +137,17 @@ namespace bbttu
 				throw new CryptographicException("Invalid TBSCertificate structure.");
 		}
 
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			writer.jenbj(
-				this.version == null ? null : new ldeqi(this.version, 0),
+				this.version == null ? null : new ExplicitlyTaggedElement(this.version, 0),
 				this.serialNumber,
 				this.signatureAlgorithm,
 				this.issuer,
 				this.validity,
 				this.subject,
 				this.publicKey,
-				this.extensions.Count == 0 ? null : new ldeqi(this.extensions, 3));
+				this.extensions.Count == 0 ? null : new ExplicitlyTaggedElement(this.extensions, 3));
 		}
 	}
 }

@@ -9,7 +9,7 @@ namespace bbttu
 	/// </summary>
 	internal class CertificationRequestInfo : dghzq
 	{
-		private tuogj version;
+		private Asn1Integer version;
 		private dtqkm subject;
 		private PublicKeyInfo publicKeyInfo;
 		private CryptographicAttributeCollection attributes = new CryptographicAttributeCollection();
@@ -18,7 +18,7 @@ namespace bbttu
 		{
 			// Starts at version 0, so a request built in code can be written without setting a
 			// version.
-			this.version = new tuogj(0);
+			this.version = new Asn1Integer(0);
 		}
 
 		public DistinguishedName Subject
@@ -54,7 +54,7 @@ namespace bbttu
 
 		void dghzq.uwbbg(txldd p0, bool p1, int p2)
 		{
-			iefjo.livxh(txldd.jjqjw, p0, p1);
+			DerDecoder.livxh(txldd.jjqjw, p0, p1);
 		}
 
 		dghzq dghzq.imspx(txldd p0, bool p1, int p2)
@@ -62,7 +62,7 @@ namespace bbttu
 			switch(p2) {
 				case 0: {
 					// Decoding replaces the default version with the one that was read.
-					this.version = new tuogj();
+					this.version = new Asn1Integer();
 					return this.version;
 				}
 				case 1: {
@@ -76,7 +76,7 @@ namespace bbttu
 				case 65536: {
 					// The attributes are read into the existing collection, so the Attributes
 					// reference stays the same.
-					return new uxmeo(this.attributes, 0, txldd.rbsae);
+					return new ImplicitlyTaggedElement(this.attributes, 0, txldd.rbsae);
 				}
 			}
 			return null;
@@ -103,7 +103,7 @@ namespace bbttu
 			this.attributes.dcxwi();
 		}
 
-		void dghzq.pujiw(jurwy p0)
+		void dghzq.pujiw(DerEncoder p0)
 		{
 			// An empty attribute set is left out entirely, so only three elements are written.
 			if(this.attributes.Count == 0) {
@@ -117,7 +117,7 @@ namespace bbttu
 					this.version,
 					this.subject,
 					this.publicKeyInfo,
-					new uxmeo(this.attributes, 0, txldd.rbsae)
+					new ImplicitlyTaggedElement(this.attributes, 0, txldd.rbsae)
 				});
 			}
 		}

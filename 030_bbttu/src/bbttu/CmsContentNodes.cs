@@ -14,7 +14,7 @@ namespace bbttu
 	/// </summary>
 	internal class EncryptedContentInfoNode : dghzq
 	{
-		private tttwj contentType;
+		private Asn1ObjectIdentifier contentType;
 		private Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier encryptionAlgorithm;
 		private vmxqa content;
 
@@ -23,12 +23,12 @@ namespace bbttu
 
 		public EncryptedContentInfoNode(Rebex.Security.Cryptography.Pkcs.ContentInfo contentInfo, Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier encryptionAlgorithm)
 		{
-			this.contentType = new tttwj(contentInfo.ContentType);
+			this.contentType = new Asn1ObjectIdentifier(contentInfo.ContentType);
 			this.content = contentInfo.ynbbo();
 			this.encryptionAlgorithm = encryptionAlgorithm;
 		}
 
-		public tttwj ContentType { get { return this.contentType; } }
+		public Asn1ObjectIdentifier ContentType { get { return this.contentType; } }
 
 		public Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier EncryptionAlgorithm { get { return this.encryptionAlgorithm; } }
 
@@ -52,18 +52,18 @@ namespace bbttu
 
 		void dghzq.uwbbg(txldd tag, bool isCons, int contentLength)
 		{
-			iefjo.livxh(txldd.jjqjw, tag, isCons);
+			DerDecoder.livxh(txldd.jjqjw, tag, isCons);
 		}
 
 		/// <summary>
 		/// Position 0 is the content type and 1 the encryption algorithm. Content is read only for
-		/// 65536, wrapped in uxmeo with txldd.xwouo. Any other value returns null.
+		/// 65536, wrapped in ImplicitlyTaggedElement with txldd.xwouo. Any other value returns null.
 		/// </summary>
 		dghzq dghzq.imspx(txldd tag, bool isCons, int contentLength)
 		{
 			if (contentLength == 0)
 			{
-				this.contentType = new tttwj();
+				this.contentType = new Asn1ObjectIdentifier();
 				return this.contentType;
 			}
 			if (contentLength == 1)
@@ -74,7 +74,7 @@ namespace bbttu
 			if (contentLength == 65536)
 			{
 				this.content = new vmxqa();
-				return new uxmeo(this.content, 0, txldd.xwouo);
+				return new ImplicitlyTaggedElement(this.content, 0, txldd.xwouo);
 			}
 			return null;
 		}
@@ -97,13 +97,13 @@ namespace bbttu
 				throw new System.Security.Cryptography.CryptographicException("Content info does not contain an encryption algorithm.");
 		}
 
-		void dghzq.pujiw(jurwy p0)
+		void dghzq.pujiw(DerEncoder p0)
 		{
 			// Null content leaves the third element out entirely instead of writing an empty one.
 			if (this.content == null)
 				p0.jenbj(new dghzq[] { this.contentType, this.encryptionAlgorithm });
 			else
-				p0.jenbj(new dghzq[] { this.contentType, this.encryptionAlgorithm, new uxmeo(new ContentWrapperNode(this.content), 0, txldd.jjqjw) });
+				p0.jenbj(new dghzq[] { this.contentType, this.encryptionAlgorithm, new ImplicitlyTaggedElement(new ContentWrapperNode(this.content), 0, txldd.jjqjw) });
 		}
 
 		internal Rebex.Security.Cryptography.SymmetricKeyAlgorithm CreateSymmetricAlgorithm()
@@ -146,7 +146,7 @@ namespace bbttu
 			throw new NotSupportedException();
 		}
 
-		void dghzq.pujiw(jurwy p0)
+		void dghzq.pujiw(DerEncoder p0)
 		{
 			p0.jenbj(new dghzq[] { this.content });
 		}
@@ -157,7 +157,7 @@ namespace bbttu
 	/// </summary>
 	internal class ContentOctetStringInfo : dghzq
 	{
-		private tttwj contentType;
+		private Asn1ObjectIdentifier contentType;
 		private vmxqa content;
 
 		public ContentOctetStringInfo()
@@ -169,11 +169,11 @@ namespace bbttu
 			// content.
 			if (contentInfo == null)
 			{
-				this.contentType = new tttwj("1.2.840.113549.1.7.1");
+				this.contentType = new Asn1ObjectIdentifier("1.2.840.113549.1.7.1");
 				return;
 			}
 
-			this.contentType = new tttwj(contentInfo.ContentType);
+			this.contentType = new Asn1ObjectIdentifier(contentInfo.ContentType);
 
 			// For a detached signature only the content type is kept, so pujiw writes no content
 			// element.
@@ -181,7 +181,7 @@ namespace bbttu
 				this.content = contentInfo.ynbbo();
 		}
 
-		public tttwj ContentType
+		public Asn1ObjectIdentifier ContentType
 		{
 			get { return this.contentType; }
 		}
@@ -209,20 +209,20 @@ namespace bbttu
 
 		void dghzq.uwbbg(txldd tag, bool isCons, int contentLength)
 		{
-			iefjo.livxh(txldd.jjqjw, tag, isCons);
+			DerDecoder.livxh(txldd.jjqjw, tag, isCons);
 		}
 
 		dghzq dghzq.imspx(txldd tag, bool isCons, int contentLength)
 		{
 			if (contentLength == 0)
 			{
-				this.contentType = new tttwj();
+				this.contentType = new Asn1ObjectIdentifier();
 				return this.contentType;
 			}
 			if (contentLength == 65536)
 			{
 				this.content = new vmxqa();
-				return new ldeqi(this.content, 0);
+				return new ExplicitlyTaggedElement(this.content, 0);
 			}
 			return null;
 		}
@@ -241,12 +241,12 @@ namespace bbttu
 				throw new System.Security.Cryptography.CryptographicException("Content info does not contain a type.");
 		}
 
-		void dghzq.pujiw(jurwy p0)
+		void dghzq.pujiw(DerEncoder p0)
 		{
 			if (content == null)
 				p0.jenbj(new dghzq[] { this.contentType });
 			else
-				p0.jenbj(new dghzq[] { this.contentType, new ldeqi(this.content, 0) });
+				p0.jenbj(new dghzq[] { this.contentType, new ExplicitlyTaggedElement(this.content, 0) });
 		}
 
 		#endregion

@@ -10,7 +10,7 @@ namespace bbttu
 	}
 
 	/// <summary>
-	/// Revocation reasons a CRL covers (ReasonFlags bits, as <see cref="npzam.jmdqx"/> gives them).
+	/// Revocation reasons a CRL covers (ReasonFlags bits, as <see cref="Asn1BitString.jmdqx"/> gives them).
 	/// </summary>
 	[Flags]
 	internal enum hfhzh
@@ -23,7 +23,7 @@ namespace bbttu
 	/// <summary>
 	/// A BOOLEAN under an implicit context-specific tag.
 	/// </summary>
-	internal class oflnf : uxmeo
+	internal class oflnf : ImplicitlyTaggedElement
 	{
 		public oflnf(CcpBoolean inner, int tag)
 			: base(inner, tag, txldd.zmswd)

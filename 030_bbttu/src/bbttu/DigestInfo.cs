@@ -37,7 +37,7 @@ namespace bbttu
 
         void dghzq.uwbbg(txldd tag, bool repeats, int nesting)
         {
-            iefjo.livxh(txldd.jjqjw, tag, repeats);
+            DerDecoder.livxh(txldd.jjqjw, tag, repeats);
         }
 
         dghzq dghzq.imspx(txldd tag, bool isLast, int pos)
@@ -76,7 +76,7 @@ namespace bbttu
             }
         }
 
-        public void pujiw(jurwy writer)
+        public void pujiw(DerEncoder writer)
         {
             // Fields are written in the same order they are parsed.
             writer.jenbj(

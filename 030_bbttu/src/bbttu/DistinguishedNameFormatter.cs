@@ -29,7 +29,7 @@ namespace bbttu
             }
 
             cljqu names = new cljqu();
-            iefjo.wwyqv(names, value);
+            DerDecoder.wwyqv(names, value);
             StringBuilder stringBuilder = new StringBuilder();
             bool flag = true;
             // Relative names are written in reverse of their encoded order. An encoding of C, O,

@@ -69,13 +69,13 @@ namespace bbttu
 	/// </summary>
 	internal class wvpzx : dghzq
 	{
-		private tttwj type;
+		private Asn1ObjectIdentifier type;
 		private vkcao value;
 
 		/// <summary>
 		/// Gets the attribute type.
 		/// </summary>
-		public tttwj idndj
+		public Asn1ObjectIdentifier idndj
 		{
 			get { return this.type; }
 		}
@@ -90,7 +90,7 @@ namespace bbttu
 
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
+			DerDecoder.livxh(txldd.jjqjw, type, constructed);
 		}
 
 		dghzq dghzq.imspx(txldd type, bool constructed, int index)
@@ -98,7 +98,7 @@ namespace bbttu
 			switch (index)
 			{
 				case 0:
-					this.type = new tttwj();
+					this.type = new Asn1ObjectIdentifier();
 					return this.type;
 				case 1:
 					this.value = new vkcao();
@@ -118,7 +118,7 @@ namespace bbttu
 				throw new aprdh("Distinguished name in binary format is not correct. Missing attribute type or value.");
 		}
 
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			writer.jenbj(this.type, this.value);
 		}
@@ -204,7 +204,7 @@ namespace Rebex.Security.Certificates
 			if (encoded == null)
 				throw new ArgumentNullException("encoded");
 			// Checks the structure.
-			bbttu.iefjo.wwyqv(new bbttu.cljqu(), encoded);
+			bbttu.DerDecoder.wwyqv(new bbttu.cljqu(), encoded);
 			this.encoded = (byte[])encoded.Clone();
 		}
 
@@ -235,7 +235,7 @@ namespace Rebex.Security.Certificates
 		public override bool Equals(object obj)
 		{
 			DistinguishedName other = obj as DistinguishedName;
-			return other != null && bbttu.tuogj.xbtil(this.encoded, other.encoded);
+			return other != null && bbttu.Asn1Integer.xbtil(this.encoded, other.encoded);
 		}
 
 		public override int GetHashCode()

@@ -74,7 +74,7 @@ namespace bbttu
             this.current.puphh();
         }
 
-        void dghzq.pujiw(jurwy p0)
+        void dghzq.pujiw(DerEncoder p0)
         {
             // The full name uses index 0 and takes precedence. Otherwise the relative name is
             // written with index 1.
@@ -90,7 +90,7 @@ namespace bbttu
 
         void dghzq.uwbbg(txldd p0, bool p1, int p2)
         {
-            iefjo.livxh((txldd)(-1), p0, p1);
+            DerDecoder.livxh((txldd)(-1), p0, p1);
             // Only the two known tags are accepted; any other tag throws. P0 is replaced before
             // forwarding, so the created part receives its own context value.
             switch (p2)

@@ -10,9 +10,9 @@ namespace bbttu
         /// The three-argument constructor leaves it false.
         /// </summary>
         bool hasGenerator;
-        readonly tuogj prime = new tuogj();
-        readonly tuogj subprime = new tuogj();
-        readonly tuogj generator = new tuogj();
+        readonly Asn1Integer prime = new Asn1Integer();
+        readonly Asn1Integer subprime = new Asn1Integer();
+        readonly Asn1Integer generator = new Asn1Integer();
 
         /// <summary>
         /// Initializes a new instance of the <see cref="DssParms"/> class.
@@ -21,7 +21,7 @@ namespace bbttu
         {
         }
 
-        internal DssParms(tuogj p, tuogj q, tuogj g)
+        internal DssParms(Asn1Integer p, Asn1Integer q, Asn1Integer g)
         {
             // Replaces the empty objects created by the field initializers.
             this.prime = p;
@@ -36,9 +36,9 @@ namespace bbttu
         {
             System.Security.Cryptography.DSAParameters dsaParameters = default(System.Security.Cryptography.DSAParameters);
 
-            dsaParameters.P = tuogj.tnnrn(this.prime.jzzcc);
-            dsaParameters.Q = tuogj.tnnrn(this.subprime.jzzcc);
-            dsaParameters.G = tuogj.tnnrn(this.generator.jzzcc);
+            dsaParameters.P = Asn1Integer.tnnrn(this.prime.jzzcc);
+            dsaParameters.Q = Asn1Integer.tnnrn(this.subprime.jzzcc);
+            dsaParameters.G = Asn1Integer.tnnrn(this.generator.jzzcc);
 
             return dsaParameters;
         }
@@ -47,7 +47,7 @@ namespace bbttu
 
         void dghzq.uwbbg(txldd tag, bool repeats, int nesting)
         {
-            iefjo.livxh(txldd.jjqjw, tag, repeats);
+            DerDecoder.livxh(txldd.jjqjw, tag, repeats);
         }
 
         dghzq dghzq.imspx(txldd tag, bool isLast, int pos)
@@ -81,7 +81,7 @@ namespace bbttu
             }
         }
 
-        public void pujiw(jurwy writer)
+        public void pujiw(DerEncoder writer)
         {
             writer.jenbj(
                 this.prime,
@@ -100,7 +100,7 @@ namespace bbttu
 
             // Parse errors, including the missing-generator check in puphh, propagate to the
             // caller.
-            iefjo.wwyqv(dssParms, data);
+            DerDecoder.wwyqv(dssParms, data);
 
             // Only P, Q and G are filled, and J is added below. Y, X, Seed and Counter keep their
             // default values.

@@ -20,17 +20,17 @@ namespace bbttu
 			ObjectIdentifier curve = null;
 			if (algorithm.Parameters != null)
 			{
-				tttwj oid = new tttwj();
-				iefjo.wwyqv(oid, algorithm.Parameters);
+				Asn1ObjectIdentifier oid = new Asn1ObjectIdentifier();
+				DerDecoder.wwyqv(oid, algorithm.Parameters);
 				curve = new ObjectIdentifier(oid.Value);
 			}
-			return jurwy.nhvob(new dsdvh(privateKey, null, curve));
+			return DerEncoder.nhvob(new dsdvh(privateKey, null, curve));
 		}
 
-		private tuogj version;
+		private Asn1Integer version;
 		private CcpByteArray privateKey;
-		private tttwj curve;
-		private npzam publicKey;
+		private Asn1ObjectIdentifier curve;
+		private Asn1BitString publicKey;
 
 		public dsdvh()
 		{
@@ -40,12 +40,12 @@ namespace bbttu
 		{
 			if (privateKey == null)
 				throw new ArgumentNullException("privateKey");
-			this.version = new tuogj(1);
+			this.version = new Asn1Integer(1);
 			this.privateKey = new CcpByteArray(privateKey, true);
 			if (curve != null)
-				this.curve = new tttwj(curve);
+				this.curve = new Asn1ObjectIdentifier(curve);
 			if (publicKey != null)
-				this.publicKey = new npzam(publicKey, 0);
+				this.publicKey = new Asn1BitString(publicKey, 0);
 		}
 
 		/// <summary>The private value.</summary>
@@ -61,7 +61,7 @@ namespace bbttu
 		}
 
 		/// <summary>The public point as a bit string, or null when not given.</summary>
-		public npzam ihpik
+		public Asn1BitString ihpik
 		{
 			get { return this.publicKey; }
 		}
@@ -74,7 +74,7 @@ namespace bbttu
 
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
+			DerDecoder.livxh(txldd.jjqjw, type, constructed);
 		}
 
 		dghzq dghzq.imspx(txldd type, bool constructed, int index)
@@ -82,17 +82,17 @@ namespace bbttu
 			switch (index)
 			{
 				case 0:
-					this.version = new tuogj();
+					this.version = new Asn1Integer();
 					return this.version;
 				case 1:
 					this.privateKey = new CcpByteArray();
 					return this.privateKey;
 				case 0x10000:
-					this.curve = new tttwj();
-					return new ldeqi(this.curve, 0);
+					this.curve = new Asn1ObjectIdentifier();
+					return new ExplicitlyTaggedElement(this.curve, 0);
 				case 0x10001:
-					this.publicKey = new npzam();
-					return new ldeqi(this.publicKey, 1);
+					this.publicKey = new Asn1BitString();
+					return new ExplicitlyTaggedElement(this.publicKey, 1);
 				default:
 					return null;
 			}
@@ -108,14 +108,14 @@ namespace bbttu
 				throw new CryptographicException("Invalid EC private key.");
 		}
 
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			if (this.curve != null && this.publicKey != null)
-				writer.jenbj(this.version, this.privateKey, new ldeqi(this.curve, 0), new ldeqi(this.publicKey, 1));
+				writer.jenbj(this.version, this.privateKey, new ExplicitlyTaggedElement(this.curve, 0), new ExplicitlyTaggedElement(this.publicKey, 1));
 			else if (this.curve != null)
-				writer.jenbj(this.version, this.privateKey, new ldeqi(this.curve, 0));
+				writer.jenbj(this.version, this.privateKey, new ExplicitlyTaggedElement(this.curve, 0));
 			else if (this.publicKey != null)
-				writer.jenbj(this.version, this.privateKey, new ldeqi(this.publicKey, 1));
+				writer.jenbj(this.version, this.privateKey, new ExplicitlyTaggedElement(this.publicKey, 1));
 			else
 				writer.jenbj(this.version, this.privateKey);
 		}
@@ -210,8 +210,8 @@ namespace bbttu
 			byte[] parameters = algorithm.Parameters;
 			if (parameters == null)
 				throw new CryptographicException("Unsupported elliptic curve.");
-			tttwj oid = new tttwj();
-			iefjo.wwyqv(oid, parameters);
+			Asn1ObjectIdentifier oid = new Asn1ObjectIdentifier();
+			DerDecoder.wwyqv(oid, parameters);
 			for (int i = 0; i < curves.GetLength(0); i++)
 			{
 				if (curves[i, 1] == oid.Value)

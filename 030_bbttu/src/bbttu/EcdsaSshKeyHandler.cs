@@ -31,7 +31,7 @@ namespace bbttu {
 			privateKeyWriter.vvbhl(q);
 
 			var privateKeys = new dsdvh();
-			iefjo.wwyqv(privateKeys, privateKeyInfo.zmgzl());
+			DerDecoder.wwyqv(privateKeys, privateKeyInfo.zmgzl());
 			privateKeyWriter.kplal(privateKeys.duggw.jzzcc);
 
 			var publicKeyWriter = new bugib();

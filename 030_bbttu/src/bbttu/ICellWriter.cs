@@ -13,5 +13,5 @@ interface ICellWriter
 
     void EndCell();
 
-    void SetBlinkingText(jurwy blinkingText);
+    void SetBlinkingText(DerEncoder blinkingText);
 }

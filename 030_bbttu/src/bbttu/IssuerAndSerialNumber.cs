@@ -10,7 +10,7 @@ namespace bbttu
     {
         private dtqkm issuerName;
 
-        private tuogj serial;
+        private Asn1Integer serial;
 
         public IssuerAndSerialNumber()
         {
@@ -19,7 +19,7 @@ namespace bbttu
         public IssuerAndSerialNumber(DistinguishedName dn, byte[] serialNumber)
         {
             issuerName = new dtqkm(dn);
-            serial = new tuogj(serialNumber);
+            serial = new Asn1Integer(serialNumber);
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace bbttu
 
         void dghzq.uwbbg(txldd tag, bool constructed, int position)
         {
-            iefjo.livxh(txldd.jjqjw, tag, constructed);
+            DerDecoder.livxh(txldd.jjqjw, tag, constructed);
         }
 
         dghzq dghzq.imspx(txldd tag, bool constructed, int index)
@@ -45,7 +45,7 @@ namespace bbttu
                     issuerName = new dtqkm();
                     return issuerName;
                 case 1:
-                    serial = new tuogj();
+                    serial = new Asn1Integer();
                     return serial;
                 default:
                     return null;
@@ -72,7 +72,7 @@ namespace bbttu
             }
         }
 
-        void dghzq.pujiw(jurwy writer)
+        void dghzq.pujiw(DerEncoder writer)
         {
             writer.mdejv(txldd.jjqjw, new dghzq[2] { issuerName, serial });
         }

@@ -9,7 +9,7 @@ namespace bbttu
 		private DistributionPointName distributionPoint;
 		private CcpBoolean onlyContainsUserCerts;
 		private CcpBoolean onlyContainsCACerts;
-		private npzam onlySomeReasons;
+		private Asn1BitString onlySomeReasons;
 		private CcpBoolean indirectCrl;
 		private CcpBoolean onlyContainsAttributeCerts;
 
@@ -58,7 +58,7 @@ namespace bbttu
 		public hfhzh OnlySomeReasons
 		{
 			get {
-				npzam reasons = this.onlySomeReasons;
+				Asn1BitString reasons = this.onlySomeReasons;
 				// When no reasons were read, jghuf is returned.
 				return reasons != null ? (hfhzh)reasons.jmdqx() : hfhzh.jghuf;
 			}
@@ -66,7 +66,7 @@ namespace bbttu
 
 		void dghzq.uwbbg(txldd p0, bool p1, int p2)
 		{
-			iefjo.livxh(txldd.jjqjw, p0, p1);
+			DerDecoder.livxh(txldd.jjqjw, p0, p1);
 		}
 
 		dghzq dghzq.imspx(txldd p0, bool p1, int p2)
@@ -76,7 +76,7 @@ namespace bbttu
 			switch(p2) {
 				case 65536: {
 					this.distributionPoint = new DistributionPointName();
-					return new ldeqi(this.distributionPoint, 0);
+					return new ExplicitlyTaggedElement(this.distributionPoint, 0);
 				}
 				case 65537: {
 					this.onlyContainsUserCerts = new CcpBoolean();
@@ -87,8 +87,8 @@ namespace bbttu
 					return new oflnf(this.onlyContainsCACerts, 2);
 				}
 				case 65539: {
-					this.onlySomeReasons = new npzam();
-					return new uxmeo(this.onlySomeReasons, 3, txldd.nucjc);
+					this.onlySomeReasons = new Asn1BitString();
+					return new ImplicitlyTaggedElement(this.onlySomeReasons, 3, txldd.nucjc);
 				}
 				case 65540: {
 					this.indirectCrl = new CcpBoolean();
@@ -110,11 +110,11 @@ namespace bbttu
 		{
 		}
 
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			// The fields go inside the SEQUENCE that uwbbg checks for when reading.
 			System.IO.MemoryStream content = new System.IO.MemoryStream();
-			jurwy p0 = new jurwy(content);
+			DerEncoder p0 = new DerEncoder(content);
 			// Only fields that are present are written, in order 0 to 5, with the same numbers
 			// used when reading.
 			if(this.distributionPoint != null) {

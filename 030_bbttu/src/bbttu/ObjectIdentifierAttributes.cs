@@ -58,7 +58,7 @@ namespace bbttu
 	/// </summary>
 	internal class ObjectIdentifierAttributeNode : dghzq
 	{
-		private readonly tttwj type;
+		private readonly Asn1ObjectIdentifier type;
 		private readonly vkcao values;
 
 		/// <summary>
@@ -67,15 +67,15 @@ namespace bbttu
 		/// </summary>
 		public ObjectIdentifierAttributeNode()
 		{
-			this.type = new tttwj();
+			this.type = new Asn1ObjectIdentifier();
 			this.values = new vkcao();
 		}
 
 		public ObjectIdentifierAttributeNode(Rebex.Security.Cryptography.ObjectIdentifier oid, dghzq value)
 		{
-			this.type = new tttwj(oid);
+			this.type = new Asn1ObjectIdentifier(oid);
 			// The value is encoded once here and stored as bytes, so Value returns that encoding.
-			this.values = new vkcao(jurwy.nhvob(value));
+			this.values = new vkcao(DerEncoder.nhvob(value));
 		}
 
 		public Rebex.Security.Cryptography.ObjectIdentifier Oid { get { return this.type.xegrf; } }
@@ -84,7 +84,7 @@ namespace bbttu
 
 		void dghzq.uwbbg(txldd tag, bool isCons, int contentLength)
 		{
-			iefjo.livxh(txldd.jjqjw, tag, isCons);
+			DerDecoder.livxh(txldd.jjqjw, tag, isCons);
 		}
 
 		/// <summary>
@@ -113,7 +113,7 @@ namespace bbttu
 		{
 		}
 
-		void dghzq.pujiw(jurwy p0)
+		void dghzq.pujiw(DerEncoder p0)
 		{
 			p0.jenbj(new dghzq[] { this.type, this.values });
 		}

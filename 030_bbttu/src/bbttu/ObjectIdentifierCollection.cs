@@ -4,7 +4,7 @@ using Rebex.Security.Cryptography;
 
 namespace bbttu
 {
-    internal class ObjectIdentifierCollection : CryptographicCollection<tttwj>, dghzq
+    internal class ObjectIdentifierCollection : CryptographicCollection<Asn1ObjectIdentifier>, dghzq
     {
         internal ObjectIdentifierCollection() : base(txldd.jjqjw)
         {
@@ -12,7 +12,7 @@ namespace bbttu
 
         dghzq dghzq.imspx(txldd tag, bool constructed, int index)
         {
-            tttwj oid = new tttwj();
+            Asn1ObjectIdentifier oid = new Asn1ObjectIdentifier();
 
             oueph.Add(oid);
             return oid;
@@ -34,7 +34,7 @@ namespace bbttu
                 if (value == null)
                     throw new ArgumentNullException(nameof(value));
 
-                base[index] = new tttwj(value);
+                base[index] = new Asn1ObjectIdentifier(value);
             }
         }
     }

@@ -11,11 +11,11 @@ namespace bbttu
 		private AlgorithmIdentifier hashAlgorithm;
 		private CcpByteArray issuerNameHash;
 		private CcpByteArray issuerKeyHash;
-		private tuogj serialNumber;
+		private Asn1Integer serialNumber;
 
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
+			DerDecoder.livxh(txldd.jjqjw, type, constructed);
 		}
 
 		dghzq dghzq.imspx(txldd type, bool constructed, int index)
@@ -25,7 +25,7 @@ namespace bbttu
 				case 0: return this.hashAlgorithm = new AlgorithmIdentifier();
 				case 1: return this.issuerNameHash = new CcpByteArray();
 				case 2: return this.issuerKeyHash = new CcpByteArray();
-				case 3: return this.serialNumber = new tuogj();
+				case 3: return this.serialNumber = new Asn1Integer();
 				default: return null;
 			}
 		}
@@ -40,7 +40,7 @@ namespace bbttu
 				throw new CryptographicException("Invalid OCSP certificate identifier.");
 		}
 
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			writer.jenbj(this.hashAlgorithm, this.issuerNameHash, this.issuerKeyHash, this.serialNumber);
 		}

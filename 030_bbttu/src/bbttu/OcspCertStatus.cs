@@ -8,7 +8,7 @@ namespace bbttu
 	/// </summary>
 	internal class OcspCertStatus : dghzq
 	{
-		private readonly uxmeo  choice;
+		private readonly ImplicitlyTaggedElement  choice;
 		public bool IsGood
 		{
 			get
@@ -35,7 +35,7 @@ namespace bbttu
 
 		private OcspCertStatus(dghzq inner, int tag, txldd type)
 		{
-			this.choice = new uxmeo(inner, tag, type);
+			this.choice = new ImplicitlyTaggedElement(inner, tag, type);
 		}
 		/// <summary>
 		/// Each accepted p2 builds the same choice as CreateGood, CreateRevoked or CreateUnknown,
@@ -82,7 +82,7 @@ namespace bbttu
 		{
 			this.choice.jadec(p0, p1, p2);
 		}
-		void dghzq.pujiw(jurwy p0)
+		void dghzq.pujiw(DerEncoder p0)
 		{
 			// The choice is handed to dgtym directly. This type adds no wrapper of its own.
 			p0.dgtym(this.choice);

@@ -9,7 +9,7 @@ namespace bbttu
 	/// </summary>
 	internal class OcspRevokedInfo : dghzq
 	{
-		private cxizg                           revocationTime;
+		private Asn1Time                           revocationTime;
 		private Rebex.Security.Cryptography.Pkcs.RevocationReason                    revocationReason;
 		private CcpUChar                            reasonCode;
 
@@ -34,7 +34,7 @@ namespace bbttu
 		}
 		public OcspRevokedInfo(Rebex.Security.Cryptography.Pkcs.RevocationReason revocationReason, DateTime revocationTime)
 		{
-			this.revocationTime = new cxizg(revocationTime, txldd.thyhs);
+			this.revocationTime = new Asn1Time(revocationTime, txldd.thyhs);
 			this.revocationReason = revocationReason;
 			// Unspecified leaves reasonCode null. It is then never written, and on reading it
 			// comes back as the field's default value.
@@ -45,7 +45,7 @@ namespace bbttu
 		}
 		void dghzq.uwbbg(txldd p0, bool p1, int p2)
 		{
-			iefjo.livxh(txldd.jjqjw, p0, p1);
+			DerDecoder.livxh(txldd.jjqjw, p0, p1);
 		}
 		dghzq dghzq.imspx(txldd p0, bool p1, int p2)
 		{
@@ -53,7 +53,7 @@ namespace bbttu
 			// it. Any other value is refused with null.
 			if (p2 == 0)
 			{
-				this.revocationTime = new cxizg();
+				this.revocationTime = new Asn1Time();
 				return this.revocationTime;
 			}
 			if (p2 != 65536)
@@ -61,7 +61,7 @@ namespace bbttu
 				return null;
 			}
 			this.reasonCode = new CcpUChar();
-			return new ldeqi(this.reasonCode, 0);
+			return new ExplicitlyTaggedElement(this.reasonCode, 0);
 		}
 		void dghzq.puphh()
 		{
@@ -74,7 +74,7 @@ namespace bbttu
 		void dghzq.jadec(byte[] p0, int p1, int p2)
 		{
 		}
-		void dghzq.pujiw(jurwy p0)
+		void dghzq.pujiw(DerEncoder p0)
 		{
 			if (this.reasonCode == null)
 			{
@@ -87,7 +87,7 @@ namespace bbttu
 			p0.jenbj(new dghzq[]
 			{
 				this.revocationTime,
-				new ldeqi(this.reasonCode, 0)
+				new ExplicitlyTaggedElement(this.reasonCode, 0)
 			});
 		}
 	}

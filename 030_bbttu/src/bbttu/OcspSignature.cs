@@ -9,7 +9,7 @@ namespace bbttu
 	internal class OcspSignature : dghzq
 	{
 		private Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier  signatureAlgorithm;
-		private npzam signature;
+		private Asn1BitString signature;
 		private Rebex.Security.Certificates.CertificateCollection certificates;
 
 		internal OcspSignature()
@@ -17,7 +17,7 @@ namespace bbttu
 		}
 		void dghzq.uwbbg(txldd p0, bool p1, int p2)
 		{
-			iefjo.livxh(txldd.jjqjw, p0, p1);
+			DerDecoder.livxh(txldd.jjqjw, p0, p1);
 		}
 		dghzq dghzq.imspx(txldd p0, bool p1, int p2)
 		{
@@ -27,7 +27,7 @@ namespace bbttu
 			{
 				if (p2 == 1)
 				{
-					this.signature = new npzam();
+					this.signature = new Asn1BitString();
 					return this.signature;
 				}
 				if (p2 != 65536)
@@ -35,7 +35,7 @@ namespace bbttu
 					return null;
 				}
 				this.certificates = new Rebex.Security.Certificates.CertificateCollection(false);
-				return new ldeqi(this.certificates, 0);
+				return new ExplicitlyTaggedElement(this.certificates, 0);
 			}
 			this.signatureAlgorithm = new Rebex.Security.Cryptography.Pkcs.AlgorithmIdentifier();
 			return this.signatureAlgorithm;
@@ -56,7 +56,7 @@ namespace bbttu
 		void dghzq.jadec(byte[] p0, int p1, int p2)
 		{
 		}
-		void dghzq.pujiw(jurwy p0)
+		void dghzq.pujiw(DerEncoder p0)
 		{
 			if (this.certificates == null || this.certificates.Count == 0)
 			{
@@ -71,7 +71,7 @@ namespace bbttu
 			{
 				this.signatureAlgorithm,
 				this.signature,
-				new ldeqi(this.certificates, 0)
+				new ExplicitlyTaggedElement(this.certificates, 0)
 			});
 		}
 	}

@@ -41,7 +41,7 @@ namespace bbttu
 		}
 		void dghzq.uwbbg(txldd p0, bool p1, int p2)
 		{
-			iefjo.livxh(txldd.jjqjw, p0, p1);
+			DerDecoder.livxh(txldd.jjqjw, p0, p1);
 		}
 		dghzq dghzq.imspx(txldd p0, bool p1, int p2)
 		{
@@ -53,7 +53,7 @@ namespace bbttu
 					return null;
 				}
 				this.extensions = new OcspExtensionCollection();
-				return new ldeqi(this.extensions, 0);
+				return new ExplicitlyTaggedElement(this.extensions, 0);
 			}
 			else
 			{
@@ -75,7 +75,7 @@ namespace bbttu
 		void dghzq.jadec(byte[] p0, int p1, int p2)
 		{
 		}
-		void dghzq.pujiw(jurwy p0)
+		void dghzq.pujiw(DerEncoder p0)
 		{
 			if (this.extensions == null || this.extensions.Count == 0)
 			{
@@ -88,7 +88,7 @@ namespace bbttu
 			p0.jenbj(new dghzq[]
 			{
 				this.certId,
-				new ldeqi(this.extensions, 0)
+				new ExplicitlyTaggedElement(this.extensions, 0)
 			});
 		}
 	}

@@ -10,7 +10,7 @@ namespace bbttu
 	internal class OcspTbsRequest : dghzq
 	{
 		private const int DefaultVersion = 0;
-		private tuogj version;
+		private Asn1Integer version;
 		private AlternativeName requestorName;
 		private OcspRequestList requestList;
 		private OcspExtensionCollection extensions;
@@ -58,7 +58,7 @@ namespace bbttu
 		}
 		void dghzq.uwbbg(txldd p0, bool p1, int p2)
 		{
-			iefjo.livxh(txldd.jjqjw, p0, p1);
+			DerDecoder.livxh(txldd.jjqjw, p0, p1);
 		}
 		dghzq dghzq.imspx(txldd p0, bool p1, int p2)
 		{
@@ -69,14 +69,14 @@ namespace bbttu
 				switch (p2)
 				{
 				case 65536:
-					this.version = new tuogj();
-					return new ldeqi(this.version, 0);
+					this.version = new Asn1Integer();
+					return new ExplicitlyTaggedElement(this.version, 0);
 				case 65537:
 					this.requestorName = new AlternativeName();
-					return new ldeqi(this.requestorName, 1);
+					return new ExplicitlyTaggedElement(this.requestorName, 1);
 				case 65538:
 					this.extensions = new OcspExtensionCollection();
-					return new ldeqi(this.extensions, 2);
+					return new ExplicitlyTaggedElement(this.extensions, 2);
 				}
 				return null;
 			}
@@ -99,22 +99,22 @@ namespace bbttu
 		void dghzq.jadec(byte[] p0, int p1, int p2)
 		{
 		}
-		void dghzq.pujiw(jurwy p0)
+		void dghzq.pujiw(DerEncoder p0)
 		{
 			List<dghzq> list = new List<dghzq>();
 			// A version equal to DefaultVersion (0) is left out.
 			if (this.version != null && this.version.gyktw() != 0)
 			{
-				list.Add(new ldeqi(this.version, 0));
+				list.Add(new ExplicitlyTaggedElement(this.version, 0));
 			}
 			if (this.requestorName != null)
 			{
-				list.Add(new ldeqi(this.requestorName, 1));
+				list.Add(new ExplicitlyTaggedElement(this.requestorName, 1));
 			}
 			list.Add(this.requestList);
 			if (this.extensions != null && this.extensions.Count > 0)
 			{
-				list.Add(new ldeqi(this.extensions, 2));
+				list.Add(new ExplicitlyTaggedElement(this.extensions, 2));
 			}
 			p0.jiegb(list);
 		}

@@ -21,7 +21,7 @@ namespace bbttu
 
         void dghzq.uwbbg(txldd tag, bool constructed, int position)
         {
-            iefjo.livxh(txldd.jjqjw, tag, constructed);
+            DerDecoder.livxh(txldd.jjqjw, tag, constructed);
         }
 
         dghzq dghzq.imspx(txldd tag, bool constructed, int index)
@@ -59,7 +59,7 @@ namespace bbttu
             }
         }
 
-        void dghzq.pujiw(jurwy writer)
+        void dghzq.pujiw(DerEncoder writer)
         {
             writer.mdejv(txldd.jjqjw, new dghzq[2] { algorithm, publicKey });
         }

@@ -35,7 +35,7 @@ namespace bbttu
         }
         void dghzq.uwbbg(txldd tag, bool constructed, int index)
         {
-            iefjo.livxh(txldd.jjqjw, tag, constructed);
+            DerDecoder.livxh(txldd.jjqjw, tag, constructed);
         }
         dghzq dghzq.imspx(txldd tag, bool constructed, int index)
         {
@@ -69,7 +69,7 @@ namespace bbttu
                 throw new CryptographicException("Key encryption algorithm not found in PBES2Parameters.");
             }
         }
-        void dghzq.pujiw(jurwy writer)
+        void dghzq.pujiw(DerEncoder writer)
         {
             // Written in the same order the decoder reads them.
             writer.jenbj(new dghzq[] { keyDerivationAlgorithm, encryptionAlgorithm });

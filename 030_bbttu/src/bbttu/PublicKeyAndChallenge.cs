@@ -39,7 +39,7 @@ namespace bbttu
 
         void dghzq.uwbbg (txldd p0, bool p1, int p2)
         {
-            iefjo.livxh (txldd.jjqjw, p0, p1);
+            DerDecoder.livxh (txldd.jjqjw, p0, p1);
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace bbttu
                 throw new CryptographicException ("Challenge not found in public key and challenge.");
         }
 
-        void dghzq.pujiw (jurwy p0)
+        void dghzq.pujiw (DerEncoder p0)
         {
             // The order must match the positions in imspx: key, then challenge.
             p0.jenbj (new dghzq[2] { publicKey, challenge });

@@ -4,12 +4,12 @@ namespace bbttu
 {
     internal class Rc2Parameters : dghzq
     {
-        private readonly tuogj version;
+        private readonly Asn1Integer version;
         private readonly CcpByteArray iv;
 
         public Rc2Parameters()
         {
-            this.version = new tuogj();
+            this.version = new Asn1Integer();
             this.iv = new CcpByteArray();
         }
 
@@ -44,7 +44,7 @@ namespace bbttu
 
         void dghzq.uwbbg(txldd tag, bool constructed, int index)
         {
-            iefjo.livxh(txldd.jjqjw, tag, constructed);
+            DerDecoder.livxh(txldd.jjqjw, tag, constructed);
         }
 
         dghzq dghzq.imspx(txldd tag, bool constructed, int index)
@@ -69,7 +69,7 @@ namespace bbttu
         {
         }
 
-        void dghzq.pujiw(jurwy writer)
+        void dghzq.pujiw(DerEncoder writer)
         {
             // The write order, version then IV, must match the parse order in imspx.
             writer.nwsnd();

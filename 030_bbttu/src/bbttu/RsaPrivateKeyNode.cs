@@ -7,37 +7,37 @@ namespace bbttu
     /// </summary>
     internal class RsaPrivateKeyNode: dghzq
     {
-        private readonly tuogj version;
-        private readonly tuogj modulus;
-        private readonly tuogj publicExponent;
-        private readonly tuogj privateExponent;
-        private readonly tuogj prime1;
-        private readonly tuogj prime2;
-        private readonly tuogj exponent1;
-        private readonly tuogj exponent2;
-        private readonly tuogj coefficient;
+        private readonly Asn1Integer version;
+        private readonly Asn1Integer modulus;
+        private readonly Asn1Integer publicExponent;
+        private readonly Asn1Integer privateExponent;
+        private readonly Asn1Integer prime1;
+        private readonly Asn1Integer prime2;
+        private readonly Asn1Integer exponent1;
+        private readonly Asn1Integer exponent2;
+        private readonly Asn1Integer coefficient;
         private vkcao otherPrimeInfos;
         private bool coefficientRead;
         public RsaPrivateKeyNode()
         {
-            version = new tuogj();
-            modulus = new tuogj();
-            publicExponent = new tuogj();
-            privateExponent = new tuogj();
-            prime1 = new tuogj();
-            prime2 = new tuogj();
-            exponent1 = new tuogj();
-            exponent2 = new tuogj();
-            coefficient = new tuogj();
+            version = new Asn1Integer();
+            modulus = new Asn1Integer();
+            publicExponent = new Asn1Integer();
+            privateExponent = new Asn1Integer();
+            prime1 = new Asn1Integer();
+            prime2 = new Asn1Integer();
+            exponent1 = new Asn1Integer();
+            exponent2 = new Asn1Integer();
+            coefficient = new Asn1Integer();
         }
         public RsaPrivateKeyNode(System.Security.Cryptography.RSAParameters rp)
         {
-            version = new tuogj(0);
-            modulus = new tuogj(rp.Modulus, false);
-            publicExponent = new tuogj(rp.Exponent, false);
-            privateExponent = new tuogj(rp.D, false);
-            prime1 = new tuogj(rp.P, false);
-            prime2 = new tuogj(rp.Q, false);
+            version = new Asn1Integer(0);
+            modulus = new Asn1Integer(rp.Modulus, false);
+            publicExponent = new Asn1Integer(rp.Exponent, false);
+            privateExponent = new Asn1Integer(rp.D, false);
+            prime1 = new Asn1Integer(rp.P, false);
+            prime2 = new Asn1Integer(rp.Q, false);
             // If either CRT exponent is missing, both are recomputed from D and the primes, and a
             // supplied one is ignored. Example: p=11, q=13, d=103 gives 103 mod 10 = 3 and 103 mod
             // 12 = 7.
@@ -48,15 +48,15 @@ namespace bbttu
                 hfcvk d = hfcvk.mncns(rp.D);
                 hfcvk dp = d.uiotj(pMinusOne);
                 hfcvk dq = d.uiotj(qMinusOne);
-                exponent1 = new tuogj(dp.udopq(false), false);
-                exponent2 = new tuogj(dq.udopq(false), false);
+                exponent1 = new Asn1Integer(dp.udopq(false), false);
+                exponent2 = new Asn1Integer(dq.udopq(false), false);
             }
             else
             {
-                exponent1 = new tuogj(rp.DP, false);
-                exponent2 = new tuogj(rp.DQ, false);
+                exponent1 = new Asn1Integer(rp.DP, false);
+                exponent2 = new Asn1Integer(rp.DQ, false);
             }
-            coefficient = new tuogj(rp.InverseQ, false);
+            coefficient = new Asn1Integer(rp.InverseQ, false);
         }
         internal RsaPrivateKeyNode(System.IO.BinaryReader publicKey, System.IO.BinaryReader privateKey)
         {
@@ -75,42 +75,42 @@ namespace bbttu
             byte[] p = PrivateKeyInfo.tgwdi(privateKey);
             byte[] q = PrivateKeyInfo.tgwdi(privateKey);
             byte[] inverseQ = PrivateKeyInfo.tgwdi(privateKey);
-            version = new tuogj(0);
-            modulus = new tuogj(mod, false);
-            publicExponent = new tuogj(exponent, false);
-            privateExponent = new tuogj(d, false);
-            prime1 = new tuogj(p, false);
-            prime2 = new tuogj(q, false);
-            coefficient = new tuogj(inverseQ, false);
+            version = new Asn1Integer(0);
+            modulus = new Asn1Integer(mod, false);
+            publicExponent = new Asn1Integer(exponent, false);
+            privateExponent = new Asn1Integer(d, false);
+            prime1 = new Asn1Integer(p, false);
+            prime2 = new Asn1Integer(q, false);
+            coefficient = new Asn1Integer(inverseQ, false);
             hfcvk pMinusOne = hfcvk.mncns(p) - (hfcvk)1;
             hfcvk qMinusOne = hfcvk.mncns(q) - (hfcvk)1;
             hfcvk dValue = hfcvk.mncns(d);
             hfcvk dp = dValue.uiotj(pMinusOne);
             hfcvk dq = dValue.uiotj(qMinusOne);
-            exponent1 = new tuogj(dp.udopq(false), false);
-            exponent2 = new tuogj(dq.udopq(false), false);
+            exponent1 = new Asn1Integer(dp.udopq(false), false);
+            exponent2 = new Asn1Integer(dq.udopq(false), false);
         }
         public System.Security.Cryptography.RSAParameters arlpr()
         {
             System.Security.Cryptography.RSAParameters a = default(System.Security.Cryptography.RSAParameters);
-            a.Modulus = tuogj.tnnrn(modulus.jzzcc);
+            a.Modulus = Asn1Integer.tnnrn(modulus.jzzcc);
             // RSAParameters import requires D to be the modulus byte length and the prime-sized
             // values to be half of it. A 256-byte modulus gives a 256-byte D and 128-byte P, Q,
             // DP, DQ and InverseQ.
             int b = a.Modulus.Length;
-            a.Exponent = tuogj.tnnrn(publicExponent.jzzcc);
-            a.D = tuogj.spnor(privateExponent.jzzcc, b, b + 1);
+            a.Exponent = Asn1Integer.tnnrn(publicExponent.jzzcc);
+            a.D = Asn1Integer.spnor(privateExponent.jzzcc, b, b + 1);
             b /= 2;
-            a.P = tuogj.spnor(prime1.jzzcc, b, b + 1);
-            a.Q = tuogj.spnor(prime2.jzzcc, b, b + 1);
-            a.DP = tuogj.spnor(exponent1.jzzcc, b, b + 1);
-            a.DQ = tuogj.spnor(exponent2.jzzcc, b, b + 1);
-            a.InverseQ = tuogj.spnor(coefficient.jzzcc, b, b + 1);
+            a.P = Asn1Integer.spnor(prime1.jzzcc, b, b + 1);
+            a.Q = Asn1Integer.spnor(prime2.jzzcc, b, b + 1);
+            a.DP = Asn1Integer.spnor(exponent1.jzzcc, b, b + 1);
+            a.DQ = Asn1Integer.spnor(exponent2.jzzcc, b, b + 1);
+            a.InverseQ = Asn1Integer.spnor(coefficient.jzzcc, b, b + 1);
             return a;
         }
         void dghzq.uwbbg(txldd tag, bool constructed, int index)
         {
-            iefjo.livxh(txldd.jjqjw, tag, constructed);
+            DerDecoder.livxh(txldd.jjqjw, tag, constructed);
         }
         dghzq dghzq.imspx(txldd tag, bool constructed, int index)
         {
@@ -155,7 +155,7 @@ namespace bbttu
                 throw new System.Security.Cryptography.CryptographicException("Invalid RsaPrivateKey.");
             }
         }
-        public void pujiw(jurwy writer)
+        public void pujiw(DerEncoder writer)
         {
             if (otherPrimeInfos == null)
             {

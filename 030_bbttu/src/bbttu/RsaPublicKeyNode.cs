@@ -6,27 +6,27 @@ namespace bbttu
     internal class RsaPublicKeyNode: dghzq
     {
         private bool exponentRead;
-        private readonly tuogj modulus = new tuogj();
-        private readonly tuogj exponent = new tuogj();
+        private readonly Asn1Integer modulus = new Asn1Integer();
+        private readonly Asn1Integer exponent = new Asn1Integer();
         public RsaPublicKeyNode()
         {
         }
         public RsaPublicKeyNode(System.Security.Cryptography.RSAParameters rp)
         {
-            modulus = new tuogj(rp.Modulus, false);
-            exponent = new tuogj(rp.Exponent, false);
+            modulus = new Asn1Integer(rp.Modulus, false);
+            exponent = new Asn1Integer(rp.Exponent, false);
         }
         public System.Security.Cryptography.RSAParameters crczv()
         {
             System.Security.Cryptography.RSAParameters a = default(System.Security.Cryptography.RSAParameters);
             // Unlike the private key, these values are not sized to a fixed length.
-            a.Modulus = tuogj.tnnrn(modulus.jzzcc);
-            a.Exponent = tuogj.tnnrn(exponent.jzzcc);
+            a.Modulus = Asn1Integer.tnnrn(modulus.jzzcc);
+            a.Exponent = Asn1Integer.tnnrn(exponent.jzzcc);
             return a;
         }
         void dghzq.uwbbg(txldd tag, bool constructed, int index)
         {
-            iefjo.livxh(txldd.jjqjw, tag, constructed);
+            DerDecoder.livxh(txldd.jjqjw, tag, constructed);
         }
         dghzq dghzq.imspx(txldd tag, bool constructed, int index)
         {
@@ -53,7 +53,7 @@ namespace bbttu
                 throw new System.Security.Cryptography.CryptographicException("Invalid RsaPublicKey.");
             }
         }
-        public void pujiw(jurwy writer)
+        public void pujiw(DerEncoder writer)
         {
             // The order must match the indices used when reading.
             writer.jenbj(new dghzq[] { modulus, exponent });

@@ -115,7 +115,7 @@ namespace bbttu
 			byte[] data = gkeqt();
 			if (data.Length > 0 && (data[0] & 0x80) != 0)
 				throw new CryptographicException("Negative SSH integer.");
-			return data.Length == 0 ? new byte[1] : tuogj.tnnrn(data);
+			return data.Length == 0 ? new byte[1] : Asn1Integer.tnnrn(data);
 		}
 
 		/// <summary>

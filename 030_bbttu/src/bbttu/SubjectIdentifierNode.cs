@@ -15,13 +15,13 @@ namespace bbttu
         public SubjectIdentifierNode(IssuerAndSerialNumber issuerAndSerialNumber)
         {
             issuerAndSerial = issuerAndSerialNumber;
-            element = new uxmeo(issuerAndSerial, 0, txldd.jjqjw);
+            element = new ImplicitlyTaggedElement(issuerAndSerial, 0, txldd.jjqjw);
         }
 
         public SubjectIdentifierNode(CcpByteArray subjectKeyIdentifier)
         {
             keyIdentifier = subjectKeyIdentifier;
-            element = new uxmeo(keyIdentifier, 2, txldd.xwouo);
+            element = new ImplicitlyTaggedElement(keyIdentifier, 2, txldd.xwouo);
         }
 
         /// <summary>
@@ -55,11 +55,11 @@ namespace bbttu
                     break;
                 case 65536:
                     issuerAndSerial = new IssuerAndSerialNumber();
-                    element = new uxmeo(issuerAndSerial, 0, txldd.jjqjw);
+                    element = new ImplicitlyTaggedElement(issuerAndSerial, 0, txldd.jjqjw);
                     break;
                 case 65538:
                     keyIdentifier = new CcpByteArray();
-                    element = new uxmeo(keyIdentifier, 2, txldd.xwouo);
+                    element = new ImplicitlyTaggedElement(keyIdentifier, 2, txldd.xwouo);
                     break;
             }
         }

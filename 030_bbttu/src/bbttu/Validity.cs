@@ -9,8 +9,8 @@ namespace bbttu
     /// </summary>
     internal class Validity : dghzq
     {
-        cxizg notBefore;
-        cxizg notAfter;
+        Asn1Time notBefore;
+        Asn1Time notAfter;
 
         internal Validity()
         {
@@ -18,8 +18,8 @@ namespace bbttu
 
         internal Validity(DateTime effectiveDate, DateTime expirationDate)
         {
-            notBefore = new cxizg(effectiveDate);
-            notAfter = new cxizg(expirationDate);
+            notBefore = new Asn1Time(effectiveDate);
+            notAfter = new Asn1Time(expirationDate);
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace bbttu
 
         void dghzq.uwbbg(txldd tag, bool constructed, int index)
         {
-            iefjo.livxh(txldd.jjqjw, tag, constructed);
+            DerDecoder.livxh(txldd.jjqjw, tag, constructed);
         }
 
         dghzq dghzq.imspx(txldd tag, bool constructed, int index)
@@ -46,9 +46,9 @@ namespace bbttu
             switch (index)
             {
                 case 0:
-                    return notBefore = new cxizg();
+                    return notBefore = new Asn1Time();
                 case 1:
-                    return notAfter = new cxizg();
+                    return notAfter = new Asn1Time();
             }
             return null;
         }
@@ -67,7 +67,7 @@ namespace bbttu
                 throw new CryptographicException("Expiration date not found in certificate.");
         }
 
-        void dghzq.pujiw(jurwy writer)
+        void dghzq.pujiw(DerEncoder writer)
         {
             // The write order notBefore then notAfter matches the parse indices.
             writer.jenbj(new dghzq[] { notBefore, notAfter });

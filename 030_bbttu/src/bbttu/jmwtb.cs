@@ -294,7 +294,7 @@ namespace bbttu
 		public static byte[] cuody(byte[] keyData, pcwpp type, int keySize)
 		{
 			dsdvh key = new dsdvh();
-			iefjo.wwyqv(key, keyData);
+			DerDecoder.wwyqv(key, keyData);
 			byte[] privateKey = key.duggw.jzzcc;
 			int size = privateKey.Length;
 			// The marker is computed before the keySize comparison, so a size other than 32, 48 or
@@ -370,7 +370,7 @@ namespace bbttu
 			{
 				throw new CryptographicException("Unexpected EC private key blob data.");
 			}
-			return jurwy.nhvob(new dsdvh(privateKey, publicKey, (Rebex.Security.Cryptography.ObjectIdentifier)oid));
+			return DerEncoder.nhvob(new dsdvh(privateKey, publicKey, (Rebex.Security.Cryptography.ObjectIdentifier)oid));
 		}
 
 		private static string GetBrainpoolCurveOid(int size)

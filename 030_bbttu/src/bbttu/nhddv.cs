@@ -46,10 +46,10 @@ namespace bbttu
 
         void dghzq.uwbbg(txldd tag, bool constructed, int position)
         {
-            iefjo.livxh((txldd)(-1), tag, constructed);
+            DerDecoder.livxh((txldd)(-1), tag, constructed);
 
             // Position 0 decodes the issuer and serial value directly, while the other two forms
-            // go through a uxmeo element. Unknown positions fall back to iweqq.ctbzs.
+            // go through a ImplicitlyTaggedElement element. Unknown positions fall back to iweqq.ctbzs.
             switch (position)
             {
                 default:
@@ -61,11 +61,11 @@ namespace bbttu
                     break;
                 case 65536:
                     keyIdentifier = new CcpByteArray();
-                    current = new uxmeo(keyIdentifier, 0, txldd.xwouo);
+                    current = new ImplicitlyTaggedElement(keyIdentifier, 0, txldd.xwouo);
                     break;
                 case 65537:
                     originatorKey = new OriginatorPublicKey();
-                    current = new uxmeo(originatorKey, 1, txldd.jjqjw);
+                    current = new ImplicitlyTaggedElement(originatorKey, 1, txldd.jjqjw);
                     break;
             }
 
@@ -102,7 +102,7 @@ namespace bbttu
             }
         }
 
-        void dghzq.pujiw(jurwy writer)
+        void dghzq.pujiw(DerEncoder writer)
         {
             current.pujiw(writer);
         }

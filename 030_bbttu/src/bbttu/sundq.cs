@@ -17,7 +17,7 @@ namespace bbttu
             sundq pkcsKeyVersionHint = new sundq();
 
             // Only the first length bytes of data are parsed.
-            iefjo.xkdkz(
+            DerDecoder.xkdkz(
                 pkcsKeyVersionHint,
                 data,
                 0,
@@ -99,7 +99,7 @@ namespace bbttu
 
         void dghzq.uwbbg(txldd tag, bool repeats, int nesting)
         {
-            iefjo.livxh(txldd.jjqjw, tag, repeats);
+            DerDecoder.livxh(txldd.jjqjw, tag, repeats);
         }
 
         dghzq dghzq.imspx(txldd tag, bool isLast, int pos)
@@ -124,7 +124,7 @@ namespace bbttu
         {
         }
 
-        public void pujiw(jurwy writer)
+        public void pujiw(DerEncoder writer)
         {
         }
 

@@ -48,7 +48,7 @@ namespace bbttu
 
 		public override void uwbbg(txldd type, bool hasPadding, int length)
 		{
-			iefjo.livxh(txldd.xwouo, type, hasPadding);
+			DerDecoder.livxh(txldd.xwouo, type, hasPadding);
 			// A fresh content object on every uwbbg drops earlier data. Later jadec calls append
 			// to it.
 			this.content = new ukwng();
@@ -72,7 +72,7 @@ namespace bbttu
 			get { return (int)this.content.Length; }
 		}
 
-		public override void pujiw(jurwy writer)
+		public override void pujiw(DerEncoder writer)
 		{
 			writer.iirdr(this.oaoje, this.content);
 		}

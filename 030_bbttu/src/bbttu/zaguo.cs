@@ -5,7 +5,7 @@ namespace bbttu
 {
 	internal class zaguo : dghzq
 	{
-		private readonly tttwj typeId;
+		private readonly Asn1ObjectIdentifier typeId;
 
 		private readonly vkcao value;
 
@@ -31,30 +31,30 @@ namespace bbttu
 
 		public zaguo()
 		{
-			this.typeId = new tttwj();
+			this.typeId = new Asn1ObjectIdentifier();
 			this.value = new vkcao();
 		}
 
 		public zaguo(ObjectIdentifier type, dghzq value)
 		{
-			this.typeId = new tttwj(type);
-			this.value = new vkcao(jurwy.nhvob(value));
+			this.typeId = new Asn1ObjectIdentifier(type);
+			this.value = new vkcao(DerEncoder.nhvob(value));
 		}
 
 		void dghzq.uwbbg(txldd type, bool constructed, int tag)
 		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
+			DerDecoder.livxh(txldd.jjqjw, type, constructed);
 		}
 
 		dghzq dghzq.imspx(txldd type, bool constructed, int tag)
 		{
-			// Tag 0 is the type identifier, and tag 65536 is the value wrapped in ldeqi. Any other
+			// Tag 0 is the type identifier, and tag 65536 is the value wrapped in ExplicitlyTaggedElement. Any other
 			// child gets null.
 			if (tag != 0)
 			{
 				if (tag == 65536)
 				{
-					return new ldeqi(this.value, 0);
+					return new ExplicitlyTaggedElement(this.value, 0);
 				}
 				return null;
 			}
@@ -73,12 +73,12 @@ namespace bbttu
 		/// The type identifier is written first and the wrapped value second, matching the tags
 		/// read in imspx.
 		/// </summary>
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			writer.jenbj(new dghzq[]
 			{
 				this.typeId,
-				new ldeqi(this.value, 0)
+				new ExplicitlyTaggedElement(this.value, 0)
 			});
 		}
 	}

@@ -34,12 +34,12 @@ namespace Rebex.Internal
 
 		public bool MatchesHash(byte[] hash)
 		{
-			return bbttu.tuogj.xbtil(hash, hashedRawCert);
+			return bbttu.Asn1Integer.xbtil(hash, hashedRawCert);
 		}
 
 		public bool MatchesRawData(byte[] rawCert)
 		{
-			return bbttu.tuogj.xbtil(rawCert, rawCertData);
+			return bbttu.Asn1Integer.xbtil(rawCert, rawCertData);
 		}
 
 		public byte[] GetRawCertData()

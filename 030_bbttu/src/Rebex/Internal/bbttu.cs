@@ -154,7 +154,7 @@ namespace Rebex.Internal
 
         public void uwbbg(txldd p0, bool p1, int p2)
         {
-            iefjo.livxh(txldd.sdwwn, p0, p1);
+            DerDecoder.livxh(txldd.sdwwn, p0, p1);
             // The inner node gets the stored innerType instead of p0, because the implicit tag
             // replaces the inner type on the wire.
             inner.uwbbg(innerType, p1, p2);
@@ -175,13 +175,13 @@ namespace Rebex.Internal
             inner.puphh();
         }
 
-        void dghzq.pujiw(jurwy p0)
+        void dghzq.pujiw(DerEncoder p0)
         {
             p0.pqokk(tag, inner);
         }
     }
 
-    internal class ExplicitTaggedNode : ldeqi, dghzq
+    internal class ExplicitTaggedNode : ExplicitlyTaggedElement, dghzq
     {
         private readonly dghzq inner;
         private bool constructed;
@@ -196,7 +196,7 @@ namespace Rebex.Internal
             // Records whether the tagged element is constructed; imspx and jadec below decide
             // which content is accepted from this.
             constructed = p1;
-            iefjo.livxh(txldd.sdwwn, p0, true);
+            DerDecoder.livxh(txldd.sdwwn, p0, true);
         }
 
         dghzq dghzq.imspx(txldd p0, bool p1, int p2)
@@ -205,7 +205,7 @@ namespace Rebex.Internal
             {
                 throw new CryptographicException("Unable to parse explicit node.");
             }
-            // This binds to the imspx inherited from ldeqi, not to this explicit implementation,
+            // This binds to the imspx inherited from ExplicitlyTaggedElement, not to this explicit implementation,
             // so it does not recurse.
             return imspx(p0, p1, p2);
         }
@@ -295,7 +295,7 @@ namespace Rebex.Internal
             }
         }
 
-        void dghzq.pujiw(jurwy p0)
+        void dghzq.pujiw(DerEncoder p0)
         {
             // Writes data, which is only updated by puphh, so an unfinished buffer is not
             // included.
@@ -363,7 +363,7 @@ namespace Rebex.Internal
             {
             }
 
-            void dghzq.pujiw(jurwy p0)
+            void dghzq.pujiw(DerEncoder p0)
             {
             }
         }

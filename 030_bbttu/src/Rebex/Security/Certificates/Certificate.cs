@@ -45,7 +45,7 @@ namespace Rebex.Security.Certificates
 
 				for (int i = 0; i < this.Count; i++)
 				{
-					if (bbttu.tuogj.xbtil(certData, this[i].GetRawCertData()))
+					if (bbttu.Asn1Integer.xbtil(certData, this[i].GetRawCertData()))
 						return true;
 				}
 

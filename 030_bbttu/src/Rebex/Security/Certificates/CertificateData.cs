@@ -242,7 +242,7 @@ namespace Rebex.Security.Certificates
 
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
+			DerDecoder.livxh(txldd.jjqjw, type, constructed);
 			this.node = new vkcao();
 			this.node.uwbbg(type, constructed, index);
 		}
@@ -265,7 +265,7 @@ namespace Rebex.Security.Certificates
 			this.certificate = new X509Certificate2(data);
 		}
 
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			writer.ofzph(X509.RawData);
 		}

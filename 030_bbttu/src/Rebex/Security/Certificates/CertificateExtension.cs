@@ -10,7 +10,7 @@ namespace Rebex.Security.Certificates
 	/// </summary>
 	public class CertificateExtension : dghzq
 	{
-		private tttwj oid;
+		private Asn1ObjectIdentifier oid;
 		private CcpBoolean critical;
 		private CcpByteArray value;
 
@@ -30,7 +30,7 @@ namespace Rebex.Security.Certificates
 				throw new ArgumentNullException("oid");
 			if (value == null)
 				throw new ArgumentNullException("value");
-			this.oid = new tttwj(oid.Value);
+			this.oid = new Asn1ObjectIdentifier(oid.Value);
 			this.critical = critical ? new CcpBoolean(true) : null;
 			this.value = new CcpByteArray(value);
 		}
@@ -61,14 +61,14 @@ namespace Rebex.Security.Certificates
 
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
+			DerDecoder.livxh(txldd.jjqjw, type, constructed);
 		}
 
 		dghzq dghzq.imspx(txldd type, bool constructed, int index)
 		{
 			if (index == 0)
 			{
-				this.oid = new tttwj();
+				this.oid = new Asn1ObjectIdentifier();
 				return this.oid;
 			}
 			// critical is optional (DEFAULT FALSE), so the value is told apart by its type
@@ -95,7 +95,7 @@ namespace Rebex.Security.Certificates
 				throw new CryptographicException("Invalid certificate extension.");
 		}
 
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			writer.jenbj(this.oid, this.critical, this.value);
 		}

@@ -23,7 +23,7 @@ namespace Rebex.Security.Certificates
 		{
 			// Extensions decoded from the DER data are appended to the collection, which starts
 			// empty.
-			bbttu.iefjo.wwyqv(this, data);
+			bbttu.DerDecoder.wwyqv(this, data);
 		}
 
 		bbttu.dghzq bbttu.dghzq.imspx(bbttu.txldd ignored, bool ignored2, int ignored3)

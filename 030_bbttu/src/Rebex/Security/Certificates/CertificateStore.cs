@@ -76,7 +76,7 @@ namespace Rebex.Security.Certificates
 			List<Certificate> found = new List<Certificate>();
 			foreach (Certificate cert in GetCertificates())
 			{
-				if (issuer.Equals(cert.GetIssuer()) && tuogj.xbtil(serialNumber, cert.GetSerialNumber()) && Matches(cert, options))
+				if (issuer.Equals(cert.GetIssuer()) && Asn1Integer.xbtil(serialNumber, cert.GetSerialNumber()) && Matches(cert, options))
 					found.Add(cert);
 			}
 			return found.ToArray();
@@ -96,7 +96,7 @@ namespace Rebex.Security.Certificates
 			List<Certificate> found = new List<Certificate>();
 			foreach (Certificate cert in GetCertificates())
 			{
-				if (tuogj.xbtil(ski, cert.GetSubjectKeyIdentifier()) && Matches(cert, options))
+				if (Asn1Integer.xbtil(ski, cert.GetSubjectKeyIdentifier()) && Matches(cert, options))
 					found.Add(cert);
 			}
 			return found.ToArray();

@@ -66,7 +66,7 @@ namespace Rebex.Security.Certificates
 
         void dghzq.uwbbg(txldd context, bool critical, int idtag)
         {
-            iefjo.livxh(txldd.jjqjw, context, critical);
+            DerDecoder.livxh(txldd.jjqjw, context, critical);
         }
 
         /// <summary>
@@ -80,13 +80,13 @@ namespace Rebex.Security.Certificates
             {
                 case 0x10000: //distributionpoint
                     distributionPointOrIssuer = new DistributionPointName();
-                    return new ldeqi(this.distributionPointOrIssuer, 0);
+                    return new ExplicitlyTaggedElement(this.distributionPointOrIssuer, 0);
                 case 0x10001: //reasons
                     reasons = new vkcao();
-                    return new ldeqi(reasons, 1);
+                    return new ExplicitlyTaggedElement(reasons, 1);
                 case 0x10002: //crlissuer
                     crlIssuer = new vkcao();
-                    return new ldeqi(crlIssuer, 2);
+                    return new ExplicitlyTaggedElement(crlIssuer, 2);
 
                 default:
                     return null;
@@ -104,11 +104,11 @@ namespace Rebex.Security.Certificates
         {
         }
 
-        void dghzq.pujiw(jurwy enc)
+        void dghzq.pujiw(DerEncoder enc)
         {
             // Writes a sequence holding only the distribution point name, with index 0. Reasons
             // and crlIssuer are never written.
-            enc.jenbj(new dghzq[] { new ldeqi(this.distributionPointOrIssuer, 0) });
+            enc.jenbj(new dghzq[] { new ExplicitlyTaggedElement(this.distributionPointOrIssuer, 0) });
         }
     }    
 }

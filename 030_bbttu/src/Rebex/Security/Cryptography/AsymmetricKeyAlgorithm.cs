@@ -242,7 +242,7 @@ namespace Rebex.Security.Cryptography
 		private int GetSignatureHalfSize(qwuda key)
 		{
 			if (key.srwya == AsymmetricKeyAlgorithmId.DSA)
-				return tuogj.tnnrn(key.eiasw().GetDSAParameters().Q).Length;
+				return Asn1Integer.tnnrn(key.eiasw().GetDSAParameters().Q).Length;
 			return (key.KeySize + 7) / 8;
 		}
 
@@ -269,7 +269,7 @@ namespace Rebex.Security.Cryptography
 
 		private static int GetBitLength(byte[] value)
 		{
-			byte[] data = tuogj.tnnrn(value);
+			byte[] data = Asn1Integer.tnnrn(value);
 			int bits = data.Length * 8;
 			for (int mask = 0x80; mask != 0 && (data[0] & mask) == 0; mask >>= 1)
 				bits--;
@@ -295,26 +295,26 @@ namespace Rebex.Security.Cryptography
 		/// </summary>
 		private class DsaSignature : dghzq
 		{
-			private tuogj r = new tuogj();
-			private tuogj s = new tuogj();
+			private Asn1Integer r = new Asn1Integer();
+			private Asn1Integer s = new Asn1Integer();
 
 			/// <summary>Encodes a raw signature (r and s of one size, one after the other).</summary>
 			public static byte[] Encode(byte[] raw)
 			{
 				int half = raw.Length / 2;
 				DsaSignature signature = new DsaSignature();
-				signature.r = new tuogj(sjeli.ymtmv(raw, 0, half), false);
-				signature.s = new tuogj(sjeli.ymtmv(raw, half, half), false);
-				return jurwy.nhvob(signature);
+				signature.r = new Asn1Integer(sjeli.ymtmv(raw, 0, half), false);
+				signature.s = new Asn1Integer(sjeli.ymtmv(raw, half, half), false);
+				return DerEncoder.nhvob(signature);
 			}
 
 			/// <summary>Decodes a DER signature into the raw form, or null when r or s is too long.</summary>
 			public static byte[] Decode(byte[] encoded, int half)
 			{
 				DsaSignature signature = new DsaSignature();
-				iefjo.wwyqv(signature, encoded);
-				byte[] r = tuogj.tnnrn(signature.r.jzzcc);
-				byte[] s = tuogj.tnnrn(signature.s.jzzcc);
+				DerDecoder.wwyqv(signature, encoded);
+				byte[] r = Asn1Integer.tnnrn(signature.r.jzzcc);
+				byte[] s = Asn1Integer.tnnrn(signature.s.jzzcc);
 				if (r.Length > half || s.Length > half)
 					return null;
 				byte[] raw = new byte[2 * half];
@@ -325,7 +325,7 @@ namespace Rebex.Security.Cryptography
 
 			void dghzq.uwbbg(txldd type, bool constructed, int index)
 			{
-				iefjo.livxh(txldd.jjqjw, type, constructed);
+				DerDecoder.livxh(txldd.jjqjw, type, constructed);
 			}
 
 			dghzq dghzq.imspx(txldd type, bool constructed, int index)
@@ -346,7 +346,7 @@ namespace Rebex.Security.Cryptography
 			{
 			}
 
-			void dghzq.pujiw(jurwy writer)
+			void dghzq.pujiw(DerEncoder writer)
 			{
 				writer.jenbj(this.r, this.s);
 			}

@@ -9,8 +9,8 @@ namespace Rebex.Security.Cryptography
 			// Defaults to a 256-bit key and a 64-bit (8-byte) block.
 			base.KeySizeValue = 256;
 			base.BlockSizeValue = 64;
-			base.LegalKeySizesValue = bbttu.ygfcq.cjqpt();
-			base.LegalBlockSizesValue = bbttu.ygfcq.eaizp();
+			base.LegalKeySizesValue = bbttu.BlowfishCore.cjqpt();
+			base.LegalBlockSizesValue = bbttu.BlowfishCore.eaizp();
 		}
 
 		public static new Blowfish Create()

@@ -4,7 +4,7 @@ using bbttu;
 namespace Rebex.Security.Cryptography
 {
 	/// <summary>
-	/// Blowfish in CBC or ECB mode on the project's own cipher core (ygfcq).
+	/// Blowfish in CBC or ECB mode on the project's own cipher core (BlowfishCore).
 	/// </summary>
 	public class BlowfishManaged : Blowfish
 	{
@@ -43,13 +43,13 @@ namespace Rebex.Security.Cryptography
 		public override ICryptoTransform CreateEncryptor(byte[] rgbKey, byte[] rgbIV)
 		{
 			CryptoHelper.gsjkw(ref rgbKey, ref rgbIV, KeySizeValue, BlockSizeValue, ModeValue, LegalKeySizesValue);
-			return new ayokr(new ygfcq(rgbKey), rgbIV, ModeValue, PaddingValue, true);
+			return new ayokr(new BlowfishCore(rgbKey), rgbIV, ModeValue, PaddingValue, true);
 		}
 
 		public override ICryptoTransform CreateDecryptor(byte[] rgbKey, byte[] rgbIV)
 		{
 			CryptoHelper.gsjkw(ref rgbKey, ref rgbIV, KeySizeValue, BlockSizeValue, ModeValue, LegalKeySizesValue);
-			return new ayokr(new ygfcq(rgbKey), rgbIV, ModeValue, PaddingValue, false);
+			return new ayokr(new BlowfishCore(rgbKey), rgbIV, ModeValue, PaddingValue, false);
 		}
 	}
 }

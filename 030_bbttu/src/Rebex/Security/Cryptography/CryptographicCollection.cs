@@ -258,7 +258,7 @@ namespace Rebex.Security.Cryptography
         /// </summary>
         void bbttu.dghzq.uwbbg(bbttu.txldd tag, bool repeats, int nesting)
         {
-            bbttu.iefjo.livxh(this.type, tag, repeats);
+            bbttu.DerDecoder.livxh(this.type, tag, repeats);
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace Rebex.Security.Cryptography
         /// <summary>
         /// Encodes all items under the stored type, in list order.
         /// </summary>
-        void bbttu.dghzq.pujiw(bbttu.jurwy writer)
+        void bbttu.dghzq.pujiw(bbttu.DerEncoder writer)
         {
             writer.mdejv(this.type, this.items);
         }

@@ -76,7 +76,7 @@ namespace Rebex.Security.Cryptography {
 		/// <returns>OID value represented as <see cref="Rebex.Security.Cryptography.ObjectIdentifier" />.</returns>
 		public static ObjectIdentifier Parse(byte[] buffer)
 		{
-			return bbttu.tttwj.pkcww(buffer).xegrf;
+			return bbttu.Asn1ObjectIdentifier.pkcww(buffer).xegrf;
 		}
 
 		/// <summary>
@@ -155,9 +155,9 @@ namespace Rebex.Security.Cryptography {
 		{
 			if (!useDer)
 			{
-				return bbttu.tttwj.wcdbv(oidValue);
+				return bbttu.Asn1ObjectIdentifier.wcdbv(oidValue);
 			}
-			return bbttu.jurwy.nhvob(new bbttu.tttwj(oidValue));
+			return bbttu.DerEncoder.nhvob(new bbttu.Asn1ObjectIdentifier(oidValue));
 		}
 
 		/// <summary>
@@ -167,7 +167,7 @@ namespace Rebex.Security.Cryptography {
 		private static void ValidateOid(string oid)
 		{
 			// The encoded bytes are discarded; only whether encoding completes matters here.
-			bbttu.tttwj.wcdbv(oid);
+			bbttu.Asn1ObjectIdentifier.wcdbv(oid);
 		}
 
 		/// <summary>

@@ -83,8 +83,8 @@ namespace Rebex.Security.Cryptography
 			if (parameters.Modulus == null || parameters.Exponent == null)
 				throw new CryptographicException("Invalid RSA parameters.");
 			RSAParameters key = new RSAParameters();
-			key.Modulus = tuogj.tnnrn(parameters.Modulus);
-			key.Exponent = tuogj.tnnrn(parameters.Exponent);
+			key.Modulus = Asn1Integer.tnnrn(parameters.Modulus);
+			key.Exponent = Asn1Integer.tnnrn(parameters.Exponent);
 			if (parameters.D != null)
 			{
 				if (parameters.P == null || parameters.Q == null)
@@ -141,7 +141,7 @@ namespace Rebex.Security.Cryptography
 			if (signature.Length > length || s >= n)
 				return false;
 			byte[] encoded = ToBytes(BigInteger.ModPow(s, ToInteger(this.parameters.Exponent), n), length);
-			return tuogj.xbtil(encoded, EncodeDigest(hash, hashAlgorithm, length));
+			return Asn1Integer.xbtil(encoded, EncodeDigest(hash, hashAlgorithm, length));
 		}
 
 		/// <summary>
@@ -149,7 +149,7 @@ namespace Rebex.Security.Cryptography
 		/// </summary>
 		private static byte[] EncodeDigest(byte[] hash, HashAlgorithmName hashAlgorithm, int length)
 		{
-			byte[] digestInfo = jurwy.nhvob(new DigestInfo(new ObjectIdentifier(GetHashOid(hashAlgorithm)), hash));
+			byte[] digestInfo = DerEncoder.nhvob(new DigestInfo(new ObjectIdentifier(GetHashOid(hashAlgorithm)), hash));
 			if (digestInfo.Length + 11 > length)
 				throw new CryptographicException("The key is too short for the hash.");
 			byte[] encoded = new byte[length];

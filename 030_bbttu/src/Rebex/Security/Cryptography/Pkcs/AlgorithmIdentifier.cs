@@ -10,7 +10,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 	/// </summary>
 	public class AlgorithmIdentifier : dghzq
 	{
-		private tttwj oid;
+		private Asn1ObjectIdentifier oid;
 		private vkcao parameters;
 
 		/// <summary>
@@ -35,7 +35,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 			if (oid == null)
 				throw new ArgumentNullException("oid");
-			this.oid = new tttwj(oid.Value);
+			this.oid = new Asn1ObjectIdentifier(oid.Value);
 			if (parameters != null)
 				this.parameters = new vkcao(parameters);
 		}
@@ -61,7 +61,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		internal static AlgorithmIdentifier sxxjd(ObjectIdentifier oid, ObjectIdentifier parameter)
 		{
-			return new AlgorithmIdentifier(oid, jurwy.nhvob(new tttwj(parameter.Value)));
+			return new AlgorithmIdentifier(oid, DerEncoder.nhvob(new Asn1ObjectIdentifier(parameter.Value)));
 		}
 
 		/// <summary>
@@ -166,7 +166,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (id == SymmetricKeyAlgorithmId.ArcTwo)
 			{
 				Rc2Parameters rc2 = new Rc2Parameters();
-				iefjo.wwyqv(rc2, parameters);
+				DerDecoder.wwyqv(rc2, parameters);
 				iv = rc2.Iv.jzzcc;
 				int version = rc2.Version.gyktw();
 				switch (version)
@@ -205,12 +205,12 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		private sealed class Rc2Parameters : dghzq
 		{
-			public tuogj Version;
+			public Asn1Integer Version;
 			public CcpByteArray Iv;
 
 			public void uwbbg(txldd type, bool constructed, int index)
 			{
-				iefjo.livxh(txldd.jjqjw, type, constructed);
+				DerDecoder.livxh(txldd.jjqjw, type, constructed);
 			}
 
 			public dghzq imspx(txldd type, bool constructed, int index)
@@ -218,7 +218,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				switch (index)
 				{
 					case 0:
-						this.Version = new tuogj();
+						this.Version = new Asn1Integer();
 						return this.Version;
 					case 1:
 						this.Iv = new CcpByteArray();
@@ -238,7 +238,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 					throw new CryptographicException("Invalid RC2 parameters.");
 			}
 
-			public void pujiw(jurwy writer)
+			public void pujiw(DerEncoder writer)
 			{
 				writer.jenbj(this.Version, this.Iv);
 			}
@@ -246,7 +246,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
+			DerDecoder.livxh(txldd.jjqjw, type, constructed);
 		}
 
 		dghzq dghzq.imspx(txldd type, bool constructed, int index)
@@ -254,7 +254,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			switch (index)
 			{
 				case 0:
-					this.oid = new tttwj();
+					this.oid = new Asn1ObjectIdentifier();
 					return this.oid;
 				case 1:
 					this.parameters = new vkcao();
@@ -274,7 +274,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new CryptographicException("Algorithm identifier not found.");
 		}
 
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			writer.jenbj(this.oid, this.parameters);
 		}

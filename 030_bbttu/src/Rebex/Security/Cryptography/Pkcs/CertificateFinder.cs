@@ -68,7 +68,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 									// The issuers are compared by their string form and the serial
 									// numbers byte for byte.
 									if (subjectIdentifier.Issuer.ToString() == this.certificates[j][i].GetIssuer().ToString() &&
-										bbttu.tuogj.xbtil(subjectIdentifier.SerialNumber, this.certificates[j][i].GetSerialNumber()))
+										bbttu.Asn1Integer.xbtil(subjectIdentifier.SerialNumber, this.certificates[j][i].GetSerialNumber()))
 									{
 										return this.certificates[j];
 									}
@@ -78,7 +78,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 									// certificate SKI
 									byte[] ski = this.certificates[j][i].GetSubjectKeyIdentifier();
 									byte[] ski2 = subjectIdentifier.SubjectKeyIdentifier;
-									if (bbttu.tuogj.xbtil(ski2, ski))
+									if (bbttu.Asn1Integer.xbtil(ski2, ski))
 										return this.certificates[j];
 									// A certificate without a key identifier gets two SHA-1
 									// candidates: first the hash of its public key bytes, then the
@@ -87,12 +87,12 @@ namespace Rebex.Security.Cryptography.Pkcs
 									{
 										HashingAlgorithm hash = new HashingAlgorithm(HashingAlgorithmId.SHA1);
 										ski = hash.ComputeHash(this.certificates[j][i].GetPublicKey());
-										if (bbttu.tuogj.xbtil(ski2, ski))
+										if (bbttu.Asn1Integer.xbtil(ski2, ski))
 											return this.certificates[j];
 
 										PublicKeyInfo publicKey = new PublicKeyInfo(this.certificates[j][i].GetRSAParameters(false, true));
 										ski = hash.ComputeHash(publicKey.Encode());
-										if (bbttu.tuogj.xbtil(ski2, ski))
+										if (bbttu.Asn1Integer.xbtil(ski2, ski))
 											return this.certificates[j];
 									}
 									break;

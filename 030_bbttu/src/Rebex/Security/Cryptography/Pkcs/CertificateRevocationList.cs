@@ -11,7 +11,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 	{
 		private vkcao tbsData;
 		private AlgorithmIdentifier signatureAlgorithm;
-		private npzam signature;
+		private Asn1BitString signature;
 		private CertificateRevocationListNode tbsCertList;
 
 		internal CertificateRevocationList()
@@ -24,13 +24,13 @@ namespace Rebex.Security.Cryptography.Pkcs
 		internal void tjfsp()
 		{
 			CertificateRevocationListNode list = new CertificateRevocationListNode();
-			iefjo.wwyqv(list, this.tbsData.gvcgy);
+			DerDecoder.wwyqv(list, this.tbsData.gvcgy);
 			this.tbsCertList = list;
 		}
 
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
+			DerDecoder.livxh(txldd.jjqjw, type, constructed);
 		}
 
 		dghzq dghzq.imspx(txldd type, bool constructed, int index)
@@ -39,7 +39,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			{
 				case 0: return this.tbsData = new vkcao();
 				case 1: return this.signatureAlgorithm = new AlgorithmIdentifier();
-				case 2: return this.signature = new npzam();
+				case 2: return this.signature = new Asn1BitString();
 				default: return null;
 			}
 		}
@@ -58,7 +58,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new CryptographicException("Signature not found in certificate revocation list.");
 		}
 
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			writer.jenbj(this.tbsData, this.signatureAlgorithm, this.signature);
 		}

@@ -48,7 +48,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 		void bbttu.dghzq.uwbbg(bbttu.txldd tag, bool isConstructed, int tagNumber)
 		{
-			bbttu.iefjo.livxh(bbttu.txldd.rbsae, tag, isConstructed);
+			bbttu.DerDecoder.livxh(bbttu.txldd.rbsae, tag, isConstructed);
 		}
 
 		bbttu.dghzq bbttu.dghzq.imspx(bbttu.txldd tag, bool isConstructed, int tagNumber)
@@ -56,10 +56,10 @@ namespace Rebex.Security.Cryptography.Pkcs
 			switch (tagNumber)
 			{
 				case 0x10000:
-					return new bbttu.uxmeo(this._certificates, 0, bbttu.txldd.jjqjw);
+					return new bbttu.ImplicitlyTaggedElement(this._certificates, 0, bbttu.txldd.jjqjw);
 
 				case 0x10001:
-					return new bbttu.uxmeo(this._certificateRevocationLists, 1, bbttu.txldd.rbsae);
+					return new bbttu.ImplicitlyTaggedElement(this._certificateRevocationLists, 1, bbttu.txldd.rbsae);
 
 				default:
 					return null;
@@ -74,16 +74,16 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 		}
 
-		void bbttu.dghzq.pujiw(bbttu.jurwy writer)
+		void bbttu.dghzq.pujiw(bbttu.DerEncoder writer)
 		{
 			ArrayList list = new ArrayList();
 
 			// An empty collection is left out, so an empty instance writes a SET with no elements.
 			// Certificates always come before revocation lists.
 			if (this._certificates != null && this._certificates.Count > 0)
-				list.Add(new bbttu.uxmeo(this._certificates, 0, bbttu.txldd.jjqjw));
+				list.Add(new bbttu.ImplicitlyTaggedElement(this._certificates, 0, bbttu.txldd.jjqjw));
 			if (this._certificateRevocationLists != null && this._certificateRevocationLists.Count > 0)
-				list.Add(new bbttu.uxmeo(this._certificateRevocationLists, 1, bbttu.txldd.rbsae));
+				list.Add(new bbttu.ImplicitlyTaggedElement(this._certificateRevocationLists, 1, bbttu.txldd.rbsae));
 
 			writer.mdejv(bbttu.txldd.rbsae, list);
 		}

@@ -27,7 +27,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 	{
 		private vkcao tbsRequestCache;
 		private AlgorithmIdentifier digestAlgorithm;
-		private npzam signature;
+		private Asn1BitString signature;
 		private CertificationRequestInfo certificationRequestInfo;
 		private DistinguishedName subject;
 		private CertificateExtensionCollection extensions;
@@ -94,7 +94,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				return null;
 
 			AlternativeNameCollection val = new AlternativeNameCollection();
-			iefjo.wwyqv(val, subjectAlternativeNameExt.Value);
+			DerDecoder.wwyqv(val, subjectAlternativeNameExt.Value);
 
 			System.Collections.ArrayList cns = new System.Collections.ArrayList();
 
@@ -191,7 +191,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				request = CheckedUnwrap(request);
 			}
 
-			iefjo.wwyqv(this, request);
+			DerDecoder.wwyqv(this, request);
 		}
 
 		#endregion
@@ -481,7 +481,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			// extensions exist. With an empty collection the request carries no such attribute.
 			if (attributeCount > 0)
 			{
-				byte[] data = jurwy.nhvob(extensions);
+				byte[] data = DerEncoder.nhvob(extensions);
 				CryptographicAttributeNode a = new CryptographicAttributeNode((ObjectIdentifier)"1.2.840.113549.1.9.14", new byte[][] { data });
 				certificationRequestInfo.Attributes.Add(a);
 			}
@@ -491,7 +491,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 			// To-Be-Signed request, need to cache this, because it cannot be reencoded differently (removing attributes etc.)
 
-			byte[] toBeSigned = jurwy.nhvob(certificationRequestInfo);
+			byte[] toBeSigned = DerEncoder.nhvob(certificationRequestInfo);
 
 			// These bytes become tbsRequestCache, which Validate verifies against and pujiw writes
 			// out unchanged.
@@ -502,7 +502,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 			// signature is assigned last. Its non-null value is what marks the request as signed
 			// for CheckSigned, Validate and the Sign guards.
-			this.signature = new npzam(signature, 0);
+			this.signature = new Asn1BitString(signature, 0);
 		}
 
 		private SignatureParameters CreateSignatureParameters(AsymmetricKeyAlgorithmId key)
@@ -536,13 +536,13 @@ namespace Rebex.Security.Cryptography.Pkcs
 			// Encoding needs tbsRequestCache and signature, which exist only after Sign or after
 			// parsing.
 			CheckSigned();
-			return jurwy.nhvob(this);
+			return DerEncoder.nhvob(this);
 		}
 
 
 		void dghzq.uwbbg(txldd tag, bool isCons, int contentLength)
 		{
-			iefjo.livxh(txldd.jjqjw, tag, isCons);
+			DerDecoder.livxh(txldd.jjqjw, tag, isCons);
 		}
 
 		/// <summary>
@@ -560,7 +560,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 					this.digestAlgorithm = new AlgorithmIdentifier();
 					return this.digestAlgorithm;
 				case 2:
-					this.signature = new npzam();
+					this.signature = new Asn1BitString();
 					return this.signature;
 			}
 			return null;
@@ -586,7 +586,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new CryptographicException("Signature not found in certification request.");
 
 			this.certificationRequestInfo = new CertificationRequestInfo();
-			iefjo.wwyqv(this.certificationRequestInfo, this.tbsRequestCache.gvcgy);
+			DerDecoder.wwyqv(this.certificationRequestInfo, this.tbsRequestCache.gvcgy);
 			this.subject = this.certificationRequestInfo.Subject.nfjfg();
 
 			#region CRI - Extensions
@@ -614,7 +614,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			#endregion
 		}
 
-		void dghzq.pujiw(jurwy con)
+		void dghzq.pujiw(DerEncoder con)
 		{
 			// Child order matches the positions read in imspx, so an encoded request parses back
 			// the same way.

@@ -10,7 +10,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 	/// </summary>
 	public class CryptographicAttributeNode : dghzq
 	{
-		private tttwj oid;
+		private Asn1ObjectIdentifier oid;
 		private readonly List<byte[]> values = new List<byte[]>();
 		private List<vkcao> parsedValues;
 
@@ -30,7 +30,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new ArgumentNullException("oid");
 			if (values == null)
 				throw new ArgumentNullException("values");
-			this.oid = new tttwj(oid.Value);
+			this.oid = new Asn1ObjectIdentifier(oid.Value);
 			foreach (byte[] value in values)
 			{
 				if (value == null)
@@ -57,7 +57,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
+			DerDecoder.livxh(txldd.jjqjw, type, constructed);
 		}
 
 		dghzq dghzq.imspx(txldd type, bool constructed, int index)
@@ -65,7 +65,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			switch (index)
 			{
 				case 0:
-					this.oid = new tttwj();
+					this.oid = new Asn1ObjectIdentifier();
 					return this.oid;
 				case 1:
 					this.parsedValues = new List<vkcao>();
@@ -91,7 +91,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			}
 		}
 
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			List<dghzq> set = new List<dghzq>();
 			foreach (byte[] value in this.values)
@@ -111,7 +111,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 			public void uwbbg(txldd type, bool constructed, int index)
 			{
-				iefjo.livxh(txldd.rbsae, type, constructed);
+				DerDecoder.livxh(txldd.rbsae, type, constructed);
 			}
 
 			public dghzq imspx(txldd type, bool constructed, int index)
@@ -129,7 +129,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			{
 			}
 
-			public void pujiw(jurwy writer)
+			public void pujiw(DerEncoder writer)
 			{
 				writer.mdejv(txldd.rbsae, this.items);
 			}

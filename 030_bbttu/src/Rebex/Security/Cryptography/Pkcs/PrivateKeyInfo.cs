@@ -24,7 +24,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			tprqd = 3, // encrypted PKCS #8 private key
 		}
 
-		private tuogj version;
+		private Asn1Integer version;
 		private AlgorithmIdentifier algorithm;
 		private CcpByteArray key;
 		private byte[] publicKey;
@@ -43,9 +43,9 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 			if (parameters.Modulus == null || parameters.Exponent == null || parameters.D == null || parameters.P == null || parameters.Q == null)
 				throw new CryptographicException("Invalid RSA parameters.");
-			this.version = new tuogj(0);
+			this.version = new Asn1Integer(0);
 			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(PublicKeyInfo.RsaOid), new CcpNull().okcwh());
-			this.key = new CcpByteArray(jurwy.nhvob(new RsaPrivateKeyNode(parameters)), false);
+			this.key = new CcpByteArray(DerEncoder.nhvob(new RsaPrivateKeyNode(parameters)), false);
 		}
 
 		/// <summary>
@@ -55,10 +55,10 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 			if (parameters.P == null || parameters.Q == null || parameters.G == null || parameters.X == null)
 				throw new CryptographicException("Invalid DSA parameters.");
-			this.version = new tuogj(0);
-			byte[] dssParms = jurwy.nhvob(new DssParms(new tuogj(parameters.P, false), new tuogj(parameters.Q, false), new tuogj(parameters.G, false)));
+			this.version = new Asn1Integer(0);
+			byte[] dssParms = DerEncoder.nhvob(new DssParms(new Asn1Integer(parameters.P, false), new Asn1Integer(parameters.Q, false), new Asn1Integer(parameters.G, false)));
 			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(PublicKeyInfo.DsaOid), dssParms);
-			this.key = new CcpByteArray(jurwy.nhvob(new tuogj(parameters.X, false)), false);
+			this.key = new CcpByteArray(DerEncoder.nhvob(new Asn1Integer(parameters.X, false)), false);
 		}
 
 		/// <summary>
@@ -71,7 +71,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new ArgumentNullException("algorithm");
 			if (privateKey == null)
 				throw new ArgumentNullException("privateKey");
-			this.version = new tuogj(0);
+			this.version = new Asn1Integer(0);
 			this.algorithm = algorithm;
 			this.key = new CcpByteArray(privateKey, true);
 			this.publicKey = publicKey;
@@ -86,9 +86,9 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new ArgumentNullException("key");
 			if (key.Curve == null)
 				throw new CryptographicException("Curve of the EC key is not given.");
-			this.version = new tuogj(0);
+			this.version = new Asn1Integer(0);
 			this.algorithm = AlgorithmIdentifier.sxxjd(new ObjectIdentifier(PublicKeyInfo.EcOid), new ObjectIdentifier(key.Curve));
-			this.key = new CcpByteArray(jurwy.nhvob(key), false);
+			this.key = new CcpByteArray(DerEncoder.nhvob(key), false);
 			this.publicKey = key.PublicKey;
 		}
 
@@ -156,7 +156,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		public byte[] Encode()
 		{
-			return jurwy.nhvob(this);
+			return DerEncoder.nhvob(this);
 		}
 
 		/// <summary>
@@ -167,7 +167,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (KeyKind != KeyKind.RSA)
 				throw new CryptographicException("Not an RSA key.");
 			RsaPrivateKeyNode rsa = new RsaPrivateKeyNode();
-			iefjo.wwyqv(rsa, this.key.jzzcc);
+			DerDecoder.wwyqv(rsa, this.key.jzzcc);
 			return rsa.arlpr();
 		}
 
@@ -179,11 +179,11 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (KeyKind != KeyKind.DSA)
 				throw new CryptographicException("Not a DSA key.");
 			DSAParameters parameters = DssParms.uyqiw(this.algorithm.Parameters);
-			tuogj x = new tuogj();
-			iefjo.wwyqv(x, this.key.jzzcc);
-			parameters.X = tuogj.tnnrn(x.jzzcc);
+			Asn1Integer x = new Asn1Integer();
+			DerDecoder.wwyqv(x, this.key.jzzcc);
+			parameters.X = Asn1Integer.tnnrn(x.jzzcc);
 			hfcvk y = hfcvk.mncns(parameters.G).hrgyb(hfcvk.mncns(parameters.X), hfcvk.mncns(parameters.P));
-			parameters.Y = tuogj.spnor(y.udopq(false), parameters.P.Length, parameters.P.Length);
+			parameters.Y = Asn1Integer.spnor(y.udopq(false), parameters.P.Length, parameters.P.Length);
 			return parameters;
 		}
 
@@ -203,7 +203,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 					if (point == null)
 					{
 						dsdvh ec = new dsdvh();
-						iefjo.wwyqv(ec, this.key.jzzcc);
+						DerDecoder.wwyqv(ec, this.key.jzzcc);
 						point = ec.PublicKey;
 					}
 					if (point == null)
@@ -245,7 +245,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
+			DerDecoder.livxh(txldd.jjqjw, type, constructed);
 		}
 
 		dghzq dghzq.imspx(txldd type, bool constructed, int index)
@@ -253,7 +253,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			switch (index)
 			{
 				case 0:
-					this.version = new tuogj();
+					this.version = new Asn1Integer();
 					return this.version;
 				case 1:
 					this.algorithm = new AlgorithmIdentifier();
@@ -277,7 +277,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new CryptographicException("Invalid private key info.");
 		}
 
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			writer.jenbj(this.version, this.algorithm, this.key);
 		}

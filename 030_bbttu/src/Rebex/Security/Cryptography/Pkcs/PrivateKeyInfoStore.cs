@@ -26,7 +26,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new ArgumentNullException("data");
 			if (password != null)
 				throw new CryptographicException("Encrypted private keys are not supported.");
-			iefjo.wwyqv(this, data);
+			DerDecoder.wwyqv(this, data);
 		}
 
 		/// <summary>

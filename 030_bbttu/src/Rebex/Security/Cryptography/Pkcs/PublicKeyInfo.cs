@@ -18,7 +18,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		internal const string Ed25519Oid = "1.3.101.112";
 
 		private AlgorithmIdentifier algorithm;
-		private npzam key;
+		private Asn1BitString key;
 
 		/// <summary>
 		/// Leaves the key empty; the decoder fills it.
@@ -35,7 +35,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (parameters.Modulus == null || parameters.Exponent == null)
 				throw new CryptographicException("Invalid RSA parameters.");
 			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(RsaOid), new CcpNull().okcwh());
-			this.key = new npzam(jurwy.nhvob(new RsaPublicKeyNode(parameters)), 0);
+			this.key = new Asn1BitString(DerEncoder.nhvob(new RsaPublicKeyNode(parameters)), 0);
 		}
 
 		/// <summary>
@@ -45,9 +45,9 @@ namespace Rebex.Security.Cryptography.Pkcs
 		{
 			if (parameters.P == null || parameters.Q == null || parameters.G == null || parameters.Y == null)
 				throw new CryptographicException("Invalid DSA parameters.");
-			byte[] dssParms = jurwy.nhvob(new DssParms(new tuogj(parameters.P, false), new tuogj(parameters.Q, false), new tuogj(parameters.G, false)));
+			byte[] dssParms = DerEncoder.nhvob(new DssParms(new Asn1Integer(parameters.P, false), new Asn1Integer(parameters.Q, false), new Asn1Integer(parameters.G, false)));
 			this.algorithm = new AlgorithmIdentifier(new ObjectIdentifier(DsaOid), dssParms);
-			this.key = new npzam(jurwy.nhvob(new tuogj(parameters.Y, false)), 0);
+			this.key = new Asn1BitString(DerEncoder.nhvob(new Asn1Integer(parameters.Y, false)), 0);
 		}
 
 		/// <summary>
@@ -60,7 +60,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (key == null)
 				throw new ArgumentNullException("key");
 			this.algorithm = algorithm;
-			this.key = new npzam(key, 0);
+			this.key = new Asn1BitString(key, 0);
 		}
 
 		/// <summary>
@@ -110,7 +110,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		public byte[] Encode()
 		{
-			return jurwy.nhvob(this);
+			return DerEncoder.nhvob(this);
 		}
 
 		/// <summary>
@@ -121,7 +121,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (KeyKind != KeyKind.RSA)
 				throw new CryptographicException("Not an RSA key.");
 			RsaPublicKeyNode rsa = new RsaPublicKeyNode();
-			iefjo.wwyqv(rsa, ToBytes());
+			DerDecoder.wwyqv(rsa, ToBytes());
 			return rsa.crczv();
 		}
 
@@ -133,9 +133,9 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (KeyKind != KeyKind.DSA)
 				throw new CryptographicException("Not a DSA key.");
 			DSAParameters parameters = DssParms.uyqiw(this.algorithm.Parameters);
-			tuogj y = new tuogj();
-			iefjo.wwyqv(y, ToBytes());
-			parameters.Y = tuogj.tnnrn(y.jzzcc);
+			Asn1Integer y = new Asn1Integer();
+			DerDecoder.wwyqv(y, ToBytes());
+			parameters.Y = Asn1Integer.tnnrn(y.jzzcc);
 			return parameters;
 		}
 
@@ -157,7 +157,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
+			DerDecoder.livxh(txldd.jjqjw, type, constructed);
 		}
 
 		dghzq dghzq.imspx(txldd type, bool constructed, int index)
@@ -168,7 +168,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 					this.algorithm = new AlgorithmIdentifier();
 					return this.algorithm;
 				case 1:
-					this.key = new npzam();
+					this.key = new Asn1BitString();
 					return this.key;
 				default:
 					return null;
@@ -185,7 +185,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new CryptographicException("Invalid public key info.");
 		}
 
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			writer.jenbj(this.algorithm, this.key);
 		}

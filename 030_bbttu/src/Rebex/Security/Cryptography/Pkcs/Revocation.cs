@@ -13,8 +13,8 @@ namespace Rebex.Security.Cryptography.Pkcs
 	{
 		private const string ReasonCodeOid = "2.5.29.21";
 
-		private tuogj serialNumber;
-		private cxizg revocationDate;
+		private Asn1Integer serialNumber;
+		private Asn1Time revocationDate;
 		private CertificateExtensionCollection extensions;
 
 		internal RevokedCertificate()
@@ -38,21 +38,21 @@ namespace Rebex.Security.Cryptography.Pkcs
 			if (extension == null || extension.Value == null)
 				return RevocationReason.Unspecified;
 			CcpUChar code = new CcpUChar();
-			iefjo.wwyqv(code, extension.Value);
+			DerDecoder.wwyqv(code, extension.Value);
 			return (RevocationReason)code.ilwnf.GetValueOrDefault(0);
 		}
 
 		void dghzq.uwbbg(txldd type, bool constructed, int index)
 		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
+			DerDecoder.livxh(txldd.jjqjw, type, constructed);
 		}
 
 		dghzq dghzq.imspx(txldd type, bool constructed, int index)
 		{
 			switch (index)
 			{
-				case 0: return this.serialNumber = new tuogj();
-				case 1: return this.revocationDate = new cxizg();
+				case 0: return this.serialNumber = new Asn1Integer();
+				case 1: return this.revocationDate = new Asn1Time();
 				case 2: return this.extensions = new CertificateExtensionCollection();
 				default: return null;
 			}
@@ -68,7 +68,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new CryptographicException("Invalid revoked certificate entry.");
 		}
 
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			if (this.extensions != null && this.extensions.Count > 0)
 				writer.jenbj(this.serialNumber, this.revocationDate, this.extensions);

@@ -4,7 +4,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 {
 	public class SecureMimeCapability : dghzq
 	{
-		private tttwj identifier;
+		private Asn1ObjectIdentifier identifier;
 		private vkcao parameterValue;
 		internal SecureMimeCapability()
 		{
@@ -18,11 +18,11 @@ namespace Rebex.Security.Cryptography.Pkcs
 		/// </summary>
 		public SecureMimeCapability(Rebex.Security.Cryptography.ObjectIdentifier oid, byte[] parameters)
 		{
-			this.identifier = new tttwj(oid);
+			this.identifier = new Asn1ObjectIdentifier(oid);
 			if (parameters != null)
 			{
 				vkcao value = new vkcao();
-				iefjo.wwyqv(value, parameters);
+				DerDecoder.wwyqv(value, parameters);
 				this.parameterValue = value;
 			}
 		}
@@ -58,7 +58,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 		}
 		void dghzq.uwbbg(txldd type, bool constructed, int tag)
 		{
-			iefjo.livxh(txldd.jjqjw, type, constructed);
+			DerDecoder.livxh(txldd.jjqjw, type, constructed);
 		}
 		dghzq dghzq.imspx(txldd type, bool constructed, int tag)
 		{
@@ -69,7 +69,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 			}
 			if (tag == 0)
 			{
-				this.identifier = new tttwj();
+				this.identifier = new Asn1ObjectIdentifier();
 				return this.identifier;
 			}
 			this.parameterValue = new vkcao();
@@ -86,7 +86,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 				throw new CryptographicException("S/MIME capability does not contain an identifier.");
 			}
 		}
-		void dghzq.pujiw(jurwy writer)
+		void dghzq.pujiw(DerEncoder writer)
 		{
 			if (this.parameterValue == null)
 			{

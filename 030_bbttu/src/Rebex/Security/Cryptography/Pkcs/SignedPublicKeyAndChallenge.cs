@@ -17,13 +17,13 @@ namespace Rebex.Security.Cryptography.Pkcs
 
         private AlgorithmIdentifier signatureAlgorithm;
 
-        private bbttu.npzam signature;
+        private bbttu.Asn1BitString signature;
 
         private bbttu.PublicKeyAndChallenge publicKeyAndChallenge;
 
         public SignedPublicKeyAndChallenge (byte[]? request)
         {
-            bbttu.iefjo.wwyqv (this, request);
+            bbttu.DerDecoder.wwyqv (this, request);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Rebex.Security.Cryptography.Pkcs
 
         void bbttu.dghzq.uwbbg (bbttu.txldd p0, bool p1, int p2)
         {
-            bbttu.iefjo.livxh (bbttu.txldd.jjqjw, p0, p1);
+            bbttu.DerDecoder.livxh (bbttu.txldd.jjqjw, p0, p1);
         }
 
         bbttu.dghzq? bbttu.dghzq.imspx (bbttu.txldd p0, bool p1, int p2)
@@ -82,7 +82,7 @@ namespace Rebex.Security.Cryptography.Pkcs
                 signatureAlgorithm = new AlgorithmIdentifier ();
                 return signatureAlgorithm;
             case 2:
-                signature = new bbttu.npzam ();
+                signature = new bbttu.Asn1BitString ();
                 return signature;
             default:
                 return null;
@@ -105,10 +105,10 @@ namespace Rebex.Security.Cryptography.Pkcs
             if (signature == null)
                 throw new CryptographicException ("Signature not found in SPKAC.");
             publicKeyAndChallenge = new bbttu.PublicKeyAndChallenge ();
-            bbttu.iefjo.wwyqv (publicKeyAndChallenge, encodedPublicKeyAndChallenge.gvcgy);
+            bbttu.DerDecoder.wwyqv (publicKeyAndChallenge, encodedPublicKeyAndChallenge.gvcgy);
         }
 
-        void bbttu.dghzq.pujiw (bbttu.jurwy p0)
+        void bbttu.dghzq.pujiw (bbttu.DerEncoder p0)
         {
             // The order must match the positions in imspx.
             p0.jenbj (new bbttu.dghzq[3] { encodedPublicKeyAndChallenge, signatureAlgorithm, signature });
