@@ -55,7 +55,7 @@ internal sealed class OverclockController
 
             if (preference == ApplyMode.AmdUtil || preference == ApplyMode.AmdGpuMonitor)
             {
-                var helper = new GpuTimingReader(_smiProvider);
+                var helper = new GpuInfoReader(_smiProvider);
                 var gpuInfo = helper.ReadTimings(globalIndex, false);
                 if (gpuInfo != null)
                 {
@@ -337,7 +337,7 @@ internal sealed class OverclockController
         {
             try
             {
-                var helper = new GpuTimingReader(_smiProvider);
+                var helper = new GpuInfoReader(_smiProvider);
                 var timings = helper.ReadTimings(globalIndex, true);
                 if (timings != null)
                 {

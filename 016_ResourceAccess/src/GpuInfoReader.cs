@@ -6,11 +6,11 @@ using GARVARO.Infrastructure.Utils;
 /// Reads a card's timing table through the command runner it is given. One instance holds no state
 /// apart from that runner.
 /// </summary>
-internal sealed class GpuTimingReader
+internal sealed class GpuInfoReader
 {
     private AmdGpuInfoReader _smiProvider;
 
-    public GpuTimingReader(AmdGpuInfoReader smiProvider)
+    public GpuInfoReader(AmdGpuInfoReader smiProvider)
     {
         _smiProvider = smiProvider;
     }
