@@ -74,16 +74,16 @@ namespace CaldeRia.App.Shared.Coins.CoinStatServices
             _exchangeRateUpdater = new ExchangeRateUpdater();
 
             _configData = ObjectContainer.Get<ConfigData>();
-            // An empty provider list gets CoinStatsApi as the default before filtering, so the
+            // Drops configured providers not in _everAvailableProviders, so stored settings can
+            // never reach an adapter for a provider outside that list.
+            _configData.CoinSettings.CoinStatProviderList.RemoveAll(d => !_everAvailableProviders.Contains(d));
+
+            // A provider list left empty gets CoinStatsApi as the default after filtering, so the
             // list keeps at least that entry.
             if (_configData.CoinSettings.CoinStatProviderList.Count == 0)
             {
                 _configData.CoinSettings.CoinStatProviderList.Add(CoinStatProvider.CoinStatsApi);
             }
-
-            // Drops configured providers not in _everAvailableProviders, so stored settings can
-            // never reach an adapter for a provider outside that list.
-            _configData.CoinSettings.CoinStatProviderList.RemoveAll(d => !_everAvailableProviders.Contains(d));
 
             _timedBlocker = new TimedBlocker(15);
             _timedBlocker.UpdateTimed(GetInterval());
