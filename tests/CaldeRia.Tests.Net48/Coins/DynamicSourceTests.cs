@@ -39,6 +39,12 @@ namespace CaldeRia.Tests.Coins
         }
 
         [Fact]
+        public void EvaluateString_WithoutAnAdditionalExpression_GivesTheExpressionsValue()
+        {
+            Assert.Equal(52000.5, new DynamicSourceManager().EvaluateString("{\"pool\":{\"difficulty\":52000.5}}", "(double)token[\"pool\"][\"difficulty\"]"));
+        }
+
+        [Fact]
         public void EvaluateUrl_WithAStatProvider_ReadsItsLastReply()
         {
             server.Serve("whattomine.com/coins.json", "{\"coins\":{\"EthereumClassic\":{\"id\":162,\"tag\":\"ETC\",\"algorithm\":\"etchash\",\"block_time\":13,\"block_reward\":2.5,\"difficulty\":1.8e15,\"exchange_rate\":0.0004,\"exchange_vol\":1}}}");

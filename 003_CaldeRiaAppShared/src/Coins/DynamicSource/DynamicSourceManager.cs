@@ -205,8 +205,8 @@ namespace CaldeRia.App.Shared.Coins.DynamicSource
             double? value = null;
             expression = expression ?? string.Empty;
             expression = expression.Trim();
-            // Left untrimmed, unlike expression; only null becomes empty.
-            additionalExpression = additionalExpression ?? string.Empty;
+            // Left untrimmed, unlike expression; a null or blank one becomes 0, so nothing is subtracted.
+            additionalExpression = string.IsNullOrWhiteSpace(additionalExpression) ? "0" : additionalExpression;
 
             // Plain text substitution: user text becomes script code, so a stray brace or
             // parenthesis breaks compilation and the call fails.
