@@ -156,10 +156,10 @@ namespace CaldeRia.App.Shared.Intelligence.Scripting.Features
                         {
                             custIndex = notes.IndexOf(";custom:", StringComparison.OrdinalIgnoreCase);
 
-                            // The custom part is kept from "custom:" onward, so it is not doubled
-                            // when ";custom:" is appended again.
+                            // The custom part is kept from after ";custom:", so its label is not
+                            // doubled when ";custom:" is appended again.
                             if (custIndex > 0)
-                                notesCustom = notes.Substring(custIndex + 1);
+                                notesCustom = notes.Substring(custIndex + ";custom:".Length);
                         }
 
                         // Only the first device is read as the frequency and voltage of the whole
