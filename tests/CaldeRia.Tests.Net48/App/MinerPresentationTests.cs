@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CaldeRia.App.Shared.Application;
@@ -10,7 +11,9 @@ using CaldeRia.App.Shared.Settings;
 using CaldeRia.Components;
 using CaldeRia.Infrastructure.Cloud.WebModels;
 using CaldeRia.Infrastructure.Contracts.Miner;
+using CaldeRia.Infrastructure.Contracts.Status;
 using CaldeRia.Localization;
+using CaldeRia.Tests.Coins;
 using GARVARO.Infrastructure;
 using Xunit;
 
@@ -77,6 +80,28 @@ namespace CaldeRia.Tests.App
                 ObjectContainer.Reset();
                 Directory.Delete(dir, true);
             }
+        }
+
+        /// <summary> The web view's speed lines of a rig that reports an average hashrate, with a known 1200 W power usage. </summary>
+        private static SpeedInfoModel WebSpeedWithAverageAndPower()
+        {
+            SpeedInfoModel speed = null;
+            CoinProgram.Run(dir =>
+            {
+                var miner = new ExternalMiner { ID = 1, Enabled = true };
+                miner.ControlState.ApiState = MinerApiState.Connected;
+                miner.StatusUpdate = new StatusUpdate(1) { MinerStatus = new MinerStatus { KHash5s = 100, KHashAvg = 90 }, DeviceStatusList = new List<DeviceStatus>(), PoolStatusList = new List<PoolStatus>(), ConfigStatus = new ConfigStatus() };
+                speed = new MinerPresentation(miner, null).GetSpeed(new CoinInfoModel { PowerUsageValue = 1200 }, true, true);
+            });
+            return speed;
+        }
+
+        [Fact]
+        public void WebSpeed_ThePowerLineGoesBelowTheAverageLine()
+        {
+            var speed = WebSpeedWithAverageAndPower();
+            Assert.Equal(StringValue.AvgLower, speed.Line2Ex.Type);
+            Assert.Equal(StringValue.PowerWithParameter, speed.Line3Ex.Type);
         }
     }
 }

@@ -977,7 +977,7 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
                     string powerString = ((int)coinInfo.PowerUsageValue) + Colors.GreyOpen + "W" + Colors.GreyClose;
 
                     LinePropertyModel powerModel = new LinePropertyModel(StringValue.PowerWithParameter, new string[] { powerString });
-                    if (speed.Line2 == null)
+                    if (speed.Line2Ex == null)
                     {
                         speed.Line2Ex = powerModel;
                     }
