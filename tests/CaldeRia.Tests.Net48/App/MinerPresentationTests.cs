@@ -103,5 +103,12 @@ namespace CaldeRia.Tests.App
             Assert.Equal(StringValue.AvgLower, speed.Line2Ex.Type);
             Assert.Equal(StringValue.PowerWithParameter, speed.Line3Ex.Type);
         }
+
+        [Fact]
+        public void WebSpeed_TheAverageLineCarriesTheAverageHashrate()
+        {
+            var speed = WebSpeedWithAverageAndPower();
+            Assert.Equal(new[] { speed.AvgHashrate }, speed.Line2Ex.Values);
+        }
     }
 }

@@ -962,7 +962,7 @@ namespace CaldeRia.App.Shared.MiningUi.Presentation
 
                 if (speed.SupportAvgHashrate && hasAvgHash)
                 {
-                    speed.Line2Ex = new LinePropertyModel(StringValue.AvgLower, speed.AvgHashrate);
+                    speed.Line2Ex = new LinePropertyModel(StringValue.AvgLower, NumberFormatHelper.FormatHashRate(avgHash * 1000));
                 }
                 else if (MiningHelper.IsDisplayDualMining(this.miner))
                 {
