@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -7,6 +8,7 @@ using System.Text;
 using System.Threading.Tasks;
 using CaldeRia.Infrastructure.Components;
 using CaldeRia.Infrastructure.Components.ApiSocket;
+using CaldeRia.Infrastructure.Contracts.ASIC.AntminerS21;
 using CaldeRia.Infrastructure.Contracts.Commands;
 using CaldeRia.Infrastructure.Contracts.Commands.Batch;
 using CaldeRia.Infrastructure.Contracts.Miner;
@@ -96,6 +98,14 @@ namespace CaldeRia.Tests.Net10.Infrastructure
 
             Assert.Throws<FaultException>(() => new Provider().Request(c => { calls++; throw new FaultException("rejected"); }));
             Assert.Equal(1, calls);
+        }
+
+        [Fact]
+        public void AmfProfiles_S21hPresetPowerRisesWithHashrate()
+        {
+            var powers = new AmfProfileWrapperS21h().GetMiningProfileList().Select(p => p.AsicBoostPowerOn).ToList();
+
+            Assert.Equal(powers.OrderBy(p => p), powers);
         }
     }
 }

@@ -66,9 +66,7 @@ namespace CaldeRia.Infrastructure.Contracts.ASIC.AntminerS21
             result.Add(CreateProfileS19(309, 4980, new AmfProfileWrapperS21h(AmfProfileTypeS21h.TH309)));
             result.Add(CreateProfileS19(321, 5360, new AmfProfileWrapperS21h(AmfProfileTypeS21h.TH321)));
             result.Add(CreateProfileS19(334, 5450, new AmfProfileWrapperS21h(AmfProfileTypeS21h.TH334)));
-            // This entry's power, 4600, is lower than the 5450 of the entry before it, so power
-            // does not rise in step with hashrate at this point.
-            result.Add(CreateProfileS19(346, 4600, new AmfProfileWrapperS21h(AmfProfileTypeS21h.TH346)));
+            result.Add(CreateProfileS19(346, 5600, new AmfProfileWrapperS21h(AmfProfileTypeS21h.TH346)));
             result.Add(CreateProfileS19(359, 5800, new AmfProfileWrapperS21h(AmfProfileTypeS21h.TH359)));
             result.Add(CreateProfileS19(371, 6050, new AmfProfileWrapperS21h(AmfProfileTypeS21h.TH371)));
             result.Add(CreateProfileS19(383, 6300, new AmfProfileWrapperS21h(AmfProfileTypeS21h.TH383)));
