@@ -301,11 +301,13 @@ namespace CaldeRia.ResourceAccess.Bos
                 catch (RpcException re)
                 {
                     // NotFound means no "stratum" group exists yet, so it must be created; other
-                    // RPC errors are swallowed and nothing is created.
+                    // RPC errors leave the pools unset and report failure.
                     if (re.StatusCode == StatusCode.NotFound)
                     {
                         isExist = true;
                     }
+                    else
+                        return false;
                 }
 
                 if (isExist)
@@ -318,11 +320,12 @@ namespace CaldeRia.ResourceAccess.Bos
                     }
                     catch (Exception)
                     {
-                        // ignored as the group already exist or removed
+                        // No pool group was saved.
+                        return false;
                     }
             }
 
-            // Always returns true regardless of whether the update or create succeeded.
+            // True once the update or the create succeeded.
             return true;
         }
 

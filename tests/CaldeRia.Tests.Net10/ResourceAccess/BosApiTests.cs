@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Braiins.Bos.V1;
 using CaldeRia.ResourceAccess.Bos;
+using Grpc.Core;
 using Xunit;
 
 namespace CaldeRia.Tests.Net10.ResourceAccess
@@ -67,6 +68,42 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
             var group = Assert.Single(server.PoolGroups);
             Assert.Equal("Stratum", group.Name);
             Assert.Equal(new[] {"w1", "w3"}, group.Pools.Select(p => p.User).ToArray());
+        }
+
+        // A miner with no pool groups that refuses the update with the given code and any create.
+        private class RefusingPools : PoolService.PoolServiceBase
+        {
+            private readonly StatusCode updateCode;
+            public RefusingPools(StatusCode updateCode) { this.updateCode = updateCode; }
+            public override Task<GetPoolGroupsResponse> GetPoolGroups(GetPoolGroupsRequest request, ServerCallContext context) => Task.FromResult(new GetPoolGroupsResponse());
+            public override Task<UpdatePoolGroupResponse> UpdatePoolGroup(UpdatePoolGroupRequest request, ServerCallContext context) => throw new RpcException(new Status(updateCode, "refused"));
+            public override Task<CreatePoolGroupResponse> CreatePoolGroup(CreatePoolGroupRequest request, ServerCallContext context) => throw new RpcException(new Status(StatusCode.AlreadyExists, "pool group exists"));
+        }
+
+        private class NoGroups : ConfigurationService.ConfigurationServiceBase
+        {
+            public override Task<GetMinerConfigurationResponse> GetMinerConfiguration(GetMinerConfigurationRequest request, ServerCallContext context) => Task.FromResult(new GetMinerConfigurationResponse());
+        }
+
+        [Theory]
+        [InlineData(StatusCode.NotFound)]
+        [InlineData(StatusCode.InvalidArgument)]
+        public async Task SetupPoolsReportsPoolsTheMinerDidNotSave(StatusCode updateCode)
+        {
+            var miner = new Server
+            {
+                Services = { PoolService.BindService(new RefusingPools(updateCode)), ConfigurationService.BindService(new NoGroups()) },
+                Ports = { new ServerPort("127.0.0.31", 50051, ServerCredentials.Insecure) }
+            };
+            miner.Start();
+            try
+            {
+                Assert.False(await new BosApi("127.0.0.31", "token").SetupPools("stratum+tcp://127.0.0.1:3333", "w1", "x", "", "", "", "", "", ""));
+            }
+            finally
+            {
+                await miner.ShutdownAsync();
+            }
         }
     }
 }
