@@ -57,7 +57,7 @@ namespace CaldeRia.Infrastructure.Contracts.Commands {
     [ProtoInclude(723, typeof(BatchWhatsminerConfigureCommand))]
     public abstract class BatchMinerCommand : CommandBase {
         // ProtoMember numbers 1 to 6 are the wire tags for the shared fields. They must stay apart
-        // from the ProtoInclude tags 701 to 722, and none may be renumbered once data exists.
+        // from the ProtoInclude tags 701 to 723, and none may be renumbered once data exists.
         [DataMember]
         [ProtoMember(1)]
         [Newtonsoft.Json.JsonProperty("commandType")]
