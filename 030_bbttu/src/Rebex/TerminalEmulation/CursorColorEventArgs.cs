@@ -59,9 +59,7 @@ namespace Rebex.TerminalEmulation {
 		}
 
 		internal CursorColorEventArgs(bool blinkState, int cellFore, int cellBack, int fore, int back, bool selected) {
-			// The stored value is the inverse of the blinkState argument, so Blink is true when
-			// blinkState is false.
-			this.Blink = !blinkState;
+			this.Blink = blinkState;
 			this.CellForeColor = cellFore;
 			this.CellBackColor = cellBack;
 			this.ForeColor = fore;
