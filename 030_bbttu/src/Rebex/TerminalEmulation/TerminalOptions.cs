@@ -284,9 +284,9 @@ namespace Rebex.TerminalEmulation
 			{
 				autoWrapMode = value;
 
-				// Changing AutoWrapMode also sets the CR-sending flags. Any mode other than Off
-				// sends CR as CR LF. Dos additionally sets the flag to send CR alone.
-				SetFlag(RemoteControlFlags.AndroidCrSendAsCrLf, value != AutoWrapMode.Off);
+				// Changing AutoWrapMode also sets the CR-sending flags. No mode here is the Android
+				// one, so its CR LF flag is cleared; Dos sets the flag to send CR alone.
+				SetFlag(RemoteControlFlags.AndroidCrSendAsCrLf, false);
 
 				SetFlag(RemoteControlFlags.DosCrSendAsCrAlone, value == AutoWrapMode.Dos);
 			}
