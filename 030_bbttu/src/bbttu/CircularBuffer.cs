@@ -137,11 +137,12 @@ namespace bbttu
 			return num;
 		}
 
-		public async void ReadAsync(cpiit<T> reader)
+		public async Task<int> ReadAsync(cpiit<T> reader)
 		{
 			ArraySegment<T> arraySegment = GetData();
 			int num = await reader(arraySegment).ConfigureAwait(continueOnCapturedContext: false);
 			Consume(num);
+			return num;
 		}
 
 		public int Write(leuxw<T> writer)
