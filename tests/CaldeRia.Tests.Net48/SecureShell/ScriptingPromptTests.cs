@@ -53,6 +53,18 @@ namespace CaldeRia.Tests.SecureShell
             Assert.True(scripting.LastResult.IsClosed);
         }
 
+        [Fact]
+        public void APromptWithoutPrefixIsARegularExpression()
+        {
+            var scripting = Start(new FakeShell(Prompt));
+            scripting.Prompt = @"\[\w+@\w+ ~\]\$ $";
+            scripting.ReadUntilPrompt();
+
+            scripting.SendCommand("echo hi");
+
+            Assert.Equal("hi\r\n", scripting.ReadUntilPrompt());
+        }
+
         /// <summary>A shell that echoes each line, answers "echo" and "exit", and prints its prompt.</summary>
         private sealed class FakeShell : ChannelAdapter
         {

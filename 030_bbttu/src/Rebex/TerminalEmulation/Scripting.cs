@@ -125,7 +125,7 @@ namespace Rebex.TerminalEmulation
 					return;
 				}
 				// The prefix picks how the value is interpreted. Without a prefix, it is treated
-				// as a literal string, the same as "string:".
+				// as a regular expression, the same as "regex:".
 				if (value.StartsWith("mask:"))
 				{
 					value = value.Substring(5);
@@ -139,10 +139,6 @@ namespace Rebex.TerminalEmulation
 				else if (value.StartsWith("string:"))
 				{
 					value = value.Substring(7);
-					value = Regex.Escape(value);
-				}
-				else
-				{
 					value = Regex.Escape(value);
 				}
 				promptPattern = new Regex(value);
