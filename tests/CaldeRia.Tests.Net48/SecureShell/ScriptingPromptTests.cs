@@ -65,6 +65,19 @@ namespace CaldeRia.Tests.SecureShell
             Assert.Equal("hi\r\n", scripting.ReadUntilPrompt());
         }
 
+        [Fact]
+        public void MouseReportsSendTheColumnBeforeTheRow()
+        {
+            var shell = new FakeShell(Prompt);
+            var scripting = Start(shell);
+
+            // Row 2 and column 10 travel as 32 + 1 + position: '#' for the row, '+' for the column.
+            scripting.putMouseButtonEventInfo(2, 10, MouseTrackingMode.Normal, TerminalMouseButtons.Left, TerminalMouseEvents.Press, false, false, false);
+            scripting.putMouseWheelEventInfo(2, 10, 1);
+
+            Assert.Equal("\u001b[M +#\u001b[M`+#", shell.Sent.ToString());
+        }
+
         /// <summary>A shell that echoes each line, answers "echo" and "exit", and prints its prompt.</summary>
         private sealed class FakeShell : ChannelAdapter
         {
@@ -72,6 +85,7 @@ namespace CaldeRia.Tests.SecureShell
             private readonly StringBuilder line = new StringBuilder();
             private readonly string prompt;
             private bool closed;
+            public readonly StringBuilder Sent = new StringBuilder();
 
             public FakeShell(string prompt)
             {
@@ -92,6 +106,7 @@ namespace CaldeRia.Tests.SecureShell
 
             public override void SendText(string text)
             {
+                Sent.Append(text);
                 foreach (char c in text)
                 {
                     if (c != '\r') { line.Append(c); continue; }

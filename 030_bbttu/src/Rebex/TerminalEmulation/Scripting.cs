@@ -1335,7 +1335,7 @@ namespace Rebex.TerminalEmulation
 				lastMouseColumn = column;
 			}
 			// Mouse reports use the X10-style encoding ESC [ M followed by three bytes: button
-			// code, then row and column, each offset by 32 plus one for the 1-based position.
+			// code, then column and row, each offset by 32 plus one for the 1-based position.
 			// Example: row 0 becomes 33 ('!'). Values are clamped to 255 so they fit in one byte;
 			// positions beyond 222 all report as 255.
 			row = Math.Min(255, 33 + row);
@@ -1343,8 +1343,8 @@ namespace Rebex.TerminalEmulation
 			mouseClickBuffer[0] = 27;
 			mouseClickBuffer[1] = 91;
 			mouseClickBuffer[2] = 77;
-			mouseClickBuffer[4] = (byte)row;
-			mouseClickBuffer[5] = (byte)column;
+			mouseClickBuffer[4] = (byte)column;
+			mouseClickBuffer[5] = (byte)row;
 			// The button byte starts at 32. Shift adds 4, Alt adds 8 and Control adds 16. Example:
 			// a left press with Control gives 32|16 = 48.
 			int num = 32;
@@ -1426,8 +1426,8 @@ namespace Rebex.TerminalEmulation
 			mouseClickBuffer[1] = 91;
 			mouseClickBuffer[2] = 77;
 			mouseClickBuffer[3] = (byte)delta;
-			mouseClickBuffer[4] = (byte)row;
-			mouseClickBuffer[5] = (byte)column;
+			mouseClickBuffer[4] = (byte)column;
+			mouseClickBuffer[5] = (byte)row;
 			SendDataBuffer();
 		}
 
