@@ -132,6 +132,17 @@ namespace CaldeRia.Tests.Update
             });
         }
 
+        [Fact]
+        public void TheUpdateDialogWithoutReleaseDataOpensAndItsConfirmDownloadsNothing()
+        {
+            Type type = typeof(Components.AppContext).Assembly.GetType("CaldeRia.GUI.Dialogs.ConfirmUpdateDialog");
+            using (var dialog = (IDisposable)Activator.CreateInstance(type, BindingFlags.OptionalParamBinding | BindingFlags.Instance | BindingFlags.Public, null, new[] { Type.Missing }, null))
+            {
+                type.GetMethod("downloadButton_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+                Assert.False((bool)type.GetMethod("GetDownloadSucceeded").Invoke(dialog, null));
+            }
+        }
+
         private static string ReadCommandLine(string procDir)
         {
             try

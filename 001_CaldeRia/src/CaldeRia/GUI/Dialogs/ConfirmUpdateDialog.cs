@@ -34,13 +34,13 @@ namespace CaldeRia.GUI.Dialogs {
 
       String info = String.Empty;
 
-      if ( !String.IsNullOrEmpty( releaseData.Info ) ) {
+      if ( !String.IsNullOrEmpty( releaseData?.Info ) ) {
 
         info = releaseData.Info.Replace( "<p>", "" ).Replace( "</p>", "\r" );
 
       }
 
-      versionLabel.Text = "You are running version " + RuntimeHelper.GetVersionString() + ", while the newest version is " + VersionHelper.GetVersionDisplay( releaseData.Version ) + ".";
+      versionLabel.Text = "You are running version " + RuntimeHelper.GetVersionString() + ", while the newest version is " + VersionHelper.GetVersionDisplay( releaseData?.Version ) + ".";
       _txtInfo.Text = info;
       _txtInfo.SelectionStart = 0;
 
@@ -69,7 +69,7 @@ namespace CaldeRia.GUI.Dialogs {
       _progressBarX1.Visible = true;
       versionLabel.Visible = false;
 
-      var file = _releaseData.FileList.Find( id => id.URL.ToLower().Contains( ProductHelper.GetTargetFileName().ToLower() ) );
+      var file = _releaseData?.FileList.Find( id => id.URL.ToLower().Contains( ProductHelper.GetTargetFileName().ToLower() ) );
 
       if ( file != null ) {
 
