@@ -4,7 +4,9 @@ using System.IO;
 using CaldeRia.Infrastructure.Contracts.Clocking;
 using CaldeRia.ResourceAccess;
 using CaldeRia.ResourceAccess.SystemMonitor.Linux;
+using CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia;
 using CaldeRia.Service.Platform.Linux;
+using GARVARO.Infrastructure.Utils;
 using Xunit;
 
 namespace CaldeRia.Tests.Net10.ResourceAccess
@@ -54,6 +56,18 @@ namespace CaldeRia.Tests.Net10.ResourceAccess
             // call (card 1 asks for 0 %, card 4 does not exist). That call's argument form is a
             // hidden string of 016, so only the call itself is seen here.
             Assert.Single(File.ReadAllLines(log), c => !c.StartsWith("--query-gpu="));
+        }
+
+        [Fact]
+        public void ClockSettingsTheCardReportsNotSupportedAreTakenAndMalformedOnesAreAskedAgain()
+        {
+            Assert.True(new NvClocking(new ToolAnswer("ERROR: Not Supported")).GetSettings(0, new NvClockingSettings()));
+            Assert.False(new NvClocking(new ToolAnswer("ERROR: The control display is undefined")).GetSettings(0, new NvClockingSettings()));
+        }
+
+        private class ToolAnswer(string output) : IProcessHelper
+        {
+            public string GetProcessOutput(string fileName, string arguments, IDictionary<string, string> environment, bool logErrors) => output;
         }
     }
 }

@@ -158,9 +158,9 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
         }
 
         /// <summary>
-        /// Returns false only when the query threw and the output does not contain "Not Supported".
-        /// Otherwise it returns true, even when ranges are missing but the card reports the feature
-        /// as not supported.
+        /// With the ranges and performance modes read, returns whether the query ran without an
+        /// exception. With any missing, returns true only when the output contains "Not Supported"
+        /// (the card lacks the feature, so asking again is useless); other output gives false.
         /// </summary>
         public bool GetSettings(int gpuId, NvClockingSettings clockingSettings)
         {
@@ -194,7 +194,7 @@ namespace CaldeRia.ResourceAccess.SystemMonitor.Linux.nvidia
                 GARVARO.Infrastructure.Logger.LogError(
                     $"The GPU #{gpuId} returned unexpected or empty response using nvidia-settings\\{cmdArgs}{Environment.NewLine}" +
                     $"{glines}", false);
-                return glines.IndexOf("Not Supported", StringComparison.InvariantCultureIgnoreCase) < 0;
+                return glines.IndexOf("Not Supported", StringComparison.InvariantCultureIgnoreCase) >= 0;
             }
 
             return res;
