@@ -285,7 +285,7 @@ internal sealed class MinerEngineSetup : IEngineSetup
 				{
 					Logger.LogException(ex, silentMessage: true, "Extractionfaileddeleting" + GetZipFilePath());
 					IOHelper.SafeRemoveFile(GetZipFilePath());
-					return result;
+					return false;
 				}
 				catch (Exception ex2)
 				{
@@ -297,7 +297,7 @@ internal sealed class MinerEngineSetup : IEngineSetup
 					Logger.LogException(ex2, silentMessage: false, (flag ? "windows defender may have deleted the miner executable" : string.Empty));
 					if (rethrowOnBlocked && flag)
 						throw;
-					return result;
+					return false;
 				}
 			}
 			result = true;

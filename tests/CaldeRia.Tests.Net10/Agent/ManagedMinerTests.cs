@@ -127,6 +127,13 @@ namespace CaldeRia.Tests.Agent
                 File.Delete(zip);
             if (Directory.Exists(zip.Replace(".gz", "_")))
                 Directory.Delete(zip.Replace(".gz", "_"), true);
+            // A download that is no archive at all.
+            var noArchive = new byte[300000];
+            new Random(1).NextBytes(noArchive);
+            File.WriteAllBytes(Path.Combine(served, "broken.tar.gz"), noArchive);
+            if (File.Exists(Path.Combine(CoreContext.GetRootDataFolder(), "broken.tar.gz")))
+                File.Delete(Path.Combine(CoreContext.GetRootDataFolder(), "broken.tar.gz"));
+            Logger.Init(Path.Combine(work, "log"), "agent");
 
             int webPort = FreePort();
             var web = Process.Start(new ProcessStartInfo(Environment.ProcessPath, Path.Combine(Stub("WebStandIn"), "WebStandIn.dll") + " " + Path.Combine(work, "web") + " " + webPort) { RedirectStandardOutput = true });
@@ -151,14 +158,17 @@ namespace CaldeRia.Tests.Agent
                 };
                 // The software definitions hold no download for this engine.
                 var notDownloadable = new ManagedMiner { ID = 7003, EngineSettings = new MinerEngineSettings { Type = "Bfgminer", Algorithm = "sha256" } };
+                var notExtractable = new ManagedMiner { ID = 7005, EngineSettings = new MinerEngineSettings { Type = "Sgminer", Algorithm = "sha256" } };
                 var settings = new MinerSettings();
                 settings.ManagedMinerList.Add(installed);
                 settings.ManagedMinerList.Add(notDownloadable);
+                settings.ManagedMinerList.Add(notExtractable);
                 settings.GlobalMinerSettings.StatusQueryInterval = 1;
                 settings.SoftwareDefinition.EngineList.Add(new EngineInfo { EngineType = "Cgminer", Name = "CGMiner", Executable = "cgminer", DownloadUrl = "https://downloads.example/miners/fakeminer.tar.gz" });
+                settings.SoftwareDefinition.EngineList.Add(new EngineInfo { EngineType = "Sgminer", Name = "SGMiner", Executable = "sgminer", DownloadUrl = "https://downloads.example/miners/broken.tar.gz" });
                 await client.CommandAsync(Message.CreateCommand(MinerCommands.UpdateSettings, settings));
                 PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetOrAdd(installed.ID).ProcessStatus.InstanceId = apiPort - MinerBase.DefaultApiPortNumber + 1;
-                foreach (var miner in settings.ManagedMinerList)
+                foreach (var miner in new[] { installed, notDownloadable })
                 {
                     await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Start, miner)));
                     await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Restart, miner)));
@@ -167,6 +177,12 @@ namespace CaldeRia.Tests.Agent
                 WaitForState(states, notDownloadable.ID, MinerState.Error);
                 Assert.Equal(14000000000.0, WaitForHashrate(statuses, installed.ID).MinerStatus.KHash5s);
                 Assert.True(File.Exists(Path.Combine(zip.Replace(".gz", "_"), "awesome_instance.xml")));
+
+                // Downloaded but not extracted, the software counts as not installed.
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Start, notExtractable)));
+                await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Restart, notExtractable)));
+                WaitForState(states, notExtractable.ID, MinerState.Error);
+                Assert.Contains(" software Sgminer could not be installed", File.ReadAllText(Path.Combine(work, "log", "agent.log")));
 
                 while (states.TryTake(out _)) { }
                 await client.CommandAsync(Message.CreateCommand(MinerCommands.AddMinerCommand, new MinerCommand(MinerCommandType.Stop, installed)));
