@@ -473,10 +473,9 @@ internal sealed partial class MinerManager
                             else
                             {
                                 Logger.LogWarning(miner + " process has stopped on its own... trying restart...");
-                                // No restart is called here; the miner is left in Error.
                                 DoStopMiner(miner, false);
                                 Singleton<CoreContext>.Instance.TriggerSystemMessage(CaldeRia.Infrastructure.Contracts.System.SystemMessageLevel.Error, "CaldeRia Service detected early miner exit and is trying to restart miner instance ${MINER}", miner.ID, miner.EngineType, (miner as ManagedMiner).GetAlgorithm(), newVpoolId);
-
+                                DoStartOrRestartMiner(miner, -1, false, null);
                             }
 
                             Singleton<CoreContext>.Instance.MinerController.MinerCommandController.TriggerControlStateChanged(miner);

@@ -245,12 +245,19 @@ namespace CaldeRia.Tests.Agent
                 // Killed, the miner ends with an error code and the watchdog starts it again.
                 int firstPid = PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetByMinerId(miner.ID).PID;
                 Process.GetProcessById(firstPid).Kill();
-                var restartDeadline = DateTime.UtcNow.AddSeconds(30);
-                while (PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetByMinerId(miner.ID).PID is int pid && (pid == firstPid || pid == 0))
+                await WaitForRestart(miner.ID, firstPid);
+                while (statuses.TryTake(out _)) { }
+                WaitForHashrate(statuses, miner.ID);
+
+                // Asked to quit over its API, it ends on its own with no error code, and is
+                // started again as well.
+                int secondPid = PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetByMinerId(miner.ID).PID;
+                using (var api = new TcpClient("127.0.0.1", apiPort))
                 {
-                    Assert.True(DateTime.UtcNow < restartDeadline, "the watchdog did not restart the miner");
-                    await Task.Delay(200);
+                    api.GetStream().Write(System.Text.Encoding.ASCII.GetBytes("quit"));
+                    api.GetStream().CopyTo(Stream.Null);
                 }
+                await WaitForRestart(miner.ID, secondPid);
                 while (statuses.TryTake(out _)) { }
                 WaitForHashrate(statuses, miner.ID);
 
@@ -263,6 +270,16 @@ namespace CaldeRia.Tests.Agent
             finally
             {
                 server.Stop();
+            }
+        }
+
+        private static async Task WaitForRestart(int minerId, int oldPid)
+        {
+            var restartDeadline = DateTime.UtcNow.AddSeconds(30);
+            while (PersistentConfig<ServiceData>.Data.ActiveMinerStore.GetByMinerId(minerId).PID is int pid && (pid == oldPid || pid == 0))
+            {
+                Assert.True(DateTime.UtcNow < restartDeadline, "the watchdog did not restart the miner");
+                await Task.Delay(200);
             }
         }
 
