@@ -372,7 +372,7 @@ internal sealed class DeviceStatusMapper
 			List<GpuStatus> list = statusUpdate.SystemStatus.GpuStatusList.FindAll(gpu => gpu.IsAmd() && (runningGpuList.Count == 0 || runningGpuList.Contains(gpu.GlobalDeviceId)));
 			List<GpuStatus> nvidiaGpuList = statusUpdate.SystemStatus.GpuStatusList.FindAll(gpu => gpu.IsNvidia() && (runningGpuList.Count == 0 || runningGpuList.Contains(gpu.GlobalDeviceId)));
 			List<GpuStatus> list2 = null;
-			if (list.Count > 0 && openClDevices != null)
+			if (list.Count > 0)
 			{
 				lock (openClLock)
 				{
@@ -380,7 +380,7 @@ internal sealed class DeviceStatusMapper
 						openClDevices = ((IOpenClProvider)Singleton<CoreContext>.Instance.SystemManager).GetOpenClDeviceList();
 				}
 				list2 = new List<GpuStatus>();
-				foreach (OpenClDevice openClDevice in openClDevices)
+				foreach (OpenClDevice openClDevice in openClDevices ?? new List<OpenClDevice>())
 				{
 					GpuStatus gpuStatus = list.Find(gpu => gpu.PciBusId == openClDevice.PciBusId);
 					if (!(gpuStatus == null))
