@@ -32,5 +32,13 @@ namespace CaldeRia.Tests.Mining
             Assert.Equal(2, binanceUs.Balances.Count);
             Assert.Equal(0.1, bittrex.TotalStats.BalanceBtcOnly);
         }
+
+        [Fact]
+        public void KuCoinGetBalance_ReadsFromTheExchangeHost()
+        {
+            this.server.Serve("api.kucoin.com/v1/account/balances", "{\"data\":[]}");
+
+            Assert.Empty(new KuCoinAdapter().GetBalance("key", "secret"));
+        }
     }
 }

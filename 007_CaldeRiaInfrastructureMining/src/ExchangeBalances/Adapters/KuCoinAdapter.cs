@@ -52,9 +52,8 @@ namespace CaldeRia.Infrastructure.Mining.ExchangeBalances.Adapters
                 web.Headers.Add("KC-API-RECV-WINDOW", signature2);
                 web.Headers.Add("User-Agent", Consts.UserAgent);
 
-                // The query string is a relative path, so the request depends on whatever base
-                // address the web client has.
-                result = web.DownloadString(queryString);
+                // The query string is the signed path, sent to the exchange's API host.
+                result = web.DownloadString("https://api.kucoin.com" + queryString);
             }
             return ParseApi(result);
         }
