@@ -338,6 +338,7 @@ internal sealed class MinerEngineSetup : IEngineSetup
 				Logger.LogError($"Error creating file: {Engine.EngineSettings.EnginePath}/{fileName}. Auto Download: {Engine.EngineSettings.AutoDownload}");
 			}
 			Logger.LogException(exception, silentMessage: false, "Create config file exception");
+			return false;
 		}
 		return true;
 	}
